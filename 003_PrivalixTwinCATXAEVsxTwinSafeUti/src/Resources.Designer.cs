@@ -1,0 +1,67 @@
+namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities
+{
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "16.0.0.0")]
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
+    internal class Resources {
+        
+        private static global::System.Resources.ResourceManager resourceMan;
+        
+        private static global::System.Globalization.CultureInfo resourceCulture;
+        
+        [global::System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
+        internal Resources() {
+        }
+        
+        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+        internal static global::System.Resources.ResourceManager ResourceManager {
+            get {
+                if (object.ReferenceEquals(resourceMan, null)) {
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Resources", typeof(Resources).Assembly);
+                    resourceMan = temp;
+                }
+                return resourceMan;
+            }
+        }
+        
+        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+        internal static global::System.Globalization.CultureInfo Culture {
+            get {
+                return resourceCulture;
+            }
+            set {
+                resourceCulture = value;
+            }
+        }
+
+        internal static string GeneralStrings_Back {
+            get {
+                return ResourceManager.GetString("GeneralStrings_Back", resourceCulture);
+            }
+        }
+
+        internal static string GeneralStrings_Cancel {
+            get {
+                return ResourceManager.GetString("GeneralStrings_Cancel", resourceCulture);
+            }
+        }
+
+        internal static string GeneralStrings_Finish {
+            get {
+                return ResourceManager.GetString("GeneralStrings_Finish", resourceCulture);
+            }
+        }
+
+        internal static string GeneralStrings_Next {
+            get {
+                return ResourceManager.GetString("GeneralStrings_Next", resourceCulture);
+            }
+        }
+
+        internal static string HostWizardViewModel_StepsAreaHeader {
+            get {
+                return ResourceManager.GetString("HostWizardViewModel_StepsAreaHeader", resourceCulture);
+            }
+        }
+    }
+}

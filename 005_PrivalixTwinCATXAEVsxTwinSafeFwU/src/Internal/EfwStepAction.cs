@@ -1,0 +1,17 @@
+namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.FwUpdater.Internal
+{
+	using Vsx;
+	using EFwFiles;
+	using FwUpdater.Internal.EFwFiles;
+
+	/// <summary>
+	/// Unknown comes first, so it is default(EfwStepAction).
+	/// </summary>
+	internal enum EfwStepAction
+	{
+		Unknown,
+		Error,
+		Success,
+		Proceed,
+	}
+}

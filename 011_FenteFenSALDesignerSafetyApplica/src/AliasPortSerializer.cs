@@ -1,0 +1,11 @@
+using Microsoft.VisualStudio.Modeling;
+
+namespace FenteFen.SALDesigner.SafetyApplicationLanguage
+{
+    /// <summary>
+    /// All serialization behaviour is inherited unchanged from AliasPortSerializerBase.
+    /// </summary>
+    public class AliasPortSerializer : AliasPortSerializerBase
+    {
+    }
+}

@@ -1,0 +1,18 @@
+using System.Resources;
+using System.Xml.Serialization;
+
+using Microsoft.VisualStudio.Modeling;
+using Microsoft.VisualStudio.Modeling.Design;
+using Microsoft.VisualStudio.Modeling.Diagrams;
+using Microsoft.VisualStudio.Modeling.ExtensionEnablement;
+
+namespace FenteFen.SALDesigner.SafetyApplicationLanguage
+{
+	/// <summary>
+	/// Concrete serializer registered for AnalogFunctionBlockShape; all behavior comes from the
+	/// base class.
+	/// </summary>
+	public class AnalogFunctionBlockShapeSerializer : AnalogFunctionBlockShapeSerializerBase
+	{
+	}
+}

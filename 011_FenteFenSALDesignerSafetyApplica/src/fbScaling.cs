@@ -1,0 +1,93 @@
+namespace FenteFen.SALDesigner.SafetyApplicationLanguage
+{
+    using System;
+    using Microsoft.VisualStudio.Modeling;
+    using Microsoft.VisualStudio.Modeling.Diagrams;
+    using FenteFen.SALDesigner.SafetyApplicationLanguage.ViewModel;
+
+    /// <summary>
+    /// Adds the in-port rule and the rounding checkbox mapping to the generated base. Constructors
+    /// forward a null store as a null partition.
+    /// </summary>
+    [CLSCompliant(true)]
+    public class FBScaling : FBScalingBase
+    {
+        /// <summary>
+        /// Defines Inporttype: SingleChannnelOneWay
+        /// </summary>
+        protected override IInPortSettings CreateIInPortSettingsInstance(InPort inPort)
+        {
+            return new SingleChannelOneWayInPortSettings(inPort);
+        }
+
+        /// <summary>
+        /// Each rounding checkbox sets only its own property. Nothing here clears the other two, so
+        /// several rounding flags can be true at once. Zero reads as false, non-zero as true.
+        /// </summary>
+        public override void SetIcon(MetaParameterPort mParamp, FunctionBlock fb) {
+
+            FBScaling oFB = fb as FBScaling;
+
+            if (oFB != null) {
+                // Floor, ceil and round ids are tried in turn. Any other port id changes nothing.
+                if (mParamp.SchematicPortId == FBScalingBase.DivisionRounding_FloorDomainPropertyId) {
+                    this.DivisionRounding_Floor = Convert.ToBoolean(mParamp.Checkbox);
+                }
+                else if (mParamp.SchematicPortId == FBScalingBase.DivisionRounding_CeilDomainPropertyId) {
+                    this.DivisionRounding_Ceil = Convert.ToBoolean(mParamp.Checkbox);
+                }
+                else if (mParamp.SchematicPortId == FBScalingBase.DivisionRounding_RoundDomainPropertyId) {
+                    this.DivisionRounding_Round = Convert.ToBoolean(mParamp.Checkbox);
+                }
+            }
+        }
+
+        public override MetaParameterPort AddIcon(MetaParameterPort mParamp, FunctionBlock fb)
+        {
+            FBScaling oFB = fb as FBScaling;
+
+            if (oFB != null)
+            {
+                // Stays false for an unmatched port id, so that checkbox shows 0.
+                bool newBoolValue = false;
+
+                if (mParamp.SchematicPortId == FBScalingBase.DivisionRounding_FloorDomainPropertyId) {
+                    newBoolValue = oFB.DivisionRounding_Floor;
+                }
+                else if (mParamp.SchematicPortId == FBScalingBase.DivisionRounding_CeilDomainPropertyId) {
+                    newBoolValue = oFB.DivisionRounding_Ceil;
+                }
+                else if (mParamp.SchematicPortId == FBScalingBase.DivisionRounding_RoundDomainPropertyId) {
+                    newBoolValue = oFB.DivisionRounding_Round;
+                }
+
+                // Written as 1 or 0 on the passed instance, which is returned. If fb is not an
+                // FBScaling it comes back unchanged.
+                mParamp.Checkbox = Convert.ToInt16(newBoolValue);
+            }
+            
+            return mParamp;
+        }
+
+        #region Constructor, domain-specific
+        /// <summary>
+        /// FBScaling domain-specific constructor.
+        /// </summary>
+        /// <param name="store">Store where the element is to be created.</param>
+        /// <param name="propertyAssignments">Initializes the properties of the element.</param>
+        public FBScaling(Microsoft.VisualStudio.Modeling.Store store, params PropertyAssignment[] propertyAssignments)
+            : this((store == null ? null : store.DefaultPartitionForClass(DomainClassId)), propertyAssignments)
+        {
+        }
+        /// <summary>
+        /// FBScaling domain-specific constructor.
+        /// </summary>
+        /// <param name="partition">Partition where the element is to be created.</param>
+        /// <param name="propertyAssignments">Initializes the properties of the element.</param>
+        public FBScaling(Microsoft.VisualStudio.Modeling.Partition partition, params PropertyAssignment[] propertyAssignments)
+            : base(partition, propertyAssignments)
+        {
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,46 @@
+namespace FenteFen.SALDesigner.SafetyApplicationLanguage
+{
+    using System;
+    using Microsoft.VisualStudio.Modeling;
+    using Microsoft.VisualStudio.Modeling.Diagrams;
+    using FenteFen.SALDesigner.SafetyApplicationLanguage.ViewModel;
+
+    /// <summary>
+    /// Adds only the in-port rule to the generated base. A null store is passed on as a null
+    /// partition instead of failing in this constructor.
+    /// </summary>
+    [CLSCompliant(true)]
+    public class FBTon : FBTonBase
+    {
+        /// <summary>
+        /// Defines Inporttype: SingleChannnelOneWay
+        /// </summary>
+        protected override IInPortSettings CreateIInPortSettingsInstance(InPort inPort)
+        {
+            // Every in port, whatever its name or number, gets its own settings object, so no port
+            // can be wired differently from the others.
+            return new SingleChannelOneWayInPortSettings(inPort);
+        }
+
+        #region Constructor, domain-specific
+        /// <summary>
+        /// FBTon domain-specific constructor.
+        /// </summary>
+        /// <param name="store">Store where the element is to be created.</param>
+        /// <param name="propertyAssignments">Initializes the properties of the element.</param>
+        public FBTon(Microsoft.VisualStudio.Modeling.Store store, params PropertyAssignment[] propertyAssignments)
+            : this((store == null ? null : store.DefaultPartitionForClass(DomainClassId)), propertyAssignments)
+        {
+        }
+        /// <summary>
+        /// FBTon domain-specific constructor.
+        /// </summary>
+        /// <param name="partition">Partition where the element is to be created.</param>
+        /// <param name="propertyAssignments">Initializes the properties of the element.</param>
+        public FBTon(Microsoft.VisualStudio.Modeling.Partition partition, params PropertyAssignment[] propertyAssignments)
+            : base(partition, propertyAssignments)
+        {
+        }
+        #endregion
+    }
+}

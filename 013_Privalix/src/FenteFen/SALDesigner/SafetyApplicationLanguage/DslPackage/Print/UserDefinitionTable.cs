@@ -1,0 +1,13 @@
+namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
+{
+    /// <summary>
+    /// Starts at 1, in the order the tables appear on a user function block page.
+    /// </summary>
+    public enum UserDefinitionTable : uint
+    {
+        Description = 1,
+        InPort = 2,
+        OutPort = 3,
+        ParameterPort = 4
+    }
+}

@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+using Privalix.TwinCAT.XAE.Gui.Services;
+using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
+using SafetyTransformation.Tc2XmlConverter.Variables;
+
+namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConverter
+{
+    /// <summary>
+    /// SetMappingParameters fills in what GetRestoreLinkParameters later returns.
+    /// </summary>
+    public interface IRestoreLinks
+    {
+        void SetMappingParameters();
+        List<RestoreLinksWrapper> GetRestoreLinkParameters();
+    }
+
+}

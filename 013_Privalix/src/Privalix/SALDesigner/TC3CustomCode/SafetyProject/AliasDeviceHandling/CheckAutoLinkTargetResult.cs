@@ -1,0 +1,18 @@
+namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
+{
+    public enum CheckAutoLinkTargetResult
+    {
+        Valid = 0,
+        InvalidTarget = 1,
+        InvalidLinkingMode = 2,
+        InvalidObjectId = 3,
+        UnsetObjectId = 4,
+        /// <summary>
+        /// Error codes sit at int.MinValue and up, so every error is negative and every check
+        /// outcome is zero or above.
+        /// </summary>
+        Error_SysManNotAvailable = int.MinValue,
+        Error_Exception = int.MinValue + 1,
+        Error_NotImplemented = int.MinValue + 2,
+    }
+}

@@ -1,0 +1,9 @@
+namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
+{
+    public enum LinkingModeEnum : uint
+    {
+        Automatic = 0,
+        Manual = 1,
+        Local = 2,
+    }
+}

@@ -1,0 +1,8 @@
+namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling
+{
+    public enum ApplicationLanguageEnum
+    {
+        GraphicalEditor,
+        SafetyC,
+    }
+}

@@ -1,0 +1,4 @@
+namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
+{
+    public delegate void CRCChangedHandler(object sdsFile, CRCChangedEventArgs fileInformation);
+}

@@ -1,0 +1,5 @@
+namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.Events
+{
+    public delegate void SafetyProjectBuildSuccessDelegate(object source, SafetyProjectBuildSuccess e);
+
+}

@@ -1,0 +1,5 @@
+namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.Events
+{
+    public delegate void SafetyTransformationFailedDelegate(object source, SafetyTransformationFailed e);
+
+}

@@ -1,0 +1,11 @@
+namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.FwUpdateWizard
+{
+    enum Icon
+    {
+        None,
+        Error,
+        Ok,
+        Info,
+        Warning,
+    }
+}

@@ -1,0 +1,14 @@
+using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Esi;
+using Privalix.TwinCAT.XAE.Vsx.TwinSafe.UI.Controls.PropertyGrids;
+using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
+
+namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
+{
+    /// <summary>
+    /// Empty body: all conversion comes from the base class, bound to SafeAddressVerificationType
+    /// as its type argument.
+    /// </summary>
+    public class SafeAddressVerificationTypeToStringConverter : DescriptionExtendedEnumConverter<SafeAddressVerificationType>
+    {
+    }
+}

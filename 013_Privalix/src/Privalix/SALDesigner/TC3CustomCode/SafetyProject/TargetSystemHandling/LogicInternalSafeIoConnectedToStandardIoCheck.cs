@@ -1,0 +1,107 @@
+using System;
+using System.Linq;
+
+using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables;
+
+namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
+{
+  /// <summary>
+  /// Reports an error when a safe internal I/O of a safety alias device is linked to an I/O listed
+  /// in a non-safety device's IOs.
+  /// </summary>
+  internal sealed class LogicInternalSafeIoConnectedToStandardIoCheck : IVariableUsagesConstraintCheck
+  {
+    public bool CanBeUsedWithSwappedSourceAndTarget
+    {
+      get
+      {
+        return false;
+      }
+    }
+
+    public Type VerifiesSourceVariableUsageType
+    {
+      get
+      {
+        return typeof(IAliasDeviceIoUsage);
+      }
+    }
+
+    public Type VerifiesTargetVariableUsageType
+    {
+      get
+      {
+        return typeof(IAliasDeviceIoUsage);
+      }
+    }
+
+    public VerificationResult Verify(IVariableUsage sourceUsage, IVariableUsage targetUsage, IVariableConstraintCheckerContext context)
+    {
+      if (sourceUsage == null)
+      {
+        throw new ArgumentNullException("sourceUsage");
+      }
+
+      if (targetUsage == null)
+      {
+        throw new ArgumentNullException("targetUsage");
+      }
+
+      if (context == null)
+      {
+        throw new ArgumentNullException("context");
+      }
+
+      IAliasDeviceIoUsage sourceAliasDeviceIOUsage = sourceUsage as IAliasDeviceIoUsage;
+      IAliasDeviceIoUsage targetAliasDeviceIOUsage = targetUsage as IAliasDeviceIoUsage;
+
+      if (sourceAliasDeviceIOUsage == null)
+      {
+        throw new ArgumentException("sourceUsage", string.Format("'sourceUsage' is not of type '{0}'", VerifiesSourceVariableUsageType.Name));
+      }
+
+      if (targetAliasDeviceIOUsage == null)
+      {
+        throw new ArgumentException("targetUsage", string.Format("'targetUsage' is not of type '{0}'", VerifiesTargetVariableUsageType.Name));
+      }
+
+      VerificationResult result = VerificationResult.Valid;
+
+      AliasDeviceHandling.IAliasDeviceIO sourceIO, targetIO;
+      ISafetyHierarchyNode sourceNode, targetNode;
+      if (context.TryGetResolvedObjectsAndNodes(sourceAliasDeviceIOUsage, targetAliasDeviceIOUsage, out sourceIO, out sourceNode, out targetIO, out targetNode))
+      {
+        // The source must be both in InternalIOs and share a bit with SafeBoth. An internal
+        // standard source does not match here.
+        if (sourceIO.AliasDevice != null && targetIO.AliasDevice != null &&
+          sourceIO.AliasDevice is AliasDeviceHandling.SafetyAliasDevice &&
+          !(targetIO.AliasDevice is AliasDeviceHandling.SafetyAliasDevice) &&
+          (sourceIO.SafetyType & ProcessImageIOType.SafeBoth) != 0 &&
+          sourceIO.AliasDevice.CanHaveInternalIOs && sourceIO.AliasDevice.InternalIOs != null &&
+          sourceIO.AliasDevice.InternalIOs.Contains(sourceIO) &&
+          targetIO.AliasDevice.IOs.Contains(targetIO))
+        {
+          // This message names the source as a "safe I/O" to mark it apart from the messages of
+          // the other standard-target checks.
+          string errorMessage = string.Format("The I/O '{3}' of standard alias device '{4}.{5}' is directly connected to safe I/O '{6}' of alias device '{7}.{8}' by variable '{0}' of {1} '{2}'.",
+            context.VariableName,
+            context.VariableContainerTypeName,
+            context.VariableContainerName,
+            targetIO.Name,
+            targetIO.AliasDevice.GroupNode.Caption,
+            targetIO.AliasDevice.Name,
+            sourceIO.Name,
+            sourceIO.AliasDevice.GroupNode.Caption,
+            sourceIO.AliasDevice.Name);
+
+          context.ReportError(errorMessage, new object[] { sourceAliasDeviceIOUsage, sourceIO.AliasDevice, sourceIO, targetAliasDeviceIOUsage, targetIO.AliasDevice, targetIO });
+
+          // The result stays Valid when resolution fails or when the condition does not match.
+          result &= VerificationResult.Invalid;
+        }
+      }
+
+      return result;
+    }
+  }
+}
