@@ -6,15 +6,18 @@ using System.Runtime.InteropServices;
 namespace TCatSysManagerLib
 {
     /// <summary>
-    /// Embedded interop type: TypeIdentifier lets the runtime match it with the full interop
-    /// assembly by Guid, so the Guid, the base interface and the member order must stay exactly as
-    /// the COM vtable lays them out.
+    /// COM interop type bound by Guid, so the Guid, the base interface and the member order must
+    /// stay exactly as the COM vtable lays them out.
     /// </summary>
     [ComImport]
     [Guid("3B08AA03-3D86-4E68-BF72-CF9CF6F14B25")]
-    [TypeIdentifier]
     public interface ITcSysManager4 : ITcSysManager3
     {
+        [DispId(20)]
+        [return: MarshalAs(UnmanagedType.Interface)]
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        ITcTypeSystem GetTypeSystem();
+
         /// <summary>
         /// Calls go through the vtable slot, not the DispId, so this member has to stay in this
         /// position after the inherited ones.
@@ -31,7 +34,6 @@ namespace TCatSysManagerLib
     /// </summary>
     [ComImport]
     [Guid("D9396AC5-4A75-479D-8080-C33C8D4E99DC")]
-    [TypeIdentifier]
     public interface ITcSmTreeItem9 : ITcSmTreeItem8
     {
         /// <summary>
@@ -370,7 +372,6 @@ namespace TCatSysManagerLib
     /// </summary>
     [ComImport]
     [Guid("70E409DE-DF1F-42B9-9B25-12422919BC38")]
-    [TypeIdentifier]
     public interface ITcTreeItemCollection : IEnumerable
     {
         [DispId(1)]
@@ -406,7 +407,6 @@ namespace TCatSysManagerLib
 
     [ComImport]
     [Guid("FD56539D-C78A-4A22-9A69-1A7BA9E59E19")]
-    [TypeIdentifier]
     public interface ITcTypeSystem : IEnumerable
     {
         [MethodImpl(MethodImplOptions.InternalCall)]
@@ -460,7 +460,6 @@ namespace TCatSysManagerLib
     /// </summary>
     [ComImport]
     [Guid("B7C53A73-875B-4694-A465-31945EAE9998")]
-    [TypeIdentifier]
     public interface ITcTypeSystem2 : ITcTypeSystem
     {
         [MethodImpl(MethodImplOptions.InternalCall)]
@@ -526,7 +525,6 @@ namespace TCatSysManagerLib
     /// Member values follow declaration order: PV_NONE 0, PV_ALL 1, PV_SELECTED 2.
     /// </summary>
     [Guid("003E5E39-CD99-4405-B7E5-E57B08FE8CD0")]
-    [TypeIdentifier("3C49D6C3-93DC-11D0-B162-00A0248C244B", "TCatSysManagerLib.TCPV_PARA_VALUES")]
     public enum TCPV_PARA_VALUES
     {
         PV_NONE,
@@ -534,7 +532,6 @@ namespace TCatSysManagerLib
         PV_SELECTED
     }
 
-    [TypeIdentifier("3C49D6C3-93DC-11D0-B162-00A0248C244B", "TCatSysManagerLib.TCSYSMANAGERHRESULTS")]
     public enum TCSYSMANAGERHRESULTS
     {
         /// <summary>
@@ -553,7 +550,6 @@ namespace TCatSysManagerLib
         TSM_E_INVALIDVINFO
     }
 
-    [TypeIdentifier("3C49D6C3-93DC-11D0-B162-00A0248C244B", "TCatSysManagerLib.TCARCHIVE_IMPORTMODE")]
     public enum TCARCHIVE_IMPORTMODE
     {
         /// <summary>

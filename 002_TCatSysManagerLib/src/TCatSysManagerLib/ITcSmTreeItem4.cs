@@ -7,13 +7,11 @@ namespace TCatSysManagerLib
 {
   /// <summary>
   /// COM-imported interface matched to the native type by its GUID, so the GUID must not change.
-  /// TypeIdentifier lets this local copy stand in for the type library's interface under type
-  /// equivalence. Members are redeclared from the base chain because a COM vtable is laid out in
+  /// Members are redeclared from the base chain because a COM vtable is laid out in
   /// declaration order, and moving or dropping one shifts every later slot.
   /// </summary>
   [ComImport]
   [Guid("78CC4030-82E4-4D5B-A6CE-7EDB53D897E4")]
-  [TypeIdentifier]
   public interface ITcSmTreeItem4 : ITcSmTreeItem3
   {
     /// <summary>

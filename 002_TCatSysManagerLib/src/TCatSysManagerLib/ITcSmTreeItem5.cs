@@ -11,7 +11,6 @@ namespace TCatSysManagerLib
   /// </summary>
   [ComImport]
   [Guid("54A66FEE-32BC-40B4-90B2-FCE34EF9C941")]
-  [TypeIdentifier]
   public interface ITcSmTreeItem5 : ITcSmTreeItem4
   {
     /// <summary>

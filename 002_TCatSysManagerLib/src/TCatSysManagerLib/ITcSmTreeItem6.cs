@@ -7,11 +7,10 @@ namespace TCatSysManagerLib
     using System.Runtime.InteropServices;
 
     /// <summary>
-    /// COM interop view of a configuration tree item; [ComImport] with [TypeIdentifier] lets the
-    /// runtime treat this local copy as equivalent to other declarations carrying the same GUID, so
-    /// the GUID must not change.
+    /// COM interop view of a configuration tree item; [ComImport] binds it by its GUID, so the
+    /// GUID must not change.
     /// </summary>
-    [ComImport, Guid("33316A3B-AF99-4AF0-893A-D665D23A11BC"), TypeIdentifier]
+    [ComImport, Guid("33316A3B-AF99-4AF0-893A-D665D23A11BC")]
     public interface ITcSmTreeItem6 : ITcSmTreeItem5
     {
         /// <summary>

@@ -7,10 +7,9 @@ namespace TCatSysManagerLib
     using System.Runtime.InteropServices;
 
     /// <summary>
-    /// Extends ITcSmTreeItem6 and must keep its GUID; [TypeIdentifier] makes equivalence depend on
-    /// that GUID.
+    /// Extends ITcSmTreeItem6 and must keep its GUID.
     /// </summary>
-    [ComImport, TypeIdentifier, Guid("7FD2809C-C485-4DC9-9DFA-B2DC8A70D002")]
+    [ComImport, Guid("7FD2809C-C485-4DC9-9DFA-B2DC8A70D002")]
     public interface ITcSmTreeItem7 : ITcSmTreeItem6
     {
         /// <summary>

@@ -1,0 +1,20 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
+
+namespace TCatSysManagerLib
+{
+    /// <summary>
+    /// There is no InterfaceType attribute here, so the default COM interface kind applies, unlike
+    /// the other declarations, which are IUnknown.
+    /// </summary>
+    [ComImport]
+    [Guid("2DC71697-BC29-4DB5-93E8-A63F54D252FD")]
+    public interface ITcRemoteManager
+    {
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        [DispId(4)]
+        [return: MarshalAs(UnmanagedType.BStr)]
+        string GetComponentVersion([In] [MarshalAs(UnmanagedType.BStr)] string bstrComponent);
+    }
+}
