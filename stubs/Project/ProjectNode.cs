@@ -1,0 +1,685 @@
+// Stand-in for Microsoft.VisualStudio.Project.ProjectNode of the managed project framework: the
+// root of the node tree, kept in an MSBuild project file through Microsoft.Build (load, save,
+// properties, items, project extensions), with the item id map, dirty state and hierarchy events.
+// Build, source control and shell windows are not driven from here.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.InteropServices;
+using Microsoft.Build.Construction;
+using Microsoft.VisualStudio;
+using Microsoft.VisualStudio.OLE.Interop;
+using Microsoft.VisualStudio.Shell;
+using Microsoft.VisualStudio.Shell.Interop;
+using MSBuild = Microsoft.Build.Evaluation;
+using IServiceProvider = System.IServiceProvider;
+
+namespace Microsoft.VisualStudio.Project
+{
+    public abstract class ProjectNode : HierarchyNode, IVsUIHierarchy
+    {
+        /// <summary>Which events the tree raises while it changes.</summary>
+        [Flags]
+        public enum EventTriggering
+        {
+            TriggerAll = 0,
+            DoNotTriggerHierarchyEvents = 1,
+            DoNotTriggerTrackerEvents = 2
+        }
+
+        public delegate MemoryStream GetProjectMemoryStream();
+
+        private readonly EventSinkCollection itemIdMap = new EventSinkCollection();
+        private readonly EventSinkCollection hierarchyEventSinks = new EventSinkCollection();
+        private MSBuild.ProjectCollection buildEngine;
+        private MSBuild.Project buildProject;
+        private string filename;
+        private bool isDirty;
+        private bool isNewProject;
+        private bool isClosed;
+        private IServiceProvider site;
+        private ImageHandler imageHandler;
+        private ConfigProvider configProvider;
+        private Url baseUri;
+        private readonly Dictionary<string, string> propertiesCache = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+
+        protected ProjectNode()
+        {
+            ProjectMgr = this;
+            ID = VSConstants.VSITEMID_ROOT;
+            CanProjectDeleteItems = true;
+            buildEngine = MSBuild.ProjectCollection.GlobalProjectCollection;
+        }
+
+        public event EventHandler<ProjectPropertyChangedArgs> OnProjectPropertyChanged;
+
+        internal EventSinkCollection ItemIdMap => itemIdMap;
+        public MSBuild.ProjectCollection BuildEngine { get { return buildEngine; } set { buildEngine = value; } }
+        public MSBuild.Project BuildProject { get { return buildProject; } protected set { buildProject = value; } }
+        public IServiceProvider Site => site;
+        public bool IsClosed => isClosed;
+        public bool CanProjectDeleteItems { get; protected set; }
+        public bool CanFileNodesHaveChilds { get; protected set; }
+        public bool IsNewProject => isNewProject;
+        public EventTriggering EventTriggeringFlag { get; set; }
+        public abstract Guid ProjectGuid { get; }
+        public virtual string ProjectType => GetType().Name;
+        public bool IsProjectFileDirty => isDirty || (buildProject != null && buildProject.Xml.HasUnsavedChanges);
+        public string FileName => filename;
+        public string ProjectFile => Path.GetFileName(filename);
+        public string ProjectFolder => Path.GetDirectoryName(filename);
+        public Url BaseURI
+        {
+            get
+            {
+                if (baseUri == null && buildProject != null)
+                {
+                    string path = Path.GetDirectoryName(buildProject.FullPath);
+                    if (!path.EndsWith(Path.DirectorySeparatorChar.ToString())) path += Path.DirectorySeparatorChar;
+                    baseUri = new Url(path);
+                }
+                return baseUri;
+            }
+        }
+
+        public ImageHandler ImageHandler
+        {
+            get
+            {
+                if (imageHandler == null) imageHandler = new ImageHandler();
+                return imageHandler;
+            }
+        }
+
+        public ConfigProvider ConfigProvider
+        {
+            get
+            {
+                if (configProvider == null) configProvider = CreateConfigProvider();
+                return configProvider;
+            }
+        }
+
+        protected virtual ConfigProvider CreateConfigProvider() => new ConfigProvider(this);
+
+        public override string Url => GetMkDocument();
+        public override string Caption
+        {
+            get
+            {
+                string name = buildProject != null ? buildProject.GetPropertyValue(ProjectFileConstants.Name) : null;
+                return string.IsNullOrEmpty(name) ? Path.GetFileNameWithoutExtension(filename) : name;
+            }
+        }
+        public override Guid ItemTypeGuid => ProjectGuid;
+        public override string GetMkDocument() => filename;
+        public override int MenuCommandId => VsMenus.IDM_VS_CTXT_PROJNODE;
+
+        /// <summary>Finds a node by its item id.</summary>
+        public HierarchyNode NodeFromItemId(uint itemId)
+        {
+            if (itemId == VSConstants.VSITEMID_ROOT) return this;
+            if (itemId == VSConstants.VSITEMID_NIL || itemId == VSConstants.VSITEMID_SELECTION) return null;
+            return itemIdMap[itemId] as HierarchyNode;
+        }
+
+        #region site
+        public virtual int SetSite(Microsoft.VisualStudio.OLE.Interop.IServiceProvider site)
+        {
+            this.site = site == null ? null : new ServiceProvider(site);
+            return VSConstants.S_OK;
+        }
+
+        /// <summary>Sites the project on a managed service provider (a host without the shell).</summary>
+        public void SetSite(IServiceProvider serviceProvider)
+        {
+            site = serviceProvider;
+        }
+
+        public new object GetService(Type serviceType) => site?.GetService(serviceType);
+        #endregion
+
+        #region load / save
+        /// <summary>
+        /// Opens the project: with CPF_CLONEFILE the template file is copied to location\name first.
+        /// Reads the MSBuild file and builds the node tree from its items.
+        /// </summary>
+        public virtual void Load(string fileName, string location, string name, uint flags, ref Guid iidProject, out int canceled)
+        {
+            canceled = 0;
+            string target = fileName;
+            if ((flags & (uint)__VSCREATEPROJFLAGS.CPF_CLONEFILE) != 0)
+            {
+                string ext = Path.GetExtension(fileName);
+                target = Path.Combine(location, name);
+                if (!string.Equals(Path.GetExtension(target), ext, StringComparison.OrdinalIgnoreCase)) target += ext;
+                Directory.CreateDirectory(location);
+                File.Copy(fileName, target, true);
+                isNewProject = true;
+            }
+            filename = Path.GetFullPath(target);
+            baseUri = null;
+            buildProject = ReadProjectFile(filename);
+            SetProjectProperty(ProjectFileConstants.Name, isNewProject ? Path.GetFileNameWithoutExtension(name) : Caption, false);
+            ProcessReferences();
+            ProcessFiles();
+            ProcessFolders();
+            isDirty = isNewProject;
+            if (isNewProject) Save(filename, 1, 0);
+        }
+
+        protected virtual MSBuild.Project ReadProjectFile(string path)
+        {
+            MSBuild.Project loaded = buildEngine.GetLoadedProjects(path).GetEnumerator() is var e && e.MoveNext() ? e.Current : null;
+            if (loaded != null) buildEngine.UnloadProject(loaded);
+            return new MSBuild.Project(path, null, null, buildEngine);
+        }
+
+        /// <summary>Reads the project file again and rebuilds the tree.</summary>
+        protected virtual void Reload()
+        {
+            for (HierarchyNode child = FirstChild; child != null;)
+            {
+                HierarchyNode next = child.NextSibling;
+                itemIdMap.Remove(child);
+                child = next;
+            }
+            FirstChild = LastChild = null;
+            buildProject = ReadProjectFile(filename);
+            propertiesCache.Clear();
+            ProcessReferences();
+            ProcessFiles();
+            ProcessFolders();
+            isDirty = false;
+            RaiseItemsAppended(this);
+        }
+
+        /// <summary>Reloads from a project file held in memory; the file on disk is left as it is.</summary>
+        protected virtual void Reload(GetProjectMemoryStream delGetProjectMemoryStream)
+        {
+            if (delGetProjectMemoryStream == null)
+            {
+                Reload();
+                return;
+            }
+            using (MemoryStream stream = delGetProjectMemoryStream())
+            using (System.Xml.XmlReader reader = System.Xml.XmlReader.Create(stream))
+            {
+                ProjectRootElement xml = ProjectRootElement.Create(reader, buildEngine);
+                xml.FullPath = filename;
+                for (HierarchyNode child = FirstChild; child != null; child = child.NextSibling) itemIdMap.Remove(child);
+                FirstChild = LastChild = null;
+                buildProject = new MSBuild.Project(xml, null, null, buildEngine);
+            }
+            propertiesCache.Clear();
+            ProcessReferences();
+            ProcessFiles();
+            ProcessFolders();
+            RaiseItemsAppended(this);
+        }
+
+        /// <summary>The project file as it stands in memory.</summary>
+        public MemoryStream SetProjectMemoryStream()
+        {
+            MemoryStream stream = new MemoryStream();
+            buildProject.Xml.Save(new StreamWriter(stream));
+            stream.Position = 0;
+            return stream;
+        }
+
+        public virtual int Save(string fileToBeSaved, int remember, uint formatIndex)
+        {
+            string target = string.IsNullOrEmpty(fileToBeSaved) ? filename : fileToBeSaved;
+            buildProject.Save(target);
+            if (remember != 0 && !NativeMethods.IsSamePath(target, filename))
+            {
+                filename = target;
+                baseUri = null;
+            }
+            isDirty = false;
+            return VSConstants.S_OK;
+        }
+
+        public virtual int IsDirty(out int isDirty)
+        {
+            isDirty = IsProjectFileDirty ? 1 : 0;
+            return VSConstants.S_OK;
+        }
+
+        public void SetProjectFileDirty(bool value)
+        {
+            isDirty = value;
+        }
+
+        public void ReEvaluateProjectFile()
+        {
+            buildProject?.ReevaluateIfNecessary();
+        }
+
+        public virtual bool QueryEditProjectFile(bool suppressUI) => true;
+
+        public virtual int InitializeForOuter(string filename, string location, string name, uint flags, ref Guid iid, out IntPtr projectPointer, out int canceled)
+        {
+            Load(filename, location, name, flags, ref iid, out canceled);
+            projectPointer = IntPtr.Zero;
+            return VSConstants.S_OK;
+        }
+
+        public virtual int Close()
+        {
+            isClosed = true;
+            Dispose(true);
+            return VSConstants.S_OK;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (buildProject != null)
+            {
+                buildEngine.UnloadProject(buildProject);
+                buildProject = null;
+            }
+            base.Dispose(disposing);
+        }
+        #endregion
+
+        #region properties
+        public virtual string GetProjectProperty(string propertyName) => GetProjectProperty(propertyName, true);
+
+        public virtual string GetProjectProperty(string propertyName, bool resetCache)
+        {
+            if (buildProject == null) return null;
+            MSBuild.ProjectProperty property = buildProject.GetProperty(propertyName);
+            return property == null ? null : property.EvaluatedValue;
+        }
+
+        public virtual void SetProjectProperty(string propertyName, string propertyValue)
+        {
+            SetProjectProperty(propertyName, propertyValue, true);
+        }
+
+        private void SetProjectProperty(string propertyName, string propertyValue, bool raise)
+        {
+            if (propertyValue == null) propertyValue = string.Empty;
+            string oldValue = GetProjectProperty(propertyName);
+            if (oldValue == null && propertyValue.Length == 0) return;
+            if (oldValue == propertyValue) return;
+            buildProject.SetProperty(propertyName, propertyValue);
+            if (!raise) return;
+            SetProjectFileDirty(true);
+            RaiseProjectPropertyChanged(oldValue, propertyValue);
+        }
+
+        protected void RaiseProjectPropertyChanged(string oldValue, string newValue)
+        {
+            OnProjectPropertyChanged?.Invoke(this, new ProjectPropertyChangedArgs(oldValue, newValue));
+        }
+
+        public ProjectExtensionsElement GetProjectExtensions()
+        {
+            foreach (Microsoft.Build.Construction.ProjectElement child in buildProject.Xml.Children)
+                if (child is ProjectExtensionsElement ext) return ext;
+            return null;
+        }
+
+        /// <summary>Writes the inner XML of one element in the ProjectExtensions section.</summary>
+        public void SetProjectExtensions(string id, string xmlText)
+        {
+            ProjectExtensionsElement ext = GetProjectExtensions();
+            if (ext == null)
+            {
+                ext = buildProject.Xml.CreateProjectExtensionsElement();
+                buildProject.Xml.AppendChild(ext);
+            }
+            if (ext[id] == xmlText) return;
+            ext[id] = xmlText;
+            SetProjectFileDirty(true);
+        }
+        #endregion
+
+        #region node tree from the project file
+        public virtual FileNode CreateFileNode(ProjectElement item) => new FileNode(this, item);
+        public virtual DependentFileNode CreateDependentFileNode(ProjectElement item) => new DependentFileNode(this, item);
+        public virtual FolderNode CreateFolderNode(string path) => CreateFolderNode(path, new ProjectElement(this, null, true));
+        protected virtual FolderNode CreateFolderNode(string path, ProjectElement element) => new FolderNode(this, path, element);
+        protected virtual ReferenceContainerNode CreateReferenceContainerNode() => null;
+
+        protected virtual void ProcessReferences()
+        {
+            ReferenceContainerNode container = CreateReferenceContainerNode();
+            if (container == null) return;
+            AddChild(container);
+            container.LoadReferencesFromBuildProject(buildProject);
+        }
+
+        protected virtual bool IsItemTypeFileType(string type)
+            => type == ProjectFileConstants.Compile || type == ProjectFileConstants.Content || type == ProjectFileConstants.None
+               || type == ProjectFileConstants.EmbeddedResource || type == ProjectFileConstants.Page;
+
+        /// <summary>Creates the file nodes of the items; dependent files go under their parent.</summary>
+        protected virtual void ProcessFiles()
+        {
+            List<MSBuild.ProjectItem> dependents = new List<MSBuild.ProjectItem>();
+            foreach (MSBuild.ProjectItem item in new List<MSBuild.ProjectItem>(buildProject.Items))
+            {
+                if (!IsItemTypeFileType(item.ItemType) || item.IsImported) continue;
+                if (!string.IsNullOrEmpty(item.GetMetadataValue(ProjectFileConstants.DependentUpon)))
+                {
+                    dependents.Add(item);
+                    continue;
+                }
+                AddIndependentFileNode(item);
+            }
+            foreach (MSBuild.ProjectItem item in dependents)
+            {
+                string parentInclude = item.GetMetadataValue(ProjectFileConstants.DependentUpon);
+                string dir = Path.GetDirectoryName(item.EvaluatedInclude);
+                HierarchyNode parent = FindChild(Path.Combine(ProjectFolder, dir, parentInclude));
+                if (parent == null) parent = FindChild(Path.Combine(ProjectFolder, parentInclude));
+                if (parent == null)
+                {
+                    AddIndependentFileNode(item);
+                    continue;
+                }
+                DependentFileNode node = CreateDependentFileNode(new ProjectElement(this, item, false));
+                parent.AddChild(node);
+            }
+        }
+
+        private HierarchyNode AddIndependentFileNode(MSBuild.ProjectItem item)
+        {
+            HierarchyNode parent = GetItemParentNode(item.EvaluatedInclude);
+            FileNode node = CreateFileNode(new ProjectElement(this, item, false));
+            parent.AddChild(node);
+            return node;
+        }
+
+        /// <summary>The folder node that holds an include, creating the folders on the way.</summary>
+        protected HierarchyNode GetItemParentNode(string include)
+        {
+            string dir = Path.GetDirectoryName(include);
+            return string.IsNullOrEmpty(dir) ? (HierarchyNode)this : CreateFolderNodes(dir);
+        }
+
+        protected virtual void ProcessFolders()
+        {
+            foreach (MSBuild.ProjectItem folder in new List<MSBuild.ProjectItem>(buildProject.GetItems(ProjectFileConstants.Folder)))
+            {
+                string path = folder.EvaluatedInclude;
+                HierarchyNode node = VerifySubFolderExists(path.TrimEnd('\\', '/'), GetItemParentNode(path.TrimEnd('\\', '/')));
+                if (node.ItemNode != null && node.ItemNode.IsVirtual)
+                    node.ItemNode = new ProjectElement(this, folder, false);
+            }
+        }
+
+        /// <summary>Creates (or finds) the folder nodes of a relative path, one per path part.</summary>
+        public virtual HierarchyNode CreateFolderNodes(string path)
+        {
+            if (string.IsNullOrEmpty(path)) throw new ArgumentNullException(nameof(path));
+            string[] parts = path.Split(new[] { '\\', '/' }, StringSplitOptions.RemoveEmptyEntries);
+            HierarchyNode current = this;
+            string soFar = string.Empty;
+            foreach (string part in parts)
+            {
+                soFar = soFar.Length == 0 ? part : Path.Combine(soFar, part);
+                current = VerifySubFolderExists(soFar, current);
+            }
+            return current;
+        }
+
+        protected virtual FolderNode VerifySubFolderExists(string path, HierarchyNode parent)
+        {
+            string full = Path.Combine(ProjectFolder, path);
+            for (HierarchyNode child = parent.FirstChild; child != null; child = child.NextSibling)
+            {
+                if (child is FolderNode folder && NativeMethods.IsSamePath(folder.Url.TrimEnd('\\', '/'), full.TrimEnd('\\', '/')))
+                    return folder;
+            }
+            FolderNode created = CreateFolderNode(path);
+            parent.AddChild(created);
+            return created;
+        }
+
+        /// <summary>Adds a Folder item for an empty folder.</summary>
+        public virtual ProjectElement AddFolderToMsBuild(string folder)
+        {
+            string relative = PackageUtilities.MakeRelativeIfRooted(folder, BaseURI);
+            if (!relative.EndsWith("\\")) relative += "\\";
+            return new ProjectElement(this, relative, ProjectFileConstants.Folder);
+        }
+
+        public virtual ProjectElement AddFileToMsBuild(string file)
+        {
+            string relative = PackageUtilities.MakeRelativeIfRooted(file, BaseURI);
+            return new ProjectElement(this, relative, ProjectFileConstants.None);
+        }
+
+        /// <summary>Adds a file node for a file that is already in the project folder.</summary>
+        public virtual HierarchyNode AddNewFileNodeToHierarchy(HierarchyNode parentNode, string fileName)
+        {
+            HierarchyNode existing = FindChild(fileName);
+            if (existing != null) return existing;
+            FileNode child = CreateFileNode(AddFileToMsBuild(fileName));
+            parentNode.AddChild(child);
+            SetProjectFileDirty(true);
+            return child;
+        }
+
+        public virtual void AddFileFromTemplate(string source, string target)
+        {
+            File.Copy(source, target, true);
+        }
+
+        /// <summary>
+        /// Adds items under a node: CLONEFILE copies the template files[0] as itemName, OPENFILE adds
+        /// existing files (copied into the folder when they lie outside it).
+        /// </summary>
+        public virtual int AddItem(uint itemIdLoc, VSADDITEMOPERATION op, string itemName, uint filesToOpen, string[] files, IntPtr dlgOwner, VSADDRESULT[] result)
+        {
+            HierarchyNode parent = NodeFromItemId(itemIdLoc);
+            if (parent == null) return VSConstants.E_INVALIDARG;
+            string dir = parent is ProjectNode ? ProjectFolder : Path.GetDirectoryName(parent.GetMkDocument().TrimEnd('\\', '/') + Path.DirectorySeparatorChar);
+            if (parent is FolderNode) dir = parent.Url.TrimEnd('\\', '/');
+            Directory.CreateDirectory(dir);
+            for (int i = 0; i < filesToOpen; i++)
+            {
+                string target;
+                if (op == VSADDITEMOPERATION.VSADDITEMOP_CLONEFILE)
+                {
+                    target = Path.Combine(dir, itemName ?? Path.GetFileName(files[i]));
+                    AddFileFromTemplate(files[i], target);
+                }
+                else
+                {
+                    target = files[i];
+                    if (!NativeMethods.IsSamePath(Path.GetDirectoryName(Path.GetFullPath(target)), dir))
+                    {
+                        string copy = Path.Combine(dir, Path.GetFileName(target));
+                        File.Copy(target, copy, true);
+                        target = copy;
+                    }
+                }
+                AddNewFileNodeToHierarchy(parent, target);
+            }
+            if (result != null && result.Length > 0) result[0] = VSADDRESULT.ADDRESULT_Success;
+            return VSConstants.S_OK;
+        }
+
+        public virtual VSADDRESULT RunWizard(HierarchyNode parentNode, string itemName, string wizardToRun, IntPtr dlgOwner)
+            => VSADDRESULT.ADDRESULT_Cancel;
+
+        public virtual int GenerateUniqueItemName(uint itemIdLoc, string ext, string suggestedRoot, out string itemName)
+        {
+            HierarchyNode parent = NodeFromItemId(itemIdLoc);
+            string dir = parent is FolderNode ? parent.Url : ProjectFolder;
+            string root = string.IsNullOrEmpty(suggestedRoot) ? "Item" : suggestedRoot;
+            for (int i = 1; ; i++)
+            {
+                itemName = root + i + ext;
+                if (!File.Exists(Path.Combine(dir, itemName)) && FindChild(Path.Combine(dir, itemName)) == null)
+                    return VSConstants.S_OK;
+            }
+        }
+
+        /// <summary>Ordering of sibling nodes: sort priority, then caption.</summary>
+        protected internal virtual int CompareNodes(HierarchyNode node1, HierarchyNode node2)
+        {
+            if (node1.SortPriority == node2.SortPriority)
+                return string.Compare(node2.Caption, node1.Caption, StringComparison.CurrentCultureIgnoreCase);
+            return node2.SortPriority - node1.SortPriority;
+        }
+        #endregion
+
+        #region clipboard / selection
+        protected virtual int PasteFromClipboard(HierarchyNode targetNode) => VSConstants.S_OK;
+        public virtual DropDataType ProcessSelectionDataObject(IDataObject dataObject, HierarchyNode targetNode, DropEffect dropEffect) => DropDataType.None;
+        public virtual void RenameProjectFile(string newFile) { }
+        #endregion
+
+        #region property pages / configurations
+        protected virtual Guid[] GetConfigurationIndependentPropertyPages() => new Guid[0];
+        protected virtual Guid[] GetConfigurationDependentPropertyPages() => new Guid[0];
+        protected virtual Guid[] GetPriorityProjectDesignerPages() => new Guid[0];
+        public virtual void SetConfiguration(string config) { }
+        public virtual int UpgradeProject(uint grfUpgradeFlags) => VSConstants.S_OK;
+        #endregion
+
+
+        #region IVsUIHierarchy: the shell's view of the node tree
+        public virtual int GetCfgProvider(out IVsCfgProvider p)
+        {
+            p = ConfigProvider;
+            return VSConstants.S_OK;
+        }
+
+        int IVsHierarchy.GetSite(out Microsoft.VisualStudio.OLE.Interop.IServiceProvider sp)
+        {
+            sp = site == null ? null : site.GetService(typeof(Microsoft.VisualStudio.OLE.Interop.IServiceProvider)) as Microsoft.VisualStudio.OLE.Interop.IServiceProvider;
+            return VSConstants.S_OK;
+        }
+
+        int IVsHierarchy.QueryClose(out int pfCanClose) { pfCanClose = 1; return VSConstants.S_OK; }
+
+        int IVsHierarchy.GetGuidProperty(uint itemid, int propid, out Guid pguid)
+        {
+            HierarchyNode node = NodeFromItemId(itemid);
+            if (node == null) { pguid = Guid.Empty; return VSConstants.E_INVALIDARG; }
+            return node.GetGuidProperty(propid, out pguid);
+        }
+
+        int IVsHierarchy.SetGuidProperty(uint itemid, int propid, ref Guid rguid)
+        {
+            HierarchyNode node = NodeFromItemId(itemid);
+            return node == null ? VSConstants.E_INVALIDARG : node.SetGuidProperty(propid, ref rguid);
+        }
+
+        int IVsHierarchy.GetProperty(uint itemid, int propid, out object pvar)
+        {
+            HierarchyNode node = NodeFromItemId(itemid);
+            pvar = node?.GetProperty(propid);
+            return pvar == null ? VSConstants.DISP_E_MEMBERNOTFOUND : VSConstants.S_OK;
+        }
+
+        int IVsHierarchy.SetProperty(uint itemid, int propid, object var)
+        {
+            HierarchyNode node = NodeFromItemId(itemid);
+            return node == null ? VSConstants.E_INVALIDARG : node.SetProperty(propid, var);
+        }
+
+        int IVsHierarchy.GetNestedHierarchy(uint itemid, ref Guid iidHierarchyNested, out IntPtr ppHierarchyNested, out uint pitemidNested)
+        {
+            ppHierarchyNested = IntPtr.Zero;
+            pitemidNested = VSConstants.VSITEMID_NIL;
+            return VSConstants.E_FAIL;
+        }
+
+        int IVsHierarchy.GetCanonicalName(uint itemid, out string pbstrName)
+        {
+            HierarchyNode node = NodeFromItemId(itemid);
+            pbstrName = node?.GetMkDocument();
+            return node == null ? VSConstants.E_INVALIDARG : VSConstants.S_OK;
+        }
+
+        int IVsHierarchy.ParseCanonicalName(string pszName, out uint pitemid)
+        {
+            HierarchyNode node = NativeMethods.IsSamePath(pszName, filename) ? this : FindChild(pszName);
+            pitemid = node == null ? VSConstants.VSITEMID_NIL : node.ID;
+            return node == null ? VSConstants.E_FAIL : VSConstants.S_OK;
+        }
+
+        int IVsHierarchy.Unused0() => VSConstants.E_NOTIMPL;
+        int IVsHierarchy.Unused1() => VSConstants.E_NOTIMPL;
+        int IVsHierarchy.Unused2() => VSConstants.E_NOTIMPL;
+        int IVsHierarchy.Unused3() => VSConstants.E_NOTIMPL;
+        int IVsHierarchy.Unused4() => VSConstants.E_NOTIMPL;
+        int IVsUIHierarchy.GetSite(out Microsoft.VisualStudio.OLE.Interop.IServiceProvider sp) => ((IVsHierarchy)this).GetSite(out sp);
+        int IVsUIHierarchy.QueryClose(out int pfCanClose) => ((IVsHierarchy)this).QueryClose(out pfCanClose);
+        int IVsUIHierarchy.GetGuidProperty(uint itemid, int propid, out Guid pguid) => ((IVsHierarchy)this).GetGuidProperty(itemid, propid, out pguid);
+        int IVsUIHierarchy.SetGuidProperty(uint itemid, int propid, ref Guid rguid) => ((IVsHierarchy)this).SetGuidProperty(itemid, propid, ref rguid);
+        int IVsUIHierarchy.GetProperty(uint itemid, int propid, out object pvar) => ((IVsHierarchy)this).GetProperty(itemid, propid, out pvar);
+        int IVsUIHierarchy.SetProperty(uint itemid, int propid, object var) => ((IVsHierarchy)this).SetProperty(itemid, propid, var);
+        int IVsUIHierarchy.GetNestedHierarchy(uint itemid, ref Guid iid, out IntPtr pp, out uint nested) => ((IVsHierarchy)this).GetNestedHierarchy(itemid, ref iid, out pp, out nested);
+        int IVsUIHierarchy.GetCanonicalName(uint itemid, out string name) => ((IVsHierarchy)this).GetCanonicalName(itemid, out name);
+        int IVsUIHierarchy.ParseCanonicalName(string name, out uint itemid) => ((IVsHierarchy)this).ParseCanonicalName(name, out itemid);
+        int IVsUIHierarchy.Unused0() => VSConstants.E_NOTIMPL;
+        int IVsUIHierarchy.Unused1() => VSConstants.E_NOTIMPL;
+        int IVsUIHierarchy.Unused2() => VSConstants.E_NOTIMPL;
+        int IVsUIHierarchy.Unused3() => VSConstants.E_NOTIMPL;
+        int IVsUIHierarchy.Unused4() => VSConstants.E_NOTIMPL;
+
+        int IVsUIHierarchy.QueryStatusCommand(uint itemid, ref Guid pguidCmdGroup, uint cCmds, OLECMD[] prgCmds, IntPtr pCmdText)
+        {
+            HierarchyNode node = NodeFromItemId(itemid);
+            return node == null ? VSConstants.E_INVALIDARG : node.QueryStatus(ref pguidCmdGroup, cCmds, prgCmds, pCmdText);
+        }
+
+        int IVsUIHierarchy.ExecCommand(uint itemid, ref Guid pguidCmdGroup, uint nCmdID, uint nCmdexecopt, IntPtr pvaIn, IntPtr pvaOut)
+        {
+            HierarchyNode node = NodeFromItemId(itemid);
+            return node == null ? VSConstants.E_INVALIDARG : node.ExecCommand(pguidCmdGroup, nCmdID, nCmdexecopt, pvaIn, pvaOut);
+        }
+        #endregion
+
+        #region hierarchy events
+        public int AdviseHierarchyEvents(IVsHierarchyEvents eventSink, out uint cookie)
+        {
+            cookie = hierarchyEventSinks.Add(eventSink) + 1;
+            return VSConstants.S_OK;
+        }
+
+        public int UnadviseHierarchyEvents(uint cookie)
+        {
+            hierarchyEventSinks.RemoveAt(cookie - 1);
+            return VSConstants.S_OK;
+        }
+
+        private bool HierarchyEventsOn => (EventTriggeringFlag & EventTriggering.DoNotTriggerHierarchyEvents) == 0;
+
+        internal void RaiseItemAdded(HierarchyNode parent, HierarchyNode child)
+        {
+            if (!HierarchyEventsOn) return;
+            HierarchyNode prev = child.PreviousSibling;
+            uint prevId = prev != null ? prev.ID : VSConstants.VSITEMID_NIL;
+            foreach (IVsHierarchyEvents sink in hierarchyEventSinks) sink.OnItemAdded(parent.ID, prevId, child.ID);
+        }
+
+        internal void RaiseItemDeleted(HierarchyNode node)
+        {
+            if (!HierarchyEventsOn) return;
+            foreach (IVsHierarchyEvents sink in hierarchyEventSinks) sink.OnItemDeleted(node.ID);
+        }
+
+        internal void RaiseItemsAppended(HierarchyNode parent)
+        {
+            if (!HierarchyEventsOn) return;
+            foreach (IVsHierarchyEvents sink in hierarchyEventSinks) sink.OnItemsAppended(parent.ID);
+        }
+
+        internal void RaisePropertyChanged(HierarchyNode node, int propid)
+        {
+            if (!HierarchyEventsOn) return;
+            foreach (IVsHierarchyEvents sink in hierarchyEventSinks) sink.OnPropertyChanged(node.ID, propid, 0);
+        }
+        #endregion
+    }
+}
