@@ -8,6 +8,8 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific
     using Microsoft.VisualStudio.Project;
     using System.Windows;
     using System.Windows.Forms;
+    using DialogResult = System.Windows.Forms.DialogResult;
+    using Utilities = Microsoft.VisualStudio.Project.Utilities;
 
     /// <summary>
     /// Shows WPF windows and WinForms forms modally, owned by the IDE's dialog owner window. Under

@@ -53,7 +53,7 @@ namespace Microsoft.VisualStudio.Project
         public bool HasDesigner { get { return hasDesigner; } set { hasDesigner = value; } }
         public bool IsDisposed => isDisposed;
         public virtual bool IsNonMemberItem => false;
-        public virtual bool IsVisible => true;
+        public bool IsHidden { get; set; }
         public virtual string VirtualNodeName => string.Empty;
         public virtual int SortPriority => 500;
         public virtual int MenuCommandId => VsMenus.IDM_VS_CTXT_NOCOMMANDS;
@@ -85,7 +85,7 @@ namespace Microsoft.VisualStudio.Project
             get
             {
                 HierarchyNode child = firstChild;
-                while (child != null && !child.IsVisible) child = child.nextSibling;
+                while (child != null && child.IsHidden) child = child.nextSibling;
                 return child;
             }
         }
@@ -95,7 +95,7 @@ namespace Microsoft.VisualStudio.Project
             get
             {
                 HierarchyNode sibling = nextSibling;
-                while (sibling != null && !sibling.IsVisible) sibling = sibling.nextSibling;
+                while (sibling != null && sibling.IsHidden) sibling = sibling.nextSibling;
                 return sibling;
             }
         }

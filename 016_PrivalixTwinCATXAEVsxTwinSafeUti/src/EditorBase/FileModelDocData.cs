@@ -412,7 +412,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.EditorBa
 		{
 			if (Guid.Empty == pguidCmdGroup)
 			{
-				return VSConstants.OLECMDERR_E_UNKNOWNGROUP;
+				return (int)Microsoft.VisualStudio.OLE.Interop.Constants.OLECMDERR_E_UNKNOWNGROUP;
 			}
 
 			if (prgCmds == null)
@@ -438,7 +438,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.EditorBa
 				}
 			}
 
-			return VSConstants.OLECMDERR_E_NOTSUPPORTED;
+			return (int)Microsoft.VisualStudio.OLE.Interop.Constants.OLECMDERR_E_NOTSUPPORTED;
 		}
 
 		/// <summary>
@@ -449,7 +449,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.EditorBa
 		{
 			if (Guid.Empty == pguidCmdGroup)
 			{
-				return VSConstants.OLECMDERR_E_UNKNOWNGROUP;
+				return (int)Microsoft.VisualStudio.OLE.Interop.Constants.OLECMDERR_E_UNKNOWNGROUP;
 			}
 
 			
@@ -466,7 +466,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.EditorBa
 				}
 			}
 
-			return VSConstants.OLECMDERR_E_NOTSUPPORTED;
+			return (int)Microsoft.VisualStudio.OLE.Interop.Constants.OLECMDERR_E_NOTSUPPORTED;
 		}
 		#endregion
 

@@ -95,7 +95,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.EditorBa
         {
             if (Guid.Empty == pguidCmdGroup)
             {
-                return VSConstants.OLECMDERR_E_UNKNOWNGROUP;
+                return (int)Microsoft.VisualStudio.OLE.Interop.Constants.OLECMDERR_E_UNKNOWNGROUP;
             }
 
             if (prgCmds == null)
@@ -122,14 +122,14 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.EditorBa
                 }
             }
 
-            return VSConstants.OLECMDERR_E_NOTSUPPORTED;
+            return (int)Microsoft.VisualStudio.OLE.Interop.Constants.OLECMDERR_E_NOTSUPPORTED;
         }
 
         public int Exec(ref Guid pguidCmdGroup, uint nCmdID, uint nCmdexecopt, IntPtr pvaIn, IntPtr pvaOut)
         {
             if (Guid.Empty == pguidCmdGroup)
             {
-                return VSConstants.OLECMDERR_E_UNKNOWNGROUP;
+                return (int)Microsoft.VisualStudio.OLE.Interop.Constants.OLECMDERR_E_UNKNOWNGROUP;
             }
 
             if (pguidCmdGroup == VSConstants.GUID_VSStandardCommandSet97)
@@ -148,7 +148,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.EditorBa
                 }
             }
 
-            return VSConstants.OLECMDERR_E_NOTSUPPORTED;
+            return (int)Microsoft.VisualStudio.OLE.Interop.Constants.OLECMDERR_E_NOTSUPPORTED;
         }
 
         /// <summary>

@@ -17,14 +17,12 @@ using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.TextManager.Interop;
 using ErrorTask = Microsoft.VisualStudio.Shell.ErrorTask;
-using Privalix.TwinCAT.XAE.Utilities;
 using IServiceProvider = System.IServiceProvider;
 using ServiceProvider = Microsoft.VisualStudio.Shell.ServiceProvider;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific;
 using VSOLEInterop = Microsoft.VisualStudio.OLE.Interop;
 using Microsoft.VisualStudio.OLE.Interop;
 using Microsoft.VisualStudio.Shell.Interop;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Commands;
 #endregion
 
 namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.ErrorListHandling {
@@ -107,7 +105,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.ErrorLis
             // changed while it is being enumerated.
             List<Microsoft.VisualStudio.Shell.ErrorTask> tasks = new List<Microsoft.VisualStudio.Shell.ErrorTask>();
             
-            foreach (Task task in _errorListProvider.Tasks) {
+            foreach (TaskListItem task in _errorListProvider.Tasks) {
                 GeneralErrorTask generalErrorTask = task as GeneralErrorTask;
 
                 // Only GeneralErrorTask entries carry a SubCat. The match is an exact, ordinal
@@ -289,7 +287,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.ErrorLis
                 gen.ErrorCategory = cat;
                 // Unlike the other add methods, this entry is neither marked CanDelete nor linked
                 // to a hierarchy item.
-                gen.Category = TaskCategory.Other;
+                gen.Category = TaskCategory.Misc;
                 gen.Navigate += new EventHandler(NavigateTo);
                 ErrorListProvider.Tasks.Add(gen);
 
@@ -458,7 +456,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.ErrorLis
                     gen.Text = text;
                     gen.Priority = priority;
                     gen.ErrorCategory = errorCategory;
-                    gen.Category = TaskCategory.Other;
+                    gen.Category = TaskCategory.Misc;
                     // CanDelete lets the user delete the entry from the error list.
                     gen.CanDelete = true;
                     // The hierarchy link lets Remove(IVsHierarchy[]) find this entry later.
@@ -555,7 +553,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.ErrorLis
                 gen.Text = text;
                 gen.Priority = priority;
                 gen.ErrorCategory = errorCategory;
-                gen.Category = TaskCategory.Other;
+                gen.Category = TaskCategory.Misc;
                 gen.CanDelete = true;
                 ErrorListProvider.Tasks.Add(gen);
 
