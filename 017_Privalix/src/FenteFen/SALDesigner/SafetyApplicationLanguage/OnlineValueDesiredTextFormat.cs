@@ -23,5 +23,18 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
         /// Text containing both, hex and dec are desired
         /// </summary>
         HexAndDec = Hex + Dec,
+
+        /// <summary>
+        /// The names the containers and ports use for the same formats; the container picks
+        /// the format for Text and SelectFormatAutomatically.
+        /// </summary>
+        Hexadecimal = Hex,
+        DecimalRepresentation = Dec,
+        HexAndDecimalRepresentation = HexAndDec,
+        DataType = Dec,
+        HexadecimalAndDataType = HexAndDec,
+        Value = Dec,
+        SelectFormatAutomatically = 4,
+        Text = SelectFormatAutomatically,
     }
 }
