@@ -14,7 +14,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils
         private static readonly List<string> HexPrefixes = new List<string> { "#x", "0x" };
         private static CultureInfo NumberParsingCulture = CultureInfo.InvariantCulture;
 
-        public static bool TryParseHexDecValue(string str, out int val)
+        public static bool TryParseHexDecValue(this string str, out int val)
         {
             return TryParseHexDecValue(str, out val, 0);
         }
@@ -23,7 +23,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils
         /// On failure val gets the fallback, so callers must check the result to tell a parsed
         /// value from the default.
         /// </summary>
-        public static bool TryParseHexDecValue(string str, out int val, int fallback)
+        public static bool TryParseHexDecValue(this string str, out int val, int fallback)
         {
             int? output;
             var res = TryParseHexDecValue(str, out output, (int?)fallback);
@@ -35,7 +35,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils
         /// The inner helper only splits off the prefix and chooses the style; the actual number
         /// parse happens here.
         /// </summary>
-        public static bool TryParseHexDecValue(string str, out int? val, int? fallback)
+        public static bool TryParseHexDecValue(this string str, out int? val, int? fallback)
         {
             var success = false;
             NumberStyles numberStyle;
@@ -53,12 +53,12 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils
             return success;
         }
 
-        public static bool TryParseHexDecValue(string str, out uint val)
+        public static bool TryParseHexDecValue(this string str, out uint val)
         {
             return TryParseHexDecValue(str, out val, 0);
         }
 
-        public static bool TryParseHexDecValue(string str, out uint val, uint fallback)
+        public static bool TryParseHexDecValue(this string str, out uint val, uint fallback)
         {
             uint? output;
             var res = TryParseHexDecValue(str, out output, fallback);
@@ -66,7 +66,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils
             return res;
         }
 
-        public static bool TryParseHexDecValue(string str, out uint? val, uint? fallback)
+        public static bool TryParseHexDecValue(this string str, out uint? val, uint? fallback)
         {
             var success = false;
             NumberStyles numberStyle;
@@ -82,12 +82,12 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils
             return success;
         }
 
-        public static bool TryParseHexDecValue(string str, out short val)
+        public static bool TryParseHexDecValue(this string str, out short val)
         {
             return TryParseHexDecValue(str, out val, 0);
         }
 
-        public static bool TryParseHexDecValue(string str, out short val, short fallback)
+        public static bool TryParseHexDecValue(this string str, out short val, short fallback)
         {
             short? output;
             var res = TryParseHexDecValue(str, out output, fallback);
@@ -95,7 +95,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils
             return res;
         }
 
-        public static bool TryParseHexDecValue(string str, out short? val, short? fallback)
+        public static bool TryParseHexDecValue(this string str, out short? val, short? fallback)
         {
             var success = false;
             NumberStyles numberStyle;
@@ -111,12 +111,12 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils
             return success;
         }
 
-        public static bool TryParseHexDecValue(string str, out ushort val)
+        public static bool TryParseHexDecValue(this string str, out ushort val)
         {
             return TryParseHexDecValue(str, out val, 0);
         }
 
-        public static bool TryParseHexDecValue(string str, out ushort val, ushort fallback)
+        public static bool TryParseHexDecValue(this string str, out ushort val, ushort fallback)
         {
             ushort? output;
             var res = TryParseHexDecValue(str, out output, fallback);
@@ -124,7 +124,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils
             return res;
         }
 
-        public static bool TryParseHexDecValue(string str, out ushort? val, ushort? fallback)
+        public static bool TryParseHexDecValue(this string str, out ushort? val, ushort? fallback)
         {
             var success = false;
             NumberStyles numberStyle;
@@ -140,12 +140,12 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils
             return success;
         }
 
-        public static bool TryParseHexDecValue(string str, out byte val)
+        public static bool TryParseHexDecValue(this string str, out byte val)
         {
             return TryParseHexDecValue(str, out val, 0);
         }
 
-        public static bool TryParseHexDecValue(string str, out byte val, byte fallback)
+        public static bool TryParseHexDecValue(this string str, out byte val, byte fallback)
         {
             byte? output;
             var res = TryParseHexDecValue(str, out output, fallback);
@@ -153,7 +153,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils
             return res;
         }
 
-        public static bool TryParseHexDecValue(string str, out byte? val, byte? fallback)
+        public static bool TryParseHexDecValue(this string str, out byte? val, byte? fallback)
         {
             var success = false;
             NumberStyles numberStyle;
@@ -169,12 +169,12 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils
             return success;
         }
 
-        public static bool TryParseHexDecValue(string str, out sbyte val)
+        public static bool TryParseHexDecValue(this string str, out sbyte val)
         {
             return TryParseHexDecValue(str, out val, 0);
         }
 
-        public static bool TryParseHexDecValue(string str, out sbyte val, sbyte fallback)
+        public static bool TryParseHexDecValue(this string str, out sbyte val, sbyte fallback)
         {
             sbyte? output;
             var res = TryParseHexDecValue(str, out output, fallback);
@@ -182,7 +182,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils
             return res;
         }
 
-        public static bool TryParseHexDecValue(string str, out sbyte? val, sbyte? fallback)
+        public static bool TryParseHexDecValue(this string str, out sbyte? val, sbyte? fallback)
         {
             var success = false;
             NumberStyles numberStyle;
@@ -198,12 +198,12 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils
             return success;
         }
 
-        public static bool TryParseHexDecValue(string str, out long val)
+        public static bool TryParseHexDecValue(this string str, out long val)
         {
             return TryParseHexDecValue(str, out val, 0);
         }
 
-        public static bool TryParseHexDecValue(string str, out long val, long fallback)
+        public static bool TryParseHexDecValue(this string str, out long val, long fallback)
         {
             long? output;
             var res = TryParseHexDecValue(str, out output, fallback);
@@ -211,7 +211,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils
             return res;
         }
 
-        public static bool TryParseHexDecValue(string str, out long? val, long? fallback)
+        public static bool TryParseHexDecValue(this string str, out long? val, long? fallback)
         {
             var success = false;
             NumberStyles numberStyle;
@@ -227,12 +227,12 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils
             return success;
         }
 
-        public static bool TryParseHexDecValue(string str, out ulong val)
+        public static bool TryParseHexDecValue(this string str, out ulong val)
         {
             return TryParseHexDecValue(str, out val, 0);
         }
 
-        public static bool TryParseHexDecValue(string str, out ulong val, ulong fallback)
+        public static bool TryParseHexDecValue(this string str, out ulong val, ulong fallback)
         {
             ulong? output;
             var res = TryParseHexDecValue(str, out output, fallback);
@@ -240,7 +240,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils
             return res;
         }
 
-        public static bool TryParseHexDecValue(string str, out ulong? val, ulong? fallback)
+        public static bool TryParseHexDecValue(this string str, out ulong? val, ulong? fallback)
         {
             var success = false;
             NumberStyles numberStyle;
@@ -289,7 +289,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils
         /// Throws ArgumentException for empty or non-numeric input instead of returning the
         /// fallback.
         /// </summary>
-        public static int ParseHexDecValue(string str)
+        public static int ParseHexDecValue(this string str)
         {
             int output;
             if (TryParseHexDecValue(str, out output))
@@ -302,7 +302,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils
         /// Accepts true/false in any case and exactly "1"/"0" after trimming. Anything else, such
         /// as "yes" or "01", is rejected and leaves the fallback.
         /// </summary>
-        public static bool TryParseBool(string str, out bool val, bool fallback)
+        public static bool TryParseBool(this string str, out bool val, bool fallback)
         {
             val = fallback;
             if (string.IsNullOrWhiteSpace(str))
@@ -333,12 +333,12 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils
             return false;
         }
 
-        public static bool TryParseBool(string str, out bool val)
+        public static bool TryParseBool(this string str, out bool val)
         {
             return TryParseBool(str, out val, false);
         }
 
-        public static bool ParseBool(string str)
+        public static bool ParseBool(this string str)
         {
             bool output = false;
             if (TryParseBool(str, out output))
@@ -351,7 +351,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils
         /// Needs an even count of hex digits with no prefix or separators: "0aFF" becomes {0x0A,
         /// 0xFF}, and "abc" fails.
         /// </summary>
-        public static bool TryParseHexBinary(string str, out byte[] val)
+        public static bool TryParseHexBinary(this string str, out byte[] val)
         {
             val = null;
             if (string.IsNullOrWhiteSpace(str))
@@ -371,7 +371,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils
             return true;
         }
 
-        public static byte[] ParseHexBinary(string str)
+        public static byte[] ParseHexBinary(this string str)
         {
             byte[] val;
             if (TryParseHexBinary(str, out val))
