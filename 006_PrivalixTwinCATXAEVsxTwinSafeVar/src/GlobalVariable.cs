@@ -350,7 +350,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL
         /// </summary>
         public VariableScope Scope
         {
-            get { return VariableScope.GlobalVariableList; }
+            get { return VariableScope.Global; }
         }
 
         IVariableUsages IVariable.SourceUsages

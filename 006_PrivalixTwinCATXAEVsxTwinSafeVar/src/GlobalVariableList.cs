@@ -142,13 +142,13 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL
 
 		public VariableScope Scope
 		{
-			get { return VariableScope.global; }
+			get { return VariableScope.Global; }
 		}
 
 		public string VariableContainerName
 		{
 			// A null name falls back to the scope name. After setting null, the effective name is
-			// "global".
+			// "Global".
 			get { return mVariableContainerName ?? Scope.ToString(); }
 			set
 			{
@@ -163,7 +163,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL
 					OnPropertyChanged(nameof(VariableContainerName));
 
 					// The name-changed event fires only when the effective name differs. Setting
-					// "global" over a null name raises PropertyChanged only.
+					// "Global" over a null name raises PropertyChanged only.
 					if (oldName != actualName)
 					{
 						OnVariableContainerNameChanged(oldName, actualName);

@@ -126,6 +126,14 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL
             get { return VariableUsages; }
         }
 
+        /// <summary>
+        /// The name of the used variable; empty while the usage belongs to no variable.
+        /// </summary>
+        public string DisplayName
+        {
+            get { return VariableUsages != null && VariableUsages.Variable != null ? VariableUsages.Variable.Name : string.Empty; }
+        }
+
         public bool IsAssignment
         {
             get { return VariableUsages != null && VariableUsages.IsAssignment; }
