@@ -124,7 +124,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser
 
 			// SdoAccess is always read from the object flags, even for sub-items.
 			SdoAccessSpecified = objectFlags != null ? objectFlags.SdoAccessSpecified : false;
-			SdoAccess = SdoAccessSpecified ? (SdoAccessEnum)objectFlags.SdoAccess : SdoAccessEnum.None;
+			SdoAccess = SdoAccessSpecified ? (SdoAccessEnum)objectFlags.SdoAccess : SdoAccessEnum.Default;
 		}
 
 		/// <summary>

@@ -171,15 +171,16 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser
 
         /// <summary>
         /// Order matters: objects need Profile for channel lookup, the safety settings object reads
-        /// VendorSpecific and Objects, and RxPdo/TxPdo selection depends on VendorSpecific.
+        /// VendorSpecific and Objects, RxPdo/TxPdo selection depends on VendorSpecific, and the
+        /// profile wraps the safe drive of VendorSpecific.
         /// </summary>
         private void Initialize()
         {
+            InitializeVendorSpecific();
+
             InitializeProfile();
 
             InitializeObjects();
-
-            InitializeVendorSpecific();
 
             InitializeSafetySettingsObject();
 
@@ -212,7 +213,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser
             {
                 // Wraps the created profile rather than replacing it, so lookups not handled by
                 // the decorator still reach the base profile.
-                Profile = new SafeDriveProfileDecorator(Profile, BaseModule.VendorSpecific.SafeDrive);
+                Profile = new SafeDriveProfileDecorator(Profile, this.VendorSpecific.SafeDrive);
             }
         }
 

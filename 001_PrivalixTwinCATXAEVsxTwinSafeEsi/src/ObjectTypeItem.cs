@@ -34,7 +34,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser
         private byte[] mData;
         private Dictionary<int, string> mEnum;
         private Flags mFlags;
-        private PdoEntry mBasePdoEntry;
+        private Base.PdoEntry mBasePdoEntry;
 
         #endregion
 

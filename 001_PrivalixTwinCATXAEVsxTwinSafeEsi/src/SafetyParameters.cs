@@ -63,7 +63,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser
         /// Can be called once per PDO. Role items are assigned once only, so the order of the calls
         /// decides which entries take the fixed roles.
         /// </summary>
-        public void Add(Pdo basePdo)
+        public void Add(Base.Pdo basePdo)
         {
             IProfile profile = this.Parent.Profile;
 
@@ -72,7 +72,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser
 
             for (int idxPdoEntry = 0; idxPdoEntry < basePdo.PdoEntries.Count; idxPdoEntry++)
             {
-                PdoEntry basePdoEntry = basePdo.PdoEntries[idxPdoEntry];
+                Base.PdoEntry basePdoEntry = basePdo.PdoEntries[idxPdoEntry];
                 ObjectTypeItem item = null;
                 if(Parent.Objects.Contains(basePdoEntry.Index) && Parent.Objects[basePdoEntry.Index].Items.Contains(basePdoEntry.SubIndex))
                 {

@@ -1,6 +1,6 @@
 namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser.Base {
     using System;
-    using Utilities.StringUtils;
+    using global::Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils;
     using System.Xml;
 
     /// <summary>

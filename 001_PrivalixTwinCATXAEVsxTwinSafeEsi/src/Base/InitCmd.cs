@@ -4,7 +4,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser.Base {
     using System.Collections.ObjectModel;
     using System.Linq;
     using System.Xml;
-    using Utilities.StringUtils;
+    using global::Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils;
 
     /// <summary>
     /// Shared parsing for init commands: transitions, data bytes and a comment.

@@ -141,7 +141,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser.Base {
                 try {
                     // Module order here must match mModules, because the returned CRC and error
                     // arrays are indexed the same way.
-                    uint[] moduleIdents = this.mModules.Select(m => m.ModuleIdent).ToArray();
+                    uint[] moduleIdents = this.mModules.Select(m => (uint)m.ModuleIdent).ToArray();
                     int moduleCount = moduleIdents.Length;
                     if (moduleCount > 0) {
                         uint[] crcs = new uint[moduleCount];
