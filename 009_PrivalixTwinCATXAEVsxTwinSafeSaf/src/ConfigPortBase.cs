@@ -41,6 +41,13 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
             return mAttribs.ContainsKey(id);
         }
 
+        // The target namespace of a schema read by the module: the "Namespace" attribute, or null
+        // (the schema's own) when none is set.
+        public string GetNamespace()
+        {
+            return HasAttrib("Namespace") ? (string)GetAttrib("Namespace") : null;
+        }
+
         public Dictionary<String, object> GetAllAttribs()
         {
             // Returns the live dictionary; changes made through it alter the config.

@@ -6,7 +6,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
 	/// <summary>
 	/// Pipeline module operating on XmlData, validating input data using an XSD schema.
 	/// </summary>
-	public class XsdValidatorApprovalModule : XsdValidatorModule
+	public class XsdValidatorApprovalModule : XsdSchemaValidatorModule
 	{
 		public NotifyPort ApprovalOutH;
 		public NotifyPort ApprovalOutCpp;

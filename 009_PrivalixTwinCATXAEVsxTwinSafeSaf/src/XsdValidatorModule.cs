@@ -8,9 +8,10 @@ using System.Xml.Schema;
 namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
 {
 	/// <summary>
-	/// Pipeline module operating on XmlData, validating input data using an XSD schema.
+	/// Pipeline module operating on XmlData, validating input data using an XSD schema that
+	/// arrives on its own port (XsdValidatorModule in XsdValidator.cs takes the schema as a string).
 	/// </summary>
-	public class XsdValidatorModule : PipelineModuleBase
+	public class XsdSchemaValidatorModule : PipelineModuleBase
 	{
 		public XmlRequestForwardPort SchemaRequest;
 		public XmlRequestForwardPort XmlRequest;
@@ -43,12 +44,22 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
 			// nothing to do here ...
 		}
 
+		public override bool IsConnected()
+		{
+			return SchemaRequest.IsConnected() && XmlRequest.IsConnected();
+		}
+
+		public override bool IsReady()
+		{
+			return SchemaRequest.IsReady() && XmlRequest.IsReady();
+		}
+
 		/// <summary>
 		/// Constructor
 		/// </summary>
 		/// <param name="name">Arbitrary name string to identify the module, may be empty.</param>
 		/// <param name="list">Optional list space for arbitrary module constructor parameters.</param>
-		public XsdValidatorModule(string name, params object[] list)
+		public XsdSchemaValidatorModule(string name, params object[] list)
 			: base(name, list)
 		{
 			SchemaRequest = new XmlRequestForwardPort(this);
@@ -63,6 +74,8 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
 		{
 			// Errors from earlier runs are cleared before the schema is checked.
 			Errors.Flush();
+			SchemaRequest.InputUpdate();
+			XmlRequest.InputUpdate();
 
 			// Copy the input data to validate
 			XDocument xmlToValidate = XmlRequest.GetXmlData();
@@ -92,7 +105,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
 				ok = false;
 			}
 
-			return ok;
+			return ok && DoProcess();
 		}
 
 		public override bool DoProcess()
