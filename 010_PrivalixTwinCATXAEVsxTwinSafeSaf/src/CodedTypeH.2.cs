@@ -3,7 +3,7 @@ using System.Linq;
 
 namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
 {
-	public class CodedTypeH
+	public partial class CodedTypeH
 	{
 		public static string mContent = @"
 		

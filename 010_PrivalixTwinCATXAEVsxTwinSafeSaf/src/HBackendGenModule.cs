@@ -1,4 +1,3 @@
-using Privalix.TwinCAT.PTC.TrafoPipe;
 using System;
 using System.Collections.Generic;
 using System.Linq;

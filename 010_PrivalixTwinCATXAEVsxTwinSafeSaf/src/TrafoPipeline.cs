@@ -97,8 +97,8 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
                 PipelineModuleBase.mModules.Clear();
             }
 
-            // The state is reset to IDLE on every Setup, including a repeated one.
-            PipelineModuleBase.CurrentState = PipelineModuleBase.PipelineState.IDLE;
+            // The state is reset to Uninitialized on every Setup, including a repeated one.
+            PipelineModuleBase.CurrentState = PipelineModuleBase.PipelineState.Uninitialized;
 
             /* Stage XML-Head 01 -> Erstellung Code-Reader-Modul */
             PipelineModuleBase.AssociateFilename = originalFilePathCPP;
@@ -110,7 +110,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
 
             // The fork's output index 0 goes to the regex validator and index 1 goes to the markup
             // step. Only the markup branch continues toward the XML model.
-            TextForkModule LSafetyCodeCFrontendForkModule = new TextForkModule("CppCodeFrontendFork");
+            TextForkModule LSafetyCodeCFrontendForkModule = new TextForkModule("CppCodeFrontendFork", 2);
 
             RegexValidatorModule LSafetyCodeCFrontendValidatorModule = new RegexValidatorModule("CppCodeFrontendValidator");
             CppRegexValidatorConfig.DoConfig(LSafetyCodeCFrontendValidatorModule);
@@ -126,14 +126,14 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
 
             // The fork's output index 0 goes to the XSD validator and index 1 goes to the
             // preprocessor, which carries the model on.
-            XmlForkModule LSafetyCodeCFrontendModelForkModule = new XmlForkModule("CppFrontendModelFork");
+            XmlForkModule LSafetyCodeCFrontendModelForkModule = new XmlForkModule("CppFrontendModelFork", 2);
             CppXsdValidatorConfig.DoConfig(LSafetyCodeCFrontendModelValidatorModule);
 
             /* Stage XML-Intermediate 01 -> Erstellung Preprocessor-Modul */
             CppTreePreprocessorModule LSafetyCodeCFrontendModelPreprocessorModule = new CppTreePreprocessorModule("CppFrontendModelPreprocessor", "InputFile", originalFilePathCPP);
 
             /* Stage XML-Intermediate 02 -> Erstellung der CSS-spezifischen Modelle */
-            XmlForkModule LSafetyCodeCIntermediateModelForkModule = new XmlForkModule("CppIntermediateModelFork");
+            XmlForkModule LSafetyCodeCIntermediateModelForkModule = new XmlForkModule("CppIntermediateModelFork", 2);
 
             XsdValidatorModule LSafetyCodeCIntermediateModelValidatorModule = new XsdValidatorModule("CppIntermediateModelValidator");
             CppXsdValidatorConfig.DoConfig(LSafetyCodeCIntermediateModelValidatorModule);
@@ -153,7 +153,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
 
             // The fork's output index 0 goes to the backend generator and index 1 goes to the XSD
             // validator. Note that this order is reversed compared with the frontend forks.
-            XmlForkModule LSafetyCodeCCodedModelForkModule = new XmlForkModule("CppCodedModelFork");
+            XmlForkModule LSafetyCodeCCodedModelForkModule = new XmlForkModule("CppCodedModelFork", 2);
 
             XsdValidatorModule LSafetyCodeCCodedModelValidatorModule = new XsdValidatorModule("CppCodedModelValidator");
             CppXsdValidatorConfig.DoConfig(LSafetyCodeCCodedModelValidatorModule);
@@ -172,7 +172,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
 
             RegexTrafoModule LSafetyCodeHFrontendNormalizerModule = new RegexTrafoModule("HCodeFrontendNormalizer");
 
-            TextForkModule LSafetyCodeHFrontendForkModule = new TextForkModule("HCodeFrontendFork");
+            TextForkModule LSafetyCodeHFrontendForkModule = new TextForkModule("HCodeFrontendFork", 2);
 
             RegexValidatorModule LSafetyCodeHFrontendValidatorModule = new RegexValidatorModule("HCodeFrontendValidator");
             HRegexValidatorConfig.DoConfig(LSafetyCodeHFrontendValidatorModule);
@@ -186,14 +186,14 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
 
             XsdValidatorModule LSafetyCodeHFrontendModelValidatorModule = new XsdValidatorModule("HFrontendModelValidator");
 
-            XmlForkModule LSafetyCodeHFrontendModelForkModule = new XmlForkModule("HFrontendModelFork");
+            XmlForkModule LSafetyCodeHFrontendModelForkModule = new XmlForkModule("HFrontendModelFork", 2);
             HXsdValidatorConfig.DoConfig(LSafetyCodeHFrontendModelValidatorModule);
 
             /* Stage XML-Intermediate 01 -> Erstellung Preprocessor-Modul */
             HTreePreprocessorModule LSafetyCodeHFrontendModelPreprocessorModule = new HTreePreprocessorModule("HFrontendModelPreprocessor", "InputFile", originalFilePathH);
 
             /* Stage XML-Intermediate 02 -> Erstellung der CSS-spezifischen Modelle */
-            XmlForkModule LSafetyCodeHIntermediateModelForkModule = new XmlForkModule("HIntermediateModelFork");
+            XmlForkModule LSafetyCodeHIntermediateModelForkModule = new XmlForkModule("HIntermediateModelFork", 2);
 
             XsdValidatorModule LSafetyCodeHIntermediateModelValidatorModule = new XsdValidatorModule("HIntermediateModelValidator");
             HXsdValidatorConfig.DoConfig(LSafetyCodeHIntermediateModelValidatorModule);
@@ -204,7 +204,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
 
             HCodingTransformatorModule LSafetyCodeHIntermediateModelCodingTransformatorModule = new HCodingTransformatorModule("HIntermediateModelCodingTransformator");
 
-            XmlForkModule LSafetyCodeHCodedModelForkModule = new XmlForkModule("HCodedModelFork");
+            XmlForkModule LSafetyCodeHCodedModelForkModule = new XmlForkModule("HCodedModelFork", 2);
 
             XsdValidatorModule LSafetyCodeHCodedModelValidatorModule = new XsdValidatorModule("HCodedModelValidator");
             HXsdValidatorConfig.DoConfig(LSafetyCodeHCodedModelValidatorModule);
