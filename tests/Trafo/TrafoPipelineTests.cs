@@ -1,0 +1,153 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation;
+using Xunit;
+
+namespace Tests.Trafo
+{
+    // J09: a SafetyC .cpp/.h pair through TrafoPipeline (Setup, DoInitAll, DoScheduleAll, DoReportAll,
+    // DoCleanupAll) into coded .cpp/.h. The pipeline is static, so all its tests live in this class.
+    public class TrafoPipelineTests
+    {
+        const string H = @"/*<SafeUserApplicationHFrontend>*/
+#pragma once
+/*<UserDefinedIncludes>*/
+#include ""SafeModuleHelper.h""
+/*</UserDefinedIncludes>*/
+
+NAMESPACE(Demo)
+{
+/*<UserDefinedDefines>*/
+/*</UserDefinedDefines>*/
+/*<UserDefinedTypes>*/
+/*</UserDefinedTypes>*/
+SAFE_MODULE(Demo)
+{
+PUBLIC:
+	/*<UserDefinedFunctions>*/
+	VOID Init();
+	VOID CycleUpdate();
+	BOOL StartUpChecks();
+	/*</UserDefinedFunctions>*/
+PRIVATE:
+	/*<UserDefinedVariables>*/
+	UINT16 u16Counter;
+	BOOL bOut;
+	/*</UserDefinedVariables>*/
+};
+};
+/*</SafeUserApplicationHFrontend>*/
+";
+
+        const string Cpp = @"/*<SafeUserApplicationCppFrontend>*/
+#include ""Demo.h""
+
+SAFE_MODULE_DEF(Demo)
+{
+/*<TcInit>*/
+	VOID CDemo::Init()
+	{
+		u16Counter = 0U;
+		bOut = false;
+	}
+/*</TcInit>*/
+
+/*<TcCycleUpdate>*/
+	VOID CDemo::CycleUpdate()
+	{
+		u16Counter = u16Counter + 1U;
+		if (u16Counter > 10U)
+		{
+			bOut = true;
+		}
+		else
+		{
+			bOut = false;
+		}
+	}
+/*</TcCycleUpdate>*/
+
+/*<UserDefinedFunctionsDef>*/
+	BOOL CDemo::StartUpChecks()
+	{
+		BOOL bResult = true;
+		return bResult;
+	}
+/*</UserDefinedFunctionsDef>*/
+};
+/*</SafeUserApplicationCppFrontend>*/
+";
+
+        const string ModuleDatabase = "<SafeModuleDatabase><CodeInfo><HeaderFile><UserDeclaration><UserIncludes/><UserDefines/>" +
+            "<UserTypes/><UserVariables/><UserFunctions/></UserDeclaration></HeaderFile><SourceFile><UserImplementation/></SourceFile>" +
+            "<CodeMetrics/></CodeInfo></SafeModuleDatabase>";
+
+        private static PipelineModuleBase.PipelineState Run(string dir, string cpp, string h, out List<string> report)
+        {
+            File.WriteAllText(Path.Combine(dir, "Demo.cpp"), cpp);
+            File.WriteAllText(Path.Combine(dir, "Demo.h"), h);
+
+            CodingTransformationObject.Instance.Clear();
+            CodingTransformationObject.Instance.currModuleDatabaseRef = XDocument.Parse(ModuleDatabase);
+
+            Assert.True(TrafoPipeline.Setup(false, "Demo.cpp", "DemoCoded.cpp", "Demo.h", "DemoCoded.h", dir + Path.DirectorySeparatorChar));
+            Assert.Equal(PipelineModuleBase.PipelineState.Initialized, PipelineModuleBase.DoInitAll());
+            PipelineModuleBase.PipelineState executed = PipelineModuleBase.DoScheduleAll();
+            Assert.Equal(PipelineModuleBase.PipelineState.Reported, PipelineModuleBase.DoReportAll(out report));
+            PipelineModuleBase.DoCleanupAll();
+            return executed;
+        }
+
+        private static string NewDir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "trafo-" + Guid.NewGuid());
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        [Fact]
+        public void TransformsSafetyCPairIntoCodedPairWithReport()
+        {
+            string dir = NewDir();
+            List<string> report;
+
+            Assert.Equal(PipelineModuleBase.PipelineState.Executed, Run(dir, Cpp, H, out report));
+
+            string cpp = File.ReadAllText(Path.Combine(dir, "DemoCoded.cpp"));
+            string h = File.ReadAllText(Path.Combine(dir, "DemoCoded.h"));
+
+            // both channels of the coded cycle, with the source lines kept
+            Assert.Contains("VOID CDemoCoded::CycleUpdateCoded(){FPRO(0);", cpp);
+            Assert.Contains("CC1(0);_u16Counter_=_u16Counter_+_cnst_val_1;CC2(0);_u16Counter_=_u16Counter_+_cnst_val_1;", cpp);
+            Assert.Contains("#line 17 \"Demo.cpp\"", cpp);
+            Assert.Contains("#include \"DemoCoded.h\"", cpp);
+            Assert.Contains("CCodedType<UINT16> _u16Counter_;", h);
+            Assert.Contains("CCodedType<BOOL> _StartUpChecks_();", h);
+
+            // each file refers to the CRC of the other's input
+            string hCrc = XElement.Parse(h.Substring(2, h.IndexOf("*/") - 2) + "</SafeUserApplicationHBackend>").Attribute("crc32").Value;
+            Assert.Contains("CODED_REF_TO_UNCODED_CRC_SYMBOL(Demo, H, CRC32_" + hCrc + ")", cpp);
+
+            Assert.Contains("W6520 at line 31: missing call to user-defined module function 'StartUpChecks'", report);
+            Assert.Equal(TransformationSuccess.Warnings, CodingTransformationObject.Instance.Success());
+        }
+
+        [Fact]
+        public void RejectedInputEndsInItsReportedError()
+        {
+            string dir = NewDir();
+            List<string> report;
+            string cpp = Cpp.Replace("\t\tBOOL bResult = true;", "\t\tdouble fTmp;\n\t\tBOOL bResult = true;");
+
+            Assert.Equal(PipelineModuleBase.PipelineState.Failed, Run(dir, cpp, H, out report));
+
+            Assert.Contains("T2002 at line 32: not allowed data type 'double'", report);
+            Assert.False(File.Exists(Path.Combine(dir, "DemoCoded.cpp")));
+            Assert.Equal(TransformationSuccess.Errors, CodingTransformationObject.Instance.Success());
+            Assert.Equal(1, CodingTransformationObject.Instance.UserErrorCount());
+        }
+    }
+}
