@@ -197,7 +197,7 @@ namespace WizardToolLibrary
           path += "/" + name;
         }
 
-        foreach (VCFilter existingFilter in vcProject.Filters) {
+        foreach (VCFilter existingFilter in (System.Collections.IEnumerable)vcProject.Filters) {
           var existingName = existingFilter.Name;
           if (existingName.Equals(name)) {
             vcFilter = existingFilter;
@@ -354,7 +354,7 @@ namespace WizardToolLibrary
         // Only files added through a filter are a VCFile, so per-configuration settings are
         // applied only to filtered entries.
         if (file != null) {
-          foreach (dynamic cfg in file.FileConfigurations) {
+          foreach (dynamic cfg in (System.Collections.IEnumerable)file.FileConfigurations) {
             string name = (string)cfg.Name;
             if (infos[index].Description.CheckExcludeFileFromBuild(name)) {
               cfg.ExcludedFromBuild = true;

@@ -73,7 +73,7 @@ namespace WizardToolLibrary
             // Uses late binding on project.Object, so this works only for project types whose
             // automation object exposes Files (such as VC++ projects). For others it throws at
             // runtime. The name comparison is exact and case-sensitive.
-            foreach (var file in project.Object.Files)
+            foreach (var file in ((dynamic)project.Object).Files)
             {
                 string name = file.Name;
                 if (name.Equals(fileName))

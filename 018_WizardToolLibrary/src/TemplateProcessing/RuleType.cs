@@ -17,7 +17,8 @@ namespace WizardToolLibrary.TemplateProcessing
         TermTail = 10,
         Factor = 11,
         FactorTail = 12,
-        Atom =13
+        Atom =13,
+        Output = 14
     }
 
     /// <summary>
