@@ -22,7 +22,7 @@ namespace TcSafePlcWizard
         {
         }
 
-        public void Execute(object Application, int hwndOwner, ref object[] ContextParams, ref object[] CustomParams, ref wizardResult retval)
+        public void Execute(object Application, IntPtr hwndOwner, ref object[] ContextParams, ref object[] CustomParams, ref wizardResult retval)
         {
             WizardContextParameters contextParameters = new WizardContextParameters(ref ContextParams);
             bool bSilent = false;
@@ -38,8 +38,8 @@ namespace TcSafePlcWizard
 
                     retval = wizardResult.wizardResultCancel;
                 }
-                else if (contextParameters.Type == WizardContextParameters.WizardType.New
-                  || contextParameters.Type == WizardContextParameters.WizardType.AddNew)
+                else if (contextParameters.Type == WizardContextParameters.WizardType.NewProjectWizard
+                  || contextParameters.Type == WizardContextParameters.WizardType.AddSubProjectWizard)
                 {
                     TcSafePlcWizardCustomParameters wizardCustomParams = new TcSafePlcWizardCustomParameters(ref CustomParams);
 
@@ -47,7 +47,7 @@ namespace TcSafePlcWizard
 
                     // Setting Owner ties the dialog to the Visual Studio window, so CenterOwner
                     // centres it there and it stays in front while modal.
-                    WindowInteropHelper helper = new WindowInteropHelper(wizardDialog) { Owner = new IntPtr(hwndOwner) };
+                    WindowInteropHelper helper = new WindowInteropHelper(wizardDialog) { Owner = hwndOwner };
 
                     bSilent = contextParameters.IsSilent;
 

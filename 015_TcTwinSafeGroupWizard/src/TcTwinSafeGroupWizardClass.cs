@@ -13,13 +13,13 @@ namespace TcTwinSafeGroupWizard
     [Guid("460D6000-87C1-4127-8EDD-0A9AE2D4F9E5")]
     public class TcTwinSafeGroupWizardClass : IDTWizard
     {
-        public void Execute(object Application, int hwndOwner, ref object[] ContextParams,
+        public void Execute(object Application, IntPtr hwndOwner, ref object[] ContextParams,
             ref object[] CustomParams, ref wizardResult retval)
         {  
             WizardContextParameters contextParams = new WizardContextParameters(ref ContextParams);
 
             // Only group items get files; any other wizard type returns failure.
-            if (contextParams.Type == WizardContextParameters.WizardType.Group)
+            if (contextParams.Type == WizardContextParameters.WizardType.AddItemWizard)
             {
                 TemplateGenerator templateGenerator = new TemplateGenerator();
                 templateGenerator.AddSymbol("GROUP_NAME", contextParams.ItemName);
