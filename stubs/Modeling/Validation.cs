@@ -1,0 +1,251 @@
+// Stand-in for the DSL Tools modeling framework (not served by any registry): validation by the
+// [ValidationMethod] methods of the elements, with categories, a context to log into and a
+// controller that collects the messages.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Reflection;
+
+namespace Microsoft.VisualStudio.Modeling.Validation
+{
+	[Flags]
+	public enum ValidationCategories
+	{
+		None = 0,
+		Open = 1,
+		Save = 2,
+		Menu = 4,
+		Custom = 8,
+		Load = 16,
+	}
+
+	public enum ValidationState { Inherited = 0, Enabled = 1, Disabled = 2 }
+
+	public enum ViolationType { Error = 0, Warning = 1, Message = 2 }
+
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = true)]
+	public sealed class ValidationStateAttribute : Attribute
+	{
+		public ValidationStateAttribute(ValidationState state) { this.ValidationState = state; }
+		public ValidationState ValidationState { get; private set; }
+	}
+
+	[AttributeUsage(AttributeTargets.Method, AllowMultiple = false, Inherited = true)]
+	public sealed class ValidationMethodAttribute : Attribute
+	{
+		public ValidationMethodAttribute() { }
+		public ValidationMethodAttribute(ValidationCategories categories) { this.Categories = categories; }
+		public ValidationCategories Categories { get; set; }
+		public string CustomCategory { get; set; }
+	}
+
+	public class ValidationMessage
+	{
+		public ValidationMessage(string code, string description, ViolationType type, IEnumerable<ModelElement> elements)
+		{
+			this.Code = code;
+			this.Description = description;
+			this.Type = type;
+			this.ReferencedModelElements = (elements ?? Enumerable.Empty<ModelElement>()).Where(e => e != null).ToList().AsReadOnly();
+		}
+		public string Code { get; private set; }
+		public string Description { get; private set; }
+		public ViolationType Type { get; private set; }
+		public ReadOnlyCollection<ModelElement> ReferencedModelElements { get; private set; }
+		public string File { get; set; }
+		public int Line { get; set; }
+		public int Column { get; set; }
+		public override string ToString() { return this.Type + " " + this.Code + ": " + this.Description; }
+	}
+
+	/// <summary>What a validation method logs into.</summary>
+	public class ValidationContext
+	{
+		private readonly List<ValidationMessage> messages = new List<ValidationMessage>();
+		private readonly Dictionary<object, object> cache = new Dictionary<object, object>();
+
+		public ValidationContext(ValidationCategories categories, IEnumerable<ModelElement> elements)
+		{
+			this.Categories = categories;
+			this.ValidationSubjects = (elements ?? Enumerable.Empty<ModelElement>()).ToList().AsReadOnly();
+		}
+
+		public ValidationContext(string customCategory, IEnumerable<ModelElement> elements)
+			: this(ValidationCategories.Custom, elements)
+		{
+			this.CustomCategory = customCategory;
+		}
+
+		public ValidationCategories Categories { get; private set; }
+		public string CustomCategory { get; private set; }
+		public ReadOnlyCollection<ModelElement> ValidationSubjects { get; private set; }
+		public ReadOnlyCollection<ValidationMessage> CurrentViolations { get { return this.messages.AsReadOnly(); } }
+		public IDictionary<object, object> ContextCache { get { return this.cache; } }
+
+		public ValidationMessage LogError(string description, string code, params ModelElement[] elements)
+		{
+			return this.LogViolation(new ValidationMessage(code, description, ViolationType.Error, elements));
+		}
+
+		public ValidationMessage LogWarning(string description, string code, params ModelElement[] elements)
+		{
+			return this.LogViolation(new ValidationMessage(code, description, ViolationType.Warning, elements));
+		}
+
+		public ValidationMessage LogMessage(string description, string code, params ModelElement[] elements)
+		{
+			return this.LogViolation(new ValidationMessage(code, description, ViolationType.Message, elements));
+		}
+
+		public ValidationMessage LogViolation(ValidationMessage message)
+		{
+			this.messages.Add(message);
+			return message;
+		}
+	}
+
+	/// <summary>Runs the validation methods of elements and their embedded children; keeps the messages.</summary>
+	public class ValidationController
+	{
+		private readonly List<ValidationMessage> messages = new List<ValidationMessage>();
+		private readonly List<ValidationMessageObserver> observers = new List<ValidationMessageObserver>();
+
+		public ValidationController() { }
+
+		public ReadOnlyCollection<ValidationMessage> ValidationMessages { get { return this.messages.AsReadOnly(); } }
+		public ReadOnlyCollection<ValidationMessage> ErrorMessages { get { return this.messages.Where(m => m.Type == ViolationType.Error).ToList().AsReadOnly(); } }
+
+		public void AddObserver(ValidationMessageObserver observer) { this.observers.Add(observer); }
+		public void RemoveObserver(ValidationMessageObserver observer) { this.observers.Remove(observer); }
+
+		public virtual void ClearMessages()
+		{
+			this.messages.Clear();
+			foreach (ValidationMessageObserver o in this.observers.ToList()) o.OnValidationMessagesCleared();
+		}
+
+		public bool Validate(Partition partition, ValidationCategories categories)
+		{
+			return this.Validate(partition.ElementDirectory.AllElements, categories);
+		}
+
+		public bool Validate(Store store, ValidationCategories categories)
+		{
+			return this.Validate(store.ElementDirectory.AllElements, categories);
+		}
+
+		public bool Validate(ModelElement element, ValidationCategories categories)
+		{
+			return this.Validate(new ModelElement[] { element }, categories);
+		}
+
+		public bool Validate(IEnumerable<ModelElement> elements, ValidationCategories categories)
+		{
+			return this.Run(new ValidationContext(categories, Expand(elements)));
+		}
+
+		public bool ValidateCustom(ModelElement element, string customCategory)
+		{
+			return this.ValidateCustom(new ModelElement[] { element }, customCategory);
+		}
+
+		public bool ValidateCustom(IEnumerable<ModelElement> elements, string customCategory)
+		{
+			return this.Run(new ValidationContext(customCategory, Expand(elements)));
+		}
+
+		public bool ValidateCustom(Partition partition, string customCategory)
+		{
+			return this.ValidateCustom(partition.ElementDirectory.AllElements, customCategory);
+		}
+
+		/// <summary>The elements and everything they embed, each once.</summary>
+		private static List<ModelElement> Expand(IEnumerable<ModelElement> roots)
+		{
+			List<ModelElement> all = new List<ModelElement>();
+			HashSet<ModelElement> seen = new HashSet<ModelElement>();
+			Stack<ModelElement> todo = new Stack<ModelElement>(roots.Reverse());
+			while (todo.Count > 0)
+			{
+				ModelElement e = todo.Pop();
+				if (e == null || e.IsDeleted || !seen.Add(e)) continue;
+				all.Add(e);
+				List<ModelElement> children = new List<ModelElement>();
+				foreach (ElementLink link in DomainRoleInfo.GetAllElementLinks(e))
+				{
+					if (link.GetDomainRelationship().IsEmbedding && link.LinkedElements[0] == e) children.Add(link.LinkedElements[1]);
+				}
+				for (int i = children.Count - 1; i >= 0; i--) todo.Push(children[i]);
+			}
+			return all;
+		}
+
+		protected virtual bool Run(ValidationContext context)
+		{
+			foreach (ModelElement e in context.ValidationSubjects)
+			{
+				if (!IsEnabled(e.GetType())) continue;
+				foreach (MethodInfo m in MethodsOf(e.GetType()))
+				{
+					ValidationMethodAttribute a = (ValidationMethodAttribute)Attribute.GetCustomAttribute(m, typeof(ValidationMethodAttribute), true);
+					bool applies = context.Categories == ValidationCategories.Custom && context.CustomCategory != null
+						? a.CustomCategory == context.CustomCategory
+						: (a.Categories & context.Categories) != 0;
+					if (!applies) continue;
+					try
+					{
+						m.Invoke(e, new object[] { context });
+					}
+					catch (TargetInvocationException ex)
+					{
+						context.LogError(ex.InnerException != null ? ex.InnerException.Message : ex.Message, "ValidationException", e);
+					}
+				}
+			}
+			List<ValidationMessage> found = context.CurrentViolations.ToList();
+			this.messages.AddRange(found);
+			foreach (ValidationMessageObserver o in this.observers.ToList())
+			{
+				foreach (ValidationMessage msg in found) o.OnValidationMessageAdded(msg);
+			}
+			return !found.Any(x => x.Type == ViolationType.Error);
+		}
+
+		private static bool IsEnabled(Type type)
+		{
+			for (Type t = type; t != null; t = t.BaseType)
+			{
+				ValidationStateAttribute a = (ValidationStateAttribute)Attribute.GetCustomAttribute(t, typeof(ValidationStateAttribute), false);
+				if (a != null && a.ValidationState != ValidationState.Inherited) return a.ValidationState == ValidationState.Enabled;
+			}
+			return false;
+		}
+
+		private static IEnumerable<MethodInfo> MethodsOf(Type type)
+		{
+			List<MethodInfo> result = new List<MethodInfo>();
+			HashSet<string> seen = new HashSet<string>();
+			for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
+			{
+				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!Attribute.IsDefined(m, typeof(ValidationMethodAttribute), true)) continue;
+					ParameterInfo[] ps = m.GetParameters();
+					if (ps.Length != 1 || ps[0].ParameterType != typeof(ValidationContext)) continue;
+					MethodInfo b = m.GetBaseDefinition();
+					string key = b.DeclaringType.FullName + "." + b.Name;
+					if (seen.Add(key)) result.Add(m);
+				}
+			}
+			return result;
+		}
+	}
+
+	/// <summary>Gets the messages a controller reports.</summary>
+	public class ValidationMessageObserver
+	{
+		protected internal virtual void OnValidationMessageAdded(ValidationMessage addedMessage) { }
+		protected internal virtual void OnValidationMessagesCleared() { }
+	}
+}
