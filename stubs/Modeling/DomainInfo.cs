@@ -155,7 +155,30 @@ namespace Microsoft.VisualStudio.Modeling
 			get { return this.AllDomainProperties.FirstOrDefault(p => p.IsElementName); }
 		}
 
-		public bool HasNameProperty(ModelElement element) { return this.NameDomainProperty != null; }
+		public static bool HasNameProperty(ModelElement element) { return element.GetDomainClass().NameDomainProperty != null; }
+
+		/// <summary>Gives the element a name not used by the other elements its embedding parent holds in the same role.</summary>
+		public static void SetUniqueName(ModelElement element)
+		{
+			DomainPropertyInfo p = element.GetDomainClass().NameDomainProperty;
+			if (p == null) return;
+			ElementLink embedding = FindEmbeddingElementLink(element);
+			HashSet<string> used = new HashSet<string>();
+			if (embedding != null)
+			{
+				DomainRoleInfo parentRole = embedding.GetDomainRelationship().Roles[0];
+				foreach (ModelElement sibling in DomainRoleInfo.GetLinkedElements(embedding.Players[0], parentRole.Id))
+				{
+					if (sibling != element && sibling.GetDomainClass().NameDomainProperty != null) used.Add(sibling.GetDomainClass().NameDomainProperty.GetValue(sibling) as string);
+				}
+			}
+			string current = p.GetValue(element) as string;
+			if (!string.IsNullOrEmpty(current) && !used.Contains(current)) return;
+			string stem = element.GetDomainClass().Name;
+			int i = 1;
+			while (used.Contains(stem + i)) i++;
+			p.SetValue(element, stem + i);
+		}
 
 		/// <summary>The element that embeds <paramref name="element"/>, if any.</summary>
 		public static ModelElement FindEmbeddingElement(ModelElement element)
@@ -270,6 +293,13 @@ namespace Microsoft.VisualStudio.Modeling
 		}
 
 		public object GetValue(ModelElement element) { return this.PropertyValueHandler.GetValueAsObject(element); }
+
+		/// <summary>Tells rules and event handlers that the (calculated or custom stored) value of the property changed.</summary>
+		public void NotifyValueChange(ModelElement element)
+		{
+			object value = this.GetValue(element);
+			element.Store.TransactionManager.RecordNotify(element, this, value);
+		}
 		public void SetValue(ModelElement element, object value) { this.PropertyValueHandler.SetValueAsObject(element, value); }
 	}
 

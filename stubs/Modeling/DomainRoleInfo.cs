@@ -144,6 +144,16 @@ namespace Microsoft.VisualStudio.Modeling
 			return link.PlayerOf(link.GetDomainRelationship().RoleFor(domainRoleId));
 		}
 
+		/// <summary>Leaves the role of the link open until the moniker is resolved at the end of the load.</summary>
+		public static void SetRolePlayerMoniker(ElementLink link, Guid domainRoleId, Moniker moniker)
+		{
+			if (link == null) throw new ArgumentNullException("link");
+			if (moniker == null) throw new ArgumentNullException("moniker");
+			moniker.Link = link;
+			moniker.Role = link.GetDomainRelationship().RoleFor(domainRoleId);
+			link.Store.PendingMonikers.Add(moniker);
+		}
+
 		public static void SetRolePlayer(ElementLink link, Guid domainRoleId, ModelElement rolePlayer)
 		{
 			if (link == null) throw new ArgumentNullException("link");

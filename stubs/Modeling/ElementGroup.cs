@@ -211,7 +211,10 @@ namespace Microsoft.VisualStudio.Modeling
 			this.ElementGroup = elementGroup;
 			this.ElementGroupPrototype = prototype;
 			this.TargetElement = targetElement;
+			Transaction current = targetElement != null ? targetElement.Store.TransactionManager.CurrentTransaction : null;
+			this.TopLevelTransaction = current != null ? current.TopLevelTransaction : null;
 		}
+		public Transaction TopLevelTransaction { get; private set; }
 		public ElementGroup ElementGroup { get; private set; }
 		public ElementGroupPrototype ElementGroupPrototype { get; private set; }
 		public ModelElement TargetElement { get; private set; }

@@ -222,6 +222,12 @@ namespace Microsoft.VisualStudio.Modeling
 		internal void RolePlayerChanged(Guid roleId, ModelElement oldPlayer, ModelElement newPlayer) { this.OnRolePlayerChanged(roleId, oldPlayer, newPlayer); }
 	}
 
+	/// <summary>An element that extends another element with the data of an extension.</summary>
+	public abstract class ExtensionElement : ModelElement
+	{
+		protected ExtensionElement(Partition partition, params PropertyAssignment[] propertyAssignments) : base(partition, propertyAssignments) { }
+	}
+
 	/// <summary>Works out the set of elements a delete takes with it.</summary>
 	internal static class DeletePropagation
 	{

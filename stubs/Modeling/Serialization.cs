@@ -234,6 +234,12 @@ namespace Microsoft.VisualStudio.Modeling
 	{
 		protected DomainRelationshipXmlSerializer() { }
 
+		/// <summary>Whether links are written in full form (link element around the target).</summary>
+		public virtual bool UsesFullForm { get { return false; } }
+
+		/// <summary>Whether the link's own Id is written.</summary>
+		public virtual bool SerializesId { get { return false; } }
+
 		public virtual ElementLink TryCreateDerivedInstance(SerializationContext serializationContext, XmlReader reader, Partition partition) { return null; }
 
 		/// <summary>Turns the moniker text read for a target role player into a moniker to resolve.</summary>

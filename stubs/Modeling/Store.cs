@@ -78,6 +78,42 @@ namespace Microsoft.VisualStudio.Modeling
 		public void SetLocks(Locks locks) { this.Locks = locks; }
 		public Locks GetLocks() { return this.Locks; }
 
+		private readonly Dictionary<Guid, IMonikerResolver> monikerResolvers = new Dictionary<Guid, IMonikerResolver>();
+		internal readonly List<Moniker> PendingMonikers = new List<Moniker>();
+
+		/// <summary>Registers the resolver for the monikers of a domain model's classes.</summary>
+		public void AddMonikerResolver(Guid domainModelId, IMonikerResolver resolver) { this.monikerResolvers[domainModelId] = resolver; }
+		public void RemoveMonikerResolver(Guid domainModelId) { this.monikerResolvers.Remove(domainModelId); }
+
+		public IMonikerResolver FindMonikerResolver(Guid domainModelId)
+		{
+			IMonikerResolver r;
+			return this.monikerResolvers.TryGetValue(domainModelId, out r) ? r : null;
+		}
+
+		/// <summary>Makes the elements the pending monikers name the role players of their links; returns the monikers left unresolved.</summary>
+		public IList<Moniker> ResolveMonikers()
+		{
+			List<Moniker> unresolved = new List<Moniker>();
+			foreach (Moniker m in this.PendingMonikers.ToList())
+			{
+				this.PendingMonikers.Remove(m);
+				if (m.Link == null || m.Link.IsDeleted) continue;
+				DomainClassInfo cls = this.DomainDataDirectory.FindDomainClass(m.Key.DomainClassId);
+				IMonikerResolver resolver = cls != null ? this.FindMonikerResolver(cls.DomainModel.Id) : null;
+				if (resolver == null) resolver = this.monikerResolvers.Values.FirstOrDefault();
+				ModelElement target = resolver != null ? resolver.ResolveMoniker(m) : null;
+				if (target == null)
+				{
+					unresolved.Add(m);
+					continue;
+				}
+				m.ResolvedElement = target;
+				DomainRoleInfo.SetRolePlayer(m.Link, m.Role.Id, target);
+			}
+			return unresolved;
+		}
+
 		/// <summary>Loads the given domain models and those they depend on, then reflects over their types.</summary>
 		public void LoadDomainModels(params Type[] domainModelTypes)
 		{

@@ -77,6 +77,7 @@ namespace Microsoft.VisualStudio.Modeling
 			if (!this.IsActive) throw new InvalidOperationException("The transaction is not active.");
 			if (manager.CurrentTransaction != this) throw new InvalidOperationException("Only the innermost transaction can be committed.");
 			manager.RunPending(this.LocalRules);
+			if (this.Parent == null && this.Store.PendingMonikers.Count > 0) this.ResolveMonikers();
 			if (this.Parent == null)
 			{
 				while (this.LocalRules.Count > 0 || this.TopLevelRules.Count > 0)
@@ -100,6 +101,30 @@ namespace Microsoft.VisualStudio.Modeling
 			EventManagerDirectory events = this.Store.EventManagerDirectory;
 			foreach (ChangeRecord record in this.Log) record.Raise(events, true);
 			events.RaiseTransactionCommitted(new TransactionCommitEventArgs(this));
+		}
+
+		/// <summary>Resolves the monikers read in this transaction; a link whose target is not found is dropped with a warning.</summary>
+		private void ResolveMonikers()
+		{
+			object o = null;
+			SerializationContext sc = this.context != null && this.context.TryGetValue(SerializationContext.TransactionContextKey, out o) ? o as SerializationContext : null;
+			if (sc != null)
+			{
+				foreach (DomainModel m in this.Store.DomainModels)
+				{
+					if (this.Store.FindMonikerResolver(m.DomainModelId) == null) this.Store.AddMonikerResolver(m.DomainModelId, new SimpleMonikerResolver(this.Store, sc.Directory));
+				}
+			}
+			foreach (Moniker m in this.Store.ResolveMonikers())
+			{
+				if (sc != null)
+				{
+					sc.Result.AddMessage(new SerializationMessage(SerializationMessageKind.Warning,
+						string.Format(System.Globalization.CultureInfo.CurrentCulture, "The moniker '{0}' could not be resolved.", m.Key.MonikerString),
+						m.Location ?? sc.Location, m.Line, m.Column));
+				}
+				if (!m.Link.IsDeleted) m.Link.Delete();
+			}
 		}
 
 		/// <summary>Undoes this transaction's changes in reverse order.</summary>
@@ -302,6 +327,19 @@ namespace Microsoft.VisualStudio.Modeling
 			}
 		}
 
+		internal void RecordNotify(ModelElement element, DomainPropertyInfo property, object value)
+		{
+			this.CheckActive();
+			this.Log(new NotifyRecord(element, property, value));
+			if (this.replaying > 0) return;
+			ElementPropertyChangedEventArgs args = new ElementPropertyChangedEventArgs(element, property, value, value);
+			foreach (ChangeRule rule in this.Rules<ChangeRule>(element).ToList())
+			{
+				ChangeRule r = rule;
+				this.Queue(r, () => !element.IsDeleted, () => r.ElementPropertyChanged(args));
+			}
+		}
+
 		/// <summary>Makes <paramref name="player"/> play <paramref name="role"/> in <paramref name="link"/>.</summary>
 		internal void SetPlayer(ElementLink link, DomainRoleInfo role, ModelElement player, bool notify)
 		{
@@ -415,6 +453,20 @@ namespace Microsoft.VisualStudio.Modeling
 			internal override void Raise(EventManagerDirectory events, bool forward)
 			{
 				events.RaisePropertyChanged(new ElementPropertyChangedEventArgs(this.element, this.property, forward ? this.oldValue : this.newValue, forward ? this.newValue : this.oldValue));
+			}
+		}
+
+		private sealed class NotifyRecord : ChangeRecord
+		{
+			private readonly ModelElement element;
+			private readonly DomainPropertyInfo property;
+			private readonly object value;
+			internal NotifyRecord(ModelElement element, DomainPropertyInfo property, object value) { this.element = element; this.property = property; this.value = value; }
+			internal override void Undo() { }
+			internal override void Redo() { }
+			internal override void Raise(EventManagerDirectory events, bool forward)
+			{
+				events.RaisePropertyChanged(new ElementPropertyChangedEventArgs(this.element, this.property, this.value, this.value));
 			}
 		}
 

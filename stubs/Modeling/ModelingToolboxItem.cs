@@ -1,0 +1,36 @@
+// Stand-in for the DSL Tools modeling framework (not served by any registry): a toolbox item
+// that carries the element group prototype it creates.
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Drawing.Design;
+
+namespace Microsoft.VisualStudio.Modeling.Design
+{
+	[Serializable]
+	public class ModelingToolboxItem : ToolboxItem
+	{
+		public ModelingToolboxItem(string id, int position, string displayName, Bitmap bitmap, string tabNameId, string tabName,
+			string contextSensitiveHelpKeyword, string description, ElementGroupPrototype prototype, ToolboxItemFilterAttribute[] filters)
+			: base()
+		{
+			this.Id = id;
+			this.Position = position;
+			this.DisplayName = displayName;
+			this.Bitmap = bitmap;
+			this.TabNameId = tabNameId;
+			this.TabName = tabName;
+			this.ContextSensitiveHelpKeyword = contextSensitiveHelpKeyword;
+			this.Description = description;
+			this.Prototype = prototype;
+			this.Filter = filters;
+		}
+
+		public string Id { get; private set; }
+		public int Position { get; private set; }
+		public string TabNameId { get; private set; }
+		public string TabName { get; private set; }
+		public string ContextSensitiveHelpKeyword { get; private set; }
+		public ElementGroupPrototype Prototype { get; private set; }
+	}
+}
