@@ -371,7 +371,7 @@ namespace Microsoft.VisualStudio.Modeling
 				{
 					DomainClassInfo c = this.GetDomainClass(p.ImplementationClass);
 					DomainPropertyValueHandler handler = CreateHandler(p.PropertyHandlerType);
-					PropertyInfo clr = p.ImplementationClass.GetProperty(p.PropertyName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+					PropertyInfo clr = FindProperty(p.ImplementationClass, p.PropertyName);
 					DomainPropertyInfo pi = new DomainPropertyInfo(c, p.PropertyName, p.DomainPropertyId, handler, clr);
 					c.Properties.Add(pi);
 					this.properties[pi.Id] = pi;
@@ -379,8 +379,8 @@ namespace Microsoft.VisualStudio.Modeling
 				foreach (DomainRolePlayerInfo r in info.Instance.GeneratedRoles())
 				{
 					DomainRelationshipInfo rel = (DomainRelationshipInfo)this.GetDomainClass(r.ImplementationClass);
-					PropertyInfo clr = r.ImplementationClass.GetProperty(r.PropertyName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
-					DomainRoleAttribute ra = clr != null ? (DomainRoleAttribute)Attribute.GetCustomAttribute(clr, typeof(DomainRoleAttribute), false) : null;
+					PropertyInfo clr = FindProperty(r.ImplementationClass, r.PropertyName);
+					DomainRoleAttribute ra = clr != null ? (DomainRoleAttribute)Attribute.GetCustomAttribute(clr, typeof(DomainRoleAttribute), true) : null;
 					if (ra == null) throw new InvalidOperationException("The role property " + r.PropertyName + " of " + rel.Name + " carries no DomainRole attribute.");
 					DomainRoleInfo role = new DomainRoleInfo(rel, r.PropertyName, r.DomainRoleId, ra, clr.PropertyType, clr);
 					rel.Roles[ra.Order == DomainRoleOrder.Source ? 0 : 1] = role;
@@ -402,6 +402,17 @@ namespace Microsoft.VisualStudio.Modeling
 					}
 				}
 			}
+		}
+
+		/// <summary>The property as declared nearest to <paramref name="type"/> in its base chain.</summary>
+		private static PropertyInfo FindProperty(Type type, string name)
+		{
+			for (Type t = type; t != null; t = t.BaseType)
+			{
+				PropertyInfo p = t.GetProperty(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+				if (p != null) return p;
+			}
+			return null;
 		}
 
 		private static DomainPropertyValueHandler CreateHandler(Type handlerType)

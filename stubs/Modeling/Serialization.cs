@@ -191,9 +191,10 @@ namespace Microsoft.VisualStudio.Modeling
 
 		public virtual void Read(SerializationContext serializationContext, ModelElement element, XmlReader reader) { }
 
+		/// <summary>Writes a nested (non-root) element: no root settings.</summary>
 		public void Write(SerializationContext serializationContext, ModelElement element, XmlWriter writer)
 		{
-			this.Write(serializationContext, element, writer, new RootElementSettings());
+			this.Write(serializationContext, element, writer, null);
 		}
 
 		public virtual void Write(SerializationContext serializationContext, ModelElement element, XmlWriter writer, RootElementSettings rootElementSettings) { }

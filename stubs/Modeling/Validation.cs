@@ -24,14 +24,14 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 
 	public enum ViolationType { Error = 0, Warning = 1, Message = 2 }
 
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = true)]
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
 	public sealed class ValidationStateAttribute : Attribute
 	{
 		public ValidationStateAttribute(ValidationState state) { this.ValidationState = state; }
 		public ValidationState ValidationState { get; private set; }
 	}
 
-	[AttributeUsage(AttributeTargets.Method, AllowMultiple = false, Inherited = true)]
+	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true, Inherited = true)]
 	public sealed class ValidationMethodAttribute : Attribute
 	{
 		public ValidationMethodAttribute() { }
@@ -188,10 +188,8 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 				if (!IsEnabled(e.GetType())) continue;
 				foreach (MethodInfo m in MethodsOf(e.GetType()))
 				{
-					ValidationMethodAttribute a = (ValidationMethodAttribute)Attribute.GetCustomAttribute(m, typeof(ValidationMethodAttribute), true);
-					bool applies = context.Categories == ValidationCategories.Custom && context.CustomCategory != null
-						? a.CustomCategory == context.CustomCategory
-						: (a.Categories & context.Categories) != 0;
+					bool applies = Attribute.GetCustomAttributes(m, typeof(ValidationMethodAttribute), true).Cast<ValidationMethodAttribute>().Any(a =>
+						context.CustomCategory != null ? a.CustomCategory == context.CustomCategory : (a.Categories & context.Categories) != 0);
 					if (!applies) continue;
 					try
 					{
@@ -216,8 +214,10 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 		{
 			for (Type t = type; t != null; t = t.BaseType)
 			{
-				ValidationStateAttribute a = (ValidationStateAttribute)Attribute.GetCustomAttribute(t, typeof(ValidationStateAttribute), false);
-				if (a != null && a.ValidationState != ValidationState.Inherited) return a.ValidationState == ValidationState.Enabled;
+				foreach (ValidationStateAttribute a in t.GetCustomAttributes(typeof(ValidationStateAttribute), false))
+				{
+					if (a.ValidationState != ValidationState.Inherited) return a.ValidationState == ValidationState.Enabled;
+				}
 			}
 			return false;
 		}
