@@ -77,7 +77,7 @@ namespace Microsoft.VisualStudio.Modeling
 	{
 		private readonly Store store;
 		private readonly DomainXmlSerializerDirectory directory;
-		private readonly Dictionary<MonikerKey, ModelElement> elements = new Dictionary<MonikerKey, ModelElement>();
+		private readonly Dictionary<string, ModelElement> elements = new Dictionary<string, ModelElement>(StringComparer.Ordinal);
 
 		public SimpleMonikerResolver(Store store, DomainXmlSerializerDirectory directory)
 		{
@@ -93,31 +93,39 @@ namespace Microsoft.VisualStudio.Modeling
 			return !string.IsNullOrEmpty(name) && name[0] == '/';
 		}
 
-		private MonikerKey KeyOf(ModelElement element)
+		/// <summary>The names a moniker may give the element: its qualified name, and that name under its qualifier.</summary>
+		private List<string> NamesOf(ModelElement element)
 		{
+			List<string> names = new List<string>();
 			DomainClassXmlSerializer s = this.directory.GetSerializer(element.GetDomainClass().Id);
-			if (s == null || string.IsNullOrEmpty(s.MonikerTagName)) return null;
+			if (s == null || string.IsNullOrEmpty(s.MonikerTagName)) return names;
 			string name = s.CalculateQualifiedName(this.directory, element);
-			if (string.IsNullOrEmpty(name)) return null;
-			return new MonikerKey(name, Guid.Empty, element.GetDomainClass().Id, s.GetMonikerQualifier(this.directory, element));
+			if (string.IsNullOrEmpty(name)) return names;
+			names.Add(name);
+			string qualifier = s.GetMonikerQualifier(this.directory, element);
+			if (!string.IsNullOrEmpty(qualifier) && !name.StartsWith(qualifier + "/", StringComparison.Ordinal)) names.Add(qualifier + "/" + name);
+			return names;
 		}
 
 		/// <summary>Registers an element under its qualified name; throws where another element has the name.</summary>
 		public void ProcessAddedElement(ModelElement element)
 		{
-			MonikerKey key = this.KeyOf(element);
-			if (key == null) return;
-			ModelElement existing;
-			if (this.elements.TryGetValue(key, out existing) && existing != element && !existing.IsDeleted)
+			List<string> names = this.NamesOf(element);
+			for (int i = 0; i < names.Count; i++)
 			{
-				throw new AmbiguousMonikerException(key.MonikerString, existing);
+				ModelElement existing;
+				if (this.elements.TryGetValue(names[i], out existing) && existing != element && !existing.IsDeleted
+					&& existing.GetDomainClass().DomainModel == element.GetDomainClass().DomainModel && i == 0)
+				{
+					throw new AmbiguousMonikerException(names[i], existing);
+				}
+				this.elements[names[i]] = element;
 			}
-			this.elements[key] = element;
 		}
 
 		public void ProcessDeletedElement(ModelElement element)
 		{
-			foreach (KeyValuePair<MonikerKey, ModelElement> p in this.elements.Where(p => p.Value == element).ToList()) this.elements.Remove(p.Key);
+			foreach (KeyValuePair<string, ModelElement> p in this.elements.Where(p => p.Value == element).ToList()) this.elements.Remove(p.Key);
 		}
 
 		public void Reset() { this.elements.Clear(); }
@@ -132,7 +140,7 @@ namespace Microsoft.VisualStudio.Modeling
 				foreach (ModelElement element in this.store.ElementDirectory.AllElements)
 				{
 					try { this.ProcessAddedElement(element); }
-					catch (AmbiguousMonikerException) { }
+					catch (Exception) { }
 				}
 				e = this.Find(moniker);
 			}
@@ -141,15 +149,10 @@ namespace Microsoft.VisualStudio.Modeling
 
 		private ModelElement Find(Moniker moniker)
 		{
+			ModelElement e;
+			if (!this.elements.TryGetValue(moniker.Key.MonikerString, out e) || e.IsDeleted) return null;
 			DomainClassInfo wanted = this.store.DomainDataDirectory.FindDomainClass(moniker.Key.DomainClassId);
-			foreach (KeyValuePair<MonikerKey, ModelElement> p in this.elements)
-			{
-				if (p.Value.IsDeleted || !string.Equals(p.Key.MonikerString, moniker.Key.MonikerString, StringComparison.Ordinal)) continue;
-				if (!string.IsNullOrEmpty(moniker.Key.Qualifier) && p.Key.Qualifier != moniker.Key.Qualifier) continue;
-				DomainClassInfo c = p.Value.GetDomainClass();
-				if (wanted == null || c == wanted || c.IsDerivedFrom(wanted)) return p.Value;
-			}
-			return null;
+			return wanted == null || e.GetDomainClass().IsDerivedFrom(wanted) ? e : null;
 		}
 	}
 }
