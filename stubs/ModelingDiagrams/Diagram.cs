@@ -5,12 +5,13 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using Microsoft.VisualStudio.Modeling.Design;
 
 namespace Microsoft.VisualStudio.Modeling.Diagrams
 {
 	[DomainModelOwner(typeof(CoreDesignSurfaceDomainModel))]
 	[DomainObjectId("0d1da907-9881-4367-b45d-c979d1dcc64f")]
-	public abstract class Diagram : NodeShape
+	public abstract class Diagram : NodeShape, IDisposable
 	{
 		public static new readonly Guid DomainClassId = new Guid("0d1da907-9881-4367-b45d-c979d1dcc64f");
 		public static readonly Guid NameDomainPropertyId = new Guid("2c056a6f-2514-48de-9691-5c82926bcfba");
@@ -66,6 +67,45 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		#endregion
 
 		#region Overridable behaviour of generated diagrams
+
+		private DesignSurfaceElementOperations elementOperations;
+
+		/// <summary>Copy, paste and merge on this diagram.</summary>
+		public virtual DesignSurfaceElementOperations ElementOperations
+		{
+			get { return this.elementOperations ?? (this.elementOperations = new DesignSurfaceElementOperations(this.Store, this)); }
+		}
+
+		public virtual bool ShouldExcludeFromInvalidationTracking(ShapeElement shape)
+		{
+			return false;
+		}
+
+		public virtual void OnToolboxSelectionChanged(ModelingToolboxItem toolboxItem)
+		{
+		}
+
+		public virtual bool OnToolboxItemSelected(ModelingToolboxItem toolboxItem)
+		{
+			return false;
+		}
+
+		public void Dispose()
+		{
+			this.Dispose(true);
+			GC.SuppressFinalize(this);
+		}
+
+		protected virtual void Dispose(bool disposing)
+		{
+			if (disposing)
+			{
+				foreach (DiagramView view in this.clientViews.ToList())
+				{
+					view.Diagram = null;
+				}
+			}
+		}
 
 		public virtual bool IsConnectorMappedToLink(BinaryLinkShape connector)
 		{

@@ -2,8 +2,9 @@
 // ends and their route (edge points, a domain property so rules, undo and serialization see it).
 using System;
 using System.Linq;
+using Microsoft.VisualStudio.Modeling.Diagrams.GraphObject;
 
-namespace Microsoft.VisualStudio.Modeling.Diagrams
+namespace Microsoft.VisualStudio.Modeling.Diagrams.GraphObject
 {
 	public enum VGRoutingStyle
 	{
@@ -14,7 +15,10 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		VGRouteTreeNS = 4,
 		VGRouteNetwork = 5,
 	}
+}
 
+namespace Microsoft.VisualStudio.Modeling.Diagrams
+{
 	[DomainModelOwner(typeof(CoreDesignSurfaceDomainModel))]
 	[DomainObjectId("310e667d-1c4d-4d5c-bf44-3aff9460ec81")]
 	public abstract class LinkShape : ShapeElement
@@ -68,7 +72,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 			get { return this.EdgePoints.Count > 0 ? this.EdgePoints[this.EdgePoints.Count - 1].Point : PointD.Empty; }
 		}
 
-		public virtual VGRoutingStyle DefaultRoutingStyle
+		protected virtual VGRoutingStyle DefaultRoutingStyle
 		{
 			get { return VGRoutingStyle.VGRouteStraight; }
 		}
@@ -128,8 +132,8 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 			}
 			RectangleD fromBounds = from.AbsoluteBounds;
 			RectangleD toBounds = to.AbsoluteBounds;
-			PointD start = ClipToBounds(fromBounds, toBounds.Center);
-			PointD end = ClipToBounds(toBounds, fromBounds.Center);
+			PointD start = from.GetConnectionPoint(this, toBounds.Center) ?? ClipToBounds(fromBounds, toBounds.Center);
+			PointD end = to.GetConnectionPoint(this, fromBounds.Center) ?? ClipToBounds(toBounds, fromBounds.Center);
 			EdgePointCollection route = new EdgePointCollection();
 			route.Add(new EdgePoint(start));
 			if (this.DefaultRoutingStyle == VGRoutingStyle.VGRouteRectilinear && start.X != end.X && start.Y != end.Y)

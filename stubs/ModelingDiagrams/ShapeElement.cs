@@ -217,9 +217,60 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		{
 		}
 
-		public virtual bool ShouldReparentOnMove
+		public virtual bool ShouldReparentOnMove()
+		{
+			return false;
+		}
+
+		/// <summary>The shape's own box: its size at (0, 0).</summary>
+		public RectangleD BoundingBox
+		{
+			get { return new RectangleD(PointD.Empty, this.AbsoluteBounds.Size); }
+		}
+
+		public RectangleD AbsoluteBoundingBox
+		{
+			get { return this.AbsoluteBounds; }
+		}
+
+		#endregion
+
+		#region Connection points
+
+		private List<PointD> connectionPoints;
+
+		/// <summary>Whether links end at the points this shape makes in <see cref="EnsureConnectionPoints"/> rather than on its border.</summary>
+		public virtual bool HasConnectionPoints
 		{
 			get { return false; }
+		}
+
+		/// <summary>Makes the points (diagram coordinates) where <paramref name="link"/> may end, through <see cref="CreateConnectionPoint"/>.</summary>
+		public virtual void EnsureConnectionPoints(LinkShape link)
+		{
+		}
+
+		public void CreateConnectionPoint(PointD point)
+		{
+			this.connectionPoints.Add(point);
+		}
+
+		/// <summary>The connection point of this shape nearest to <paramref name="toward"/>, or null when it has none.</summary>
+		internal PointD? GetConnectionPoint(LinkShape link, PointD toward)
+		{
+			if (!this.HasConnectionPoints)
+			{
+				return null;
+			}
+			this.connectionPoints = new List<PointD>();
+			this.EnsureConnectionPoints(link);
+			List<PointD> points = this.connectionPoints;
+			this.connectionPoints = null;
+			if (points.Count == 0)
+			{
+				return null;
+			}
+			return points.OrderBy(p => (p.X - toward.X) * (p.X - toward.X) + (p.Y - toward.Y) * (p.Y - toward.Y)).First();
 		}
 
 		public virtual bool CanMove
@@ -462,7 +513,9 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		public virtual LinearGradientMode BackgroundGradientMode { get { return LinearGradientMode.Horizontal; } }
 		public virtual bool HasToolTip { get { return false; } }
 		public virtual string GetToolTipText(DiagramItem item) { return string.Empty; }
-		public virtual bool ShouldExcludeFromInvalidationTracking { get { return false; } }
+		public virtual bool ClipWhenDrawingFields { get { return true; } }
+		public virtual bool IsVisible { get { return true; } }
+		protected virtual int ModifyLuminosity(int currentLuminosity, DiagramClientView view) { return currentLuminosity; }
 		public virtual void OnPaintShape(DiagramPaintEventArgs e) { }
 		public virtual void OnDoubleClick(DiagramPointEventArgs e) { }
 		public virtual void OnClick(DiagramPointEventArgs e) { }
