@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using System.Resources;
+using Privalix.SALDesigner.TC3CustomCode.SafetyProject.FwUpdateWizard;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Xunit;
 
@@ -13,7 +14,7 @@ namespace Tests.Resources
         [Fact]
         public void StringsOfPart004()
         {
-            Assert.Equal("Command text add global variable list", Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources.CommandText_AddGlobalVariableList);
+            Assert.Equal("General strings name colon", ToolTipLabels.ItemToolTipNameLabel);
             Assert.Equal("General string no group information", string.Format(ErrorLists.GeneralString_No, "group information"));
         }
 
@@ -26,6 +27,18 @@ namespace Tests.Resources
                 Assert.Equal(16, bitmap.Width);
                 Assert.Equal(32, icon.Width);
             }
+        }
+
+        [Fact]
+        public void StringsOfPart013()
+        {
+            Assert.Equal("Fw update wizard message label:", ToolTipLabels.ItemToolTipLogMessageLabel);
+            var part013 = typeof(ToolTipLabels).Assembly;
+            var safeMotion = part013.GetType("Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard.Resources");
+            Assert.Equal("Safe motion wizard backup and restore {0}", safeMotion.GetProperty("SafeMotionWizard_BackupAndRestore", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null));
+            // The base name ComponentResourceManager(typeof(PrintDocumentDialog)) uses.
+            var print = new ResourceManager("FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print.PrintDocumentDialog", part013);
+            Assert.Equal("PDF table of contents", print.GetString("PDF_TableOfContents"));
         }
     }
 }
