@@ -149,5 +149,19 @@ SAFE_MODULE_DEF(Demo)
             Assert.Equal(TransformationSuccess.Errors, CodingTransformationObject.Instance.Success());
             Assert.Equal(1, CodingTransformationObject.Instance.UserErrorCount());
         }
+
+        [Fact]
+        public void ModelSectionTheSchemaDoesNotKnowIsRejected()
+        {
+            string dir = NewDir();
+            List<string> report;
+            string cpp = Cpp.Replace("SafeUserApplicationCppFrontend>", "SafeUserApplicationCppFrontEnd>");
+
+            Assert.Equal(PipelineModuleBase.PipelineState.Failed, Run(dir, cpp, H, out report));
+
+            Assert.Contains(report, r => r.StartsWith("T4001 at line 1:") && r.EndsWith("element is not declared. with argument SafeUserApplicationCppFrontEnd"));
+            Assert.Contains("== Errors reported by CppFrontendModelValidator ===============================", report);
+            Assert.False(File.Exists(Path.Combine(dir, "DemoCoded.cpp")));
+        }
     }
 }
