@@ -9,7 +9,8 @@ using Xunit;
 namespace Tests.Trafo
 {
     // J09: a SafetyC .cpp/.h pair through TrafoPipeline (Setup, DoInitAll, DoScheduleAll, DoReportAll,
-    // DoCleanupAll) into coded .cpp/.h. The pipeline is static, so all its tests live in this class.
+    // DoCleanupAll) into coded .cpp/.h. The module table is static: these tests share one collection.
+    [Collection("Pipeline")]
     public class TrafoPipelineTests
     {
         const string H = @"/*<SafeUserApplicationHFrontend>*/
