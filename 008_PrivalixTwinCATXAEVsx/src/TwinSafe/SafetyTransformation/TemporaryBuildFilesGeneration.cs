@@ -8,6 +8,7 @@ using System.Text;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils;
 using System.Linq;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation.Templating;
+using Privalix.TwinCAT.XAE.Vsx.FenraVik.SafetyTransformation.Templating;
 using System.Globalization;
 #pragma warning disable VSTHRD002 // Avoid synchronously waiting
 #pragma warning disable VSTHRD010 // Invoke single-threaded types on Main thread
