@@ -1,15 +1,58 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using Microsoft.VisualStudio.Project;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation;
+using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation.IoDataInterface;
 using Xunit;
 
 namespace Tests.BuildFiles
 {
-    // J10: the build files of a SafetyC group, filled by TemplateContentRenderer.
+    // J10: TemporaryBuildFilesGeneration writes the build files of a SafetyC group into a folder,
+    // filled by TemplateContentRenderer.
     public class BuildFilesTests
     {
+        private sealed class SafetyProject : ProjectNode
+        {
+            public override Guid ProjectGuid => Guid.Empty;
+        }
+
+        // Group "Demo": one .h/.cpp pair with its CRCs, a safety input device of two channels and
+        // a standard output device of one.
+        private static BuildGroupInfoCollection Group()
+        {
+            var bundle = new TransformationBundle
+            {
+                HeaderFileTuple = new Tuple<FileNode, uint>(null, 0x1A2Bu),
+                SourceFileTuple = new Tuple<FileNode, uint>(null, 0xBEEF01u)
+            };
+            var safeIn = new IoDeviceExchangeData
+            {
+                IoDeviceName = "EStop",
+                ListOfIos = new List<IoExchangeData>
+                {
+                    new IoExchangeData { Name = "Channel 1", DataType = "BIT", Direction = IoDirection.In, SafetyType = ExchangeIoSafetyType.SafetySil3 },
+                    new IoExchangeData { Name = "Channel 2", DataType = "BIT", Direction = IoDirection.In, SafetyType = ExchangeIoSafetyType.SafetySil3 }
+                }
+            };
+            var stdOut = new IoDeviceExchangeData
+            {
+                IoDeviceName = "Lamp",
+                ListOfIos = new List<IoExchangeData> { new IoExchangeData { Name = "Lamp", DataType = "BYTE", Direction = IoDirection.Out, SafetyType = ExchangeIoSafetyType.Standard } }
+            };
+            return new BuildGroupInfoCollection
+            {
+                FolderNode = new SafetyProject().CreateFolderNode("Demo"),
+                ListOfTransformationBundles = new List<TransformationBundle> { bundle },
+                ListOfAliasDeviceStandardInExchangeData = new List<IoDeviceExchangeData>(),
+                ListOfAliasDeviceStandardOutExchangeData = new List<IoDeviceExchangeData> { stdOut },
+                ListOfAliasDeviceSafetyInExchangeData = new List<IoDeviceExchangeData> { safeIn },
+                ListOfAliasDeviceSafetyOutExchangeData = new List<IoDeviceExchangeData>()
+            };
+        }
+
         // The coded project links the toolset's libraries from <install>/Common/Toolsets/<toolset>,
         // two folders above the assembly.
         private static string MakeToolset(string toolset)
@@ -22,28 +65,52 @@ namespace Tests.BuildFiles
             return dir;
         }
 
+        private static string NewDir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "buildfiles-" + Guid.NewGuid());
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
         [Fact]
-        public void CodedBuildProjectOfGroupIsRenderedForItsPlatform()
+        public void BuildProjectsAndHeadersOfGroupAreWritten()
         {
             string toolset = "J10-" + Guid.NewGuid().ToString("N");
-            string dir = MakeToolset(toolset);
+            string libs = MakeToolset(toolset);
+            string dir = NewDir();
             try
             {
-                var renderer = new TemplateContentRenderer("Demo");
-                string content = renderer.RenderString(ExtendedSafetyBuildCodedProj.GetContent("TwinCAT UM (x64)", "Release", toolset));
+                BuildGroupInfoCollection group = Group();
+                Assert.True(TemporaryBuildFilesGeneration.GenerateCodedBuildProjectFile(group, Path.Combine(dir, "DemoCoded.vcxproj"), "TwinCAT UM (x64)", "Release", toolset, 0x1234));
+                Assert.True(TemporaryBuildFilesGeneration.GenerateUncodedBuildProjectFile(group, Path.Combine(dir, "Demo.vcxproj"), "TwinCAT UM (x64)", "Release", toolset, 0x1234));
+                Assert.True(TemporaryBuildFilesGeneration.GenerateIoDataHeaderCoded(group, Path.Combine(dir, "DemoIoDataCoded.h")));
+                Assert.True(TemporaryBuildFilesGeneration.GenerateSafeModuleBaseCoded(Path.Combine(dir, "SafeModuleCodedBase.h")));
+                Assert.True(TemporaryBuildFilesGeneration.GenerateExtDependCpp(Path.Combine(dir, "ExtDepend.cpp")));
+                Assert.True(TemporaryBuildFilesGeneration.GenerateCodingHandlerHeaderFile(Path.Combine(dir, "CodingHandler.h")));
 
-                Assert.DoesNotContain("[!output", content);
                 XNamespace ns = "http://schemas.microsoft.com/developer/msbuild/2003";
-                XDocument proj = XDocument.Parse(content.Trim().TrimStart('\uFEFF'));
-                Assert.Equal("DemoCoded.cpp", proj.Descendants(ns + "ClCompile").First().Attribute("Include").Value);
-                Assert.Equal("Release|x64", proj.Descendants(ns + "ProjectConfiguration").First().Attribute("Include").Value);
-                string link = proj.Descendants(ns + "AdditionalDependencies").First().Value;
+                XDocument coded = XDocument.Load(Path.Combine(dir, "DemoCoded.vcxproj"));
+                Assert.Equal("DemoCoded.cpp", coded.Descendants(ns + "ClCompile").First().Attribute("Include").Value);
+                Assert.Equal("Release|x64", coded.Descendants(ns + "ProjectConfiguration").First().Attribute("Include").Value);
+                string link = coded.Descendants(ns + "AdditionalDependencies").First().Value;
                 Assert.Contains(@"$(Configuration)\Demo.obj", link);
-                Assert.Contains(Path.Combine(dir, "TwinCATSafetyPLCExtLibraryX64.lib"), link);
-                Assert.Contains("USE_DEPRECATED_UINT32_IMPLEMENTATION;", proj.Descendants(ns + "PreprocessorDefinitions").First().Value);
+                Assert.Contains(Path.Combine(libs, "TwinCATSafetyPLCExtLibraryX64.lib"), link);
+                XDocument uncoded = XDocument.Load(Path.Combine(dir, "Demo.vcxproj"));
+                Assert.Equal(new[] { "Demo.cpp", "ExtDepend.cpp" }, uncoded.Descendants(ns + "ClCompile").Where(e => e.Attribute("Include") != null).Select(e => e.Attribute("Include").Value));
+
+                string io = File.ReadAllText(Path.Combine(dir, "DemoIoDataCoded.h"));
+                Assert.Contains("NAMESPACE(DemoCoded)", io);
+                Assert.Contains("\t\t\tCCodedType<BOOL> _Channel_1_;", io);
+                Assert.Contains("} _EStop_;", io);
+                Assert.Contains("\t\tCCodedType<UINT8> _Lamp_;", io);
+                Assert.Contains("H_CRC32_00001A2B = 0x00001A2B;", io);
+                Assert.Contains("extern UINT32 CPP_CRC32_00BEEF01;", io);
+                Assert.DoesNotContain("[!output", io);
+                Assert.Contains("class CCodingHandler", File.ReadAllText(Path.Combine(dir, "CodingHandler.h")));
             }
             finally
             {
+                Directory.Delete(libs, true);
                 Directory.Delete(dir, true);
             }
         }
@@ -60,10 +127,21 @@ namespace Tests.BuildFiles
         }
 
         [Fact]
-        public void MissingToolsetLibraryStopsTheCodedProject()
+        public void GroupThatCannotBeBuiltGetsNoProject()
         {
-            Assert.Throws<FileNotFoundException>(() => ExtendedSafetyBuildCodedProj.GetContent("TwinCAT UM (x64)", "Release", "J10-missing"));
-            Assert.Throws<NotImplementedException>(() => ExtendedSafetyBuildCodedProj.GetContent("Linux (arm)", "Release", "J10-missing"));
+            string dir = NewDir();
+            BuildGroupInfoCollection group = Group();
+
+            // the toolset's libraries are not installed
+            Assert.False(TemporaryBuildFilesGeneration.GenerateCodedBuildProjectFile(group, Path.Combine(dir, "DemoCoded.vcxproj"), "TwinCAT UM (x64)", "Release", "J10-missing", 0));
+            // a platform no project is known for
+            Assert.False(TemporaryBuildFilesGeneration.GenerateUncodedBuildProjectFile(group, Path.Combine(dir, "Demo.vcxproj"), "Linux (arm)", "Release", "J10-missing", 0));
+
+            // two .h/.cpp pairs in one group
+            group.ListOfTransformationBundles.Add(group.ListOfTransformationBundles[0]);
+            Assert.False(TemporaryBuildFilesGeneration.GenerateIoDataHeaderCoded(group, Path.Combine(dir, "DemoIoDataCoded.h")));
+            Assert.False(File.Exists(Path.Combine(dir, "DemoIoDataCoded.h")));
+            Directory.Delete(dir, true);
         }
     }
 }
