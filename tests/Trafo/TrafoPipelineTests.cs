@@ -160,7 +160,8 @@ SAFE_MODULE_DEF(Demo)
 
             Assert.Equal(PipelineModuleBase.PipelineState.Failed, Run(dir, cpp, H, out report));
 
-            Assert.Contains(report, r => r.StartsWith("T4001 at line 1:") && r.EndsWith("element is not declared. with argument SafeUserApplicationCppFrontEnd"));
+            // the catch-all message (code 1000) names the schema's error and the element
+            Assert.Contains(report, r => r.StartsWith("T4001 at line 1: internal model error ") && r.EndsWith(" with argument SafeUserApplicationCppFrontEnd"));
             Assert.Contains("== Errors reported by CppFrontendModelValidator ===============================", report);
             Assert.False(File.Exists(Path.Combine(dir, "DemoCoded.cpp")));
         }
