@@ -9,7 +9,8 @@ using Xunit;
 namespace Tests.Trafo
 {
     // J09: a SafetyC .cpp/.h pair through TrafoPipeline (Setup, DoInitAll, DoScheduleAll, DoReportAll,
-    // DoCleanupAll) into coded .cpp/.h. The pipeline is static, so all its tests live in this class.
+    // DoCleanupAll) into coded .cpp/.h. The module table is static: these tests share one collection.
+    [Collection("Pipeline")]
     public class TrafoPipelineTests
     {
         const string H = @"/*<SafeUserApplicationHFrontend>*/
@@ -148,6 +149,21 @@ SAFE_MODULE_DEF(Demo)
             Assert.False(File.Exists(Path.Combine(dir, "DemoCoded.cpp")));
             Assert.Equal(TransformationSuccess.Errors, CodingTransformationObject.Instance.Success());
             Assert.Equal(1, CodingTransformationObject.Instance.UserErrorCount());
+        }
+
+        [Fact]
+        public void ModelSectionTheSchemaDoesNotKnowIsRejected()
+        {
+            string dir = NewDir();
+            List<string> report;
+            string cpp = Cpp.Replace("SafeUserApplicationCppFrontend>", "SafeUserApplicationCppFrontEnd>");
+
+            Assert.Equal(PipelineModuleBase.PipelineState.Failed, Run(dir, cpp, H, out report));
+
+            // the catch-all message (code 1000) names the schema's error and the element
+            Assert.Contains(report, r => r.StartsWith("T4001 at line 1: internal model error ") && r.EndsWith(" with argument SafeUserApplicationCppFrontEnd"));
+            Assert.Contains("== Errors reported by CppFrontendModelValidator ===============================", report);
+            Assert.False(File.Exists(Path.Combine(dir, "DemoCoded.cpp")));
         }
     }
 }
