@@ -100,6 +100,12 @@ namespace TCatSysManagerLib
     [Guid("17d6d903-26bd-4c87-8207-1a1d45b46dc3")]
     public interface ITcSysManager
     {
+        /// <summary>The item at a path ("TIID^Device 1^Term 2"); throws when there is none.</summary>
+        ITcSmTreeItem LookupTreeItem([In] string bstrItemName);
+        /// <summary>Links two variables given by path; offsets and size in bits, 0 = whole variable.</summary>
+        void LinkVariables([In] string bstrV1, [In] string bstrV2, [In] int offs1 = 0, [In] int offs2 = 0, [In] int size = 0);
+        /// <summary>Removes the link between two variables, or all links of the first where the second is empty.</summary>
+        void UnlinkVariables([In] string bstrV1, [In] string bstrV2 = "");
     }
 
     [ComImport]
@@ -112,6 +118,10 @@ namespace TCatSysManagerLib
     [Guid("2ba806fc-9049-4c4b-a8b2-cc3ba42eea85")]
     public interface ITcSysManager3 : ITcSysManager2
     {
+        /// <summary>The items whose type name (or sub type name) matches the query.</summary>
+        ITcSmEnumTreeItem QueryTreeItems([In] string bstrQuery);
+        /// <summary>Lets the user pick an EtherCAT module of the given sub type; objectId preselects one.</summary>
+        ITcSmTreeItem SelectECatModuleByIdent([In] uint subType, [In] string title, [In] uint objectId);
     }
 
     [ComImport]
@@ -148,6 +158,8 @@ namespace TCatSysManagerLib
     [Guid("837d6014-c628-4f99-965b-33e2dbb8582b")]
     public interface ITcSysManager11 : ITcSysManager10
     {
+        /// <summary>Lets the user pick a safety module of the given device type, product code and sub type.</summary>
+        ITcSmTreeItem SelectSafetyModuleByIdent([In] uint deviceType, [In] uint productCode, [In] uint subType, [In] string title, [In] uint objectId);
     }
 
     [ComImport]
@@ -173,12 +185,22 @@ namespace TCatSysManagerLib
     [Guid("87fd564c-4700-4ed8-83cf-cd93b43f4b08")]
     public interface ITcVariable
     {
+        /// <summary>The number of variables linked to this one.</summary>
+        int LinkCount { get; }
+        /// <summary>The n-th linked variable (0-based).</summary>
+        ITcSmTreeItem GetLinkedVariable([In] int n);
     }
 
     [ComImport]
     [Guid("686971b5-9d32-42cb-a5cc-ff0ebb2a1f7f")]
     public interface ITcVariable2 : ITcVariable
     {
+        /// <summary>The path of the n-th linked variable (0-based).</summary>
+        string GetPathOfLinkedVariable([In] int n);
+        /// <summary>Bit offsets (own, linked) and bit size of the n-th link.</summary>
+        void GetLinkedVariableOffsSize([In] int n, out int offs, out int offsVar, out int size);
+        /// <summary>Shows the host's link dialog for this variable, filtered by the given text.</summary>
+        void OpenLinkToDialog([In] string bstrFilter);
     }
 
     /// <summary>A module instance (TcCOM object) of the host.</summary>
