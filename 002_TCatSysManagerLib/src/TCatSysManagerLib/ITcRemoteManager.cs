@@ -16,5 +16,11 @@ namespace TCatSysManagerLib
         [DispId(4)]
         [return: MarshalAs(UnmanagedType.BStr)]
         string GetComponentVersion([In] [MarshalAs(UnmanagedType.BStr)] string bstrComponent);
+
+        /// <summary>
+        /// Sets the version of a component to load ("default" for the installed default).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        void SetComponentVersion([In] [MarshalAs(UnmanagedType.BStr)] string bstrComponent, [In] [MarshalAs(UnmanagedType.BStr)] string bstrVersion);
     }
 }

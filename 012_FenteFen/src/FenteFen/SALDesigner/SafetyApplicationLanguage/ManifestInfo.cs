@@ -8,8 +8,6 @@ using Microsoft.VisualStudio.OLE.Interop;
 using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.Shell.Interop;
 
-using FenteFen.SALDesigner.SafetyApplicationLanguage.ApplicationCode.Types;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.ApplicationCode.Services;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 {

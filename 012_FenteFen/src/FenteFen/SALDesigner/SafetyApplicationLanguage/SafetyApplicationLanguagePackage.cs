@@ -664,7 +664,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
             if (_AssemblyPackage == null)
             {
                 ppDisp = null;
-                return VSConstants.OLECMDERR_E_NOTSUPPORTED;
+                return unchecked((int)Microsoft.VisualStudio.OLE.Interop.Constants.OLECMDERR_E_NOTSUPPORTED);
             }
             return _AssemblyPackage.GetAutomationObject(pszPropName, out ppDisp);
         }
@@ -718,7 +718,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
                 ppage[0].dwSize = (uint)Marshal.SizeOf(typeof(VSPROPSHEETPAGE));
                 ppage[0].hwndDlg = dialogPage.Handle;
                 ppage[0].dwFlags = 0;
-                ppage[0].HINSTANCE = 0;
+                ppage[0].HINSTANCE = IntPtr.Zero;
                 ppage[0].dwTemplateSize = 0;
                 ppage[0].pTemplate = IntPtr.Zero;
                 ppage[0].pfnDlgProc = IntPtr.Zero;
@@ -739,7 +739,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
         {
             if (_AssemblyPackage == null)
             {
-                return VSConstants.OLECMDERR_E_NOTSUPPORTED;
+                return unchecked((int)Microsoft.VisualStudio.OLE.Interop.Constants.OLECMDERR_E_NOTSUPPORTED);
             }
             return _AssemblyPackage.ResetDefaults(grfFlags);
         }
@@ -747,7 +747,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
         int IOleCommandTarget.Exec(ref Guid pguidCmdGroup, uint nCmdID, uint nCmdexecopt, IntPtr pvaIn, IntPtr pvaOut)
         {
             if (_AssemblyPackage == null)
-                return VSConstants.OLECMDERR_E_NOTSUPPORTED;
+                return unchecked((int)Microsoft.VisualStudio.OLE.Interop.Constants.OLECMDERR_E_NOTSUPPORTED);
             Guid cmdGroup = pguidCmdGroup;
             return ((IOleCommandTarget)_AssemblyPackage).Exec(ref cmdGroup, nCmdID, nCmdexecopt, pvaIn, pvaOut);
         }
@@ -755,7 +755,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
         int IOleCommandTarget.QueryStatus(ref Guid pguidCmdGroup, uint cCmds, OLECMD[] prgCmds, IntPtr pCmdText)
         {
             if (_AssemblyPackage == null)
-                return VSConstants.OLECMDERR_E_NOTSUPPORTED;
+                return unchecked((int)Microsoft.VisualStudio.OLE.Interop.Constants.OLECMDERR_E_NOTSUPPORTED);
             Guid cmdGroup = pguidCmdGroup;
             return ((IOleCommandTarget)_AssemblyPackage).QueryStatus(ref cmdGroup, cCmds, prgCmds, pCmdText);
         }
