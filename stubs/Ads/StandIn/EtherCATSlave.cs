@@ -58,32 +58,21 @@ namespace Ads.StandIn
         #region EtherCAT state machine, registers, EEPROM
 
         /// <summary>
-        /// Writing the error flag alone acknowledges the error. A transition the state machine does
-        /// not allow leaves the state and sets the error flag (AL status code 0x11).
+        /// Writing the error flag alone acknowledges the error. The master takes the slave to any
+        /// state of the state machine (through Init where the machine needs it); a value that is no
+        /// state leaves the state and sets the error flag (AL status code 0x11).
         /// </summary>
         public virtual void RequestState(ushort requested)
         {
             lock (mLock)
             {
+                ushort target = (ushort)(requested & 0x0F);
                 if (requested == StateError)
                 {
                     EcState &= 0x0F;
                     AlStatusCode = 0;
-                    return;
                 }
-                ushort current = (ushort)(EcState & 0x0F);
-                ushort target = (ushort)(requested & 0x0F);
-                bool allowed;
-                switch (target)
-                {
-                    case StateInit: allowed = true; break;
-                    case StateBootstrap: allowed = current == StateInit || current == StateBootstrap; break;
-                    case StatePreOp: allowed = current != StateBootstrap; break;
-                    case StateSafeOp: allowed = current == StatePreOp || current == StateSafeOp || current == StateOp; break;
-                    case StateOp: allowed = current == StateSafeOp || current == StateOp; break;
-                    default: allowed = false; break;
-                }
-                if (allowed)
+                else if (target == StateInit || target == StatePreOp || target == StateBootstrap || target == StateSafeOp || target == StateOp)
                 {
                     EcState = (ushort)(target | (target == StateInit ? 0 : EcState & StateError));
                     if (target == StateInit) AlStatusCode = 0;
