@@ -9,7 +9,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Ads
     /// registers and configuration memory; every public entry point requires a connected,
     /// undisposed client.
     /// </summary>
-    internal static class FlbCmds
+    public static class FlbCmds
     {
         private const uint ECADS_IGRP_MASTER_FLBCMDS = 44;
 
@@ -331,7 +331,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Ads
             return false;
         }
 
-        internal static bool ReadAsicEepromFwVersion(TcAdsClient masterClient, ushort addr, bool bPhysAddr, out ushort fwVersion)
+        public static bool ReadAsicEepromFwVersion(TcAdsClient masterClient, ushort addr, bool bPhysAddr, out ushort fwVersion)
         {
             if (masterClient == null)
                 throw new System.ArgumentNullException("masterClient");
@@ -361,7 +361,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Ads
         /// Writes only the firmware version word; preservation is switched off so the word is not
         /// skipped.
         /// </summary>
-        internal static bool WriteAsicEepromFwVersion(TcAdsClient masterClient, ushort addr, bool bPhysAddr, ushort fwVersion)
+        public static bool WriteAsicEepromFwVersion(TcAdsClient masterClient, ushort addr, bool bPhysAddr, ushort fwVersion)
         {
             if (masterClient == null)
                 throw new System.ArgumentNullException("masterClient");
