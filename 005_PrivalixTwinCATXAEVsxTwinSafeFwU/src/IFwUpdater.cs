@@ -4,7 +4,6 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.FwUpdater
 	using System.Collections.Generic;
 	using System.ComponentModel;
 	using global::TwinCAT.Ads;
-    using Vsx.TwinSafe.Internal;
     using Internal;
 
     public interface IFwUpdater
@@ -51,8 +50,6 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.FwUpdater
         using System;
         using System.Collections.Generic;
         using System.ComponentModel;
-        using FwUpdater.Internal.EFwFiles;
-        using Vsx.TwinSafe.EFwFiles;
 
         /// <summary>
         /// Internal setup surface. The version setters live here because the public interface

@@ -49,8 +49,8 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.FwUpdater.Internal
             return ((!string.IsNullOrWhiteSpace(this.Name)
                         && !string.IsNullOrWhiteSpace(this.ResourceName)
                         && !string.IsNullOrWhiteSpace(this.FailureNextStep))
-                    && (this.FailureAction != EfwStepAction.None)
-                    && (this.SuccessAction != EfwStepAction.None)
+                    && (this.FailureAction != EfwStepAction.Unknown)
+                    && (this.SuccessAction != EfwStepAction.Unknown)
                     && ((EfwStepAction.Success == this.SuccessAction) || !string.IsNullOrWhiteSpace(this.SuccessNextStep)));
         }
 

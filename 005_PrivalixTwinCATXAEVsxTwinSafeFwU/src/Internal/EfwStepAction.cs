@@ -1,8 +1,6 @@
 namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.FwUpdater.Internal
 {
 	using Vsx;
-	using EFwFiles;
-	using FwUpdater.Internal.EFwFiles;
 
 	/// <summary>
 	/// Unknown comes first, so it is default(EfwStepAction).

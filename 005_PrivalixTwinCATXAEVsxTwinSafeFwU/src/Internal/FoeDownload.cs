@@ -7,7 +7,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.FwUpdater.Internal
     using System.IO;
     using System.Text;
     using System.Text.RegularExpressions;
-    using TwinCAT.Ads;
+    using global::TwinCAT.Ads;
 
     internal class FoeDownload
     {
@@ -28,7 +28,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.FwUpdater.Internal
         /// data is not checked here but must be non-null before Download. Default timeouts are
         /// 3000, 10000, 5000 and 200.
         /// </summary>
-        public FoeDownload(TwinCAT.Ads.AmsAddress amsAddress, byte[] data, ushort timeoutI2P = 3000, ushort timeoutP2S2O = 0x2710, ushort timeoutBack2PI = 0x1388, ushort timeoutO2S = 200)
+        public FoeDownload(global::TwinCAT.Ads.AmsAddress amsAddress, byte[] data, ushort timeoutI2P = 3000, ushort timeoutP2S2O = 0x2710, ushort timeoutBack2PI = 0x1388, ushort timeoutO2S = 200)
         {
             if (null == amsAddress)
             {
@@ -364,7 +364,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.FwUpdater.Internal
 
         public string ErrorMsg { get; private set; }
 
-        public TwinCAT.Ads.AmsAddress AmsAddress { get; private set; }
+        public global::TwinCAT.Ads.AmsAddress AmsAddress { get; private set; }
 
         public ushort TimeoutStateChangeI2P
         {

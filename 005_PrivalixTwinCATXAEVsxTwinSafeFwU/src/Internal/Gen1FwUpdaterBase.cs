@@ -11,6 +11,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.FwUpdater.Internal {
     using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
     using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Ads;
     using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Crc;
+    using Privalix.TwinCAT.XAE.Vsx.TwinSafe.FwUpdater.Internal.GeneratedCode;
     internal abstract class Gen1FwUpdaterBase : IFwUpdater, Privalix.TwinCAT.XAE.Vsx.TwinSafe.FwUpdater.IFwUpdater {
         private List<IFwUpdateLogger> mLoggers;
         private List<CoeCondition> mRestoreCoeConditions;
@@ -860,15 +861,15 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.FwUpdater.Internal {
                                         string message = Resources.RestoreFailedNotTheSameTarget;
                                         string details = null;
                                         switch(conditionResult) {
-                                        case CoeConditionResult.CanNotBeRead:
+                                        case CoeConditionResult.FailedToGetObjectsReadableFlag:
                                             details = String.Format(Resources.FailedToGetOnlineDictionaryReadableFlag, 
                                                 coeCondition.CoeIndex, coeCondition.CoeSubIndex);
                                             break;
-                                        case CoeConditionResult.NotReadable:
+                                        case CoeConditionResult.ObjectNotReadable:
                                             details = String.Format(Resources.ObjectIsNotReadable,
                                                 coeCondition.CoeIndex, coeCondition.CoeSubIndex);
                                             break;
-                                        case CoeConditionResult.ReadFailed:
+                                        case CoeConditionResult.FailedToReadData:
                                             details = String.Format(Resources.FailedToReadObject, 
                                                 coeCondition.CoeIndex, coeCondition.CoeSubIndex);
                                             break;

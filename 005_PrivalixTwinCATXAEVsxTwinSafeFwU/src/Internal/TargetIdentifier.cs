@@ -1,6 +1,5 @@
 namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.FwUpdater.Internal
 {
-    using Extensions;
     using System.Collections.Generic;
     using System.Linq;
 
