@@ -69,7 +69,7 @@ namespace TwinCAT.Ads
             return AdsRouter.Find(mAddress, out device);
         }
 
-        public AdsErrorCode TryRead(uint indexGroup, uint indexOffset, byte[] buffer, int offset, int length, out int readBytes)
+        public AdsErrorCode TryRead(long indexGroup, long indexOffset, byte[] buffer, int offset, int length, out int readBytes)
         {
             readBytes = 0;
             AdsDevice device;
@@ -77,7 +77,7 @@ namespace TwinCAT.Ads
             byte[] data = null;
             if (code == AdsErrorCode.NoError)
             {
-                code = device.Read(indexGroup, indexOffset, length, out data);
+                code = device.Read((uint)indexGroup, (uint)indexOffset, length, out data);
             }
             if (code == AdsErrorCode.NoError && data != null)
             {
@@ -91,24 +91,24 @@ namespace TwinCAT.Ads
             return code;
         }
 
-        public AdsErrorCode TryRead(uint indexGroup, uint indexOffset, AdsStream stream, out int readBytes)
+        public AdsErrorCode TryRead(long indexGroup, long indexOffset, AdsStream stream, out int readBytes)
         {
             return TryRead(indexGroup, indexOffset, stream.GetBuffer(), 0, (int)stream.Length, out readBytes);
         }
 
-        public int Read(uint indexGroup, uint indexOffset, AdsStream stream, int offset, int length)
+        public int Read(long indexGroup, long indexOffset, AdsStream stream, int offset, int length)
         {
             int readBytes;
             Check(TryRead(indexGroup, indexOffset, stream.GetBuffer(), offset, length, out readBytes));
             return readBytes;
         }
 
-        public int Read(uint indexGroup, uint indexOffset, AdsStream stream)
+        public int Read(long indexGroup, long indexOffset, AdsStream stream)
         {
             return Read(indexGroup, indexOffset, stream, 0, (int)stream.Length);
         }
 
-        public AdsErrorCode TryWrite(uint indexGroup, uint indexOffset, byte[] buffer, int offset, int length)
+        public AdsErrorCode TryWrite(long indexGroup, long indexOffset, byte[] buffer, int offset, int length)
         {
             AdsDevice device;
             AdsErrorCode code = Route(out device);
@@ -116,37 +116,37 @@ namespace TwinCAT.Ads
             {
                 byte[] data = new byte[length];
                 Array.Copy(buffer, offset, data, 0, length);
-                code = device.Write(indexGroup, indexOffset, data);
+                code = device.Write((uint)indexGroup, (uint)indexOffset, data);
             }
             return code;
         }
 
-        public AdsErrorCode TryWrite(uint indexGroup, uint indexOffset, AdsStream stream)
+        public AdsErrorCode TryWrite(long indexGroup, long indexOffset, AdsStream stream)
         {
             return TryWrite(indexGroup, indexOffset, stream.GetBuffer(), 0, (int)stream.Length);
         }
 
-        public void Write(uint indexGroup, uint indexOffset, byte[] buffer, int offset, int length)
+        public void Write(long indexGroup, long indexOffset, byte[] buffer, int offset, int length)
         {
             Check(TryWrite(indexGroup, indexOffset, buffer, offset, length));
         }
 
-        public void Write(uint indexGroup, uint indexOffset, AdsStream stream, int offset, int length)
+        public void Write(long indexGroup, long indexOffset, AdsStream stream, int offset, int length)
         {
             Write(indexGroup, indexOffset, stream.GetBuffer(), offset, length);
         }
 
-        public void Write(uint indexGroup, uint indexOffset, AdsStream stream)
+        public void Write(long indexGroup, long indexOffset, AdsStream stream)
         {
             Write(indexGroup, indexOffset, stream.GetBuffer(), 0, (int)stream.Length);
         }
 
-        public void Write(uint indexGroup, uint indexOffset)
+        public void Write(long indexGroup, long indexOffset)
         {
             Write(indexGroup, indexOffset, new byte[0], 0, 0);
         }
 
-        public AdsErrorCode TryReadWrite(uint indexGroup, uint indexOffset, byte[] readBuffer, int readOffset, int readLength,
+        public AdsErrorCode TryReadWrite(long indexGroup, long indexOffset, byte[] readBuffer, int readOffset, int readLength,
                                          byte[] writeBuffer, int writeOffset, int writeLength, out int readBytes)
         {
             readBytes = 0;
@@ -157,7 +157,7 @@ namespace TwinCAT.Ads
             {
                 byte[] written = new byte[writeLength];
                 Array.Copy(writeBuffer, writeOffset, written, 0, writeLength);
-                code = device.ReadWrite(indexGroup, indexOffset, written, readLength, out data);
+                code = device.ReadWrite((uint)indexGroup, (uint)indexOffset, written, readLength, out data);
             }
             if (data != null)
             {
@@ -173,7 +173,7 @@ namespace TwinCAT.Ads
             return code;
         }
 
-        public int ReadWrite(uint indexGroup, uint indexOffset, AdsStream readStream, int readOffset, int readLength,
+        public int ReadWrite(long indexGroup, long indexOffset, AdsStream readStream, int readOffset, int readLength,
                              AdsStream writeStream, int writeOffset, int writeLength)
         {
             int readBytes;
@@ -182,8 +182,11 @@ namespace TwinCAT.Ads
             return readBytes;
         }
 
-        public int ReadWrite(uint indexGroup, uint indexOffset, AdsStream readStream, AdsStream writeStream)
+        /// <summary>A null stream reads or writes nothing.</summary>
+        public int ReadWrite(long indexGroup, long indexOffset, AdsStream readStream, AdsStream writeStream)
         {
+            readStream = readStream ?? new AdsStream(0);
+            writeStream = writeStream ?? new AdsStream(0);
             return ReadWrite(indexGroup, indexOffset, readStream, 0, (int)readStream.Length, writeStream, 0, (int)writeStream.Length);
         }
 
