@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.OLE.Interop;
+using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.Shell.Interop;
 using MSBuild = Microsoft.Build.Evaluation;
 
@@ -192,13 +193,13 @@ namespace Microsoft.VisualStudio.Project
 
         public virtual int AdviseBuildStatusCallback(IVsBuildStatusCallback callback, out uint cookie)
         {
-            cookie = callbacks.Add(callback) + 1;
+            cookie = callbacks.Add(callback);
             return VSConstants.S_OK;
         }
 
         public virtual int UnadviseBuildStatusCallback(uint cookie)
         {
-            callbacks.RemoveAt(cookie - 1);
+            callbacks.RemoveAt(cookie);
             return VSConstants.S_OK;
         }
 

@@ -39,6 +39,19 @@ namespace Microsoft.VisualStudio.Project
         public override int MenuCommandId => VsMenus.IDM_VS_CTXT_ITEMNODE;
         public override Guid ItemTypeGuid => VSConstants.GUID_ItemType_PhysicalFile;
         public virtual bool IsLink => false;
+        /// <summary>A child named after its parent ("A.x" under "A.y") follows the parent's renames.</summary>
+        public bool HasParentNodeNameRelation { get; set; }
+        public virtual string NameRelationSeparator => ".";
+
+        /// <summary>The part of the file name from the first relation separator on.</summary>
+        public virtual string GetRelationNameExtension()
+        {
+            string name = Caption;
+            int i = name.IndexOf(NameRelationSeparator, StringComparison.Ordinal);
+            return i < 0 ? string.Empty : name.Substring(i);
+        }
+
+        public bool IsFileOnDisk(string path) => File.Exists(path);
 
         protected override NodeProperties CreatePropertiesObject() => new FileNodeProperties(this);
 
@@ -88,8 +101,13 @@ namespace Microsoft.VisualStudio.Project
             ItemNode.Rename(PackageUtilities.MakeRelativeIfRooted(newFileName, ProjectMgr.BaseURI));
             for (HierarchyNode child = FirstChild; child != null; child = child.NextSibling)
             {
-                if (child is DependentFileNode dep)
-                    dep.ItemNode.SetMetadata(ProjectFileConstants.DependentUpon, Path.GetFileName(newFileName));
+                if (!(child is FileNode dep)) continue;
+                dep.ItemNode.SetMetadata(ProjectFileConstants.DependentUpon, Path.GetFileName(newFileName));
+                if (dep.HasParentNodeNameRelation)
+                {
+                    string baseName = Path.GetFileName(newFileName).Split(new[] { NameRelationSeparator }, StringSplitOptions.None)[0];
+                    dep.RenameItem(dep.Url, Path.Combine(Path.GetDirectoryName(newFileName), baseName + dep.GetRelationNameExtension()));
+                }
             }
             ReDraw(UIHierarchyElement.Caption);
             ProjectMgr.SetProjectFileDirty(true);
@@ -102,8 +120,6 @@ namespace Microsoft.VisualStudio.Project
         {
             HasParentNodeNameRelation = false;
         }
-
-        public bool HasParentNodeNameRelation { get; set; }
         public override int ImageIndex => NoImage;
         protected override NodeProperties CreatePropertiesObject() => new DependentFileNodeProperties(this);
     }
@@ -161,14 +177,26 @@ namespace Microsoft.VisualStudio.Project
         /// <summary>Moves the folder and renames it and every item below it in the project file.</summary>
         public virtual void RenameItem(string oldFolderPath, string newFolderPath)
         {
-            if (Directory.Exists(oldFolderPath) && !NativeMethods.IsSamePath(oldFolderPath, newFolderPath)) Directory.Move(oldFolderPath, newFolderPath);
-            string newRelative = PackageUtilities.MakeRelativeIfRooted(newFolderPath, ProjectMgr.BaseURI);
+            RenameDirectory(newFolderPath);
             string oldRelative = virtualNodeName;
-            virtualNodeName = newRelative.TrimEnd('\\', '/');
+            OnSetVirtualNodeName(PackageUtilities.MakeRelativeIfRooted(newFolderPath, ProjectMgr.BaseURI));
             if (!ItemNode.IsVirtual) ItemNode.Rename(virtualNodeName + "\\");
             RenameChildren(this, oldRelative, virtualNodeName);
             ReDraw(UIHierarchyElement.Caption);
             ProjectMgr.SetProjectFileDirty(true);
+        }
+
+        /// <summary>Moves the folder on disk.</summary>
+        protected virtual void RenameDirectory(string newPath)
+        {
+            string oldPath = Url.TrimEnd('\\', '/');
+            if (Directory.Exists(oldPath) && !NativeMethods.IsSamePath(oldPath, newPath)) Directory.Move(oldPath, newPath);
+        }
+
+        /// <summary>Sets the project-relative path the folder stands for.</summary>
+        protected void OnSetVirtualNodeName(string newVirtualNodeName)
+        {
+            virtualNodeName = newVirtualNodeName.TrimEnd('\\', '/');
         }
 
         private static void RenameChildren(HierarchyNode parent, string oldPrefix, string newPrefix)
@@ -255,6 +283,13 @@ namespace Microsoft.VisualStudio.Project
         protected override NodeProperties CreatePropertiesObject() => new ReferenceNodeProperties(this);
 
         protected virtual void BindReferenceData() { }
+
+        /// <summary>Reads the reference data again and redraws the node.</summary>
+        public virtual void RefreshReference()
+        {
+            BindReferenceData();
+            ReDraw(UIHierarchyElement.Icon);
+        }
 
         /// <summary>Writes the reference to the project file and adds it under the container.</summary>
         public virtual void AddReference()

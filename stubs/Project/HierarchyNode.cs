@@ -12,6 +12,21 @@ using IServiceProvider = System.IServiceProvider;
 
 namespace Microsoft.VisualStudio.Project
 {
+    /// <summary>The children of a node, in tree order.</summary>
+    public class HierarchyNodeChildIterator : IEnumerable<HierarchyNode>
+    {
+        private readonly HierarchyNode parent;
+        public HierarchyNodeChildIterator(HierarchyNode parent) { this.parent = parent; }
+
+        public IEnumerator<HierarchyNode> GetEnumerator()
+        {
+            for (HierarchyNode child = parent.FirstChild; child != null; child = child.NextSibling)
+                yield return child;
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
     public abstract class HierarchyNode : IDisposable
     {
         /// <summary>Window kind of the solution explorer.</summary>
@@ -97,6 +112,18 @@ namespace Microsoft.VisualStudio.Project
                 HierarchyNode sibling = nextSibling;
                 while (sibling != null && sibling.IsHidden) sibling = sibling.nextSibling;
                 return sibling;
+            }
+        }
+
+        public HierarchyNode PreviousVisibleSibling
+        {
+            get
+            {
+                if (parentNode == null) return null;
+                HierarchyNode prev = null;
+                for (HierarchyNode child = parentNode.FirstVisibleChild; child != null && child != this; child = child.NextVisibleSibling)
+                    prev = child;
+                return prev;
             }
         }
 
@@ -243,8 +270,8 @@ namespace Microsoft.VisualStudio.Project
         public virtual int SetEditLabel(string label) => VSConstants.E_NOTIMPL;
         public virtual void ReloadItem(uint reserved) { }
         public virtual void IgnoreItemFileChanges(bool ignoreFlag) { }
-        public virtual bool CanShowDefaultIcon() => false;
-        public virtual void DoDefaultAction() { }
+        protected virtual bool CanShowDefaultIcon() => false;
+        protected virtual void DoDefaultAction() { }
         protected virtual bool CanDeleteItem(__VSDELETEITEMOPERATION deleteOperation)
             => ProjectMgr != null && ProjectMgr.CanProjectDeleteItems;
 
@@ -299,6 +326,15 @@ namespace Microsoft.VisualStudio.Project
 
         protected virtual int ExecCommandOnNode(Guid cmdGroup, uint cmd, uint nCmdexecopt, IntPtr pvaIn, IntPtr pvaOut)
             => (int)Microsoft.VisualStudio.OLE.Interop.Constants.OLECMDERR_E_NOTSUPPORTED;
+
+        /// <summary>Shows a context menu through the shell.</summary>
+        protected int ShowContextMenu(int menuId, Guid menuGroup, POINTS points)
+        {
+            IVsUIShell shell = GetService(typeof(SVsUIShell)) as IVsUIShell;
+            if (shell == null) return VSConstants.S_OK;
+            POINTS[] pnts = { points };
+            return shell.ShowContextMenu(0, ref menuGroup, menuId, pnts, null);
+        }
 
         protected virtual int DisplayContextMenu(IList<HierarchyNode> selectedNodes, IntPtr pointerToVariant) => VSConstants.S_OK;
 

@@ -27,7 +27,10 @@ namespace Microsoft.VisualStudio.Project
             DoNotTriggerTrackerEvents = 2
         }
 
-        public delegate MemoryStream GetProjectMemoryStream();
+        /// <summary>Reads the project file into memory (the safety project checks its CRC on the way).</summary>
+        public delegate MemoryStream GetProjectMemoryStream(string filename);
+        /// <summary>Writes the project file from memory.</summary>
+        public delegate void SetProjectMemoryStream(string filename, MemoryStream stream);
 
         private readonly EventSinkCollection itemIdMap = new EventSinkCollection();
         private readonly EventSinkCollection hierarchyEventSinks = new EventSinkCollection();
@@ -41,7 +44,6 @@ namespace Microsoft.VisualStudio.Project
         private ImageHandler imageHandler;
         private ConfigProvider configProvider;
         private Url baseUri;
-        private readonly Dictionary<string, string> propertiesCache = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
         protected ProjectNode()
         {
@@ -60,9 +62,23 @@ namespace Microsoft.VisualStudio.Project
         public bool IsClosed => isClosed;
         public bool CanProjectDeleteItems { get; protected set; }
         public bool CanFileNodesHaveChilds { get; protected set; }
+        public bool SupportsProjectDesigner { get; set; }
+        public bool BuildInProgress { get; protected set; }
+        /// <summary>The nodes of the last drag, cut or copy, and whether they were dragged or cut.</summary>
+        protected internal List<HierarchyNode> ItemsDraggedOrCutOrCopied { get; set; }
+        protected internal bool SourceDraggedOrCut { get; set; }
+        /// <summary>The service provider the project hands to the objects it creates.</summary>
+        protected internal IServiceProvider OleServiceProvider => site;
         public bool IsNewProject => isNewProject;
         public EventTriggering EventTriggeringFlag { get; set; }
-        public abstract Guid ProjectGuid { get; }
+        public virtual Guid ProjectGuid
+        {
+            get
+            {
+                Guid.TryParse(GetProjectProperty(ProjectFileConstants.ProjectGuid), out Guid guid);
+                return guid;
+            }
+        }
         public virtual string ProjectType => GetType().Name;
         public bool IsProjectFileDirty => isDirty || (buildProject != null && buildProject.Xml.HasUnsavedChanges);
         public string FileName => filename;
@@ -146,6 +162,12 @@ namespace Microsoft.VisualStudio.Project
         /// </summary>
         public virtual void Load(string fileName, string location, string name, uint flags, ref Guid iidProject, out int canceled)
         {
+            Load(fileName, location, name, flags, ref iidProject, out canceled, null);
+        }
+
+        /// <summary>Opens the project, reading the project file through the given delegate when there is one.</summary>
+        public virtual void Load(string fileName, string location, string name, uint flags, ref Guid iidProject, out int canceled, GetProjectMemoryStream delGetProjectMemoryStream)
+        {
             canceled = 0;
             string target = fileName;
             if ((flags & (uint)__VSCREATEPROJFLAGS.CPF_CLONEFILE) != 0)
@@ -159,7 +181,7 @@ namespace Microsoft.VisualStudio.Project
             }
             filename = Path.GetFullPath(target);
             baseUri = null;
-            buildProject = ReadProjectFile(filename);
+            buildProject = ReadProjectFile(filename, delGetProjectMemoryStream);
             SetProjectProperty(ProjectFileConstants.Name, isNewProject ? Path.GetFileNameWithoutExtension(name) : Caption, false);
             ProcessReferences();
             ProcessFiles();
@@ -168,25 +190,39 @@ namespace Microsoft.VisualStudio.Project
             if (isNewProject) Save(filename, 1, 0);
         }
 
-        protected virtual MSBuild.Project ReadProjectFile(string path)
+        /// <summary>Reads the MSBuild project, from the file or from the stream the delegate gives.</summary>
+        protected virtual MSBuild.Project ReadProjectFile(string path, GetProjectMemoryStream delGetProjectMemoryStream)
         {
-            MSBuild.Project loaded = buildEngine.GetLoadedProjects(path).GetEnumerator() is var e && e.MoveNext() ? e.Current : null;
-            if (loaded != null) buildEngine.UnloadProject(loaded);
-            return new MSBuild.Project(path, null, null, buildEngine);
+            foreach (MSBuild.Project loaded in new List<MSBuild.Project>(buildEngine.GetLoadedProjects(path)))
+                buildEngine.UnloadProject(loaded);
+            if (delGetProjectMemoryStream == null) return new MSBuild.Project(path, null, null, buildEngine);
+            using (MemoryStream stream = delGetProjectMemoryStream(path))
+            using (System.Xml.XmlReader reader = System.Xml.XmlReader.Create(stream))
+            {
+                ProjectRootElement xml = ProjectRootElement.Create(reader, buildEngine);
+                xml.FullPath = path;
+                return new MSBuild.Project(xml, null, null, buildEngine);
+            }
         }
 
         /// <summary>Reads the project file again and rebuilds the tree.</summary>
         protected virtual void Reload()
         {
+            Reload(null);
+        }
+
+        /// <summary>Reads the project file again (through the delegate when there is one) and rebuilds the tree.</summary>
+        protected virtual void Reload(GetProjectMemoryStream delGetProjectMemoryStream)
+        {
             for (HierarchyNode child = FirstChild; child != null;)
             {
                 HierarchyNode next = child.NextSibling;
-                itemIdMap.Remove(child);
+                RemoveFromIdMap(child);
                 child = next;
             }
             FirstChild = LastChild = null;
-            buildProject = ReadProjectFile(filename);
-            propertiesCache.Clear();
+            if (buildProject != null) buildEngine.UnloadProject(buildProject);
+            buildProject = ReadProjectFile(filename, delGetProjectMemoryStream);
             ProcessReferences();
             ProcessFiles();
             ProcessFolders();
@@ -194,37 +230,10 @@ namespace Microsoft.VisualStudio.Project
             RaiseItemsAppended(this);
         }
 
-        /// <summary>Reloads from a project file held in memory; the file on disk is left as it is.</summary>
-        protected virtual void Reload(GetProjectMemoryStream delGetProjectMemoryStream)
+        private void RemoveFromIdMap(HierarchyNode node)
         {
-            if (delGetProjectMemoryStream == null)
-            {
-                Reload();
-                return;
-            }
-            using (MemoryStream stream = delGetProjectMemoryStream())
-            using (System.Xml.XmlReader reader = System.Xml.XmlReader.Create(stream))
-            {
-                ProjectRootElement xml = ProjectRootElement.Create(reader, buildEngine);
-                xml.FullPath = filename;
-                for (HierarchyNode child = FirstChild; child != null; child = child.NextSibling) itemIdMap.Remove(child);
-                FirstChild = LastChild = null;
-                buildProject = new MSBuild.Project(xml, null, null, buildEngine);
-            }
-            propertiesCache.Clear();
-            ProcessReferences();
-            ProcessFiles();
-            ProcessFolders();
-            RaiseItemsAppended(this);
-        }
-
-        /// <summary>The project file as it stands in memory.</summary>
-        public MemoryStream SetProjectMemoryStream()
-        {
-            MemoryStream stream = new MemoryStream();
-            buildProject.Xml.Save(new StreamWriter(stream));
-            stream.Position = 0;
-            return stream;
+            for (HierarchyNode child = node.FirstChild; child != null; child = child.NextSibling) RemoveFromIdMap(child);
+            itemIdMap.Remove(node);
         }
 
         public virtual int Save(string fileToBeSaved, int remember, uint formatIndex)
@@ -530,6 +539,39 @@ namespace Microsoft.VisualStudio.Project
         }
         #endregion
 
+        public virtual bool IsFlavorDirty() => false;
+
+        public IReferenceContainer GetReferenceContainer() => FindChild(ReferenceContainerNode.ReferencesNodeVirtualName) as IReferenceContainer;
+
+        /// <summary>The folder files are added to under a node: the node's own folder, or its parent's for a file.</summary>
+        protected internal string GetBaseDirectoryForAddingFiles(HierarchyNode nodeToAddFile)
+        {
+            if (nodeToAddFile is FolderNode) return nodeToAddFile.Url;
+            if (nodeToAddFile is FileNode) return Path.GetDirectoryName(nodeToAddFile.Url);
+            return ProjectFolder;
+        }
+
+        /// <summary>The project instance to build from: the evaluated project file.</summary>
+        public Microsoft.Build.Execution.ProjectInstance GetProjectInstance() => buildProject.CreateProjectInstance();
+
+        /// <summary>Opens an item in its standard editor.</summary>
+        public virtual int OpenItem(uint itemId, ref Guid logicalView, IntPtr punkDocDataExisting, out IVsWindowFrame frame)
+        {
+            frame = null;
+            DocumentManager manager = NodeFromItemId(itemId)?.GetDocumentManager();
+            return manager == null ? VSConstants.E_FAIL : manager.Open(ref logicalView, punkDocDataExisting, out frame, WindowFrameShowAction.DoNotShow);
+        }
+
+        /// <summary>Opens an item (or the project itself for the root id) in a given editor through the shell.</summary>
+        public virtual int ReopenItem(uint itemId, ref Guid editorType, string physicalView, ref Guid logicalView, IntPtr docDataExisting, out IVsWindowFrame frame)
+        {
+            frame = null;
+            HierarchyNode node = NodeFromItemId(itemId) ?? this;
+            IVsUIShellOpenDocument open = site?.GetService(typeof(SVsUIShellOpenDocument)) as IVsUIShellOpenDocument;
+            if (open == null) return VSConstants.E_NOTIMPL;
+            return open.OpenSpecificEditor(0, node.GetMkDocument(), ref editorType, physicalView, ref logicalView, node.Caption, this, node.ID, docDataExisting, null, out frame);
+        }
+
         #region clipboard / selection
         protected virtual int PasteFromClipboard(HierarchyNode targetNode) => VSConstants.S_OK;
         public virtual DropDataType ProcessSelectionDataObject(IDataObject dataObject, HierarchyNode targetNode, DropEffect dropEffect) => DropDataType.None;
@@ -544,6 +586,32 @@ namespace Microsoft.VisualStudio.Project
         public virtual int UpgradeProject(uint grfUpgradeFlags) => VSConstants.S_OK;
         #endregion
 
+
+        /// <summary>The hierarchy and item this project is nested under, as the host sets them.</summary>
+        public IVsHierarchy ParentHierarchy { get; set; }
+        public uint ParentHierarchyItemId { get; set; } = VSConstants.VSITEMID_NIL;
+
+        public override object GetProperty(int propId)
+        {
+            switch ((__VSHPROPID)propId)
+            {
+                case __VSHPROPID.VSHPROPID_ParentHierarchy: return ParentHierarchy;
+                case __VSHPROPID.VSHPROPID_ParentHierarchyItemid: return ParentHierarchy == null ? (object)null : (int)ParentHierarchyItemId;
+                case __VSHPROPID.VSHPROPID_ProjectDir: return ProjectFolder;
+                case __VSHPROPID.VSHPROPID_ProjectName: return Caption;
+            }
+            return base.GetProperty(propId);
+        }
+
+        public override int SetProperty(int propid, object value)
+        {
+            switch ((__VSHPROPID)propid)
+            {
+                case __VSHPROPID.VSHPROPID_ParentHierarchy: ParentHierarchy = value as IVsHierarchy; return VSConstants.S_OK;
+                case __VSHPROPID.VSHPROPID_ParentHierarchyItemid: ParentHierarchyItemId = (uint)Convert.ToInt64(value); return VSConstants.S_OK;
+            }
+            return base.SetProperty(propid, value);
+        }
 
         #region IVsUIHierarchy: the shell's view of the node tree
         public virtual int GetCfgProvider(out IVsCfgProvider p)
@@ -600,7 +668,10 @@ namespace Microsoft.VisualStudio.Project
             return node == null ? VSConstants.E_INVALIDARG : VSConstants.S_OK;
         }
 
-        int IVsHierarchy.ParseCanonicalName(string pszName, out uint pitemid)
+        int IVsHierarchy.ParseCanonicalName(string pszName, out uint pitemid) => ParseCanonicalName(pszName, out pitemid);
+
+        /// <summary>The item id of the node with the given full path.</summary>
+        public virtual int ParseCanonicalName(string pszName, out uint pitemid)
         {
             HierarchyNode node = NativeMethods.IsSamePath(pszName, filename) ? this : FindChild(pszName);
             pitemid = node == null ? VSConstants.VSITEMID_NIL : node.ID;
@@ -643,13 +714,13 @@ namespace Microsoft.VisualStudio.Project
         #region hierarchy events
         public int AdviseHierarchyEvents(IVsHierarchyEvents eventSink, out uint cookie)
         {
-            cookie = hierarchyEventSinks.Add(eventSink) + 1;
+            cookie = hierarchyEventSinks.Add(eventSink);
             return VSConstants.S_OK;
         }
 
         public int UnadviseHierarchyEvents(uint cookie)
         {
-            hierarchyEventSinks.RemoveAt(cookie - 1);
+            hierarchyEventSinks.RemoveAt(cookie);
             return VSConstants.S_OK;
         }
 
