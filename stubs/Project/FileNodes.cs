@@ -98,7 +98,7 @@ namespace Microsoft.VisualStudio.Project
                 File.Move(oldFileName, temp);
                 File.Move(temp, newFileName);
             }
-            ItemNode.Rename(PackageUtilities.MakeRelativeIfRooted(newFileName, ProjectMgr.BaseURI));
+            ItemNode.Rename(ProjectMgr.MakeRelative(newFileName));
             for (HierarchyNode child = FirstChild; child != null; child = child.NextSibling)
             {
                 if (!(child is FileNode dep)) continue;
@@ -179,8 +179,8 @@ namespace Microsoft.VisualStudio.Project
         {
             RenameDirectory(newFolderPath);
             string oldRelative = virtualNodeName;
-            OnSetVirtualNodeName(PackageUtilities.MakeRelativeIfRooted(newFolderPath, ProjectMgr.BaseURI));
-            if (!ItemNode.IsVirtual) ItemNode.Rename(virtualNodeName + "\\");
+            OnSetVirtualNodeName(ProjectMgr.MakeRelative(newFolderPath));
+            if (!ItemNode.IsVirtual) ItemNode.Rename(virtualNodeName + Path.DirectorySeparatorChar);
             RenameChildren(this, oldRelative, virtualNodeName);
             ReDraw(UIHierarchyElement.Caption);
             ProjectMgr.SetProjectFileDirty(true);
@@ -207,7 +207,7 @@ namespace Microsoft.VisualStudio.Project
                 {
                     string old = folder.virtualNodeName;
                     folder.virtualNodeName = newPrefix + old.Substring(oldPrefix.Length);
-                    if (!folder.ItemNode.IsVirtual) folder.ItemNode.Rename(folder.virtualNodeName + "\\");
+                    if (!folder.ItemNode.IsVirtual) folder.ItemNode.Rename(folder.virtualNodeName + Path.DirectorySeparatorChar);
                 }
                 else if (child.ItemNode != null && !child.ItemNode.IsVirtual)
                 {

@@ -32,7 +32,7 @@ namespace Microsoft.VisualStudio.Project
             if (string.IsNullOrEmpty(itemPath)) throw new ArgumentException(SR.GetString(SR.ParameterCannotBeNullOrEmpty), nameof(itemPath));
             if (string.IsNullOrEmpty(itemType)) throw new ArgumentException(SR.GetString(SR.ParameterCannotBeNullOrEmpty), nameof(itemType));
             itemProject = project;
-            item = project.BuildProject.AddItem(itemType, MSBuild.ProjectCollection.Escape(itemPath))[0];
+            item = project.BuildProject.AddItem(itemType, MSBuild.ProjectCollection.Escape(ToIncludePath(itemPath)))[0];
             project.SetProjectFileDirty(true);
         }
 
@@ -56,7 +56,7 @@ namespace Microsoft.VisualStudio.Project
                 return virtualProperties.TryGetValue(attributeName, out string v) ? v : string.Empty;
             if (item == null) return string.Empty;
             if (string.Equals(attributeName, ProjectFileConstants.Include, StringComparison.OrdinalIgnoreCase))
-                return item.EvaluatedInclude;
+                return ToLocalPath(item.EvaluatedInclude);
             return item.GetMetadataValue(attributeName);
         }
 
@@ -81,7 +81,7 @@ namespace Microsoft.VisualStudio.Project
         public void Rename(string newPath)
         {
             if (isVirtual || item == null) return;
-            string escaped = MSBuild.ProjectCollection.Escape(newPath);
+            string escaped = MSBuild.ProjectCollection.Escape(ToIncludePath(newPath));
             if (item.UnevaluatedInclude == escaped) return;
             item.Rename(escaped);
             itemProject.ReEvaluateProjectFile();
@@ -116,6 +116,14 @@ namespace Microsoft.VisualStudio.Project
                 }
             }
         }
+
+        /// <summary>An include as a path of this machine (project files write '\\').</summary>
+        internal static string ToLocalPath(string include)
+            => Path.DirectorySeparatorChar == '\\' || include == null ? include : include.Replace('\\', Path.DirectorySeparatorChar);
+
+        /// <summary>A relative path as the project file writes it.</summary>
+        internal static string ToIncludePath(string path)
+            => Path.DirectorySeparatorChar == '\\' || path == null ? path : path.Replace(Path.DirectorySeparatorChar, '\\');
 
         public override bool Equals(object obj)
         {

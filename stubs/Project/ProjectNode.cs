@@ -382,7 +382,7 @@ namespace Microsoft.VisualStudio.Project
             foreach (MSBuild.ProjectItem item in dependents)
             {
                 string parentInclude = item.GetMetadataValue(ProjectFileConstants.DependentUpon);
-                string dir = Path.GetDirectoryName(item.EvaluatedInclude);
+                string dir = Path.GetDirectoryName(ProjectElement.ToLocalPath(item.EvaluatedInclude));
                 HierarchyNode parent = FindChild(Path.Combine(ProjectFolder, dir, parentInclude));
                 if (parent == null) parent = FindChild(Path.Combine(ProjectFolder, parentInclude));
                 if (parent == null)
@@ -397,7 +397,7 @@ namespace Microsoft.VisualStudio.Project
 
         private HierarchyNode AddIndependentFileNode(MSBuild.ProjectItem item)
         {
-            HierarchyNode parent = GetItemParentNode(item.EvaluatedInclude);
+            HierarchyNode parent = GetItemParentNode(ProjectElement.ToLocalPath(item.EvaluatedInclude));
             FileNode node = CreateFileNode(new ProjectElement(this, item, false));
             parent.AddChild(node);
             return node;
@@ -414,7 +414,7 @@ namespace Microsoft.VisualStudio.Project
         {
             foreach (MSBuild.ProjectItem folder in new List<MSBuild.ProjectItem>(buildProject.GetItems(ProjectFileConstants.Folder)))
             {
-                string path = folder.EvaluatedInclude;
+                string path = ProjectElement.ToLocalPath(folder.EvaluatedInclude);
                 HierarchyNode node = VerifySubFolderExists(path.TrimEnd('\\', '/'), GetItemParentNode(path.TrimEnd('\\', '/')));
                 if (node.ItemNode != null && node.ItemNode.IsVirtual)
                     node.ItemNode = new ProjectElement(this, folder, false);
@@ -449,17 +449,25 @@ namespace Microsoft.VisualStudio.Project
             return created;
         }
 
+        /// <summary>A path below the project folder made relative to it; other paths stay as they are.</summary>
+        public string MakeRelative(string path)
+        {
+            if (!Path.IsPathRooted(path)) return path;
+            string full = Path.GetFullPath(path);
+            string root = ProjectFolder.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            return full.StartsWith(root, StringComparison.OrdinalIgnoreCase) ? full.Substring(root.Length) : full;
+        }
+
         /// <summary>Adds a Folder item for an empty folder.</summary>
         public virtual ProjectElement AddFolderToMsBuild(string folder)
         {
-            string relative = PackageUtilities.MakeRelativeIfRooted(folder, BaseURI);
-            if (!relative.EndsWith("\\")) relative += "\\";
+            string relative = MakeRelative(folder).TrimEnd('\\', '/') + Path.DirectorySeparatorChar;
             return new ProjectElement(this, relative, ProjectFileConstants.Folder);
         }
 
         public virtual ProjectElement AddFileToMsBuild(string file)
         {
-            string relative = PackageUtilities.MakeRelativeIfRooted(file, BaseURI);
+            string relative = MakeRelative(file);
             return new ProjectElement(this, relative, ProjectFileConstants.None);
         }
 
