@@ -35,10 +35,11 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser
 		{
 			this.BaseDevice = baseDevice;
             // Info is created before Type and Slots, so it is already set if their constructors
-            // read it through the parent.
-            this.Info = new DeviceInfo(this, baseDevice.Info);
+            // read it through the parent. Info and Slots stay null where the description has
+            // none, as IsTwinSAFELogicDevice and the slot readers expect.
+            this.Info = baseDevice.Info != null ? new DeviceInfo(this, baseDevice.Info) : null;
 			this.Type = new DeviceType(this, baseDevice.Type);
-            this.Slots = new DeviceSlots(this, baseDevice.Slots);
+            this.Slots = baseDevice.Slots != null ? new DeviceSlots(this, baseDevice.Slots) : null;
 		}
 
 		/// <summary>
@@ -61,7 +62,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser
 		{
 			this.Parent = device;
 			this.BaseInfo = deviceInfo;
-			this.VendorSpecific = new DeviceInfoVendorSpecific(this, deviceInfo.VendorSpecific);
+			this.VendorSpecific = deviceInfo.VendorSpecific != null ? new DeviceInfoVendorSpecific(this, deviceInfo.VendorSpecific) : null;
 		}
 	}
 
@@ -86,8 +87,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser
             this.Parent = deviceInfo;
             this.BaseVendorSpecific = vendorSpecific;
 
-            // TwinSAFELogic stays null when the description has no such element. The
-            // vendorSpecific argument itself must not be null.
+            // TwinSAFELogic stays null when the description has no such element.
             if (vendorSpecific.TwinSAFELogic != null)
             {
                 this.TwinSAFELogic = new DeviceInfoTwinSAFELogic(this, vendorSpecific.TwinSAFELogic);
