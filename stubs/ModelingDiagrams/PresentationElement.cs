@@ -22,6 +22,12 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 			set { PresentationViewsSubject.SetSubject(this, value); }
 		}
 
+		public ModelElement Subject
+		{
+			get { return this.ModelElement; }
+			set { this.ModelElement = value; }
+		}
+
 		/// <summary>Makes <paramref name="subject"/> the model element shown by this presentation.</summary>
 		public void Associate(ModelElement subject)
 		{

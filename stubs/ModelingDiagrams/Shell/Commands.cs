@@ -1,0 +1,236 @@
+// Stand-in for the DSL Tools modeling framework (not served by any registry): the command sets of
+// modeling designers (their menu commands are made and handed to the menu command service; the
+// selection they act on comes from the selection monitor) and the clipboard commands.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel.Design;
+using System.Linq;
+using System.Windows.Forms;
+using Microsoft.VisualStudio.Modeling.Diagrams;
+
+namespace Microsoft.VisualStudio.Modeling.Shell
+{
+	/// <summary>A menu command whose status is asked for each time the menu shows.</summary>
+	public class DynamicStatusMenuCommand : MenuCommand
+	{
+		private readonly EventHandler statusHandler;
+
+		public DynamicStatusMenuCommand(EventHandler statusHandler, EventHandler invokeHandler, CommandID id)
+			: base(invokeHandler, id)
+		{
+			this.statusHandler = statusHandler;
+		}
+
+		public override int OleStatus
+		{
+			get
+			{
+				if (this.statusHandler != null)
+				{
+					this.statusHandler(this, EventArgs.Empty);
+				}
+				return base.OleStatus;
+			}
+		}
+	}
+
+	/// <summary>A command of a task (error list) item's context menu.</summary>
+	public class TaskMenuCommand : MenuCommand
+	{
+		public TaskMenuCommand(EventHandler handler, CommandID id) : base(handler, id)
+		{
+		}
+
+		public TaskMenuCommand(string text, EventHandler handler, CommandID id) : base(handler, id)
+		{
+			this.Text = text;
+		}
+
+		public string Text { get; set; }
+	}
+
+	public static class CommonModelingCommands
+	{
+		private static readonly Guid CommandSetGuid = new Guid("d7ef2e6f-3b0f-4a52-9b8a-5a3f1b0f7c11");
+		public static readonly CommandID ValidateModel = new CommandID(CommandSetGuid, 0x0101);
+		public static readonly CommandID Validate = new CommandID(CommandSetGuid, 0x0102);
+	}
+
+	/// <summary>Commands of a modeling designer; they act on the current document and selection.</summary>
+	public abstract class CommandSet
+	{
+		private IMonitorSelectionService monitorSelection;
+
+		protected CommandSet(IServiceProvider serviceProvider)
+		{
+			this.ServiceProvider = serviceProvider;
+		}
+
+		public IServiceProvider ServiceProvider { get; private set; }
+
+		/// <summary>Makes the commands and adds them to the menu command service.</summary>
+		public virtual void Initialize()
+		{
+			IMenuCommandService service = this.ServiceProvider == null ? null : this.ServiceProvider.GetService(typeof(IMenuCommandService)) as IMenuCommandService;
+			if (service == null)
+			{
+				return;
+			}
+			foreach (MenuCommand command in this.GetMenuCommands())
+			{
+				service.AddCommand(command);
+			}
+		}
+
+		protected virtual IList<MenuCommand> GetMenuCommands()
+		{
+			return new List<MenuCommand>();
+		}
+
+		protected IMonitorSelectionService MonitorSelection
+		{
+			get
+			{
+				if (this.monitorSelection == null && this.ServiceProvider != null)
+				{
+					this.monitorSelection = this.ServiceProvider.GetService(typeof(IMonitorSelectionService)) as IMonitorSelectionService;
+				}
+				return this.monitorSelection;
+			}
+		}
+
+		protected ModelingDocData CurrentDocData
+		{
+			get { return this.MonitorSelection == null ? null : this.MonitorSelection.CurrentDocument as ModelingDocData; }
+		}
+
+		protected ModelingDocView CurrentModelingDocView
+		{
+			get { return this.MonitorSelection == null ? null : this.MonitorSelection.CurrentDocumentView as ModelingDocView; }
+		}
+
+		protected DiagramDocView CurrentDocView
+		{
+			get { return this.CurrentModelingDocView as DiagramDocView; }
+		}
+
+		/// <summary>The selected objects of the current window.</summary>
+		protected ICollection CurrentSelection
+		{
+			get { return this.MonitorSelection == null || this.MonitorSelection.CurrentSelection == null ? new object[0] : this.MonitorSelection.CurrentSelection; }
+		}
+
+		/// <summary>The selected objects of the current document view.</summary>
+		protected ICollection CurrentDocumentSelection
+		{
+			get { return this.CurrentModelingDocView == null ? new object[0] : this.CurrentModelingDocView.SelectedElements; }
+		}
+
+		protected bool IsSingleSelection()
+		{
+			return this.CurrentSelection.Count == 1;
+		}
+
+		protected virtual void ProcessOnStatusDeleteCommand(MenuCommand command)
+		{
+			command.Visible = true;
+			command.Enabled = this.CurrentSelection.OfType<object>().Any(o => o is ModelElement && !(o is Diagram));
+		}
+	}
+
+	/// <summary>Cut, copy and paste of model elements through the clipboard and the diagram's element operations.</summary>
+	public abstract class ClipboardCommandSet : CommandSet
+	{
+		protected ClipboardCommandSet(IServiceProvider serviceProvider) : base(serviceProvider)
+		{
+		}
+
+		/// <summary>The model elements behind the current selection (the subjects of selected shapes).</summary>
+		protected ICollection SelectedElements
+		{
+			get
+			{
+				List<ModelElement> elements = new List<ModelElement>();
+				foreach (object selected in this.CurrentSelection)
+				{
+					PresentationElement presentation = selected as PresentationElement;
+					ModelElement element = presentation != null ? presentation.ModelElement : selected as ModelElement;
+					if (element != null && !elements.Contains(element))
+					{
+						elements.Add(element);
+					}
+				}
+				return elements;
+			}
+		}
+
+		private Diagram CurrentDiagram
+		{
+			get { return this.CurrentDocView == null ? null : this.CurrentDocView.CurrentDiagram; }
+		}
+
+		protected virtual void ProcessOnStatusCopyCommand(MenuCommand command)
+		{
+			command.Visible = true;
+			command.Enabled = this.SelectedElements.Count > 0;
+		}
+
+		protected virtual void ProcessOnStatusCutCommand(MenuCommand command)
+		{
+			this.ProcessOnStatusCopyCommand(command);
+		}
+
+		protected virtual void ProcessOnStatusPasteCommand(MenuCommand command)
+		{
+			Diagram diagram = this.CurrentDiagram;
+			command.Visible = true;
+			command.Enabled = diagram != null && diagram.ModelElement != null && diagram.ElementOperations.CanMerge(diagram.ModelElement, Clipboard.GetDataObject());
+		}
+
+		protected virtual void ProcessOnMenuCopyCommand()
+		{
+			Diagram diagram = this.CurrentDiagram;
+			if (diagram == null)
+			{
+				return;
+			}
+			DataObject data = new DataObject();
+			diagram.ElementOperations.Copy(data, this.SelectedElements.Cast<ModelElement>().ToList(), ClosureType.CopyClosure);
+			Clipboard.SetDataObject(data);
+		}
+
+		protected virtual void ProcessOnMenuCutCommand()
+		{
+			Diagram diagram = this.CurrentDiagram;
+			if (diagram == null)
+			{
+				return;
+			}
+			List<ModelElement> elements = this.SelectedElements.Cast<ModelElement>().ToList();
+			this.ProcessOnMenuCopyCommand();
+			using (Transaction transaction = diagram.Store.TransactionManager.BeginTransaction("Cut"))
+			{
+				foreach (ModelElement element in elements.Where(e => !e.IsDeleted))
+				{
+					element.Delete();
+				}
+				transaction.Commit();
+			}
+		}
+
+		protected virtual void ProcessOnMenuPasteCommand()
+		{
+			Diagram diagram = this.CurrentDiagram;
+			if (diagram == null || diagram.ModelElement == null)
+			{
+				return;
+			}
+			using (Transaction transaction = diagram.Store.TransactionManager.BeginTransaction("Paste"))
+			{
+				diagram.ElementOperations.Merge(diagram.ModelElement, Clipboard.GetDataObject());
+				transaction.Commit();
+			}
+		}
+	}
+}

@@ -1,0 +1,129 @@
+// Stand-in for the DSL Tools modeling framework (not served by any registry): the package base of
+// modeling designers. It keeps the tool windows the designer registers and the element locator;
+// the toolbox set-up does nothing here.
+using System;
+using System.Collections.Generic;
+using Microsoft.VisualStudio.Modeling.Diagrams;
+
+namespace Microsoft.VisualStudio.Modeling.Shell
+{
+	public abstract class ModelingPackage : Microsoft.VisualStudio.Shell.Package
+	{
+		private readonly Dictionary<Type, ToolWindow> toolWindows = new Dictionary<Type, ToolWindow>();
+		private readonly List<Type> toolWindowTypes = new List<Type>();
+		private ModelElementLocator locator;
+
+		/// <summary>Registers a tool window type; it is made on its first request.</summary>
+		protected void AddToolWindow(Type toolWindowType)
+		{
+			if (!this.toolWindowTypes.Contains(toolWindowType))
+			{
+				this.toolWindowTypes.Add(toolWindowType);
+			}
+		}
+
+		/// <summary>The tool window of the given type; made (with this package as service provider) when <paramref name="create"/> is set.</summary>
+		public ToolWindow GetToolWindow(Type toolWindowType, bool create)
+		{
+			ToolWindow window;
+			if (!this.toolWindows.TryGetValue(toolWindowType, out window) && create)
+			{
+				window = (ToolWindow)Activator.CreateInstance(toolWindowType, new object[] { this });
+				this.toolWindows.Add(toolWindowType, window);
+			}
+			return window;
+		}
+
+		protected virtual void SetupDynamicToolbox()
+		{
+		}
+
+		public ModelElementLocator Locator
+		{
+			get { return this.locator ?? (this.locator = this.CreateLocator()); }
+		}
+
+		protected virtual ModelElementLocator CreateLocator()
+		{
+			return new ModelElementLocator(this);
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			try
+			{
+				if (disposing)
+				{
+					foreach (ToolWindow window in this.toolWindows.Values)
+					{
+						window.Dispose();
+					}
+					this.toolWindows.Clear();
+				}
+			}
+			finally
+			{
+				base.Dispose(disposing);
+			}
+		}
+	}
+
+	public static class ModelingServiceProviderExtensions
+	{
+		/// <summary>The package's tool window of the given type, through the package the provider serves.</summary>
+		public static ToolWindow GetToolWindow(this IServiceProvider serviceProvider, Type toolWindowType, bool create)
+		{
+			ModelingPackage package = serviceProvider as ModelingPackage ?? serviceProvider.GetService(typeof(Microsoft.VisualStudio.Shell.Package)) as ModelingPackage;
+			return package == null ? null : package.GetToolWindow(toolWindowType, create);
+		}
+	}
+
+	/// <summary>Finds the view showing a diagram item and selects the item there.</summary>
+	public class ModelElementLocator
+	{
+		public ModelElementLocator(IServiceProvider serviceProvider)
+		{
+			this.ServiceProvider = serviceProvider;
+		}
+
+		public IServiceProvider ServiceProvider { get; private set; }
+
+		/// <summary>The open view showing <paramref name="diagram"/>, if any.</summary>
+		public virtual DiagramDocView FindDocView(Guid logicalView, Diagram diagram)
+		{
+			foreach (DiagramView view in diagram.ClientViews)
+			{
+				VSDiagramView vsView = view as VSDiagramView;
+				if (vsView != null && vsView.DocView != null)
+				{
+					return vsView.DocView;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>Selects <paramref name="targetDiagramItem"/> in the view showing its diagram; false when no view shows it.</summary>
+		public virtual bool NavigateTo(Guid logicalView, DiagramItem targetDiagramItem, ICollection<DiagramItem> extendedSelection, bool changeSelection)
+		{
+			if (targetDiagramItem == null || targetDiagramItem.Shape == null)
+			{
+				return false;
+			}
+			DiagramDocView docView = this.FindDocView(logicalView, targetDiagramItem.Shape.Diagram);
+			if (docView == null || docView.CurrentDesigner == null)
+			{
+				return false;
+			}
+			if (changeSelection)
+			{
+				List<DiagramItem> items = new List<DiagramItem> { targetDiagramItem };
+				if (extendedSelection != null)
+				{
+					items.AddRange(extendedSelection);
+				}
+				docView.CurrentDesigner.Selection.Set(items);
+			}
+			return true;
+		}
+	}
+}
