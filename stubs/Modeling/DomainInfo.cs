@@ -155,7 +155,30 @@ namespace Microsoft.VisualStudio.Modeling
 			get { return this.AllDomainProperties.FirstOrDefault(p => p.IsElementName); }
 		}
 
-		public bool HasNameProperty(ModelElement element) { return this.NameDomainProperty != null; }
+		public static bool HasNameProperty(ModelElement element) { return element.GetDomainClass().NameDomainProperty != null; }
+
+		/// <summary>Gives the element a name not used by the other elements its embedding parent holds in the same role.</summary>
+		public static void SetUniqueName(ModelElement element)
+		{
+			DomainPropertyInfo p = element.GetDomainClass().NameDomainProperty;
+			if (p == null) return;
+			ElementLink embedding = FindEmbeddingElementLink(element);
+			HashSet<string> used = new HashSet<string>();
+			if (embedding != null)
+			{
+				DomainRoleInfo parentRole = embedding.GetDomainRelationship().Roles[0];
+				foreach (ModelElement sibling in DomainRoleInfo.GetLinkedElements(embedding.Players[0], parentRole.Id))
+				{
+					if (sibling != element && sibling.GetDomainClass().NameDomainProperty != null) used.Add(sibling.GetDomainClass().NameDomainProperty.GetValue(sibling) as string);
+				}
+			}
+			string current = p.GetValue(element) as string;
+			if (!string.IsNullOrEmpty(current) && !used.Contains(current)) return;
+			string stem = element.GetDomainClass().Name;
+			int i = 1;
+			while (used.Contains(stem + i)) i++;
+			p.SetValue(element, stem + i);
+		}
 
 		/// <summary>The element that embeds <paramref name="element"/>, if any.</summary>
 		public static ModelElement FindEmbeddingElement(ModelElement element)
@@ -270,6 +293,13 @@ namespace Microsoft.VisualStudio.Modeling
 		}
 
 		public object GetValue(ModelElement element) { return this.PropertyValueHandler.GetValueAsObject(element); }
+
+		/// <summary>Tells rules and event handlers that the (calculated or custom stored) value of the property changed.</summary>
+		public void NotifyValueChange(ModelElement element)
+		{
+			object value = this.GetValue(element);
+			element.Store.TransactionManager.RecordNotify(element, this, value);
+		}
 		public void SetValue(ModelElement element, object value) { this.PropertyValueHandler.SetValueAsObject(element, value); }
 	}
 
@@ -341,7 +371,7 @@ namespace Microsoft.VisualStudio.Modeling
 				{
 					DomainClassInfo c = this.GetDomainClass(p.ImplementationClass);
 					DomainPropertyValueHandler handler = CreateHandler(p.PropertyHandlerType);
-					PropertyInfo clr = p.ImplementationClass.GetProperty(p.PropertyName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+					PropertyInfo clr = FindProperty(p.ImplementationClass, p.PropertyName);
 					DomainPropertyInfo pi = new DomainPropertyInfo(c, p.PropertyName, p.DomainPropertyId, handler, clr);
 					c.Properties.Add(pi);
 					this.properties[pi.Id] = pi;
@@ -349,8 +379,8 @@ namespace Microsoft.VisualStudio.Modeling
 				foreach (DomainRolePlayerInfo r in info.Instance.GeneratedRoles())
 				{
 					DomainRelationshipInfo rel = (DomainRelationshipInfo)this.GetDomainClass(r.ImplementationClass);
-					PropertyInfo clr = r.ImplementationClass.GetProperty(r.PropertyName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
-					DomainRoleAttribute ra = clr != null ? (DomainRoleAttribute)Attribute.GetCustomAttribute(clr, typeof(DomainRoleAttribute), false) : null;
+					PropertyInfo clr = FindProperty(r.ImplementationClass, r.PropertyName);
+					DomainRoleAttribute ra = clr != null ? (DomainRoleAttribute)Attribute.GetCustomAttribute(clr, typeof(DomainRoleAttribute), true) : null;
 					if (ra == null) throw new InvalidOperationException("The role property " + r.PropertyName + " of " + rel.Name + " carries no DomainRole attribute.");
 					DomainRoleInfo role = new DomainRoleInfo(rel, r.PropertyName, r.DomainRoleId, ra, clr.PropertyType, clr);
 					rel.Roles[ra.Order == DomainRoleOrder.Source ? 0 : 1] = role;
@@ -372,6 +402,17 @@ namespace Microsoft.VisualStudio.Modeling
 					}
 				}
 			}
+		}
+
+		/// <summary>The property as declared nearest to <paramref name="type"/> in its base chain.</summary>
+		private static PropertyInfo FindProperty(Type type, string name)
+		{
+			for (Type t = type; t != null; t = t.BaseType)
+			{
+				PropertyInfo p = t.GetProperty(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+				if (p != null) return p;
+			}
+			return null;
 		}
 
 		private static DomainPropertyValueHandler CreateHandler(Type handlerType)

@@ -191,9 +191,10 @@ namespace Microsoft.VisualStudio.Modeling
 
 		public virtual void Read(SerializationContext serializationContext, ModelElement element, XmlReader reader) { }
 
+		/// <summary>Writes a nested (non-root) element: no root settings.</summary>
 		public void Write(SerializationContext serializationContext, ModelElement element, XmlWriter writer)
 		{
-			this.Write(serializationContext, element, writer, new RootElementSettings());
+			this.Write(serializationContext, element, writer, null);
 		}
 
 		public virtual void Write(SerializationContext serializationContext, ModelElement element, XmlWriter writer, RootElementSettings rootElementSettings) { }
@@ -233,6 +234,12 @@ namespace Microsoft.VisualStudio.Modeling
 	public abstract class DomainRelationshipXmlSerializer : DomainClassXmlSerializer
 	{
 		protected DomainRelationshipXmlSerializer() { }
+
+		/// <summary>Whether links are written in full form (link element around the target).</summary>
+		public virtual bool UsesFullForm { get { return false; } }
+
+		/// <summary>Whether the link's own Id is written.</summary>
+		public virtual bool SerializesId { get { return false; } }
 
 		public virtual ElementLink TryCreateDerivedInstance(SerializationContext serializationContext, XmlReader reader, Partition partition) { return null; }
 
