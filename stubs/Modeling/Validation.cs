@@ -77,6 +77,11 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 			this.CustomCategory = customCategory;
 		}
 
+		public ValidationContext(string[] customCategories, IEnumerable<ModelElement> elements)
+			: this(customCategories != null && customCategories.Length > 0 ? customCategories[0] : null, elements)
+		{
+		}
+
 		public ValidationCategories Categories { get; private set; }
 		public string CustomCategory { get; private set; }
 		public ReadOnlyCollection<ModelElement> ValidationSubjects { get; private set; }
@@ -142,7 +147,7 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 
 		public bool Validate(IEnumerable<ModelElement> elements, ValidationCategories categories)
 		{
-			return this.Run(new ValidationContext(categories, Expand(elements)));
+			return this.Run(this.CreateValidationContext(Expand(elements), categories));
 		}
 
 		public bool ValidateCustom(ModelElement element, string customCategory)
@@ -152,12 +157,23 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 
 		public bool ValidateCustom(IEnumerable<ModelElement> elements, string customCategory)
 		{
-			return this.Run(new ValidationContext(customCategory, Expand(elements)));
+			return this.Run(this.CreateValidationContext(Expand(elements), new[] { customCategory }));
 		}
 
 		public bool ValidateCustom(Partition partition, string customCategory)
 		{
 			return this.ValidateCustom(partition.ElementDirectory.AllElements, customCategory);
+		}
+
+		/// <summary>The context a validation run logs into; shells hand out their own.</summary>
+		protected virtual ValidationContext CreateValidationContext(IEnumerable<ModelElement> subjects, ValidationCategories categories)
+		{
+			return new ValidationContext(categories, subjects);
+		}
+
+		protected virtual ValidationContext CreateValidationContext(IEnumerable<ModelElement> subjects, string[] customCategories)
+		{
+			return new ValidationContext(customCategories, subjects);
 		}
 
 		/// <summary>The elements and everything they embed, each once.</summary>
