@@ -50,7 +50,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 
 	public delegate ModelElement PresentationDomainNavigator(ShapeElement shape);
 
-	public delegate ShapeElement[] DomainPresentationNavigator(ModelElement element);
+	public delegate ICollection<PresentationElement> DomainPresentationNavigator(ModelElement element);
 
 	/// <summary>How a field is held to the edges of its shape or of other fields.</summary>
 	public class AnchoringBehavior
@@ -254,6 +254,23 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		public virtual Brush GetBackgroundBrush(DiagramClientView view, ShapeElement parentShape, ref Color oldColor)
 		{
 			return new SolidBrush(oldColor);
+		}
+
+		public virtual bool GetAutoSize(ShapeElement parentShape)
+		{
+			return this.DefaultAutoSize;
+		}
+
+		/// <summary>The editor box of the field, relative to its shape.</summary>
+		public virtual RectangleD GetInPlaceEditorBounds(ShapeElement parentShape)
+		{
+			return this.GetBounds(parentShape);
+		}
+
+		/// <summary>The in-place editor open on the field (none: nothing is edited in place here).</summary>
+		public Control GetActiveInPlaceEditor(ShapeElement parentShape, DiagramClientView view)
+		{
+			return null;
 		}
 
 		public virtual SizeD GetMinimumInPlaceEditorSize(ShapeElement parentShape)

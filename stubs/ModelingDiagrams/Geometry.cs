@@ -114,6 +114,11 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 			return new RectangleD(rect.X, rect.Y, rect.Width, rect.Height);
 		}
 
+		public System.Drawing.RectangleF ToRectangleF()
+		{
+			return new System.Drawing.RectangleF((float)this.X, (float)this.Y, (float)this.Width, (float)this.Height);
+		}
+
 		public static RectangleD FromLTRB(double left, double top, double right, double bottom)
 		{
 			return new RectangleD(left, top, right - left, bottom - top);

@@ -48,6 +48,11 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 			set { IsExpandedPropertyHandler.Instance.SetValue(this, value); }
 		}
 
+		public virtual bool CanExpandAndCollapse
+		{
+			get { return false; }
+		}
+
 		/// <summary>The link shapes whose source end is this node.</summary>
 		public LinkedElementCollection<LinkShape> FromRoleLinkShapes
 		{
@@ -228,5 +233,8 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 			: base(partition, propertyAssignments)
 		{
 		}
+
+		/// <summary>The decorator this shape hosts.</summary>
+		public Decorator Decorator { get; set; }
 	}
 }

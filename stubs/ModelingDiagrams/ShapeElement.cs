@@ -514,6 +514,9 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		public virtual bool HasToolTip { get { return false; } }
 		public virtual string GetToolTipText(DiagramItem item) { return string.Empty; }
 		public virtual bool ClipWhenDrawingFields { get { return true; } }
+
+		/// <summary>The drawing order among siblings (higher is drawn later).</summary>
+		public double ZOrder { get; set; }
 		public virtual bool IsVisible { get { return true; } }
 		protected virtual int ModifyLuminosity(int currentLuminosity, DiagramClientView view) { return currentLuminosity; }
 		public virtual void OnPaintShape(DiagramPaintEventArgs e) { }

@@ -5,7 +5,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Drawing;
+using System.Drawing.Design;
 using System.Linq;
 using System.Windows.Forms;
 
@@ -159,6 +161,16 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		}
 
 		public void ZoomAtViewCenter(float zoomFactor) { this.ZoomFactor = zoomFactor; }
+
+		/// <summary>The toolbox of the shell as seen by this view (none here unless the view is given one).</summary>
+		public IToolboxService Toolbox { get; set; }
+
+		/// <summary>Whether the item selected in the toolbox carries the filter string.</summary>
+		public bool SelectedToolboxItemSupportsFilterString(string filter)
+		{
+			ToolboxItem item = this.Toolbox == null ? null : this.Toolbox.GetSelectedToolboxItem();
+			return item != null && item.Filter.Cast<ToolboxItemFilterAttribute>().Any(f => f.FilterString == filter);
+		}
 	}
 
 	/// <summary>The drawing area of a diagram view; it draws nothing here but keeps selection, zoom and scroll state.</summary>
@@ -213,6 +225,12 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 			return new Point((int)Math.Round((point.X - this.HorizontalScrollPosition) * 96.0 * this.ZoomFactor), (int)Math.Round((point.Y - this.VerticalScrollPosition) * 96.0 * this.ZoomFactor));
 		}
 
+		public Rectangle WorldToDevice(RectangleD rect)
+		{
+			Point location = this.WorldToDevice(rect.Location);
+			return new Rectangle(location, new Size((int)Math.Round(rect.Width * 96.0 * this.ZoomFactor), (int)Math.Round(rect.Height * 96.0 * this.ZoomFactor)));
+		}
+
 		public void ZoomToFit() { this.ZoomFactor = 1f; }
 		public void ZoomOut() { this.ZoomFactor /= 1.25f; }
 	}
@@ -237,7 +255,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		}
 
 		public DiagramClientView DiagramClientView { get; private set; }
-		public DiagramView View { get { return this.DiagramClientView != null ? this.DiagramClientView.DiagramView : null; } }
+		public DiagramClientView View { get { return this.DiagramClientView; } }
 		public bool Handled { get; set; }
 	}
 
@@ -310,7 +328,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 	}
 
 	/// <summary>A mode of the mouse on a diagram (create, connect); it takes no mouse input here.</summary>
-	public abstract class MouseAction
+	public abstract class MouseAction : IDisposable
 	{
 		protected MouseAction(Diagram diagram)
 		{
@@ -319,6 +337,19 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 
 		public Diagram Diagram { get; private set; }
 		public bool IsActive { get; protected set; }
+
+		/// <summary>Whether the action stays active after it has run once.</summary>
+		public bool StickyMode { get; set; }
+
+		public void Dispose()
+		{
+			this.Dispose(true);
+			GC.SuppressFinalize(this);
+		}
+
+		protected virtual void Dispose(bool disposing)
+		{
+		}
 
 		public event EventHandler MouseActionActivated;
 		public event EventHandler MouseActionDeactivated;
