@@ -86,12 +86,15 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		private float width = 0.01f;
 		private DashStyle dashStyle = DashStyle.Solid;
 
-		public PenSettingsFlags Flags { get; private set; }
+		public PenSettingsFlags Flags { get; internal set; }
 		public Color Color { get { return this.color; } set { this.color = value; this.Flags |= PenSettingsFlags.Color; } }
 		public float Width { get { return this.width; } set { this.width = value; this.Flags |= PenSettingsFlags.Width; } }
 		public DashStyle DashStyle { get { return this.dashStyle; } set { this.dashStyle = value; this.Flags |= PenSettingsFlags.DashStyle; } }
 
 		internal PenSettings Clone() { return (PenSettings)this.MemberwiseClone(); }
+
+		/// <summary>Whether this setting was given here (rather than taken from the style set below).</summary>
+		public bool IsOverridden(PenSettingsFlags flag) { return (this.Flags & flag) != 0; }
 
 		internal void Apply(PenSettings overrides)
 		{
@@ -176,6 +179,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		public void OverridePen(StyleSetResourceId id, PenSettings settings)
 		{
 			PenSettings value = (this.FindPen(id) ?? new PenSettings()).Clone();
+			value.Flags = PenSettingsFlags.None;
 			value.Apply(settings);
 			this.pens[id] = value;
 		}
