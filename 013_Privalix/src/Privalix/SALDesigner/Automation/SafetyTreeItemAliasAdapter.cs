@@ -2,7 +2,7 @@ namespace Privalix.SALDesigner.Automation
 {
     using EnvDTE;
     using TCatSysManagerLib;
-    using TwinCAT.XAE.Automation;
+    using global::TwinCAT.XAE.Automation;
     using Microsoft.VisualStudio.Project;
     using System;
     using System.Collections.Generic;

@@ -4,7 +4,7 @@ namespace Privalix.SALDesigner.Automation
     using Microsoft.VisualStudio.Project;
     using System.Runtime.InteropServices;
     using TCatSysManagerLib;
-    using TwinCAT.XAE.Automation;
+    using global::TwinCAT.XAE.Automation;
 
     /// <summary>Generic Safety treeitem adapter.</summary>
     [ComVisible(true)]

@@ -1,7 +1,7 @@
 namespace Privalix.SALDesigner.Automation
 {
     using Microsoft.VisualStudio.Project;
-    using TwinCAT.XAE.Automation;
+    using global::TwinCAT.XAE.Automation;
     using TCatSysManagerLib;
 
     class TcTreeItemSafetyAdapterFactory : TcTreeItemAdapterFactory<TcSafTreeItemAdapter, HierarchyNode>

@@ -5,7 +5,7 @@ using TCatSysManagerLib;
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
 {
     [ComVisible(true)]
-    public interface ISafetyHierarchyNode
+    public interface ISafetyHierarchyNode : global::TwinCAT.XAE.Automation.ITcHierarchyNode
     {
         ISafetyProjectNode ISafetyProjectNode { get; }
     }

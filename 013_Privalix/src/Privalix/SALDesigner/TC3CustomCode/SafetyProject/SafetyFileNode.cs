@@ -23,7 +23,6 @@ using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
 {
-    public delegate void CRCChangedHandler(object sender, CRCChangedEventArgs fileInformation);
     public class SafetyFileNode : FileNode, ISafetyHierarchyNode, IVsFileUpgrade
     {     
 

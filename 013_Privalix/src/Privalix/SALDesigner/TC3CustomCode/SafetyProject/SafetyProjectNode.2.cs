@@ -173,11 +173,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
         #endregion
 
         #region SafetyProjectNode events
-        public delegate void OnItemAddedHandler(SafetyFileNode fileNode);
         public event OnItemAddedHandler ItemAdded;
-        public delegate void OnItemDeletedHandler(SafetyFileNode fileNode);
         public event OnItemDeletedHandler ItemDeleted;
-        public delegate void OnItemRenamedHandler(SafetyFileNode fileNode, string oldCaption, string oldUrl);
         public event OnItemRenamedHandler ItemRenamed;
         #endregion
 

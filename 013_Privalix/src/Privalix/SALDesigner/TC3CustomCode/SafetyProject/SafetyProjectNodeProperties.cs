@@ -1,6 +1,7 @@
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
 {
 	using FenteFen.SALDesigner.SafetyApplicationLanguage;
+	using Microsoft.VisualStudio.Project;
 
 	using System;
 	using System.Linq;

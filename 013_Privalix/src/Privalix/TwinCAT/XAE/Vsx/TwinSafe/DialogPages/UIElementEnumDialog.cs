@@ -11,13 +11,13 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.DialogPages
     [CLSCompliant(true), TypeConverter(typeof(AutoCompleteToStringConverter))]
     public enum AutoCompleteMode
     {
-        [LocResourceDescriptionAttribute("AutoCompleteMode_Enum_None")]
+        [LocResourceDescription("AutoCompleteMode_Enum_None")]
         None,
-        [LocResourceDescriptionAttribute("FbPortDoubleClickAction_Enum_Suggest")]
+        [LocResourceDescription("FbPortDoubleClickAction_Enum_Suggest")]
         Suuggest,
-        [LocResourceDescriptionAttribute("FbPortDoubleClickAction_Enum_Append")]
+        [LocResourceDescription("FbPortDoubleClickAction_Enum_Append")]
         Append,
-        [LocResourceDescriptionAttribute("FbPortDoubleClickAction_Enum_SuggestAppend")]
+        [LocResourceDescription("FbPortDoubleClickAction_Enum_SuggestAppend")]
         SuggestAppend
     }
 
@@ -28,9 +28,9 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.DialogPages
     [CLSCompliant(true), TypeConverter(typeof(FbPortDoubleClickActionToStringConverter))]
     public enum FbPortDoubleClickAction
     {
-        [LocResourceDescriptionAttribute("FbPortDoubleClickAction_Enum_ChangeLink")]
+        [LocResourceDescription("FbPortDoubleClickAction_Enum_ChangeLink")]
         ChangeLink,
-        [LocResourceDescriptionAttribute("FbPortDoubleClickAction_Enum_AddNewVariable")]
+        [LocResourceDescription("FbPortDoubleClickAction_Enum_AddNewVariable")]
         AddNewVariable
     }
 }
