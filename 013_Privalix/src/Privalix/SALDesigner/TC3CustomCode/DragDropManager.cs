@@ -1,4 +1,3 @@
-using Privalix.SALDesigner.TC3CustomCode.Controls;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using EnvDTE;
 using EnvDTE80;

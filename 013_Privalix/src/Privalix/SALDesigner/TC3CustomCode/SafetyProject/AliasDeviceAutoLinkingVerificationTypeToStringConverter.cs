@@ -1,5 +1,3 @@
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Esi;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.UI.Controls.PropertyGrids;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject

@@ -4,7 +4,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
     using System.Collections.Generic;
     using System.Linq;
     using System.Windows.Forms;
-    using TwinCAT.Ads;
+    using global::TwinCAT.Ads;
     using TcSysManager = TCatSysManagerLib.ITcSysManager4;
     using TcTreeItem = TCatSysManagerLib.ITcSmTreeItem;
     using TcTreeItemPubOpt = TCatSysManagerLib.ITcSmTreeItemPubOpt2;

@@ -1,16 +1,12 @@
 using System;
 using System.Runtime.InteropServices;
 using Microsoft.VisualStudio;
-using Privalix.SALDesigner.SafetyApplicationLanguage.Project;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
-using FenteFen.SALDesigner.Tf.SafetyProject.Documentor;
-using FenteFen.SALDesigner.Tf.SafetyProject.Documentor.UI;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
 {
-    using FenteFen.SALDesigner.Tf.SafetyProject;
 
     /// <summary>
     /// Defines a project documentation property page.

@@ -1,7 +1,6 @@
 using System;
 using System.Xml;
 using System.Xml.Schema;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Documentation;
 
 
 

@@ -5,7 +5,6 @@ using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Project;
 using Microsoft.VisualStudio.Shell.Interop;
 
-using Privalix.TwinCAT.VS;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
 {

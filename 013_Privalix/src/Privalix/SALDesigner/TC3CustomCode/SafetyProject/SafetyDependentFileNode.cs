@@ -8,7 +8,6 @@ using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.OLE.Interop;
 using Microsoft.VisualStudio.TextManager.Interop;
 
-using Privalix.TFXEControls.ProgressBarTaskDialog;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 
 using System.Windows.Forms;

@@ -33,7 +33,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
     using Microsoft.VisualStudio.Modeling;
 
     using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
-    using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Project;
     using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling;
     using Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling;
     using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
@@ -42,7 +41,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
     using System.Diagnostics.CodeAnalysis;
     using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.Wpf.Dialogs;
     using TcHierarchyNode = FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Project.TcHierarchyNode;
-    using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.TcNaming;
     using Privalix.SALDesigner.Automation;
 
     using VsCommands = Microsoft.VisualStudio.VSConstants.VSStd97CmdID;

@@ -5,18 +5,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
     using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
     using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.DataTypeHandling;
     using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.LUTSHandling;
-    using Privalix.SALDesigner.SafetyApplicationLanguage.CustomCode;
-    using Privalix.SALDesigner.SafetyApplicationLanguage.CustomCode.Automation;
     using global::TwinCAT.XAE.Automation;
     using Privalix.TwinCAT.XAE.Vsx.TwinSafe;
-    using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Files;
-    using Privalix.TwinCAT.XAE.Vsx.TwinSafe.HardwareNodes;
-    using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyAutomation;
     using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils;
     using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.ErrorListHandling;
     using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.EditorBase;
-    using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.EditorLanguageService;
-    using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Views.Logic.OnlineView;
     using Privalix.TwinCAT.XAE.Vsx;
     using Microsoft.Build.Evaluation;
     using Microsoft.Build.Execution;
@@ -38,8 +31,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
     using EnvDTE;
     using TCatSysManagerLib;
     using FenteFen.SALDesigner.SafetyApplicationLanguage.CustomCode.CustomToolboxHandling;
-    using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.ToolboxFileProvider;
-    using Privalix.TwinCAT.XAE.Vsx.Messaging;
     using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 
     public partial class SafetyProjectNode : ProjectNode, IVsProjectUpgrade, ISafetyProjectNode, ISafetyHierarchyNode, ITcNestedProject, ITcNestedProjectAO, IVsProjectTextImageProvider, IComparer<HierarchyNode>

@@ -27,7 +27,6 @@ using TwinCAT.Ads.Settings;
 using EnvDTE80;
 
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Diagnostics;
 // 3rd party PDF
 using PdfSharp.Pdf;
 using PdfSharp.Drawing;
@@ -37,14 +36,6 @@ using System.Net.NetworkInformation;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ProjectConfigurationHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetConnectionHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemConfigHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.UserFBHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.VariableListHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.WmiHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.Plcopen_MappingHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.Software_ReportHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;

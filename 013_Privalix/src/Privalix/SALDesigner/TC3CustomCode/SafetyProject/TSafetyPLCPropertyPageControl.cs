@@ -10,7 +10,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject {
     using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
     using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific;
     using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
-    using TwinCAT.Ads;
+    using global::TwinCAT.Ads;
     using System.IO;
     using System.Security.AccessControl;
 
