@@ -32,7 +32,20 @@ namespace Microsoft.VisualStudio.Modeling
 			return a != null ? a.GetText() : fallback;
 		}
 
+		/// <summary>The id a member declares itself; for a type without one, the nearest base type's.</summary>
 		internal static Guid IdOf(MemberInfo member)
+		{
+			Type type = member as Type;
+			if (type == null) return OwnIdOf(member);
+			for (Type t = type; t != null; t = t.BaseType)
+			{
+				Guid id = OwnIdOf(t);
+				if (id != Guid.Empty) return id;
+			}
+			return Guid.Empty;
+		}
+
+		internal static Guid OwnIdOf(MemberInfo member)
 		{
 			DomainObjectIdAttribute a = (DomainObjectIdAttribute)Attribute.GetCustomAttribute(member, typeof(DomainObjectIdAttribute), false);
 			if (a != null) return a.Id;
@@ -346,6 +359,12 @@ namespace Microsoft.VisualStudio.Modeling
 					this.classes[id] = c;
 					this.classesByType[t] = c;
 					info.ClassList.Add(c);
+					// a class generated as "XBase" (the id's holder) and "X" (the listed type) is one domain class
+					for (Type b = t.BaseType; b != null && b != typeof(object) && OwnIdOf(t) == Guid.Empty; b = b.BaseType)
+					{
+						if (!this.classesByType.ContainsKey(b)) this.classesByType[b] = c;
+						if (OwnIdOf(b) != Guid.Empty) break;
+					}
 				}
 			}
 			// base classes, in declaration order of the model lists
@@ -404,6 +423,20 @@ namespace Microsoft.VisualStudio.Modeling
 			}
 		}
 
+		/// <summary>The property a handler serves; one no domain model lists is registered on first use under the element's class.</summary>
+		internal DomainPropertyInfo PropertyFor(DomainPropertyValueHandler handler, ModelElement element)
+		{
+			DomainPropertyInfo p = this.FindDomainProperty(handler.DomainPropertyId);
+			if (p != null) return p;
+			DomainClassInfo c = element.GetDomainClass();
+			string name = handler.GetType().Name;
+			if (name.EndsWith("PropertyHandler", StringComparison.Ordinal)) name = name.Substring(0, name.Length - "PropertyHandler".Length);
+			p = new DomainPropertyInfo(c, name, handler.DomainPropertyId, handler, FindProperty(c.ImplementationClass, name));
+			c.Properties.Add(p);
+			this.properties[p.Id] = p;
+			return p;
+		}
+
 		/// <summary>The property as declared nearest to <paramref name="type"/> in its base chain.</summary>
 		private static PropertyInfo FindProperty(Type type, string name)
 		{
@@ -423,6 +456,7 @@ namespace Microsoft.VisualStudio.Modeling
 		}
 
 		private static Guid IdOf(Type t) { return DomainObjectInfo.IdOf(t); }
+		private static Guid OwnIdOf(Type t) { return DomainObjectInfo.OwnIdOf(t); }
 
 		public DomainModelInfo GetDomainModel(Guid id)
 		{

@@ -50,11 +50,31 @@ namespace Microsoft.VisualStudio.Modeling
 		{
 			if (domainRelationship.ImplementationClass.IsAbstract)
 			{
-				throw new InvalidOperationException("The relationship " + domainRelationship.Name + " is abstract; no link of it can be created.");
+				domainRelationship = ConcreteRelationship(domainRelationship, roleAssignments);
 			}
 			DomainModel model = OwnerOf(this.store, domainRelationship);
 			if (model != null) return model.CreateElementLink(this.Target, domainRelationship.ImplementationClass, roleAssignments, propertyAssignments);
 			return (ElementLink)Activator.CreateInstance(domainRelationship.ImplementationClass, new object[] { this.Target, roleAssignments, propertyAssignments });
+		}
+
+		/// <summary>The non-abstract relationship derived from <paramref name="relationship"/> whose roles the given players can play.</summary>
+		private static DomainRelationshipInfo ConcreteRelationship(DomainRelationshipInfo relationship, RoleAssignment[] roleAssignments)
+		{
+			foreach (DomainRelationshipInfo candidate in relationship.AllDescendants.OfType<DomainRelationshipInfo>())
+			{
+				if (candidate.ImplementationClass.IsAbstract) continue;
+				bool fits = true;
+				foreach (RoleAssignment ra in roleAssignments)
+				{
+					if (ra == null || ra.RolePlayer == null) continue;
+					DomainRoleInfo role;
+					try { role = candidate.RoleFor(ra.DomainRoleId); }
+					catch (ArgumentException) { fits = false; break; }
+					if (!ra.RolePlayer.GetDomainClass().IsDerivedFrom(role.RolePlayer)) { fits = false; break; }
+				}
+				if (fits) return candidate;
+			}
+			throw new InvalidOperationException("The relationship " + relationship.Name + " is abstract and none derived from it links these elements.");
 		}
 
 		public ElementLink CreateElementLink(Guid domainRelationshipId, params RoleAssignment[] roleAssignments)

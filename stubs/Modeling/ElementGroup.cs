@@ -78,7 +78,23 @@ namespace Microsoft.VisualStudio.Modeling
 			foreach (ModelElement e in elements.ToList()) this.AddGraph(e, areRoots);
 		}
 
-		public ElementGroupPrototype CreatePrototype() { return new ElementGroupPrototype(this.Partition, this.roots, this.elements); }
+		/// <summary>A prototype of the group; links between two members of the group are taken along.</summary>
+		public ElementGroupPrototype CreatePrototype()
+		{
+			HashSet<ModelElement> members = new HashSet<ModelElement>(this.elements);
+			foreach (ModelElement e in this.elements.ToList())
+			{
+				foreach (ElementLink link in e.PlayedLinks)
+				{
+					if (!link.IsDeleted && !members.Contains(link) && link.Players.All(p => p != null && members.Contains(p)))
+					{
+						members.Add(link);
+						this.elements.Add(link);
+					}
+				}
+			}
+			return new ElementGroupPrototype(this.Partition, this.roots, this.elements);
+		}
 
 		public ElementGroupPrototype CreatePrototype(ModelElement rootElement)
 		{
@@ -157,6 +173,19 @@ namespace Microsoft.VisualStudio.Modeling
 		public ReadOnlyCollection<ProtoElementBase> RootProtoElements { get { return this.rootProtoElements.AsReadOnly(); } }
 		public ReadOnlyCollection<ProtoElement> ProtoElements { get { return this.protoElements.AsReadOnly(); } }
 		public ReadOnlyCollection<ProtoLink> ProtoLinks { get { return this.protoLinks.AsReadOnly(); } }
+
+		/// <summary>Creates copies of the prototype's elements and links in the partition; the group's roots are the copies of the roots.</summary>
+		public ElementGroup CreateElementGroup(Partition partition)
+		{
+			Store store = partition.Store;
+			if (store.TransactionManager.InTransaction) return this.Instantiate(partition, new Dictionary<Guid, ModelElement>());
+			using (Transaction t = store.TransactionManager.BeginTransaction("Create element group"))
+			{
+				ElementGroup g = this.Instantiate(partition, new Dictionary<Guid, ModelElement>());
+				t.Commit();
+				return g;
+			}
+		}
 
 		/// <summary>Creates the elements and links in <paramref name="partition"/> with new ids; old ids map to the copies.</summary>
 		internal ElementGroup Instantiate(Partition partition, Dictionary<Guid, ModelElement> map)

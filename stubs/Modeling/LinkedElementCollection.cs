@@ -102,6 +102,11 @@ namespace Microsoft.VisualStudio.Modeling
 
 		public override void RemoveAt(int index) { this.Remove(this[index]); }
 
+		public void RemoveRange(int index, int count)
+		{
+			foreach (T item in this.ToArray().Skip(index).Take(count).ToList()) this.Remove(item);
+		}
+
 		public override void Clear()
 		{
 			foreach (ElementLink link in this.Links()) link.Delete(this.SourceDomainRole.Id, this.TargetDomainRole.Id);

@@ -45,7 +45,7 @@ namespace Microsoft.VisualStudio.Modeling
 		protected void ValueChanged(TElement element, TValue oldValue, TValue newValue)
 		{
 			this.OnValueChanged(element, oldValue, newValue);
-			DomainPropertyInfo info = element.Store.DomainDataDirectory.GetDomainProperty(this.DomainPropertyId);
+			DomainPropertyInfo info = element.Store.DomainDataDirectory.PropertyFor(this, element);
 			element.Store.TransactionManager.RecordPropertyChanged(element, info, oldValue, newValue);
 		}
 	}

@@ -326,5 +326,11 @@ namespace Microsoft.VisualStudio.Modeling
 		}
 		public Guid DomainRoleId { get; private set; }
 		public ModelElement RolePlayer { get; private set; }
+
+		/// <summary>An assignment that leaves the role open, to be filled in later (by a moniker or SetRolePlayer).</summary>
+		public static RoleAssignment CreatePlaceholderRoleAssignment(Guid domainRoleId)
+		{
+			return new RoleAssignment(domainRoleId, null);
+		}
 	}
 }

@@ -15,6 +15,18 @@ namespace Microsoft.VisualStudio.Modeling
 		public void Add(object key, object value) { this.contextInfo.Add(key, value); }
 		public bool ContainsKey(object key) { return this.contextInfo.ContainsKey(key); }
 		public bool TryGetValue(object key, out object value) { return this.contextInfo.TryGetValue(key, out value); }
+
+		public bool TryGetValue<T>(object key, out T value)
+		{
+			object o;
+			if (this.contextInfo.TryGetValue(key, out o) && o is T)
+			{
+				value = (T)o;
+				return true;
+			}
+			value = default(T);
+			return false;
+		}
 		public object this[object key] { get { return this.contextInfo[key]; } set { this.contextInfo[key] = value; } }
 	}
 
@@ -526,13 +538,28 @@ namespace Microsoft.VisualStudio.Modeling
 
 	public enum UndoState { Enabled = 0, Disabled = 1, DisabledNoFlush = 2 }
 
+	/// <summary>A committed top-level transaction as kept for undo and redo.</summary>
+	public class TransactionItem
+	{
+		internal TransactionItem(Transaction transaction)
+		{
+			this.Transaction = transaction;
+		}
+		internal Transaction Transaction { get; private set; }
+		public Guid Id { get { return this.Transaction.Id; } }
+		public string Name { get { return this.Transaction.Name; } }
+		public TransactionContext Context { get { return this.Transaction.Context; } }
+	}
+
+	public delegate bool CanUndoRedoCallback(bool isUndo, TransactionItem transactionItem);
+
 	/// <summary>Keeps committed top-level transactions for undo and redo.</summary>
 	public class UndoManager
 	{
 		private readonly Store store;
-		private readonly List<Transaction> undoStack = new List<Transaction>();
-		private readonly List<Transaction> redoStack = new List<Transaction>();
-		private readonly List<Func<Transaction, bool>> canUndoRedoCallbacks = new List<Func<Transaction, bool>>();
+		private readonly List<TransactionItem> undoStack = new List<TransactionItem>();
+		private readonly List<TransactionItem> redoStack = new List<TransactionItem>();
+		private readonly List<CanUndoRedoCallback> canUndoRedoCallbacks = new List<CanUndoRedoCallback>();
 		private UndoState undoState;
 
 		internal UndoManager(Store store) { this.store = store; }
@@ -551,18 +578,20 @@ namespace Microsoft.VisualStudio.Modeling
 			}
 		}
 
-		public bool CanUndo { get { return this.undoStack.Count > 0 && this.canUndoRedoCallbacks.All(c => c(this.undoStack[this.undoStack.Count - 1])); } }
-		public bool CanRedo { get { return this.redoStack.Count > 0 && this.canUndoRedoCallbacks.All(c => c(this.redoStack[this.redoStack.Count - 1])); } }
-		public string UndoDescription { get { return this.undoStack.Count > 0 ? this.undoStack[this.undoStack.Count - 1].Name : string.Empty; } }
-		public string RedoDescription { get { return this.redoStack.Count > 0 ? this.redoStack[this.redoStack.Count - 1].Name : string.Empty; } }
+		public TransactionItem TopmostUndoableTransaction { get { return this.undoStack.Count > 0 ? this.undoStack[this.undoStack.Count - 1] : null; } }
+		public TransactionItem TopmostRedoableTransaction { get { return this.redoStack.Count > 0 ? this.redoStack[this.redoStack.Count - 1] : null; } }
+		public bool CanUndo { get { return this.undoStack.Count > 0; } }
+		public bool CanRedo { get { return this.redoStack.Count > 0; } }
+		public string UndoDescription { get { return this.CanUndo ? this.TopmostUndoableTransaction.Name : string.Empty; } }
+		public string RedoDescription { get { return this.CanRedo ? this.TopmostRedoableTransaction.Name : string.Empty; } }
 
-		public void AddCanUndoRedoCallback(Func<Transaction, bool> callback) { this.canUndoRedoCallbacks.Add(callback); }
-		public void RemoveCanUndoRedoCallback(Func<Transaction, bool> callback) { this.canUndoRedoCallbacks.Remove(callback); }
+		public void AddCanUndoRedoCallback(CanUndoRedoCallback callback) { this.canUndoRedoCallbacks.Add(callback); }
+		public void RemoveCanUndoRedoCallback(CanUndoRedoCallback callback) { this.canUndoRedoCallbacks.Remove(callback); }
 
 		internal void Push(Transaction t)
 		{
 			if (this.undoState != UndoState.Enabled) return;
-			this.undoStack.Add(t);
+			this.undoStack.Add(new TransactionItem(t));
 			this.redoStack.Clear();
 		}
 
@@ -572,46 +601,50 @@ namespace Microsoft.VisualStudio.Modeling
 			this.redoStack.Clear();
 		}
 
+		/// <summary>Undoes the newest transaction, if every callback allows it.</summary>
 		public void Undo()
 		{
-			if (this.undoStack.Count == 0) return;
-			Transaction t = this.undoStack[this.undoStack.Count - 1];
+			TransactionItem item = this.TopmostUndoableTransaction;
+			if (item == null || this.canUndoRedoCallbacks.Any(c => !c(true, item))) return;
 			this.undoStack.RemoveAt(this.undoStack.Count - 1);
+			List<ChangeRecord> log = item.Transaction.Log;
 			this.InUndo = true;
 			try
 			{
 				using (this.store.TransactionManager.Replaying())
 				{
-					for (int i = t.Log.Count - 1; i >= 0; i--) t.Log[i].Undo();
+					for (int i = log.Count - 1; i >= 0; i--) log[i].Undo();
 				}
-				for (int i = t.Log.Count - 1; i >= 0; i--) t.Log[i].Raise(this.store.EventManagerDirectory, false);
+				for (int i = log.Count - 1; i >= 0; i--) log[i].Raise(this.store.EventManagerDirectory, false);
 			}
 			finally
 			{
 				this.InUndo = false;
 			}
-			this.redoStack.Add(t);
+			this.redoStack.Add(item);
 		}
 
+		/// <summary>Redoes the newest undone transaction, if every callback allows it.</summary>
 		public void Redo()
 		{
-			if (this.redoStack.Count == 0) return;
-			Transaction t = this.redoStack[this.redoStack.Count - 1];
+			TransactionItem item = this.TopmostRedoableTransaction;
+			if (item == null || this.canUndoRedoCallbacks.Any(c => !c(false, item))) return;
 			this.redoStack.RemoveAt(this.redoStack.Count - 1);
+			List<ChangeRecord> log = item.Transaction.Log;
 			this.InRedo = true;
 			try
 			{
 				using (this.store.TransactionManager.Replaying())
 				{
-					foreach (ChangeRecord r in t.Log) r.Redo();
+					foreach (ChangeRecord r in log) r.Redo();
 				}
-				foreach (ChangeRecord r in t.Log) r.Raise(this.store.EventManagerDirectory, true);
+				foreach (ChangeRecord r in log) r.Raise(this.store.EventManagerDirectory, true);
 			}
 			finally
 			{
 				this.InRedo = false;
 			}
-			this.undoStack.Add(t);
+			this.undoStack.Add(item);
 		}
 	}
 }
