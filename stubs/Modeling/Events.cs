@@ -67,7 +67,7 @@ namespace Microsoft.VisualStudio.Modeling
 			this.RolePlayerChanged = new ElementEventManager<RolePlayerChangedEventArgs>(store);
 			this.TransactionBeginning = new TransactionEventManager<TransactionBeginningEventArgs>(store);
 			this.TransactionCommitted = new TransactionEventManager<TransactionCommitEventArgs>(store);
-			this.TransactionRolledBack = new TransactionEventManager<TransactionEventArgs>(store);
+			this.TransactionRolledBack = new TransactionEventManager<TransactionRollbackEventArgs>(store);
 		}
 
 		public ElementEventManager<ElementAddedEventArgs> ElementAdded { get; private set; }
@@ -76,14 +76,17 @@ namespace Microsoft.VisualStudio.Modeling
 		public ElementEventManager<RolePlayerChangedEventArgs> RolePlayerChanged { get; private set; }
 		public TransactionEventManager<TransactionBeginningEventArgs> TransactionBeginning { get; private set; }
 		public TransactionEventManager<TransactionCommitEventArgs> TransactionCommitted { get; private set; }
-		public TransactionEventManager<TransactionEventArgs> TransactionRolledBack { get; private set; }
+		public TransactionEventManager<TransactionRollbackEventArgs> TransactionRolledBack { get; private set; }
 
-		internal void RaiseAdded(ElementAddedEventArgs e) { this.ElementAdded.Raise(e); }
-		internal void RaiseDeleted(ElementDeletedEventArgs e) { this.ElementDeleted.Raise(e); }
-		internal void RaisePropertyChanged(ElementPropertyChangedEventArgs e) { this.ElementPropertyChanged.Raise(e); }
-		internal void RaiseRolePlayerChanged(RolePlayerChangedEventArgs e) { this.RolePlayerChanged.Raise(e); }
+		/// <summary>The context of the transaction whose changes are being raised.</summary>
+		internal TransactionContext RaisingContext;
+
+		internal void RaiseAdded(ElementAddedEventArgs e) { e.TransactionContext = this.RaisingContext; this.ElementAdded.Raise(e); }
+		internal void RaiseDeleted(ElementDeletedEventArgs e) { e.TransactionContext = this.RaisingContext; this.ElementDeleted.Raise(e); }
+		internal void RaisePropertyChanged(ElementPropertyChangedEventArgs e) { e.TransactionContext = this.RaisingContext; this.ElementPropertyChanged.Raise(e); }
+		internal void RaiseRolePlayerChanged(RolePlayerChangedEventArgs e) { e.TransactionContext = this.RaisingContext; this.RolePlayerChanged.Raise(e); }
 		internal void RaiseTransactionBeginning(TransactionBeginningEventArgs e) { this.TransactionBeginning.Raise(e); }
 		internal void RaiseTransactionCommitted(TransactionCommitEventArgs e) { this.TransactionCommitted.Raise(e); }
-		internal void RaiseTransactionRolledBack(TransactionEventArgs e) { this.TransactionRolledBack.Raise(e); }
+		internal void RaiseTransactionRolledBack(TransactionRollbackEventArgs e) { this.TransactionRolledBack.Raise(e); }
 	}
 }

@@ -108,6 +108,8 @@ namespace Microsoft.VisualStudio.Modeling
 		public Guid DomainClassId { get { return this.ModelElement.GetDomainClass().Id; } }
 		public DomainClassInfo DomainClass { get { return this.ModelElement.GetDomainClass(); } }
 		public Guid ElementId { get { return this.ModelElement.Id; } }
+		/// <summary>The context of the transaction that made the change (for events raised after commit, undo or redo).</summary>
+		public TransactionContext TransactionContext { get; internal set; }
 	}
 
 	public class ElementAddedEventArgs : ElementEventArgs
@@ -170,6 +172,11 @@ namespace Microsoft.VisualStudio.Modeling
 	public class TransactionBeginningEventArgs : TransactionEventArgs
 	{
 		public TransactionBeginningEventArgs(Transaction transaction) : base(transaction) { }
+	}
+
+	public class TransactionRollbackEventArgs : TransactionEventArgs
+	{
+		public TransactionRollbackEventArgs(Transaction transaction) : base(transaction) { }
 	}
 
 	public class TransactionCommitEventArgs : TransactionEventArgs

@@ -12,6 +12,8 @@ namespace Microsoft.VisualStudio.Modeling
 	{
 		private readonly Dictionary<object, object> contextInfo = new Dictionary<object, object>();
 		public Dictionary<object, object> ContextInfo { get { return this.contextInfo; } }
+		/// <summary>The id of the transaction this context belongs to.</summary>
+		public Guid TransactionId { get; internal set; }
 		public void Add(object key, object value) { this.contextInfo.Add(key, value); }
 		public bool ContainsKey(object key) { return this.contextInfo.ContainsKey(key); }
 		public bool TryGetValue(object key, out object value) { return this.contextInfo.TryGetValue(key, out value); }
@@ -69,7 +71,12 @@ namespace Microsoft.VisualStudio.Modeling
 		public bool HasPendingChanges { get { return this.Log.Count > 0; } }
 		public TransactionContext Context
 		{
-			get { return this.context ?? (this.context = new TransactionContext()); }
+			get
+			{
+				if (this.context == null) this.context = new TransactionContext();
+				if (this.context.TransactionId == Guid.Empty) this.context.TransactionId = this.Id;
+				return this.context;
+			}
 		}
 
 		public Transaction TopLevelTransaction
@@ -111,7 +118,15 @@ namespace Microsoft.VisualStudio.Modeling
 				this.Store.UndoManager.Push(this);
 			}
 			EventManagerDirectory events = this.Store.EventManagerDirectory;
-			foreach (ChangeRecord record in this.Log) record.Raise(events, true);
+			events.RaisingContext = this.Context;
+			try
+			{
+				foreach (ChangeRecord record in this.Log) record.Raise(events, true);
+			}
+			finally
+			{
+				events.RaisingContext = null;
+			}
 			events.RaiseTransactionCommitted(new TransactionCommitEventArgs(this));
 		}
 
@@ -163,7 +178,7 @@ namespace Microsoft.VisualStudio.Modeling
 			this.TopLevelRules.Clear();
 			manager.Pop(this);
 			this.IsActive = false;
-			if (this.Parent == null) this.Store.EventManagerDirectory.RaiseTransactionRolledBack(new TransactionEventArgs(this));
+			if (this.Parent == null) this.Store.EventManagerDirectory.RaiseTransactionRolledBack(new TransactionRollbackEventArgs(this));
 		}
 
 		public void Dispose()
@@ -615,10 +630,12 @@ namespace Microsoft.VisualStudio.Modeling
 				{
 					for (int i = log.Count - 1; i >= 0; i--) log[i].Undo();
 				}
+				this.store.EventManagerDirectory.RaisingContext = item.Context;
 				for (int i = log.Count - 1; i >= 0; i--) log[i].Raise(this.store.EventManagerDirectory, false);
 			}
 			finally
 			{
+				this.store.EventManagerDirectory.RaisingContext = null;
 				this.InUndo = false;
 			}
 			this.redoStack.Add(item);
@@ -638,10 +655,12 @@ namespace Microsoft.VisualStudio.Modeling
 				{
 					foreach (ChangeRecord r in log) r.Redo();
 				}
+				this.store.EventManagerDirectory.RaisingContext = item.Context;
 				foreach (ChangeRecord r in log) r.Raise(this.store.EventManagerDirectory, true);
 			}
 			finally
 			{
+				this.store.EventManagerDirectory.RaisingContext = null;
 				this.InRedo = false;
 			}
 			this.undoStack.Add(item);
