@@ -178,8 +178,24 @@ namespace Microsoft.VisualStudio.Modeling
 		}
 	}
 
+	/// <summary>Base of every serializer in a directory: how an element is named in monikers.</summary>
+	public abstract class DomainXmlSerializer
+	{
+		/// <summary>The name a moniker of the element is written with; its Id where the class has no name.</summary>
+		public virtual string CalculateQualifiedName(DomainXmlSerializerDirectory directory, ModelElement element)
+		{
+			return element.Id.ToString("D", CultureInfo.CurrentCulture);
+		}
+
+		/// <summary>The scope in which qualified names are unique.</summary>
+		public virtual string GetMonikerQualifier(DomainXmlSerializerDirectory directory, ModelElement element)
+		{
+			return string.Empty;
+		}
+	}
+
 	/// <summary>Base of the generated class serializers; they override what they read and write.</summary>
-	public abstract class DomainClassXmlSerializer
+	public abstract class DomainClassXmlSerializer : DomainXmlSerializer
 	{
 		protected DomainClassXmlSerializer() { }
 
@@ -217,17 +233,6 @@ namespace Microsoft.VisualStudio.Modeling
 
 		protected virtual void WriteElements(SerializationContext serializationContext, ModelElement element, XmlWriter writer) { }
 
-		/// <summary>The name a moniker of the element is written with; its Id where the class has no name.</summary>
-		public virtual string CalculateQualifiedName(DomainXmlSerializerDirectory directory, ModelElement element)
-		{
-			return element.Id.ToString("D", CultureInfo.CurrentCulture);
-		}
-
-		/// <summary>The scope in which qualified names are unique.</summary>
-		public virtual string GetMonikerQualifier(DomainXmlSerializerDirectory directory, ModelElement element)
-		{
-			return string.Empty;
-		}
 	}
 
 	/// <summary>Base of the generated relationship serializers.</summary>
@@ -265,6 +270,31 @@ namespace Microsoft.VisualStudio.Modeling
 			}
 			return Guid.Empty;
 		}
+	}
+
+	/// <summary>Base of a domain model's serialization helper: how attributes and extension data are read and written.</summary>
+	public abstract class SerializationHelper
+	{
+		public virtual string ReadAttribute(SerializationContext serializationContext, ModelElement element, XmlReader reader, string attributeName)
+		{
+			return reader.GetAttribute(attributeName);
+		}
+
+		public virtual void WriteAttributeString(SerializationContext serializationContext, ModelElement element, XmlWriter writer, string attributeName, string attributeValue)
+		{
+			writer.WriteAttributeString(attributeName, attributeValue);
+		}
+
+		public virtual void WriteElementString(SerializationContext serializationContext, ModelElement element, XmlWriter writer, string elementName, string elementValue)
+		{
+			writer.WriteElementString(elementName, elementValue);
+		}
+
+		/// <summary>Reads the extension data stored with an element; a model without extensions stores none.</summary>
+		public virtual void ReadExtensions(SerializationContext serializationContext, ModelElement element, XmlReader reader) { }
+
+		/// <summary>Writes the extension data of an element; a model without extensions has none.</summary>
+		public virtual void WriteExtensions(SerializationContext serializationContext, ModelElement element, XmlWriter writer) { }
 	}
 
 	public static class SerializationUtilities
