@@ -161,7 +161,7 @@ namespace Microsoft.VisualStudio.Modeling
 	{
 	}
 
-	/// <summary>Walks from root elements along the links and role players its filter accepts.</summary>
+	/// <summary>Walks, depth first, from root elements along the links and role players its filter accepts.</summary>
 	public class ElementWalker
 	{
 		private readonly IElementVisitor visitor;
@@ -178,36 +178,54 @@ namespace Microsoft.VisualStudio.Modeling
 		public ElementWalker(IElementVisitor visitor, IElementVisitorFilter filter) : this(visitor, filter, true) { }
 
 		public bool IncludeLinks { get; private set; }
+		public ICollection<ModelElement> Visited { get { return this.visited; } }
 
 		public void DoTraverse(ModelElement element) { this.DoTraverse(new ModelElement[] { element }); }
 
 		public void DoTraverse(IEnumerable<ModelElement> elements)
 		{
 			if (this.visitor != null) this.visitor.StartTraverse(this);
-			Queue<ModelElement> todo = new Queue<ModelElement>(elements);
-			while (todo.Count > 0)
-			{
-				ModelElement e = todo.Dequeue();
-				if (e == null || e.IsDeleted || !this.visited.Add(e)) continue;
-				if (this.visitor != null && !this.visitor.Visit(this, e)) continue;
-				foreach (ElementLink link in e.PlayedLinks.ToList())
-				{
-					DomainRelationshipInfo rel = link.GetDomainRelationship();
-					foreach (DomainRoleInfo role in rel.DomainRoles)
-					{
-						if (link.PlayerOf(role) != e) continue;
-						if (this.filter.ShouldVisitRelationship(this, e, role, rel, link) != VisitorFilterResult.Yes) continue;
-						if (this.IncludeLinks) todo.Enqueue(link);
-						DomainRoleInfo target = role.OppositeDomainRole;
-						ModelElement other = link.PlayerOf(target);
-						if (other != null && this.filter.ShouldVisitRolePlayer(this, e, link, target, other) == VisitorFilterResult.Yes) todo.Enqueue(other);
-					}
-				}
-			}
+			foreach (ModelElement e in elements) this.Walk(e);
 			if (this.visitor != null) this.visitor.EndTraverse(this);
 		}
 
-		public ICollection<ModelElement> Visited { get { return this.visited; } }
+		private void Walk(ModelElement e)
+		{
+			if (e == null || e.IsDeleted || !this.visited.Add(e)) return;
+			if (this.visitor != null && !this.visitor.Visit(this, e)) return;
+			foreach (ElementLink link in e.PlayedLinks.ToList())
+			{
+				DomainRelationshipInfo rel = link.GetDomainRelationship();
+				foreach (DomainRoleInfo role in rel.DomainRoles)
+				{
+					if (link.PlayerOf(role) != e) continue;
+					if (this.filter.ShouldVisitRelationship(this, e, role, rel, link) != VisitorFilterResult.Yes) continue;
+					if (this.IncludeLinks) this.Walk(link);
+					DomainRoleInfo target = role.OppositeDomainRole;
+					ModelElement other = link.PlayerOf(target);
+					if (other != null && this.filter.ShouldVisitRolePlayer(this, e, link, target, other) == VisitorFilterResult.Yes) this.Walk(other);
+				}
+			}
+		}
+	}
+
+	public class DepthFirstElementWalker : ElementWalker
+	{
+		public DepthFirstElementWalker(IElementVisitor visitor, IElementVisitorFilter filter, bool includeLinks) : base(visitor, filter, includeLinks) { }
+	}
+
+	/// <summary>Follows embedding links from parents to the children they embed.</summary>
+	public class EmbeddingVisitorFilter : IElementVisitorFilter
+	{
+		public virtual VisitorFilterResult ShouldVisitRelationship(ElementWalker walker, ModelElement sourceElement, DomainRoleInfo sourceRoleInfo, DomainRelationshipInfo domainRelationshipInfo, ElementLink targetRelationship)
+		{
+			return domainRelationshipInfo.IsEmbedding && sourceRoleInfo.IsSource ? VisitorFilterResult.Yes : VisitorFilterResult.DoNotCare;
+		}
+
+		public virtual VisitorFilterResult ShouldVisitRolePlayer(ElementWalker walker, ModelElement sourceElement, ElementLink elementLink, DomainRoleInfo targetDomainRole, ModelElement targetRolePlayer)
+		{
+			return targetDomainRole.IsEmbedded ? VisitorFilterResult.Yes : VisitorFilterResult.DoNotCare;
+		}
 	}
 
 	/// <summary>Gathers every element the walk reaches.</summary>

@@ -22,7 +22,7 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 
 	public enum ValidationState { Inherited = 0, Enabled = 1, Disabled = 2 }
 
-	public enum ViolationType { Error = 0, Warning = 1, Message = 2 }
+	public enum ViolationType { Error = 0, Warning = 1, Message = 2, Fatal = 3 }
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
 	public sealed class ValidationStateAttribute : Attribute
@@ -115,6 +115,8 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 
 		public ReadOnlyCollection<ValidationMessage> ValidationMessages { get { return this.messages.AsReadOnly(); } }
 		public ReadOnlyCollection<ValidationMessage> ErrorMessages { get { return this.messages.Where(m => m.Type == ViolationType.Error).ToList().AsReadOnly(); } }
+		public ReadOnlyCollection<ValidationMessage> FatalMessages { get { return this.messages.Where(m => m.Type == ViolationType.Fatal).ToList().AsReadOnly(); } }
+		public ReadOnlyCollection<ValidationMessage> WarningMessages { get { return this.messages.Where(m => m.Type == ViolationType.Warning).ToList().AsReadOnly(); } }
 
 		public void AddObserver(ValidationMessageObserver observer) { this.observers.Add(observer); }
 		public void RemoveObserver(ValidationMessageObserver observer) { this.observers.Remove(observer); }
@@ -142,7 +144,7 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 
 		public bool Validate(IEnumerable<ModelElement> elements, ValidationCategories categories)
 		{
-			return this.Run(new ValidationContext(categories, Expand(elements)));
+			return this.Run(new ValidationContext(categories, elements.Distinct().ToList()));
 		}
 
 		public bool ValidateCustom(ModelElement element, string customCategory)
@@ -152,33 +154,12 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 
 		public bool ValidateCustom(IEnumerable<ModelElement> elements, string customCategory)
 		{
-			return this.Run(new ValidationContext(customCategory, Expand(elements)));
+			return this.Run(new ValidationContext(customCategory, elements.Distinct().ToList()));
 		}
 
 		public bool ValidateCustom(Partition partition, string customCategory)
 		{
 			return this.ValidateCustom(partition.ElementDirectory.AllElements, customCategory);
-		}
-
-		/// <summary>The elements and everything they embed, each once.</summary>
-		private static List<ModelElement> Expand(IEnumerable<ModelElement> roots)
-		{
-			List<ModelElement> all = new List<ModelElement>();
-			HashSet<ModelElement> seen = new HashSet<ModelElement>();
-			Stack<ModelElement> todo = new Stack<ModelElement>(roots.Reverse());
-			while (todo.Count > 0)
-			{
-				ModelElement e = todo.Pop();
-				if (e == null || e.IsDeleted || !seen.Add(e)) continue;
-				all.Add(e);
-				List<ModelElement> children = new List<ModelElement>();
-				foreach (ElementLink link in DomainRoleInfo.GetAllElementLinks(e))
-				{
-					if (link.GetDomainRelationship().IsEmbedding && link.LinkedElements[0] == e) children.Add(link.LinkedElements[1]);
-				}
-				for (int i = children.Count - 1; i >= 0; i--) todo.Push(children[i]);
-			}
-			return all;
 		}
 
 		protected virtual bool Run(ValidationContext context)
@@ -207,7 +188,7 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 			{
 				foreach (ValidationMessage msg in found) o.OnValidationMessageAdded(msg);
 			}
-			return !found.Any(x => x.Type == ViolationType.Error);
+			return !found.Any(x => x.Type == ViolationType.Error || x.Type == ViolationType.Fatal);
 		}
 
 		private static bool IsEnabled(Type type)
