@@ -48,8 +48,6 @@ namespace Microsoft.VisualStudio.Modeling
 		public bool PropagatesDelete { get; set; }
 		public PropagatesCopyOption PropagatesCopy { get; set; }
 		public Multiplicity Multiplicity { get; set; }
-		public bool IsPropertyGenerator { get; set; }
-		public bool IsPropertyBrowsable { get; set; }
 	}
 
 	public enum DomainPropertyKind { Normal = 0, Calculated = 1, CustomStorage = 2 }

@@ -91,7 +91,6 @@ namespace Microsoft.VisualStudio.Modeling
 		public override string DisplayName { get { return ResourceText<DisplayNameResourceAttribute>(this.ImplementationClass, this.Name); } }
 		public override string Description { get { return ResourceText<DescriptionResourceAttribute>(this.ImplementationClass, string.Empty); } }
 
-		public ReadOnlyCollection<DomainClassInfo> LocalDescendants { get { return this.Children.AsReadOnly(); } }
 
 		public ReadOnlyCollection<DomainClassInfo> AllDescendants
 		{
@@ -128,7 +127,6 @@ namespace Microsoft.VisualStudio.Modeling
 			return false;
 		}
 
-		public ReadOnlyCollection<DomainPropertyInfo> LocalDomainProperties { get { return this.Properties.AsReadOnly(); } }
 
 		public ReadOnlyCollection<DomainPropertyInfo> AllDomainProperties
 		{
@@ -140,7 +138,6 @@ namespace Microsoft.VisualStudio.Modeling
 			}
 		}
 
-		public ReadOnlyCollection<DomainRoleInfo> LocalDomainRolesPlayed { get { return this.RolesPlayed.AsReadOnly(); } }
 
 		public ReadOnlyCollection<DomainRoleInfo> AllDomainRolesPlayed
 		{
@@ -225,12 +222,6 @@ namespace Microsoft.VisualStudio.Modeling
 			return p != null;
 		}
 
-		public static void SetName(ModelElement element, string name)
-		{
-			DomainPropertyInfo p = element.GetDomainClass().NameDomainProperty;
-			if (p == null) throw new InvalidOperationException("The class " + element.GetDomainClass().Name + " has no name property.");
-			p.SetValue(element, name);
-		}
 	}
 
 	public sealed class DomainRelationshipInfo : DomainClassInfo
@@ -247,7 +238,6 @@ namespace Microsoft.VisualStudio.Modeling
 		public bool IsEmbedding { get; private set; }
 		public bool AllowsDuplicates { get; private set; }
 		public ReadOnlyCollection<DomainRoleInfo> DomainRoles { get { return new ReadOnlyCollection<DomainRoleInfo>(this.Roles.Where(r => r != null).ToList()); } }
-		public new DomainRelationshipInfo BaseDomainRelationship { get { return this.BaseDomainClass as DomainRelationshipInfo; } }
 
 		/// <summary>The role of this relationship that is, or derives from, the role with the given id.</summary>
 		internal DomainRoleInfo RoleFor(Guid roleId)
@@ -331,7 +321,6 @@ namespace Microsoft.VisualStudio.Modeling
 		public ReadOnlyCollection<DomainModelInfo> DomainModels { get { return this.models.Values.ToList().AsReadOnly(); } }
 		public ReadOnlyCollection<DomainClassInfo> DomainClasses { get { return this.classes.Values.ToList().AsReadOnly(); } }
 		public ReadOnlyCollection<DomainRelationshipInfo> DomainRelationships { get { return this.classes.Values.OfType<DomainRelationshipInfo>().ToList().AsReadOnly(); } }
-		public ReadOnlyCollection<DomainPropertyInfo> DomainProperties { get { return this.properties.Values.ToList().AsReadOnly(); } }
 		public ReadOnlyCollection<DomainRoleInfo> DomainRoles { get { return this.roles.Values.ToList().AsReadOnly(); } }
 
 		internal void Load(List<DomainModel> added)

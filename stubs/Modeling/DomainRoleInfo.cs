@@ -34,8 +34,6 @@ namespace Microsoft.VisualStudio.Modeling
 		public bool PropagatesDelete { get { return this.attribute.PropagatesDelete; } }
 		public PropagatesCopyOption PropagatesCopy { get { return this.attribute.PropagatesCopy; } }
 		public Multiplicity Multiplicity { get { return this.attribute.Multiplicity; } }
-		public bool IsMany { get { return this.Multiplicity == Multiplicity.ZeroMany || this.Multiplicity == Multiplicity.OneMany; } }
-		public bool IsOptional { get { return this.Multiplicity == Multiplicity.ZeroMany || this.Multiplicity == Multiplicity.ZeroOne; } }
 		/// <summary>The name of the property, on the player of this role, that gives the opposite players.</summary>
 		public string PropertyName { get { return this.attribute.PropertyName; } }
 		public string PropertyDisplayName { get { return this.PropertyName; } }

@@ -178,7 +178,6 @@ namespace Microsoft.VisualStudio.Modeling
 		public ElementWalker(IElementVisitor visitor, IElementVisitorFilter filter) : this(visitor, filter, true) { }
 
 		public bool IncludeLinks { get; private set; }
-		public ICollection<ModelElement> Visited { get { return this.visited; } }
 
 		public void DoTraverse(ModelElement element) { this.DoTraverse(new ModelElement[] { element }); }
 

@@ -111,16 +111,6 @@ namespace Microsoft.VisualStudio.Modeling
 		protected virtual void OnResurrected() { }
 		internal void Resurrected() { this.OnResurrected(); }
 
-		/// <summary>Copies the domain property values of <paramref name="source"/> onto this element.</summary>
-		public void CopyPropertiesFrom(ModelElement source)
-		{
-			foreach (DomainPropertyInfo p in source.GetDomainClass().AllDomainProperties)
-			{
-				if (p.Kind == DomainPropertyKind.Calculated) continue;
-				p.SetValue(this, p.GetValue(source));
-			}
-		}
-
 		public static TCollection GetRoleCollection<TCollection, TElement>(ModelElement element, Guid sourceRoleId)
 			where TCollection : ReadOnlyLinkedElementCollection<TElement>
 			where TElement : ModelElement

@@ -123,11 +123,6 @@ namespace Microsoft.VisualStudio.Modeling
 			}
 		}
 
-		public void ProcessDeletedElement(ModelElement element)
-		{
-			foreach (KeyValuePair<string, ModelElement> p in this.elements.Where(p => p.Value == element).ToList()) this.elements.Remove(p.Key);
-		}
-
 		public void Reset() { this.elements.Clear(); }
 
 		/// <summary>The element the moniker names; the store's elements are registered on first need.</summary>

@@ -94,11 +94,6 @@ namespace Microsoft.VisualStudio.Modeling
 		{
 			foreach (Rule r in this.rules.Where(r => r.GetType() == ruleType)) r.IsEnabled = false;
 		}
-
-		public bool IsRuleEnabled(Type ruleType)
-		{
-			return this.rules.Any(r => r.GetType() == ruleType && r.IsEnabled);
-		}
 	}
 
 	public class ElementEventArgs : EventArgs
@@ -157,8 +152,6 @@ namespace Microsoft.VisualStudio.Modeling
 		public DomainRelationshipInfo DomainRelationship { get { return this.DomainRole.DomainRelationship; } }
 		public ModelElement OldRolePlayer { get; private set; }
 		public ModelElement NewRolePlayer { get; private set; }
-		public Guid OldRolePlayerId { get { return this.OldRolePlayer != null ? this.OldRolePlayer.Id : Guid.Empty; } }
-		public Guid NewRolePlayerId { get { return this.NewRolePlayer != null ? this.NewRolePlayer.Id : Guid.Empty; } }
 	}
 
 	public class TransactionEventArgs : EventArgs

@@ -155,8 +155,6 @@ namespace Microsoft.VisualStudio.Modeling
 			this.namespaces.AddRange(behavior.AllNamespaces);
 		}
 
-		public void AddSerializer(Guid domainClassId, DomainClassXmlSerializer serializer) { this.serializers[domainClassId] = serializer; }
-
 		public ReadOnlyCollection<DomainXmlSerializerNamespaceEntry> Namespaces { get { return this.namespaces.AsReadOnly(); } }
 
 		/// <summary>The serializer registered for the class, created on first use; null where none is.</summary>

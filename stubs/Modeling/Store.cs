@@ -83,7 +83,6 @@ namespace Microsoft.VisualStudio.Modeling
 
 		/// <summary>Registers the resolver for the monikers of a domain model's classes.</summary>
 		public void AddMonikerResolver(Guid domainModelId, IMonikerResolver resolver) { this.monikerResolvers[domainModelId] = resolver; }
-		public void RemoveMonikerResolver(Guid domainModelId) { this.monikerResolvers.Remove(domainModelId); }
 
 		public IMonikerResolver FindMonikerResolver(Guid domainModelId)
 		{
@@ -267,7 +266,6 @@ namespace Microsoft.VisualStudio.Modeling
 			return e;
 		}
 
-		public bool ContainsElement(Guid id) { return this.FindElement(id) != null; }
 
 		public ReadOnlyCollection<T> FindElements<T>() where T : ModelElement
 		{

@@ -66,9 +66,7 @@ namespace Microsoft.VisualStudio.Modeling
 		public Transaction Parent { get; private set; }
 		public bool IsSerializing { get; private set; }
 		public bool IsActive { get; private set; }
-		public bool IsNested { get { return this.Parent != null; } }
 		public int Depth { get { return this.Parent == null ? 1 : this.Parent.Depth + 1; } }
-		public bool HasPendingChanges { get { return this.Log.Count > 0; } }
 		public TransactionContext Context
 		{
 			get
@@ -211,7 +209,6 @@ namespace Microsoft.VisualStudio.Modeling
 		public Store Store { get { return this.store; } }
 		public Transaction CurrentTransaction { get { return this.open.Count > 0 ? this.open.Peek() : null; } }
 		public bool InTransaction { get { return this.open.Count > 0; } }
-		public int TransactionDepth { get { return this.open.Count; } }
 		public bool InRollback { get; internal set; }
 		internal bool IsReplaying { get { return this.replaying > 0; } }
 
@@ -595,10 +592,6 @@ namespace Microsoft.VisualStudio.Modeling
 
 		public TransactionItem TopmostUndoableTransaction { get { return this.undoStack.Count > 0 ? this.undoStack[this.undoStack.Count - 1] : null; } }
 		public TransactionItem TopmostRedoableTransaction { get { return this.redoStack.Count > 0 ? this.redoStack[this.redoStack.Count - 1] : null; } }
-		public bool CanUndo { get { return this.undoStack.Count > 0; } }
-		public bool CanRedo { get { return this.redoStack.Count > 0; } }
-		public string UndoDescription { get { return this.CanUndo ? this.TopmostUndoableTransaction.Name : string.Empty; } }
-		public string RedoDescription { get { return this.CanRedo ? this.TopmostRedoableTransaction.Name : string.Empty; } }
 
 		public void AddCanUndoRedoCallback(CanUndoRedoCallback callback) { this.canUndoRedoCallbacks.Add(callback); }
 		public void RemoveCanUndoRedoCallback(CanUndoRedoCallback callback) { this.canUndoRedoCallbacks.Remove(callback); }

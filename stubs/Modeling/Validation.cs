@@ -63,7 +63,6 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 	public class ValidationContext
 	{
 		private readonly List<ValidationMessage> messages = new List<ValidationMessage>();
-		private readonly Dictionary<object, object> cache = new Dictionary<object, object>();
 
 		public ValidationContext(ValidationCategories categories, IEnumerable<ModelElement> elements)
 		{
@@ -71,17 +70,9 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 			this.ValidationSubjects = (elements ?? Enumerable.Empty<ModelElement>()).ToList().AsReadOnly();
 		}
 
-		public ValidationContext(string customCategory, IEnumerable<ModelElement> elements)
-			: this(ValidationCategories.Custom, elements)
-		{
-			this.CustomCategory = customCategory;
-		}
-
 		public ValidationCategories Categories { get; private set; }
-		public string CustomCategory { get; private set; }
 		public ReadOnlyCollection<ModelElement> ValidationSubjects { get; private set; }
 		public ReadOnlyCollection<ValidationMessage> CurrentViolations { get { return this.messages.AsReadOnly(); } }
-		public IDictionary<object, object> ContextCache { get { return this.cache; } }
 
 		public ValidationMessage LogError(string description, string code, params ModelElement[] elements)
 		{
@@ -116,7 +107,6 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 		public ReadOnlyCollection<ValidationMessage> ValidationMessages { get { return this.messages.AsReadOnly(); } }
 		public ReadOnlyCollection<ValidationMessage> ErrorMessages { get { return this.messages.Where(m => m.Type == ViolationType.Error).ToList().AsReadOnly(); } }
 		public ReadOnlyCollection<ValidationMessage> FatalMessages { get { return this.messages.Where(m => m.Type == ViolationType.Fatal).ToList().AsReadOnly(); } }
-		public ReadOnlyCollection<ValidationMessage> WarningMessages { get { return this.messages.Where(m => m.Type == ViolationType.Warning).ToList().AsReadOnly(); } }
 
 		public void AddObserver(ValidationMessageObserver observer) { this.observers.Add(observer); }
 		public void RemoveObserver(ValidationMessageObserver observer) { this.observers.Remove(observer); }
@@ -147,21 +137,6 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 			return this.Run(new ValidationContext(categories, elements.Distinct().ToList()));
 		}
 
-		public bool ValidateCustom(ModelElement element, string customCategory)
-		{
-			return this.ValidateCustom(new ModelElement[] { element }, customCategory);
-		}
-
-		public bool ValidateCustom(IEnumerable<ModelElement> elements, string customCategory)
-		{
-			return this.Run(new ValidationContext(customCategory, elements.Distinct().ToList()));
-		}
-
-		public bool ValidateCustom(Partition partition, string customCategory)
-		{
-			return this.ValidateCustom(partition.ElementDirectory.AllElements, customCategory);
-		}
-
 		protected virtual bool Run(ValidationContext context)
 		{
 			foreach (ModelElement e in context.ValidationSubjects)
@@ -169,8 +144,7 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 				if (!IsEnabled(e.GetType())) continue;
 				foreach (MethodInfo m in MethodsOf(e.GetType()))
 				{
-					bool applies = Attribute.GetCustomAttributes(m, typeof(ValidationMethodAttribute), true).Cast<ValidationMethodAttribute>().Any(a =>
-						context.CustomCategory != null ? a.CustomCategory == context.CustomCategory : (a.Categories & context.Categories) != 0);
+					bool applies = Attribute.GetCustomAttributes(m, typeof(ValidationMethodAttribute), true).Cast<ValidationMethodAttribute>().Any(a => (a.Categories & context.Categories) != 0);
 					if (!applies) continue;
 					try
 					{
