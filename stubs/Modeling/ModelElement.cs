@@ -53,11 +53,7 @@ namespace Microsoft.VisualStudio.Modeling
 
 		public Guid Id { get; private set; }
 		public Store Store { get { return this.partition != null ? this.partition.Store : null; } }
-		public Partition Partition
-		{
-			get { return this.partition; }
-			set { this.partition = value; }
-		}
+		public Partition Partition { get { return this.partition; } }
 		public bool IsDeleted { get; internal set; }
 		public bool IsDeleting { get; internal set; }
 		public bool IsActive { get { return !this.IsDeleted && !this.IsDeleting; } }

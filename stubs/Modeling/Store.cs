@@ -195,7 +195,7 @@ namespace Microsoft.VisualStudio.Modeling
 	{
 		public Partition(Store store) : this(store, Guid.NewGuid()) { }
 
-		public Partition(Store store, Guid id)
+		internal Partition(Store store, Guid id)
 		{
 			if (store == null) throw new ArgumentNullException("store");
 			this.Store = store;
