@@ -8,6 +8,7 @@ namespace Microsoft.VisualStudio.Modeling.Immutability
 	{
 		None = 0,
 		Property = 1,
+		Properties = 1,
 		Add = 2,
 		Delete = 4,
 		RolePlayer = 8,

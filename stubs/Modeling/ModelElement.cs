@@ -29,6 +29,7 @@ namespace Microsoft.VisualStudio.Modeling
 			this.partition = partition;
 			Store store = partition.Store;
 			store.TransactionManager.CheckActive();
+			if (((partition.Locks | store.Locks) & Locks.Add) != 0) throw new InvalidOperationException("The partition is locked against adding elements.");
 			this.Id = Guid.NewGuid();
 			if (propertyAssignments != null)
 			{
@@ -66,7 +67,19 @@ namespace Microsoft.VisualStudio.Modeling
 
 		public void SetLocks(Locks locks) { this.Locks = locks; }
 		public Locks GetLocks() { return this.Locks; }
-		public bool IsLocked(Locks locks) { return (this.Locks & locks) != 0 || (this.partition != null && (this.partition.Locks & locks) != 0); }
+		/// <summary>Whether any of the locks is set on the element, its partition or its store.</summary>
+		public bool IsLocked(Locks locks)
+		{
+			return (this.Locks & locks) != 0 || (this.partition != null && ((this.partition.Locks & locks) != 0 || (this.partition.Store.Locks & locks) != 0));
+		}
+
+		internal void CheckUnlocked(Locks locks)
+		{
+			if (this.IsLocked(locks) && !this.Store.TransactionManager.IsReplaying)
+			{
+				throw new InvalidOperationException("The element " + this.Id + " is locked against this change (" + locks + ").");
+			}
+		}
 
 		/// <summary>Deletes this element, its links and what the delete closure propagates to.</summary>
 		public void Delete()
@@ -79,6 +92,7 @@ namespace Microsoft.VisualStudio.Modeling
 			if (this.IsDeleted || this.IsDeleting) return;
 			Store store = this.Store;
 			store.TransactionManager.CheckActive();
+			this.CheckUnlocked(Locks.Delete);
 			List<ModelElement> closure = DeletePropagation.Closure(this, domainRolesToNotPropagate ?? new Guid[0]);
 			foreach (ModelElement e in closure) e.IsDeleting = true;
 			foreach (ModelElement e in closure)

@@ -38,6 +38,7 @@ namespace Microsoft.VisualStudio.Modeling
 		protected void ValueChanging(TElement element, TValue oldValue, TValue newValue)
 		{
 			element.Store.TransactionManager.CheckActive();
+			element.CheckUnlocked(Immutability.Locks.Property);
 			this.OnValueChanging(element, oldValue, newValue);
 		}
 
