@@ -22,7 +22,7 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 
 	public enum ValidationState { Inherited = 0, Enabled = 1, Disabled = 2 }
 
-	public enum ViolationType { Error = 0, Warning = 1, Message = 2 }
+	public enum ViolationType { Error = 0, Warning = 1, Message = 2, Fatal = 3 }
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
 	public sealed class ValidationStateAttribute : Attribute
@@ -63,7 +63,6 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 	public class ValidationContext
 	{
 		private readonly List<ValidationMessage> messages = new List<ValidationMessage>();
-		private readonly Dictionary<object, object> cache = new Dictionary<object, object>();
 
 		public ValidationContext(ValidationCategories categories, IEnumerable<ModelElement> elements)
 		{
@@ -79,14 +78,9 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 
 		public ValidationContext(string[] customCategories, IEnumerable<ModelElement> elements)
 			: this(customCategories != null && customCategories.Length > 0 ? customCategories[0] : null, elements)
-		{
-		}
-
 		public ValidationCategories Categories { get; private set; }
-		public string CustomCategory { get; private set; }
 		public ReadOnlyCollection<ModelElement> ValidationSubjects { get; private set; }
 		public ReadOnlyCollection<ValidationMessage> CurrentViolations { get { return this.messages.AsReadOnly(); } }
-		public IDictionary<object, object> ContextCache { get { return this.cache; } }
 
 		public ValidationMessage LogError(string description, string code, params ModelElement[] elements)
 		{
@@ -120,6 +114,7 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 
 		public ReadOnlyCollection<ValidationMessage> ValidationMessages { get { return this.messages.AsReadOnly(); } }
 		public ReadOnlyCollection<ValidationMessage> ErrorMessages { get { return this.messages.Where(m => m.Type == ViolationType.Error).ToList().AsReadOnly(); } }
+		public ReadOnlyCollection<ValidationMessage> FatalMessages { get { return this.messages.Where(m => m.Type == ViolationType.Fatal).ToList().AsReadOnly(); } }
 
 		public void AddObserver(ValidationMessageObserver observer) { this.observers.Add(observer); }
 		public void RemoveObserver(ValidationMessageObserver observer) { this.observers.Remove(observer); }
@@ -153,32 +148,17 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 		public bool ValidateCustom(ModelElement element, string customCategory)
 		{
 			return this.ValidateCustom(new ModelElement[] { element }, customCategory);
-		}
-
 		public bool ValidateCustom(IEnumerable<ModelElement> elements, string customCategory)
-		{
 			return this.Run(this.CreateValidationContext(Expand(elements), new[] { customCategory }));
-		}
-
 		public bool ValidateCustom(Partition partition, string customCategory)
-		{
 			return this.ValidateCustom(partition.ElementDirectory.AllElements, customCategory);
-		}
-
 		/// <summary>The context a validation run logs into; shells hand out their own.</summary>
 		protected virtual ValidationContext CreateValidationContext(IEnumerable<ModelElement> subjects, ValidationCategories categories)
-		{
 			return new ValidationContext(categories, subjects);
-		}
-
 		protected virtual ValidationContext CreateValidationContext(IEnumerable<ModelElement> subjects, string[] customCategories)
-		{
 			return new ValidationContext(customCategories, subjects);
-		}
-
 		/// <summary>The elements and everything they embed, each once.</summary>
 		private static List<ModelElement> Expand(IEnumerable<ModelElement> roots)
-		{
 			List<ModelElement> all = new List<ModelElement>();
 			HashSet<ModelElement> seen = new HashSet<ModelElement>();
 			Stack<ModelElement> todo = new Stack<ModelElement>(roots.Reverse());
@@ -195,6 +175,7 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 				for (int i = children.Count - 1; i >= 0; i--) todo.Push(children[i]);
 			}
 			return all;
+			return this.Run(new ValidationContext(categories, elements.Distinct().ToList()));
 		}
 
 		protected virtual bool Run(ValidationContext context)
@@ -204,8 +185,7 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 				if (!IsEnabled(e.GetType())) continue;
 				foreach (MethodInfo m in MethodsOf(e.GetType()))
 				{
-					bool applies = Attribute.GetCustomAttributes(m, typeof(ValidationMethodAttribute), true).Cast<ValidationMethodAttribute>().Any(a =>
-						context.CustomCategory != null ? a.CustomCategory == context.CustomCategory : (a.Categories & context.Categories) != 0);
+					bool applies = Attribute.GetCustomAttributes(m, typeof(ValidationMethodAttribute), true).Cast<ValidationMethodAttribute>().Any(a => (a.Categories & context.Categories) != 0);
 					if (!applies) continue;
 					try
 					{
@@ -223,7 +203,7 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 			{
 				foreach (ValidationMessage msg in found) o.OnValidationMessageAdded(msg);
 			}
-			return !found.Any(x => x.Type == ViolationType.Error);
+			return !found.Any(x => x.Type == ViolationType.Error || x.Type == ViolationType.Fatal);
 		}
 
 		private static bool IsEnabled(Type type)
