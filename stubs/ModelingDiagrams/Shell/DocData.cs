@@ -136,14 +136,29 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 		{
 		}
 
+		/// <summary>Asks the shell's source control service whether the file may be saved; yes when there is none.</summary>
 		public virtual QuerySaveResult QuerySaveFile(string fileName, tagVSQuerySaveFlags querySaveFlags)
 		{
-			return QuerySaveResult.Save;
+			IVsQueryEditQuerySave2 service = this.ServiceProvider == null ? null : this.ServiceProvider.GetService(typeof(SVsQueryEditQuerySave)) as IVsQueryEditQuerySave2;
+			uint result = (uint)tagVSQuerySaveResult.QSR_SaveOK;
+			if (service != null)
+			{
+				ErrorHandler.ThrowOnFailure(service.QuerySaveFile(fileName, (uint)querySaveFlags, null, out result));
+			}
+			return new QuerySaveResult((tagVSQuerySaveResult)result);
 		}
 
+		/// <summary>Asks the shell's source control service whether the file may be edited; yes when there is none.</summary>
 		public virtual QueryEditResult QueryEditFile(string fileName, tagVSQueryEditFlags vsQueryEditFlags)
 		{
-			return QueryEditResult.Edit;
+			IVsQueryEditQuerySave2 service = this.ServiceProvider == null ? null : this.ServiceProvider.GetService(typeof(SVsQueryEditQuerySave)) as IVsQueryEditQuerySave2;
+			uint result = (uint)tagVSQueryEditResult.QER_EditOK;
+			uint flags = 0;
+			if (service != null)
+			{
+				ErrorHandler.ThrowOnFailure(service.QueryEditFiles((uint)vsQueryEditFlags, 1, new[] { fileName }, null, null, out result, out flags));
+			}
+			return new QueryEditResult((tagVSQueryEditResult)result, (tagVSQueryEditResultFlags)flags);
 		}
 
 		public int SetDocDataDirty(int dirtyFlag)
@@ -298,17 +313,28 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 		}
 	}
 
-	public enum QuerySaveResult
+	/// <summary>The answer of the source control check before a save.</summary>
+	public sealed class QuerySaveResult
 	{
-		Save = 0,
-		Cancel = 1,
-		SaveAs = 2,
+		public QuerySaveResult(tagVSQuerySaveResult result)
+		{
+			this.Result = result;
+		}
+
+		public tagVSQuerySaveResult Result { get; private set; }
 	}
 
-	public enum QueryEditResult
+	/// <summary>The answer of the source control check before an edit.</summary>
+	public sealed class QueryEditResult
 	{
-		Edit = 0,
-		Cancel = 1,
+		public QueryEditResult(tagVSQueryEditResult result, tagVSQueryEditResultFlags flags)
+		{
+			this.Result = result;
+			this.Flags = flags;
+		}
+
+		public tagVSQueryEditResult Result { get; private set; }
+		public tagVSQueryEditResultFlags Flags { get; private set; }
 	}
 
 	/// <summary>The document data of a modeling editor: a store holding the model read from the file.</summary>

@@ -13,6 +13,13 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 		private readonly List<Type> toolWindowTypes = new List<Type>();
 		private ModelElementLocator locator;
 
+		/// <summary>Offers the selection monitor of the package's editors as a service.</summary>
+		protected override void Initialize()
+		{
+			base.Initialize();
+			((System.ComponentModel.Design.IServiceContainer)this).AddService(typeof(IMonitorSelectionService), new MonitorSelectionService(this), true);
+		}
+
 		/// <summary>Registers a tool window type; it is made on its first request.</summary>
 		protected void AddToolWindow(Type toolWindowType)
 		{

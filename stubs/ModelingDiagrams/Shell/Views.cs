@@ -53,6 +53,11 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 			if (view != null)
 			{
 				docData.DocViews.Add(view);
+				MonitorSelectionService monitor = this.ServiceProvider == null ? null : this.ServiceProvider.GetService(typeof(IMonitorSelectionService)) as MonitorSelectionService;
+				if (monitor != null && view.Load())
+				{
+					monitor.Activate(view);
+				}
 			}
 			return view;
 		}
@@ -282,6 +287,65 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 
 		public object OldValue { get; private set; }
 		public object NewValue { get; private set; }
+	}
+
+	/// <summary>The current window, document and selection as the package's editors report them.</summary>
+	public class MonitorSelectionService : IMonitorSelectionService
+	{
+		private object currentWindow;
+		private object currentDocumentView;
+
+		public MonitorSelectionService(IServiceProvider serviceProvider)
+		{
+			this.ServiceProvider = serviceProvider;
+		}
+
+		public IServiceProvider ServiceProvider { get; private set; }
+		public object CurrentWindow { get { return this.currentWindow; } }
+		public object CurrentDocumentView { get { return this.currentDocumentView; } }
+
+		public object CurrentDocument
+		{
+			get
+			{
+				ModelingDocView view = this.currentDocumentView as ModelingDocView;
+				return view != null ? view.DocData : null;
+			}
+		}
+
+		public ICollection CurrentSelection
+		{
+			get
+			{
+				ModelingDocView view = this.currentWindow as ModelingDocView;
+				return view != null ? view.SelectedElements : new object[0];
+			}
+		}
+
+		public event EventHandler<MonitorSelectionEventArgs> DocumentWindowChanged;
+		public event EventHandler<MonitorSelectionEventArgs> WindowChanged;
+		public event EventHandler<MonitorSelectionEventArgs> SelectionChanged;
+
+		/// <summary>Makes <paramref name="view"/> the active document window (as the shell does when it shows one).</summary>
+		internal void Activate(ModelingDocView view)
+		{
+			object oldWindow = this.currentWindow;
+			object oldView = this.currentDocumentView;
+			this.currentWindow = view;
+			this.currentDocumentView = view;
+			if (oldWindow != view && this.WindowChanged != null)
+			{
+				this.WindowChanged(this, new MonitorSelectionEventArgs(oldWindow, view));
+			}
+			if (oldView != view && this.DocumentWindowChanged != null)
+			{
+				this.DocumentWindowChanged(this, new MonitorSelectionEventArgs(oldView, view));
+			}
+			if (this.SelectionChanged != null)
+			{
+				this.SelectionChanged(this, new MonitorSelectionEventArgs(oldWindow, view));
+			}
+		}
 	}
 
 	/// <summary>The shell's current window, document and selection, with change events.</summary>
