@@ -477,7 +477,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 				{
 					node.Size = node.DefaultSize;
 				}
-				if (this.ShouldAutoPlaceChildShapes && !this.ShouldBeRelativeChild(child))
+				if ((this.ShouldAutoPlaceChildShapes || node is SwimlaneShape) && !this.ShouldBeRelativeChild(child))
 				{
 					this.PlaceChild(node);
 					placed = true;
@@ -489,18 +489,22 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 			return child;
 		}
 
-		/// <summary>Puts a new nested node below the lowest of its siblings, so it overlaps none.</summary>
+		/// <summary>Puts a new nested node below the lowest of its siblings, so it overlaps none; lanes are
+		/// stacked edge to edge.</summary>
 		private void PlaceChild(NodeShape node)
 		{
+			bool lane = node is SwimlaneShape;
 			double top = 0;
+			bool any = false;
 			foreach (ShapeElement sibling in this.NestedChildShapes)
 			{
-				if (sibling != node && sibling is NodeShape)
+				if (sibling != node && sibling is NodeShape && (sibling is SwimlaneShape) == lane)
 				{
 					top = Math.Max(top, sibling.Bounds.Bottom);
+					any = true;
 				}
 			}
-			node.Bounds = new RectangleD(0, top == 0 ? 0 : top + 0.25, node.Size.Width, node.Size.Height);
+			node.Bounds = new RectangleD(0, any && !lane ? top + 0.25 : top, node.Size.Width, node.Size.Height);
 		}
 
 		#endregion
