@@ -24,6 +24,9 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		{
 		}
 
+		public bool ShowGrid { get; set; }
+		public System.Drawing.Color GridColor { get; set; } = System.Drawing.Color.LightGray;
+
 		[DomainObjectId("2c056a6f-2514-48de-9691-5c82926bcfba")]
 		public string Name
 		{

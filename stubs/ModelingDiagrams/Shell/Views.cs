@@ -186,6 +186,34 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 			get { return this.designer == null ? new object[0] : this.designer.Selection.RepresentedElements; }
 		}
 
+		/// <summary>Whether the diagram's context menu is open (never here: no menu is shown).</summary>
+		public bool IsContextMenuShowing { get; protected set; }
+
+		/// <summary>Where the mouse was when the context menu was opened, in diagram coordinates.</summary>
+		public PointD ContextMenuMousePosition { get; protected set; }
+
+		/// <summary>Selects the shapes of the given objects (shapes, or model elements shown on the current diagram).</summary>
+		public int SelectObjects(uint count, object[] objects, uint flags)
+		{
+			List<DiagramItem> items = new List<DiagramItem>();
+			Diagram diagram = this.CurrentDiagram;
+			foreach (object item in objects.Take((int)count))
+			{
+				ShapeElement shape = item as ShapeElement;
+				if (shape == null && item is ModelElement && diagram != null)
+				{
+					shape = PresentationViewsSubject.GetPresentation((ModelElement)item).OfType<ShapeElement>().FirstOrDefault(s => s.Diagram == diagram);
+				}
+				if (shape != null)
+				{
+					items.Add(new DiagramItem(shape));
+				}
+			}
+			this.CurrentDesigner.Selection.Set(items);
+			this.OnSelectionChanged(EventArgs.Empty);
+			return VSConstants.S_OK;
+		}
+
 		public virtual VSDiagramView CreateDiagramView()
 		{
 			return new VSDiagramView();
