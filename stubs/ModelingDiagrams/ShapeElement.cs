@@ -534,6 +534,12 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		public virtual void OnViewMouseEnter(DiagramPointEventArgs pointArgs) { }
 		public virtual void DoHitTest(PointD point, DiagramHitTestInfo hitTestInfo) { }
 		public virtual bool CanFocus { get { return true; } }
+
+		/// <summary>Whether this shape is selected in <paramref name="view"/>.</summary>
+		public bool Selected(DiagramClientView view)
+		{
+			return view != null && view.Selection.Any(item => item.Shape == this);
+		}
 		public virtual bool CanSelect { get { return true; } }
 
 		#endregion
