@@ -32,7 +32,20 @@ namespace Microsoft.VisualStudio.Modeling
 			return a != null ? a.GetText() : fallback;
 		}
 
+		/// <summary>The id a member declares itself; for a type without one, the nearest base type's.</summary>
 		internal static Guid IdOf(MemberInfo member)
+		{
+			Type type = member as Type;
+			if (type == null) return OwnIdOf(member);
+			for (Type t = type; t != null; t = t.BaseType)
+			{
+				Guid id = OwnIdOf(t);
+				if (id != Guid.Empty) return id;
+			}
+			return Guid.Empty;
+		}
+
+		internal static Guid OwnIdOf(MemberInfo member)
 		{
 			DomainObjectIdAttribute a = (DomainObjectIdAttribute)Attribute.GetCustomAttribute(member, typeof(DomainObjectIdAttribute), false);
 			if (a != null) return a.Id;
@@ -78,7 +91,6 @@ namespace Microsoft.VisualStudio.Modeling
 		public override string DisplayName { get { return ResourceText<DisplayNameResourceAttribute>(this.ImplementationClass, this.Name); } }
 		public override string Description { get { return ResourceText<DescriptionResourceAttribute>(this.ImplementationClass, string.Empty); } }
 
-		public ReadOnlyCollection<DomainClassInfo> LocalDescendants { get { return this.Children.AsReadOnly(); } }
 
 		public ReadOnlyCollection<DomainClassInfo> AllDescendants
 		{
@@ -115,7 +127,6 @@ namespace Microsoft.VisualStudio.Modeling
 			return false;
 		}
 
-		public ReadOnlyCollection<DomainPropertyInfo> LocalDomainProperties { get { return this.Properties.AsReadOnly(); } }
 
 		public ReadOnlyCollection<DomainPropertyInfo> AllDomainProperties
 		{
@@ -127,7 +138,6 @@ namespace Microsoft.VisualStudio.Modeling
 			}
 		}
 
-		public ReadOnlyCollection<DomainRoleInfo> LocalDomainRolesPlayed { get { return this.RolesPlayed.AsReadOnly(); } }
 
 		public ReadOnlyCollection<DomainRoleInfo> AllDomainRolesPlayed
 		{
@@ -212,12 +222,6 @@ namespace Microsoft.VisualStudio.Modeling
 			return p != null;
 		}
 
-		public static void SetName(ModelElement element, string name)
-		{
-			DomainPropertyInfo p = element.GetDomainClass().NameDomainProperty;
-			if (p == null) throw new InvalidOperationException("The class " + element.GetDomainClass().Name + " has no name property.");
-			p.SetValue(element, name);
-		}
 	}
 
 	public sealed class DomainRelationshipInfo : DomainClassInfo
@@ -234,7 +238,6 @@ namespace Microsoft.VisualStudio.Modeling
 		public bool IsEmbedding { get; private set; }
 		public bool AllowsDuplicates { get; private set; }
 		public ReadOnlyCollection<DomainRoleInfo> DomainRoles { get { return new ReadOnlyCollection<DomainRoleInfo>(this.Roles.Where(r => r != null).ToList()); } }
-		public new DomainRelationshipInfo BaseDomainRelationship { get { return this.BaseDomainClass as DomainRelationshipInfo; } }
 
 		/// <summary>The role of this relationship that is, or derives from, the role with the given id.</summary>
 		internal DomainRoleInfo RoleFor(Guid roleId)
@@ -318,7 +321,6 @@ namespace Microsoft.VisualStudio.Modeling
 		public ReadOnlyCollection<DomainModelInfo> DomainModels { get { return this.models.Values.ToList().AsReadOnly(); } }
 		public ReadOnlyCollection<DomainClassInfo> DomainClasses { get { return this.classes.Values.ToList().AsReadOnly(); } }
 		public ReadOnlyCollection<DomainRelationshipInfo> DomainRelationships { get { return this.classes.Values.OfType<DomainRelationshipInfo>().ToList().AsReadOnly(); } }
-		public ReadOnlyCollection<DomainPropertyInfo> DomainProperties { get { return this.properties.Values.ToList().AsReadOnly(); } }
 		public ReadOnlyCollection<DomainRoleInfo> DomainRoles { get { return this.roles.Values.ToList().AsReadOnly(); } }
 
 		internal void Load(List<DomainModel> added)
@@ -346,6 +348,12 @@ namespace Microsoft.VisualStudio.Modeling
 					this.classes[id] = c;
 					this.classesByType[t] = c;
 					info.ClassList.Add(c);
+					// a class generated as "XBase" (the id's holder) and "X" (the listed type) is one domain class
+					for (Type b = t.BaseType; b != null && b != typeof(object) && OwnIdOf(t) == Guid.Empty; b = b.BaseType)
+					{
+						if (!this.classesByType.ContainsKey(b)) this.classesByType[b] = c;
+						if (OwnIdOf(b) != Guid.Empty) break;
+					}
 				}
 			}
 			// base classes, in declaration order of the model lists
@@ -404,6 +412,20 @@ namespace Microsoft.VisualStudio.Modeling
 			}
 		}
 
+		/// <summary>The property a handler serves; one no domain model lists is registered on first use under the element's class.</summary>
+		internal DomainPropertyInfo PropertyFor(DomainPropertyValueHandler handler, ModelElement element)
+		{
+			DomainPropertyInfo p = this.FindDomainProperty(handler.DomainPropertyId);
+			if (p != null) return p;
+			DomainClassInfo c = element.GetDomainClass();
+			string name = handler.GetType().Name;
+			if (name.EndsWith("PropertyHandler", StringComparison.Ordinal)) name = name.Substring(0, name.Length - "PropertyHandler".Length);
+			p = new DomainPropertyInfo(c, name, handler.DomainPropertyId, handler, FindProperty(c.ImplementationClass, name));
+			c.Properties.Add(p);
+			this.properties[p.Id] = p;
+			return p;
+		}
+
 		/// <summary>The property as declared nearest to <paramref name="type"/> in its base chain.</summary>
 		private static PropertyInfo FindProperty(Type type, string name)
 		{
@@ -423,6 +445,7 @@ namespace Microsoft.VisualStudio.Modeling
 		}
 
 		private static Guid IdOf(Type t) { return DomainObjectInfo.IdOf(t); }
+		private static Guid OwnIdOf(Type t) { return DomainObjectInfo.OwnIdOf(t); }
 
 		public DomainModelInfo GetDomainModel(Guid id)
 		{

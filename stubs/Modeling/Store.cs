@@ -83,7 +83,6 @@ namespace Microsoft.VisualStudio.Modeling
 
 		/// <summary>Registers the resolver for the monikers of a domain model's classes.</summary>
 		public void AddMonikerResolver(Guid domainModelId, IMonikerResolver resolver) { this.monikerResolvers[domainModelId] = resolver; }
-		public void RemoveMonikerResolver(Guid domainModelId) { this.monikerResolvers.Remove(domainModelId); }
 
 		public IMonikerResolver FindMonikerResolver(Guid domainModelId)
 		{
@@ -196,7 +195,7 @@ namespace Microsoft.VisualStudio.Modeling
 	{
 		public Partition(Store store) : this(store, Guid.NewGuid()) { }
 
-		public Partition(Store store, Guid id)
+		internal Partition(Store store, Guid id)
 		{
 			if (store == null) throw new ArgumentNullException("store");
 			this.Store = store;
@@ -267,7 +266,6 @@ namespace Microsoft.VisualStudio.Modeling
 			return e;
 		}
 
-		public bool ContainsElement(Guid id) { return this.FindElement(id) != null; }
 
 		public ReadOnlyCollection<T> FindElements<T>() where T : ModelElement
 		{
@@ -326,5 +324,11 @@ namespace Microsoft.VisualStudio.Modeling
 		}
 		public Guid DomainRoleId { get; private set; }
 		public ModelElement RolePlayer { get; private set; }
+
+		/// <summary>An assignment that leaves the role open, to be filled in later (by a moniker or SetRolePlayer).</summary>
+		public static RoleAssignment CreatePlaceholderRoleAssignment(Guid domainRoleId)
+		{
+			return new RoleAssignment(domainRoleId, null);
+		}
 	}
 }
