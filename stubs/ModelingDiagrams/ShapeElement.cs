@@ -181,7 +181,8 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 			{
 				return;
 			}
-			foreach (ShapeElement child in this.NestedChildShapes.Concat(this.RelativeChildShapes).ToList())
+			// Link routes are offset first: links not routed by hand are routed again when their ends move below.
+			foreach (ShapeElement child in this.NestedChildShapes.Concat(this.RelativeChildShapes).OrderBy(c => c is LinkShape ? 0 : 1).ToList())
 			{
 				if (child is LinkShape)
 				{
