@@ -71,9 +71,9 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 		}
 
 		public ValidationContext(string customCategory, IEnumerable<ModelElement> elements)
+		public ValidationContext(string[] customCategories, IEnumerable<ModelElement> elements)
 			: this(ValidationCategories.Custom, elements)
 		{
-			this.CustomCategory = customCategory;
 		}
 
 		public ValidationContext(string[] customCategories, IEnumerable<ModelElement> elements)
@@ -152,6 +152,7 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 			return this.Run(this.CreateValidationContext(Expand(elements), new[] { customCategory }));
 		public bool ValidateCustom(Partition partition, string customCategory)
 			return this.ValidateCustom(partition.ElementDirectory.AllElements, customCategory);
+			return this.Run(this.CreateValidationContext(elements.Distinct().ToList(), categories));
 		/// <summary>The context a validation run logs into; shells hand out their own.</summary>
 		protected virtual ValidationContext CreateValidationContext(IEnumerable<ModelElement> subjects, ValidationCategories categories)
 			return new ValidationContext(categories, subjects);
