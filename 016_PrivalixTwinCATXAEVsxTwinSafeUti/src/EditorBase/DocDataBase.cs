@@ -700,13 +700,13 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.EditorBa
                         saveCmd = Resources.SaveCmdMoniker;
                         break;
                     case VSSAVEFLAGS.VSSAVE_SaveCopyAs:
-                        saveCmd = Resources.SaveSilentCmdMoniker;
+                        saveCmd = Resources.SaveCopyAsCmdMoniker;
                         break;
                     case VSSAVEFLAGS.VSSAVE_SaveAs:
                         saveCmd = Resources.SaveAsCmdMoniker;
                         break;
                     case VSSAVEFLAGS.VSSAVE_SilentSave:
-                        saveCmd = Resources.SaveCopyAsCmdMoniker;
+                        saveCmd = Resources.SaveSilentCmdMoniker;
                         break;
                 }
 
