@@ -1,4 +1,3 @@
-using Privalix.TwinCAT.XAE.Vsx;
 using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.OLE.Interop;
 using Microsoft.VisualStudio.Project;
