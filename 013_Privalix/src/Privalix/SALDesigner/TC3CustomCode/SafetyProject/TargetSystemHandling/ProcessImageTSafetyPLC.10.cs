@@ -17,7 +17,7 @@ using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandli
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 {
-    public abstract class ProcessImageTSafetyPLC : TargetSystemProcessImage
+    public abstract partial class ProcessImageTSafetyPLC : TargetSystemProcessImage
     {
         protected virtual string CreateTmiString_GroupUserApplication(
             EventArgs e,

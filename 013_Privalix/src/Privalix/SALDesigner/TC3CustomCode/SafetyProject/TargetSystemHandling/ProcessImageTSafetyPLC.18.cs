@@ -295,7 +295,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
         /// <remarks>
         /// For this functionality, the information currently defined in the <see cref="ExtensionDataObject"/> is not needed. 
         /// </remarks>
-        protected class ConnectionLinksProcessImageUpdater : InitialProcessImageUpdater
+        protected partial class ConnectionLinksProcessImageUpdater : InitialProcessImageUpdater
         {
             #region Member Variables
 

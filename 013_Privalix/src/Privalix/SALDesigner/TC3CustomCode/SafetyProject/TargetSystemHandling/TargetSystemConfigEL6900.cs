@@ -31,7 +31,7 @@ using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 {
-    public class TargetSystemConfigEL6900 : TargetSystemConfigHSafetyPLC
+    public partial class TargetSystemConfigEL6900 : TargetSystemConfigHSafetyPLC
     {
         private string OUTPUTMAPPINGDATASET_NAME = "Output Mappings";
         private string GROUPDATASET_NAME = "Groups";

@@ -13,9 +13,9 @@ using System.Windows;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 {
-    public class TargetSystemConfigEL6910 : TargetSystemConfigHSafetyPLC
+    public partial class TargetSystemConfigEL6910 : TargetSystemConfigHSafetyPLC
     {
-        protected class VerifierEL6910 : TargetSystemConfigHSafetyPLC.VerifierHSafetyPLC
+        protected partial class VerifierEL6910 : TargetSystemConfigHSafetyPLC.VerifierHSafetyPLC
         {
             /// <summary>
             /// This method verifies the Load sensing FB.

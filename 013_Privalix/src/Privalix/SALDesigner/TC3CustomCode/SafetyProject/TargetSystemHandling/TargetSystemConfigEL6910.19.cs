@@ -32,7 +32,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
     {
         protected partial class VerifierEL6910 : TargetSystemConfigHSafetyPLC.VerifierHSafetyPLC
         {
-            protected TargetSystemConfigEL6910 mTscEL6910;
 
             #region Verification of special TwinSAFE FbTypes
 

@@ -15,11 +15,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
     #endregion
 
 
-    public class TargetSystemConfigEL6910 : TargetSystemConfigHSafetyPLC
+    public partial class TargetSystemConfigEL6910 : TargetSystemConfigHSafetyPLC
     {
-        protected class VerifierEL6910 : TargetSystemConfigHSafetyPLC.VerifierHSafetyPLC
+        protected partial class VerifierEL6910 : TargetSystemConfigHSafetyPLC.VerifierHSafetyPLC
         {
-            protected TargetSystemConfigEL6910 mTscEL6910;
 
 
             /// <summary>

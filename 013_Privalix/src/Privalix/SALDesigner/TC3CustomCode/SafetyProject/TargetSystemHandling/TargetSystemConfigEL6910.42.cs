@@ -503,7 +503,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
         /// Turns a numeric group state into a message and a background colour. While the debugger
         /// view is active, the text and colours also show whether the logic is running.
         /// </summary>
-        protected class EL6910GroupStateToTextConverter : GroupStateToTextConverterBase
+        protected partial class EL6910GroupStateToTextConverter : GroupStateToTextConverterBase
         {
             private SafetyProjectNode mSafetyProjectNode;
 

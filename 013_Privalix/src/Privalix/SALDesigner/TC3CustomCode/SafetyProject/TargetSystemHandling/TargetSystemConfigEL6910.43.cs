@@ -251,9 +251,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             GroupStatesShort        = 0x0000f192
         }
 
-        protected class EL6910GroupStateToTextConverter : GroupStateToTextConverterBase
+        protected partial class EL6910GroupStateToTextConverter : GroupStateToTextConverterBase
         {
-            SafetyProjectNode mSafetyProjectNode;
             /// <summary>
             /// Maps a group state to its message colour. With the debugger view on, the whole
             /// palette is swapped, so the state decides only which slot of the palette is used.

@@ -24,12 +24,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
         /// <summary>
         /// ADS communicator for the EL6910.
         /// </summary>
-        public class AdsCommunicatorEL6910 : AdsCommunicatorHSafetyPLC
+        public partial class AdsCommunicatorEL6910 : AdsCommunicatorHSafetyPLC
         {
-            /// <summary>
-            /// The EL6910 TSC.
-            /// </summary>
-            private TargetSystemConfigEL6910 mTscEL6910;
 
            /// <summary>
             /// Retrieves the dataset containing the customization for specific target system.

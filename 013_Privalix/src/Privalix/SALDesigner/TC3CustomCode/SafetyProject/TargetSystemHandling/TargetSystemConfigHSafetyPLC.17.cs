@@ -121,11 +121,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 IFbOnlineDataWrapper CreateFbOnlineDataWrapper(FBOnlineData fBOnlineData, FunctionBlock fb);
             }
 
-            /// <summary>
-            /// delegate to close online view
-            /// </summary>
-            /// <param name="diagram">diagram where to stop the online view</param>
-            private delegate void StopOnlineViewDelegate(SafetyApplicationLanguageDiagram diagram);
 
             /// <summary>
             /// method pointer to online View update methods of usr-fb safety and hidden safety FBs

@@ -11,7 +11,7 @@ using DTE = EnvDTE.DTE;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 {
-    public abstract class TargetSystemConfigHSafetyPLC : TargetSystemConfig
+    public abstract partial class TargetSystemConfigHSafetyPLC : TargetSystemConfig
     {
         #region Classes
 
@@ -19,7 +19,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
         /// Verifier for safety PLC targets that adds checks for each kind of function block.
         /// VerifyFbMuting is virtual so derived target systems can change the muting rules.
         /// </summary>
-        public abstract class VerifierHSafetyPLC : TargetSystemConfig.VerifierSafetyPLC
+        public abstract partial class VerifierHSafetyPLC : TargetSystemConfig.VerifierSafetyPLC
         {
             #region Methods
 
