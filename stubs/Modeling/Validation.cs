@@ -70,14 +70,11 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 			this.ValidationSubjects = (elements ?? Enumerable.Empty<ModelElement>()).ToList().AsReadOnly();
 		}
 
-		public ValidationContext(string customCategory, IEnumerable<ModelElement> elements)
 		public ValidationContext(string[] customCategories, IEnumerable<ModelElement> elements)
 			: this(ValidationCategories.Custom, elements)
 		{
 		}
 
-		public ValidationContext(string[] customCategories, IEnumerable<ModelElement> elements)
-			: this(customCategories != null && customCategories.Length > 0 ? customCategories[0] : null, elements)
 		public ValidationCategories Categories { get; private set; }
 		public ReadOnlyCollection<ModelElement> ValidationSubjects { get; private set; }
 		public ReadOnlyCollection<ValidationMessage> CurrentViolations { get { return this.messages.AsReadOnly(); } }
@@ -142,41 +139,18 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 
 		public bool Validate(IEnumerable<ModelElement> elements, ValidationCategories categories)
 		{
-			return this.Run(this.CreateValidationContext(Expand(elements), categories));
+			return this.Run(this.CreateValidationContext(elements.Distinct().ToList(), categories));
 		}
 
-		public bool ValidateCustom(ModelElement element, string customCategory)
-		{
-			return this.ValidateCustom(new ModelElement[] { element }, customCategory);
-		public bool ValidateCustom(IEnumerable<ModelElement> elements, string customCategory)
-			return this.Run(this.CreateValidationContext(Expand(elements), new[] { customCategory }));
-		public bool ValidateCustom(Partition partition, string customCategory)
-			return this.ValidateCustom(partition.ElementDirectory.AllElements, customCategory);
-			return this.Run(this.CreateValidationContext(elements.Distinct().ToList(), categories));
 		/// <summary>The context a validation run logs into; shells hand out their own.</summary>
 		protected virtual ValidationContext CreateValidationContext(IEnumerable<ModelElement> subjects, ValidationCategories categories)
+		{
 			return new ValidationContext(categories, subjects);
+		}
+
 		protected virtual ValidationContext CreateValidationContext(IEnumerable<ModelElement> subjects, string[] customCategories)
+		{
 			return new ValidationContext(customCategories, subjects);
-		/// <summary>The elements and everything they embed, each once.</summary>
-		private static List<ModelElement> Expand(IEnumerable<ModelElement> roots)
-			List<ModelElement> all = new List<ModelElement>();
-			HashSet<ModelElement> seen = new HashSet<ModelElement>();
-			Stack<ModelElement> todo = new Stack<ModelElement>(roots.Reverse());
-			while (todo.Count > 0)
-			{
-				ModelElement e = todo.Pop();
-				if (e == null || e.IsDeleted || !seen.Add(e)) continue;
-				all.Add(e);
-				List<ModelElement> children = new List<ModelElement>();
-				foreach (ElementLink link in DomainRoleInfo.GetAllElementLinks(e))
-				{
-					if (link.GetDomainRelationship().IsEmbedding && link.LinkedElements[0] == e) children.Add(link.LinkedElements[1]);
-				}
-				for (int i = children.Count - 1; i >= 0; i--) todo.Push(children[i]);
-			}
-			return all;
-			return this.Run(new ValidationContext(categories, elements.Distinct().ToList()));
 		}
 
 		protected virtual bool Run(ValidationContext context)
