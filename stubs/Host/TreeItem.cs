@@ -177,6 +177,7 @@ namespace Host
             else
                 AddChild(child, before);
             child.ConsumeXml(element.OuterXml);
+            child.Name = name;
             foreach (XmlElement sub in element.SelectNodes("ChildItems/TreeItem"))
                 child.FromXml(sub, null, "");
             return child;
