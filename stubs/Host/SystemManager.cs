@@ -58,7 +58,7 @@ namespace Host
             {
                 ITcSmTreeItem item = stack.Pop();
                 yield return item;
-                foreach (ITcSmTreeItem child in item.Cast<ITcSmTreeItem>().Reverse())
+                foreach (ITcSmTreeItem child in item.OfType<ITcSmTreeItem>().Reverse())
                     stack.Push(child);
             }
         }
