@@ -27,7 +27,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific
         /// <b>parent</b> and/or <b>comparer</b> is <c>null</c>.
         /// </para>
         /// </exception>
-        public static void Sort(HierarchyNode parent, Predicate<HierarchyNode> nodeSelector, IComparer<HierarchyNode> comparer)
+        public static void Sort(this HierarchyNode parent, Predicate<HierarchyNode> nodeSelector, IComparer<HierarchyNode> comparer)
         {
             if (parent == null)
             {
@@ -761,7 +761,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific
         /// Returns a scope that records expand and selection states at creation and restores the
         /// expand states on Dispose. Use it in a using block around reloads.
         /// </summary>
-        public static IDisposable CreateKeepExpandStateContext(HierarchyNode node, bool keepExpandStates = true)
+        public static IDisposable CreateKeepExpandStateContext(this HierarchyNode node, bool keepExpandStates = true)
         {
             return new KeepExpandStateContext(node, keepExpandStates);
         }

@@ -89,7 +89,7 @@ namespace Microsoft.VisualStudio.Project
         protected virtual QueryRenameItemResult QueryRenameChildNodes(string newFilename) => QueryRenameItemResult.Continue;
 
         /// <summary>Moves the file and renames the include; dependent children follow their parent.</summary>
-        public virtual void RenameItem(string oldFileName, string newFileName)
+        public override void RenameItem(string oldFileName, string newFileName)
         {
             if (File.Exists(oldFileName) && !NativeMethods.IsSamePath(oldFileName, newFileName)) File.Move(oldFileName, newFileName);
             else if (File.Exists(oldFileName) && !string.Equals(oldFileName, newFileName, StringComparison.Ordinal))
@@ -111,6 +111,7 @@ namespace Microsoft.VisualStudio.Project
             }
             ReDraw(UIHierarchyElement.Caption);
             ProjectMgr.SetProjectFileDirty(true);
+            ProjectMgr.Tracker.OnItemRenamed(oldFileName, newFileName, VSRENAMEFILEFLAGS.VSRENAMEFILEFLAGS_NoFlags);
         }
     }
 
@@ -175,7 +176,7 @@ namespace Microsoft.VisualStudio.Project
         }
 
         /// <summary>Moves the folder and renames it and every item below it in the project file.</summary>
-        public virtual void RenameItem(string oldFolderPath, string newFolderPath)
+        public override void RenameItem(string oldFolderPath, string newFolderPath)
         {
             RenameDirectory(newFolderPath);
             string oldRelative = virtualNodeName;

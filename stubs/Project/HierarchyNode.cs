@@ -27,7 +27,7 @@ namespace Microsoft.VisualStudio.Project
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public abstract class HierarchyNode : IDisposable
+    public abstract class HierarchyNode : IVsUIHierarchy, IDisposable
     {
         /// <summary>Window kind of the solution explorer.</summary>
         public static readonly Guid SolutionExplorer = new Guid("3AE79031-E1BC-11D0-8F78-00A0C9110057");
@@ -221,9 +221,13 @@ namespace Microsoft.VisualStudio.Project
             ProjectMgr?.RaiseItemsAppended(parent);
         }
 
-        public virtual void OnInvalidateItems(HierarchyNode parent)
+        /// <summary>Tells the shell to read the children of a node again, of every node below it when recursive.</summary>
+        public virtual void OnInvalidateItems(HierarchyNode parent, bool recursive)
         {
-            ProjectMgr?.RaiseItemsAppended(parent);
+            ProjectMgr?.RaiseInvalidateItems(parent);
+            if (!recursive) return;
+            for (HierarchyNode child = parent.FirstChild; child != null; child = child.NextSibling)
+                if (child.FirstChild != null) OnInvalidateItems(child, true);
         }
 
         public virtual void ReDraw(UIHierarchyElement element)
@@ -263,6 +267,17 @@ namespace Microsoft.VisualStudio.Project
         }
 
         public virtual string GetMkDocument() => string.Empty;
+
+        /// <summary>The caption up to its first dot: the name related files and references use.</summary>
+        public virtual string GetRelationalName()
+        {
+            string caption = Caption ?? string.Empty;
+            int dot = caption.IndexOf('.');
+            return dot < 0 ? caption : caption.Substring(0, dot);
+        }
+
+        /// <summary>Renames the item on disk and in the project file; nodes without storage have nothing to rename.</summary>
+        public virtual void RenameItem(string oldName, string newName) { }
         public virtual DocumentManager GetDocumentManager() => null;
         public virtual object GetIconHandle(bool open) => null;
         public virtual object GetAutomationObject() => null;
@@ -386,6 +401,99 @@ namespace Microsoft.VisualStudio.Project
         {
             for (int i = 0; i < cItems; i++) DeleteItem(dwDelItemOp, itemid[i]);
             return VSConstants.S_OK;
+        }
+        #endregion
+
+        #region IVsUIHierarchy: the shell's view of the node tree (answered by the project's nodes)
+        int IVsHierarchy.SetSite(Microsoft.VisualStudio.OLE.Interop.IServiceProvider psp) => ProjectMgr.SetSite(psp);
+        int IVsUIHierarchy.SetSite(Microsoft.VisualStudio.OLE.Interop.IServiceProvider psp) => ProjectMgr.SetSite(psp);
+        int IVsHierarchy.Close() => ProjectMgr == this ? ProjectMgr.Close() : VSConstants.S_OK;
+        int IVsUIHierarchy.Close() => ((IVsHierarchy)this).Close();
+        int IVsHierarchy.AdviseHierarchyEvents(IVsHierarchyEvents sink, out uint cookie) => ProjectMgr.AdviseHierarchyEvents(sink, out cookie);
+        int IVsUIHierarchy.AdviseHierarchyEvents(IVsHierarchyEvents sink, out uint cookie) => ProjectMgr.AdviseHierarchyEvents(sink, out cookie);
+        int IVsHierarchy.UnadviseHierarchyEvents(uint cookie) => ProjectMgr.UnadviseHierarchyEvents(cookie);
+        int IVsUIHierarchy.UnadviseHierarchyEvents(uint cookie) => ProjectMgr.UnadviseHierarchyEvents(cookie);
+
+        int IVsHierarchy.GetSite(out Microsoft.VisualStudio.OLE.Interop.IServiceProvider sp)
+        {
+            sp = ProjectMgr.Site == null ? null : ProjectMgr.Site.GetService(typeof(Microsoft.VisualStudio.OLE.Interop.IServiceProvider)) as Microsoft.VisualStudio.OLE.Interop.IServiceProvider;
+            return VSConstants.S_OK;
+        }
+
+        int IVsHierarchy.QueryClose(out int pfCanClose) { pfCanClose = 1; return VSConstants.S_OK; }
+
+        int IVsHierarchy.GetGuidProperty(uint itemid, int propid, out Guid pguid)
+        {
+            HierarchyNode node = ProjectMgr.NodeFromItemId(itemid);
+            if (node == null) { pguid = Guid.Empty; return VSConstants.E_INVALIDARG; }
+            return node.GetGuidProperty(propid, out pguid);
+        }
+
+        int IVsHierarchy.SetGuidProperty(uint itemid, int propid, ref Guid rguid)
+        {
+            HierarchyNode node = ProjectMgr.NodeFromItemId(itemid);
+            return node == null ? VSConstants.E_INVALIDARG : node.SetGuidProperty(propid, ref rguid);
+        }
+
+        int IVsHierarchy.GetProperty(uint itemid, int propid, out object pvar)
+        {
+            HierarchyNode node = ProjectMgr.NodeFromItemId(itemid);
+            pvar = node?.GetProperty(propid);
+            return pvar == null ? VSConstants.DISP_E_MEMBERNOTFOUND : VSConstants.S_OK;
+        }
+
+        int IVsHierarchy.SetProperty(uint itemid, int propid, object var)
+        {
+            HierarchyNode node = ProjectMgr.NodeFromItemId(itemid);
+            return node == null ? VSConstants.E_INVALIDARG : node.SetProperty(propid, var);
+        }
+
+        int IVsHierarchy.GetNestedHierarchy(uint itemid, ref Guid iidHierarchyNested, out IntPtr ppHierarchyNested, out uint pitemidNested)
+        {
+            ppHierarchyNested = IntPtr.Zero;
+            pitemidNested = VSConstants.VSITEMID_NIL;
+            return VSConstants.E_FAIL;
+        }
+
+        int IVsHierarchy.GetCanonicalName(uint itemid, out string pbstrName)
+        {
+            HierarchyNode node = ProjectMgr.NodeFromItemId(itemid);
+            pbstrName = node?.GetMkDocument();
+            return node == null ? VSConstants.E_INVALIDARG : VSConstants.S_OK;
+        }
+
+        int IVsHierarchy.ParseCanonicalName(string pszName, out uint pitemid) => ProjectMgr.ParseCanonicalName(pszName, out pitemid);
+
+        int IVsHierarchy.Unused0() => VSConstants.E_NOTIMPL;
+        int IVsHierarchy.Unused1() => VSConstants.E_NOTIMPL;
+        int IVsHierarchy.Unused2() => VSConstants.E_NOTIMPL;
+        int IVsHierarchy.Unused3() => VSConstants.E_NOTIMPL;
+        int IVsHierarchy.Unused4() => VSConstants.E_NOTIMPL;
+        int IVsUIHierarchy.GetSite(out Microsoft.VisualStudio.OLE.Interop.IServiceProvider sp) => ((IVsHierarchy)this).GetSite(out sp);
+        int IVsUIHierarchy.QueryClose(out int pfCanClose) => ((IVsHierarchy)this).QueryClose(out pfCanClose);
+        int IVsUIHierarchy.GetGuidProperty(uint itemid, int propid, out Guid pguid) => ((IVsHierarchy)this).GetGuidProperty(itemid, propid, out pguid);
+        int IVsUIHierarchy.SetGuidProperty(uint itemid, int propid, ref Guid rguid) => ((IVsHierarchy)this).SetGuidProperty(itemid, propid, ref rguid);
+        int IVsUIHierarchy.GetProperty(uint itemid, int propid, out object pvar) => ((IVsHierarchy)this).GetProperty(itemid, propid, out pvar);
+        int IVsUIHierarchy.SetProperty(uint itemid, int propid, object var) => ((IVsHierarchy)this).SetProperty(itemid, propid, var);
+        int IVsUIHierarchy.GetNestedHierarchy(uint itemid, ref Guid iid, out IntPtr pp, out uint nested) => ((IVsHierarchy)this).GetNestedHierarchy(itemid, ref iid, out pp, out nested);
+        int IVsUIHierarchy.GetCanonicalName(uint itemid, out string name) => ((IVsHierarchy)this).GetCanonicalName(itemid, out name);
+        int IVsUIHierarchy.ParseCanonicalName(string name, out uint itemid) => ((IVsHierarchy)this).ParseCanonicalName(name, out itemid);
+        int IVsUIHierarchy.Unused0() => VSConstants.E_NOTIMPL;
+        int IVsUIHierarchy.Unused1() => VSConstants.E_NOTIMPL;
+        int IVsUIHierarchy.Unused2() => VSConstants.E_NOTIMPL;
+        int IVsUIHierarchy.Unused3() => VSConstants.E_NOTIMPL;
+        int IVsUIHierarchy.Unused4() => VSConstants.E_NOTIMPL;
+
+        int IVsUIHierarchy.QueryStatusCommand(uint itemid, ref Guid pguidCmdGroup, uint cCmds, OLECMD[] prgCmds, IntPtr pCmdText)
+        {
+            HierarchyNode node = ProjectMgr.NodeFromItemId(itemid);
+            return node == null ? VSConstants.E_INVALIDARG : node.QueryStatus(ref pguidCmdGroup, cCmds, prgCmds, pCmdText);
+        }
+
+        int IVsUIHierarchy.ExecCommand(uint itemid, ref Guid pguidCmdGroup, uint nCmdID, uint nCmdexecopt, IntPtr pvaIn, IntPtr pvaOut)
+        {
+            HierarchyNode node = ProjectMgr.NodeFromItemId(itemid);
+            return node == null ? VSConstants.E_INVALIDARG : node.ExecCommand(pguidCmdGroup, nCmdID, nCmdexecopt, pvaIn, pvaOut);
         }
         #endregion
 

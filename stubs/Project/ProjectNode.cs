@@ -16,7 +16,7 @@ using IServiceProvider = System.IServiceProvider;
 
 namespace Microsoft.VisualStudio.Project
 {
-    public abstract class ProjectNode : HierarchyNode, IVsUIHierarchy
+    public abstract class ProjectNode : HierarchyNode, IVsProject3
     {
         /// <summary>Which events the tree raises while it changes.</summary>
         [Flags]
@@ -62,6 +62,18 @@ namespace Microsoft.VisualStudio.Project
         public bool IsClosed => isClosed;
         public bool CanProjectDeleteItems { get; protected set; }
         public bool CanFileNodesHaveChilds { get; protected set; }
+        /// <summary>Project kind of the host's own projects.</summary>
+        public static readonly Guid GuidTwinCATProject = new Guid("2b3c4e0a-5d6f-4a1b-9c7d-8e9f0a1b2c3d");
+        private object package;
+        /// <summary>The package that created the project (set by whoever creates it).</summary>
+        public Microsoft.VisualStudio.Shell.Package Package
+        {
+            get { return (Microsoft.VisualStudio.Shell.Package)package; }
+            set { package = value; }
+        }
+        private TrackDocumentsHelper tracker;
+        /// <summary>Tells the shell's document trackers about added, removed and renamed files.</summary>
+        public TrackDocumentsHelper Tracker => tracker ?? (tracker = new TrackDocumentsHelper(this));
         public bool SupportsProjectDesigner { get; set; }
         public bool BuildInProgress { get; protected set; }
         /// <summary>The nodes of the last drag, cut or copy, and whether they were dragged or cut.</summary>
@@ -265,7 +277,70 @@ namespace Microsoft.VisualStudio.Project
             buildProject?.ReevaluateIfNecessary();
         }
 
-        public virtual bool QueryEditProjectFile(bool suppressUI) => true;
+        public virtual bool QueryEditProjectFile(bool suppressUI) => CanEditFile(filename, suppressUI ? tagVSQueryEditFlags.QEF_SilentMode : tagVSQueryEditFlags.QEF_AllowInMemoryEdits, false);
+
+        public bool CanEditFile(string path) => CanEditFiles(new[] { path });
+        public bool CanEditFile(string path, tagVSQueryEditFlags flags, bool throwOnRefusal) => CanEditFiles(new[] { path }, flags, throwOnRefusal);
+        public bool CanEditFiles(IEnumerable<string> paths) => CanEditFiles(paths, tagVSQueryEditFlags.QEF_AllowInMemoryEdits, false);
+
+        /// <summary>
+        /// Whether the files may be changed: the shell's query-edit service decides (source control,
+        /// read-only prompts); without it a file may be changed when it is not read-only.
+        /// </summary>
+        public virtual bool CanEditFiles(IEnumerable<string> paths, tagVSQueryEditFlags flags, bool throwOnRefusal)
+        {
+            string[] files = new List<string>(paths).ToArray();
+            bool editable;
+            if (files.Length == 0) return true;
+            if (site?.GetService(typeof(SVsQueryEditQuerySave)) is IVsQueryEditQuerySave2 queryEdit)
+            {
+                int hr = queryEdit.QueryEditFiles((uint)flags, files.Length, files, null, null, out uint verdict, out _);
+                editable = ErrorHandler.Succeeded(hr) && verdict == (uint)tagVSQueryEditResult.QER_EditOK;
+            }
+            else
+            {
+                editable = Array.TrueForAll(files, f => !File.Exists(f) || (File.GetAttributes(f) & FileAttributes.ReadOnly) == 0);
+            }
+            if (!editable && throwOnRefusal) throw new InvalidOperationException(string.Join(", ", files));
+            return editable;
+        }
+
+        /// <summary>
+        /// Saves through the solution's save, silently: the project file, and with allDocuments the
+        /// project's open documents too. Without the shell the project file is saved when it is
+        /// dirty. False when the save failed.
+        /// </summary>
+        public virtual bool SaveFromSolution(bool allDocuments = false)
+        {
+            if (site?.GetService(typeof(SVsSolution)) is IVsSolution solution)
+            {
+                uint cookie = 0;
+                if (!allDocuments && site.GetService(typeof(SVsRunningDocumentTable)) is IVsRunningDocumentTable rdt)
+                {
+                    IntPtr docData = IntPtr.Zero;
+                    rdt.FindAndLockDocument((uint)_VSRDTFLAGS.RDT_NoLock, filename, out _, out _, out docData, out cookie);
+                    if (docData != IntPtr.Zero) System.Runtime.InteropServices.Marshal.Release(docData);
+                    if (cookie == 0) return ErrorHandler.Succeeded(Save(filename, 0, 0));
+                }
+                return ErrorHandler.Succeeded(solution.SaveSolutionElement((uint)__VSSLNSAVEOPTIONS.SLNSAVEOPT_SaveIfDirty, this, cookie));
+            }
+            if (IsProjectFileDirty) return ErrorHandler.Succeeded(Save(filename, 0, 0));
+            return true;
+        }
+
+        /// <summary>Makes the includes of items below the project folder relative to it.</summary>
+        public void FixAbsolutePaths()
+        {
+            foreach (MSBuild.ProjectItem item in new List<MSBuild.ProjectItem>(buildProject.Items))
+            {
+                string include = ProjectElement.ToLocalPath(item.EvaluatedInclude);
+                if (item.IsImported || !Path.IsPathRooted(include)) continue;
+                string relative = MakeRelative(include);
+                if (Path.IsPathRooted(relative)) continue;
+                item.Rename(MSBuild.ProjectCollection.Escape(ProjectElement.ToIncludePath(relative)));
+                SetProjectFileDirty(true);
+            }
+        }
 
         public virtual int InitializeForOuter(string filename, string location, string name, uint flags, ref Guid iid, out IntPtr projectPointer, out int canceled)
         {
@@ -621,62 +696,47 @@ namespace Microsoft.VisualStudio.Project
             return base.SetProperty(propid, value);
         }
 
-        #region IVsUIHierarchy: the shell's view of the node tree
-        public virtual int GetCfgProvider(out IVsCfgProvider p)
+        #region item lookups
+        /// <summary>Removes an item from the project; its file stays on disk.</summary>
+        public virtual int RemoveItem(uint dwReserved, uint itemid, out int pfResult)
         {
-            p = ConfigProvider;
+            HierarchyNode node = NodeFromItemId(itemid);
+            pfResult = 0;
+            if (node == null || node == this) return VSConstants.E_INVALIDARG;
+            node.Remove(false);
+            pfResult = 1;
             return VSConstants.S_OK;
         }
 
-        int IVsHierarchy.GetSite(out Microsoft.VisualStudio.OLE.Interop.IServiceProvider sp)
+        /// <summary>Adds items as AddItem does; the editor named is the shell's to open them with.</summary>
+        public virtual int AddItemWithSpecific(uint itemIdLoc, VSADDITEMOPERATION op, string itemName, uint filesToOpen, string[] files, IntPtr dlgOwner, uint editorFlags, ref Guid editorType, string physicalView, ref Guid logicalView, VSADDRESULT[] result)
+            => AddItem(itemIdLoc, op, itemName, filesToOpen, files, dlgOwner, result);
+
+        public virtual int OpenItemWithSpecific(uint itemid, uint grfEditorFlags, ref Guid rguidEditorType, string pszPhysicalView, ref Guid rguidLogicalView, IntPtr punkDocDataExisting, out IVsWindowFrame ppWindowFrame)
+            => ReopenItem(itemid, ref rguidEditorType, pszPhysicalView, ref rguidLogicalView, punkDocDataExisting, out ppWindowFrame);
+
+        public virtual int TransferItem(string pszMkDocumentOld, string pszMkDocumentNew, IVsWindowFrame punkWindowFrame) => VSConstants.E_NOTIMPL;
+
+        public virtual int IsDocumentInProject(string pszMkDocument, out int pfFound, VSDOCUMENTPRIORITY[] pdwPriority, out uint pitemid)
         {
-            sp = site == null ? null : site.GetService(typeof(Microsoft.VisualStudio.OLE.Interop.IServiceProvider)) as Microsoft.VisualStudio.OLE.Interop.IServiceProvider;
+            pfFound = ErrorHandler.Succeeded(ParseCanonicalName(pszMkDocument, out pitemid)) ? 1 : 0;
+            if (pdwPriority != null && pdwPriority.Length > 0)
+                pdwPriority[0] = pfFound != 0 ? VSDOCUMENTPRIORITY.DP_Standard : VSDOCUMENTPRIORITY.DP_Unsupported;
             return VSConstants.S_OK;
         }
 
-        int IVsHierarchy.QueryClose(out int pfCanClose) { pfCanClose = 1; return VSConstants.S_OK; }
-
-        int IVsHierarchy.GetGuidProperty(uint itemid, int propid, out Guid pguid)
+        public virtual int GetMkDocument(uint itemid, out string pbstrMkDocument)
         {
             HierarchyNode node = NodeFromItemId(itemid);
-            if (node == null) { pguid = Guid.Empty; return VSConstants.E_INVALIDARG; }
-            return node.GetGuidProperty(propid, out pguid);
-        }
-
-        int IVsHierarchy.SetGuidProperty(uint itemid, int propid, ref Guid rguid)
-        {
-            HierarchyNode node = NodeFromItemId(itemid);
-            return node == null ? VSConstants.E_INVALIDARG : node.SetGuidProperty(propid, ref rguid);
-        }
-
-        int IVsHierarchy.GetProperty(uint itemid, int propid, out object pvar)
-        {
-            HierarchyNode node = NodeFromItemId(itemid);
-            pvar = node?.GetProperty(propid);
-            return pvar == null ? VSConstants.DISP_E_MEMBERNOTFOUND : VSConstants.S_OK;
-        }
-
-        int IVsHierarchy.SetProperty(uint itemid, int propid, object var)
-        {
-            HierarchyNode node = NodeFromItemId(itemid);
-            return node == null ? VSConstants.E_INVALIDARG : node.SetProperty(propid, var);
-        }
-
-        int IVsHierarchy.GetNestedHierarchy(uint itemid, ref Guid iidHierarchyNested, out IntPtr ppHierarchyNested, out uint pitemidNested)
-        {
-            ppHierarchyNested = IntPtr.Zero;
-            pitemidNested = VSConstants.VSITEMID_NIL;
-            return VSConstants.E_FAIL;
-        }
-
-        int IVsHierarchy.GetCanonicalName(uint itemid, out string pbstrName)
-        {
-            HierarchyNode node = NodeFromItemId(itemid);
-            pbstrName = node?.GetMkDocument();
+            pbstrMkDocument = node?.GetMkDocument();
             return node == null ? VSConstants.E_INVALIDARG : VSConstants.S_OK;
         }
 
-        int IVsHierarchy.ParseCanonicalName(string pszName, out uint pitemid) => ParseCanonicalName(pszName, out pitemid);
+        public virtual int GetItemContext(uint itemid, out Microsoft.VisualStudio.OLE.Interop.IServiceProvider ppSP)
+        {
+            ppSP = null;
+            return VSConstants.S_OK;
+        }
 
         /// <summary>The item id of the node with the given full path.</summary>
         public virtual int ParseCanonicalName(string pszName, out uint pitemid)
@@ -686,37 +746,12 @@ namespace Microsoft.VisualStudio.Project
             return node == null ? VSConstants.E_FAIL : VSConstants.S_OK;
         }
 
-        int IVsHierarchy.Unused0() => VSConstants.E_NOTIMPL;
-        int IVsHierarchy.Unused1() => VSConstants.E_NOTIMPL;
-        int IVsHierarchy.Unused2() => VSConstants.E_NOTIMPL;
-        int IVsHierarchy.Unused3() => VSConstants.E_NOTIMPL;
-        int IVsHierarchy.Unused4() => VSConstants.E_NOTIMPL;
-        int IVsUIHierarchy.GetSite(out Microsoft.VisualStudio.OLE.Interop.IServiceProvider sp) => ((IVsHierarchy)this).GetSite(out sp);
-        int IVsUIHierarchy.QueryClose(out int pfCanClose) => ((IVsHierarchy)this).QueryClose(out pfCanClose);
-        int IVsUIHierarchy.GetGuidProperty(uint itemid, int propid, out Guid pguid) => ((IVsHierarchy)this).GetGuidProperty(itemid, propid, out pguid);
-        int IVsUIHierarchy.SetGuidProperty(uint itemid, int propid, ref Guid rguid) => ((IVsHierarchy)this).SetGuidProperty(itemid, propid, ref rguid);
-        int IVsUIHierarchy.GetProperty(uint itemid, int propid, out object pvar) => ((IVsHierarchy)this).GetProperty(itemid, propid, out pvar);
-        int IVsUIHierarchy.SetProperty(uint itemid, int propid, object var) => ((IVsHierarchy)this).SetProperty(itemid, propid, var);
-        int IVsUIHierarchy.GetNestedHierarchy(uint itemid, ref Guid iid, out IntPtr pp, out uint nested) => ((IVsHierarchy)this).GetNestedHierarchy(itemid, ref iid, out pp, out nested);
-        int IVsUIHierarchy.GetCanonicalName(uint itemid, out string name) => ((IVsHierarchy)this).GetCanonicalName(itemid, out name);
-        int IVsUIHierarchy.ParseCanonicalName(string name, out uint itemid) => ((IVsHierarchy)this).ParseCanonicalName(name, out itemid);
-        int IVsUIHierarchy.Unused0() => VSConstants.E_NOTIMPL;
-        int IVsUIHierarchy.Unused1() => VSConstants.E_NOTIMPL;
-        int IVsUIHierarchy.Unused2() => VSConstants.E_NOTIMPL;
-        int IVsUIHierarchy.Unused3() => VSConstants.E_NOTIMPL;
-        int IVsUIHierarchy.Unused4() => VSConstants.E_NOTIMPL;
-
-        int IVsUIHierarchy.QueryStatusCommand(uint itemid, ref Guid pguidCmdGroup, uint cCmds, OLECMD[] prgCmds, IntPtr pCmdText)
+        public virtual int GetCfgProvider(out IVsCfgProvider p)
         {
-            HierarchyNode node = NodeFromItemId(itemid);
-            return node == null ? VSConstants.E_INVALIDARG : node.QueryStatus(ref pguidCmdGroup, cCmds, prgCmds, pCmdText);
+            p = ConfigProvider;
+            return VSConstants.S_OK;
         }
 
-        int IVsUIHierarchy.ExecCommand(uint itemid, ref Guid pguidCmdGroup, uint nCmdID, uint nCmdexecopt, IntPtr pvaIn, IntPtr pvaOut)
-        {
-            HierarchyNode node = NodeFromItemId(itemid);
-            return node == null ? VSConstants.E_INVALIDARG : node.ExecCommand(pguidCmdGroup, nCmdID, nCmdexecopt, pvaIn, pvaOut);
-        }
         #endregion
 
         #region hierarchy events
@@ -752,6 +787,12 @@ namespace Microsoft.VisualStudio.Project
         {
             if (!HierarchyEventsOn) return;
             foreach (IVsHierarchyEvents sink in hierarchyEventSinks) sink.OnItemsAppended(parent.ID);
+        }
+
+        internal void RaiseInvalidateItems(HierarchyNode parent)
+        {
+            if (!HierarchyEventsOn) return;
+            foreach (IVsHierarchyEvents sink in hierarchyEventSinks) sink.OnInvalidateItems(parent.ID);
         }
 
         internal void RaisePropertyChanged(HierarchyNode node, int propid)
