@@ -364,7 +364,7 @@ namespace Microsoft.VisualStudio.Modeling
 					for (Type b = c.ImplementationClass.BaseType; b != null; b = b.BaseType)
 					{
 						DomainClassInfo bc;
-						if (this.classesByType.TryGetValue(b, out bc))
+						if (this.classesByType.TryGetValue(b, out bc) && bc != c)
 						{
 							c.BaseDomainClass = bc;
 							bc.Children.Add(c);
