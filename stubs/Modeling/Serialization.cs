@@ -365,6 +365,8 @@ namespace Microsoft.VisualStudio.Modeling
 			if (o is string) return (string)o;
 			if (o is bool) return ((bool)o) ? "true" : "false";
 			if (o is Enum || o is Guid) return o.ToString();
+			if (o is double) return ((double)o).ToString("R", CultureInfo.InvariantCulture);
+			if (o is float) return ((float)o).ToString("R", CultureInfo.InvariantCulture);
 			if (o is IFormattable && !(o is System.Drawing.Color)) return ((IFormattable)o).ToString(null, CultureInfo.InvariantCulture);
 			TypeConverter converter = TypeDescriptor.GetConverter(typeof(T));
 			if (converter != null && converter.CanConvertTo(typeof(string)))
