@@ -70,6 +70,11 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 			this.ValidationSubjects = (elements ?? Enumerable.Empty<ModelElement>()).ToList().AsReadOnly();
 		}
 
+		public ValidationContext(string[] customCategories, IEnumerable<ModelElement> elements)
+			: this(ValidationCategories.Custom, elements)
+		{
+		}
+
 		public ValidationCategories Categories { get; private set; }
 		public ReadOnlyCollection<ModelElement> ValidationSubjects { get; private set; }
 		public ReadOnlyCollection<ValidationMessage> CurrentViolations { get { return this.messages.AsReadOnly(); } }
@@ -134,7 +139,18 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 
 		public bool Validate(IEnumerable<ModelElement> elements, ValidationCategories categories)
 		{
-			return this.Run(new ValidationContext(categories, elements.Distinct().ToList()));
+			return this.Run(this.CreateValidationContext(elements.Distinct().ToList(), categories));
+		}
+
+		/// <summary>The context a validation run logs into; shells hand out their own.</summary>
+		protected virtual ValidationContext CreateValidationContext(IEnumerable<ModelElement> subjects, ValidationCategories categories)
+		{
+			return new ValidationContext(categories, subjects);
+		}
+
+		protected virtual ValidationContext CreateValidationContext(IEnumerable<ModelElement> subjects, string[] customCategories)
+		{
+			return new ValidationContext(customCategories, subjects);
 		}
 
 		protected virtual bool Run(ValidationContext context)
