@@ -179,6 +179,16 @@ namespace Microsoft.VisualStudio.Modeling
 	/// <summary>Base of every serializer in a directory: how an element is named in monikers.</summary>
 	public abstract class DomainXmlSerializer
 	{
+		public virtual void Read(SerializationContext serializationContext, ModelElement element, XmlReader reader) { }
+
+		/// <summary>Writes a nested (non-root) element: no root settings.</summary>
+		public void Write(SerializationContext serializationContext, ModelElement element, XmlWriter writer)
+		{
+			this.Write(serializationContext, element, writer, null);
+		}
+
+		public virtual void Write(SerializationContext serializationContext, ModelElement element, XmlWriter writer, RootElementSettings rootElementSettings) { }
+
 		/// <summary>The name a moniker of the element is written with; its Id where the class has no name.</summary>
 		public virtual string CalculateQualifiedName(DomainXmlSerializerDirectory directory, ModelElement element)
 		{
@@ -203,15 +213,6 @@ namespace Microsoft.VisualStudio.Modeling
 
 		public virtual void Reset() { }
 
-		public virtual void Read(SerializationContext serializationContext, ModelElement element, XmlReader reader) { }
-
-		/// <summary>Writes a nested (non-root) element: no root settings.</summary>
-		public void Write(SerializationContext serializationContext, ModelElement element, XmlWriter writer)
-		{
-			this.Write(serializationContext, element, writer, null);
-		}
-
-		public virtual void Write(SerializationContext serializationContext, ModelElement element, XmlWriter writer, RootElementSettings rootElementSettings) { }
 
 		public virtual void WriteMoniker(SerializationContext serializationContext, ModelElement element, XmlWriter writer, ModelElement sourceRolePlayer, DomainRelationshipXmlSerializer relSerializer) { }
 

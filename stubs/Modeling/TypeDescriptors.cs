@@ -45,6 +45,7 @@ namespace Microsoft.VisualStudio.Modeling.Design
 
 		public ModelElement ModelElement { get; private set; }
 		public Type ModelElementType { get; private set; }
+		protected Store Store { get { return this.ModelElement != null ? this.ModelElement.Store : null; } }
 
 		public override string GetClassName() { return this.ModelElement != null ? this.ModelElement.GetDomainClass().DisplayName : base.GetClassName(); }
 
