@@ -17,7 +17,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		public static readonly Guid NameDomainPropertyId = new Guid("2c056a6f-2514-48de-9691-5c82926bcfba");
 
 		private string namePropertyStorage = string.Empty;
-		private readonly List<DiagramView> clientViews = new List<DiagramView>();
+		private readonly List<DiagramClientView> clientViews = new List<DiagramClientView>();
 
 		protected Diagram(Partition partition, params PropertyAssignment[] propertyAssignments)
 			: base(partition, propertyAssignments)
@@ -44,26 +44,28 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		/// <summary>The view showing this diagram last (set by the view when it shows it).</summary>
 		public DiagramView ActiveDiagramView { get; internal set; }
 
-		public IList<DiagramView> ClientViews
+		/// <summary>The drawing areas showing this diagram (each inside its diagram view).</summary>
+		public IList<DiagramClientView> ClientViews
 		{
 			get { return this.clientViews; }
 		}
 
 		internal void Attach(DiagramView view)
 		{
-			if (!this.clientViews.Contains(view))
+			if (!this.clientViews.Contains(view.DiagramClientView))
 			{
-				this.clientViews.Add(view);
+				this.clientViews.Add(view.DiagramClientView);
 			}
 			this.ActiveDiagramView = view;
 		}
 
 		internal void Detach(DiagramView view)
 		{
-			this.clientViews.Remove(view);
+			this.clientViews.Remove(view.DiagramClientView);
 			if (this.ActiveDiagramView == view)
 			{
-				this.ActiveDiagramView = this.clientViews.LastOrDefault();
+				DiagramClientView last = this.clientViews.LastOrDefault();
+				this.ActiveDiagramView = last != null ? last.DiagramView : null;
 			}
 		}
 
@@ -103,9 +105,9 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		{
 			if (disposing)
 			{
-				foreach (DiagramView view in this.clientViews.ToList())
+				foreach (DiagramClientView view in this.clientViews.ToList())
 				{
-					view.Diagram = null;
+					view.DiagramView.Diagram = null;
 				}
 			}
 		}

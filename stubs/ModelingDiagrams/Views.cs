@@ -136,6 +136,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		public DiagramView()
 		{
 			this.DiagramClientView = new DiagramClientView(this);
+			this.Controls.Add(this.DiagramClientView);
 		}
 
 		public DiagramClientView DiagramClientView { get; private set; }

@@ -98,9 +98,9 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 		/// <summary>The open view showing <paramref name="diagram"/>, if any.</summary>
 		public virtual DiagramDocView FindDocView(Guid logicalView, Diagram diagram)
 		{
-			foreach (DiagramView view in diagram.ClientViews)
+			foreach (DiagramClientView view in diagram.ClientViews)
 			{
-				VSDiagramView vsView = view as VSDiagramView;
+				VSDiagramView vsView = view.DiagramView as VSDiagramView;
 				if (vsView != null && vsView.DocView != null)
 				{
 					return vsView.DocView;

@@ -239,6 +239,11 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 	public class VSDiagramView : DiagramView
 	{
 		public DiagramDocView DocView { get; internal set; }
+
+		public DocData DocData
+		{
+			get { return this.DocView != null ? this.DocView.DocData : null; }
+		}
 	}
 
 	/// <summary>A tool window of a modeling designer; it shows nothing here but follows the active document.</summary>
