@@ -107,8 +107,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		public AccessibleStates DefaultAccessibleState { get; set; }
 		public virtual bool DefaultAutoSize { get; set; }
 
-		/// <summary>Where the decorator puts this field (offset and size within the shape).</summary>
-		internal RectangleD DecoratorBounds { get; set; }
+		/// <summary>The decorator that places this field on its shape.</summary>
 		internal Decorator Decorator { get; set; }
 
 		public AssociatedPropertyInfo AssociatedValueProperty { get; private set; }
@@ -175,14 +174,17 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		public virtual bool Focused(ShapeElement parentShape, DiagramClientView view) { return false; }
 		public virtual bool CanEditValue(ShapeElement parentShape, DiagramClientView view) { return false; }
 
-		/// <summary>The field's box within the shape.</summary>
+		/// <summary>The field's box relative to its shape: its minimum size, put where its decorator places it.</summary>
 		public virtual RectangleD GetBounds(ShapeElement parentShape)
 		{
-			RectangleD bounds = this.DecoratorBounds;
-			SizeD minimum = this.GetMinimumSize(parentShape);
-			if (bounds.Width < minimum.Width) { bounds.Width = minimum.Width; }
-			if (bounds.Height < minimum.Height) { bounds.Height = minimum.Height; }
-			return bounds;
+			SizeD size = this.GetMinimumSize(parentShape);
+			ShapeDecorator decorator = this.Decorator as ShapeDecorator;
+			if (decorator == null)
+			{
+				return new RectangleD(PointD.Empty, size);
+			}
+			PointD location = decorator.Place(parentShape.BoundingBox.Size, size);
+			return new RectangleD(location, size);
 		}
 
 		public virtual SizeD GetMinimumSize(ShapeElement parentShape)
@@ -435,12 +437,42 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		public ShapeDecorator(ShapeField field, ShapeDecoratorPosition position, PointD offset) : base(field, offset)
 		{
 			this.Position = position;
-			if (field != null)
-			{
-				field.DecoratorBounds = new RectangleD(offset, SizeD.Empty);
-			}
 		}
 
 		public ShapeDecoratorPosition Position { get; private set; }
+
+		/// <summary>The top-left corner of a field of <paramref name="field"/> size on a shape of <paramref name="shape"/> size, moved by the offset.</summary>
+		internal PointD Place(SizeD shape, SizeD field)
+		{
+			double left = 0, center = (shape.Width - field.Width) / 2, right = shape.Width - field.Width;
+			double top = 0, middle = (shape.Height - field.Height) / 2, bottom = shape.Height - field.Height;
+			double x, y;
+			switch (this.Position)
+			{
+				case ShapeDecoratorPosition.Center: x = center; y = middle; break;
+				case ShapeDecoratorPosition.InnerTopCenter: x = center; y = top; break;
+				case ShapeDecoratorPosition.InnerTopRight: x = right; y = top; break;
+				case ShapeDecoratorPosition.InnerMiddleLeft: x = left; y = middle; break;
+				case ShapeDecoratorPosition.InnerMiddleRight: x = right; y = middle; break;
+				case ShapeDecoratorPosition.InnerBottomLeft: x = left; y = bottom; break;
+				case ShapeDecoratorPosition.InnerBottomCenter: x = center; y = bottom; break;
+				case ShapeDecoratorPosition.InnerBottomRight: x = right; y = bottom; break;
+				case ShapeDecoratorPosition.OuterTopLeft: x = left; y = -field.Height; break;
+				case ShapeDecoratorPosition.OuterTopCenter: x = center; y = -field.Height; break;
+				case ShapeDecoratorPosition.OuterTopRight: x = right; y = -field.Height; break;
+				case ShapeDecoratorPosition.OuterMiddleLeft: x = -field.Width; y = middle; break;
+				case ShapeDecoratorPosition.OuterMiddleRight: x = shape.Width; y = middle; break;
+				case ShapeDecoratorPosition.OuterBottomLeft: x = left; y = shape.Height; break;
+				case ShapeDecoratorPosition.OuterBottomCenter:
+				case ShapeDecoratorPosition.BottomCenter: x = center; y = shape.Height; break;
+				case ShapeDecoratorPosition.OuterBottomRight: x = right; y = shape.Height; break;
+				case ShapeDecoratorPosition.NorthWest: x = -field.Width; y = -field.Height; break;
+				case ShapeDecoratorPosition.NorthEast: x = shape.Width; y = -field.Height; break;
+				case ShapeDecoratorPosition.SouthWest: x = -field.Width; y = shape.Height; break;
+				case ShapeDecoratorPosition.SouthEast: x = shape.Width; y = shape.Height; break;
+				default: x = left; y = top; break;
+			}
+			return new PointD(x + this.Offset.X, y + this.Offset.Y);
+		}
 	}
 }
