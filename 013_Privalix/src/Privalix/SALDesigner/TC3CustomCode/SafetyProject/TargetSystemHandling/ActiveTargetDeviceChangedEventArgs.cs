@@ -1,5 +1,4 @@
 using System;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.HardwareChangeHandling;
 using Microsoft.VisualStudio.Project;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling

@@ -12,17 +12,14 @@ using Microsoft.VisualStudio.Shell.Interop;
 using Microsoft.VisualStudio.Modeling.Diagrams.ExtensionEnablement;
 using Microsoft.VisualStudio.Modeling.Diagrams;
 using Microsoft.VisualStudio.Modeling.Shell;
-using Privalix.TwinCAT.XAE.FileAccess;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
-using Privalix.TwinCAT.XAE.BaseInterfaces;
 using TwinCatExplorerController = Privalix.TwinCAT.XAE.FileAccess.TwinCatExplorerController;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.UserFbHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.UserFbLibraryHandling;
-using Privalix.TwinCAT.XAE.Dimap;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 {

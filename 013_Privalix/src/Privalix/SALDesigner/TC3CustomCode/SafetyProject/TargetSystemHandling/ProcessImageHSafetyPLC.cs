@@ -23,17 +23,11 @@ using Microsoft.VisualStudio.Shell.Interop;
 using Microsoft.VisualStudio.Project;
 using ErrorHandler = Microsoft.VisualStudio.ErrorHandler;
 
-using AutomationInterface;
 
 using TCatSysManagerLib;
-using XaeSystemDefines;
 using TwinCAT.Ads;
-using Privalix.PROFINET;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.SemanticValidationHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ErrorListLoaderHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ErrorHandling;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.Wpf.Dialogs;

@@ -1,9 +1,6 @@
 using System;
 using System.Reflection;
 using System.Xml;
-using FenteFen.Logger;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.Common;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.DOMHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling

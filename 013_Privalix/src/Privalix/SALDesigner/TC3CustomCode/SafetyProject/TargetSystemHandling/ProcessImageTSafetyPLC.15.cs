@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.LogicDesigner.API.SafetyPLC;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Crc;
 using EnvDTE;
 using TCatSysManagerLib;

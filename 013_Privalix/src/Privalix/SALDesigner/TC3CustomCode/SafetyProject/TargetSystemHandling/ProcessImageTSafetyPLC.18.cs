@@ -8,7 +8,6 @@ using System.Text;
 using System.Windows.Forms;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Crc;
 using TwinCAT.XAE.Automation;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.General;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling

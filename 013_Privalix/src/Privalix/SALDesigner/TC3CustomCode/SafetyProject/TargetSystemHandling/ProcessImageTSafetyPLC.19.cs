@@ -5,9 +5,7 @@ using System.Linq;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using System.Runtime.InteropServices;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling;
-using Privalix.SALDesigner.TC3CustomCode.Utilities;
 using Microsoft.VisualStudio.Project;
-using TCAutomationHelperLib;
 using TCatSysManagerLib;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Xaml;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ProcessImageHandling;
 using Privalix.TwinCAT.XAE.Vsx;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling;
 using Microsoft.VisualStudio.Project;

@@ -1,7 +1,6 @@
 #region Using Directives
 
 	using System;
-	using Privalix.SALDesigner.PLCBuild;
 	using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 	using Microsoft.VisualStudio.Modeling;
 	using Microsoft.VisualStudio.Modeling.Diagrams;
@@ -10,7 +9,6 @@
 	using EnvDTE80;
 	using EnvDTE;
 	using System.Linq;
-	using Privalix.SALDesigner.TC3CustomCode.TC3Code.Modeling;
 	using Microsoft.VisualStudio.Project;
 	using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling;
 	using TCatSysManagerLib;

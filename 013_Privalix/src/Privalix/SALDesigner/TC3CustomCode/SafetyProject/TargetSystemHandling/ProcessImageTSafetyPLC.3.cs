@@ -1,6 +1,5 @@
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling.GroupConfig;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.SvChecksumHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling;
 using System;
 using System.Linq;

@@ -7,8 +7,6 @@ using EnvDTE;
 using Microsoft.Win32;
 
 
-using Privalix.TwinCAT.Core;
-using Privalix.TwinCAT.SystemManager;
 using Privalix.TwinCAT.XAE;
 using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Shell.Interop;
@@ -17,21 +15,12 @@ using Microsoft.VisualStudio.TextManager.Interop;
 using System.Runtime.InteropServices;
 using Microsoft.VisualStudio.Project;
 
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.CRCCalculation;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling.GroupConfig;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemInterfaceDependentCode;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ParameterHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.BaseNodes;
-using Privalix.SALDesigner.TC3CustomCode.Options;
 using Privalix.SALDesigner.TC3CustomCode;
 
-using Privalix.TwinCAT.XAE.Vsx.TcVsDependencyFreeBridge;
-using Utils_VS14.Utilities;
-using Privalix.TwinCAT.XAE.Vsx.SafetyApplicationEditor;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation.IoDataInterface;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.CommonPackage.Dialogs.ProgressIndicator;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 {

@@ -6,16 +6,12 @@ using System.IO;
 using System.CodeDom.Compiler;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation.IoDataInterface;
 using Microsoft.Win32;
-using Privalix.Utils;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation;
 using System.Linq.Expressions;
 using System.Xml;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling.GroupConfig;
 using System.Windows;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation.DataType;
 using System.Xml.Schema;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation.Exception;
-using Privalix.VisualStdAssit.Thread;
 using System.Windows.Threading;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling

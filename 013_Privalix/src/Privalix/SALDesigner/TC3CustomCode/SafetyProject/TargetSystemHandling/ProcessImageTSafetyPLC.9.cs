@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml;
 using System.Windows.Forms;
 
-using Utils;
 using EnvDTE;
 using EnvDTE80;
 

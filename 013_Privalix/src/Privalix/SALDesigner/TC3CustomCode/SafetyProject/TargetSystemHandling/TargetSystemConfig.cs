@@ -1,6 +1,4 @@
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.ApplicationLanguageModule;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.HardwareModule.DataTypes;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling.GroupConfig;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling.GroupConfig.ViewModel;
@@ -26,7 +24,6 @@ using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.ViewM
 
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.UInt32BasedSerialization;
 
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.NetUtilities;
 using System.IO;
 using TaskErrorCategory = Microsoft.VisualStudio.Shell.TaskErrorCategory;
 using AliasDeviceViewModelTabType = Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.ViewModel.AliasDeviceTabViewModel.AliasDeviceViewModelTabType;

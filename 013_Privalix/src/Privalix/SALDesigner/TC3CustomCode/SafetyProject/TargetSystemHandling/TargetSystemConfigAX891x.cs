@@ -4,9 +4,7 @@ using System.Linq;
 using System.Xml;
 using Microsoft.VisualStudio.Modeling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.TargetSystemProcessImages;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
-using global::GlobalVariableList;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 {

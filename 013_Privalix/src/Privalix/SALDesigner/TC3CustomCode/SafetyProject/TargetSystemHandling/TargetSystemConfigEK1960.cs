@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using EnvDTE;
 using EnvDTE80;
 
-using FenteFen.SALDesigner.Reports;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling

@@ -1,8 +1,6 @@
 using System;
 using System.Xml;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Undocumented;
 using System.IO;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.FileSystemHandling;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 {

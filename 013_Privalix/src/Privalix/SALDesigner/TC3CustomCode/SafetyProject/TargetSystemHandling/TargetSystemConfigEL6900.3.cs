@@ -1,7 +1,6 @@
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Ads;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Crc;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafetyParameter;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -4,13 +4,10 @@ using System.Linq;
 using EnvDTE;
 using EnvDTE80;
 
-using SAFETYPROJECTLib;
 
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.TwinCAT.XAE;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.TargetSystems;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.TargetSystems.ProjectDownload;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables;
 
 using FenteFen.SALDesigner.SafetyApplicationLanguage;

@@ -4,7 +4,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
     using System;
     using System.Windows;
     using TwinCAT.XAE.Vsx.TwinSafe.Utilities;
-    using SafetyTransformation;
     using System.Collections.Generic;
     using System.Windows.Resources;
     using System.Linq;
@@ -15,18 +14,15 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
     using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
     using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.UserAdministration;
     using System.Windows.Threading;
-    using TcSafetyPlugins.Common;
     using Microsoft.Build.Evaluation;
     using Microsoft.VisualStudio.Modeling;
     using Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser.Base;
     using Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser;
     using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Ads;
-    using SafetyTransformationLib.Wrapper;
     using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Wizards;
     using TargetSystemHandling;
     using System.IO.Pipes;
     using EnvDTE80;
-    using Privalix.TwinCAT.XAE.Vsx.EA.CpuConnection;
     using Privalix.TwinCAT.XAE.Vsx.TwinSafe;
 
     public partial class TargetSystemConfigEL6910 : TargetSystemConfigHSafetyPLC

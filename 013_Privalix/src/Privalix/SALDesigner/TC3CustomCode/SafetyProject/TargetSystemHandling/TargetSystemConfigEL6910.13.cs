@@ -8,9 +8,7 @@ using EnvDTE;
 using Microsoft.VisualStudio.Modeling;
 
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.CustomLanguage;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.Properties;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 {

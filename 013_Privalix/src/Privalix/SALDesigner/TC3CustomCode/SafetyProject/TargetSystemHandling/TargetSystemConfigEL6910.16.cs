@@ -1,14 +1,10 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using FenteFen.SALDesigner.Application;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using Resources = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Microsoft.VisualStudio.Modeling;
 using FenteFen.SALDesigner;
-using FenteFen.SALDesigner.ErrorListHandling;
-using FenteFen.SALDesigner.SafetyBuildHandling;
-using FenteFen.SALDesigner.Control;
 using System.Windows;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling

@@ -2,16 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.VisualStudio.Modeling;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.ApplicationLanguage;
-using Privalix.TwinCAT.Ads.TypeSystem;
 using System.Globalization;
-using FenteFen.SALDesigner.TwinSAFEMessages;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
-using Privalix.TwinCAT.XAE.Vsx.Language.Resources;
-using Privalix.TwinCAT.Ads;
-using Privalix.TwinCAT.XAE.Automation;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.TargetSystemManagement;
-using Privalix.TwinCAT.XAE.Vsx.TargetSystemHandling;
 using EnvDTE80;
 using EnvDTE;
 

@@ -7,15 +7,11 @@ using System.Windows;
 using System.Windows.Controls;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.GlobalVariableListHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.UserAdministration;
-using Privalix.SALDesigner.TC3.CustomNodes.SafetyProject;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Wizards;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser.Base;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Platform.Utils;
-using FenteFen.TwinCATSafety.ApplicationLanguage;
 using Microsoft.Internal.VisualStudio.PlatformUI;
 using Microsoft.VisualStudio.Shell.Interop;
 

@@ -1,18 +1,12 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 
-using FenteFen.SALDesigner.SafetyProjectEditor;
 
-using FenteFen.TwinSAFE.TSM4010;
 
 using Microsoft.VisualStudio.Modeling.Diagrams;
 
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 
-using SALDesignerControl.ModellingDevelopment.Common.CodeGeneration.ES9000.CpuMap.ES9411;
-using SALDesignerControl.SafetyProject.SafetyDataTypes;
-using SALDesignerControl.SafetyProject.SafetyFileHandling;
-using SALDesigner.TC3CustomCode.SafetyProject.SafetyFileHandling;
 using System.Collections.Generic;
 using System.Linq;
 using System.Globalization;

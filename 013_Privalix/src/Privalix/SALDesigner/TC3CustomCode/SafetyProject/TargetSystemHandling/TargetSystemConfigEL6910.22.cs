@@ -6,15 +6,11 @@ using System.Linq;
 using System.Windows;
 using Privalix.SALDesigner;
 using Privalix.SALDesigner.TC3CustomCode;
-using Privalix.SALDesigner.TC3CustomCode.CodeGeneration;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.ViewModel;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
-using Privalix.TwinCAT.XAE.Automation;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.PublishingErrorHandling;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.FileHandling;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 {

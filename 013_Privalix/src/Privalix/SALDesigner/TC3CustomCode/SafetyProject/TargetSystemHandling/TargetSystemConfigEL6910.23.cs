@@ -1,6 +1,5 @@
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 {
-    using FenteFen.SALDesigner.SafetyProject;
     using FenteFen.SALDesigner.SafetyApplicationLanguage;
     using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
     using Microsoft.VisualStudio.Modeling;

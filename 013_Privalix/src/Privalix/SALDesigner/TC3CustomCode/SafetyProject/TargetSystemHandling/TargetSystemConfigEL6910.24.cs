@@ -6,7 +6,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
     using Microsoft.VisualStudio.Modeling;
     using Microsoft.VisualStudio.Shell;
     using FenteFen.SALDesigner.SafetyApplicationLanguage;
-    using Utils;
     using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
     using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.ViewModel;
     using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TaskHandling;

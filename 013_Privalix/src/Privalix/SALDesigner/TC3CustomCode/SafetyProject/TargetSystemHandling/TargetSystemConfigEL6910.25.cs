@@ -4,7 +4,6 @@ using System.Linq;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.FileGeneration;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.ViewModel;

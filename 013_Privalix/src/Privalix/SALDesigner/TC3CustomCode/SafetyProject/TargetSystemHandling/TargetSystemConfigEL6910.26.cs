@@ -10,11 +10,7 @@ using System.ComponentModel.Design;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using FenteFen.PackAndGoExtensions;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
-using FenteFen.SALDesigner.UtilsVSVersionSpecific;
-using FenteFen.SALDesigner.UtilsVSVersionSpecific.EnvDTE;
-using FenteFen.TwinCATAutomationInterface;
 using JetBrains.Annotations;
 using TCatSysManagerLib;
 #endregion usings

@@ -11,27 +11,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 	using EnvDTE;
 	using EnvDTE80;
 
-	using FenteFen.SALDesigner.SafetyProjectNodes;
-	using FenteFen.SALDesigner.SafetyProjectNodes.DataChangeListener;
-	using FenteFen.SALDesigner.LanguageSAL;
-	using FenteFen.SALDesigner.Core;
-	using FenteFen.SALDesigner.Core.VersionHandling;
-	using FenteFen.SALDesigner.BuildProcess;
-	using FenteFen.SALDesigner.BuildProcess.GlobalVariableListHandling;
 	using FenteFen.SALDesigner.SafetyApplicationLanguage;
-	using FenteFen.SALDesigner.SafetyApplicationLanguage.Parameters;
 	using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 
-	using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Project;
 	using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling;
 
-	using SafetyTransformation;
 
 	using TCatSysManagerLib;
 
-	using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.GVLHandling;
-	using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Project.AliasDeviceHandling;
-	using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.TextHandling;
 	
 	public partial class TargetSystemConfigEL6910 : TargetSystemConfigHSafetyPLC
 	{

@@ -1,17 +1,9 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using Utils;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using EnvDTE;
 using System.Drawing.Design;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.Attributes;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.Attributes.ProtectedValueAttributes;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.Utilities;
-using Privalix.TwinCAT.Ads.SysServiceInterop.SafetyProject;
-using Privalix.TwinCAT.XAE.AdsConnection;
-using Privalix.TwinCAT.XAE.RcpConfig;
-using Privalix.TwinCAT.XAE.RcpConfig.Legacy;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling;

@@ -13,10 +13,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
     using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
     using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Wizards;
     using FenteFen.SALDesigner.SafetyApplicationLanguage;
-    using FenteFen.SALDesigner.SafetyProject.AliasDeviceHandling;
-    using global::SafetyProject.ErrorListHandling;
-    using global::SafetyProject.TargetSystemHandling;
-    using global::VsProject.Utilities;
 
     /// <summary>
     ///     Representing a TargetSystem is a HSafePLC.

@@ -2,26 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
-using Privalix.TwinCAT.SysDB;
-using Privalix.TwinCAT.XAE.Vsx.System;
-using Privalix.TwinCAT.XAE.Vsx.System.SysDB;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Diagnostics;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyDesigner;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyLogicalDevices;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables;
-using Privalix.SALDesigner.TC3CustomCode.Gatekeeper;
 using FenteFen;
-using FenteFen.ExtensionMethodsEx;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLogic;
-using FenteFen.SALDesigner.SafetyErrorChecker;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ImageFileHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafetyErrorChecker;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeAccessHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.SharedModelClasses;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.SharedModelClasses.TargetReboot;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 {

@@ -3,14 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
-using PrivalixSDCModularSupport.Controls.Interfaces.EditMode;
 using System.Collections;
-using Privalix.SALDesigner.TC3CustomCode.GlobalVariableList.DomainClasses;
-using FenteFen.SALDesigner.SAVLang;
-using FenteFen.SALDesigner.Safety.Verification;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.JobDataTypes;
-using PrivalixSDCModularSupport;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.UserAdministration;
 using FenteFen.SALDesigner;
 

@@ -16,13 +16,10 @@ using Microsoft.VisualStudio.TextManager.Interop;
 using EnvDTE;
 using EnvDTE80;
 
-using Esi;
 
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafetyApplication;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.UserAdministration;
 
-using Hima.HiQuad.SafetyTransformationLib.FBD;
 
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using TCatSysManagerLib;
@@ -33,9 +30,6 @@ using TcHelper = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Instructions.TcHelper;
 using Microsoft.Build.Framework;
 using Microsoft.Build.Execution;
 
-using TcCustomCodeCommon;
-using TcCustomCodeSafetyParameterTree;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.RemoteServiceContract.DataInfo.Define;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
 
 #endregion

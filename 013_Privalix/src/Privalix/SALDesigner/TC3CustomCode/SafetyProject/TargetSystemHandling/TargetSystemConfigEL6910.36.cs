@@ -10,21 +10,14 @@ using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Modeling.Diagrams;
 using Microsoft.VisualStudio.Project;
 using Microsoft.VisualStudio.TextManager.Interop;
-using Privalix.TwinCAT.XAE.Vsx.TextManager.Interop;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables;
 using PropertyGridCategoryAttribute = Privalix.TwinCAT.XAE.Vsx.TextManager.Interop.PropertyGridCategoryAttribute;
 using PropertyGridPropertySortOrderAttribute = Privalix.TwinCAT.XAE.Vsx.TextManager.Interop.PropertyGridPropertySortOrderAttribute;
 using PropertyGridNameAttribute = Privalix.TwinCAT.XAE.Vsx.TextManager.Interop.PropertyGridNameAttribute;
 using PropertyGridDescriptionAttribute = Privalix.TwinCAT.XAE.Vsx.TextManager.Interop.PropertyGridDescriptionAttribute;
 using PropertyGridDefaultValueAttribute = Privalix.TwinCAT.XAE.Vsx.TextManager.Interop.PropertyGridDefaultValueAttribute;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.FileNodeHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling;
-using Privalix.SALDesigner.TC3CustomCode.Utils;
-using Privalix.TwinCAT.Ads;
-using Privalix.SALDesigner.TC3CustomCode.DocumentHandling.DiagramXmlDocumentHandler;
-using Privalix.TwinCAT.XAE.Project.SafetyPipe.SourceAnalysis;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafePLC;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 {

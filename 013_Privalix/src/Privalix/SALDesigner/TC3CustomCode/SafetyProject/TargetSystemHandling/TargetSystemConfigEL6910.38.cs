@@ -1,4 +1,3 @@
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Interfaces;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using Microsoft.VisualStudio.Modeling;

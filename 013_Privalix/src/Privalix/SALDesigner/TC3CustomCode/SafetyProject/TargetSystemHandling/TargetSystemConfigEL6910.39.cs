@@ -1,5 +1,3 @@
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.Common.Interfaces;
-using Privalix.TwinCAT.TcEsi;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe;
 using EnvDTE80;
 using System.Windows.Forms;

@@ -4,19 +4,12 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using TwinCAT.Ads;
 
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.UtilsHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationProjectHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 
 using PrivalixApplicationLanguage = FenteFen.SALDesigner.SafetyApplicationLanguage;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Converter;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafetyTransformationHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.FinalProjectVerification;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.UtilsHandling.Backup;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.AdsCommands;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.UserAdministration;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.UtilsHandling.Adapter;
 
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling

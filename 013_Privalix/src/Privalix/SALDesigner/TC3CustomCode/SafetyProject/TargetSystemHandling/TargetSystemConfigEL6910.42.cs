@@ -1,13 +1,9 @@
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.DeploymentTool;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.UserAdministration;
-using Privalix.TwinCAT.Ads;
-using Privalix.TwinCAT.XAE.Vsx.Extensions;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Dialogs;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
-using FenteFen.SALDesigner.SafetyProject.TargetSystemHandling;
 using Microsoft.Internal.VisualStudio.PlatformUI;
 using Microsoft.VisualStudio.Modeling;
 using System;

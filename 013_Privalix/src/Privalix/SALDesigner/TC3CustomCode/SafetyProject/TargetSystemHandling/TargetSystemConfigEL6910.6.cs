@@ -7,14 +7,11 @@ using System.Linq;
 using System.Windows.Controls;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.UserAdministration;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Tc3Tsp.CodeGeneration;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Tc3Tsp.ErrorListEntries;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Wizards;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Images;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
 using TwinCAT.TypeSystem;
-using Privalix.TC3CustomCode.TargetSystemHandling;
 using EnvDTE;
 using EnvDTE80;
 

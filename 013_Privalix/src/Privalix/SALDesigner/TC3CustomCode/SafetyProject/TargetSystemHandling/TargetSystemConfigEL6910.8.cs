@@ -13,7 +13,6 @@ using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Crc;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Wizards;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
-using SafetyTransformationLib;
 using System.Windows.Media.Effects;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.UserAdministration;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;

@@ -8,15 +8,9 @@ using System.Linq;
 
 using TCatSysManagerLib;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.CommonResources.Interfaces;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.UserAdministration;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.StandardAliasDevice;
 
-using Privalix.TCatSysManagerExtensionsLib;
-using Privalix.TwinCAT.MsBuild.SafetyTransformationConfiguration;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser.Base;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser.FSoE_DeviceDescription;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.DeviceProfiles.Interfaces;
 using TwinSafeResources = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling

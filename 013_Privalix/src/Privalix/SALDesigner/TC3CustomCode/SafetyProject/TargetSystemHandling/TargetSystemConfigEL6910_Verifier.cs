@@ -1,8 +1,5 @@
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.FbChassisHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.PortHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TaskHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.UniqueFunctionBlockHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.ViewModel;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using System;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Undocumented;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.ViewModel;
-using Privalix.SALDesigner.Utilities.UtilitiesGeneral.Utilities;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling;
 using System.Linq;
 using System.Xml;

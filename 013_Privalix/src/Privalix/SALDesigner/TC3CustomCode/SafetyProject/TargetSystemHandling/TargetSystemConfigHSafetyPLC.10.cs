@@ -1,22 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using FenteFen.SALDesigner.ConfigurationFile;
-using FenteFen.SALDesigner.General;
-using FenteFen.SALDesigner.IOMappingInfo;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.ViewModel;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.ErrorListHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TaskHandling;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.IOMapping;
 using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.EnterpriseTools.CodeGeneration.Editor.ConstraintTyping;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Microsoft.VisualStudio.Modeling;
 using System.Windows.Forms;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ProjectHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific;
 
 

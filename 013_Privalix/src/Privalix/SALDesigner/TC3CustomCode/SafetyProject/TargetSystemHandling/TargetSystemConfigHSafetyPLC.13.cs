@@ -22,9 +22,6 @@ using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
 using EnvDTE;
 
-using FenteFen.SALDesigner.SALModuleClassManagement;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.FileHelperUtilities;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.InfoFile;
 
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling

@@ -9,15 +9,9 @@ using System.Windows.Forms;
 using System.Collections;
 using System.Linq.Expressions;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.Xml;
 using EnvDTE;
 using Microsoft.CSharp;
-using Privalix.TwinCAT.TcCOM;
-using Privalix.TwinCAT.SystemManager;
-using Privalix.TwinCAT.Ads;
-using Privalix.TwinCAT.Ads.TypeSystem;
 using System.Security.Cryptography;
-using UtilsVSVersionSpecific;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling;
 using System.Security.Cryptography.X509Certificates;
 using System.Drawing.Drawing2D;
@@ -26,11 +20,6 @@ using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Diagrams;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.UserAdministration;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.UserFbHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafetyController;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafetyCpuFb;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.Xml.Generation.Esi;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.OnlineView;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.SalToVisualLogicTransformation;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 #endregion
 

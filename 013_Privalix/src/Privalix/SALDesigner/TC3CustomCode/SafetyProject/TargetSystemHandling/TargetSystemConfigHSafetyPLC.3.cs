@@ -5,10 +5,8 @@ using System.Linq;
 using System.Text;
 using System.Xml;
 
-using Privalix.TwinCAT.XAE.UtilityVsx.Interop;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
-using FenteFen.SafetyProject.Interop;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Ads;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Interoperability.Versioned;
 
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 

@@ -1,6 +1,5 @@
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 {
-    using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyProject;
     using System.Collections.Generic;
     using System.Linq;
 

@@ -4,14 +4,9 @@ using System.Collections.Generic;
 
 using Microsoft.VisualStudio.Modeling;
 
-using Privalix.TwinCAT.Utils;
 using Privalix.TwinCAT.XAE.Vsx;
-using Privalix.TwinCAT.XAE.Vsx.SafetyProject;
-using Privalix.TwinCAT.SafetyProject.TargetSystemHandling.ParameterCheck;
-using Privalix.TwinCAT.GUIUtils;
 
 using BA = FenteFen.SALDesigner.SafetyApplicationLanguage;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ErrorHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
 using Resources = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 

@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
 using System.Globalization;
-using FenteFen.SALDesigner.Common;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Events;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Shell.Interop;

@@ -1,5 +1,4 @@
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationCompilation;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Project;

@@ -20,9 +20,7 @@ using Microsoft.VisualStudio.Project;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using System.Xml.Serialization;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.UserAdministration;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.Group;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.FinalProjectVerification;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.ProgressWindow;
 using TCatSysManagerLib;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling

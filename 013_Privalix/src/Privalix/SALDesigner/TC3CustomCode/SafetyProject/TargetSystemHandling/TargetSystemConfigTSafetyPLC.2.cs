@@ -18,7 +18,6 @@ using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation.Templating;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Crc;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Views.Main.ViewModels;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Wizards;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.LUTHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.TypeSystem;

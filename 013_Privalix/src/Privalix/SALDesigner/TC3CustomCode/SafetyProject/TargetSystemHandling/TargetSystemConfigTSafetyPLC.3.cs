@@ -8,7 +8,6 @@ using System.Linq;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TaskHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.CompileItemHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.ViewModel;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling;
@@ -20,15 +19,9 @@ using System.Threading;
 using System.Windows.Controls;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils;
-using Privalix.TwinCAT.Ads;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.XmlHandling.XmlModelConverterWorkers;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.CompileItemHandling.XmlModel;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.XmlHandling.XmlModelConverterWorkers.AliasDeviceHandling;
-using Privalix.TwinCAT.Ads.TypeSystem;
 using Microsoft.VisualStudio.Shell.Interop;
 using Microsoft.VisualStudio.Shell;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.ErrorListHandling;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Triggers;
 using System.Collections;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling

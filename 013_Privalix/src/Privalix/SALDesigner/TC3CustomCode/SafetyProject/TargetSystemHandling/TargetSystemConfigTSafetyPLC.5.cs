@@ -4,14 +4,10 @@ using System.Windows.Forms;
 using System.Security.Cryptography;
 using System.Collections.Generic;
 using System.Linq;
-using Utils;
-using Privalix.TwinCAT.XAE.TVS;
 using EnvDTE;
 
-using Privalix.TwinCAT.XAE.Settings;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation;
-using Privalix.TwinCAT.XAE.Vsx.SafetyFile;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation.IoDataInterface;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation.Templating;

@@ -1,5 +1,4 @@
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguage.Dialogs;
 using Microsoft.VisualStudio.Project;
 using System;
 using System.Collections.Generic;
@@ -13,15 +12,10 @@ using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Wizards;
 using System.Windows.Threading;
 using System.Threading.Tasks;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyProjectDataExchanges;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf;
 using System.Security.Cryptography;
 using Microsoft.VisualStudio.PlatformUI;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguage.DslPackage.TC3CustomCode.SafetyProject.TargetSystemHandling.SafetyPlcUpdateProcess;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguage.DslPackage.TC3CustomCode.SafetyProject.TargetSystemHandling.SafetyPlcDownloadProcess;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation.SafetyTransformationProcess;
-using ManagedIec.CrossReference;
 using System.Linq.Expressions;
 using FenteFen.SALDesigner;
 

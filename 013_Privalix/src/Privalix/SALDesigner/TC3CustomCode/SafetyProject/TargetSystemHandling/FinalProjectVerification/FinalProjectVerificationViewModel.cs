@@ -1,7 +1,6 @@
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.UserAdministration;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.TypeSystem;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.UITypeConverter;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Wizards;
 using System.Collections.ObjectModel;
 using System.Linq;

@@ -2,8 +2,6 @@ using System.ComponentModel;
 using System.Security;
 using System.Windows;
 using System.Collections.ObjectModel;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Core.Communication;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Core.Communication.Controller;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Wizards;
 using Resources = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources;
 

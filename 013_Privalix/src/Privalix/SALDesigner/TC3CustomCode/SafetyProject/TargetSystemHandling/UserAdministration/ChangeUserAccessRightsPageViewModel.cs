@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Collections.ObjectModel;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Wizards;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Core.Communication;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.UserAdministration
 {

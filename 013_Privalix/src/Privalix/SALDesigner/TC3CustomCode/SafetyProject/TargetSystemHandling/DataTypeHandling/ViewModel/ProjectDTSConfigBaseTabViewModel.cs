@@ -1,4 +1,3 @@
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Interfaces;
 using System;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.DataTypeHandling.ViewModel

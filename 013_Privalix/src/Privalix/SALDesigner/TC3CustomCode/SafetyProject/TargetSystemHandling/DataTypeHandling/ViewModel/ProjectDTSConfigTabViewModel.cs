@@ -1,5 +1,3 @@
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.DataTypeHandling.View.Dialog;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Interfaces;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.TypeSystem;

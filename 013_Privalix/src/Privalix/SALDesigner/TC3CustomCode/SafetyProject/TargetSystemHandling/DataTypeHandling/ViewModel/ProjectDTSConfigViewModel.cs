@@ -1,5 +1,4 @@
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Interfaces;
 using System;
 using System.Collections.ObjectModel;
 using System.Windows.Input;

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.TextResources;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.TypeSystem;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Validation;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.LUTHandling;
 
 

@@ -1,6 +1,4 @@
 using System;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Data;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Validation;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.LUTSHandling.ViewModel
 {

@@ -1,6 +1,4 @@
-using Privalix.TwinCAT.SystemManager;
 using System.Linq;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.TC3CustomCode.Target;
 using TCatSysManagerLib;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.TC3CustomCode.SafetyProject.TargetSystemHandling.IndependentDeleteProcess
