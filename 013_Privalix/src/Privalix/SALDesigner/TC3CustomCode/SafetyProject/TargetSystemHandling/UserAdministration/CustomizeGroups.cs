@@ -1,0 +1,52 @@
+using System;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+
+namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.UserAdministration
+{
+    /// <summary>
+    /// One row of the group customization page: a TwinSAFE group, which of the four states are
+    /// offered for it, which one is chosen, and why an option cannot be chosen.
+    /// </summary>
+    public class CustomizeGroups : INotifyPropertyChanged
+    {
+        private bool mActivate, mPassivate, mDeactivateTemporarily, mDeactivatePermanently;
+        private bool mIsEnabledActivate, mIsEnabledPassivate, mIsEnabledDeactivateTemporarily, mIsEnabledDeactivatePermanently;
+        private string mToolTipTextActivate, mToolTipTextPassivate, mToolTipTextDeactivateTemporarily, mToolTipTextDeactivatePermanently;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public string TwinSAFEGroupName { get; set; }
+
+        public Guid TwinSAFEGroupId { get; set; }
+
+        /// <summary>
+        /// 1-based position of the group among all groups of the project.
+        /// </summary>
+        public int Index { get; set; }
+
+        public bool Activate { get { return mActivate; } set { Set(ref mActivate, value); } }
+        public bool Passivate { get { return mPassivate; } set { Set(ref mPassivate, value); } }
+        public bool DeactivateTemporarily { get { return mDeactivateTemporarily; } set { Set(ref mDeactivateTemporarily, value); } }
+        public bool DeactivatePermanently { get { return mDeactivatePermanently; } set { Set(ref mDeactivatePermanently, value); } }
+
+        public bool IsEnabledActivate { get { return mIsEnabledActivate; } set { Set(ref mIsEnabledActivate, value); } }
+        public bool IsEnabledPassivate { get { return mIsEnabledPassivate; } set { Set(ref mIsEnabledPassivate, value); } }
+        public bool IsEnabledDeactivateTemporarily { get { return mIsEnabledDeactivateTemporarily; } set { Set(ref mIsEnabledDeactivateTemporarily, value); } }
+        public bool IsEnabledDeactivatePermanently { get { return mIsEnabledDeactivatePermanently; } set { Set(ref mIsEnabledDeactivatePermanently, value); } }
+
+        public string ToolTipTextActivate { get { return mToolTipTextActivate; } set { Set(ref mToolTipTextActivate, value); } }
+        public string ToolTipTextPassivate { get { return mToolTipTextPassivate; } set { Set(ref mToolTipTextPassivate, value); } }
+        public string ToolTipTextDeactivateTemporarily { get { return mToolTipTextDeactivateTemporarily; } set { Set(ref mToolTipTextDeactivateTemporarily, value); } }
+        public string ToolTipTextDeactivatePermanently { get { return mToolTipTextDeactivatePermanently; } set { Set(ref mToolTipTextDeactivatePermanently, value); } }
+
+        private void Set<T>(ref T field, T value, [CallerMemberName] string name = null)
+        {
+            if (!Equals(field, value))
+            {
+                field = value;
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+            }
+        }
+    }
+}
