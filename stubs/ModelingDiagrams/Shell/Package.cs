@@ -13,6 +13,13 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 		private readonly List<Type> toolWindowTypes = new List<Type>();
 		private ModelElementLocator locator;
 
+		/// <summary>Offers the selection monitor of the package's editors as a service.</summary>
+		protected override void Initialize()
+		{
+			base.Initialize();
+			((System.ComponentModel.Design.IServiceContainer)this).AddService(typeof(IMonitorSelectionService), new MonitorSelectionService(this), true);
+		}
+
 		/// <summary>Registers a tool window type; it is made on its first request.</summary>
 		protected void AddToolWindow(Type toolWindowType)
 		{
@@ -91,9 +98,9 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 		/// <summary>The open view showing <paramref name="diagram"/>, if any.</summary>
 		public virtual DiagramDocView FindDocView(Guid logicalView, Diagram diagram)
 		{
-			foreach (DiagramView view in diagram.ClientViews)
+			foreach (DiagramClientView view in diagram.ClientViews)
 			{
-				VSDiagramView vsView = view as VSDiagramView;
+				VSDiagramView vsView = view.DiagramView as VSDiagramView;
 				if (vsView != null && vsView.DocView != null)
 				{
 					return vsView.DocView;

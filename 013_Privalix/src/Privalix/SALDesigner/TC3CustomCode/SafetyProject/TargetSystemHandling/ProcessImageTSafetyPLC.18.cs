@@ -8,7 +8,6 @@ using System.Text;
 using System.Windows.Forms;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Crc;
 using TwinCAT.XAE.Automation;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.General;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
@@ -295,7 +294,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
         /// <remarks>
         /// For this functionality, the information currently defined in the <see cref="ExtensionDataObject"/> is not needed. 
         /// </remarks>
-        protected class ConnectionLinksProcessImageUpdater : InitialProcessImageUpdater
+        protected partial class ConnectionLinksProcessImageUpdater : InitialProcessImageUpdater
         {
             #region Member Variables
 

@@ -5,11 +5,7 @@ using System.Linq;
 using System.Windows.Controls;
 using EnvDTE;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources;
-using FenteFen.SALDesigner.Resources;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
-using FenteFen.SALDesigner.TcAutomation;
-using FenteFen.SALDesigner.TcAutomation.HardwareConfiguration;
-using FenteFen.SALDesigner.Utils;
 using Microsoft.CSharp;
 using Microsoft.VisualStudio.Modeling;
 using EnvDTE80;
@@ -22,7 +18,6 @@ using Microsoft.VisualStudio.TextTemplating.VSHost;
 using Microsoft.Win32;
 using TwinCAT.Ads;
 using TwinCAT.Ads.TypeSystem;
-using UtilsVSVersionSpecific;
 using TCatSysManagerLib;
 using IServiceProvider = System.IServiceProvider;
 
@@ -32,7 +27,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
     {
         protected partial class VerifierEL6910 : TargetSystemConfigHSafetyPLC.VerifierHSafetyPLC
         {
-            protected TargetSystemConfigEL6910 mTscEL6910;
 
             #region Verification of special TwinSAFE FbTypes
 

@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
 using System.Globalization;
-using FenteFen.SALDesigner.Common;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Events;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Shell.Interop;
@@ -11,7 +9,7 @@ using DTE = EnvDTE.DTE;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 {
-    public abstract class TargetSystemConfigHSafetyPLC : TargetSystemConfig
+    public abstract partial class TargetSystemConfigHSafetyPLC : TargetSystemConfig
     {
         #region Classes
 
@@ -19,7 +17,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
         /// Verifier for safety PLC targets that adds checks for each kind of function block.
         /// VerifyFbMuting is virtual so derived target systems can change the muting rules.
         /// </summary>
-        public abstract class VerifierHSafetyPLC : TargetSystemConfig.VerifierSafetyPLC
+        public abstract partial class VerifierHSafetyPLC : TargetSystemConfig.VerifierSafetyPLC
         {
             #region Methods
 
