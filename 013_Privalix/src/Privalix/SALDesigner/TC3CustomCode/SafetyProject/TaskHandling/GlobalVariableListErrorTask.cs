@@ -14,7 +14,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TaskHandling
     /// <summary>
     /// Class: GlobalVariableListErrorTask
     /// </summary>
-    public class GlobalVariableListErrorTask : Utilities.VSVersionSpecific.ErrorListHandling.GeneralErrorTask
+    public class GlobalVariableListErrorTask : global::Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.ErrorListHandling.GeneralErrorTask
     {
         #region Properties private
 
