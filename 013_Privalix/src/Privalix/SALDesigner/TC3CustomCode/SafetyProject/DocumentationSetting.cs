@@ -4,7 +4,6 @@ using System.Linq;
 using Microsoft.VisualStudio.Project;
 
 using TCatSysManagerLib;
-using SafetyTransformationLib;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.FileModel;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation;
 

@@ -11,10 +11,7 @@ using Microsoft.VisualStudio.TextManager.Interop;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 
 using System.Windows.Forms;
-using SAL;
-using SALDesigner;
 
-using Hierarchy = Microsoft.VisualStudio.Project.Hierarchy;
 
 using TCatSysManagerLib;
 using TwinCAT.XAE.Automation;

@@ -11,7 +11,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
     using System.Windows.Forms;
 
     using TCatSysManagerLib;
-    using TcXaeVsx.Automation;
     using TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific;
     using TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils;
 
@@ -23,11 +22,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
     using Microsoft.VisualStudio.Project;
     using Microsoft.VisualStudio.Project.Automation;
     using Microsoft.VisualStudio.Shell.Interop;
-    using Microsoft.VisualStudio.TextTemplating.VSHost;
 
     using Dispatcher = System.Windows.Threading.Dispatcher;
     using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.TreeItemAdapters;
-    using TwinCAT.XAE.Vsx.TwinSafe.Utilities.MessageBox;
     using EnvDTE;
     using Exception = System.Exception;
     using Microsoft.VisualStudio.Modeling;
@@ -40,7 +37,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
     using System.Text.RegularExpressions;
     using System.Diagnostics.CodeAnalysis;
     using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.Wpf.Dialogs;
-    using TcHierarchyNode = FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Project.TcHierarchyNode;
     using Privalix.SALDesigner.Automation;
 
     using VsCommands = Microsoft.VisualStudio.VSConstants.VSStd97CmdID;

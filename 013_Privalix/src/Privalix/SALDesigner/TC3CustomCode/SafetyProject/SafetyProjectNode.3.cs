@@ -20,7 +20,6 @@ using System.Windows.Forms;
 using System.Xml;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport;
-using SafetyTransformationLib.SafetyProgram;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using MessageBox = System.Windows.Forms.MessageBox;

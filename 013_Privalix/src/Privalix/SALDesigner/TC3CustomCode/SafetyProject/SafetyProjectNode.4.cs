@@ -26,7 +26,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
     using System.IO;
     using System.Linq;
     using System.Runtime.InteropServices;
-    using Esi;
     using EnvDTE80;
     using EnvDTE;
     using TCatSysManagerLib;
