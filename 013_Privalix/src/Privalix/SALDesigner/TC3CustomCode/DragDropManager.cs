@@ -1,3 +1,4 @@
+using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using EnvDTE;
 using EnvDTE80;
@@ -7,10 +8,8 @@ using Microsoft.VisualStudio.ComponentModelHost;
 using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.Shell.Interop;
 using TwinCAT;
-using TwinCAT.Ads.Server;
-using TwinCAT.SystemManager;
+using TCatSysManagerLib;
 using TwinCAT.Ads;
-using TwinCAT.Ads.TypeSystem;
 using System.Windows;
 using System.Windows.Markup;
 

@@ -12,7 +12,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
     /// Handels all project configuration logic of the target platfrom 
     /// TwinCAT Safety on behalf of SafetyProjectNode instance
     /// </summary>
-    public class SafetyConfigProvider : TcConfigProvider
+    public class SafetyConfigProvider : ConfigProvider
     {
 
         #region constants
