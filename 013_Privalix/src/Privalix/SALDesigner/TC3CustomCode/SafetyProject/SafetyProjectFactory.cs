@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
+using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.Shell.Interop;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
@@ -8,31 +9,38 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
     /// <summary>
     /// Creates the safety project nested under a node of the host's system manager: the package
     /// holds one, the host calls it with its hierarchy, the item id of the nested node and the
-    /// project file.
+    /// project file. The project belongs to the package and is sited on it.
     /// </summary>
     [Guid(GuidList.GUID_PROJECT_FACTORY_STRING)]
     public class SafetyProjectFactory
     {
-        private readonly Microsoft.VisualStudio.OLE.Interop.IServiceProvider mSite;
+        private readonly Package mPackage;
 
-        public SafetyProjectFactory(Microsoft.VisualStudio.OLE.Interop.IServiceProvider site)
+        public SafetyProjectFactory(Package package)
         {
-            mSite = site;
+            mPackage = package;
         }
 
         /// <summary>
-        /// Creates the project node under the host's node, sites it and loads the project file; the
-        /// host then asks the project (IVsProjectUpgrade) whether it needs an upgrade.
+        /// Creates the project node under the host's node, sites it and initializes it from the
+        /// project file as a project factory does; the host then asks the project
+        /// (IVsProjectUpgrade) whether it needs an upgrade.
         /// </summary>
         public SafetyProjectNode CreateProject(IVsHierarchy sysmanHierarchy, int idNestedNode, string fileName)
         {
             var project = new SafetyProjectNode(sysmanHierarchy, idNestedNode);
-            project.SetSite(mSite);
+            project.Package = mPackage;
+            project.SetSite((Microsoft.VisualStudio.OLE.Interop.IServiceProvider)mPackage);
 
             Guid iidProject = typeof(IVsHierarchy).GUID;
+            IntPtr projectPointer;
             int canceled;
-            project.Load(fileName, Path.GetDirectoryName(fileName), Path.GetFileNameWithoutExtension(fileName), (uint)__VSCREATEPROJFLAGS.CPF_OPENFILE, ref iidProject, out canceled);
-            return canceled == 0 ? project : null;
+            int hr = project.InitializeForOuter(fileName, Path.GetDirectoryName(fileName), Path.GetFileNameWithoutExtension(fileName), (uint)__VSCREATEPROJFLAGS.CPF_OPENFILE, ref iidProject, out projectPointer, out canceled);
+            if (projectPointer != IntPtr.Zero)
+            {
+                Marshal.Release(projectPointer);
+            }
+            return hr == 0 && canceled == 0 ? project : null;
         }
     }
 }
