@@ -200,6 +200,11 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
         }
 
         /// <summary>
+        /// The factory through which the host creates the nested safety projects.
+        /// </summary>
+        public SafetyProjectFactory ProjectFactory { get; private set; }
+
+        /// <summary>
         /// Handler for all target system creation settings
         /// </summary>
         internal TargetSystemTemplateSettings TargetSystemTemplateSettings
@@ -269,6 +274,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
             this.mCmdRegistrar = new SafetyCmdsRegistrar(this);
             this.mTargetSystemTemplateSettings = new TargetSystemTemplateSettings(this);
             this.mUserFbLibraryInstallerHandler = new UserFbLibraryInstallerHandler(this);
+            this.ProjectFactory = new SafetyProjectFactory(this);
         }
 
         // Toolbox items can only be added once the toolbox is initialized. If it is not ready yet,
