@@ -633,6 +633,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
             }
         }
 
+        protected override ConfigProvider CreateConfigProvider()
+        {
+            return new SafetyConfigProvider(this);
+        }
+
         /// <summary>
         /// The target system page always comes first and project settings always last. The optional
         /// pages depend on the stored target system configuration and are skipped when none is
