@@ -93,8 +93,8 @@ namespace Microsoft.VisualStudio.Modeling
 			TransactionManager manager = this.Store.TransactionManager;
 			if (!this.IsActive) throw new InvalidOperationException("The transaction is not active.");
 			if (manager.CurrentTransaction != this) throw new InvalidOperationException("Only the innermost transaction can be committed.");
-			manager.RunPending(this.LocalRules);
 			if (this.Parent == null && this.Store.PendingMonikers.Count > 0) this.ResolveMonikers();
+			manager.RunPending(this.LocalRules);
 			if (this.Parent == null)
 			{
 				while (this.LocalRules.Count > 0 || this.TopLevelRules.Count > 0)
