@@ -23,11 +23,6 @@ namespace Microsoft.VisualStudio.Modeling
 			this.Partition = partition;
 		}
 
-		public ElementGroup(Store store, IEnumerable<ModelElement> elements) : this(store.DefaultPartition)
-		{
-			this.AddRange(elements, true);
-		}
-
 		public Partition Partition { get; private set; }
 		public Store Store { get { return this.Partition.Store; } }
 		public IList<ModelElement> RootElements { get { return this.roots.AsReadOnly(); } }

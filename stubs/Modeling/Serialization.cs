@@ -18,6 +18,8 @@ namespace Microsoft.VisualStudio.Modeling
 
 	public class SerializationMessage
 	{
+		public SerializationMessage() { }
+
 		public SerializationMessage(SerializationMessageKind kind, string message, string location, int line, int column)
 			: this(kind, message, location, line, column, null) { }
 
@@ -30,11 +32,11 @@ namespace Microsoft.VisualStudio.Modeling
 			this.Column = column;
 			this.Exception = exception;
 		}
-		public SerializationMessageKind Kind { get; private set; }
-		public string Message { get; private set; }
-		public string Location { get; private set; }
-		public int Line { get; private set; }
-		public int Column { get; private set; }
+		public SerializationMessageKind Kind { get; set; }
+		public string Message { get; set; }
+		public string Location { get; set; }
+		public int Line { get; set; }
+		public int Column { get; set; }
 		public Exception Exception { get; private set; }
 		public override string ToString()
 		{
@@ -75,7 +77,6 @@ namespace Microsoft.VisualStudio.Modeling
 
 		private readonly Dictionary<object, object> contextInfo = new Dictionary<object, object>();
 
-		public SerializationContext(DomainXmlSerializerDirectory directory) : this(directory, string.Empty, new SerializationResult()) { }
 		public SerializationContext(DomainXmlSerializerDirectory directory, string location, SerializationResult result)
 		{
 			this.Directory = directory;
