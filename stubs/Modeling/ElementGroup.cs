@@ -208,11 +208,6 @@ namespace Microsoft.VisualStudio.Modeling
 				map[p.ElementId] = link;
 				group.Add(link, this.rootProtoElements.Contains(p));
 			}
-			foreach (KeyValuePair<Guid, ModelElement> pair in map.ToList())
-			{
-				ModelElement original = store.ElementDirectory.FindElement(pair.Key);
-				if (original != null && original != pair.Value) pair.Value.OnCopy(original);
-			}
 			return group;
 		}
 
@@ -297,8 +292,7 @@ namespace Microsoft.VisualStudio.Modeling
 		public bool CanMerge(ModelElement targetElement, ElementGroupPrototype prototype)
 		{
 			if (targetElement == null || prototype == null) return false;
-			ModelElement target = targetElement.CallChooseMergeTarget(prototype) ?? targetElement;
-			return prototype.RootProtoElements.All(r => target.CallCanMerge(r, prototype));
+			return prototype.RootProtoElements.All(r => targetElement.CallCanMerge(r, prototype));
 		}
 
 		public virtual void Merge(ModelElement targetElement, IDataObject data)
@@ -315,13 +309,11 @@ namespace Microsoft.VisualStudio.Modeling
 		/// <summary>Creates the prototype's elements, relates its roots to the target and tells OnMerged.</summary>
 		public virtual void MergeElementGroupPrototype(ModelElement targetElement, ElementGroupPrototype elementGroupPrototype)
 		{
-			ModelElement target = targetElement.CallChooseMergeTarget(elementGroupPrototype) ?? targetElement;
+			ModelElement target = targetElement;
 			using (Transaction t = target.Store.TransactionManager.BeginTransaction("Merge"))
 			{
-				this.OnMerging(new MergeElementGroupEventArgs(null, elementGroupPrototype, target));
 				ElementGroup group = elementGroupPrototype.Instantiate(target.Partition, new Dictionary<Guid, ModelElement>());
 				foreach (ModelElement root in group.RootElements) target.CallMergeRelate(root, group);
-				target.CallMergeConfigure(group);
 				this.OnMerged(new MergeElementGroupEventArgs(group, elementGroupPrototype, target));
 				t.Commit();
 			}
@@ -333,13 +325,11 @@ namespace Microsoft.VisualStudio.Modeling
 			using (Transaction t = targetElement.Store.TransactionManager.BeginTransaction("Merge"))
 			{
 				foreach (ModelElement root in elementGroup.RootElements) targetElement.CallMergeRelate(root, elementGroup);
-				targetElement.CallMergeConfigure(elementGroup);
 				this.OnMerged(new MergeElementGroupEventArgs(elementGroup, null, targetElement));
 				t.Commit();
 			}
 		}
 
-		protected virtual void OnMerging(MergeElementGroupEventArgs e) { }
 		protected virtual void OnMerged(MergeElementGroupEventArgs e) { }
 	}
 }

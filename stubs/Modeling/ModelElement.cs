@@ -95,31 +95,12 @@ namespace Microsoft.VisualStudio.Modeling
 			this.CheckUnlocked(Locks.Delete);
 			List<ModelElement> closure = DeletePropagation.Closure(this, domainRolesToNotPropagate ?? new Guid[0]);
 			foreach (ModelElement e in closure) e.IsDeleting = true;
-			foreach (ModelElement e in closure)
-			{
-				e.OnDeleting();
-				store.TransactionManager.FireDeleting(e);
-			}
 			// links first, so role players stay intact until their links are gone
 			foreach (ModelElement e in closure.OfType<ElementLink>().Concat(closure.Where(c => !(c is ElementLink))))
 			{
 				store.TransactionManager.RemoveElement(e);
 			}
-			foreach (ModelElement e in closure)
-			{
-				e.OnDeleted();
-			}
 		}
-
-		protected virtual void OnDeleting() { }
-		protected virtual void OnDeleted() { }
-
-		/// <summary>Called on a copy after it was created from <paramref name="sourceElement"/>.</summary>
-		public virtual void OnCopy(ModelElement sourceElement) { }
-
-		/// <summary>Called on an element brought back by undo or redo.</summary>
-		protected virtual void OnResurrected() { }
-		internal void Resurrected() { this.OnResurrected(); }
 
 		public static TCollection GetRoleCollection<TCollection, TElement>(ModelElement element, Guid sourceRoleId)
 			where TCollection : ReadOnlyLinkedElementCollection<TElement>
@@ -136,10 +117,6 @@ namespace Microsoft.VisualStudio.Modeling
 			DomainClassInfo rootClass = this.Store.DomainDataDirectory.FindDomainClass(rootElement.DomainClassId);
 			return rootClass != null && EmbeddingRoleFor(this.GetDomainClass(), rootClass) != null;
 		}
-
-		/// <summary>The element into which a prototype is merged; this element by default.</summary>
-		protected virtual ModelElement ChooseMergeTarget(ElementGroupPrototype elementGroupPrototype) { return this; }
-		protected virtual ModelElement ChooseMergeTarget(ElementGroup elementGroup) { return this; }
 
 		/// <summary>Links a merged root element to this element through the embedding that fits it.</summary>
 		protected virtual void MergeRelate(ModelElement sourceElement, ElementGroup elementGroup)
@@ -162,13 +139,9 @@ namespace Microsoft.VisualStudio.Modeling
 			}
 		}
 
-		protected virtual void MergeConfigure(ElementGroup elementGroup) { }
-
 		internal bool CallCanMerge(ProtoElementBase root, ElementGroupPrototype p) { return this.CanMerge(root, p); }
-		internal ModelElement CallChooseMergeTarget(ElementGroupPrototype p) { return this.ChooseMergeTarget(p); }
 		internal void CallMergeRelate(ModelElement source, ElementGroup g) { this.MergeRelate(source, g); }
 		internal void CallMergeDisconnect(ModelElement source) { this.MergeDisconnect(source); }
-		internal void CallMergeConfigure(ElementGroup g) { this.MergeConfigure(g); }
 
 		internal static DomainRoleInfo EmbeddingRoleFor(DomainClassInfo parent, DomainClassInfo child)
 		{
@@ -216,10 +189,6 @@ namespace Microsoft.VisualStudio.Modeling
 		public ReadOnlyCollection<ModelElement> LinkedElements { get { return new ReadOnlyCollection<ModelElement>(this.Players.ToList()); } }
 
 		internal ModelElement PlayerOf(DomainRoleInfo role) { return this.Players[role.IsSource ? 0 : 1]; }
-
-		/// <summary>Called when a role player of this link changed.</summary>
-		protected virtual void OnRolePlayerChanged(Guid domainRoleId, ModelElement oldRolePlayer, ModelElement newRolePlayer) { }
-		internal void RolePlayerChanged(Guid roleId, ModelElement oldPlayer, ModelElement newPlayer) { this.OnRolePlayerChanged(roleId, oldPlayer, newPlayer); }
 	}
 
 	/// <summary>An element that extends another element with the data of an extension.</summary>

@@ -47,11 +47,6 @@ namespace Microsoft.VisualStudio.Modeling
 		public virtual void ElementDeleted(ElementDeletedEventArgs e) { }
 	}
 
-	public abstract class DeletingRule : Rule
-	{
-		public virtual void ElementDeleting(ElementDeletingEventArgs e) { }
-	}
-
 	public abstract class RolePlayerChangeRule : Rule
 	{
 		public virtual void RolePlayerChanged(RolePlayerChangedEventArgs e) { }
@@ -115,11 +110,6 @@ namespace Microsoft.VisualStudio.Modeling
 	public class ElementDeletedEventArgs : ElementEventArgs
 	{
 		public ElementDeletedEventArgs(ModelElement element) : base(element) { }
-	}
-
-	public class ElementDeletingEventArgs : ElementEventArgs
-	{
-		public ElementDeletingEventArgs(ModelElement element) : base(element) { }
 	}
 
 	public class ElementPropertyChangedEventArgs : ElementEventArgs

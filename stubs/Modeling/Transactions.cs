@@ -62,11 +62,9 @@ namespace Microsoft.VisualStudio.Modeling
 		public Guid Id { get; private set; }
 		public Store Store { get; private set; }
 		public string Name { get; private set; }
-		public string Description { get { return this.Name; } }
 		public Transaction Parent { get; private set; }
 		public bool IsSerializing { get; private set; }
 		public bool IsActive { get; private set; }
-		public int Depth { get { return this.Parent == null ? 1 : this.Parent.Depth + 1; } }
 		public TransactionContext Context
 		{
 			get
@@ -304,15 +302,6 @@ namespace Microsoft.VisualStudio.Modeling
 			}
 		}
 
-		internal void FireDeleting(ModelElement element)
-		{
-			ElementDeletingEventArgs args = new ElementDeletingEventArgs(element);
-			foreach (DeletingRule rule in this.Rules<DeletingRule>(element).ToList())
-			{
-				if (rule.IsEnabled) rule.ElementDeleting(args);
-			}
-		}
-
 		internal void RemoveElement(ModelElement element)
 		{
 			ElementLink link = element as ElementLink;
@@ -377,7 +366,6 @@ namespace Microsoft.VisualStudio.Modeling
 			if (player != null && !link.IsDeleted && !player.PlayedLinks.Contains(link)) player.PlayedLinks.Add(link);
 			this.Log(new RolePlayerRecord(link, role, old, player, oldPosition));
 			if (!notify || old == null || this.replaying > 0) return;
-			link.RolePlayerChanged(role.Id, old, player);
 			RolePlayerChangedEventArgs args = new RolePlayerChangedEventArgs(link, role, old, player);
 			foreach (RolePlayerChangeRule rule in this.Rules<RolePlayerChangeRule>(link).ToList())
 			{
@@ -440,7 +428,6 @@ namespace Microsoft.VisualStudio.Modeling
 						p.PlayedLinks.Insert(at, link);
 					}
 				}
-				this.element.Resurrected();
 			}
 			internal override void Redo()
 			{
