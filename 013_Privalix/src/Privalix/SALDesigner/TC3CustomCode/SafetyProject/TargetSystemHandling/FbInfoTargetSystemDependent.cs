@@ -6,6 +6,7 @@ using TCatSysManagerLib;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser.Base;
+using DataType = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataType;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 {
