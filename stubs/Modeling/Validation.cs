@@ -22,7 +22,7 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 
 	public enum ValidationState { Inherited = 0, Enabled = 1, Disabled = 2 }
 
-	public enum ViolationType { Error = 0, Warning = 1, Message = 2 }
+	public enum ViolationType { Error = 0, Warning = 1, Message = 2, Fatal = 3 }
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
 	public sealed class ValidationStateAttribute : Attribute
@@ -63,7 +63,6 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 	public class ValidationContext
 	{
 		private readonly List<ValidationMessage> messages = new List<ValidationMessage>();
-		private readonly Dictionary<object, object> cache = new Dictionary<object, object>();
 
 		public ValidationContext(ValidationCategories categories, IEnumerable<ModelElement> elements)
 		{
@@ -71,22 +70,14 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 			this.ValidationSubjects = (elements ?? Enumerable.Empty<ModelElement>()).ToList().AsReadOnly();
 		}
 
-		public ValidationContext(string customCategory, IEnumerable<ModelElement> elements)
-			: this(ValidationCategories.Custom, elements)
-		{
-			this.CustomCategory = customCategory;
-		}
-
 		public ValidationContext(string[] customCategories, IEnumerable<ModelElement> elements)
-			: this(customCategories != null && customCategories.Length > 0 ? customCategories[0] : null, elements)
+			: this(ValidationCategories.Custom, elements)
 		{
 		}
 
 		public ValidationCategories Categories { get; private set; }
-		public string CustomCategory { get; private set; }
 		public ReadOnlyCollection<ModelElement> ValidationSubjects { get; private set; }
 		public ReadOnlyCollection<ValidationMessage> CurrentViolations { get { return this.messages.AsReadOnly(); } }
-		public IDictionary<object, object> ContextCache { get { return this.cache; } }
 
 		public ValidationMessage LogError(string description, string code, params ModelElement[] elements)
 		{
@@ -120,6 +111,7 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 
 		public ReadOnlyCollection<ValidationMessage> ValidationMessages { get { return this.messages.AsReadOnly(); } }
 		public ReadOnlyCollection<ValidationMessage> ErrorMessages { get { return this.messages.Where(m => m.Type == ViolationType.Error).ToList().AsReadOnly(); } }
+		public ReadOnlyCollection<ValidationMessage> FatalMessages { get { return this.messages.Where(m => m.Type == ViolationType.Fatal).ToList().AsReadOnly(); } }
 
 		public void AddObserver(ValidationMessageObserver observer) { this.observers.Add(observer); }
 		public void RemoveObserver(ValidationMessageObserver observer) { this.observers.Remove(observer); }
@@ -147,22 +139,7 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 
 		public bool Validate(IEnumerable<ModelElement> elements, ValidationCategories categories)
 		{
-			return this.Run(this.CreateValidationContext(Expand(elements), categories));
-		}
-
-		public bool ValidateCustom(ModelElement element, string customCategory)
-		{
-			return this.ValidateCustom(new ModelElement[] { element }, customCategory);
-		}
-
-		public bool ValidateCustom(IEnumerable<ModelElement> elements, string customCategory)
-		{
-			return this.Run(this.CreateValidationContext(Expand(elements), new[] { customCategory }));
-		}
-
-		public bool ValidateCustom(Partition partition, string customCategory)
-		{
-			return this.ValidateCustom(partition.ElementDirectory.AllElements, customCategory);
+			return this.Run(this.CreateValidationContext(elements.Distinct().ToList(), categories));
 		}
 
 		/// <summary>The context a validation run logs into; shells hand out their own.</summary>
@@ -176,27 +153,6 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 			return new ValidationContext(customCategories, subjects);
 		}
 
-		/// <summary>The elements and everything they embed, each once.</summary>
-		private static List<ModelElement> Expand(IEnumerable<ModelElement> roots)
-		{
-			List<ModelElement> all = new List<ModelElement>();
-			HashSet<ModelElement> seen = new HashSet<ModelElement>();
-			Stack<ModelElement> todo = new Stack<ModelElement>(roots.Reverse());
-			while (todo.Count > 0)
-			{
-				ModelElement e = todo.Pop();
-				if (e == null || e.IsDeleted || !seen.Add(e)) continue;
-				all.Add(e);
-				List<ModelElement> children = new List<ModelElement>();
-				foreach (ElementLink link in DomainRoleInfo.GetAllElementLinks(e))
-				{
-					if (link.GetDomainRelationship().IsEmbedding && link.LinkedElements[0] == e) children.Add(link.LinkedElements[1]);
-				}
-				for (int i = children.Count - 1; i >= 0; i--) todo.Push(children[i]);
-			}
-			return all;
-		}
-
 		protected virtual bool Run(ValidationContext context)
 		{
 			foreach (ModelElement e in context.ValidationSubjects)
@@ -204,8 +160,7 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 				if (!IsEnabled(e.GetType())) continue;
 				foreach (MethodInfo m in MethodsOf(e.GetType()))
 				{
-					bool applies = Attribute.GetCustomAttributes(m, typeof(ValidationMethodAttribute), true).Cast<ValidationMethodAttribute>().Any(a =>
-						context.CustomCategory != null ? a.CustomCategory == context.CustomCategory : (a.Categories & context.Categories) != 0);
+					bool applies = Attribute.GetCustomAttributes(m, typeof(ValidationMethodAttribute), true).Cast<ValidationMethodAttribute>().Any(a => (a.Categories & context.Categories) != 0);
 					if (!applies) continue;
 					try
 					{
@@ -223,7 +178,7 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 			{
 				foreach (ValidationMessage msg in found) o.OnValidationMessageAdded(msg);
 			}
-			return !found.Any(x => x.Type == ViolationType.Error);
+			return !found.Any(x => x.Type == ViolationType.Error || x.Type == ViolationType.Fatal);
 		}
 
 		private static bool IsEnabled(Type type)
