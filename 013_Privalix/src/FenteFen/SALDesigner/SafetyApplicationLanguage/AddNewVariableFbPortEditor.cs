@@ -10,7 +10,6 @@ using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL;
 using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.TextManager.Interop;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Commands;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Commands.Variables;
 using System.Windows.Forms;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage

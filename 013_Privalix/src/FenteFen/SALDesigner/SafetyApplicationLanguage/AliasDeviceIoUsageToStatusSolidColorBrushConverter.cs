@@ -9,7 +9,6 @@ using Microsoft.VisualStudio.Project;
 using Microsoft.VisualStudio.Modeling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Microsoft.VisualStudio.Shell.Interop;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.FileHandling;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 {

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Commands.Variables;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.DialogPages;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Micro;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.Wpf.Dialogs;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables;

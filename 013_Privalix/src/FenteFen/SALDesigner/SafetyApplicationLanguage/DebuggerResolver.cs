@@ -1,9 +1,6 @@
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 {
     using System.Linq;
-    using Privalix.SALDesigner.OnlineConnection;
-    using Privalix.SALDesigner.SafetyApplicationLanguage;
-    using Privalix.SALDesigner.TC3CustomCode.FunctionBlock;
     using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
     using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
     using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.DialogPages;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Micro;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Commands.Variables;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL;
 using Microsoft.VisualStudio.Modeling;

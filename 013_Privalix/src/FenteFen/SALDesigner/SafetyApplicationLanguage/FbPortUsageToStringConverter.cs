@@ -1,4 +1,3 @@
-using Privalix.TwinCAT.XAE.UI;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Microsoft.VisualStudio.Modeling;

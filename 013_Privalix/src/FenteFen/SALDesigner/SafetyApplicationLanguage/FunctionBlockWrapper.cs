@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using FenteFen.SALDesigner.Esi;
-using FenteFen.SALDesigner.Globals;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 {

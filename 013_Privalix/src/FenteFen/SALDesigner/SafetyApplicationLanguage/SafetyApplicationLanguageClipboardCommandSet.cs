@@ -20,8 +20,6 @@ using Microsoft.VisualStudio.TextManager.Interop;
 
 using EnvDTE;
 using EnvDTE80;
-using Privalix.TwinCAT.SafetyProject;
-using Privalix.TwinCAT.Sal;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 

@@ -23,7 +23,6 @@ using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.TreeItemAdapters
 using Privalix.SALDesigner.Automation;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ErrorHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.UserFbHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
 

@@ -11,7 +11,6 @@ using System.Windows.Forms;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.DialogPages;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.WinForms;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific;
 using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Modeling;
@@ -25,7 +24,6 @@ using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
 using System.Xml.XPath;
 using System.Xml.Schema;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.GlobalVariableListHandling;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 {

@@ -1,6 +1,3 @@
-using Privalix.SALDesigner.TC3PackageLib.Infrastructure;
-using Privalix.SALDesigner.TC3PackageLib.Infrastructure.TypeLib.TypeLib7;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Connector;
 using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.Shell.Flavor;
 using System;

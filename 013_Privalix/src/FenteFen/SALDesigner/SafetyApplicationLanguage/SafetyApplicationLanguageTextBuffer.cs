@@ -7,7 +7,6 @@ using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.TextManager.Interop;
 using Microsoft.VisualStudio.Modeling.Diagrams;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.Infrastructure;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 {

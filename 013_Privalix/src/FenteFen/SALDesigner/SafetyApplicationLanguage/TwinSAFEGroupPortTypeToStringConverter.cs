@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using System.Windows.Data;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.TargetSystemConfigTSafetyPLC;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage

@@ -2,7 +2,6 @@
 
 using System.Collections.ObjectModel;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
-using Privalix.TwinCAT.XAE.Gui.Services;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport 
 {

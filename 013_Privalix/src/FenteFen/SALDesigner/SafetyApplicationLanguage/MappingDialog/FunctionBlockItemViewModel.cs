@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Media;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Multiple;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Properties;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Images;

@@ -1,5 +1,4 @@
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling.GroupConfig;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.TargetSystemConfigTSafetyPLC;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.MappingDialog
 {

@@ -3,10 +3,8 @@ using System.Text;
 using System.Windows.Media;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling.GroupConfig;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.TargetSystemConfigTSafetyPLC;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Images;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.VariableList;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.MappingDialog
 {

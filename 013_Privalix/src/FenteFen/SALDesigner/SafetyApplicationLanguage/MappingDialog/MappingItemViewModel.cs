@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Media;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.VariableList;
 using Microsoft.VisualStudio.Modeling;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.MappingDialog

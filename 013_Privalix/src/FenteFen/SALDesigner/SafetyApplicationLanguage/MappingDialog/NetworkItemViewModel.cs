@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Media;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Multiple;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Images;
 

@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Multiple;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.VariableList;
 using Microsoft.VisualStudio.Project;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.MappingDialog

@@ -6,10 +6,8 @@ using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.Disp
 using System.Windows;
 using Microsoft.Internal.VisualStudio.PlatformUI;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.FinalProjectVerification;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.Ef._8910;
 using System.Collections.ObjectModel;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.UserAdministration;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.TargetVersioning;
 using TcDependingSafetyProject = Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using TargetSystemHandling = Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
 

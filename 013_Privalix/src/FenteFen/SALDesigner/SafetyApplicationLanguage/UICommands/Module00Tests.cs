@@ -13,12 +13,9 @@ using System.Windows.Forms;
 using TCatSysManagerLib;
 using TwinCAT.Ads;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.TargetVersioning;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.FinalProjectVerification;
-using SafetyTransformationLib;
 using Microsoft.Build.Utilities;
 using Microsoft.Build.Framework;
-using UtilsVsVersionSpecific;
 using Microsoft.Internal.VisualStudio.PlatformUI;
 using EnvDTE80;
 

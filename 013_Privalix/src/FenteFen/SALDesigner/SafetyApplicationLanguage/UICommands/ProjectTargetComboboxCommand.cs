@@ -1,8 +1,6 @@
 #region using
 
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AdssymUtil.AdsSymbolsHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.FileTransfer;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
 using Microsoft.VisualStudio.Shell;

@@ -9,9 +9,7 @@ using Microsoft.VisualStudio.Project;
 using Microsoft.VisualStudio.Modeling.Diagrams;
 using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio;
-using Privalix.SALDesigner.CustomCode.SafetyProject;
 using System.IO;
-using Privalix.SALDesigner.CustomCode.Resources;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.CustomCode.CustomToolboxHandling

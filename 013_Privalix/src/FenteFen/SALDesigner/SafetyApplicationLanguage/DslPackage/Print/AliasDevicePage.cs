@@ -6,7 +6,6 @@ using System.Windows;
 using System.Xml;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling;
-using Privalix.SALDesigner.VSVersionSpecific.Interfaces;
 using Microsoft.VisualStudio.Project;
 using PdfSharp;
 using PdfSharp.Drawing;

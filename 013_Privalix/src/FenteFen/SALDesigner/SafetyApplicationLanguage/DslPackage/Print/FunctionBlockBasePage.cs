@@ -7,7 +7,6 @@ using PdfSharp.Pdf;
 using PdfSharp.Pdf.IO;
 using PdfSharp.Drawing;
 using PdfSharp.Drawing.Layout;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Properties;
 
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print

@@ -6,7 +6,6 @@ using System.Text;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
 {
-    using Privalix.TwinCAT.SafetyTransformationLib.Data;
     using Microsoft.VisualStudio.Modeling;
     using PdfSharp.Drawing;
 

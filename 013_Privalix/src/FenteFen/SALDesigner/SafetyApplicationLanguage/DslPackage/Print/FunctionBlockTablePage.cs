@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.FunctionBlocks;
 using PdfSharp.Drawing;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print

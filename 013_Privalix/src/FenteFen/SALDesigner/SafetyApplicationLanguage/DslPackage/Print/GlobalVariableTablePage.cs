@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL;
 using PdfSharp.Drawing;
-using Privalix.TwinCAT.PLCOpen;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
 {

@@ -1,6 +1,5 @@
 using System.Text;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.FunctionBlocks;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 
 

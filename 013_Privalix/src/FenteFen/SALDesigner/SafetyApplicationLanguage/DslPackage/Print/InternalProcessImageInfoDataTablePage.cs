@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.FunctionBlocks;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.ViewModel;
 using Microsoft.VisualStudio.Project;

@@ -1,9 +1,7 @@
 using PdfSharp;
 using System.Collections.Generic;
 using System.Text;
-using Privalix.TwinCAT.PLCOpen;
 using PdfSharp.Drawing;
-using Privalix.TwinCAT.PLCOpen.Model;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print

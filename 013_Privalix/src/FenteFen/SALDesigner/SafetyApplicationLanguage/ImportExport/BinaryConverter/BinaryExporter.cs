@@ -1,4 +1,3 @@
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafetyParameter;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using System;

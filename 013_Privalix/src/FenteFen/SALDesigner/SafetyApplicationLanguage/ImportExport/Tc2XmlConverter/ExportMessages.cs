@@ -1,8 +1,6 @@
 using System;
 using System.Text;
-using Privalix.SALDesigner.TC3CustomCode.AliasAndFbInterface;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ModelInstance;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConverter
 {

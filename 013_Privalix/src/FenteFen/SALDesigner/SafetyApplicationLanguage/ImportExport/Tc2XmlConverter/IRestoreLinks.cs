@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using Privalix.TwinCAT.XAE.Gui.Services;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
-using SafetyTransformation.Tc2XmlConverter.Variables;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConverter
 {

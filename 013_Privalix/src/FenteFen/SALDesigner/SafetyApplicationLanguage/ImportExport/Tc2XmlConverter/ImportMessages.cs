@@ -1,6 +1,5 @@
 using System;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ModelInstance;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConverter
 {

@@ -1,5 +1,4 @@
   using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.DomainClasses;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,5 @@
-  using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Base;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.XmlData.SafeProject;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -2,11 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO.Compression;
 using System.Linq;
-using FenteFen.Ads;
-using FenteFen.SALDesigner.Repository.FwInterOp.BsonParser;
-using FenteFen.SALDesigner.Repository.FwInterOp.BsonParser.Nodes;
-using FenteFen.SALDesigner.Repository.FwInterOp.TspWrapper;
-using FenteFen.SALDesigner.Repository.TcInterOp;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConverter
 {

@@ -1,17 +1,10 @@
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConverter
 {
     using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
-    using Privalix.TwinCAT.Ads.TcpRouter;
     using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
-    using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyApplicationLanguage;
-    using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyApplicationLanguage.ModelElements;
-    using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyApplicationLanguage.ModelElements.Downloads;
-    using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyApplicationLanguage.ModelElements.ServicesConfiguration;
-    using FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConverter.GroupManagement;
     using EnvDTE;
     using EnvDTE80;
     using Microsoft.VisualStudio.Modeling;
-    using Oblalia.SafetyPlatform.Toolkit.Utils.Converter.ProjectConfigurationImport;
     using System;
     using System.Collections.Generic;
     using System.Linq;

@@ -5,10 +5,7 @@ using System.IO.Packaging;
 using System.Linq;
 using System.Xml;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.CustomCode.ImportExport;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.SystemManager;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.CustomCode.VariableList;
-using FenteFen.TcXae.UnwrappedInterfaces.SystemManager;
 using Microsoft.Build.Construction;
 using Microsoft.Build.Evaluation;
 using Microsoft.VisualStudio.Modeling;
@@ -16,7 +13,6 @@ using System.Windows;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific;
-using Privalix.TcXaeMgmt;
 using TCatSysManagerLib;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConverter

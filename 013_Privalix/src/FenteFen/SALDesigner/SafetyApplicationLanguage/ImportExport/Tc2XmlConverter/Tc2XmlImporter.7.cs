@@ -2,32 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.Descriptors;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.GlobalVariableHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.GroupHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ParameterHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.PouHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.PouHandling.BaseLibraryLoader;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.PouHandling.InterfaceItemHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.SdsNumber;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.Serialization;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.Sync;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystem;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystem.Diagnosis;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Mvp.Interface.ErrorHandler;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
 using TCatSysManagerLib;
 using Microsoft.VisualStudio.Modeling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.Descriptors.LayoutConstants;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.LinkHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.MappingHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.MasterPortHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafetyParameter;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ConstantHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ConstantHandling.TypeDefinitions;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ProjectPropertyHandling;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConverter
 {

@@ -1,7 +1,4 @@
-using FenteFen.SALDesigner.API;
-using FenteFen.SALDesigner.SALNetwork;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport;
-using FenteFen.SALDesigner.UtilsVSVersionSpecific;
 using System;
 using System.ComponentModel.Design;
 using System.Linq;

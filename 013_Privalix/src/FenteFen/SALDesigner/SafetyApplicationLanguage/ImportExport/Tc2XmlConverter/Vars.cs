@@ -1,5 +1,4 @@
   using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.DomainClasses;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils;
 using System;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConverter.Ports;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConverter
 {

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConverter.Descriptions;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConverter.GUIDs;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConverter
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Xml;
 
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.ComExceptions;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConverter
 {    

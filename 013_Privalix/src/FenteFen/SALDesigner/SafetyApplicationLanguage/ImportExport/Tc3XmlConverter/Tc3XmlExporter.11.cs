@@ -2,13 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TwinCAT.Ads;
-using Privalix.SALDesigner.ModelElementHelpers;
-using Privalix.SALDesigner.SafetyApplicationLanguage;
 using Privalix.SALDesigner.TC3CustomCode;
-using Privalix.SALDesigner.TC3CustomCode.NotUsedPinVerificatorHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
-using FenteFen.SALDesigner.SafetyProject.OptionHandling;
 using AliasDeviceHandling = Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using UserFbLibraryHandling = Privalix.SALDesigner.TC3CustomCode.SafetyProject.UserFbLibraryHandling;
 

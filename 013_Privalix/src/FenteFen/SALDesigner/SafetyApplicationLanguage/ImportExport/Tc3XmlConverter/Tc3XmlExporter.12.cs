@@ -3,12 +3,10 @@ using System.Linq;
 using System.Xml;
 using System;
 
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.FileHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe;
 
-using Privalix.SALDesigner.Safety.ApplicationConfiguration;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
 

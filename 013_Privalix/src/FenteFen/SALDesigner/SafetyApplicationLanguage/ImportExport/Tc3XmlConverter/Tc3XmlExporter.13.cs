@@ -2,15 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Privalix.TwinCAT.Common;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
-using Privalix.TwinCAT.XAE.UI.Interface.Shell;
 using System.Windows.Forms;
 using EnvDTE80;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.Importer;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Application;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling;
 using System.Security.Policy;
 

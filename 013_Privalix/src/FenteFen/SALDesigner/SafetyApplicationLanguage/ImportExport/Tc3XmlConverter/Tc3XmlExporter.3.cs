@@ -1,4 +1,3 @@
-using FenteFen.SALDesigner.SafetyApplicationLanguage.ISESutil;
 using EnvDTE;
 using Microsoft.VisualStudio.Modeling;
 using System;

@@ -1,4 +1,3 @@
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Common;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using System;
 using System.Linq;

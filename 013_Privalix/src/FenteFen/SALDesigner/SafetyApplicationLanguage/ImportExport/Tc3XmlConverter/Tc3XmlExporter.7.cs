@@ -4,8 +4,6 @@ using System.Linq;
 using System.Xml.Serialization;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
-using FenteFen.SALDesigner.UiCreationKit.SafetyApplicationLanguage.Application;
-using FenteFen.SALDesigner.UiCreationKit.SafetyApplicationLanguage.SafetyLogic.TextGrid;
 using Microsoft.VisualStudio.Modeling;
 using TCatSysManagerLib;
 

@@ -7,7 +7,6 @@ using Microsoft.VisualStudio.Shell.Interop;
 using System.Windows.Forms;
 
 using Microsoft.VisualStudio.Modeling;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.Schematic;
 using Sal = FenteFen.SALDesigner.SafetyApplicationLanguage;
 using SafetyFile = Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafetyFileNode;
 using C2SpConstants = FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.CodesysToSpConverter.Constants;

@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UtilsNameSpace;
 using Microsoft.Build.Evaluation;
-using FenteFen.SafetyAppLang.ImportExport.Tc3XmlConverter;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL;
-using Privalix.Serialization.MiscTypes;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConverter
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
-using FenteFen.SALDesigner.SAFfileTypes;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using Microsoft.VisualStudio.Modeling;

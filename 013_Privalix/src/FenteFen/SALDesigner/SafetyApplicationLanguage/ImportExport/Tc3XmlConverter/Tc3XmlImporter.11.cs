@@ -1,7 +1,4 @@
 using Microsoft.VisualStudio.Modeling;
-using FenteFen.SALDesigner.Shared.AutomationTypes;
-using FenteFen.SALDesigner.Shared.Services;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.Codegen.ParserResultBase;
 using System;
 using System.Collections.Generic;
 using System.Linq;

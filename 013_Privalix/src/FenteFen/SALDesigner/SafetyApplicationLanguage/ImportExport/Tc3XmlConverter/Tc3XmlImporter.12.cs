@@ -3,7 +3,6 @@ using Microsoft.VisualStudio.Modeling;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UtilsVSVersionSpecific;
 using Sal = FenteFen.SALDesigner.SafetyApplicationLanguage;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConverter

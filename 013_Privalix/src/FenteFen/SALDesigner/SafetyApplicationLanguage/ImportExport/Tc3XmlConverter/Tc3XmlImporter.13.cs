@@ -1,11 +1,7 @@
 using System;
 using System.Linq;
 using System.Linq.Expressions;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Export.ApplicationConfiguration;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Export.CodeGeneration;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Export;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Export.Configuration;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConverter
 {

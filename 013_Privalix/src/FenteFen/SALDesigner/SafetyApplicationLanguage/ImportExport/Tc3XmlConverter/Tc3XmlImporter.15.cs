@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConverter.Tc3XmlConverter;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Commands;
@@ -15,7 +14,6 @@ using EnvDTE;
 using EnvDTE80;
 using System.Text.RegularExpressions;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping;
-using VariableList;
 using Microsoft.VisualStudio.Shell.Interop;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConverter

@@ -9,7 +9,6 @@ using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.DataModel;
 using Microsoft.Build.Construction;
 using Microsoft.Build.Evaluation;
 using Microsoft.VisualStudio.Modeling;

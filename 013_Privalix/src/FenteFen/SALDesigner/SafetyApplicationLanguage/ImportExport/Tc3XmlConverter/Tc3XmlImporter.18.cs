@@ -8,8 +8,6 @@ using System.IO;
 using Microsoft.Build.Evaluation;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ExportImport;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafetyProjectLocation;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe;
 

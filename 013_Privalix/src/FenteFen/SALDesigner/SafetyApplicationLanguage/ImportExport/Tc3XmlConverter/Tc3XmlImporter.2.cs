@@ -5,11 +5,8 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
     using System.Collections.Generic;
     using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
     using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
-    using CodeGeneration;
     using Resources;
-    using SysManHandling;
     using TCatSysManagerLib;
-    using TwinCAT.TypeSystem;
 
     internal partial class Tc3XmlImporter : ISafetyProjectImporter
     {

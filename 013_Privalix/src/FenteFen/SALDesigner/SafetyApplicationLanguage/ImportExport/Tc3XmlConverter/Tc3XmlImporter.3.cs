@@ -1,18 +1,11 @@
 using System.Xml.Serialization;
 using System.IO;
-using FenteFen.SALDesigner.SafetyProjectGenerator;
-using FenteFen.SALDesigner.GlobalVariableData;
 using System;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.Param;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.Esi;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.Dialog;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafetyFramework;
 using System.Collections.Generic;
 using Microsoft.VisualStudio.Shell.Interop;
-using UtilsVSVersionSpecific;
-using FenteFen.SALDesigner.Utils;
 using System.Linq;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConverter

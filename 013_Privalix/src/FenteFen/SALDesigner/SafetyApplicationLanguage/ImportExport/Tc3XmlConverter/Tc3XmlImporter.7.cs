@@ -7,8 +7,6 @@ using Microsoft.VisualStudio.Modeling;
 using FenteFen.SALDesigner;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConverter.Models;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConverter.Models.CE15;
 using CE15 = FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConverter.Models.CE15;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConverter

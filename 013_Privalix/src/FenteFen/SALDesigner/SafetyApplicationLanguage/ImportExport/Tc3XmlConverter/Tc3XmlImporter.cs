@@ -8,8 +8,6 @@ using Microsoft.VisualStudio.Project;
 using System.Windows;
 using System.Xml.Serialization;
 using TwinCAT.Ads;
-using FenteFen.SALDesigner.Utilities;
-using FenteFen.SALDesigner.Utilities.ExceptionHandling;
 using TCatSysManagerLib;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using System.Xml.Schema;

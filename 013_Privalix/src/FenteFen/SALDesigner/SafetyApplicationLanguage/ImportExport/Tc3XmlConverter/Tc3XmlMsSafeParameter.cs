@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.ComExceptions;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConverter
 {

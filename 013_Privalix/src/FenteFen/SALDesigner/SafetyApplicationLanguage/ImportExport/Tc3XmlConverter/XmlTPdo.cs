@@ -1,7 +1,6 @@
 using System;
 using System.Xml;
 
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.ComExceptions;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConverter
 {

@@ -8,12 +8,10 @@ using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL;
 using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.TextManager.Interop;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.Resources;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.Wpf.Dialogs;
 using System.Windows.Forms;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.Resources;
 using System.Linq;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Commands

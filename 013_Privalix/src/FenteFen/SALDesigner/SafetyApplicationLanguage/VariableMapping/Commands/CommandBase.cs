@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Input;
 using System.Globalization;
-using Privalix.SALDesigner.CustomCode.SafetyProject;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Commands

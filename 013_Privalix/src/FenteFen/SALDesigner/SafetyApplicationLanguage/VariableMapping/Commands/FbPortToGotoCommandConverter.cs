@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Data;
 using System.Windows;
-using Privalix.SALDesigner.CustomCode.SafetyProject;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Commands

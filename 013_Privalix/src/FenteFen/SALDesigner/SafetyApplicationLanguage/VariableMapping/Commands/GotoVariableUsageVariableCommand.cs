@@ -4,14 +4,12 @@ using Microsoft.VisualStudio.Shell.Interop;
 using System;
 using System.Linq;
 using System.Windows.Input;
-using Privalix.SALDesigner.CustomCode.SafetyProject;
 using Microsoft.VisualStudio.Project;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL;
 using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Shell;
 using System.Runtime.InteropServices;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
-using Privalix.SALDesigner.Resources;
 using Microsoft.VisualStudio.Modeling.Diagrams;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Commands

@@ -1,5 +1,4 @@
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.Design;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.MappingDialog;
 using EnvDTE80;
@@ -14,9 +13,7 @@ using System;
 using System.Windows.Input;
 using System.Windows.Forms;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.VariableOptions;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Exceptions;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.Wpf.Dialogs;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Commands

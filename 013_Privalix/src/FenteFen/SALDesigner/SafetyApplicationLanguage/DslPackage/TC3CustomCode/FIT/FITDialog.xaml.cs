@@ -1,5 +1,4 @@
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Forms.WPF;
 using System.Windows;
 using System.Windows.Input;
 
