@@ -18,6 +18,8 @@ namespace Microsoft.VisualStudio.Modeling
 
 	public class SerializationMessage
 	{
+		public SerializationMessage() { }
+
 		public SerializationMessage(SerializationMessageKind kind, string message, string location, int line, int column)
 			: this(kind, message, location, line, column, null) { }
 
@@ -30,8 +32,8 @@ namespace Microsoft.VisualStudio.Modeling
 			this.Column = column;
 			this.Exception = exception;
 		}
-		public SerializationMessageKind Kind { get; private set; }
-		public string Message { get; private set; }
+		public SerializationMessageKind Kind { get; set; }
+		public string Message { get; set; }
 		public string Location { get; private set; }
 		public int Line { get; private set; }
 		public int Column { get; private set; }

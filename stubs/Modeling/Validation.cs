@@ -264,4 +264,30 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 		protected internal virtual void OnValidationMessageAdded(ValidationMessage addedMessage) { }
 		protected internal virtual void OnValidationMessagesCleared() { }
 	}
+
+	/// <summary>While it lives, hands the controller's validation messages to a serialization result (errors as errors, the rest as warnings).</summary>
+	public sealed class SerializationValidationObserver : ValidationMessageObserver, IDisposable
+	{
+		private readonly SerializationResult result;
+		private ValidationController controller;
+
+		public SerializationValidationObserver(SerializationResult serializationResult, ValidationController controller)
+		{
+			this.result = serializationResult;
+			this.controller = controller;
+			controller.AddObserver(this);
+		}
+
+		protected internal override void OnValidationMessageAdded(ValidationMessage addedMessage)
+		{
+			this.result.AddMessage(new SerializationMessage(addedMessage.Type == ViolationType.Error ? SerializationMessageKind.Error : SerializationMessageKind.Warning,
+				addedMessage.Description, addedMessage.File, addedMessage.Line, addedMessage.Column));
+		}
+
+		public void Dispose()
+		{
+			if (this.controller != null) this.controller.RemoveObserver(this);
+			this.controller = null;
+		}
+	}
 }
