@@ -128,6 +128,13 @@ namespace Microsoft.VisualStudio.Modeling
 			return (TCollection)Activator.CreateInstance(typeof(TCollection), new object[] { element, sourceRoleId });
 		}
 
+		protected TCollection GetRoleCollection<TCollection, TElement>(Guid sourceRoleId)
+			where TCollection : ReadOnlyLinkedElementCollection<TElement>
+			where TElement : ModelElement
+		{
+			return GetRoleCollection<TCollection, TElement>(this, sourceRoleId);
+		}
+
 		#region Merge
 		/// <summary>Whether the prototype's root element can be merged into this element.</summary>
 		protected virtual bool CanMerge(ProtoElementBase rootElement, ElementGroupPrototype elementGroupPrototype)
@@ -190,7 +197,7 @@ namespace Microsoft.VisualStudio.Modeling
 
 		internal readonly ModelElement[] Players = new ModelElement[2];
 
-		protected ElementLink(Partition partition, RoleAssignment[] roleAssignments, PropertyAssignment[] propertyAssignments)
+		protected ElementLink(Partition partition, RoleAssignment[] roleAssignments, params PropertyAssignment[] propertyAssignments)
 			: base(partition, propertyAssignments)
 		{
 			if (roleAssignments != null)
@@ -205,7 +212,7 @@ namespace Microsoft.VisualStudio.Modeling
 			this.Store.TransactionManager.FireAdded(this);
 		}
 
-		protected ElementLink(Store store, RoleAssignment[] roleAssignments, PropertyAssignment[] propertyAssignments)
+		protected ElementLink(Store store, RoleAssignment[] roleAssignments, params PropertyAssignment[] propertyAssignments)
 			: this(store != null ? store.DefaultPartition : null, roleAssignments, propertyAssignments)
 		{
 		}

@@ -326,5 +326,8 @@ namespace Microsoft.VisualStudio.Modeling
 		}
 		public Guid DomainRoleId { get; private set; }
 		public ModelElement RolePlayer { get; private set; }
+
+		/// <summary>A role left empty at creation, to be played once its moniker is resolved.</summary>
+		public static RoleAssignment CreatePlaceholderRoleAssignment(Guid domainRoleId) { return new RoleAssignment(domainRoleId, null); }
 	}
 }
