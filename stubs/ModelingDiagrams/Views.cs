@@ -351,8 +351,8 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		{
 		}
 
-		public event EventHandler MouseActionActivated;
-		public event EventHandler MouseActionDeactivated;
+		public event EventHandler<DiagramEventArgs> MouseActionActivated;
+		public event EventHandler<DiagramEventArgs> MouseActionDeactivated;
 
 		public virtual Cursor GetCursor(Cursor currentCursor, DiagramClientView diagramClientView, PointD mousePosition)
 		{
@@ -364,7 +364,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 			this.IsActive = false;
 			if (this.MouseActionDeactivated != null)
 			{
-				this.MouseActionDeactivated(this, EventArgs.Empty);
+				this.MouseActionDeactivated(this, new DiagramEventArgs(view));
 			}
 		}
 
@@ -373,7 +373,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 			this.IsActive = true;
 			if (this.MouseActionActivated != null)
 			{
-				this.MouseActionActivated(this, EventArgs.Empty);
+				this.MouseActionActivated(this, new DiagramEventArgs(null));
 			}
 		}
 	}
