@@ -5,11 +5,8 @@ using System.Windows.Forms;
 using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Diagrams;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.CustomCode.AutoComplete;
-using Utils.Extenders.TextBoxAutoComplete;
-using Microsoft.VisualStudio.TextTemplating;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.Common;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 {

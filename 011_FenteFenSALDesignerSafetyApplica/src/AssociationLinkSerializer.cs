@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Design;
 using Microsoft.VisualStudio.Modeling.Diagrams;
-using Microsoft.VisualStudio.Modeling.Diagrams.Design;
 using System.ComponentModel.Design;
 using System.IO;
 using System.Windows.Forms;

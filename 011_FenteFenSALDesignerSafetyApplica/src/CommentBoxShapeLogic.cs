@@ -1,5 +1,3 @@
-using FenteFen.SALDesigner.GlobalCheck;
-using Privalix.Language.Visualization;
 using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Diagrams;
 using System;

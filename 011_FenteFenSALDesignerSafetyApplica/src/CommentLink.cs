@@ -8,6 +8,7 @@ using Microsoft.VisualStudio.Modeling.Design;
 
 using System.Drawing;
 using Microsoft.VisualStudio.Modeling.Diagrams;
+using GraphObject = Microsoft.VisualStudio.Modeling.Diagrams.GraphObject;
 using System.Windows.Forms;
 using System.ComponentModel;
 

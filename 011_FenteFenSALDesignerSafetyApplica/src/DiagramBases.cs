@@ -2,6 +2,8 @@
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 {
+	using Microsoft.VisualStudio.Modeling.Diagrams;
+
 	#region AnalogFunctionBlockShape
 
 	/// <summary>

@@ -8,9 +8,6 @@ using Microsoft.VisualStudio.Modeling.Design;
 using Microsoft.VisualStudio.Modeling.Diagrams;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
-using VariableList;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.Resources.Resources;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.CoSeMa;
 
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage

@@ -6,7 +6,6 @@ using System.Globalization;
 using System.Linq;
 using System.Xml;
 using Microsoft.VisualStudio.Modeling;
-using Microsoft.VisualStudio.Modeling.Collections;
 using Microsoft.VisualStudio.Modeling.Diagrams;
 /// <summary>Strongly typed XML serializer for the FBAndShape class.</summary>
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage

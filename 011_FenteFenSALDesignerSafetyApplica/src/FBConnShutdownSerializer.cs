@@ -1,7 +1,6 @@
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 {
 	using Microsoft.VisualStudio.Modeling;
-	using Microsoft.VisualStudio.Modeling.Utilities;
 
 	/// <summary>
 	/// Serializer class for the element <see cref="global::FenteFen.SALDesigner.SafetyApplicationLanguage.FBConnShutdown"/>.

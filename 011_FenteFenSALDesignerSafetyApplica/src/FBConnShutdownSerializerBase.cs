@@ -8,7 +8,6 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 	using System.Text;
 	using System.Xml;
 	using Microsoft.VisualStudio.Modeling;
-	using Microsoft.VisualStudio.Modeling.Utilities;
 
 	/// <summary>
 	/// Additional methods required by the framework for this element that are not already in the normal XML serializer. 

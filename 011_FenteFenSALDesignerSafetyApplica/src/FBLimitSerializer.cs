@@ -12,7 +12,6 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 	using System.Linq;
 	using System.Windows.Forms;
 	using System.Xml;
-	using FenteFen.SALDesigner.SafetyApplicationLanguage.Resources;
 	using Microsoft.VisualStudio.Modeling;
 	using Microsoft.VisualStudio.Modeling.Design;
 	using Microsoft.VisualStudio.Modeling.Diagrams;

@@ -2,16 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.GeneratedCodeResources;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Diagrams;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.HM;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.HDD;
-using Privalix.TwinCAT.XAE.Vsx.Design;
-using Privalix.TwinCAT.XAE.Vsx.Design.Restricted;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.GeneratedCode;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 {

@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Diagrams;
-using Microsoft.VisualStudio.Modeling.MonikerClassifiers;
 using Microsoft.VisualStudio.Modeling.Shell;
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 {

@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Xml;
 using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Diagrams;
-using Utils;
 
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage

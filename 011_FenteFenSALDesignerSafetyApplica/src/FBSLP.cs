@@ -1,4 +1,3 @@
-using FenteFen.SALDesigner.SafetyApplicationLanguage.ViewModel;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 {

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Diagrams;
-using Microsoft.VisualStudio.Modeling.MonikerClassifiers;
 using Microsoft.VisualStudio.Modeling.Shell;
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 {

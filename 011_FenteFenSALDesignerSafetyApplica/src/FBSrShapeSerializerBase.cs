@@ -9,7 +9,6 @@ using System.Xml.Serialization;
 using System.Xml;
 using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Diagrams;
-using Microsoft.VisualStudio.Modeling.MonikerClassifiers;
 using Microsoft.VisualStudio.Modeling.Shell;
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 {

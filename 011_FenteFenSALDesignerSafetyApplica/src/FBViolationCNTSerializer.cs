@@ -1,7 +1,6 @@
 using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Diagrams;
 using Microsoft.VisualStudio.Shell;
-using Microsoft.VisualStudio.TextTemplating;
 
 using Microsoft.VisualStudio.Modeling.Design;
 

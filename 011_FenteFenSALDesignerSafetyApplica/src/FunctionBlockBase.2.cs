@@ -9,12 +9,7 @@ using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils;
 using Microsoft.Win32;
 using System.Windows.Forms;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Wrapper.DTE;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Dialogs;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Wrapper.DTE.TypeSystem;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Properties;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Wrapper.DTE.ReferenceManager;
 using System.Diagnostics;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage

@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Design;
 using Microsoft.VisualStudio.Modeling.Diagrams;
-using Microsoft.VisualStudio.Modeling.ExtensionEnablement;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 {

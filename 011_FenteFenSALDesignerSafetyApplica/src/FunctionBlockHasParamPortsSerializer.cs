@@ -7,7 +7,6 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage {
 	using System.Diagnostics.CodeAnalysis;
 	using System.Globalization;
 	using Microsoft.VisualStudio.Modeling;
-	using FenteFen.SALDesigner.SafetyApplicationLanguage.Serialization;
 	
 	/// <summary>
 	/// FunctionBlockHasParamPortsSerializer provides the serialization methods for the domain relationship 'FunctionBlockHasParamPorts'.

@@ -5,7 +5,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 	/// <summary>
 	/// Serializer FunctionBlockPortSerializer for FunctionBlockPort.
 	/// </summary>
-	public class FunctionBlockPortSerializer : global::Microsoft.VisualStudio.Modeling.NamedElementSerializer
+	public class FunctionBlockPortSerializer : NamedElementSerializer
 	{
 		#region Constructor, State
 		/// <summary>
@@ -91,7 +91,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 			// value, normally its default.
 			if(!serializationContext.Result.Failed)
 			{
-				string valueAttributeValue0 = global::FenteFen.SALDesigner.SafetyApplicationLanguageSerializationHelper.Instance.ReadAttribute(serializationContext, element, reader, "portName");
+				string valueAttributeValue0 = global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageSerializationHelper.Instance.ReadAttribute(serializationContext, element, reader, "portName");
 				if(valueAttributeValue0 != null)
 				{
 					global::System.String valueValue0;
@@ -110,7 +110,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 			}
 			if(!serializationContext.Result.Failed)
 			{
-				string valueAttributeValue1 = global::FenteFen.SALDesigner.SafetyApplicationLanguageSerializationHelper.Instance.ReadAttribute(serializationContext, element, reader, "portNum");
+				string valueAttributeValue1 = global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageSerializationHelper.Instance.ReadAttribute(serializationContext, element, reader, "portNum");
 				if(valueAttributeValue1 != null)
 				{
 					global::System.Int32 valueValue1;
@@ -128,7 +128,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 			}
 			if(!serializationContext.Result.Failed)
 			{
-				string valueAttributeValue2 = global::FenteFen.SALDesigner.SafetyApplicationLanguageSerializationHelper.Instance.ReadAttribute(serializationContext, element, reader, "objectIndex");
+				string valueAttributeValue2 = global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageSerializationHelper.Instance.ReadAttribute(serializationContext, element, reader, "objectIndex");
 				if(valueAttributeValue2 != null)
 				{
 					global::System.Int32 valueValue2;
@@ -144,7 +144,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 			}
 			if(!serializationContext.Result.Failed)
 			{
-				string valueAttributeValue3 = global::FenteFen.SALDesigner.SafetyApplicationLanguageSerializationHelper.Instance.ReadAttribute(serializationContext, element, reader, "varId");
+				string valueAttributeValue3 = global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageSerializationHelper.Instance.ReadAttribute(serializationContext, element, reader, "varId");
 				if(valueAttributeValue3 != null)
 				{
 					global::System.Int32 valueValue3;
@@ -160,7 +160,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 			}
 			if(!serializationContext.Result.Failed)
 			{
-				string valueAttributeValue4 = global::FenteFen.SALDesigner.SafetyApplicationLanguageSerializationHelper.Instance.ReadAttribute(serializationContext, element, reader, "filter");
+				string valueAttributeValue4 = global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageSerializationHelper.Instance.ReadAttribute(serializationContext, element, reader, "filter");
 				if(valueAttributeValue4 != null)
 				{
 					global::System.Int32 valueValue4;
@@ -176,7 +176,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 			}
 			if(!serializationContext.Result.Failed)
 			{
-				string valueAttributeValue5 = global::FenteFen.SALDesigner.SafetyApplicationLanguageSerializationHelper.Instance.ReadAttribute(serializationContext, element, reader, "portDataType");
+				string valueAttributeValue5 = global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageSerializationHelper.Instance.ReadAttribute(serializationContext, element, reader, "portDataType");
 				if(valueAttributeValue5 != null)
 				{
 					global::System.Int32 valueValue5;
@@ -195,7 +195,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 				// The attribute is named assignedVariable, but it feeds the
 				// AssignedVariablePreVariable property. WritePropertiesAsAttributes writes the
 				// same pair, so both names must change together.
-				string valueAttributeValue6 = global::FenteFen.SALDesigner.SafetyApplicationLanguageSerializationHelper.Instance.ReadAttribute(serializationContext, element, reader, "assignedVariable");
+				string valueAttributeValue6 = global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageSerializationHelper.Instance.ReadAttribute(serializationContext, element, reader, "assignedVariable");
 				if(valueAttributeValue6 != null)
 				{
 					global::System.String valueValue6;
@@ -214,7 +214,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 			}
 			if(!serializationContext.Result.Failed)
 			{
-				string valueAttributeValue7 = global::FenteFen.SALDesigner.SafetyApplicationLanguageSerializationHelper.Instance.ReadAttribute(serializationContext, element, reader, "notes");
+				string valueAttributeValue7 = global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageSerializationHelper.Instance.ReadAttribute(serializationContext, element, reader, "notes");
 				if(valueAttributeValue7 != null)
 				{
 					global::System.String valueValue7;
@@ -726,7 +726,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 			// MonikerAttributeName is empty on this class, so the call only means something on a
 			// derived serializer that overrides it. A missing or empty attribute reports
 			// MissingMoniker and returns null, and the caller then skips the element.
-			string monikerString = global::FenteFen.SALDesigner.SafetyApplicationLanguageSerializationHelper.Instance.ReadAttribute(serializationContext, sourceRolePlayer, reader, this.MonikerAttributeName);
+			string monikerString = global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageSerializationHelper.Instance.ReadAttribute(serializationContext, sourceRolePlayer, reader, this.MonikerAttributeName);
 			if (string.IsNullOrEmpty(monikerString))
 			{
 				global::FenteFen.SALDesigner.SafetyApplicationLanguage.ComponentsSerializationBehaviorSerializationMessages.MissingMoniker(serializationContext, reader, this.MonikerAttributeName);
@@ -840,7 +840,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 				// property at its default, so an empty name comes back as that default.
 				if (!serializationContext.Result.Failed && !string.IsNullOrEmpty(portNameValue))
 				{
-					global::FenteFen.SALDesigner.SafetyApplicationLanguageSerializationHelper.Instance.WriteAttributeString(
+					global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageSerializationHelper.Instance.WriteAttributeString(
 						serializationContext, element, writer,
 						"portName", portNameValue);
 				}
@@ -855,7 +855,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 
 				if (!serializationContext.Result.Failed)
 				{
-					global::FenteFen.SALDesigner.SafetyApplicationLanguageSerializationHelper.Instance.WriteAttributeString(
+					global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageSerializationHelper.Instance.WriteAttributeString(
 						serializationContext, element, writer,
 						"portNum", portNumValueToWrite);
 				}
@@ -868,7 +868,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 
 				if (!serializationContext.Result.Failed)
 				{
-					global::FenteFen.SALDesigner.SafetyApplicationLanguageSerializationHelper.Instance.WriteAttributeString(
+					global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageSerializationHelper.Instance.WriteAttributeString(
 						serializationContext, element, writer,
 						"objectIndex", objectIndexValueToWrite);
 				}
@@ -881,7 +881,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 
 				if (!serializationContext.Result.Failed)
 				{
-					global::FenteFen.SALDesigner.SafetyApplicationLanguageSerializationHelper.Instance.WriteAttributeString(
+					global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageSerializationHelper.Instance.WriteAttributeString(
 						serializationContext, element, writer,
 						"varId", varIdValueToWrite);
 				}
@@ -894,7 +894,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 
 				if (!serializationContext.Result.Failed)
 				{
-					global::FenteFen.SALDesigner.SafetyApplicationLanguageSerializationHelper.Instance.WriteAttributeString(
+					global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageSerializationHelper.Instance.WriteAttributeString(
 						serializationContext, element, writer,
 						"filter", filterValueToWrite);
 				}
@@ -907,7 +907,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 
 				if (!serializationContext.Result.Failed)
 				{
-					global::FenteFen.SALDesigner.SafetyApplicationLanguageSerializationHelper.Instance.WriteAttributeString(
+					global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageSerializationHelper.Instance.WriteAttributeString(
 						serializationContext, element, writer,
 						"portDataType", portDataTypeValueToWrite);
 				}
@@ -919,7 +919,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 				// An empty assigned variable is left out, the same way as portName and notes.
 				if (!serializationContext.Result.Failed && !string.IsNullOrEmpty(assignedVariableValue))
 				{
-					global::FenteFen.SALDesigner.SafetyApplicationLanguageSerializationHelper.Instance.WriteAttributeString(
+					global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageSerializationHelper.Instance.WriteAttributeString(
 						serializationContext, element, writer,
 						"assignedVariable", assignedVariableValue);
 				}
@@ -930,7 +930,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 				global::System.String notesValue = modelElement.Notes;
 				if (!serializationContext.Result.Failed && !string.IsNullOrEmpty(notesValue))
 				{
-					global::FenteFen.SALDesigner.SafetyApplicationLanguageSerializationHelper.Instance.WriteAttributeString(
+					global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageSerializationHelper.Instance.WriteAttributeString(
 						serializationContext, element, writer,
 						"notes", notesValue);
 				}

@@ -2,7 +2,6 @@ using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Diagrams;
 using System.Collections.Generic;
 using System;
-using Privalix.TwinCAT.Ipc.Common;
 using System.Windows.Forms;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 

@@ -11,7 +11,6 @@ using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Design;
 
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Helper;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Dialogs;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils;
 

@@ -8,7 +8,6 @@ using Microsoft.VisualStudio.Modeling.Diagrams;
 using Microsoft.VisualStudio.Modeling.Validation;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables;
 using System.Windows.Forms;
-using Privalix.TwinCAT.XAE.BaseReadOnlyListView.Controls;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.CustomCode.AutoComplete;
 using System.Windows.Input;
 using System.Xaml;
@@ -21,7 +20,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 	// Declaration of class SafetyApplication
 	[ValidationState(ValidationState.Enabled)]
 	[CLSCompliant(true)]
-	public class SafetyApplication: FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationBase, Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.IVariableContainer
+	public partial class SafetyApplication: FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationBase, Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.IVariableContainer
 	{
         public bool IsPageBreakPreviewByDiagram;
         public bool IsPageBreakPreviewBySwimlane;

@@ -12,7 +12,6 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
     using global::System.Resources;
     using global::System.Windows.Forms;
     using global::System.Xml;
-    using global::Microsoft.VisualStudio.TextTemplating;
     using global::Microsoft.VisualStudio.Modeling;
     using global::Microsoft.VisualStudio.Modeling.Design;
     using global::Microsoft.VisualStudio.Modeling.Diagrams;

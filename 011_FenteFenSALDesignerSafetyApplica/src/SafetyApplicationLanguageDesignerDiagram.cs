@@ -8,10 +8,6 @@ using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Diagrams;
 using Microsoft.VisualStudio.Modeling.Validation;
 using FenteFen.SALDesigner;
-using FenteFen.SALDesigner.VariableList;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.Behavior;
-using FenteFen.SALDesigner.VariableList.Behavior;
-using VariableTypes = FenteFen.SALDesigner.VariableList.Behavior.VariableTypes;
 
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage

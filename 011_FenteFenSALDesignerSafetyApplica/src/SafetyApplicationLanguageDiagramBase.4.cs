@@ -6,7 +6,6 @@ using Microsoft.VisualStudio.Modeling.Design;
 using Microsoft.VisualStudio.Modeling.Diagrams;
 using FenteFen.SALDesigner;			// Optional
 using Microsoft.VisualStudio.Modeling.Validation;	// Optional
-using Microsoft.VisualStudio.Modeling.DiagramRules;		// Optional
 using Microsoft.VisualStudio.Modeling.Diagrams.GraphObject;
 using System.ComponentModel.Design;
 using System.ComponentModel.Design.Serialization;

@@ -13,11 +13,6 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 	/// <summary>
 	/// DomainObjectId: 263a9427-8cfd-47b4-9946-3df8738baec1
 	/// </summary>
-	[DisplayNameResource("FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDiagram.DisplayName", typeof(global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel), "FenteFen.SALDesigner.SafetyApplicationLanguage.GeneratedCode.DomainModelResx")]
-	[DescriptionResource("FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDiagram.Description", typeof(global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel), "FenteFen.SALDesigner.SafetyApplicationLanguage.GeneratedCode.DomainModelResx")]
-	[DomainObjectId("263a9427-8cfd-47b4-9946-3df8738baec1")]
-	[CLSCompliant(true)]
-	[DomainModelOwner(typeof(global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel))]
 	public abstract partial class SafetyApplicationLanguageDiagramBase : global::Microsoft.VisualStudio.Modeling.Diagrams.Diagram
 	{
 		#region FBEdmDecoratorMap

@@ -9,10 +9,6 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 	using Microsoft.VisualStudio.Modeling.Design;
 	using Microsoft.VisualStudio.Modeling.Diagrams;
 	
-	[DisplayNameResource("FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDiagram.DisplayName", typeof(global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel), "FenteFen.SALDesigner.SafetyApplicationLanguage.GeneratedCode.DomainModelResx"), DescriptionResource("FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDiagram.Description", typeof(global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel), "FenteFen.SALDesigner.SafetyApplicationLanguage.GeneratedCode.DomainModelResx")]
-	[DomainModelOwner(typeof(global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel))]
-	[CLSCompliant(true)]
-	[DomainObjectId("263a9427-8cfd-47b4-9946-3df8738baec1")]
 	public abstract partial class SafetyApplicationLanguageDiagramBase : global::Microsoft.VisualStudio.Modeling.Diagrams.Diagram
 	{
 		/// <summary>

@@ -7,7 +7,6 @@ using System.Drawing.Drawing2D;
 using System.Linq;
 using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Diagrams;
-using Microsoft.VisualStudio.TextTemplating.VSHost;
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 {
 	/// <summary>

@@ -7,7 +7,6 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 	using Microsoft.VisualStudio.Modeling.Diagrams;
 	
 	// Shortcuts for Shapes Namespaces
-	using GeometryShapes = Microsoft.VisualStudio.Modeling.Diagrams.GeometryShapes;
 
 	#region SafetyApplicationLanguageDomainModel domain-specific model
 	/// <summary>

@@ -9,7 +9,6 @@ using System.Globalization;
 using System.Windows;
 using System.Xml;
 using Microsoft.VisualStudio.Modeling;
-using Microsoft.VisualStudio.Modeling.ImpliedExtensions;
 using Microsoft.VisualStudio.Modeling.Diagrams;
 
 

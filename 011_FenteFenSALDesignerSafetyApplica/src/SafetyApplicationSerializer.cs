@@ -5,7 +5,6 @@ using System.Xml;
 using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Diagrams;
 using System.Diagnostics;
-using Microsoft.VisualStudio.Modeling.Serialization;
 using Microsoft.VisualStudio.Modeling.Validation;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage

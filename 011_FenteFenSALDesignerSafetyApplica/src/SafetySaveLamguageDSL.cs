@@ -12,10 +12,8 @@ using System.Xml.XPath;
 
 using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Diagrams;
-using Microsoft.VisualStudio.Modeling.Diagrams.ExtensionEnablement;
 using Microsoft.VisualStudio.Modeling.Shell;
 using Microsoft.VisualStudio.Modeling.Validation;
-using Microsoft.VisualStudio.Modeling.ExtensionEnablement;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 {

@@ -101,14 +101,14 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 							// The element we are readying is still in the "to be processed" state, which means
 							// it was unclaimed, which might suggest that there's an xml schema problem (which we add to the errorCollection)
 							// In any case, there's no point in pursuing it further, so we can skip it and move on.
-							global::ComponentsSerializationBehaviorSerializationMessages.UnexpectedXmlElement(serializationContext, reader);
+							global::FenteFen.SALDesigner.SafetyApplicationLanguage.ComponentsSerializationBehaviorSerializationMessages.UnexpectedXmlElement(serializationContext, reader);
 							global::Microsoft.VisualStudio.Modeling.SerializationUtilities.Skip(reader);
 						}
 					}
 				}
 				else
 				{
-					global::ComponentsSerializationBehaviorSerializationMessages.DanglingRelationship(serializationContext, reader, "SafetyApplicationHasVariables");
+					global::FenteFen.SALDesigner.SafetyApplicationLanguage.ComponentsSerializationBehaviorSerializationMessages.DanglingRelationship(serializationContext, reader, "SafetyApplicationHasVariables");
 				}
 			}
 			// Skip to the end of the element as there is possibly additional text, which is irrelevant
@@ -160,7 +160,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 				{
 					// There's no entry for the target tag name in the DomainClass hierarchy that we are authorized to serialize.
 					// So, let's skip the content of the role player and move on.
-					global::ComponentsSerializationBehaviorSerializationMessages.UnexpectedXmlElement(serializationContext, reader);
+					global::FenteFen.SALDesigner.SafetyApplicationLanguage.ComponentsSerializationBehaviorSerializationMessages.UnexpectedXmlElement(serializationContext, reader);
 					global::Microsoft.VisualStudio.Modeling.SerializationUtilities.Skip(reader);
 				}
 			}
@@ -169,7 +169,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 			// placeholder.
 			if (roleStart == null)
 			{
-				global::ComponentsSerializationBehaviorSerializationMessages.DanglingRelationship(serializationContext, reader, "SafetyApplicationHasVariables");
+				global::FenteFen.SALDesigner.SafetyApplicationLanguage.ComponentsSerializationBehaviorSerializationMessages.DanglingRelationship(serializationContext, reader, "SafetyApplicationHasVariables");
 			}
 		}
 		
@@ -316,7 +316,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 					// generated and reported, but any moniker that pointed at the old identity
 					// cannot match this one.
 					instanceId = global::System.Guid.NewGuid();
-					global::ComponentsSerializationBehaviorSerializationMessages.MissingId(serializationContext, reader, instanceId);
+					global::FenteFen.SALDesigner.SafetyApplicationLanguage.ComponentsSerializationBehaviorSerializationMessages.MissingId(serializationContext, reader, instanceId);
 				}
 				else
 				{
@@ -339,15 +339,15 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 			}
 			catch (global::System.ArgumentNullException)
 			{
-				global::ComponentsSerializationBehaviorSerializationMessages.InvalidPropertyValue(serializationContext, reader, "Id", typeof(global::System.Guid), raw_instanceId);
+				global::FenteFen.SALDesigner.SafetyApplicationLanguage.ComponentsSerializationBehaviorSerializationMessages.InvalidPropertyValue(serializationContext, reader, "Id", typeof(global::System.Guid), raw_instanceId);
 			}
 			catch (global::System.FormatException)
 			{
-				global::ComponentsSerializationBehaviorSerializationMessages.InvalidPropertyValue(serializationContext, reader, "Id", typeof(global::System.Guid), raw_instanceId);
+				global::FenteFen.SALDesigner.SafetyApplicationLanguage.ComponentsSerializationBehaviorSerializationMessages.InvalidPropertyValue(serializationContext, reader, "Id", typeof(global::System.Guid), raw_instanceId);
 			}
 			catch (global::System.OverflowException)
 			{
-				global::ComponentsSerializationBehaviorSerializationMessages.InvalidPropertyValue(serializationContext, reader, "Id", typeof(global::System.Guid), raw_instanceId);
+				global::FenteFen.SALDesigner.SafetyApplicationLanguage.ComponentsSerializationBehaviorSerializationMessages.InvalidPropertyValue(serializationContext, reader, "Id", typeof(global::System.Guid), raw_instanceId);
 			}
 			// Null tells InternalTryCreateInstance and its callers that no instance was made. The
 			// problem has already been reported.
@@ -474,7 +474,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 			{
 				// An empty or missing reference is reported and gives no moniker. Resolution is
 				// never attempted.
-				global::ComponentsSerializationBehaviorSerializationMessages.MissingMoniker(serializationContext, reader, MonikerAttributeName);
+				global::FenteFen.SALDesigner.SafetyApplicationLanguage.ComponentsSerializationBehaviorSerializationMessages.MissingMoniker(serializationContext, reader, MonikerAttributeName);
 				return null;
 			}
 			try
@@ -506,12 +506,12 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 				// At this point the variable still holds the original text, because it is only
 				// overwritten after a successful parse. The report therefore shows what the file
 				// contained.
-				global::ComponentsSerializationBehaviorSerializationMessages.InvalidPropertyValue(serializationContext, reader, MonikerAttributeName, typeof(global::System.Guid), raw_referencedElementId);
+				global::FenteFen.SALDesigner.SafetyApplicationLanguage.ComponentsSerializationBehaviorSerializationMessages.InvalidPropertyValue(serializationContext, reader, MonikerAttributeName, typeof(global::System.Guid), raw_referencedElementId);
 				return null;
 			}
 			catch (global::System.OverflowException)
 			{
-				global::ComponentsSerializationBehaviorSerializationMessages.InvalidPropertyValue(serializationContext, reader, MonikerAttributeName, typeof(global::System.Guid), raw_referencedElementId);
+				global::FenteFen.SALDesigner.SafetyApplicationLanguage.ComponentsSerializationBehaviorSerializationMessages.InvalidPropertyValue(serializationContext, reader, MonikerAttributeName, typeof(global::System.Guid), raw_referencedElementId);
 				return null;
 			}
 		}

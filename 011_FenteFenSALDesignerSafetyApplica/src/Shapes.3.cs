@@ -3,8 +3,8 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
     /// <summary>
     /// Auto-generated base class for FBSLIShape.
     /// </summary>
-    [global::Microsoft.VisualStudio.Modeling.Design.DisplayNameResource("FenteFen.SALDesigner.SafetyApplicationLanguage.FBSLIShape.DisplayName", typeof(global::FenteFen.SALDesigner.SafetyApplicationLanguageDomainModel), "FenteFen.SALDesigner.SafetyApplicationLanguage.GeneratedCode.DomainModelResx")]
-    [global::Microsoft.VisualStudio.Modeling.Design.DescriptionResource("FenteFen.SALDesigner.SafetyApplicationLanguage.FBSLIShape.Description", typeof(global::FenteFen.SALDesigner.SafetyApplicationLanguageDomainModel), "FenteFen.SALDesigner.SafetyApplicationLanguage.GeneratedCode.DomainModelResx")]
+    [global::Microsoft.VisualStudio.Modeling.Design.DisplayNameResource("FenteFen.SALDesigner.SafetyApplicationLanguage.FBSLIShape.DisplayName", typeof(global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel), "FenteFen.SALDesigner.SafetyApplicationLanguage.GeneratedCode.DomainModelResx")]
+    [global::Microsoft.VisualStudio.Modeling.Design.DescriptionResource("FenteFen.SALDesigner.SafetyApplicationLanguage.FBSLIShape.Description", typeof(global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel), "FenteFen.SALDesigner.SafetyApplicationLanguage.GeneratedCode.DomainModelResx")]
     [global::Microsoft.VisualStudio.Modeling.DomainObjectId("6587cd51-4994-41a8-97d5-a620c6ad91b7")]
     [global::System.CLSCompliant(true)]
     [global::Microsoft.VisualStudio.Modeling.DomainModelOwner(typeof(SafetyApplicationLanguageDomainModel))]
@@ -212,7 +212,7 @@ protected override void InitializeShapeFields(System.Collections.Generic.IList<M
 	// Holds the block's function name in bold. Its default text comes from a resource key built
 	// from the shape name plus the field name.
 	Microsoft.VisualStudio.Modeling.Diagrams.TextField retVal0 = new Microsoft.VisualStudio.Modeling.Diagrams.TextField("FunctionName");
-retVal0.DefaultText = global::FenteFen.SALDesigner.SafetyApplicationLanguageDomainModel.SingletonResourceManager.GetString("FBSLIShapeFunctionNameDefaultText");
+retVal0.DefaultText = global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel.SingletonResourceManager.GetString("FBSLIShapeFunctionNameDefaultText");
 retVal0.DefaultFocusable = true;
 retVal0.DefaultAutoSize = true;
 // A minimum of one line and one character keeps the auto-sized field from collapsing to zero when
@@ -225,7 +225,7 @@ retVal0.DefaultFontId = new Microsoft.VisualStudio.Modeling.Diagrams.StyleSetRes
 		shapeFields.Add(retVal0);
 	// Drawn in the regular 9 pt font, one row below the function name.
 	Microsoft.VisualStudio.Modeling.Diagrams.TextField retVal1 = new Microsoft.VisualStudio.Modeling.Diagrams.TextField("InstanceName");
-retVal1.DefaultText = global::FenteFen.SALDesigner.SafetyApplicationLanguageDomainModel.SingletonResourceManager.GetString("FBSLIShapeInstanceNameDefaultText");
+retVal1.DefaultText = global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel.SingletonResourceManager.GetString("FBSLIShapeInstanceNameDefaultText");
 retVal1.DefaultFocusable = true;
 retVal1.DefaultAutoSize = true;
 retVal1.AnchoringBehavior.MinimumHeightInLines = 1D;
@@ -236,12 +236,12 @@ retVal1.DefaultFontId = new Microsoft.VisualStudio.Modeling.Diagrams.StyleSetRes
 	// The image is loaded through the domain model's resource manager. A missing resource key
 	// would give this field no usable image.
 	Microsoft.VisualStudio.Modeling.Diagrams.ImageField retVal2 = new Microsoft.VisualStudio.Modeling.Diagrams.ImageField("fbIcon");
-retVal2.DefaultImage = global::Microsoft.VisualStudio.Modeling.Diagrams.ImageHelper.GetImage(global::FenteFen.SALDesigner.SafetyApplicationLanguageDomainModel.SingletonResourceManager.GetObject("FBSLIShapefbIconDefaultImage"));
+retVal2.DefaultImage = global::Microsoft.VisualStudio.Modeling.Diagrams.ImageHelper.GetImage(global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel.SingletonResourceManager.GetObject("FBSLIShapefbIconDefaultImage"));
 		shapeFields.Add(retVal2);
 	// The execution-order number uses the same sizing rules as the name fields and is placed at
 	// the opposite corner.
 	Microsoft.VisualStudio.Modeling.Diagrams.TextField retVal3 = new Microsoft.VisualStudio.Modeling.Diagrams.TextField("OrderOfExecutionNumber");
-retVal3.DefaultText = global::FenteFen.SALDesigner.SafetyApplicationLanguageDomainModel.SingletonResourceManager.GetString("FBSLIShapeOrderOfExecutionNumberDefaultText");
+retVal3.DefaultText = global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel.SingletonResourceManager.GetString("FBSLIShapeOrderOfExecutionNumberDefaultText");
 retVal3.DefaultFocusable = true;
 retVal3.DefaultAutoSize = true;
 retVal3.AnchoringBehavior.MinimumHeightInLines = 1D;
@@ -250,15 +250,15 @@ retVal3.DefaultAccessibleState = global::System.Windows.Forms.AccessibleStates.I
 retVal3.DefaultFontId = new Microsoft.VisualStudio.Modeling.Diagrams.StyleSetResourceId("","ShapeTextRegular9");
 		shapeFields.Add(retVal3);
 	Microsoft.VisualStudio.Modeling.Diagrams.ImageField retVal4 = new Microsoft.VisualStudio.Modeling.Diagrams.ImageField("innerBlock");
-retVal4.DefaultImage = global::Microsoft.VisualStudio.Modeling.Diagrams.ImageHelper.GetImage(global::FenteFen.SALDesigner.SafetyApplicationLanguageDomainModel.SingletonResourceManager.GetObject("FBSLIShapeinnerBlockDefaultImage"));
+retVal4.DefaultImage = global::Microsoft.VisualStudio.Modeling.Diagrams.ImageHelper.GetImage(global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel.SingletonResourceManager.GetObject("FBSLIShapeinnerBlockDefaultImage"));
 		shapeFields.Add(retVal4);
 	// Out_0 and Out_1 are separate fields but are positioned at the same offset below, so they
 	// draw over each other.
 	Microsoft.VisualStudio.Modeling.Diagrams.ImageField retVal5 = new Microsoft.VisualStudio.Modeling.Diagrams.ImageField("Out_0");
-retVal5.DefaultImage = global::Microsoft.VisualStudio.Modeling.Diagrams.ImageHelper.GetImage(global::FenteFen.SALDesigner.SafetyApplicationLanguageDomainModel.SingletonResourceManager.GetObject("FBSLIShapeOut_0DefaultImage"));
+retVal5.DefaultImage = global::Microsoft.VisualStudio.Modeling.Diagrams.ImageHelper.GetImage(global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel.SingletonResourceManager.GetObject("FBSLIShapeOut_0DefaultImage"));
 		shapeFields.Add(retVal5);
 	Microsoft.VisualStudio.Modeling.Diagrams.ImageField retVal6 = new Microsoft.VisualStudio.Modeling.Diagrams.ImageField("Out_1");
-retVal6.DefaultImage = global::Microsoft.VisualStudio.Modeling.Diagrams.ImageHelper.GetImage(global::FenteFen.SALDesigner.SafetyApplicationLanguageDomainModel.SingletonResourceManager.GetObject("FBSLIShapeOut_1DefaultImage"));
+retVal6.DefaultImage = global::Microsoft.VisualStudio.Modeling.Diagrams.ImageHelper.GetImage(global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel.SingletonResourceManager.GetObject("FBSLIShapeOut_1DefaultImage"));
 		shapeFields.Add(retVal6);
 	#endregion
 }
@@ -364,7 +364,7 @@ public override void OnBoundsFixup(Microsoft.VisualStudio.Modeling.Diagrams.Boun
             {
                 // The image is fetched from the resource manager on every read rather than cached
                 // in a field.
-                return global::Microsoft.VisualStudio.Modeling.Diagrams.ImageHelper.GetImage(global::FenteFen.SALDesigner.SafetyApplicationLanguageDomainModel.SingletonResourceManager.GetObject("FBSLIShapeImage"));
+                return global::Microsoft.VisualStudio.Modeling.Diagrams.ImageHelper.GetImage(global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel.SingletonResourceManager.GetObject("FBSLIShapeImage"));
             }
         }
 }
@@ -374,8 +374,8 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
     /// <summary>
     /// Auto-generated base class for FBEnvelopeShape.
     /// </summary>
-    [global::Microsoft.VisualStudio.Modeling.Design.DisplayNameResource("FenteFen.SALDesigner.SafetyApplicationLanguage.FBEnvelopeShape.DisplayName", typeof(global::FenteFen.SALDesigner.SafetyApplicationLanguageDomainModel), "FenteFen.SALDesigner.SafetyApplicationLanguage.GeneratedCode.DomainModelResx")]
-    [global::Microsoft.VisualStudio.Modeling.Design.DescriptionResource("FenteFen.SALDesigner.SafetyApplicationLanguage.FBEnvelopeShape.Description", typeof(global::FenteFen.SALDesigner.SafetyApplicationLanguageDomainModel), "FenteFen.SALDesigner.SafetyApplicationLanguage.GeneratedCode.DomainModelResx")]
+    [global::Microsoft.VisualStudio.Modeling.Design.DisplayNameResource("FenteFen.SALDesigner.SafetyApplicationLanguage.FBEnvelopeShape.DisplayName", typeof(global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel), "FenteFen.SALDesigner.SafetyApplicationLanguage.GeneratedCode.DomainModelResx")]
+    [global::Microsoft.VisualStudio.Modeling.Design.DescriptionResource("FenteFen.SALDesigner.SafetyApplicationLanguage.FBEnvelopeShape.Description", typeof(global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel), "FenteFen.SALDesigner.SafetyApplicationLanguage.GeneratedCode.DomainModelResx")]
     [global::Microsoft.VisualStudio.Modeling.DomainObjectId("6423f4a8-f4f6-438e-af20-0f2369a60ffa")]
     [global::System.CLSCompliant(true)]
     [global::Microsoft.VisualStudio.Modeling.DomainModelOwner(typeof(SafetyApplicationLanguageDomainModel))]
@@ -562,7 +562,7 @@ protected override void InitializeShapeFields(System.Collections.Generic.IList<M
 	#region Customize ShapeFields
 	base.InitializeShapeFields(shapeFields);
 	Microsoft.VisualStudio.Modeling.Diagrams.TextField retVal0 = new Microsoft.VisualStudio.Modeling.Diagrams.TextField("FunctionName");
-retVal0.DefaultText = global::FenteFen.SALDesigner.SafetyApplicationLanguageDomainModel.SingletonResourceManager.GetString("FBEnvelopeShapeFunctionNameDefaultText");
+retVal0.DefaultText = global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel.SingletonResourceManager.GetString("FBEnvelopeShapeFunctionNameDefaultText");
 retVal0.DefaultFocusable = true;
 retVal0.DefaultAutoSize = true;
 retVal0.AnchoringBehavior.MinimumHeightInLines = 1D;
@@ -571,7 +571,7 @@ retVal0.DefaultAccessibleState = global::System.Windows.Forms.AccessibleStates.I
 retVal0.DefaultFontId = new Microsoft.VisualStudio.Modeling.Diagrams.StyleSetResourceId("","ShapeTextBold8");
 		shapeFields.Add(retVal0);
 	Microsoft.VisualStudio.Modeling.Diagrams.TextField retVal1 = new Microsoft.VisualStudio.Modeling.Diagrams.TextField("InstanceName");
-retVal1.DefaultText = global::FenteFen.SALDesigner.SafetyApplicationLanguageDomainModel.SingletonResourceManager.GetString("FBEnvelopeShapeInstanceNameDefaultText");
+retVal1.DefaultText = global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel.SingletonResourceManager.GetString("FBEnvelopeShapeInstanceNameDefaultText");
 retVal1.DefaultFocusable = true;
 retVal1.DefaultAutoSize = true;
 retVal1.AnchoringBehavior.MinimumHeightInLines = 1D;
@@ -580,7 +580,7 @@ retVal1.DefaultAccessibleState = global::System.Windows.Forms.AccessibleStates.I
 retVal1.DefaultFontId = new Microsoft.VisualStudio.Modeling.Diagrams.StyleSetResourceId("","ShapeTextRegular9");
 		shapeFields.Add(retVal1);
 	Microsoft.VisualStudio.Modeling.Diagrams.TextField retVal2 = new Microsoft.VisualStudio.Modeling.Diagrams.TextField("OrderOfExecutionNumber");
-retVal2.DefaultText = global::FenteFen.SALDesigner.SafetyApplicationLanguageDomainModel.SingletonResourceManager.GetString("FBEnvelopeShapeOrderOfExecutionNumberDefaultText");
+retVal2.DefaultText = global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel.SingletonResourceManager.GetString("FBEnvelopeShapeOrderOfExecutionNumberDefaultText");
 retVal2.DefaultFocusable = true;
 retVal2.DefaultAutoSize = true;
 retVal2.AnchoringBehavior.MinimumHeightInLines = 1D;
@@ -589,17 +589,17 @@ retVal2.DefaultAccessibleState = global::System.Windows.Forms.AccessibleStates.I
 retVal2.DefaultFontId = new Microsoft.VisualStudio.Modeling.Diagrams.StyleSetResourceId("","ShapeTextRegular9");
 		shapeFields.Add(retVal2);
 	Microsoft.VisualStudio.Modeling.Diagrams.ImageField retVal3 = new Microsoft.VisualStudio.Modeling.Diagrams.ImageField("fbIcon");
-retVal3.DefaultImage = global::Microsoft.VisualStudio.Modeling.Diagrams.ImageHelper.GetImage(global::FenteFen.SALDesigner.SafetyApplicationLanguageDomainModel.SingletonResourceManager.GetObject("FBEnvelopeShapefbIconDefaultImage"));
+retVal3.DefaultImage = global::Microsoft.VisualStudio.Modeling.Diagrams.ImageHelper.GetImage(global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel.SingletonResourceManager.GetObject("FBEnvelopeShapefbIconDefaultImage"));
 		shapeFields.Add(retVal3);
 	Microsoft.VisualStudio.Modeling.Diagrams.ImageField retVal4 = new Microsoft.VisualStudio.Modeling.Diagrams.ImageField("innerBlock");
-retVal4.DefaultImage = global::Microsoft.VisualStudio.Modeling.Diagrams.ImageHelper.GetImage(global::FenteFen.SALDesigner.SafetyApplicationLanguageDomainModel.SingletonResourceManager.GetObject("FBEnvelopeShapeinnerBlockDefaultImage"));
+retVal4.DefaultImage = global::Microsoft.VisualStudio.Modeling.Diagrams.ImageHelper.GetImage(global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel.SingletonResourceManager.GetObject("FBEnvelopeShapeinnerBlockDefaultImage"));
 		shapeFields.Add(retVal4);
 	// Out_0 and Out_1 are placed at one shared offset and overlap on the canvas.
 	Microsoft.VisualStudio.Modeling.Diagrams.ImageField retVal5 = new Microsoft.VisualStudio.Modeling.Diagrams.ImageField("Out_0");
-retVal5.DefaultImage = global::Microsoft.VisualStudio.Modeling.Diagrams.ImageHelper.GetImage(global::FenteFen.SALDesigner.SafetyApplicationLanguageDomainModel.SingletonResourceManager.GetObject("FBEnvelopeShapeOut_0DefaultImage"));
+retVal5.DefaultImage = global::Microsoft.VisualStudio.Modeling.Diagrams.ImageHelper.GetImage(global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel.SingletonResourceManager.GetObject("FBEnvelopeShapeOut_0DefaultImage"));
 		shapeFields.Add(retVal5);
 	Microsoft.VisualStudio.Modeling.Diagrams.ImageField retVal6 = new Microsoft.VisualStudio.Modeling.Diagrams.ImageField("Out_1");
-retVal6.DefaultImage = global::Microsoft.VisualStudio.Modeling.Diagrams.ImageHelper.GetImage(global::FenteFen.SALDesigner.SafetyApplicationLanguageDomainModel.SingletonResourceManager.GetObject("FBEnvelopeShapeOut_1DefaultImage"));
+retVal6.DefaultImage = global::Microsoft.VisualStudio.Modeling.Diagrams.ImageHelper.GetImage(global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel.SingletonResourceManager.GetObject("FBEnvelopeShapeOut_1DefaultImage"));
 		shapeFields.Add(retVal6);
 	#endregion
 }
@@ -695,7 +695,7 @@ public override void OnBoundsFixup(Microsoft.VisualStudio.Modeling.Diagrams.Boun
             get
             {
                 // Read from resources on each access; no cached copy is kept.
-                return global::Microsoft.VisualStudio.Modeling.Diagrams.ImageHelper.GetImage(global::FenteFen.SALDesigner.SafetyApplicationLanguageDomainModel.SingletonResourceManager.GetObject("FBEnvelopeShapeImage"));
+                return global::Microsoft.VisualStudio.Modeling.Diagrams.ImageHelper.GetImage(global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel.SingletonResourceManager.GetObject("FBEnvelopeShapeImage"));
             }
         }
 }

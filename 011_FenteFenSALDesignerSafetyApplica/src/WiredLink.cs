@@ -1,4 +1,3 @@
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.GeneratedCodeResources;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -7,7 +6,6 @@ using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Diagrams;
 using Microsoft.VisualStudio.Modeling.Validation;
 using Microsoft.VisualStudio.Modeling.Design;
-using Privalix.TwinCAT.XAE.Vsx.System.Restricted;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage

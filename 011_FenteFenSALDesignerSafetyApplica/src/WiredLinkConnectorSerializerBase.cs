@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
-using Microsoft.VisualStudio.Modeling.Diagrams.ExtensionEnablement;
 
 // Suppression ok here because of the large volume of partial classes
 // representing the model for this DSL, each file of which generates this warning.

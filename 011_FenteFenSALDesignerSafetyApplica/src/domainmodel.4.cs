@@ -14,18 +14,10 @@ using EnvDTE;
 
 using FenteFen.SALDesigner.SafetyApplicationLanguage.CustomCode.CustomConstants;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables;
-using Privalix.TwinCAT.TwinSAFE.Mapping;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.CustomCode.AutoComplete;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Mapping;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.CustomCode.ErrorList;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Generators.Essentials.LogicalView;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.FbGroupBase;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.AutoLayout;
-using XAE.Core.Diagram;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.GeneratedCode;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.CustomCode.Tool;
 
 #endregion
 

@@ -3,7 +3,6 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
     using System;
     using Microsoft.VisualStudio.Modeling;
     using Microsoft.VisualStudio.Modeling.Diagrams;
-    using FenteFen.SALDesigner.SafetyApplicationLanguage.ViewModel;
 
     [CLSCompliant(true)]
     public class FBCompare : FBCompareBase

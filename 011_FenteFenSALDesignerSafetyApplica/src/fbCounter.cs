@@ -3,7 +3,6 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
     using System;
     using Microsoft.VisualStudio.Modeling;
     using Microsoft.VisualStudio.Modeling.Diagrams;
-    using FenteFen.SALDesigner.SafetyApplicationLanguage.ViewModel;
 
     /// <summary>
     /// Constructors forward a null store as a null partition to the generated base.

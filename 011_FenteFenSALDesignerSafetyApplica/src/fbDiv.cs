@@ -3,7 +3,6 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
     using System;
     using Microsoft.VisualStudio.Modeling;
     using Microsoft.VisualStudio.Modeling.Diagrams;
-    using FenteFen.SALDesigner.SafetyApplicationLanguage.ViewModel;
 
     /// <summary>
     /// Adds the in-port rule and the rounding checkbox mapping to the generated base. Constructors

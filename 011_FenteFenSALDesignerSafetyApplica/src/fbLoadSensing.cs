@@ -3,7 +3,6 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
     using System;
     using Microsoft.VisualStudio.Modeling;
     using Microsoft.VisualStudio.Modeling.Diagrams;
-    using FenteFen.SALDesigner.SafetyApplicationLanguage.ViewModel;
     using System.Windows;
     using Microsoft.Internal.VisualStudio.PlatformUI;
 

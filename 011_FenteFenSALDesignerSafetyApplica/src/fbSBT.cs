@@ -1,4 +1,3 @@
-using FenteFen.SALDesigner.SafetyApplicationLanguage.ViewModel;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 {
@@ -6,7 +5,6 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 
     using Microsoft.VisualStudio.Modeling;
     using Microsoft.VisualStudio.Modeling.Diagrams;
-    using FenteFen.SALDesigner.SafetyApplicationLanguage.ViewModel;
 
     /// <summary>
     /// FBSbT

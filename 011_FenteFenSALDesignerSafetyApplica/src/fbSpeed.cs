@@ -3,7 +3,6 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
     using System;
     using Microsoft.VisualStudio.Modeling;
     using Microsoft.VisualStudio.Modeling.Diagrams;
-    using FenteFen.SALDesigner.SafetyApplicationLanguage.ViewModel;
 
     /// <summary>
     /// Adds only the in-port rule to the generated base. A null store is passed on as a null
