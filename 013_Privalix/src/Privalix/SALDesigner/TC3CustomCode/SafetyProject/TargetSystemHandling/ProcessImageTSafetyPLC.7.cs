@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Xml.Serialization;
 using TwinCAT.Ads;
-using TwinCAT.Ads.TypeSystem;
 using TwinCAT.XAE.ConfigurationDesigner.EventArgs;
 using TwinCAT.XAE.Vsx.TargetSystemHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;

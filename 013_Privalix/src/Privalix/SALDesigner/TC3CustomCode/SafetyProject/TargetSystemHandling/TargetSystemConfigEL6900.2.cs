@@ -17,7 +17,6 @@ using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Ads;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Wizards;
 using EnvDTE;
 using Microsoft.VisualStudio.Shell.Interop;
-using Microsoft.VisualStudio.TextTemplating.VSHost;
 using TwinCAT.Ads;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using TwinCAT.Ads.TypeSystem;

@@ -14,7 +14,6 @@ using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Crc;
 using TCatSysManagerLib;
-using TwinCAT.Ads.Tc3SafetyObjects;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 {

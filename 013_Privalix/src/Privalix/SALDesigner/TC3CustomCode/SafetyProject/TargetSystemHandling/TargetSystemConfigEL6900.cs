@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using System.Text;
-using Microsoft.VisualStudio.TextTemplating;
 using System.ComponentModel;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using System.IO;

@@ -15,7 +15,6 @@ using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Crc;
 using System.Windows.Forms;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Ads;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources;
-using Microsoft.VisualStudio.TextTemplating.VSHost;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 {

@@ -12,10 +12,7 @@ using Microsoft.VisualStudio.Modeling.Diagrams;
 using Microsoft.VisualStudio.Shell.Interop;
 using System.Windows.Resources;
 using TwinCAT.Ads;
-using TwinCAT.TypeSystem;
-using TwinCAT.Ads.TypeSystem;
 using TCatSysManagerLib;
-using TwinCAT.TypeSystem.Generic;
 
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling

@@ -14,7 +14,6 @@ using Microsoft.Build.Execution;
 using Microsoft.VisualStudio.Designer.Interfaces;
 using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.Shell.Interop;
-using Microsoft.VisualStudio.TextTemplating.VSHost;
 using Microsoft.Win32;
 using TwinCAT.Ads;
 using TwinCAT.Ads.TypeSystem;

@@ -11,7 +11,6 @@ using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Wizards;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Images;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
-using TwinCAT.TypeSystem;
 using EnvDTE;
 using EnvDTE80;
 

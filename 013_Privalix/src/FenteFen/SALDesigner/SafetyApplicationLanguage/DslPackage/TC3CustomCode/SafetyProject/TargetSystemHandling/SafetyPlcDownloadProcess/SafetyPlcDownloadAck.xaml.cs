@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.TC3CustomCode.SafetyProject.TargetSystemHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
-using HRESULT = Microsoft.VisualStudio.OLE.Interop.HRESULT;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.TC3CustomCode.SafetyProject.TargetSystemHandling.SafetyPlcDownloadProcess
 {
