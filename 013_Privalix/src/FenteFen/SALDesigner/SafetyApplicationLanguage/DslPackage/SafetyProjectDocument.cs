@@ -439,6 +439,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage
 
             // All of these collections are created before the link base list and the logo, which
             // depend on them.
+            PdfFontResolver.Install();
             this.mPdfDocument = new PdfDocument();
             this.mPdfLinkInfos = new PdfLinkInfos();
             this.mPdfImageInfos = new PdfImageInfos();
@@ -469,7 +470,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage
             {
                 image = new Bitmap(companyLogo);
             }
-            return XImage.FromBitmapSource(PdfImageInfos.BitmapToSource(image));
+            return XImage.FromStream(PdfImageInfos.BitmapToSource(image));
         }
 
         #region Documentation

@@ -61,24 +61,14 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
 			}
 		}
 		/// <summary>
-		/// Converts a GDI+ bitmap to a WPF source so PDFsharp can load it through
-		/// XImage.FromBitmapSource.
+		/// Converts a GDI+ bitmap to a PNG stream so PDFsharp can load it through
+		/// XImage.FromStream.
 		/// </summary>
-		public static System.Windows.Media.Imaging.BitmapSource BitmapToSource(System.Drawing.Bitmap bitmap)
+		public static System.IO.Stream BitmapToSource(System.Drawing.Bitmap bitmap)
 		{
-			// GetHbitmap creates a new GDI handle on every call; it is released in the finally
-			// block whatever happens in the conversion.
-			System.IntPtr iHandle=bitmap.GetHbitmap();
-			System.Windows.Media.Imaging.BitmapSource source;
-			try
-			{
-				source = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(iHandle, System.IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
-			}
-			finally
-			{
-				// Without DeleteObject each call would leak one GDI object.
-				DeleteObject(iHandle);
-			}
+			var source = new System.IO.MemoryStream();
+			bitmap.Save(source, System.Drawing.Imaging.ImageFormat.Png);
+			source.Position = 0;
 			return source;
 		}
 		/// <summary>
@@ -100,29 +90,29 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
 				switch (subType)
 				{
 					case 190:
-						image = PdfSharp.Drawing.XImage.FromBitmapSource(FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print.PdfImageInfos.BitmapToSource(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images.Device_EL1904));
+						image = PdfSharp.Drawing.XImage.FromStream(FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print.PdfImageInfos.BitmapToSource(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images.Device_EL1904));
 						break;
 					case 290:
-						image = PdfSharp.Drawing.XImage.FromBitmapSource(FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print.PdfImageInfos.BitmapToSource(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images.Device_EL2904));
+						image = PdfSharp.Drawing.XImage.FromStream(FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print.PdfImageInfos.BitmapToSource(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images.Device_EL2904));
 						break;
 					case 524478:
-						image = PdfSharp.Drawing.XImage.FromBitmapSource(FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print.PdfImageInfos.BitmapToSource(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images.Device_EP1908));
+						image = PdfSharp.Drawing.XImage.FromStream(FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print.PdfImageInfos.BitmapToSource(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images.Device_EP1908));
 						zoomScale = 0.35;
 						break;
 					case 1050494:
-						image = PdfSharp.Drawing.XImage.FromBitmapSource(FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print.PdfImageInfos.BitmapToSource(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images.Device_EL1918));
+						image = PdfSharp.Drawing.XImage.FromStream(FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print.PdfImageInfos.BitmapToSource(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images.Device_EL1918));
 						zoomScale = 0.13;
 						break;
 					case 2911:
-						image = PdfSharp.Drawing.XImage.FromBitmapSource(FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print.PdfImageInfos.BitmapToSource(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images.Device_EL2911));
+						image = PdfSharp.Drawing.XImage.FromStream(FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print.PdfImageInfos.BitmapToSource(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images.Device_EL2911));
 						zoomScale = 0.14;
 						break;
 					case 526245:
-						image = PdfSharp.Drawing.XImage.FromBitmapSource(FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print.PdfImageInfos.BitmapToSource(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images.Device_EP1957));
+						image = PdfSharp.Drawing.XImage.FromStream(FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print.PdfImageInfos.BitmapToSource(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images.Device_EP1957));
 						zoomScale = 0.11;
 						break;
 					case 65731:
-						image = PdfSharp.Drawing.XImage.FromBitmapSource(FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print.PdfImageInfos.BitmapToSource(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images.Device_EK1914));
+						image = PdfSharp.Drawing.XImage.FromStream(FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print.PdfImageInfos.BitmapToSource(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images.Device_EK1914));
 						zoomScale = 0.23;
 						break;
 					// Several subtypes share one picture and scale, so each of them gets its own
@@ -131,47 +121,47 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
 					case 66327:
 					case 131862:
 					case 131863:
-						image = PdfSharp.Drawing.XImage.FromBitmapSource(FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print.PdfImageInfos.BitmapToSource(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images.Device_AX5805));
+						image = PdfSharp.Drawing.XImage.FromStream(FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print.PdfImageInfos.BitmapToSource(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images.Device_AX5805));
 						zoomScale = 0.2;
 						break;
 					case 65648:
-						image = PdfSharp.Drawing.XImage.FromBitmapSource(FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print.PdfImageInfos.BitmapToSource(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images.Device_AX8000));
+						image = PdfSharp.Drawing.XImage.FromStream(FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print.PdfImageInfos.BitmapToSource(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images.Device_AX8000));
 						zoomScale = 0.09;
 						break;
 					case 1960:
 					case 526248:
 					case 16779176:
 					case 17303464:
-						image = PdfSharp.Drawing.XImage.FromBitmapSource(FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print.PdfImageInfos.BitmapToSource(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images.Device_EK1960));
+						image = PdfSharp.Drawing.XImage.FromStream(FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print.PdfImageInfos.BitmapToSource(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images.Device_EK1960));
 						zoomScale = 0.12;
 						break;
 					case 1914:
-						image = PdfSharp.Drawing.XImage.FromBitmapSource(FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print.PdfImageInfos.BitmapToSource(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images.Device_EJ1914));
+						image = PdfSharp.Drawing.XImage.FromStream(FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print.PdfImageInfos.BitmapToSource(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images.Device_EJ1914));
 						zoomScale = 0.26;
 						break;
 					case 1918:
-						image = PdfSharp.Drawing.XImage.FromBitmapSource(FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print.PdfImageInfos.BitmapToSource(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images.Device_EJ1918));
+						image = PdfSharp.Drawing.XImage.FromStream(FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print.PdfImageInfos.BitmapToSource(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images.Device_EJ1918));
 						zoomScale = 0.12;
 						break;
 					case 2914:
-						image = PdfSharp.Drawing.XImage.FromBitmapSource(FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print.PdfImageInfos.BitmapToSource(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images.Device_EJ2914));
+						image = PdfSharp.Drawing.XImage.FromStream(FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print.PdfImageInfos.BitmapToSource(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images.Device_EJ2914));
 						zoomScale = 0.26;
 						break;
 					case 2918:
-						image = PdfSharp.Drawing.XImage.FromBitmapSource(FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print.PdfImageInfos.BitmapToSource(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images.Device_EJ2918));
+						image = PdfSharp.Drawing.XImage.FromStream(FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print.PdfImageInfos.BitmapToSource(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images.Device_EJ2918));
 						zoomScale = 0.12;
 						break;
 					case 1957:
-						image = PdfSharp.Drawing.XImage.FromBitmapSource(FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print.PdfImageInfos.BitmapToSource(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images.Device_EJ1957));
+						image = PdfSharp.Drawing.XImage.FromStream(FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print.PdfImageInfos.BitmapToSource(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images.Device_EJ1957));
 						zoomScale = 0.12;
 						break;
 					case 19:
 					case 1904:
-						image = PdfSharp.Drawing.XImage.FromBitmapSource(FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print.PdfImageInfos.BitmapToSource(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images.Device_KL1904));
+						image = PdfSharp.Drawing.XImage.FromStream(FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print.PdfImageInfos.BitmapToSource(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images.Device_KL1904));
 						break;
 					case 29:
 					case 2904:
-						image = PdfSharp.Drawing.XImage.FromBitmapSource(FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print.PdfImageInfos.BitmapToSource(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images.Device_KL2904));
+						image = PdfSharp.Drawing.XImage.FromStream(FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print.PdfImageInfos.BitmapToSource(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images.Device_KL2904));
 						break;
 					// An unknown subtype still gets an entry, with a null image and scale 0.2, so
 					// callers must check DeviceImage for null.
