@@ -1,0 +1,32 @@
+using System;
+using System.Runtime.InteropServices;
+using Microsoft.VisualStudio.Modeling.Shell;
+using Microsoft.VisualStudio.Shell;
+
+namespace FenteFen.SALDesigner.SafetyApplicationLanguage
+{
+    /// <summary>
+    /// Base of the designer's package (the generated half of the package, missing from the tree):
+    /// registers the editor factory of .sal documents and makes the designer's command sets.
+    /// </summary>
+    [PackageRegistration(RegisterUsing = RegistrationMethod.Assembly, UseManagedResourcesOnly = true)]
+    [ProvideEditorFactory(typeof(SafetyApplicationLanguageEditorFactory), 103)]
+    [ProvideEditorExtension(typeof(SafetyApplicationLanguageEditorFactory), ".sal", 50)]
+    [ComVisible(true)]
+    internal abstract class SafetyApplicationLanguagePackageBase : ModelingPackage
+    {
+        protected override void Initialize()
+        {
+            base.Initialize();
+
+            // The editor factory makes the doc data and views of .sal documents.
+            this.RegisterEditorFactory(new SafetyApplicationLanguageEditorFactory(this));
+
+            // The command sets add their commands to this package's menu command service.
+            SafetyApplicationLanguageCommandSet commandSet = new SafetyApplicationLanguageCommandSet(this);
+            commandSet.Initialize();
+            SafetyApplicationLanguageClipboardCommandSet clipboardCommandSet = new SafetyApplicationLanguageClipboardCommandSet(this);
+            clipboardCommandSet.Initialize();
+        }
+    }
+}
