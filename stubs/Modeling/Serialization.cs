@@ -18,6 +18,8 @@ namespace Microsoft.VisualStudio.Modeling
 
 	public class SerializationMessage
 	{
+		public SerializationMessage() { }
+
 		public SerializationMessage(SerializationMessageKind kind, string message, string location, int line, int column)
 			: this(kind, message, location, line, column, null) { }
 
@@ -30,11 +32,11 @@ namespace Microsoft.VisualStudio.Modeling
 			this.Column = column;
 			this.Exception = exception;
 		}
-		public SerializationMessageKind Kind { get; private set; }
-		public string Message { get; private set; }
-		public string Location { get; private set; }
-		public int Line { get; private set; }
-		public int Column { get; private set; }
+		public SerializationMessageKind Kind { get; set; }
+		public string Message { get; set; }
+		public string Location { get; set; }
+		public int Line { get; set; }
+		public int Column { get; set; }
 		public Exception Exception { get; private set; }
 		public override string ToString()
 		{
@@ -75,7 +77,6 @@ namespace Microsoft.VisualStudio.Modeling
 
 		private readonly Dictionary<object, object> contextInfo = new Dictionary<object, object>();
 
-		public SerializationContext(DomainXmlSerializerDirectory directory) : this(directory, string.Empty, new SerializationResult()) { }
 		public SerializationContext(DomainXmlSerializerDirectory directory, string location, SerializationResult result)
 		{
 			this.Directory = directory;
@@ -179,6 +180,16 @@ namespace Microsoft.VisualStudio.Modeling
 	/// <summary>Base of every serializer in a directory: how an element is named in monikers.</summary>
 	public abstract class DomainXmlSerializer
 	{
+		public virtual void Read(SerializationContext serializationContext, ModelElement element, XmlReader reader) { }
+
+		/// <summary>Writes a nested (non-root) element: no root settings.</summary>
+		public void Write(SerializationContext serializationContext, ModelElement element, XmlWriter writer)
+		{
+			this.Write(serializationContext, element, writer, null);
+		}
+
+		public virtual void Write(SerializationContext serializationContext, ModelElement element, XmlWriter writer, RootElementSettings rootElementSettings) { }
+
 		/// <summary>The name a moniker of the element is written with; its Id where the class has no name.</summary>
 		public virtual string CalculateQualifiedName(DomainXmlSerializerDirectory directory, ModelElement element)
 		{
@@ -203,15 +214,6 @@ namespace Microsoft.VisualStudio.Modeling
 
 		public virtual void Reset() { }
 
-		public virtual void Read(SerializationContext serializationContext, ModelElement element, XmlReader reader) { }
-
-		/// <summary>Writes a nested (non-root) element: no root settings.</summary>
-		public void Write(SerializationContext serializationContext, ModelElement element, XmlWriter writer)
-		{
-			this.Write(serializationContext, element, writer, null);
-		}
-
-		public virtual void Write(SerializationContext serializationContext, ModelElement element, XmlWriter writer, RootElementSettings rootElementSettings) { }
 
 		public virtual void WriteMoniker(SerializationContext serializationContext, ModelElement element, XmlWriter writer, ModelElement sourceRolePlayer, DomainRelationshipXmlSerializer relSerializer) { }
 
@@ -365,6 +367,8 @@ namespace Microsoft.VisualStudio.Modeling
 			if (o is string) return (string)o;
 			if (o is bool) return ((bool)o) ? "true" : "false";
 			if (o is Enum || o is Guid) return o.ToString();
+			if (o is double) return ((double)o).ToString("R", CultureInfo.InvariantCulture);
+			if (o is float) return ((float)o).ToString("R", CultureInfo.InvariantCulture);
 			if (o is IFormattable && !(o is System.Drawing.Color)) return ((IFormattable)o).ToString(null, CultureInfo.InvariantCulture);
 			TypeConverter converter = TypeDescriptor.GetConverter(typeof(T));
 			if (converter != null && converter.CanConvertTo(typeof(string)))

@@ -136,6 +136,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		public DiagramView()
 		{
 			this.DiagramClientView = new DiagramClientView(this);
+			this.Controls.Add(this.DiagramClientView);
 		}
 
 		public DiagramClientView DiagramClientView { get; private set; }
@@ -351,8 +352,8 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		{
 		}
 
-		public event EventHandler MouseActionActivated;
-		public event EventHandler MouseActionDeactivated;
+		public event EventHandler<DiagramEventArgs> MouseActionActivated;
+		public event EventHandler<DiagramEventArgs> MouseActionDeactivated;
 
 		public virtual Cursor GetCursor(Cursor currentCursor, DiagramClientView diagramClientView, PointD mousePosition)
 		{
@@ -364,7 +365,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 			this.IsActive = false;
 			if (this.MouseActionDeactivated != null)
 			{
-				this.MouseActionDeactivated(this, EventArgs.Empty);
+				this.MouseActionDeactivated(this, new DiagramEventArgs(view));
 			}
 		}
 
@@ -373,7 +374,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 			this.IsActive = true;
 			if (this.MouseActionActivated != null)
 			{
-				this.MouseActionActivated(this, EventArgs.Empty);
+				this.MouseActionActivated(this, new DiagramEventArgs(null));
 			}
 		}
 	}
