@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using System.Xml;
 using System.Xml.XPath;
 using System.Xml.Xsl;
 
@@ -269,6 +270,28 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             return true;
         }
         #endregion // Current Value Setting
+
+
+        #region Tree Item
+        /// <summary>
+        /// Takes the value of this parameter from the tree item's XML (the element named like the
+        /// parameter) into CurrentValueOnTreeItem; false when the element is missing or unreadable.
+        /// </summary>
+        public bool UpdateByTreeItem(XmlDocument xdoc, XPathNavigator xnav)
+        {
+            mCurrentValueOnTreeItem = null;
+
+            XPathNavigator node = xnav.SelectSingleNode(string.Format(CultureInfo.InvariantCulture, "//*[local-name()='{0}']", Parameter));
+            uint val;
+            if (node == null || !StringParsing.TryParseHexDecValue(node.Value.Trim(), out val))
+            {
+                return false;
+            }
+
+            mCurrentValueOnTreeItem = val;
+            return true;
+        }
+        #endregion // Tree Item
 
 
         #region Validation
