@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
+using StringUtils = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils;
 using System.Diagnostics;
 using System.Collections.ObjectModel;
 
