@@ -18,7 +18,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.FwUpdateWizard
         /// Standard XAML-controls constructor.
         /// </summary>
         public HiddenKeyDialog()
-            : base(useExtendedButton: false)
+            : base(false)
         {
             this.InitializeComponent();
 
