@@ -55,7 +55,7 @@ namespace Tests.BuildFiles
 
         // The coded project links the toolset's libraries from <install>/Common/Toolsets/<toolset>,
         // two folders above the assembly.
-        private static string MakeToolset(string toolset)
+        internal static string MakeToolset(string toolset)
         {
             string asm = new Uri(typeof(ExtendedSafetyBuildCodedProj).Assembly.CodeBase).LocalPath;
             string dir = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(asm)), "Common", "Toolsets", toolset);

@@ -13,7 +13,7 @@ namespace Tests.Trafo
     [Collection("Pipeline")]
     public class TrafoPipelineTests
     {
-        const string H = @"/*<SafeUserApplicationHFrontend>*/
+        internal const string H = @"/*<SafeUserApplicationHFrontend>*/
 #pragma once
 /*<UserDefinedIncludes>*/
 #include ""SafeModuleHelper.h""
@@ -43,7 +43,7 @@ PRIVATE:
 /*</SafeUserApplicationHFrontend>*/
 ";
 
-        const string Cpp = @"/*<SafeUserApplicationCppFrontend>*/
+        internal const string Cpp = @"/*<SafeUserApplicationCppFrontend>*/
 #include ""Demo.h""
 
 SAFE_MODULE_DEF(Demo)
