@@ -81,6 +81,31 @@ namespace Microsoft.VisualStudio.Modeling
 				new RoleAssignment(role.Id, this.SourceElement), new RoleAssignment(role.OppositeDomainRole.Id, item));
 		}
 
+		/// <summary>Creates an element of the role's player class in the source's partition and links it.</summary>
+		public T AddNew()
+		{
+			T item = (T)this.SourceElement.Partition.ElementFactory.CreateElement(this.TargetDomainRole.RolePlayer);
+			this.Add(item);
+			return item;
+		}
+
+		/// <summary>The count inside the running transaction.</summary>
+		public int IntermediateCount { get { return this.Count; } }
+
+		/// <summary>The count as of the last committed transaction: links added in the running one are not counted.</summary>
+		public int CommittedCount
+		{
+			get
+			{
+				HashSet<ModelElement> added = new HashSet<ModelElement>();
+				for (Transaction t = this.SourceElement.Store.TransactionManager.CurrentTransaction; t != null; t = t.Parent)
+				{
+					foreach (ChangeRecord r in t.Log) if (r.AddedElement != null) added.Add(r.AddedElement);
+				}
+				return this.Links().Count(l => !added.Contains(l));
+			}
+		}
+
 		public void AddRange(IEnumerable<T> items)
 		{
 			foreach (T item in items.ToList()) this.Add(item);

@@ -207,9 +207,15 @@ namespace Microsoft.VisualStudio.Modeling
 					if (ra == null) continue;
 					DomainRoleInfo role = this.GetDomainRelationship().RoleFor(ra.DomainRoleId);
 					this.Store.TransactionManager.SetPlayer(this, role, ra.RolePlayer, false);
+					if (ra.RolePlayerMoniker != null) DomainRoleInfo.SetRolePlayerMoniker(this, ra.DomainRoleId, ra.RolePlayerMoniker);
 				}
 			}
 			this.Store.TransactionManager.FireAdded(this);
+		}
+
+		protected ElementLink(Partition partition, params RoleAssignment[] roleAssignments)
+			: this(partition, roleAssignments, (PropertyAssignment[])null)
+		{
 		}
 
 		protected ElementLink(Store store, RoleAssignment[] roleAssignments, params PropertyAssignment[] propertyAssignments)

@@ -180,8 +180,24 @@ namespace Microsoft.VisualStudio.Modeling
 		}
 	}
 
+	/// <summary>Base of every serializer: the names by which monikers find elements.</summary>
+	public abstract class DomainXmlSerializer
+	{
+		/// <summary>The name a moniker uses for the element; empty where the class has none.</summary>
+		public virtual string CalculateQualifiedName(DomainXmlSerializerDirectory directory, ModelElement element)
+		{
+			return string.Empty;
+		}
+
+		/// <summary>The scope in which qualified names are unique.</summary>
+		public virtual string GetMonikerQualifier(DomainXmlSerializerDirectory directory, ModelElement element)
+		{
+			return string.Empty;
+		}
+	}
+
 	/// <summary>Base of the generated class serializers; they override what they read and write.</summary>
-	public abstract class DomainClassXmlSerializer
+	public abstract class DomainClassXmlSerializer : DomainXmlSerializer
 	{
 		protected DomainClassXmlSerializer() { }
 
@@ -220,13 +236,13 @@ namespace Microsoft.VisualStudio.Modeling
 		protected virtual void WriteElements(SerializationContext serializationContext, ModelElement element, XmlWriter writer) { }
 
 		/// <summary>The name a moniker of the element is written with; its Id where the class has no name.</summary>
-		public virtual string CalculateQualifiedName(DomainXmlSerializerDirectory directory, ModelElement element)
+		public override string CalculateQualifiedName(DomainXmlSerializerDirectory directory, ModelElement element)
 		{
 			return element.Id.ToString("D", CultureInfo.CurrentCulture);
 		}
 
 		/// <summary>The scope in which qualified names are unique.</summary>
-		public virtual string GetMonikerQualifier(DomainXmlSerializerDirectory directory, ModelElement element)
+		public override string GetMonikerQualifier(DomainXmlSerializerDirectory directory, ModelElement element)
 		{
 			return string.Empty;
 		}

@@ -327,7 +327,15 @@ namespace Microsoft.VisualStudio.Modeling
 		public Guid DomainRoleId { get; private set; }
 		public ModelElement RolePlayer { get; private set; }
 
+		/// <summary>A role whose player is named by a moniker, resolved when the top transaction commits.</summary>
+		public RoleAssignment(Guid domainRoleId, Moniker rolePlayerMoniker)
+		{
+			this.DomainRoleId = domainRoleId;
+			this.RolePlayerMoniker = rolePlayerMoniker;
+		}
+		public Moniker RolePlayerMoniker { get; private set; }
+
 		/// <summary>A role left empty at creation, to be played once its moniker is resolved.</summary>
-		public static RoleAssignment CreatePlaceholderRoleAssignment(Guid domainRoleId) { return new RoleAssignment(domainRoleId, null); }
+		public static RoleAssignment CreatePlaceholderRoleAssignment(Guid domainRoleId) { return new RoleAssignment(domainRoleId, (ModelElement)null); }
 	}
 }

@@ -25,6 +25,8 @@ namespace Microsoft.VisualStudio.Modeling
 		internal abstract void Redo();
 		/// <summary>The event this change raises after commit (forward) or after undo (backward).</summary>
 		internal abstract void Raise(EventManagerDirectory events, bool forward);
+		/// <summary>The element this change added, if it is an add.</summary>
+		internal virtual ModelElement AddedElement { get { return null; } }
 	}
 
 	public class Transaction : IDisposable
@@ -378,6 +380,7 @@ namespace Microsoft.VisualStudio.Modeling
 		{
 			private readonly ModelElement element;
 			internal AddRecord(ModelElement element) { this.element = element; }
+			internal override ModelElement AddedElement { get { return this.element; } }
 			internal override void Undo()
 			{
 				this.element.Store.ElementDirectory.Remove(this.element);

@@ -46,6 +46,15 @@ namespace Microsoft.VisualStudio.Modeling.Design
 		public ModelElement ModelElement { get; private set; }
 		public Type ModelElementType { get; private set; }
 
+		/// <summary>The store of the described element.</summary>
+		protected Store Store { get { return this.ModelElement != null ? this.ModelElement.Store : null; } }
+
+		/// <summary>The attributes declared on the domain property's CLR property.</summary>
+		protected Attribute[] GetDomainPropertyAttributes(DomainPropertyInfo domainProperty)
+		{
+			return domainProperty.PropertyInfo != null ? Attribute.GetCustomAttributes(domainProperty.PropertyInfo, true) : new Attribute[0];
+		}
+
 		public override string GetClassName() { return this.ModelElement != null ? this.ModelElement.GetDomainClass().DisplayName : base.GetClassName(); }
 
 		public override string GetComponentName()

@@ -88,6 +88,11 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 		public ReadOnlyCollection<ValidationMessage> CurrentViolations { get { return this.messages.AsReadOnly(); } }
 		public IDictionary<object, object> ContextCache { get { return this.cache; } }
 
+		public ValidationMessage LogViolation(ViolationType type, string description, string code, params ModelElement[] elements)
+		{
+			return this.LogViolation(new ValidationMessage(code, description, type, elements));
+		}
+
 		public ValidationMessage LogError(string description, string code, params ModelElement[] elements)
 		{
 			return this.LogViolation(new ValidationMessage(code, description, ViolationType.Error, elements));
