@@ -92,6 +92,12 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 	/// <summary>A part of a shape's drawing (text or image), placed by a decorator.</summary>
 	public abstract class ShapeField
 	{
+		/// <summary>The field of the given name in the list; null where there is none.</summary>
+		public static ShapeField FindShapeField(IList<ShapeField> shapeFields, string shapeFieldName)
+		{
+			return shapeFields == null ? null : shapeFields.FirstOrDefault(f => f != null && f.Name == shapeFieldName);
+		}
+
 		protected ShapeField(string fieldName)
 		{
 			this.Name = fieldName;
@@ -113,6 +119,22 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 
 		public AssociatedPropertyInfo AssociatedValueProperty { get; private set; }
 		public AssociatedPropertyInfo AssociatedVisibilityProperty { get; private set; }
+
+		/// <summary>The domain property whose value the field shows on the shape's element; null where none is associated.</summary>
+		public DomainPropertyInfo GetValueDomainPropertyInfo(ShapeElement parentShape)
+		{
+			if (this.AssociatedValueProperty == null || parentShape == null || parentShape.Store == null) return null;
+			return parentShape.Store.DomainDataDirectory.FindDomainProperty(this.AssociatedValueProperty.PropertyId);
+		}
+
+		/// <summary>Starts editing the field's value in the view: no in-place editor here.</summary>
+		public virtual void EditValue(ShapeElement parentShape, DiagramClientView view) { }
+
+		/// <summary>Whether the shape is the focused item of the view's selection.</summary>
+		protected bool HasFocusedAppearance(ShapeElement parentShape, DiagramClientView view)
+		{
+			return view != null && view.Selection != null && view.Selection.FocusedItem != null && view.Selection.FocusedItem.Shape == parentShape;
+		}
 
 		public void AssociateValueWith(Store store, Guid propertyId)
 		{
@@ -210,6 +232,9 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 	/// <summary>A field showing text: the associated property's value, else its default text.</summary>
 	public class TextField : ShapeField
 	{
+		/// <summary>Whether Escape commits the in-place edit instead of cancelling it.</summary>
+		public bool DefaultCommitOnEscape { get; set; }
+
 		public TextField(string fieldName) : base(fieldName)
 		{
 			this.DefaultText = string.Empty;
@@ -412,7 +437,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		}
 
 		public ShapeField Field { get; private set; }
-		public PointD Offset { get; private set; }
+		public PointD Offset { get; set; }
 		public string Name { get { return this.Field != null ? this.Field.Name : string.Empty; } }
 		public virtual bool RequiresHost { get { return false; } }
 		public virtual bool IsVisible { get; set; } = true;
@@ -426,7 +451,20 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		public virtual void ConfigureHostShape(ShapeElement parentShape) { }
 		public virtual DecoratorHostShape GetHostShape(ShapeElement parentShape) { return null; }
 		public virtual void RepositionHostShape(DecoratorHostShape hostShape) { }
+		public virtual void RepositionHostShape(ShapeElement hostShape) { }
 		public static void UpdateDecoratorHostShapes(ShapeElement parentShape, IList<Decorator> decorators) { }
+
+		/// <summary>Redraws the shapes of <paramref name="element"/> (of the given class) that carry this decorator.</summary>
+		public void UpdateDecoratorHostShapes(ModelElement element, Guid shapeSubjectDomainClassId)
+		{
+			DomainClassInfo subjectClass = element.Store.DomainDataDirectory.FindDomainClass(shapeSubjectDomainClassId);
+			if (subjectClass != null && !element.GetDomainClass().IsDerivedFrom(subjectClass)) return;
+			foreach (PresentationElement pe in PresentationViewsSubject.GetPresentation(element))
+			{
+				ShapeElement shape = pe as ShapeElement;
+				if (shape != null && shape.Decorators.Any(d => d.Name == this.Name)) shape.Invalidate();
+			}
+		}
 	}
 
 	/// <summary>Places a field at a position of its shape, moved by an offset.</summary>
@@ -441,6 +479,19 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 			}
 		}
 
-		public ShapeDecoratorPosition Position { get; private set; }
+		public ShapeDecoratorPosition Position { get; set; }
+	}
+
+	public enum ConnectorDecoratorPosition { SourceTop, SourceBottom, TargetTop, TargetBottom, CenterTop, CenterBottom }
+
+	/// <summary>Places a field at an end or the middle of a connector.</summary>
+	public class ConnectorDecorator : Decorator
+	{
+		public ConnectorDecorator(ShapeField field, ConnectorDecoratorPosition position, PointD offset) : base(field, offset)
+		{
+			this.Position = position;
+		}
+
+		public ConnectorDecoratorPosition Position { get; set; }
 	}
 }

@@ -317,4 +317,25 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 			return result;
 		}
 	}
+
+	/// <summary>A point of a shape where links end.</summary>
+	public sealed class ConnectionPoint
+	{
+		public ConnectionPoint(PointD center) { this.Center = center; }
+		public PointD Center { get; private set; }
+	}
+
+	/// <summary>A change of a property a shape shows: its name, old and new value.</summary>
+	public class PropertyChangedEventArgs : System.EventArgs
+	{
+		public PropertyChangedEventArgs(string propertyName, object oldValue, object newValue)
+		{
+			this.PropertyName = propertyName;
+			this.OldValue = oldValue;
+			this.NewValue = newValue;
+		}
+		public string PropertyName { get; private set; }
+		public object OldValue { get; private set; }
+		public object NewValue { get; private set; }
+	}
 }

@@ -23,6 +23,22 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 	[DomainObjectId("310e667d-1c4d-4d5c-bf44-3aff9460ec81")]
 	public abstract class LinkShape : ShapeElement
 	{
+		/// <summary>The arrow heads and their sizes at the two ends, and whether the link is drawn as a curve.</summary>
+		public LinkDecorator DecoratorFrom { get; set; }
+		public LinkDecorator DecoratorTo { get; set; }
+		public SizeD DecoratorFromSize { get; set; }
+		public SizeD DecoratorToSize { get; set; }
+		public bool DecoratorsCurved { get; set; }
+
+		protected void SetDecorators(LinkDecorator decoratorFrom, SizeD fromSize, LinkDecorator decoratorTo, SizeD toSize, bool curved)
+		{
+			this.DecoratorFrom = decoratorFrom;
+			this.DecoratorFromSize = fromSize;
+			this.DecoratorTo = decoratorTo;
+			this.DecoratorToSize = toSize;
+			this.DecoratorsCurved = curved;
+		}
+
 		public static new readonly Guid DomainClassId = new Guid("310e667d-1c4d-4d5c-bf44-3aff9460ec81");
 		public static readonly Guid EdgePointsDomainPropertyId = new Guid("fcdccbae-662c-4196-ba0e-9b08748c0376");
 		public static readonly Guid ManuallyRoutedDomainPropertyId = new Guid("b674bb07-2e0d-44d6-a647-d8129c4c6fe4");
@@ -251,5 +267,16 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 				this.RecalculateRoute();
 			}
 		}
+	}
+
+	/// <summary>An arrow head at an end of a link.</summary>
+	public class LinkDecorator
+	{
+		private readonly string name;
+		protected LinkDecorator(string name) { this.name = name; }
+		public override string ToString() { return this.name; }
+
+		public static readonly LinkDecorator DecoratorEmptyArrow = new LinkDecorator("EmptyArrow");
+		public static readonly LinkDecorator DecoratorFilledArrow = new LinkDecorator("FilledArrow");
 	}
 }

@@ -44,6 +44,13 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		#region Nesting
 
 		/// <summary>The shape holding this one, as nested or as relative child.</summary>
+		/// <summary>The item of the first nested child shape (or, with <paramref name="includeSelf"/>, of this shape where it has none).</summary>
+		public DiagramItem FindFirstChild(bool includeSelf)
+		{
+			ShapeElement child = this.NestedChildShapes.FirstOrDefault();
+			return child != null ? new DiagramItem(child) : (includeSelf ? new DiagramItem(this) : null);
+		}
+
 		public ShapeElement ParentShape
 		{
 			get
@@ -228,6 +235,9 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 			get { return new RectangleD(PointD.Empty, this.AbsoluteBounds.Size); }
 		}
 
+		/// <summary>Called when a property shown by one of the shape's fields changed.</summary>
+		public virtual void OnAssociatedPropertyChanged(PropertyChangedEventArgs e) { }
+
 		public RectangleD AbsoluteBoundingBox
 		{
 			get { return this.AbsoluteBounds; }
@@ -253,6 +263,18 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		public void CreateConnectionPoint(PointD point)
 		{
 			this.connectionPoints.Add(point);
+		}
+
+		/// <summary>The connection points the shape has made.</summary>
+		public IList<ConnectionPoint> ConnectionPoints
+		{
+			get { return this.connectionPoints.Select(p => new ConnectionPoint(p)).ToList().AsReadOnly(); }
+		}
+
+		/// <summary>The bounds a view scrolls to when the shape is to be made visible.</summary>
+		public virtual RectangleD AbsoluteBoundingBoxToEnsureVisible
+		{
+			get { return this.AbsoluteBoundingBox; }
 		}
 
 		/// <summary>The connection point of this shape nearest to <paramref name="toward"/>, or null when it has none.</summary>
@@ -517,7 +539,11 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 
 		/// <summary>The drawing order among siblings (higher is drawn later).</summary>
 		public double ZOrder { get; set; }
-		public virtual bool IsVisible { get { return true; } }
+		private bool hidden;
+		/// <summary>Whether the shape is shown; Hide and Show switch it.</summary>
+		public virtual bool IsVisible { get { return !this.hidden; } }
+		public void Hide() { this.hidden = true; }
+		public void Show() { this.hidden = false; }
 		protected virtual int ModifyLuminosity(int currentLuminosity, DiagramClientView view) { return currentLuminosity; }
 		public virtual void OnPaintShape(DiagramPaintEventArgs e) { }
 		public virtual void OnDoubleClick(DiagramPointEventArgs e) { }

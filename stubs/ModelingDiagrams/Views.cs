@@ -30,6 +30,12 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		public ShapeField Field { get; private set; }
 		public Diagram Diagram { get { return this.Shape != null ? this.Shape.Diagram : null; } }
 
+		/// <summary>The item's bounds in diagram coordinates: those of its shape.</summary>
+		public RectangleD AbsoluteBoundingBox { get { return this.Shape != null ? this.Shape.AbsoluteBoundingBox : RectangleD.Empty; } }
+
+		/// <summary>The item of the shape's parent; null at the top.</summary>
+		public DiagramItem Parent { get { return this.Shape != null && this.Shape.ParentShape != null ? new DiagramItem(this.Shape.ParentShape) : null; } }
+
 		public IEnumerable<ModelElement> RepresentedElements
 		{
 			get
@@ -67,7 +73,16 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 	{
 		private readonly List<DiagramItem> items = new List<DiagramItem>();
 
-		public DiagramItem PrimaryItem { get { return this.items.FirstOrDefault(); } }
+		/// <summary>The first selected item; setting it puts the item first, selecting it if it was not.</summary>
+		public DiagramItem PrimaryItem
+		{
+			get { return this.items.FirstOrDefault(); }
+			set
+			{
+				this.items.RemoveAll(i => i.Shape == value.Shape);
+				this.items.Insert(0, value);
+			}
+		}
 		public DiagramItem FocusedItem { get; set; }
 		public DiagramItem AnchorItem { get; set; }
 		public int Count { get { return this.items.Count; } }
@@ -233,6 +248,33 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 
 		public void ZoomToFit() { this.ZoomFactor = 1f; }
 		public void ZoomOut() { this.ZoomFactor /= 1.25f; }
+
+		/// <summary>Zooms and scrolls so that <paramref name="worldRect"/> fills the view.</summary>
+		public void ZoomToFit(RectangleD worldRect)
+		{
+			if (worldRect.Width > 0 && worldRect.Height > 0 && this.Width > 0 && this.Height > 0)
+			{
+				this.ZoomFactor = (float)Math.Min(this.Width / (worldRect.Width * 96.0), this.Height / (worldRect.Height * 96.0));
+			}
+			this.HorizontalScrollPosition = worldRect.X;
+			this.VerticalScrollPosition = worldRect.Y;
+		}
+
+		public RectangleD DeviceToWorld(Rectangle rect)
+		{
+			return new RectangleD(this.HorizontalScrollPosition + rect.X / (96.0 * this.ZoomFactor), this.VerticalScrollPosition + rect.Y / (96.0 * this.ZoomFactor),
+				rect.Width / (96.0 * this.ZoomFactor), rect.Height / (96.0 * this.ZoomFactor));
+		}
+
+		public enum EnsureVisiblePreferences { None = 0, SmallChange = 1, ScrollIntoViewCenter = 2 }
+
+		/// <summary>Scrolls so that <paramref name="worldRect"/> lies in the view.</summary>
+		public void EnsureVisible(RectangleD worldRect, EnsureVisiblePreferences preferences)
+		{
+			RectangleD view = this.ViewBounds;
+			if (worldRect.X < view.X || worldRect.Right > view.Right) this.HorizontalScrollPosition = worldRect.X;
+			if (worldRect.Y < view.Y || worldRect.Bottom > view.Bottom) this.VerticalScrollPosition = worldRect.Y;
+		}
 	}
 
 	/// <summary>What lies under a point of a view.</summary>
@@ -267,6 +309,9 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		}
 
 		public DiagramItem DiagramItem { get; private set; }
+
+		/// <summary>The item the event is aimed at.</summary>
+		public DiagramItem TargetItem { get { return this.DiagramItem; } }
 	}
 
 	public class DiagramPointEventArgs : DiagramItemEventArgs
@@ -330,6 +375,11 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 	/// <summary>A mode of the mouse on a diagram (create, connect); it takes no mouse input here.</summary>
 	public abstract class MouseAction : IDisposable
 	{
+		/// <summary>Hands a mouse press to the action.</summary>
+		public void MouseDown(DiagramMouseEventArgs e) { this.OnMouseDown(e); }
+
+		protected virtual void OnMouseDown(DiagramMouseEventArgs e) { }
+
 		protected MouseAction(Diagram diagram)
 		{
 			this.Diagram = diagram;
