@@ -97,7 +97,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		/// using the <see cref="Microsoft.VisualStudio.Modeling.Store.DefaultPartition"/> property on the context store.</param>
 		/// <param name="roleAssignments">RoleAssignment for each role supported by this type.</param>
 		/// <param name="propertyAssignments">PropertyAssignment for each property supported by this type.</param>
-		public VariableHasTargetUsages(global::Microsoft.VisualStudio.Modeling.Partition partition, RoleAssignment[] roleAssignments, PropertyAssignment[] propertyAssignments) : 
+		public VariableHasTargetUsages(global::Microsoft.VisualStudio.Modeling.Partition partition, RoleAssignment[] roleAssignments, params PropertyAssignment[] propertyAssignments) : 
 				base(partition, roleAssignments, propertyAssignments)
 		{
 		}
@@ -377,7 +377,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		/// using the <see cref="Microsoft.VisualStudio.Modeling.Store.DefaultPartition"/> property on the context store.</param>
 		/// <param name="roleAssignments">RoleAssignment for each role supported by this type.</param>
 		/// <param name="propertyAssignments">PropertyAssignment for each property supported by this type.</param>
-		public VariableUsagesHasUsages(global::Microsoft.VisualStudio.Modeling.Partition partition, RoleAssignment[] roleAssignments, PropertyAssignment[] propertyAssignments) : 
+		public VariableUsagesHasUsages(global::Microsoft.VisualStudio.Modeling.Partition partition, RoleAssignment[] roleAssignments, params PropertyAssignment[] propertyAssignments) : 
 				base(partition, roleAssignments, propertyAssignments)
 		{
 		}

@@ -48,7 +48,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		{
 		}
 		
-		public CommentReferencesNetworks(Partition partition, RoleAssignment[] roleAssignments, PropertyAssignment[] propertyAssignments)
+		public CommentReferencesNetworks(Partition partition, RoleAssignment[] roleAssignments, params PropertyAssignment[] propertyAssignments)
 			: base(partition, roleAssignments, propertyAssignments)
 		{
 		}

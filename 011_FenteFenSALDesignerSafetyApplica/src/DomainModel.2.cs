@@ -226,7 +226,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		/// LocalReferenceLink domain relationship constructor.
 		/// </summary>
 		/// <param name="partition">Partition in which relationship instance is to be created.</param><param name="roleAssignments">List of relationship role assignments for the new link.</param><param name="propertyAssignments">List of domain property id/value pairs to set once the link has been created.</param>
-		public LocalReferenceLink(global::Microsoft.VisualStudio.Modeling.Partition partition, global::Microsoft.VisualStudio.Modeling.RoleAssignment[] roleAssignments, global::Microsoft.VisualStudio.Modeling.PropertyAssignment[] propertyAssignments)
+		public LocalReferenceLink(global::Microsoft.VisualStudio.Modeling.Partition partition, global::Microsoft.VisualStudio.Modeling.RoleAssignment[] roleAssignments, params global::Microsoft.VisualStudio.Modeling.PropertyAssignment[] propertyAssignments)
 			: base(partition, roleAssignments, propertyAssignments)
 		{
 		}

@@ -294,7 +294,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		/// <param name="partition">Model partition where link is to be created.</param>
 		/// <param name="roleAssignments">List of relationship role assignments for the new link.</param>
 		/// <param name="propertyAssignments">List of properties assignments to set on the new link.</param>
-		public VariableHasSourceUsages(global::Microsoft.VisualStudio.Modeling.Partition partition, global::Microsoft.VisualStudio.Modeling.RoleAssignment[] roleAssignments, global::Microsoft.VisualStudio.Modeling.PropertyAssignment[] propertyAssignments)
+		public VariableHasSourceUsages(global::Microsoft.VisualStudio.Modeling.Partition partition, global::Microsoft.VisualStudio.Modeling.RoleAssignment[] roleAssignments, params global::Microsoft.VisualStudio.Modeling.PropertyAssignment[] propertyAssignments)
 			: 
 				base(partition, roleAssignments, propertyAssignments)
 		{

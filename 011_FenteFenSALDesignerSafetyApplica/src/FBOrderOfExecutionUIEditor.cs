@@ -118,7 +118,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
                     // Parenting the WPF dialog to the IDE main window keeps it modal over Visual
                     // Studio and on top of it, instead of opening as a free window that can fall
                     // behind the IDE.
-                    helper.Owner = new IntPtr(dte.MainWindow.HWnd);
+                    helper.Owner = dte.MainWindow.HWnd;
                 }
             }
 

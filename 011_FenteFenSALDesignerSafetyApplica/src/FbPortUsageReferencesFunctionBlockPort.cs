@@ -76,7 +76,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		/// FbPortUsageReferencesFunctionBlockPort relationship constructor.
 		/// </summary>
 		[DebuggerStepThrough]
-		public FbPortUsageReferencesFunctionBlockPort(global::Microsoft.VisualStudio.Modeling.Partition partition, RoleAssignment[] roleAssignments, PropertyAssignment[] propertyAssignments)
+		public FbPortUsageReferencesFunctionBlockPort(global::Microsoft.VisualStudio.Modeling.Partition partition, RoleAssignment[] roleAssignments, params PropertyAssignment[] propertyAssignments)
 			: base(partition, roleAssignments, propertyAssignments)
 		{
 		}

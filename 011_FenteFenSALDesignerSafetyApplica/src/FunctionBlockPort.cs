@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Diagnostics;
+using System.Linq;
 using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Design;
 using Microsoft.VisualStudio.Modeling.Validation;
@@ -16,7 +17,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 	[DomainModelOwner(typeof(global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel))]
 	[global::System.CLSCompliant(true)]
 	[DomainObjectId("200a20fb-a77a-45ae-b94c-2e7bc74eef19")]
-	public abstract partial class FunctionBlockPort : NamedElement
+	public abstract partial class FunctionBlockPort : NamedElement, IOnlineValueContainer
 	{
 		#region Constructor, domain class Id
 		
@@ -64,10 +65,8 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		public static readonly global::System.Guid PortNameDomainPropertyId = new global::System.Guid(0xde496c72, 0x3647, 0x4abd, 0xbe, 0x54, 0xe8, 0x86, 0xeb, 0x7b, 0xf1, 0x61);
 		#endregion
 		#region [Properties: AssignedVariable]
-		private string assignedVariablePropertyStorage = string.Empty;
-		
 		/// <summary>
-		/// Gets or sets the domain property AssignedVariable.
+		/// Gets the calculated domain property AssignedVariable: what is assigned to the port.
 		/// </summary>
 		[DisplayNameResource("FenteFen.SALDesigner.SafetyApplicationLanguage.FunctionBlockPort/AssignedVariable.DisplayName", typeof(global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel), "FenteFen.SALDesigner.SafetyApplicationLanguage.GeneratedCode.DomainModelResx")]
 		[DescriptionResource("FenteFen.SALDesigner.SafetyApplicationLanguage.FunctionBlockPort/AssignedVariable.Description", typeof(global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel), "FenteFen.SALDesigner.SafetyApplicationLanguage.GeneratedCode.DomainModelResx")]
@@ -77,18 +76,40 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 			[DebuggerStepThrough]
 			get
 			{
-				return this.assignedVariablePropertyStorage;
-			}
-			[DebuggerStepThrough]
-			set
-			{
-				AssignedVariablePropertyHandler.Instance.SetValue(this, value);
+				return AssignedVariablePropertyHandler.Instance.GetValue(this);
 			}
 		}
 		
 		/// <summary>
-		/// <see cref="DomainProperty.Id"/> of domain property AssignedVariable.
+		/// Calculates AssignedVariable: the names of the variables and global variables the port is
+		/// linked to; without such a link, the name it was given before its variable existed.
 		/// </summary>
+		public virtual string GetAssignedVariableValue()
+		{
+			string[] names = this.GetAssignmentDisplayNames();
+			return names.Length > 0 ? string.Join(", ", names) : this.AssignedVariablePreVariable;
+		}
+		
+		/// <summary>
+		/// The display names of what is assigned to the port: its variables and global variables.
+		/// </summary>
+		public string[] GetAssignmentDisplayNames()
+		{
+			System.Collections.Generic.List<string> names = new System.Collections.Generic.List<string>();
+			foreach (FbPortUsage usage in this.FbPortUsages)
+			{
+				if (usage.Variable != null)
+				{
+					names.Add(usage.Variable.GetDisplayName());
+				}
+			}
+			foreach (FbPortGlobalVariableReference reference in this.FbPortGlobalVariableReferences)
+			{
+				names.Add(reference.DisplayName);
+			}
+			return names.ToArray();
+		}
+		
 		public static readonly global::System.Guid AssignedVariableDomainPropertyId = new global::System.Guid(0xe0f79e05, 0xeb93, 0x4ab7, 0xa9, 0x60, 0x83, 0xaf, 0x3d, 0x1e, 0x95, 0x85);
 		#endregion
 		#region [Properties: PortNum]
@@ -566,6 +587,38 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 			}
 		}
 		
+		/// <summary>
+		/// The online value as text in the port's data type.
+		/// </summary>
+		public string ConvertOnlineValueToString(OnlineValue value)
+		{
+			return ((TwinSAFEFBPortDataType)this.PortDataType).ProduceString(value.ToArray());
+		}
+		
+		/// <summary>
+		/// The online value as text in the port's data type, in hexadecimal, or both.
+		/// </summary>
+		public string ConvertOnlineValueToString(OnlineValue value, OnlineValueDesiredTextFormat desiredFormat)
+		{
+			if (value == null)
+			{
+				return string.Empty;
+			}
+			const string prefix = "0x{{0:X{0}}}";
+			const string suffix = "{{0}}";
+			string format = string.Format("{0} ({1})", prefix, suffix);
+			switch (desiredFormat)
+			{
+				case OnlineValueDesiredTextFormat.Hexadecimal:
+					format = prefix;
+					break;
+				case OnlineValueDesiredTextFormat.DataType:
+					format = suffix;
+					break;
+			}
+			return ((TwinSAFEFBPortDataType)this.PortDataType).ProduceString(value.ToArray(), format);
+		}
+		
 		#region Linking rules
 		
 		/// <summary>
@@ -721,13 +774,10 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		#region Domain property AssignedVariable, sealed handler
 		
 		/// <summary>
-		/// PropertyHandler for domain property AssignedVariable.
+		/// PropertyHandler for the calculated domain property AssignedVariable.
 		/// </summary>
-		internal sealed class AssignedVariablePropertyHandler : global::Microsoft.VisualStudio.Modeling.DomainPropertyValueHandler<FunctionBlockPort, string>
+		internal sealed class AssignedVariablePropertyHandler : global::Microsoft.VisualStudio.Modeling.CalculatedPropertyValueHandler<FunctionBlockPort, string>
 		{
-			/// <summary>
-			/// Singleton instance for property handler AssignedVariable.
-			/// </summary>
 			public static readonly AssignedVariablePropertyHandler Instance = new AssignedVariablePropertyHandler();
 			
 			private AssignedVariablePropertyHandler() {
@@ -744,19 +794,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 				if (element == null) {
 					throw new global::System.ArgumentNullException("element");
 				}
-				return element.assignedVariablePropertyStorage;
-			}
-			
-			public sealed override void SetValue(FunctionBlockPort element, string newValue) {
-				if (element == null) {
-					throw new global::System.ArgumentNullException("element");
-				}
-				string oldValue = this.GetValue(element);
-				if (!object.Equals(newValue, oldValue)) {
-					this.ValueChanging(element, oldValue, newValue);
-					element.assignedVariablePropertyStorage = newValue;
-					this.ValueChanged(element, oldValue, newValue);
-				}
+				return element.GetAssignedVariableValue();
 			}
 		}
 		#endregion

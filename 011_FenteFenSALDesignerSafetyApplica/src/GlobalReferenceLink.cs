@@ -109,7 +109,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		/// <param name="partition">Partition where the model element will be created.</param>
 		/// <param name="roleAssignments">List of domain roles to play, along with the linked element that will play each.</param>
 		/// <param name="propertyAssignments">List of domain properties and their corresponding values.</param>
-        public GlobalReferenceLink(Partition partition, RoleAssignment[] roleAssignments, PropertyAssignment[] propertyAssignments) 
+        public GlobalReferenceLink(Partition partition, RoleAssignment[] roleAssignments, params PropertyAssignment[] propertyAssignments) 
 			: base(partition, roleAssignments, propertyAssignments)
 		{
 		}

@@ -475,7 +475,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		{
 			// The Id attribute is read through the serialization helper in the context of the
 			// source role player, not straight from the reader.
-			string idString = (FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageSerializationHelper.Instance as global::Microsoft.VisualStudio.Modeling.SerializationHelper).ReadAttribute(serializationContext, sourceRolePlayer, reader, this.MonikerAttributeName);
+			string idString = FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageSerializationHelper.Instance.ReadAttribute(serializationContext, sourceRolePlayer, reader, this.MonikerAttributeName);
 			// A missing or empty reference is reported once and yields no moniker, so the Guid
 			// parse below never sees an empty string.
 			if (string.IsNullOrEmpty(idString))
@@ -582,7 +582,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 			// attribute name that CreateMonikerInstance reads back.
 			string qualifiedName = this.CalculateQualifiedName(serializationContext.Directory, element);
 			writer.WriteStartElement(this.MonikerTagName);
-			(FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageSerializationHelper.Instance as global::Microsoft.VisualStudio.Modeling.SerializationHelper).WriteAttributeString(serializationContext, element, writer, this.MonikerAttributeName, qualifiedName);
+			FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageSerializationHelper.Instance.WriteAttributeString(serializationContext, element, writer, this.MonikerAttributeName, qualifiedName);
 			writer.WriteEndElement();
 		}
 		#endregion

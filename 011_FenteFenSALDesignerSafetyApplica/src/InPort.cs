@@ -54,6 +54,24 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		}
 		
 		/// <summary>
+		/// Activates the port single-channel when a link now uses it and it is not active yet, as
+		/// far as its settings allow.
+		/// </summary>
+		public virtual void ActivatePort()
+		{
+			IInPortSettings settings = this.InPortSettings;
+			if (settings == null || this.IsActivated)
+			{
+				return;
+			}
+			if (settings.CanActivateSingleChannel)
+			{
+				settings.ActivateSingleChannel();
+				settings.SetCurrentState();
+			}
+		}
+		
+		/// <summary>
 		/// Gets the settings of this port provided by its function block.
 		/// </summary>
 		internal virtual IInPortSettings InPortSettings

@@ -20,27 +20,27 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
             DataContext = inPortSettings;
         }
 
-        public string WindowTitle => Resources.InPortSettingsDialog_WindowTitleFixedPart;
+        public string WindowTitle => Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources.InPortSettingsDialog_WindowTitleFixedPart;
 
-        public string ChannelInterfaceHeader => Resources.InPortSettingsDialog_ChannelInterfaceHeader;
+        public string ChannelInterfaceHeader => Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources.InPortSettingsDialog_ChannelInterfaceHeader;
 
-        public string ContactHeader => Resources.InPortSettingsDialog_ContactHeader;
+        public string ContactHeader => Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources.InPortSettingsDialog_ContactHeader;
 
-        public string DeactivatedLabel => Resources.InPortSettingsDialog_DeactivatedLabel;
+        public string DeactivatedLabel => Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources.InPortSettingsDialog_DeactivatedLabel;
 
-        public string SingleChannelLabel => Resources.InPortSettingsDialog_SingleChannelLabel;
+        public string SingleChannelLabel => Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources.InPortSettingsDialog_SingleChannelLabel;
 
-        public string TwoChannelLabel => Resources.InPortSettingsDialog_TwoChannelLabel;
+        public string TwoChannelLabel => Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources.InPortSettingsDialog_TwoChannelLabel;
 
-        public string DiscrepancyTimeLabel => Resources.InPortSettingsDialog_DiscrepancyTimeLabel;
+        public string DiscrepancyTimeLabel => Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources.InPortSettingsDialog_DiscrepancyTimeLabel;
 
-        public string MakeContactLabel => Resources.InPortSettingsDialog_MakeContactLabel;
+        public string MakeContactLabel => Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources.InPortSettingsDialog_MakeContactLabel;
 
-        public string BreakContactLabel => Resources.InPortSettingsDialog_BreakContactLabel;
+        public string BreakContactLabel => Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources.InPortSettingsDialog_BreakContactLabel;
 
-        public string OkLabel => Resources.GeneralStrings_OK;
+        public string OkLabel => Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources.GeneralStrings_OK;
 
-        public string CancelLabel => Resources.GeneralStrings_Cancel;
+        public string CancelLabel => Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources.GeneralStrings_Cancel;
 
         public IInPortSettings InPortSettings { get; private set; }
 

@@ -48,7 +48,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		{
 		}
 		
-		public NetworkHasFunctionBlockBases(Partition partition, RoleAssignment[] roleAssignments, PropertyAssignment[] propertyAssignments)
+		public NetworkHasFunctionBlockBases(Partition partition, RoleAssignment[] roleAssignments, params PropertyAssignment[] propertyAssignments)
 			: base(partition, roleAssignments, propertyAssignments)
 		{
 		}

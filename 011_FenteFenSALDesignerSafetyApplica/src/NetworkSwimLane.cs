@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Diagrams;
 
@@ -30,5 +32,21 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		{
 		}
 		#endregion
+
+		/// <summary>
+		/// The comment shapes on this lane's diagram whose comments refer to the lane's network.
+		/// </summary>
+		public List<ShapeElement> GetCommentsInNetwork()
+		{
+			Network network = this.ModelElement as Network;
+			if (network == null || this.Diagram == null)
+			{
+				return new List<ShapeElement>();
+			}
+			return network.Comments
+				.SelectMany(comment => PresentationViewsSubject.GetPresentation(comment).OfType<ShapeElement>())
+				.Where(shape => shape.Diagram == this.Diagram)
+				.ToList();
+		}
 	}
 }

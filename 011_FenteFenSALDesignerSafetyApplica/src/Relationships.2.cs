@@ -62,7 +62,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		/// <param name="partition">Partition where instance is to be created.</param>
 		/// <param name="roleAssignments">Initial assignments for the newly created instance.</param>
 		/// <param name="propertyAssignments">List of domain property id/value pairs to set once the instance is created.</param>
-		public NetworkHasUserFunctionBlocks(Partition partition, RoleAssignment[] roleAssignments, PropertyAssignment[] propertyAssignments) : 
+		public NetworkHasUserFunctionBlocks(Partition partition, RoleAssignment[] roleAssignments, params PropertyAssignment[] propertyAssignments) : 
 				base(partition, roleAssignments, propertyAssignments)
 		{
 		}
@@ -324,7 +324,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		/// <param name="partition">Partition where instance is to be created.</param>
 		/// <param name="roleAssignments">Initial assignments for the newly created instance.</param>
 		/// <param name="propertyAssignments">List of domain property id/value pairs to set once the instance is created.</param>
-		public SafetyApplicationHasVariables(Partition partition, RoleAssignment[] roleAssignments, PropertyAssignment[] propertyAssignments) : 
+		public SafetyApplicationHasVariables(Partition partition, RoleAssignment[] roleAssignments, params PropertyAssignment[] propertyAssignments) : 
 				base(partition, roleAssignments, propertyAssignments)
 		{
 		}

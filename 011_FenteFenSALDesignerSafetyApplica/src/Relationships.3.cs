@@ -74,7 +74,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		/// <param name="partition">Partition where this link will be created.</param>
 		/// <param name="roleAssignments">List of elements playing the roles this link will relate.</param>
 		/// <param name="propertyAssignments">List of properties of the new link to be initialized.</param>
-		public GroupPortUsageReferencesTwinSAFEGroupAliasPort(Partition partition, RoleAssignment[] roleAssignments, PropertyAssignment[] propertyAssignments)
+		public GroupPortUsageReferencesTwinSAFEGroupAliasPort(Partition partition, RoleAssignment[] roleAssignments, params PropertyAssignment[] propertyAssignments)
 			: base(partition, roleAssignments, propertyAssignments)
 		{
 		}
@@ -327,7 +327,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		/// <param name="partition">Partition where this link will be created.</param>
 		/// <param name="roleAssignments">List of elements playing the roles this link will relate.</param>
 		/// <param name="propertyAssignments">List of properties of the new link to be initialized.</param>
-		public FunctionBlockPortHasFbPortGlobalVariableReferences(Partition partition, RoleAssignment[] roleAssignments, PropertyAssignment[] propertyAssignments)
+		public FunctionBlockPortHasFbPortGlobalVariableReferences(Partition partition, RoleAssignment[] roleAssignments, params PropertyAssignment[] propertyAssignments)
 			: base(partition, roleAssignments, propertyAssignments)
 		{
 		}

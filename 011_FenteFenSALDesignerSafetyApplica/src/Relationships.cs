@@ -74,7 +74,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		/// <param name="partition">Partition where the relationship is to be created.</param>
 		/// <param name="roleAssignments">List of relationship role assignments for the new link.</param>
 		/// <param name="propertyAssignments">List of relationship property assignments for the new link.</param>
-		public CommentReferencesFunctionBlockBases(Partition partition, RoleAssignment[] roleAssignments, PropertyAssignment[] propertyAssignments) 
+		public CommentReferencesFunctionBlockBases(Partition partition, RoleAssignment[] roleAssignments, params PropertyAssignment[] propertyAssignments) 
 			: base(partition, roleAssignments, propertyAssignments)
 		{
 		}
@@ -319,7 +319,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		/// <param name="partition">Partition where the relationship is to be created.</param>
 		/// <param name="roleAssignments">List of relationship role assignments for the new link.</param>
 		/// <param name="propertyAssignments">List of relationship property assignments for the new link.</param>
-		public FunctioBlockHasInPorts(Partition partition, RoleAssignment[] roleAssignments, PropertyAssignment[] propertyAssignments) 
+		public FunctioBlockHasInPorts(Partition partition, RoleAssignment[] roleAssignments, params PropertyAssignment[] propertyAssignments) 
 			: base(partition, roleAssignments, propertyAssignments)
 		{
 		}

@@ -587,7 +587,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		  {
 			return FunctionBlockPort.PortDataType;
 		  }
-		  return (int)TwinSAFEFBPortDataType.Unknown;
+		  return (int)TwinSAFEFBPortDataType.NONE;
 		}
 
 		/// <summary>

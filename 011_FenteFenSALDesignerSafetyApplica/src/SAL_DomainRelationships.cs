@@ -89,7 +89,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 			/// <param name="partition">Partition where the domain relationship is to be created.</param>
 			/// <param name="roleAssignments"><see cref="Microsoft.VisualStudio.Modeling.RoleAssignment" /> list to play relationship roles.</param>
 			/// <param name="propertyAssignments"><see cref="Microsoft.VisualStudio.Modeling.PropertyAssignment" /> list of attribute properties to be set during instance creation.</param>
-			public UserFunctionBlockHasParamPorts(global::Microsoft.VisualStudio.Modeling.Partition partition, global::Microsoft.VisualStudio.Modeling.RoleAssignment[] roleAssignments, global::Microsoft.VisualStudio.Modeling.PropertyAssignment[] propertyAssignments)
+			public UserFunctionBlockHasParamPorts(global::Microsoft.VisualStudio.Modeling.Partition partition, global::Microsoft.VisualStudio.Modeling.RoleAssignment[] roleAssignments, params global::Microsoft.VisualStudio.Modeling.PropertyAssignment[] propertyAssignments)
 				: 
 					base(partition, roleAssignments, propertyAssignments)
 			{
@@ -422,7 +422,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 			/// <param name="partition">Partition where the domain relationship is to be created.</param>
 			/// <param name="roleAssignments"><see cref="Microsoft.VisualStudio.Modeling.RoleAssignment" /> list to play relationship roles.</param>
 			/// <param name="propertyAssignments"><see cref="Microsoft.VisualStudio.Modeling.PropertyAssignment" /> list of attribute properties to be set during instance creation.</param>
-			public NetworkHasFunctionBlocks(global::Microsoft.VisualStudio.Modeling.Partition partition, global::Microsoft.VisualStudio.Modeling.RoleAssignment[] roleAssignments, global::Microsoft.VisualStudio.Modeling.PropertyAssignment[] propertyAssignments)
+			public NetworkHasFunctionBlocks(global::Microsoft.VisualStudio.Modeling.Partition partition, global::Microsoft.VisualStudio.Modeling.RoleAssignment[] roleAssignments, params global::Microsoft.VisualStudio.Modeling.PropertyAssignment[] propertyAssignments)
 				: 
 					base(partition, roleAssignments, propertyAssignments)
 			{

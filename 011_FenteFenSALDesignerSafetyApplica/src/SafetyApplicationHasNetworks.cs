@@ -65,7 +65,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		/// <param name="partition">Partition where the relationship is to be created.</param>
 		/// <param name="roleAssignments">Role players for the new relationship. This parameter is optional.</param>
 		/// <param name="propertyAssignments">Property values for the new relationship. This parameter is optional.</param>
-		public SafetyApplicationHasNetworks(global::Microsoft.VisualStudio.Modeling.Partition partition, global::Microsoft.VisualStudio.Modeling.RoleAssignment[] roleAssignments, global::Microsoft.VisualStudio.Modeling.PropertyAssignment[] propertyAssignments) : 
+		public SafetyApplicationHasNetworks(global::Microsoft.VisualStudio.Modeling.Partition partition, global::Microsoft.VisualStudio.Modeling.RoleAssignment[] roleAssignments, params global::Microsoft.VisualStudio.Modeling.PropertyAssignment[] propertyAssignments) : 
 				base(partition, roleAssignments, propertyAssignments)
 		{
 		}

@@ -67,7 +67,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		/// <param name="partition">Partition where the instance is to be created.</param>
 		/// <param name="roleAssignments">List of domain role instances to be played in the newly-created relationship.</param>
 		/// <param name="propertyAssignments">List of domain property id-value pairs to set once the instance is created.</param>
-		public SafetyApplicationHasTwinSAFEGroupAliasPort(Partition partition, RoleAssignment[] roleAssignments, PropertyAssignment[] propertyAssignments) : 
+		public SafetyApplicationHasTwinSAFEGroupAliasPort(Partition partition, RoleAssignment[] roleAssignments, params PropertyAssignment[] propertyAssignments) : 
 				base(partition, roleAssignments, propertyAssignments)
 		{
 		}

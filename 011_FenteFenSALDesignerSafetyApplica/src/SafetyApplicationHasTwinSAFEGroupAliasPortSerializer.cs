@@ -131,7 +131,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 					DomainRoleInfo.SetRolePlayer(element as ElementLink, SafetyApplicationHasTwinSAFEGroupAliasPort.TwinSAFEGroupAliasPortDomainRoleId, modelElement);
 					// The read is delegated to the serializer of the concrete class that was
 					// created, which may be a descendant of TwinSAFEGroupAliasPortBase.
-					DomainXmlSerializer serializer2 = serializationContext.Directory.GetSerializer(modelElement.GetDomainClass().Id);
+					DomainClassXmlSerializer serializer2 = serializationContext.Directory.GetSerializer(modelElement.GetDomainClass().Id);
 					serializer2.Read(serializationContext, modelElement, reader);
 					break;
 				}
@@ -456,7 +456,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 			// The element must be this link type, and the port is written before any other child
 			// to match the read order.
 			ModelElement twinSAFEGroupAliasPort = (element as SafetyApplicationHasTwinSAFEGroupAliasPort).TwinSAFEGroupAliasPort;
-			DomainXmlSerializer serializer = serializationContext.Directory.GetSerializer(twinSAFEGroupAliasPort.GetDomainClass().Id);
+			DomainClassXmlSerializer serializer = serializationContext.Directory.GetSerializer(twinSAFEGroupAliasPort.GetDomainClass().Id);
 			serializer.Write(serializationContext, twinSAFEGroupAliasPort, writer);
 			if (!serializationContext.Result.Failed)
 			{

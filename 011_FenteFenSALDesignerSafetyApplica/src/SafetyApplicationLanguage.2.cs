@@ -56,7 +56,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
         /// <summary>
         /// Constructor.
         /// </summary>
-		public TwinSAFEGroupAliasPortHasGroupPortGlobalVariableReferences(global::Microsoft.VisualStudio.Modeling.Partition partition, global::Microsoft.VisualStudio.Modeling.RoleAssignment[] roleAssignments, global::Microsoft.VisualStudio.Modeling.PropertyAssignment[] propertyAssignments)
+		public TwinSAFEGroupAliasPortHasGroupPortGlobalVariableReferences(global::Microsoft.VisualStudio.Modeling.Partition partition, global::Microsoft.VisualStudio.Modeling.RoleAssignment[] roleAssignments, params global::Microsoft.VisualStudio.Modeling.PropertyAssignment[] propertyAssignments)
 			: 
 				base(partition, roleAssignments, propertyAssignments)
 		{

@@ -61,7 +61,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		/// <summary>
 		/// FunctionBlockHasOutPorts domain relationship constructor.
 		/// </summary>
-		public FunctionBlockHasOutPorts(global::Microsoft.VisualStudio.Modeling.Partition partition, global::Microsoft.VisualStudio.Modeling.RoleAssignment[] roleAssignments, global::Microsoft.VisualStudio.Modeling.PropertyAssignment[] propertyAssignments)
+		public FunctionBlockHasOutPorts(global::Microsoft.VisualStudio.Modeling.Partition partition, global::Microsoft.VisualStudio.Modeling.RoleAssignment[] roleAssignments, params global::Microsoft.VisualStudio.Modeling.PropertyAssignment[] propertyAssignments)
 			: base(partition, roleAssignments, propertyAssignments)
 		{
 		}

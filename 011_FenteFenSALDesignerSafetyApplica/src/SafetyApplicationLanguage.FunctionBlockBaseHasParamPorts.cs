@@ -61,7 +61,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		/// <summary>
 		/// FunctionBlockHasParamPorts domain relationship constructor.
 		/// </summary>
-		public FunctionBlockHasParamPorts(global::Microsoft.VisualStudio.Modeling.Partition partition, global::Microsoft.VisualStudio.Modeling.RoleAssignment[] roleAssignments, global::Microsoft.VisualStudio.Modeling.PropertyAssignment[] propertyAssignments)
+		public FunctionBlockHasParamPorts(global::Microsoft.VisualStudio.Modeling.Partition partition, global::Microsoft.VisualStudio.Modeling.RoleAssignment[] roleAssignments, params global::Microsoft.VisualStudio.Modeling.PropertyAssignment[] propertyAssignments)
 			: base(partition, roleAssignments, propertyAssignments)
 		{
 		}

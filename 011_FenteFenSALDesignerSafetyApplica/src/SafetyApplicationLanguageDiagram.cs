@@ -212,9 +212,9 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
                     reportInnerBreakPen.DashStyle = DashStyle.Dash;
                     // Each preview draws its top, bottom and right edges; the left edge is not
                     // drawn.
-                    e.Graphics.DrawLine(reportInnerBreakPen, new PointF(previewItem.Bound.X, previewItem.Bound.Y), new PointF(previewItem.Bound.X + previewItem.Bound.Width, previewItem.Bound.Y));
-                    e.Graphics.DrawLine(reportInnerBreakPen, new PointF(previewItem.Bound.X, previewItem.Bound.Y + previewItem.Bound.Height), new PointF(previewItem.Bound.X + previewItem.Bound.Width, previewItem.Bound.Y + previewItem.Bound.Height));
-                    e.Graphics.DrawLine(reportInnerBreakPen, new PointF(previewItem.Bound.X + previewItem.Bound.Width, previewItem.Bound.Y), new PointF(previewItem.Bound.X + previewItem.Bound.Width, previewItem.Bound.Y + previewItem.Bound.Height));
+                    e.Graphics.DrawLine(reportInnerBreakPen, new PointF((float)(previewItem.Bound.X), (float)(previewItem.Bound.Y)), new PointF((float)(previewItem.Bound.X + previewItem.Bound.Width), (float)(previewItem.Bound.Y)));
+                    e.Graphics.DrawLine(reportInnerBreakPen, new PointF((float)(previewItem.Bound.X), (float)(previewItem.Bound.Y + previewItem.Bound.Height)), new PointF((float)(previewItem.Bound.X + previewItem.Bound.Width), (float)(previewItem.Bound.Y + previewItem.Bound.Height)));
+                    e.Graphics.DrawLine(reportInnerBreakPen, new PointF((float)(previewItem.Bound.X + previewItem.Bound.Width), (float)(previewItem.Bound.Y)), new PointF((float)(previewItem.Bound.X + previewItem.Bound.Width), (float)(previewItem.Bound.Y + previewItem.Bound.Height)));
                 }
             }
         }

@@ -501,7 +501,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		    DiagramView diagramView = this.ActiveDiagramView;
 		    if (diagramView != null)
 			{
-				Toolbox toolbox = diagramView.Toolbox;
+				global::System.Drawing.Design.IToolboxService toolbox = diagramView.Toolbox;
 				// A deactivation caused by the switch in OnViewMouseEnter is skipped through
 				// changingMouseAction, so only a deactivation that ends a tool's own use reaches
 				// the toolbox. With no toolbox present, nothing is reported.

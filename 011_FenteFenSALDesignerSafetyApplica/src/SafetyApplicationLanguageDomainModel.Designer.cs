@@ -69,7 +69,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		/// <param name="partition">The <see cref="Microsoft.VisualStudio.Modeling.Partition"/> where the new element is to be created.</param>
 		/// <param name="roleAssignments">A list of relationship role assignments for the new link.</param>
 		/// <param name="propertyAssignments">A list of property assignments for the new link.</param>
-		public SafetyApplicationHasComments(global::Microsoft.VisualStudio.Modeling.Partition partition, global::Microsoft.VisualStudio.Modeling.RoleAssignment[] roleAssignments, global::Microsoft.VisualStudio.Modeling.PropertyAssignment[] propertyAssignments) : 
+		public SafetyApplicationHasComments(global::Microsoft.VisualStudio.Modeling.Partition partition, global::Microsoft.VisualStudio.Modeling.RoleAssignment[] roleAssignments, params global::Microsoft.VisualStudio.Modeling.PropertyAssignment[] propertyAssignments) : 
 				base(partition, roleAssignments, propertyAssignments)
 		{
 		}
@@ -312,7 +312,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		/// <param name="partition">The <see cref="Microsoft.VisualStudio.Modeling.Partition"/> where the new element is to be created.</param>
 		/// <param name="roleAssignments">A list of relationship role assignments for the new link.</param>
 		/// <param name="propertyAssignments">A list of property assignments for the new link.</param>
-		public FunctionBlockPortHasPortMappings(global::Microsoft.VisualStudio.Modeling.Partition partition, global::Microsoft.VisualStudio.Modeling.RoleAssignment[] roleAssignments, global::Microsoft.VisualStudio.Modeling.PropertyAssignment[] propertyAssignments) : 
+		public FunctionBlockPortHasPortMappings(global::Microsoft.VisualStudio.Modeling.Partition partition, global::Microsoft.VisualStudio.Modeling.RoleAssignment[] roleAssignments, params global::Microsoft.VisualStudio.Modeling.PropertyAssignment[] propertyAssignments) : 
 				base(partition, roleAssignments, propertyAssignments)
 		{
 		}

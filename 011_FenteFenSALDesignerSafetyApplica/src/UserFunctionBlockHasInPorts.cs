@@ -69,7 +69,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		/// <param name="partition">Partition where the relationship must be created.</param>
 		/// <param name="roleAssignments">Role assignments for the new instance.</param>
 		/// <param name="propertyAssignments">Optional property assignments for the new instance.</param>
-		public UserFunctionBlockHasInPorts(global::Microsoft.VisualStudio.Modeling.Partition partition, global::Microsoft.VisualStudio.Modeling.RoleAssignment[] roleAssignments, global::Microsoft.VisualStudio.Modeling.PropertyAssignment[] propertyAssignments)
+		public UserFunctionBlockHasInPorts(global::Microsoft.VisualStudio.Modeling.Partition partition, global::Microsoft.VisualStudio.Modeling.RoleAssignment[] roleAssignments, params global::Microsoft.VisualStudio.Modeling.PropertyAssignment[] propertyAssignments)
 			: 
 				base(partition, roleAssignments, propertyAssignments)
 		{

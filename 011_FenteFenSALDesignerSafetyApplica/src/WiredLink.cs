@@ -112,7 +112,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 
             // An undefined type cannot be compared. It is reported before the bool and integer
             // checks so that it gives its own message.
-            if (outPortDataType == TwinSAFEFBPortDataType.eUSAFFBPT_UNDEFINED || inPortDataType == TwinSAFEFBPortDataType.eUSAFFBPT_UNDEFINED)
+            if (outPortDataType == TwinSAFEFBPortDataType.NONE || inPortDataType == TwinSAFEFBPortDataType.NONE)
             {
                 context.LogError(
                    "Wired link connects a port with unknown data type to another port",
@@ -295,7 +295,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
         /// <param name="partition"><see cref="Partition"/> where the element is to be created.</param>
         /// <param name="roleAssignments">List of <see cref="RoleAssignment"/> for the element being created</param>
         /// <param name="propertyAssignments">List of <see cref="PropertyAssignment"/> values for the element being created.</param>
-        public WiredLink(global::Microsoft.VisualStudio.Modeling.Partition partition, global::Microsoft.VisualStudio.Modeling.RoleAssignment[] roleAssignments, global::Microsoft.VisualStudio.Modeling.PropertyAssignment[] propertyAssignments)
+        public WiredLink(global::Microsoft.VisualStudio.Modeling.Partition partition, global::Microsoft.VisualStudio.Modeling.RoleAssignment[] roleAssignments, params global::Microsoft.VisualStudio.Modeling.PropertyAssignment[] propertyAssignments)
             : base(partition, roleAssignments, propertyAssignments)
         {
         }

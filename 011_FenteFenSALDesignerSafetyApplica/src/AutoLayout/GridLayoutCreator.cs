@@ -138,7 +138,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.AutoLayout
 
                     for (uint col = 0; col < fbPerRow && (row * fbPerRow + col) < allFunctionBlocksCount; ++col)
                     {
-                        PresentationElementCollection fbPresentations = PresentationViewsSubject.GetPresentation(allFunctionBlocksOnNetwork[(int)row * (int)fbPerRow + (int)col]);
+                        Microsoft.VisualStudio.Modeling.LinkedElementCollection<PresentationElement> fbPresentations = PresentationViewsSubject.GetPresentation(allFunctionBlocksOnNetwork[(int)row * (int)fbPerRow + (int)col]);
                         FunctionBlockBaseShape fbBaseShape = null;
                         foreach (PresentationElement tempElement in fbPresentations)
                         {
