@@ -325,10 +325,15 @@ namespace Microsoft.VisualStudio.Modeling
 		public Guid DomainRoleId { get; private set; }
 		public ModelElement RolePlayer { get; private set; }
 
-		/// <summary>An assignment that leaves the role open, to be filled in later (by a moniker or SetRolePlayer).</summary>
-		public static RoleAssignment CreatePlaceholderRoleAssignment(Guid domainRoleId)
+		/// <summary>A role whose player is named by a moniker, resolved when the top transaction commits.</summary>
+		public RoleAssignment(Guid domainRoleId, Moniker rolePlayerMoniker)
 		{
-			return new RoleAssignment(domainRoleId, null);
+			this.DomainRoleId = domainRoleId;
+			this.RolePlayerMoniker = rolePlayerMoniker;
 		}
+		public Moniker RolePlayerMoniker { get; private set; }
+
+		/// <summary>A role left empty at creation, to be played once its moniker is resolved.</summary>
+		public static RoleAssignment CreatePlaceholderRoleAssignment(Guid domainRoleId) { return new RoleAssignment(domainRoleId, (ModelElement)null); }
 	}
 }

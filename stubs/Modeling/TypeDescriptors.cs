@@ -47,6 +47,12 @@ namespace Microsoft.VisualStudio.Modeling.Design
 		public Type ModelElementType { get; private set; }
 		protected Store Store { get { return this.ModelElement != null ? this.ModelElement.Store : null; } }
 
+		/// <summary>The attributes declared on the domain property's CLR property.</summary>
+		protected Attribute[] GetDomainPropertyAttributes(DomainPropertyInfo domainProperty)
+		{
+			return domainProperty.PropertyInfo != null ? Attribute.GetCustomAttributes(domainProperty.PropertyInfo, true) : new Attribute[0];
+		}
+
 		public override string GetClassName() { return this.ModelElement != null ? this.ModelElement.GetDomainClass().DisplayName : base.GetClassName(); }
 
 		public override string GetComponentName()
