@@ -145,6 +145,29 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.EditorBa
             return node;
         }
 
+        protected Entry GetEntry(uint itemId)
+        {
+            return GetEntry(itemId, EntryRequest.SavedOnly);
+        }
+
+        /// <summary>
+        /// One entry per saved item as the request asks (EditingBeforeSaved: the editing copy where
+        /// there is one); with loadedFileModelAndName only the entries whose model loaded and whose
+        /// node is there, otherwise only those whose model failed to load.
+        /// </summary>
+        protected IEnumerable<Entry> GetEntriesPrefiltered(EntryRequest request = EntryRequest.Stored, bool loadedFileModelAndName = true)
+        {
+            if (request > EntryRequest.EditingBeforeSaved)
+            {
+                throw new NotImplementedException(String.Format("request={0}", request));
+            }
+
+            IEnumerable<Entry> entries = request == EntryRequest.EditingOnly
+                ? mEntriesEditing
+                : mEntriesSaved.Select(saved => GetEntry(saved.ItemId, request)).Where(e => e != null);
+            return entries.Where(e => loadedFileModelAndName ? e.FileModel != null && e.FileNode != null : e.FileModel == null).ToList();
+        }
+
         protected Entry GetEntry(uint itemId, EntryRequest request)
         {
             // Any value beyond the three defined requests throws.
@@ -674,6 +697,8 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.EditorBa
             SavedOnly,
             EditingOnly,
             EditingBeforeSaved,
+            Stored = SavedOnly,
+            ReloadedLatest = EditingBeforeSaved,
         }
 
         #endregion EntryType
