@@ -23,11 +23,6 @@ namespace Microsoft.VisualStudio.Modeling
 			this.Partition = partition;
 		}
 
-		public ElementGroup(Store store, IEnumerable<ModelElement> elements) : this(store.DefaultPartition)
-		{
-			this.AddRange(elements, true);
-		}
-
 		public Partition Partition { get; private set; }
 		public Store Store { get { return this.Partition.Store; } }
 		public IList<ModelElement> RootElements { get { return this.roots.AsReadOnly(); } }
@@ -78,7 +73,23 @@ namespace Microsoft.VisualStudio.Modeling
 			foreach (ModelElement e in elements.ToList()) this.AddGraph(e, areRoots);
 		}
 
-		public ElementGroupPrototype CreatePrototype() { return new ElementGroupPrototype(this.Partition, this.roots, this.elements); }
+		/// <summary>A prototype of the group; links between two members of the group are taken along.</summary>
+		public ElementGroupPrototype CreatePrototype()
+		{
+			HashSet<ModelElement> members = new HashSet<ModelElement>(this.elements);
+			foreach (ModelElement e in this.elements.ToList())
+			{
+				foreach (ElementLink link in e.PlayedLinks)
+				{
+					if (!link.IsDeleted && !members.Contains(link) && link.Players.All(p => p != null && members.Contains(p)))
+					{
+						members.Add(link);
+						this.elements.Add(link);
+					}
+				}
+			}
+			return new ElementGroupPrototype(this.Partition, this.roots, this.elements);
+		}
 
 		public ElementGroupPrototype CreatePrototype(ModelElement rootElement)
 		{
@@ -158,6 +169,19 @@ namespace Microsoft.VisualStudio.Modeling
 		public ReadOnlyCollection<ProtoElement> ProtoElements { get { return this.protoElements.AsReadOnly(); } }
 		public ReadOnlyCollection<ProtoLink> ProtoLinks { get { return this.protoLinks.AsReadOnly(); } }
 
+		/// <summary>Creates copies of the prototype's elements and links in the partition; the group's roots are the copies of the roots.</summary>
+		public ElementGroup CreateElementGroup(Partition partition)
+		{
+			Store store = partition.Store;
+			if (store.TransactionManager.InTransaction) return this.Instantiate(partition, new Dictionary<Guid, ModelElement>());
+			using (Transaction t = store.TransactionManager.BeginTransaction("Create element group"))
+			{
+				ElementGroup g = this.Instantiate(partition, new Dictionary<Guid, ModelElement>());
+				t.Commit();
+				return g;
+			}
+		}
+
 		/// <summary>Creates the elements and links in <paramref name="partition"/> with new ids; old ids map to the copies.</summary>
 		internal ElementGroup Instantiate(Partition partition, Dictionary<Guid, ModelElement> map)
 		{
@@ -183,11 +207,6 @@ namespace Microsoft.VisualStudio.Modeling
 				Assign(store, link, p);
 				map[p.ElementId] = link;
 				group.Add(link, this.rootProtoElements.Contains(p));
-			}
-			foreach (KeyValuePair<Guid, ModelElement> pair in map.ToList())
-			{
-				ModelElement original = store.ElementDirectory.FindElement(pair.Key);
-				if (original != null && original != pair.Value) pair.Value.OnCopy(original);
 			}
 			return group;
 		}
@@ -273,8 +292,7 @@ namespace Microsoft.VisualStudio.Modeling
 		public bool CanMerge(ModelElement targetElement, ElementGroupPrototype prototype)
 		{
 			if (targetElement == null || prototype == null) return false;
-			ModelElement target = targetElement.CallChooseMergeTarget(prototype) ?? targetElement;
-			return prototype.RootProtoElements.All(r => target.CallCanMerge(r, prototype));
+			return prototype.RootProtoElements.All(r => targetElement.CallCanMerge(r, prototype));
 		}
 
 		public virtual void Merge(ModelElement targetElement, IDataObject data)
@@ -291,13 +309,11 @@ namespace Microsoft.VisualStudio.Modeling
 		/// <summary>Creates the prototype's elements, relates its roots to the target and tells OnMerged.</summary>
 		public virtual void MergeElementGroupPrototype(ModelElement targetElement, ElementGroupPrototype elementGroupPrototype)
 		{
-			ModelElement target = targetElement.CallChooseMergeTarget(elementGroupPrototype) ?? targetElement;
+			ModelElement target = targetElement;
 			using (Transaction t = target.Store.TransactionManager.BeginTransaction("Merge"))
 			{
-				this.OnMerging(new MergeElementGroupEventArgs(null, elementGroupPrototype, target));
 				ElementGroup group = elementGroupPrototype.Instantiate(target.Partition, new Dictionary<Guid, ModelElement>());
 				foreach (ModelElement root in group.RootElements) target.CallMergeRelate(root, group);
-				target.CallMergeConfigure(group);
 				this.OnMerged(new MergeElementGroupEventArgs(group, elementGroupPrototype, target));
 				t.Commit();
 			}
@@ -309,13 +325,11 @@ namespace Microsoft.VisualStudio.Modeling
 			using (Transaction t = targetElement.Store.TransactionManager.BeginTransaction("Merge"))
 			{
 				foreach (ModelElement root in elementGroup.RootElements) targetElement.CallMergeRelate(root, elementGroup);
-				targetElement.CallMergeConfigure(elementGroup);
 				this.OnMerged(new MergeElementGroupEventArgs(elementGroup, null, targetElement));
 				t.Commit();
 			}
 		}
 
-		protected virtual void OnMerging(MergeElementGroupEventArgs e) { }
 		protected virtual void OnMerged(MergeElementGroupEventArgs e) { }
 	}
 }

@@ -29,6 +29,7 @@ namespace Microsoft.VisualStudio.Modeling
 			this.partition = partition;
 			Store store = partition.Store;
 			store.TransactionManager.CheckActive();
+			if (((partition.Locks | store.Locks) & Locks.Add) != 0) throw new InvalidOperationException("The partition is locked against adding elements.");
 			this.Id = Guid.NewGuid();
 			if (propertyAssignments != null)
 			{
@@ -53,11 +54,7 @@ namespace Microsoft.VisualStudio.Modeling
 
 		public Guid Id { get; private set; }
 		public Store Store { get { return this.partition != null ? this.partition.Store : null; } }
-		public Partition Partition
-		{
-			get { return this.partition; }
-			set { this.partition = value; }
-		}
+		public Partition Partition { get { return this.partition; } }
 		public bool IsDeleted { get; internal set; }
 		public bool IsDeleting { get; internal set; }
 		public bool IsActive { get { return !this.IsDeleted && !this.IsDeleting; } }
@@ -70,7 +67,19 @@ namespace Microsoft.VisualStudio.Modeling
 
 		public void SetLocks(Locks locks) { this.Locks = locks; }
 		public Locks GetLocks() { return this.Locks; }
-		public bool IsLocked(Locks locks) { return (this.Locks & locks) != 0 || (this.partition != null && (this.partition.Locks & locks) != 0); }
+		/// <summary>Whether any of the locks is set on the element, its partition or its store.</summary>
+		public bool IsLocked(Locks locks)
+		{
+			return (this.Locks & locks) != 0 || (this.partition != null && ((this.partition.Locks & locks) != 0 || (this.partition.Store.Locks & locks) != 0));
+		}
+
+		internal void CheckUnlocked(Locks locks)
+		{
+			if (this.IsLocked(locks) && !this.Store.TransactionManager.IsReplaying)
+			{
+				throw new InvalidOperationException("The element " + this.Id + " is locked against this change (" + locks + ").");
+			}
+		}
 
 		/// <summary>Deletes this element, its links and what the delete closure propagates to.</summary>
 		public void Delete()
@@ -83,41 +92,13 @@ namespace Microsoft.VisualStudio.Modeling
 			if (this.IsDeleted || this.IsDeleting) return;
 			Store store = this.Store;
 			store.TransactionManager.CheckActive();
+			this.CheckUnlocked(Locks.Delete);
 			List<ModelElement> closure = DeletePropagation.Closure(this, domainRolesToNotPropagate ?? new Guid[0]);
 			foreach (ModelElement e in closure) e.IsDeleting = true;
-			foreach (ModelElement e in closure)
-			{
-				e.OnDeleting();
-				store.TransactionManager.FireDeleting(e);
-			}
 			// links first, so role players stay intact until their links are gone
 			foreach (ModelElement e in closure.OfType<ElementLink>().Concat(closure.Where(c => !(c is ElementLink))))
 			{
 				store.TransactionManager.RemoveElement(e);
-			}
-			foreach (ModelElement e in closure)
-			{
-				e.OnDeleted();
-			}
-		}
-
-		protected virtual void OnDeleting() { }
-		protected virtual void OnDeleted() { }
-
-		/// <summary>Called on a copy after it was created from <paramref name="sourceElement"/>.</summary>
-		public virtual void OnCopy(ModelElement sourceElement) { }
-
-		/// <summary>Called on an element brought back by undo or redo.</summary>
-		protected virtual void OnResurrected() { }
-		internal void Resurrected() { this.OnResurrected(); }
-
-		/// <summary>Copies the domain property values of <paramref name="source"/> onto this element.</summary>
-		public void CopyPropertiesFrom(ModelElement source)
-		{
-			foreach (DomainPropertyInfo p in source.GetDomainClass().AllDomainProperties)
-			{
-				if (p.Kind == DomainPropertyKind.Calculated) continue;
-				p.SetValue(this, p.GetValue(source));
 			}
 		}
 
@@ -128,6 +109,13 @@ namespace Microsoft.VisualStudio.Modeling
 			return (TCollection)Activator.CreateInstance(typeof(TCollection), new object[] { element, sourceRoleId });
 		}
 
+		protected TCollection GetRoleCollection<TCollection, TElement>(Guid sourceRoleId)
+			where TCollection : ReadOnlyLinkedElementCollection<TElement>
+			where TElement : ModelElement
+		{
+			return GetRoleCollection<TCollection, TElement>(this, sourceRoleId);
+		}
+
 		#region Merge
 		/// <summary>Whether the prototype's root element can be merged into this element.</summary>
 		protected virtual bool CanMerge(ProtoElementBase rootElement, ElementGroupPrototype elementGroupPrototype)
@@ -136,10 +124,6 @@ namespace Microsoft.VisualStudio.Modeling
 			DomainClassInfo rootClass = this.Store.DomainDataDirectory.FindDomainClass(rootElement.DomainClassId);
 			return rootClass != null && EmbeddingRoleFor(this.GetDomainClass(), rootClass) != null;
 		}
-
-		/// <summary>The element into which a prototype is merged; this element by default.</summary>
-		protected virtual ModelElement ChooseMergeTarget(ElementGroupPrototype elementGroupPrototype) { return this; }
-		protected virtual ModelElement ChooseMergeTarget(ElementGroup elementGroup) { return this; }
 
 		/// <summary>Links a merged root element to this element through the embedding that fits it.</summary>
 		protected virtual void MergeRelate(ModelElement sourceElement, ElementGroup elementGroup)
@@ -162,13 +146,9 @@ namespace Microsoft.VisualStudio.Modeling
 			}
 		}
 
-		protected virtual void MergeConfigure(ElementGroup elementGroup) { }
-
 		internal bool CallCanMerge(ProtoElementBase root, ElementGroupPrototype p) { return this.CanMerge(root, p); }
-		internal ModelElement CallChooseMergeTarget(ElementGroupPrototype p) { return this.ChooseMergeTarget(p); }
 		internal void CallMergeRelate(ModelElement source, ElementGroup g) { this.MergeRelate(source, g); }
 		internal void CallMergeDisconnect(ModelElement source) { this.MergeDisconnect(source); }
-		internal void CallMergeConfigure(ElementGroup g) { this.MergeConfigure(g); }
 
 		internal static DomainRoleInfo EmbeddingRoleFor(DomainClassInfo parent, DomainClassInfo child)
 		{
@@ -190,7 +170,7 @@ namespace Microsoft.VisualStudio.Modeling
 
 		internal readonly ModelElement[] Players = new ModelElement[2];
 
-		protected ElementLink(Partition partition, RoleAssignment[] roleAssignments, PropertyAssignment[] propertyAssignments)
+		protected ElementLink(Partition partition, RoleAssignment[] roleAssignments, params PropertyAssignment[] propertyAssignments)
 			: base(partition, propertyAssignments)
 		{
 			if (roleAssignments != null)
@@ -205,7 +185,7 @@ namespace Microsoft.VisualStudio.Modeling
 			this.Store.TransactionManager.FireAdded(this);
 		}
 
-		protected ElementLink(Store store, RoleAssignment[] roleAssignments, PropertyAssignment[] propertyAssignments)
+		protected ElementLink(Store store, RoleAssignment[] roleAssignments, params PropertyAssignment[] propertyAssignments)
 			: this(store != null ? store.DefaultPartition : null, roleAssignments, propertyAssignments)
 		{
 		}
@@ -216,10 +196,6 @@ namespace Microsoft.VisualStudio.Modeling
 		public ReadOnlyCollection<ModelElement> LinkedElements { get { return new ReadOnlyCollection<ModelElement>(this.Players.ToList()); } }
 
 		internal ModelElement PlayerOf(DomainRoleInfo role) { return this.Players[role.IsSource ? 0 : 1]; }
-
-		/// <summary>Called when a role player of this link changed.</summary>
-		protected virtual void OnRolePlayerChanged(Guid domainRoleId, ModelElement oldRolePlayer, ModelElement newRolePlayer) { }
-		internal void RolePlayerChanged(Guid roleId, ModelElement oldPlayer, ModelElement newPlayer) { this.OnRolePlayerChanged(roleId, oldPlayer, newPlayer); }
 	}
 
 	/// <summary>An element that extends another element with the data of an extension.</summary>

@@ -38,6 +38,7 @@ namespace Microsoft.VisualStudio.Modeling
 		protected void ValueChanging(TElement element, TValue oldValue, TValue newValue)
 		{
 			element.Store.TransactionManager.CheckActive();
+			element.CheckUnlocked(Immutability.Locks.Property);
 			this.OnValueChanging(element, oldValue, newValue);
 		}
 
@@ -45,7 +46,7 @@ namespace Microsoft.VisualStudio.Modeling
 		protected void ValueChanged(TElement element, TValue oldValue, TValue newValue)
 		{
 			this.OnValueChanged(element, oldValue, newValue);
-			DomainPropertyInfo info = element.Store.DomainDataDirectory.GetDomainProperty(this.DomainPropertyId);
+			DomainPropertyInfo info = element.Store.DomainDataDirectory.PropertyFor(this, element);
 			element.Store.TransactionManager.RecordPropertyChanged(element, info, oldValue, newValue);
 		}
 	}

@@ -47,11 +47,6 @@ namespace Microsoft.VisualStudio.Modeling
 		public virtual void ElementDeleted(ElementDeletedEventArgs e) { }
 	}
 
-	public abstract class DeletingRule : Rule
-	{
-		public virtual void ElementDeleting(ElementDeletingEventArgs e) { }
-	}
-
 	public abstract class RolePlayerChangeRule : Rule
 	{
 		public virtual void RolePlayerChanged(RolePlayerChangedEventArgs e) { }
@@ -94,11 +89,6 @@ namespace Microsoft.VisualStudio.Modeling
 		{
 			foreach (Rule r in this.rules.Where(r => r.GetType() == ruleType)) r.IsEnabled = false;
 		}
-
-		public bool IsRuleEnabled(Type ruleType)
-		{
-			return this.rules.Any(r => r.GetType() == ruleType && r.IsEnabled);
-		}
 	}
 
 	public class ElementEventArgs : EventArgs
@@ -108,6 +98,8 @@ namespace Microsoft.VisualStudio.Modeling
 		public Guid DomainClassId { get { return this.ModelElement.GetDomainClass().Id; } }
 		public DomainClassInfo DomainClass { get { return this.ModelElement.GetDomainClass(); } }
 		public Guid ElementId { get { return this.ModelElement.Id; } }
+		/// <summary>The context of the transaction that made the change (for events raised after commit, undo or redo).</summary>
+		public TransactionContext TransactionContext { get; internal set; }
 	}
 
 	public class ElementAddedEventArgs : ElementEventArgs
@@ -118,11 +110,6 @@ namespace Microsoft.VisualStudio.Modeling
 	public class ElementDeletedEventArgs : ElementEventArgs
 	{
 		public ElementDeletedEventArgs(ModelElement element) : base(element) { }
-	}
-
-	public class ElementDeletingEventArgs : ElementEventArgs
-	{
-		public ElementDeletingEventArgs(ModelElement element) : base(element) { }
 	}
 
 	public class ElementPropertyChangedEventArgs : ElementEventArgs
@@ -155,8 +142,6 @@ namespace Microsoft.VisualStudio.Modeling
 		public DomainRelationshipInfo DomainRelationship { get { return this.DomainRole.DomainRelationship; } }
 		public ModelElement OldRolePlayer { get; private set; }
 		public ModelElement NewRolePlayer { get; private set; }
-		public Guid OldRolePlayerId { get { return this.OldRolePlayer != null ? this.OldRolePlayer.Id : Guid.Empty; } }
-		public Guid NewRolePlayerId { get { return this.NewRolePlayer != null ? this.NewRolePlayer.Id : Guid.Empty; } }
 	}
 
 	public class TransactionEventArgs : EventArgs
@@ -170,6 +155,11 @@ namespace Microsoft.VisualStudio.Modeling
 	public class TransactionBeginningEventArgs : TransactionEventArgs
 	{
 		public TransactionBeginningEventArgs(Transaction transaction) : base(transaction) { }
+	}
+
+	public class TransactionRollbackEventArgs : TransactionEventArgs
+	{
+		public TransactionRollbackEventArgs(Transaction transaction) : base(transaction) { }
 	}
 
 	public class TransactionCommitEventArgs : TransactionEventArgs

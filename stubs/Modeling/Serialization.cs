@@ -18,6 +18,8 @@ namespace Microsoft.VisualStudio.Modeling
 
 	public class SerializationMessage
 	{
+		public SerializationMessage() { }
+
 		public SerializationMessage(SerializationMessageKind kind, string message, string location, int line, int column)
 			: this(kind, message, location, line, column, null) { }
 
@@ -30,11 +32,11 @@ namespace Microsoft.VisualStudio.Modeling
 			this.Column = column;
 			this.Exception = exception;
 		}
-		public SerializationMessageKind Kind { get; private set; }
-		public string Message { get; private set; }
-		public string Location { get; private set; }
-		public int Line { get; private set; }
-		public int Column { get; private set; }
+		public SerializationMessageKind Kind { get; set; }
+		public string Message { get; set; }
+		public string Location { get; set; }
+		public int Line { get; set; }
+		public int Column { get; set; }
 		public Exception Exception { get; private set; }
 		public override string ToString()
 		{
@@ -75,7 +77,6 @@ namespace Microsoft.VisualStudio.Modeling
 
 		private readonly Dictionary<object, object> contextInfo = new Dictionary<object, object>();
 
-		public SerializationContext(DomainXmlSerializerDirectory directory) : this(directory, string.Empty, new SerializationResult()) { }
 		public SerializationContext(DomainXmlSerializerDirectory directory, string location, SerializationResult result)
 		{
 			this.Directory = directory;
@@ -155,8 +156,6 @@ namespace Microsoft.VisualStudio.Modeling
 			this.namespaces.AddRange(behavior.AllNamespaces);
 		}
 
-		public void AddSerializer(Guid domainClassId, DomainClassXmlSerializer serializer) { this.serializers[domainClassId] = serializer; }
-
 		public ReadOnlyCollection<DomainXmlSerializerNamespaceEntry> Namespaces { get { return this.namespaces.AsReadOnly(); } }
 
 		/// <summary>The serializer registered for the class, created on first use; null where none is.</summary>
@@ -178,17 +177,9 @@ namespace Microsoft.VisualStudio.Modeling
 		}
 	}
 
-	/// <summary>Base of the generated class serializers; they override what they read and write.</summary>
-	public abstract class DomainClassXmlSerializer
+	/// <summary>Base of every serializer in a directory: how an element is named in monikers.</summary>
+	public abstract class DomainXmlSerializer
 	{
-		protected DomainClassXmlSerializer() { }
-
-		public virtual string XmlTagName { get { return string.Empty; } }
-		public virtual string MonikerTagName { get { return string.Empty; } }
-		public virtual string MonikerAttributeName { get { return string.Empty; } }
-
-		public virtual void Reset() { }
-
 		public virtual void Read(SerializationContext serializationContext, ModelElement element, XmlReader reader) { }
 
 		/// <summary>Writes a nested (non-root) element: no root settings.</summary>
@@ -198,6 +189,31 @@ namespace Microsoft.VisualStudio.Modeling
 		}
 
 		public virtual void Write(SerializationContext serializationContext, ModelElement element, XmlWriter writer, RootElementSettings rootElementSettings) { }
+
+		/// <summary>The name a moniker of the element is written with; its Id where the class has no name.</summary>
+		public virtual string CalculateQualifiedName(DomainXmlSerializerDirectory directory, ModelElement element)
+		{
+			return element.Id.ToString("D", CultureInfo.CurrentCulture);
+		}
+
+		/// <summary>The scope in which qualified names are unique.</summary>
+		public virtual string GetMonikerQualifier(DomainXmlSerializerDirectory directory, ModelElement element)
+		{
+			return string.Empty;
+		}
+	}
+
+	/// <summary>Base of the generated class serializers; they override what they read and write.</summary>
+	public abstract class DomainClassXmlSerializer : DomainXmlSerializer
+	{
+		protected DomainClassXmlSerializer() { }
+
+		public virtual string XmlTagName { get { return string.Empty; } }
+		public virtual string MonikerTagName { get { return string.Empty; } }
+		public virtual string MonikerAttributeName { get { return string.Empty; } }
+
+		public virtual void Reset() { }
+
 
 		public virtual void WriteMoniker(SerializationContext serializationContext, ModelElement element, XmlWriter writer, ModelElement sourceRolePlayer, DomainRelationshipXmlSerializer relSerializer) { }
 
@@ -217,17 +233,6 @@ namespace Microsoft.VisualStudio.Modeling
 
 		protected virtual void WriteElements(SerializationContext serializationContext, ModelElement element, XmlWriter writer) { }
 
-		/// <summary>The name a moniker of the element is written with; its Id where the class has no name.</summary>
-		public virtual string CalculateQualifiedName(DomainXmlSerializerDirectory directory, ModelElement element)
-		{
-			return element.Id.ToString("D", CultureInfo.CurrentCulture);
-		}
-
-		/// <summary>The scope in which qualified names are unique.</summary>
-		public virtual string GetMonikerQualifier(DomainXmlSerializerDirectory directory, ModelElement element)
-		{
-			return string.Empty;
-		}
 	}
 
 	/// <summary>Base of the generated relationship serializers.</summary>
@@ -265,6 +270,31 @@ namespace Microsoft.VisualStudio.Modeling
 			}
 			return Guid.Empty;
 		}
+	}
+
+	/// <summary>Base of a domain model's serialization helper: how attributes and extension data are read and written.</summary>
+	public abstract class SerializationHelper
+	{
+		public virtual string ReadAttribute(SerializationContext serializationContext, ModelElement element, XmlReader reader, string attributeName)
+		{
+			return reader.GetAttribute(attributeName);
+		}
+
+		public virtual void WriteAttributeString(SerializationContext serializationContext, ModelElement element, XmlWriter writer, string attributeName, string attributeValue)
+		{
+			writer.WriteAttributeString(attributeName, attributeValue);
+		}
+
+		public virtual void WriteElementString(SerializationContext serializationContext, ModelElement element, XmlWriter writer, string elementName, string elementValue)
+		{
+			writer.WriteElementString(elementName, elementValue);
+		}
+
+		/// <summary>Reads the extension data stored with an element; a model without extensions stores none.</summary>
+		public virtual void ReadExtensions(SerializationContext serializationContext, ModelElement element, XmlReader reader) { }
+
+		/// <summary>Writes the extension data of an element; a model without extensions has none.</summary>
+		public virtual void WriteExtensions(SerializationContext serializationContext, ModelElement element, XmlWriter writer) { }
 	}
 
 	public static class SerializationUtilities
@@ -337,6 +367,8 @@ namespace Microsoft.VisualStudio.Modeling
 			if (o is string) return (string)o;
 			if (o is bool) return ((bool)o) ? "true" : "false";
 			if (o is Enum || o is Guid) return o.ToString();
+			if (o is double) return ((double)o).ToString("R", CultureInfo.InvariantCulture);
+			if (o is float) return ((float)o).ToString("R", CultureInfo.InvariantCulture);
 			if (o is IFormattable && !(o is System.Drawing.Color)) return ((IFormattable)o).ToString(null, CultureInfo.InvariantCulture);
 			TypeConverter converter = TypeDescriptor.GetConverter(typeof(T));
 			if (converter != null && converter.CanConvertTo(typeof(string)))

@@ -12,9 +12,23 @@ namespace Microsoft.VisualStudio.Modeling
 	{
 		private readonly Dictionary<object, object> contextInfo = new Dictionary<object, object>();
 		public Dictionary<object, object> ContextInfo { get { return this.contextInfo; } }
+		/// <summary>The id of the transaction this context belongs to.</summary>
+		public Guid TransactionId { get; internal set; }
 		public void Add(object key, object value) { this.contextInfo.Add(key, value); }
 		public bool ContainsKey(object key) { return this.contextInfo.ContainsKey(key); }
 		public bool TryGetValue(object key, out object value) { return this.contextInfo.TryGetValue(key, out value); }
+
+		public bool TryGetValue<T>(object key, out T value)
+		{
+			object o;
+			if (this.contextInfo.TryGetValue(key, out o) && o is T)
+			{
+				value = (T)o;
+				return true;
+			}
+			value = default(T);
+			return false;
+		}
 		public object this[object key] { get { return this.contextInfo[key]; } set { this.contextInfo[key] = value; } }
 	}
 
@@ -48,16 +62,17 @@ namespace Microsoft.VisualStudio.Modeling
 		public Guid Id { get; private set; }
 		public Store Store { get; private set; }
 		public string Name { get; private set; }
-		public string Description { get { return this.Name; } }
 		public Transaction Parent { get; private set; }
 		public bool IsSerializing { get; private set; }
 		public bool IsActive { get; private set; }
-		public bool IsNested { get { return this.Parent != null; } }
-		public int Depth { get { return this.Parent == null ? 1 : this.Parent.Depth + 1; } }
-		public bool HasPendingChanges { get { return this.Log.Count > 0; } }
 		public TransactionContext Context
 		{
-			get { return this.context ?? (this.context = new TransactionContext()); }
+			get
+			{
+				if (this.context == null) this.context = new TransactionContext();
+				if (this.context.TransactionId == Guid.Empty) this.context.TransactionId = this.Id;
+				return this.context;
+			}
 		}
 
 		public Transaction TopLevelTransaction
@@ -76,8 +91,8 @@ namespace Microsoft.VisualStudio.Modeling
 			TransactionManager manager = this.Store.TransactionManager;
 			if (!this.IsActive) throw new InvalidOperationException("The transaction is not active.");
 			if (manager.CurrentTransaction != this) throw new InvalidOperationException("Only the innermost transaction can be committed.");
-			manager.RunPending(this.LocalRules);
 			if (this.Parent == null && this.Store.PendingMonikers.Count > 0) this.ResolveMonikers();
+			manager.RunPending(this.LocalRules);
 			if (this.Parent == null)
 			{
 				while (this.LocalRules.Count > 0 || this.TopLevelRules.Count > 0)
@@ -99,7 +114,15 @@ namespace Microsoft.VisualStudio.Modeling
 				this.Store.UndoManager.Push(this);
 			}
 			EventManagerDirectory events = this.Store.EventManagerDirectory;
-			foreach (ChangeRecord record in this.Log) record.Raise(events, true);
+			events.RaisingContext = this.Context;
+			try
+			{
+				foreach (ChangeRecord record in this.Log) record.Raise(events, true);
+			}
+			finally
+			{
+				events.RaisingContext = null;
+			}
 			events.RaiseTransactionCommitted(new TransactionCommitEventArgs(this));
 		}
 
@@ -151,7 +174,7 @@ namespace Microsoft.VisualStudio.Modeling
 			this.TopLevelRules.Clear();
 			manager.Pop(this);
 			this.IsActive = false;
-			if (this.Parent == null) this.Store.EventManagerDirectory.RaiseTransactionRolledBack(new TransactionEventArgs(this));
+			if (this.Parent == null) this.Store.EventManagerDirectory.RaiseTransactionRolledBack(new TransactionRollbackEventArgs(this));
 		}
 
 		public void Dispose()
@@ -184,7 +207,6 @@ namespace Microsoft.VisualStudio.Modeling
 		public Store Store { get { return this.store; } }
 		public Transaction CurrentTransaction { get { return this.open.Count > 0 ? this.open.Peek() : null; } }
 		public bool InTransaction { get { return this.open.Count > 0; } }
-		public int TransactionDepth { get { return this.open.Count; } }
 		public bool InRollback { get; internal set; }
 		internal bool IsReplaying { get { return this.replaying > 0; } }
 
@@ -280,15 +302,6 @@ namespace Microsoft.VisualStudio.Modeling
 			}
 		}
 
-		internal void FireDeleting(ModelElement element)
-		{
-			ElementDeletingEventArgs args = new ElementDeletingEventArgs(element);
-			foreach (DeletingRule rule in this.Rules<DeletingRule>(element).ToList())
-			{
-				if (rule.IsEnabled) rule.ElementDeleting(args);
-			}
-		}
-
 		internal void RemoveElement(ModelElement element)
 		{
 			ElementLink link = element as ElementLink;
@@ -353,7 +366,6 @@ namespace Microsoft.VisualStudio.Modeling
 			if (player != null && !link.IsDeleted && !player.PlayedLinks.Contains(link)) player.PlayedLinks.Add(link);
 			this.Log(new RolePlayerRecord(link, role, old, player, oldPosition));
 			if (!notify || old == null || this.replaying > 0) return;
-			link.RolePlayerChanged(role.Id, old, player);
 			RolePlayerChangedEventArgs args = new RolePlayerChangedEventArgs(link, role, old, player);
 			foreach (RolePlayerChangeRule rule in this.Rules<RolePlayerChangeRule>(link).ToList())
 			{
@@ -416,7 +428,6 @@ namespace Microsoft.VisualStudio.Modeling
 						p.PlayedLinks.Insert(at, link);
 					}
 				}
-				this.element.Resurrected();
 			}
 			internal override void Redo()
 			{
@@ -526,13 +537,28 @@ namespace Microsoft.VisualStudio.Modeling
 
 	public enum UndoState { Enabled = 0, Disabled = 1, DisabledNoFlush = 2 }
 
+	/// <summary>A committed top-level transaction as kept for undo and redo.</summary>
+	public class TransactionItem
+	{
+		internal TransactionItem(Transaction transaction)
+		{
+			this.Transaction = transaction;
+		}
+		internal Transaction Transaction { get; private set; }
+		public Guid Id { get { return this.Transaction.Id; } }
+		public string Name { get { return this.Transaction.Name; } }
+		public TransactionContext Context { get { return this.Transaction.Context; } }
+	}
+
+	public delegate bool CanUndoRedoCallback(bool isUndo, TransactionItem transactionItem);
+
 	/// <summary>Keeps committed top-level transactions for undo and redo.</summary>
 	public class UndoManager
 	{
 		private readonly Store store;
-		private readonly List<Transaction> undoStack = new List<Transaction>();
-		private readonly List<Transaction> redoStack = new List<Transaction>();
-		private readonly List<Func<Transaction, bool>> canUndoRedoCallbacks = new List<Func<Transaction, bool>>();
+		private readonly List<TransactionItem> undoStack = new List<TransactionItem>();
+		private readonly List<TransactionItem> redoStack = new List<TransactionItem>();
+		private readonly List<CanUndoRedoCallback> canUndoRedoCallbacks = new List<CanUndoRedoCallback>();
 		private UndoState undoState;
 
 		internal UndoManager(Store store) { this.store = store; }
@@ -551,18 +577,16 @@ namespace Microsoft.VisualStudio.Modeling
 			}
 		}
 
-		public bool CanUndo { get { return this.undoStack.Count > 0 && this.canUndoRedoCallbacks.All(c => c(this.undoStack[this.undoStack.Count - 1])); } }
-		public bool CanRedo { get { return this.redoStack.Count > 0 && this.canUndoRedoCallbacks.All(c => c(this.redoStack[this.redoStack.Count - 1])); } }
-		public string UndoDescription { get { return this.undoStack.Count > 0 ? this.undoStack[this.undoStack.Count - 1].Name : string.Empty; } }
-		public string RedoDescription { get { return this.redoStack.Count > 0 ? this.redoStack[this.redoStack.Count - 1].Name : string.Empty; } }
+		public TransactionItem TopmostUndoableTransaction { get { return this.undoStack.Count > 0 ? this.undoStack[this.undoStack.Count - 1] : null; } }
+		public TransactionItem TopmostRedoableTransaction { get { return this.redoStack.Count > 0 ? this.redoStack[this.redoStack.Count - 1] : null; } }
 
-		public void AddCanUndoRedoCallback(Func<Transaction, bool> callback) { this.canUndoRedoCallbacks.Add(callback); }
-		public void RemoveCanUndoRedoCallback(Func<Transaction, bool> callback) { this.canUndoRedoCallbacks.Remove(callback); }
+		public void AddCanUndoRedoCallback(CanUndoRedoCallback callback) { this.canUndoRedoCallbacks.Add(callback); }
+		public void RemoveCanUndoRedoCallback(CanUndoRedoCallback callback) { this.canUndoRedoCallbacks.Remove(callback); }
 
 		internal void Push(Transaction t)
 		{
 			if (this.undoState != UndoState.Enabled) return;
-			this.undoStack.Add(t);
+			this.undoStack.Add(new TransactionItem(t));
 			this.redoStack.Clear();
 		}
 
@@ -572,46 +596,54 @@ namespace Microsoft.VisualStudio.Modeling
 			this.redoStack.Clear();
 		}
 
+		/// <summary>Undoes the newest transaction, if every callback allows it.</summary>
 		public void Undo()
 		{
-			if (this.undoStack.Count == 0) return;
-			Transaction t = this.undoStack[this.undoStack.Count - 1];
+			TransactionItem item = this.TopmostUndoableTransaction;
+			if (item == null || this.canUndoRedoCallbacks.Any(c => !c(true, item))) return;
 			this.undoStack.RemoveAt(this.undoStack.Count - 1);
+			List<ChangeRecord> log = item.Transaction.Log;
 			this.InUndo = true;
 			try
 			{
 				using (this.store.TransactionManager.Replaying())
 				{
-					for (int i = t.Log.Count - 1; i >= 0; i--) t.Log[i].Undo();
+					for (int i = log.Count - 1; i >= 0; i--) log[i].Undo();
 				}
-				for (int i = t.Log.Count - 1; i >= 0; i--) t.Log[i].Raise(this.store.EventManagerDirectory, false);
+				this.store.EventManagerDirectory.RaisingContext = item.Context;
+				for (int i = log.Count - 1; i >= 0; i--) log[i].Raise(this.store.EventManagerDirectory, false);
 			}
 			finally
 			{
+				this.store.EventManagerDirectory.RaisingContext = null;
 				this.InUndo = false;
 			}
-			this.redoStack.Add(t);
+			this.redoStack.Add(item);
 		}
 
+		/// <summary>Redoes the newest undone transaction, if every callback allows it.</summary>
 		public void Redo()
 		{
-			if (this.redoStack.Count == 0) return;
-			Transaction t = this.redoStack[this.redoStack.Count - 1];
+			TransactionItem item = this.TopmostRedoableTransaction;
+			if (item == null || this.canUndoRedoCallbacks.Any(c => !c(false, item))) return;
 			this.redoStack.RemoveAt(this.redoStack.Count - 1);
+			List<ChangeRecord> log = item.Transaction.Log;
 			this.InRedo = true;
 			try
 			{
 				using (this.store.TransactionManager.Replaying())
 				{
-					foreach (ChangeRecord r in t.Log) r.Redo();
+					foreach (ChangeRecord r in log) r.Redo();
 				}
-				foreach (ChangeRecord r in t.Log) r.Raise(this.store.EventManagerDirectory, true);
+				this.store.EventManagerDirectory.RaisingContext = item.Context;
+				foreach (ChangeRecord r in log) r.Raise(this.store.EventManagerDirectory, true);
 			}
 			finally
 			{
+				this.store.EventManagerDirectory.RaisingContext = null;
 				this.InRedo = false;
 			}
-			this.undoStack.Add(t);
+			this.undoStack.Add(item);
 		}
 	}
 }

@@ -181,7 +181,8 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 			{
 				return;
 			}
-			foreach (ShapeElement child in this.NestedChildShapes.Concat(this.RelativeChildShapes).ToList())
+			// Link routes are offset first: links not routed by hand are routed again when their ends move below.
+			foreach (ShapeElement child in this.NestedChildShapes.Concat(this.RelativeChildShapes).OrderBy(c => c is LinkShape ? 0 : 1).ToList())
 			{
 				if (child is LinkShape)
 				{
@@ -477,7 +478,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 				{
 					node.Size = node.DefaultSize;
 				}
-				if (this.ShouldAutoPlaceChildShapes && !this.ShouldBeRelativeChild(child))
+				if ((this.ShouldAutoPlaceChildShapes || node is SwimlaneShape) && !this.ShouldBeRelativeChild(child))
 				{
 					this.PlaceChild(node);
 					placed = true;
@@ -489,18 +490,22 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 			return child;
 		}
 
-		/// <summary>Puts a new nested node below the lowest of its siblings, so it overlaps none.</summary>
+		/// <summary>Puts a new nested node below the lowest of its siblings, so it overlaps none; lanes are
+		/// stacked edge to edge.</summary>
 		private void PlaceChild(NodeShape node)
 		{
+			bool lane = node is SwimlaneShape;
 			double top = 0;
+			bool any = false;
 			foreach (ShapeElement sibling in this.NestedChildShapes)
 			{
-				if (sibling != node && sibling is NodeShape)
+				if (sibling != node && sibling is NodeShape && (sibling is SwimlaneShape) == lane)
 				{
 					top = Math.Max(top, sibling.Bounds.Bottom);
+					any = true;
 				}
 			}
-			node.Bounds = new RectangleD(0, top == 0 ? 0 : top + 0.25, node.Size.Width, node.Size.Height);
+			node.Bounds = new RectangleD(0, any && !lane ? top + 0.25 : top, node.Size.Width, node.Size.Height);
 		}
 
 		#endregion
@@ -514,6 +519,9 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		public virtual bool HasToolTip { get { return false; } }
 		public virtual string GetToolTipText(DiagramItem item) { return string.Empty; }
 		public virtual bool ClipWhenDrawingFields { get { return true; } }
+
+		/// <summary>The drawing order among siblings (higher is drawn later).</summary>
+		public double ZOrder { get; set; }
 		public virtual bool IsVisible { get { return true; } }
 		protected virtual int ModifyLuminosity(int currentLuminosity, DiagramClientView view) { return currentLuminosity; }
 		public virtual void OnPaintShape(DiagramPaintEventArgs e) { }
@@ -527,6 +535,12 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		public virtual void OnViewMouseEnter(DiagramPointEventArgs pointArgs) { }
 		public virtual void DoHitTest(PointD point, DiagramHitTestInfo hitTestInfo) { }
 		public virtual bool CanFocus { get { return true; } }
+
+		/// <summary>Whether this shape is selected in <paramref name="view"/>.</summary>
+		public bool Selected(DiagramClientView view)
+		{
+			return view != null && view.Selection.Any(item => item.Shape == this);
+		}
 		public virtual bool CanSelect { get { return true; } }
 
 		#endregion

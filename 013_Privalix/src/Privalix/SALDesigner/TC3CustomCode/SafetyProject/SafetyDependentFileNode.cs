@@ -8,14 +8,10 @@ using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.OLE.Interop;
 using Microsoft.VisualStudio.TextManager.Interop;
 
-using Privalix.TFXEControls.ProgressBarTaskDialog;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 
 using System.Windows.Forms;
-using SAL;
-using SALDesigner;
 
-using Hierarchy = Microsoft.VisualStudio.Project.Hierarchy;
 
 using TCatSysManagerLib;
 using TwinCAT.XAE.Automation;

@@ -4,20 +4,16 @@ using System.Linq;
 using EnvDTE;
 using EnvDTE80;
 
-using SAFETYPROJECTLib;
 
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.TwinCAT.XAE;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.TargetSystems;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.TargetSystems.ProjectDownload;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables;
 
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Crc;
 using TCatSysManagerLib;
-using TwinCAT.Ads.Tc3SafetyObjects;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 {

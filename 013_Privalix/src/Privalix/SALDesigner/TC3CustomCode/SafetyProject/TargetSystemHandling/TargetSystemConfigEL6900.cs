@@ -5,25 +5,19 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using System.Text;
-using Microsoft.VisualStudio.TextTemplating;
 using System.ComponentModel;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using System.IO;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.TargetSystemHandling.UserAdministration;
 using System.Windows;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Verifier;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Verifier.ErrorHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Wizards;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Wizards.ActivationHandling;
 using System.ComponentModel.Composition;
 using System.Runtime.InteropServices;
 using System.Windows.Controls;
 using Microsoft.Internal.VisualStudio.PlatformUI;
 using Microsoft.Internal.VisualStudio.PlatformUI.Colors;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Wizards.AdsCommunication;
 using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.Shell.Interop;
 using Microsoft.VisualStudio.Modeling;
@@ -31,7 +25,7 @@ using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 {
-    public class TargetSystemConfigEL6900 : TargetSystemConfigHSafetyPLC
+    public partial class TargetSystemConfigEL6900 : TargetSystemConfigHSafetyPLC
     {
         private string OUTPUTMAPPINGDATASET_NAME = "Output Mappings";
         private string GROUPDATASET_NAME = "Groups";

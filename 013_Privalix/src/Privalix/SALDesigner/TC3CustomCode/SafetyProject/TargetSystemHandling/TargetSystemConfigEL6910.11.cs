@@ -12,13 +12,9 @@ using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using System.ComponentModel.Design;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Crc;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Validation;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Xml;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Interfaces;
 using System.Windows.Forms;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Ads;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources;
-using Microsoft.VisualStudio.TextTemplating.VSHost;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 {

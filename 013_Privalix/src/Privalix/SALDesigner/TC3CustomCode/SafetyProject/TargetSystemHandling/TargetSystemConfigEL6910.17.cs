@@ -6,21 +6,13 @@ using System.Resources;
 using EnvDTE;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.ErrorCorrection;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.ErrorCorrection.Rules;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.OnlineDiagnosis;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.PLCopenImportExport;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Verification;
 using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Diagrams;
 using Microsoft.VisualStudio.Shell.Interop;
 using System.Windows.Resources;
 using TwinCAT.Ads;
-using TwinCAT.TypeSystem;
-using TwinCAT.Ads.TypeSystem;
 using TCatSysManagerLib;
-using TwinCAT.TypeSystem.Generic;
 
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling

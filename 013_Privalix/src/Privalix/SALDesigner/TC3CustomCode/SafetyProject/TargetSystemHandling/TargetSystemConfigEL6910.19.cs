@@ -5,11 +5,7 @@ using System.Linq;
 using System.Windows.Controls;
 using EnvDTE;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources;
-using FenteFen.SALDesigner.Resources;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
-using FenteFen.SALDesigner.TcAutomation;
-using FenteFen.SALDesigner.TcAutomation.HardwareConfiguration;
-using FenteFen.SALDesigner.Utils;
 using Microsoft.CSharp;
 using Microsoft.VisualStudio.Modeling;
 using EnvDTE80;
@@ -18,11 +14,9 @@ using Microsoft.Build.Execution;
 using Microsoft.VisualStudio.Designer.Interfaces;
 using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.Shell.Interop;
-using Microsoft.VisualStudio.TextTemplating.VSHost;
 using Microsoft.Win32;
 using TwinCAT.Ads;
 using TwinCAT.Ads.TypeSystem;
-using UtilsVSVersionSpecific;
 using TCatSysManagerLib;
 using IServiceProvider = System.IServiceProvider;
 
@@ -32,7 +26,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
     {
         protected partial class VerifierEL6910 : TargetSystemConfigHSafetyPLC.VerifierHSafetyPLC
         {
-            protected TargetSystemConfigEL6910 mTscEL6910;
 
             #region Verification of special TwinSAFE FbTypes
 

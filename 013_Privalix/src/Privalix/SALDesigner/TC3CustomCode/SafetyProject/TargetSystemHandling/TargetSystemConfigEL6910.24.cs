@@ -6,7 +6,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
     using Microsoft.VisualStudio.Modeling;
     using Microsoft.VisualStudio.Shell;
     using FenteFen.SALDesigner.SafetyApplicationLanguage;
-    using Utils;
     using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
     using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.ViewModel;
     using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TaskHandling;
@@ -15,11 +14,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
     #endregion
 
 
-    public class TargetSystemConfigEL6910 : TargetSystemConfigHSafetyPLC
+    public partial class TargetSystemConfigEL6910 : TargetSystemConfigHSafetyPLC
     {
-        protected class VerifierEL6910 : TargetSystemConfigHSafetyPLC.VerifierHSafetyPLC
+        protected partial class VerifierEL6910 : TargetSystemConfigHSafetyPLC.VerifierHSafetyPLC
         {
-            protected TargetSystemConfigEL6910 mTscEL6910;
 
 
             /// <summary>

@@ -1,13 +1,9 @@
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.DeploymentTool;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.UserAdministration;
-using Privalix.TwinCAT.Ads;
-using Privalix.TwinCAT.XAE.Vsx.Extensions;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Dialogs;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
-using FenteFen.SALDesigner.SafetyProject.TargetSystemHandling;
 using Microsoft.Internal.VisualStudio.PlatformUI;
 using Microsoft.VisualStudio.Modeling;
 using System;
@@ -503,7 +499,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
         /// Turns a numeric group state into a message and a background colour. While the debugger
         /// view is active, the text and colours also show whether the logic is running.
         /// </summary>
-        protected class EL6910GroupStateToTextConverter : GroupStateToTextConverterBase
+        protected partial class EL6910GroupStateToTextConverter : GroupStateToTextConverterBase
         {
             private SafetyProjectNode mSafetyProjectNode;
 

@@ -10,8 +10,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
     using System.Collections;
     using FenteFen.SALDesigner.SafetyApplicationLanguage;
     using TargetSystemHandling.UserAdministration;
-    using TasksLib;
-    using TwinCAT.TcAdsAPI;
     using TwinCAT.Ads;
     using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
     using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Ads;
@@ -24,12 +22,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
         /// <summary>
         /// ADS communicator for the EL6910.
         /// </summary>
-        public class AdsCommunicatorEL6910 : AdsCommunicatorHSafetyPLC
+        public partial class AdsCommunicatorEL6910 : AdsCommunicatorHSafetyPLC
         {
-            /// <summary>
-            /// The EL6910 TSC.
-            /// </summary>
-            private TargetSystemConfigEL6910 mTscEL6910;
 
            /// <summary>
             /// Retrieves the dataset containing the customization for specific target system.
