@@ -435,7 +435,7 @@ namespace Microsoft.VisualStudio.Project
             return node == null ? VSConstants.E_INVALIDARG : node.SetGuidProperty(propid, ref rguid);
         }
 
-        int IVsHierarchy.GetProperty(uint itemid, int propid, out object pvar)
+        public int GetProperty(uint itemid, int propid, out object pvar)
         {
             HierarchyNode node = ProjectMgr.NodeFromItemId(itemid);
             pvar = node?.GetProperty(propid);

@@ -230,6 +230,20 @@ namespace TCatSysManagerLib
     {
     }
 
+    /// <summary>A tree item's publish options (named by 013's mapping dialog; no member is called).</summary>
+    [ComImport]
+    [Guid("6f0f2b61-3d0e-4c47-9a3c-1e8f4f0a6b52")]
+    public interface ITcSmTreeItemPubOpt2
+    {
+    }
+
+    /// <summary>A later tree item interface (named by 013's mapping dialog for group items; no member is called).</summary>
+    [ComImport]
+    [Guid("b1c7e0a4-58d2-4f3e-8c6b-2a9d7e41f0c3")]
+    public interface ITcSmTreeItem22
+    {
+    }
+
     /// <summary>Lets the host tell a loader package which host version it runs.</summary>
     [ComImport]
     [Guid("2e82b1d0-fca2-4ed9-9886-970eefd5785f")]
