@@ -41,6 +41,10 @@ namespace Microsoft.VisualStudio.Modeling
 			{
 				FieldInfo f = t.GetField("DomainClassId", BindingFlags.Public | BindingFlags.Static | BindingFlags.DeclaredOnly);
 				if (f != null) return (Guid)f.GetValue(null);
+				// A class that declares no id of its own is the domain class its generated base
+				// declares (the double-derived pattern: X over XBase).
+				f = t.GetField("DomainClassId", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy);
+				if (f != null && f.DeclaringType != typeof(ModelElement) && f.DeclaringType != typeof(ElementLink)) return (Guid)f.GetValue(null);
 			}
 			return Guid.Empty;
 		}
