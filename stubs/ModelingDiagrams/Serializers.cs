@@ -212,7 +212,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 				DomainClassXmlSerializer subjectSerializer = serializationContext.Directory.GetSerializer(subject.GetDomainClass().Id);
 				if (subjectSerializer != null)
 				{
-					subjectSerializer.WriteMoniker(serializationContext, subject, writer, shape, null);
+					subjectSerializer.WriteMoniker(serializationContext, subject, writer, shape, ReferenceSerializer.Instance);
 				}
 			}
 			this.WriteShapeElements(serializationContext, shape, writer);
@@ -440,7 +440,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 				DomainClassXmlSerializer serializer = serializationContext.Directory.GetSerializer(node.GetDomainClass().Id);
 				if (serializer != null)
 				{
-					serializer.WriteMoniker(serializationContext, node, writer, link, null);
+					serializer.WriteMoniker(serializationContext, node, writer, link, ReferenceSerializer.Instance);
 				}
 			}
 			writer.WriteEndElement();
@@ -449,5 +449,11 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 
 	public abstract class BinaryLinkShapeSerializer : LinkShapeSerializer
 	{
+	}
+
+	/// <summary>Writes the moniker text of the element a shape shows or a link joins: its qualified name.</summary>
+	internal sealed class ReferenceSerializer : DomainRelationshipXmlSerializer
+	{
+		internal static readonly ReferenceSerializer Instance = new ReferenceSerializer();
 	}
 }
