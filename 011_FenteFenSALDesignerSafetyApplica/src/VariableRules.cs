@@ -99,10 +99,31 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
     {
         public static Type[] GetCustomNetworkSwimLaneRules()
         {
-            return typeof(NetworkSwimLaneRulesHelper).Assembly.GetTypes()
-                .Where(t => typeof(Rule).IsAssignableFrom(t) && !t.IsAbstract &&
-                            t.GetCustomAttributes(typeof(RuleOnAttribute), false).Cast<RuleOnAttribute>().Any(a => a.TypeApplyTo == typeof(NetworkSwimLane)))
-                .ToArray();
+            Type[] types;
+            try
+            {
+                types = typeof(NetworkSwimLaneRulesHelper).Assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                // Types whose base lives in an assembly that cannot be loaded are left aside.
+                types = e.Types.Where(t => t != null).ToArray();
+            }
+            return types.Where(IsNetworkSwimLaneRule).ToArray();
+        }
+
+        private static bool IsNetworkSwimLaneRule(Type type)
+        {
+            try
+            {
+                return typeof(Rule).IsAssignableFrom(type) && !type.IsAbstract &&
+                       type.GetCustomAttributes(typeof(RuleOnAttribute), false).Cast<RuleOnAttribute>().Any(a => a.TypeApplyTo == typeof(NetworkSwimLane));
+            }
+            catch (TypeLoadException)
+            {
+                // A type built on an assembly that cannot be loaded here is no swimlane rule.
+                return false;
+            }
         }
     }
 
