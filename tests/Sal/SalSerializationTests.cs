@@ -12,6 +12,7 @@ namespace Tests.Sal
     // J11: a safety application and its diagram saved by the application's serialization helper
     // with CRC, the model loaded back equal; a file changed after saving fails its CRC check.
     // (Loading the diagram back stops in the stand-in: no serializer for PresentationViewsSubject.)
+    [Collection("Sal store")]
     public class SalSerializationTests : IDisposable
     {
         private readonly string dir = Path.Combine(Path.GetTempPath(), "sal-" + Guid.NewGuid().ToString("N"));

@@ -1,0 +1,42 @@
+using System.Linq;
+using FenteFen.SALDesigner.SafetyApplicationLanguage;
+using Microsoft.VisualStudio.Modeling;
+using Xunit;
+
+namespace Tests.Sal
+{
+    // J13: a new block gets its default ports from FunctionBlockInitializer; the wired link
+    // builder accepts an output of one block to an input of another and refuses two inputs.
+    // (Connecting stops in InPortActivationRule: the channel states the settings write are the
+    // placeholder texts of part 004's resources, which the port's literal checks refuse.)
+    [Collection("Sal store")]
+    public class SalEditTests
+    {
+        [Fact]
+        public void CreatedBlocksGetDefaultPortsAndAreWired()
+        {
+            Store store = SalSerializationTests.NewStore();
+            using (Transaction t = store.TransactionManager.BeginTransaction("edit"))
+            {
+                SafetyApplication app = SafetyApplicationLanguageSerializationHelper.Instance.CreateModelHelper(store.DefaultPartition);
+                Network network = new Network(store);
+                app.Networks.Add(network);
+                FunctionBlockInitializer initializer = new FunctionBlockInitializer();
+                FBAnd first = (FBAnd)initializer.createBlock(new FBAnd(store));
+                FBAnd second = (FBAnd)initializer.createBlock(new FBAnd(store));
+                network.FunctionBlocks.Add(first);
+                network.FunctionBlocks.Add(second);
+
+                InPort in1 = second.InPorts.First(p => p.PortName == "AndIn1");
+                Assert.Equal((int)in1.PossibleDataTypes[0], in1.PortDataType);
+                OutPort out1 = first.OutPorts.First();
+                Assert.False(in1.IsConnected);
+
+                Assert.True(WiredLinkConnectionBuilder.CanAcceptSourceAndTarget(out1, in1));
+                Assert.False(WiredLinkConnectionBuilder.CanAcceptSourceAndTarget(first.InPorts.First(), in1));
+                Assert.Equal(new[] { "AndIn1", "AndIn2" }, first.InPorts.Take(2).Select(p => p.PortName).ToArray());
+                t.Commit();
+            }
+        }
+    }
+}
