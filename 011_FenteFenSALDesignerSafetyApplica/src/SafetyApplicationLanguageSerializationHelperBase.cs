@@ -83,6 +83,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 			return directories.GetValue(store, s =>
 			{
 				DomainXmlSerializerDirectory directory = new DomainXmlSerializerDirectory();
+				directory.AddBehavior(CoreDesignSurfaceSerializationBehavior.Instance);
 				directory.AddBehavior(ComponentsSerializationBehavior.Instance);
 				return directory;
 			});

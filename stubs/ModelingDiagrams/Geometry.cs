@@ -199,7 +199,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		/// <summary>The text form written to diagram files: "x, y, width, height".</summary>
 		public override string ToString()
 		{
-			return string.Format(CultureInfo.InvariantCulture, "{0}, {1}, {2}, {3}", this.X, this.Y, this.Width, this.Height);
+			return string.Format(CultureInfo.InvariantCulture, "{0:R}, {1:R}, {2:R}, {3:R}", this.X, this.Y, this.Width, this.Height);
 		}
 
 		/// <summary>Reads the "x, y, width, height" form written by <see cref="ToString"/>.</summary>

@@ -451,6 +451,23 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 	{
 	}
 
+	/// <summary>The serializers of the design surface a designer's directory adds next to its own:
+	/// the link of a shape to its subject, which the subject's serializer asks for when it reads the moniker.</summary>
+	public sealed class CoreDesignSurfaceSerializationBehavior : DomainXmlSerializationBehavior
+	{
+		public static readonly CoreDesignSurfaceSerializationBehavior Instance = new CoreDesignSurfaceSerializationBehavior();
+
+		public override System.Collections.ObjectModel.ReadOnlyCollection<DomainXmlSerializerDirectoryEntry> AllSerializers
+		{
+			get { return new[] { new DomainXmlSerializerDirectoryEntry(PresentationViewsSubject.DomainClassId, typeof(PresentationViewsSubjectSerializer)) }.ToList().AsReadOnly(); }
+		}
+	}
+
+	/// <summary>Turns the subject moniker read under a shape into a moniker of PresentationViewsSubject.</summary>
+	public sealed class PresentationViewsSubjectSerializer : DomainRelationshipXmlSerializer
+	{
+	}
+
 	/// <summary>Writes the moniker text of the element a shape shows or a link joins: its qualified name.</summary>
 	internal sealed class ReferenceSerializer : DomainRelationshipXmlSerializer
 	{

@@ -10,8 +10,8 @@ using Xunit;
 namespace Tests.Sal
 {
     // J11: a safety application and its diagram saved by the application's serialization helper
-    // with CRC, the model loaded back equal; a file changed after saving fails its CRC check.
-    // (Loading the diagram back stops in the stand-in: no serializer for PresentationViewsSubject.)
+    // with CRC, loaded back equal with its diagram (the block's shape keeps its subject and bounds);
+    // a file changed after saving fails its CRC check.
     [Collection("Sal store")]
     public class SalSerializationTests : IDisposable
     {
@@ -77,27 +77,49 @@ namespace Tests.Sal
             string diagram = model + ".diagram";
             Store store = NewStore();
             SerializationResult saved = new SerializationResult();
+            RectangleD bounds;
+            SafetyApplicationLanguageDomainModel.EnableDiagramRules(store);
             using (Transaction t = store.TransactionManager.BeginTransaction("build"))
             {
                 SafetyApplication app = SafetyApplicationLanguageSerializationHelper.Instance.CreateModelHelper(store.DefaultPartition);
+                SafetyApplicationLanguageDiagram d = SafetyApplicationLanguageSerializationHelper.Instance.CreateDiagramHelper(store.DefaultPartition, app);
                 Network network = new Network(store);
                 network.Name = "Net1";
                 app.Networks.Add(network);
                 FBAnd and = new FBAnd(store);
                 and.Name = "And1";
                 network.FunctionBlocks.Add(and);
-                SafetyApplicationLanguageDiagram d = SafetyApplicationLanguageSerializationHelper.Instance.CreateDiagramHelper(store.DefaultPartition, app);
                 t.Commit();
+                NodeShape andShape = PresentationViewsSubject.GetPresentation(and).OfType<NodeShape>().Single();
+                using (Transaction move = store.TransactionManager.BeginTransaction("move"))
+                {
+                    andShape.AbsoluteBounds = new RectangleD(andShape.AbsoluteBounds.X + 1.25, andShape.AbsoluteBounds.Y + 0.5, andShape.AbsoluteBounds.Width, andShape.AbsoluteBounds.Height);
+                    move.Commit();
+                }
+                bounds = andShape.AbsoluteBounds;
                 SafetyApplicationLanguageSerializationHelper.Instance.SaveModelAndDiagram(saved, app, model, d, diagram, Encoding.UTF8, false);
             }
             Assert.False(saved.Failed, string.Join("; ", saved.Select(m => m.Message)));
             Assert.True(File.Exists(model) && File.Exists(diagram));
 
+            Store loadStore = NewStore();
+            SerializationResult loaded = new SerializationResult();
+            SafetyApplication back;
             bool crcValid;
-            SafetyApplication back = Load(model, out crcValid);
+            uint crc;
+            using (Transaction t = loadStore.TransactionManager.BeginTransaction("load"))
+            {
+                back = SafetyApplicationLanguageSerializationHelper.Instance.LoadModelAndDiagram(loaded, loadStore.DefaultPartition, model, loadStore.DefaultPartition, diagram, null, null, null, out crcValid, out crc);
+                t.Commit();
+            }
+            Assert.False(loaded.Failed, string.Join("; ", loaded.Select(m => m.Message)));
             Assert.True(crcValid);
             Assert.Equal("Net1", back.Networks.Single().Name);
-            Assert.Equal("And1", back.Networks.Single().FunctionBlocks.Single().Name);
+            FunctionBlock block = back.Networks.Single().FunctionBlocks.Single();
+            Assert.Equal("And1", block.Name);
+            NodeShape shape = PresentationViewsSubject.GetPresentation(block).OfType<NodeShape>().Single();
+            Assert.Same(block, shape.ModelElement);
+            Assert.Equal(bounds, shape.AbsoluteBounds);
         }
     }
 }
