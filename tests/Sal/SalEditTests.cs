@@ -7,8 +7,6 @@ namespace Tests.Sal
 {
     // J13: a new block gets its default ports from FunctionBlockInitializer; the wired link
     // builder accepts an output of one block to an input of another and refuses two inputs.
-    // (Connecting stops in InPortActivationRule: the channel states the settings write are the
-    // placeholder texts of part 004's resources, which the port's literal checks refuse.)
     [Collection("Sal store")]
     public class SalEditTests
     {
