@@ -11,7 +11,6 @@ namespace TCatSysManagerLib
     [ComImport]
     [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     [Guid("7111C292-9A3D-43B4-9291-1DB6C3B6AFFB")]
-    [TypeIdentifier]
     public interface ITcEtherCATSlave
     {
         /// <summary>

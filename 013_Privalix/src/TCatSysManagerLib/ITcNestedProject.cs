@@ -10,7 +10,6 @@ namespace TCatSysManagerLib
     [ComImport]
     [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     [Guid("95DA4822-3076-4DCC-A154-039854E92637")]
-    [TypeIdentifier]
     public interface ITcNestedProject
     {
         [MethodImpl(MethodImplOptions.InternalCall)]

@@ -10,7 +10,6 @@ namespace TCatSysManagerLib
     [ComImport]
     [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     [Guid("CCD4138C-3D50-498A-B2DC-C856A700A908")]
-    [TypeIdentifier]
     public interface ITcProjectNodeAO
     {
         [MethodImpl(MethodImplOptions.InternalCall)]

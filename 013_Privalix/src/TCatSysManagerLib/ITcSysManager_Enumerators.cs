@@ -5,10 +5,8 @@ using System.Runtime.CompilerServices;
 namespace TCatSysManagerLib
 {
     /// <summary>
-    /// The TypeIdentifier ties this enum to the type with the same name in the system manager's
-    /// type library, so the name must not change.
+    /// The name and values match the type with the same name in the system manager's type library.
     /// </summary>
-    [TypeIdentifier("3C49D6C3-93DC-11D0-B162-00A0248C244B", "TCatSysManagerLib.DATATYPE_CHANGES")]
     public enum DATATYPE_CHANGES
     {
         DTCG_ADD,
@@ -16,7 +14,6 @@ namespace TCatSysManagerLib
     }
 
     [Guid("28568BF9-C1AC-4922-AB75-F622EC80FCB7")]
-    [TypeIdentifier("3C49D6C3-93DC-11D0-B162-00A0248C244B", "TCatSysManagerLib.DISABLED_STATE")]
     public enum DISABLED_STATE
     {
         SMDS_NOT_DISABLED,
@@ -32,7 +29,6 @@ namespace TCatSysManagerLib
     [ComImport]
     [Guid("8914D1BA-DA8F-43F6-8A09-16AA563E7D9E")]
     [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
-    [TypeIdentifier]
     public interface ITcSmEnumTreeItem
     {
         [MethodImpl(MethodImplOptions.InternalCall)]

@@ -4,7 +4,6 @@ namespace TCatSysManagerLib
     /// The type identifier ties this enum to the COM type library, so the values must stay equal to
     /// the library's; only the numbers are compared, not the names.
     /// </summary>
-    [System.Runtime.InteropServices.TypeIdentifier("3C49D6C3-93DC-11D0-B162-00A0248C244B", "TCatSysManagerLib.TREEITEMTYPES")]
     public enum TREEITEMTYPES
     {
         /// <summary>
