@@ -1,7 +1,3 @@
-using TwinCAT.XAE.Vsx;
-
-using Constants = TCatSysManagerLib.Constants;
-
 #region Documentation and header
 /*  @file: TerminalItemViewModel.cs
  *  @brief: TerminalItemViewModel class decleration

@@ -1,6 +1,8 @@
 using System;
 using System.Globalization;
 using System.Xml;
+using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils;
+using TCatSysManagerLib;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
 {
@@ -38,6 +40,39 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
         public int SubType { get; private set; }
 
         public uint VendorId { get; private set; }
+
+        /// <summary>
+        /// The type of an I/O tree item: an EtherCAT module (item type 60) gives the ESI type of
+        /// its module ident (the item's sub type) and the vendor id of its EtherCAT slave; a
+        /// terminal (item type 6) gives the legacy KL type named after its sub type (KL1904,
+        /// KL2904). Null for any other item.
+        /// </summary>
+        public static AliasDeviceType FromITcSmTreeItem(ITcSmTreeItem item)
+        {
+            if (item == null)
+                return null;
+            if (item.ItemType == 60 && item.Parent != null)
+            {
+                var xdoc = new XmlDocument();
+                xdoc.LoadXml(item.Parent.ProduceXml(false));
+                XmlText vendorIdText = xdoc.SelectSingleNode("/TreeItem/EtherCAT/Slave/Info/VendorId/text()") as XmlText;
+                uint vendorId;
+                if (item.ItemSubType == 0 || vendorIdText == null || !StringParsing.TryParseHexDecValue(vendorIdText.Value, out vendorId) || vendorId == 0)
+                    return null;
+                return new AliasDeviceType(AliasDeviceTypeEnum.Esi, item.ItemSubType, vendorId);
+            }
+            if (item.ItemType == (int)TREEITEMTYPES.TREEITEMTYPE_TERM)
+            {
+                switch (item.ItemSubType)
+                {
+                    case 1904: // KL1904
+                        return new AliasDeviceType(AliasDeviceTypeEnum.LegacyKL, 19, 0);
+                    case 2904: // KL2904
+                        return new AliasDeviceType(AliasDeviceTypeEnum.LegacyKL, 29, 0);
+                }
+            }
+            return null;
+        }
 
         public bool ToXml(System.Version fileFormatVersion, XmlWriter xmlWriter)
         {
