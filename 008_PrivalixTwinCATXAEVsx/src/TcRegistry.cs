@@ -16,5 +16,14 @@ namespace Privalix.TwinCAT.XAE.Vsx
         {
             return Environment.GetEnvironmentVariable("TC_INSTALL_DIR") ?? "";
         }
+
+        /// <summary>
+        /// The folder of the EtherCAT device descriptions (ESI files) when it is set apart from the
+        /// install folder: the TC_ETHERCAT_INFO_DIR environment variable (null when unset).
+        /// </summary>
+        public static string GetEtherCATInfoPath()
+        {
+            return Environment.GetEnvironmentVariable("TC_ETHERCAT_INFO_DIR");
+        }
     }
 }

@@ -11,7 +11,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 {
 
     /// <summary>Handling of the usage of safety IOs from alias devices in SAL.</summary>
-    public class AliasDeviceIoUsageResolver : Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.IAliasDeviceIoUsageResolver, IAliasDeviceIoResolver
+    public class AliasDeviceIoUsageResolver : IAliasDeviceIoUsageResolver, IAliasDeviceIoResolver
     {
         /// <summary>The safety project node.</summary>
         public SafetyProjectNode SafetyProjectNode { get; private set; }

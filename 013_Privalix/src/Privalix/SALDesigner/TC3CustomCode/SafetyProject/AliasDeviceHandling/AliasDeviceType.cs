@@ -26,6 +26,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
         }
 
         /// <summary>
+        /// A type without vendor (vendor id 0).
+        /// </summary>
+        public AliasDeviceType(AliasDeviceTypeEnum type, int subType)
+            : this(type, subType, 0)
+        {
+        }
+
+        /// <summary>
         /// Reads the AliasDeviceType element; a missing attribute or bad value throws.
         /// </summary>
         public AliasDeviceType(System.Version fileFormatVersion, XmlNode node)
@@ -40,6 +48,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
         public int SubType { get; private set; }
 
         public uint VendorId { get; private set; }
+
+        /// <summary>
+        /// The CRC of the module description the type was read from (ESI types), if any; types of
+        /// equal descriptions carry the same value. Not part of the comparison.
+        /// </summary>
+        public object MultiDescrEqualObject { get; set; }
 
         /// <summary>
         /// The type of an I/O tree item: an EtherCAT module (item type 60) gives the ESI type of

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Xml;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.AliasDeviceHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils;

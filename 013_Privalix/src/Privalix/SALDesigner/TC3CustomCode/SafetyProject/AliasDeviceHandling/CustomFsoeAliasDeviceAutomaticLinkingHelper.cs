@@ -9,7 +9,6 @@ using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.Wpf.Dialogs;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using Microsoft.VisualStudio.Project;
-using SafetyAliasDeviceBackupRestoreModule;
 using TCatSysManagerLib;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling

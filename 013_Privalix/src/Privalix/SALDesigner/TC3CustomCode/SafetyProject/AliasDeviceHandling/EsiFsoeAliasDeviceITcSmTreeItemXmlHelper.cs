@@ -658,7 +658,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
 
                 switch (sdoAccess)
                 {
-                    case SdoAccessEnum.Complete:
+                    case SdoAccessEnum.CompleteAccess:
                         result = CreateInitCmdCompleteAccess(
                             ref objItems,
                             increments,
@@ -666,7 +666,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                         break;
 
                     default:
-                    case SdoAccessEnum.Subindex:
+                    case SdoAccessEnum.SubIndexAccess:
                         result = CreateInitCmdSubIndexAccess(
                             ref objItems,
                             increments,
@@ -1161,14 +1161,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
 
                 switch (sdoAccess)
                 {
-                    case SdoAccessEnum.Complete:
+                    case SdoAccessEnum.CompleteAccess:
                         matchingInitCmds = (from ic in initCmds
                                             where ic.Index == objItemIndex
                                             select ic).ToList();
                         break;
 
                     default:
-                    case SdoAccessEnum.Subindex:
+                    case SdoAccessEnum.SubIndexAccess:
                         matchingInitCmds = (from ic in initCmds
                                             where (ic.Index == objItemIndex
                                                 && ic.SubIndex == objItem.SubIndex)
@@ -1187,7 +1187,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
         private SdoAccessEnum GetDefaultDeviceSdoAccessSetting(
             XmlDocument xToAdapt)
         {
-            SdoAccessEnum result = SdoAccessEnum.Undefined;
+            SdoAccessEnum result = SdoAccessEnum.Default;
 
             string cpathXml = "/TreeItem/EtherCAT/Slave/Mailbox/CoE/CanOpenType/text()";
             XmlNodeList cTypes = xToAdapt.SelectNodes(cpathXml);
@@ -1199,13 +1199,13 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                 // Bit 0x20 of CanOpenType selects complete access as the device default. A missing
                 // or unparsable value falls back to subindex access.
                 result = ((cType & 0x20) == 0)
-                    ? SdoAccessEnum.Subindex
-                    : SdoAccessEnum.Complete;
+                    ? SdoAccessEnum.SubIndexAccess
+                    : SdoAccessEnum.CompleteAccess;
             }
 
-            if (result == SdoAccessEnum.Undefined)
+            if (result == SdoAccessEnum.Default)
             {
-                result = SdoAccessEnum.Subindex;
+                result = SdoAccessEnum.SubIndexAccess;
             }
 
             return result;
@@ -1223,7 +1223,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             if (objectTypeItem != null
                 && objectTypeItem.Flags != null
                 && objectTypeItem.Flags.SdoAccessSpecified
-                && objectTypeItem.Flags.SdoAccess != SdoAccessEnum.Undefined)
+                && objectTypeItem.Flags.SdoAccess != SdoAccessEnum.Default)
             {
                 result = objectTypeItem.Flags.SdoAccess;
             }

@@ -1,6 +1,5 @@
 using System;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Protocol;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
 {

@@ -8,7 +8,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Xml;
-using TcXaeVsx;
 using TCatSysManagerLib;
 using TwinCAT.Ads;
 using static Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.ByteArrayHelper;

@@ -1,8 +1,3 @@
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Extensions.System.Guid;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Extensions.System.IO;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Extensions.System.Xml;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.FileInfoInternal;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.XmlHandling;
 using System;
 using System.CodeDom;
 using System.IO;

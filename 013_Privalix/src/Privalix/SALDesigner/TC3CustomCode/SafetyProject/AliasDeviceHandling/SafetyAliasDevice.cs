@@ -1,11 +1,5 @@
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Common;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Common.Groups;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Extensions.System.Xml;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.ObjectHashing.Groups;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.XmlHandling;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.XmlHandling.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
