@@ -200,7 +200,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 
             // Any bit of SafetyAny counts as safe; IOs without one of those bits are reported as
             // non-safe.
-            isSafe = ((aliasDeviceIo.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None);
+            isSafe = ((aliasDeviceIo.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown);
 
             return true;
         }

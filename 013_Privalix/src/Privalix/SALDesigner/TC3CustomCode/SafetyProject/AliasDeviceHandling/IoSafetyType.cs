@@ -16,8 +16,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
     public enum IoSafetyType
     {
         Unknown = 0x00000000,
-        None = Unknown,
-        Unset = Unknown,
         Standard = 0x00000001,
         SafetySil1 = 0x00000002,
         SafetySil2 = 0x00000004,

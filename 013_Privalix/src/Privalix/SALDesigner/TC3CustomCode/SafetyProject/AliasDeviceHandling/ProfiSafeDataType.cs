@@ -38,7 +38,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                 case Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.CMappingsTask:
                     // The PLC target describes data coming from the slave and the mappings task
                     // describes data sent to it, so each target uses one direction.
-                    IoDirection direction = target == Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.Plc ? IoDirection.FromSlave : IoDirection.ToSlave;
+                    IoDirection direction = target == Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.Plc ? IoDirection.In : IoDirection.Out;
                     return GetConnXmlName(direction);
                 default:
                     return base.GetXmlName(target, tcTypeDictionary);
@@ -63,7 +63,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             {
                 case Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.Plc:
                 case Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.CMappingsTask:
-                    IoDirection direction = target == Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.Plc ? IoDirection.FromSlave : IoDirection.ToSlave;
+                    IoDirection direction = target == Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.Plc ? IoDirection.In : IoDirection.Out;
                     return GetConnXmlDecl(direction, tcTypeDictionary);
                 default:
                     return base.GetXmlDecl(target, tcTypeDictionary);

@@ -75,7 +75,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                 {
                     if (this.AliasDevice.IOs
                         .Where(io => io.Direction == IoDirection.In)
-                        .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
+                        .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
                         .Where(io => 0 < io.BitSize)
                         .Any())
                         return true;
@@ -85,7 +85,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                 {
                     if (this.AliasDevice.IOs
                         .Where(io => io.Direction == IoDirection.Out)
-                        .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
+                        .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
                         .Where(io => 0 < io.BitSize)
                         .Any())
                         return true;
@@ -111,7 +111,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                         this.SafetyAliasDevice.InternalIOs
                             .OfType<ISelectableMapInfoDataAliasDeviceIO>()
                             .Where(io => io.Direction == IoDirection.In)
-                            .Where(io => (io.SafetyType & IoSafetyType.ProtocolData) == IoSafetyType.None)
+                            .Where(io => (io.SafetyType & IoSafetyType.ProtocolData) == IoSafetyType.Unknown)
                             .Where(io => io.MapInfoData)
                             .Where(io => 0 < io.BitSize)
                             .Any())
@@ -121,7 +121,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                         this.SafetyAliasDevice.InternalIOs
                             .OfType<ISelectableMapInfoDataAliasDeviceIO>()
                             .Where(io => IoDirection.Out == io.Direction)
-                            .Where(io => (io.SafetyType & IoSafetyType.ProtocolData) == IoSafetyType.None)
+                            .Where(io => (io.SafetyType & IoSafetyType.ProtocolData) == IoSafetyType.Unknown)
                             .Where(io => io.MapInfoData)
                             .Where(io => 0 < io.BitSize)
                             .Any())
@@ -206,7 +206,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                         // This filter drops items without a data type, matching the decl and name
                         // paths for these targets.
                         var safeIos = this.AliasDevice.IOs.Where(io => io.Direction == direction)
-                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
+                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
                                                           .Where(io => !String.IsNullOrWhiteSpace(io.DataType))
                                                           .ToList();
                         return (UInt32)this.CalculateCompleteBitSizeWordAlignedCConform(safeIos);
@@ -221,7 +221,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                             ? IoDirection.In
                             : IoDirection.Out;
                         var safeIos = this.AliasDevice.IOs.Where(io => io.Direction == direction)
-                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
+                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
                                                           .ToList();
                         return (UInt32)this.CalculateCompleteBitSizeWordAligned(safeIos);
                     }
@@ -262,7 +262,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                             ? IoDirection.In
                             : IoDirection.Out;
                         var safeIos = this.AliasDevice.IOs.Where(io => io.Direction == direction)
-                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
+                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
                                                           .ToList();
                         return this.CanGetSafeIoXmlNameOrDecl(safeIos);
                     }
@@ -274,7 +274,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                             ? IoDirection.In
                             : IoDirection.Out;
                         var safeIos = this.AliasDevice.IOs.Where(io => io.Direction == direction)
-                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
+                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
                                                           .Where(io => !String.IsNullOrWhiteSpace(io.DataType))
                                                           .ToList();
                         return this.CanGetSafeIoXmlNameOrDecl(safeIos);
@@ -308,7 +308,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                             ? IoDirection.In
                             : IoDirection.Out;
                         var safeIos = this.AliasDevice.IOs.Where(io => io.Direction == direction)
-                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
+                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
                                                           .ToList();
                         return this.GetSafeIoXmlName(safeIos, direction, tcTypeDictionary);
                     }
@@ -320,7 +320,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                             ? IoDirection.In
                             : IoDirection.Out;
                         var safeIos = this.AliasDevice.IOs.Where(io => io.Direction == direction)
-                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
+                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
                                                           .Where(io => !String.IsNullOrWhiteSpace(io.DataType))
                                                           .ToList();
                         return this.GetSafeIoXmlName(safeIos, direction, tcTypeDictionary);
@@ -350,7 +350,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                             ? IoDirection.In
                             : IoDirection.Out;
                         var safeIos = this.AliasDevice.IOs.Where(io => io.Direction == direction)
-                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
+                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
                                                           .ToList();
                         return this.CanGetSafeIoXmlNameOrDecl(safeIos);
                     }
@@ -362,7 +362,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                             ? IoDirection.In
                             : IoDirection.Out;
                         var safeIos = this.AliasDevice.IOs.Where(io => io.Direction == direction)
-                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
+                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
                                                           .Where(io => !String.IsNullOrWhiteSpace(io.DataType))
                                                           .ToList();
                         return this.CanGetSafeIoXmlNameOrDecl(safeIos);
@@ -397,7 +397,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                             ? IoDirection.In
                             : IoDirection.Out;
                         var safeIos = this.AliasDevice.IOs.Where(io => io.Direction == direction)
-                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
+                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
                                                           .ToList();
                         // The name is always computed from the non-C-conform declaration, even
                         // when the C-conform declaration is emitted.
@@ -412,7 +412,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                             ? IoDirection.In
                             : IoDirection.Out;
                         var safeIos = this.AliasDevice.IOs.Where(io => io.Direction == direction)
-                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
+                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
                                                           .Where(io => !String.IsNullOrWhiteSpace(io.DataType))
                                                           .ToList();
                         var name = this.GetSafeIoXmlName(safeIos, direction, tcTypeDictionary);
@@ -450,7 +450,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                 // that is 16 bits.
                 safeInputsByteSize = (this.AliasDevice.IOs
                                                       .Where(io => IoDirection.In == io.Direction)
-                                                      .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
+                                                      .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
                                                       .Sum(io => io.BitSize) + 7) >> 3;
             }
             Int32 safeInputsBitSize = safeInputsByteSize * 8;
@@ -461,7 +461,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             {
                 safeOutputsByteSize = (this.AliasDevice.IOs
                                                        .Where(io => IoDirection.Out == io.Direction)
-                                                       .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
+                                                       .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
                                                        .Sum(io => io.BitSize) + 7) >> 3;
             }
             Int32 safeOutputsBitSize = safeOutputsByteSize * 8;
@@ -505,7 +505,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             {
                 var internalDirIos = this.SafetyAliasDevice.InternalIOs
                                          .Where(io => direction == io.Direction)
-                                         .Where(io => (io.SafetyType & IoSafetyType.ProtocolData) == IoSafetyType.None);
+                                         .Where(io => (io.SafetyType & IoSafetyType.ProtocolData) == IoSafetyType.Unknown);
                 var internalDirSelectableMapIos = internalDirIos.OfType<ISelectableMapInfoDataAliasDeviceIO>()
                                                                 .Where(io => io.MapInfoData)
                                                                 .Where(io => 0 < io.BitSize);
@@ -587,7 +587,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             {
                 inByteLength = (this.AliasDevice.IOs
                                                 .Where(io => IoDirection.In == io.Direction)
-                                                .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
+                                                .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
                                                 .Sum(io => io.BitSize) + 7) >> 3;
             }
 
@@ -595,7 +595,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             {
                 outByteLength = (this.AliasDevice.IOs
                                                  .Where(io => IoDirection.Out == io.Direction)
-                                                 .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
+                                                 .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
                                                  .Sum(io => io.BitSize) + 7) >> 3;
             }
 
@@ -656,7 +656,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             {
                 inputs = this.AliasDevice.IOs
                                          .Where(io => IoDirection.In == io.Direction)
-                                         .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None);
+                                         .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown);
                 safeInputsBitSize = inputs.Sum(io => io.BitSize);
             }
 
@@ -667,7 +667,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             {
                 outputs = this.AliasDevice.IOs
                                           .Where(io => IoDirection.Out == io.Direction)
-                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None);
+                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown);
                 safeOutputsBitSize = outputs.Sum(io => io.BitSize);
             }
 
@@ -763,7 +763,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             {
                 safeInputsByteLength = (this.AliasDevice.IOs
                                                         .Where(io => IoDirection.In == io.Direction)
-                                                        .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
+                                                        .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
                                                         .Sum(io => io.BitSize) + 7) >> 3;
             }
             Int32 safeInputsBitSize = safeInputsByteLength * 8;
@@ -774,7 +774,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             {
                 safeOutputsByteLength = (this.AliasDevice.IOs
                                                          .Where(io => IoDirection.Out == io.Direction)
-                                                         .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
+                                                         .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
                                                          .Sum(io => io.BitSize) + 7) >> 3;
             }
             Int32 safeOutputsBitSize = safeOutputsByteLength * 8;
@@ -854,7 +854,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                 {
                     var internalInIos = this.SafetyAliasDevice.InternalIOs
                                             .Where(io => io.Direction == IoDirection.In)
-                                            .Where(io => (io.SafetyType & IoSafetyType.ProtocolData) == IoSafetyType.None);
+                                            .Where(io => (io.SafetyType & IoSafetyType.ProtocolData) == IoSafetyType.Unknown);
 
                     foreach (var io in internalInIos)
                     {
@@ -892,7 +892,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                 {
                     var internalOutIos = this.SafetyAliasDevice.InternalIOs
                                               .Where(io => IoDirection.Out == io.Direction)
-                                              .Where(io => (io.SafetyType & IoSafetyType.ProtocolData) == IoSafetyType.None);
+                                              .Where(io => (io.SafetyType & IoSafetyType.ProtocolData) == IoSafetyType.Unknown);
 
                     foreach (var io in internalOutIos)
                     {
