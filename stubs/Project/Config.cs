@@ -83,16 +83,28 @@ namespace Microsoft.VisualStudio.Project
             return VSConstants.S_OK;
         }
 
+        /// <summary>The values the conditions of the project file give the property named by constant ("Configuration" or "Platform").</summary>
+        protected virtual string[] GetPropertiesConditionedOn(string constant)
+        {
+            List<string> values = null;
+            if (project.BuildProject != null)
+            {
+                project.BuildProject.ReevaluateIfNecessary();
+                project.BuildProject.ConditionedProperties.TryGetValue(constant, out values);
+            }
+            return values == null ? new string[0] : values.ToArray();
+        }
+
         public virtual int GetCfgNames(uint celt, string[] names, uint[] actual)
         {
-            List<string> list = new List<string>();
+            List<string> list = new List<string>(GetPropertiesConditionedOn("Configuration"));
             foreach (var pair in GetConfigurationPairs()) if (!list.Contains(pair.Key)) list.Add(pair.Key);
             return Fill(list, celt, names, actual);
         }
 
         public virtual int GetPlatformNames(uint celt, string[] names, uint[] actual)
         {
-            List<string> list = new List<string>();
+            List<string> list = new List<string>(GetPropertiesConditionedOn("Platform"));
             foreach (var pair in GetConfigurationPairs()) if (!list.Contains(pair.Value)) list.Add(pair.Value);
             return Fill(list, celt, names, actual);
         }
@@ -152,6 +164,15 @@ namespace Microsoft.VisualStudio.Project
         }
 
         protected virtual BuildableProjectConfig CreateBuildableProjectConfig() => new BuildableProjectConfig(this);
+
+        /// <summary>Sets the project's build project to this configuration and platform before a build or clean.</summary>
+        public virtual void PrepareBuild(bool cleanBuild)
+        {
+            if (project.BuildProject == null) return;
+            project.BuildProject.SetGlobalProperty("Configuration", ConfigName);
+            project.BuildProject.SetGlobalProperty("Platform", PlatformName);
+            project.BuildProject.ReevaluateIfNecessary();
+        }
 
         public virtual int get_DisplayName(out string name)
         {

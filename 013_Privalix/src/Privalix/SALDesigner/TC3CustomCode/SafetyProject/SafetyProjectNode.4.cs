@@ -205,7 +205,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
             ReferenceContainerNode referencesNode = null;
             ApplicationLanguageEnum programmingLanguage;
             var success = Enum.TryParse<ApplicationLanguageEnum>(this.GetProjectProperty("ProgrammingLanguage", false).Replace(" ", string.Empty), out programmingLanguage);
-            if (success == true && programmingLanguage == ApplicationLanguageEnum.CEnum)
+            if (success == true && programmingLanguage == ApplicationLanguageEnum.SafetyC)
                 referencesNode = new SafetyReferenceContainerNode(this);
             return referencesNode;
         }
@@ -417,7 +417,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
                     this.AddNewFileNodeToHierarchy(this, lutsPath);
                     // Initialize reloads the handler after the new file node is in the hierarchy.
                     ProjectLUTSConfigHandler.Initialize();
-                    if (ProjectDTSConfigHandler.ProjectDTSConfigSaved == null)
+                    if (ProjectLUTSConfigHandler.ProjectLUTSConfigsSaved == null || ProjectLUTSConfigHandler.ProjectLUTSConfigsSaved.Count == 0)
                         errorCode = VSConstants.E_FAIL;
                 }
                 catch
