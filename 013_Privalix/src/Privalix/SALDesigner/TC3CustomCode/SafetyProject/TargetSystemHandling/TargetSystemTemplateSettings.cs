@@ -4,9 +4,8 @@ using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
 using Microsoft.VisualStudio.Shell;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
 
-namespace FenteFen.SALDesigner
+namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 {
     /// <summary>
     /// The target system types and sub types the installation supports, read from the settings
