@@ -134,5 +134,21 @@ namespace Tests.Crc
                 Assert.Throws<CrcMismatchException>(() => { while (reader.Read()) { } });
             }
         }
+
+        [Fact]
+        public void MalformedDocumentThrowsAndTheReaderCloses()
+        {
+            string xml = Encoding.UTF8.GetString(Write().ToArray()).TrimStart('\uFEFF');
+            string broken = xml.Substring(0, xml.IndexOf("</Item>")) + "</Itm></Config>";
+            var closed = System.Threading.Tasks.Task.Run(() =>
+            {
+                using (var reader = Reader(new MemoryStream(Encoding.UTF8.GetBytes(broken))))
+                {
+                    Assert.Throws<XmlException>(() => { while (reader.Read()) { } });
+                }
+            });
+            Assert.True(closed.Wait(10000), "closing the reader after a malformed document must return");
+            closed.Wait();
+        }
     }
 }

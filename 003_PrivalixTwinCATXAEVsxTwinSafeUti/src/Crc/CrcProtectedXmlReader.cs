@@ -163,8 +163,11 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Crc
             // to regularly finish, we have to consume all content only if no exception occurred
             while ((mXmlReader != null) && (!this.EOF) && (!mHasThrownException))
             {
-                // this will accumulate the required data
-                this.Read();
+                // this will accumulate the required data; a reader in error state reads no more
+                if (!this.Read())
+                {
+                    break;
+                }
             }
 
             // The draining loop above feeds any remaining nodes into the accumulator, so a reader
