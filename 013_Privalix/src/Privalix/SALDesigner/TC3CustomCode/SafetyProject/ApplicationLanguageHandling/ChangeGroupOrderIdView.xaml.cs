@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Input;
 using System.Windows.Controls.Primitives;
-using Utils;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling
 {

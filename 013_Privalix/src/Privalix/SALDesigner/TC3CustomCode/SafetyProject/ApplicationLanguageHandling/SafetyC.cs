@@ -8,7 +8,6 @@ using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandli
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.LUTSHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation.PrivalixRam;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation.IoDataInterface;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Crc;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils;

@@ -1,5 +1,3 @@
-using Privalix.SALDesigner.SafetyProject.SALDesigner;
-using Gala.Common.SafetyProject.ApplicationLanguageHandling;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling
 {

@@ -8,7 +8,6 @@ using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Wizards;
 using System.Windows;
 using System.Windows.Input;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.WindowsManagement;
 using TCatSysManagerLib;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard;
 using TwinCAT.Ads;

@@ -1,6 +1,5 @@
 using EnvDTE80;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Globalization;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.FileModel;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.EditorBase;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables;

@@ -17,7 +17,6 @@ using EnvDTE80;
 using Microsoft.VisualStudio.TextManager.Interop;
 using Microsoft.VisualStudio.OLE.Interop;
 using Microsoft.VisualStudio.Shell.Interop;
-using SafetyTransformationLib;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation
 {
@@ -232,7 +231,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation
             HashSet<IListItem> parentsToExpand = new HashSet<IListItem>();
             foreach (var curr in this)
             {
-                if (curr != null && curr.Existence != ListItemExistence.Same)
+                if (curr != null && curr.Existence != ListItemExistence.Normal)
                 {
                     // The walk stops at an ancestor already expanded, so each ancestor chain is
                     // visited only once across all changed items.

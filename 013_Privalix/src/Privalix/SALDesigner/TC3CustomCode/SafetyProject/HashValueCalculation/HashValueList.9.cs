@@ -1,6 +1,5 @@
 using System;
 using System.Collections.ObjectModel;
-using FenteFen.SALDesigner.Common;
 using SafetyApplication = FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplication;
 using Network = FenteFen.SALDesigner.SafetyApplicationLanguage.Network;
 using FunctionBlock = FenteFen.SALDesigner.SafetyApplicationLanguage.FunctionBlock;

@@ -1,5 +1,4 @@
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling.ViewModel;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafetyProject;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
 using TwinCAT.Ads;
 using System;

@@ -1,4 +1,3 @@
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Converters;
 using System;
 using System.Text;
 using System.Windows;

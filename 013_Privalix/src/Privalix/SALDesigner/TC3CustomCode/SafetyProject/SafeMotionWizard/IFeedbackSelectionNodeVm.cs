@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.PropertyPages.Behavior.FunctionInstances.Controller;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
 {

@@ -1,8 +1,6 @@
-using FenteFen.SALDesigner.PackageBase;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.TcXaeObjects.Safety;
 using Microsoft.Build.Evaluation;
 using Microsoft.VisualStudio.Modeling;
 using System;

@@ -10,7 +10,6 @@ using Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.ProtocolHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables;

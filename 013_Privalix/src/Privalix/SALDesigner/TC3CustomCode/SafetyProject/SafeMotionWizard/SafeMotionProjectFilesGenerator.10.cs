@@ -1,12 +1,8 @@
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Esi;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL;
-using FenteFen.SALDesigner.DesignerAPI.Common;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Commands;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Commands.Helper;
-using FenteFen.SALDesigner.XamlUi.Controls;
 using EnvDTE;
 using Microsoft.VisualStudio.Modeling;
 using System;

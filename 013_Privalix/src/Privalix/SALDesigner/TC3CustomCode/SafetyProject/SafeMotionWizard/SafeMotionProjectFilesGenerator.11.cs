@@ -3,32 +3,18 @@ using Privalix.TwinCAT.XAE.Vsx;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.FileGenerationDomainModel;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Commands;
-using FenteFen.SafetyTransformation;
 using FenteFen.SALDesigner;
 using Microsoft.VisualStudio.Modeling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard.Model;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafetyFunctionsEsiHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionHandling;
-using Privalix.SALDesigner.TC3CustomCode.SpecializedSafetyApplications;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
 {
-    internal class SafeMotionProjectFilesGenerator : ProjectFilesGeneratorBase
+    internal partial class SafeMotionProjectFilesGenerator : ProjectFilesGeneratorBase
     {
-        private Dictionary<int, GlobalVariableList> mGvls;
-
-        private Dictionary<int, string> mErrorHandlingGroupName;
-
-        private Dictionary<int, FBAnd> mFbAndsSafeMotion0;
-
-        private Dictionary<int, FBMon> mFbMonSS1;
-
         /// <summary>
         /// Builds the safe speed range group for one channel. It adds one network containing a
         /// limit block, an OR block and an inverting AND block, wires them to the channel's GVL

@@ -2,15 +2,9 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml.XPath;
-using Privalix.SALDesigner.EmbeddedResources;
-using Privalix.SALDesigner.SafetyProjectTemplate.ApplicationFiles;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.Core;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.Motion;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionProject.DataModel.AliasDevices.SafeMotionSyncMap;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser;
-using Privalix.WizardPlatformCore.ViewContract;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
 {

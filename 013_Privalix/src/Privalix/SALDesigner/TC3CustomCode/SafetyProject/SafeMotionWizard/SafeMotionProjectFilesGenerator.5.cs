@@ -1,9 +1,6 @@
 using System.Linq;
 using System.Windows.Forms;
-using Privalix.SALDesigner.Configuration;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageDesigner;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TsfFormatExtensions;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables;

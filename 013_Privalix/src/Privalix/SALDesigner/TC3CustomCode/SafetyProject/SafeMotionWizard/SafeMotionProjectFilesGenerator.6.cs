@@ -5,11 +5,8 @@ using System.Linq;
 using System.Xml.XPath;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ProjectCore.DeploymentConfig;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.AliasDevice;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyProject;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL;
 

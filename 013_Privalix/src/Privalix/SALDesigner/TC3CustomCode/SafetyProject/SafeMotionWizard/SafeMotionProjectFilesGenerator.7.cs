@@ -15,12 +15,7 @@ using System.Xml.XPath;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
-using Privalix.TwinCAT.XAE.Vsx.Safety;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.IO;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Common;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.UserControls;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.PLC;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Commands;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard

@@ -1,11 +1,7 @@
-using Privalix.SALDesigner.TC3CustomCode.Common.Logging;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.Interface;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.EDS;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.MDP;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Infrastructure;
@@ -20,13 +16,8 @@ using static Privalix.SALDesigner.TC3CustomCode.SafetyProject.PLCSACSFilesHandli
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
 {
-    internal class SafeMotionProjectFilesGenerator : ProjectFilesGeneratorBase
+    internal partial class SafeMotionProjectFilesGenerator : ProjectFilesGeneratorBase
     {
-        Dictionary<int, Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL.GlobalVariableList> mGvls;
-        Dictionary<int, string> mErrorHandlingGroupName;
-        Dictionary<int, FBAnd> mFbAndsSafeMotion1;
-        Dictionary<int, FBMon> mFbMonSS1;
-
         /// <summary>
         /// Builds one SLS group for a channel. It creates the network, its limit, OR and AND
         /// blocks, and their links to the channel's feedback, CMD and STATE variables. It then

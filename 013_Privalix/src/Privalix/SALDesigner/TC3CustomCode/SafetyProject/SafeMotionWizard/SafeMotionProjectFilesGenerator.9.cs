@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using FenteFen.Library.XAction;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using FenteFen.SALDesigner;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
@@ -8,7 +7,6 @@ using EnvDTE;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables;
 using System.Windows.Forms;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser.EsiEnums;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard

@@ -9,7 +9,6 @@ using System.Runtime.InteropServices;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables;
-using FenteFen.SALDesigner.Core.Language.SafetyInterface;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 

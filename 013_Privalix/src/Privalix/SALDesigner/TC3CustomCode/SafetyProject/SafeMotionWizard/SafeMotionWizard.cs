@@ -9,7 +9,6 @@ using System.Text;
 using System.Xml;
 
 using TCatSysManagerLib;
-using Privalix.SALDesigner.TC3CustomCode.Wizard.HostWizard;
 
 using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Project;
@@ -18,15 +17,10 @@ using Microsoft.VisualStudio.Shell.Interop;
 using Microsoft.Internal.VisualStudio.PlatformUI;
 
 using FenteFen;
-using FenteFen.SALDesigner.DesignerModel.Model.Helper;
-using FenteFen.SALDesigner.DesignerModel.Model.ExceptionMessageWindow;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
-using Privalix.SALDesigner.TC3CustomCode.HostSmExtension;
-using Privalix.SALDesigner.TC3CustomCode.AliasDeviceFactory;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.TargetSystemTemplateSettings;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafetyProjectGeneration;
 
 using Microsoft.VisualStudio.Project.Automation;
 

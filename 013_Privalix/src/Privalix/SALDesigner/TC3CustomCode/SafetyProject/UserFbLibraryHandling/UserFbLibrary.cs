@@ -6,7 +6,6 @@ using System.IO;
 
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 
-using Privalix.SALDesigner.TwinSAFE.SafetyProject.UserFbLibraryHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.UserFbLibraryHandling

@@ -12,12 +12,10 @@ using System.Windows.Media;
 
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling.ViewModel;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Settings;
 
 using Microsoft.VisualStudio.Project;
 using Microsoft.VisualStudio.Shell.Interop;
 
-using TcXaeSafetyFileHandling;
 
 using TwinSafeResources = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources;
 

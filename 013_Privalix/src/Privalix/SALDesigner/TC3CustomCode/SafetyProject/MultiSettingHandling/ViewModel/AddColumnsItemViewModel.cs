@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SchemaCommon.ApplicationLanguage.Connector;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SchemaCommon.Tc3Net.SchemaForNet.Safety.SafetyApplicationLanguage;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.MappingDialog;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling.ViewModel

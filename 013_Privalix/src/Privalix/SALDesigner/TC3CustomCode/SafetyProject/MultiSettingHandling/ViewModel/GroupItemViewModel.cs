@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows.Media;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.MappingDialog;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SchemaCommon.ApplicationLanguage.Connector;
 using Microsoft.VisualStudio.Project;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling.ViewModel

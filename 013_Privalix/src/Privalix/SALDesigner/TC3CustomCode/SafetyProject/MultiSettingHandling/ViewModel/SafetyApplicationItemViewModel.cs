@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SchemaCommon.Tc3Net.SchemaForNet.Safety.SafetyApplicationLanguage;
 using Microsoft.VisualStudio.Project;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling.ViewModel

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Windows.Media;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SchemaCommon.Tc3Net.SchemaForNet.Safety.SafetyApplicationLanguage;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.MappingDialog;
 using Microsoft.VisualStudio.Project;
