@@ -9,7 +9,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.TC3CustomCod
     internal class TerminalTargetItemViewModel : TargetItemViewModel
     {
         public TerminalTargetItemViewModel(ITcSmTreeItem tcSmTreeItem, TargetItemViewModel parent,
-            TargetSystemSelector.SelectTreeFilter filter, SafetyApplicationLanguagePackage package,
+            SelectTreeFilter filter, SafetyApplicationLanguagePackage package,
             ITcSysManager4 sysManager, ITargetItemViewProvider pageViewProvider)
             : base(tcSmTreeItem, parent, filter, package, sysManager, pageViewProvider)
         {
