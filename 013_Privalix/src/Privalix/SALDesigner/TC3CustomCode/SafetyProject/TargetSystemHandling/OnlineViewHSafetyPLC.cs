@@ -9,12 +9,10 @@ using EnvDTE;
 using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Project;
 using Microsoft.VisualStudio.Shell.Interop;
-using Microsoft.VisualStudio.Modeling.Diagrams.ExtensionEnablement;
 using Microsoft.VisualStudio.Modeling.Diagrams;
 using Microsoft.VisualStudio.Modeling.Shell;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
-using TwinCatExplorerController = Privalix.TwinCAT.XAE.FileAccess.TwinCatExplorerController;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling;
@@ -340,6 +338,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 // the starting thread after the worker has finished its cleanup.
                 mSynchronizationContext.Post(OnOnlineViewStopped, null);
             }
+
+            protected abstract void UpdateOnlineView(SafetyApplicationLanguageDiagram diagram, int groupIndex, OnlineDataInformation onlineDataInfo, List<FunctionBlockWrapper> fbsInOrder, ref int fbOffsetCounter);
+
+            protected abstract void UpdateOnlineView(SafetyApplicationLanguageDiagram diagram, OnlineDataInformation onlineDataInfo, KeyValuePair<SafetyFileNode, SafetyApplication> kvp);
+
+            protected abstract void UpdateOnlineView(SafetyApplicationLanguageDiagram diagram, OnlineDataInformation onlineDataInfo, KeyValuePair<string, Tuple<UserFbLibrary, SafetyApplication>> kvp);
 
             protected virtual void UpdateOnlineView()
             {

@@ -7,6 +7,8 @@ using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser.Base;
+using ObjectTypeItem = Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser.ObjectTypeItem;
+using Pdo = Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser.Pdo;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils;
 using TCatSysManagerLib;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;

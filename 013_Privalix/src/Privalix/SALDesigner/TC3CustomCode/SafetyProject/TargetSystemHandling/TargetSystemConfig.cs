@@ -1800,7 +1800,7 @@ public class VerifierSafetyPLC
 
         #endregion FSoE connection states
 
-        public class OnlineViewSafetyPLC
+        public abstract class OnlineViewSafetyPLC
         {
             #region protected fields
 
@@ -2192,6 +2192,26 @@ public class VerifierSafetyPLC
             }
 
             #region Connection State
+
+            public abstract string GetTSGroupStateInfo(int state);
+
+            public abstract SafeConnectionOnlineViewToolWindow.ColorBrushs GetTSGroupStateColor(int state);
+
+            /// <summary>
+            /// Text of a group's diagnosis; targets without group diagnosis have none.
+            /// </summary>
+            public virtual string GetTSGroupDiagInfo(int diag)
+            {
+                return string.Empty;
+            }
+
+            public abstract string GetFunctionBlockStateInfo(int fbType, int state);
+
+            public abstract SafeConnectionOnlineViewToolWindow.ColorBrushs GetFunctionBlockStateColor(int fbType, int state);
+
+            public abstract string GetFunctionBlockDiagInfo(int fbType, int diagIntMasked);
+
+            public abstract string GetLowBitsDiagInfo(ConnectionTypeAndModeEnum connTypeMode, int diag);
 
             /// <summary>
             /// Online view information at connection level

@@ -19,8 +19,6 @@ using EnvDTE;
 using Microsoft.VisualStudio.Shell.Interop;
 using TwinCAT.Ads;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
-using TwinCAT.Ads.TypeSystem;
-using TwinCAT.TypeSystem;
 using XmlNode = System.Xml.XmlNode;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling

@@ -384,6 +384,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 			}
 
 			/// <summary>
+			/// The EL6900 checks its EDM blocks in VerifyFbEdm; there is no reset time limit of its own.
+			/// </summary>
+			protected override VerificationResult VerifyEdmInPortsResetTime(FunctionBlockWrapper fbw, SafetyFileNode safetyFileNode)
+			{
+				return VerificationResult.Valid;
+			}
+
+			/// <summary>
 			/// Checks only function block types this device supports, chosen by domain class id.
 			/// Each branch combines its result with &amp;=, so a block stays valid only if its own
 			/// check passes.

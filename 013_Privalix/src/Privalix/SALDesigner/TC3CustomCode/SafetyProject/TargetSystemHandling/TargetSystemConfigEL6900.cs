@@ -16,7 +16,6 @@ using System.ComponentModel.Composition;
 using System.Runtime.InteropServices;
 using System.Windows.Controls;
 using Microsoft.Internal.VisualStudio.PlatformUI;
-using Microsoft.Internal.VisualStudio.PlatformUI.Colors;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.Shell.Interop;

@@ -16,7 +16,6 @@ using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.Shell.Interop;
 using Microsoft.Win32;
 using TwinCAT.Ads;
-using TwinCAT.Ads.TypeSystem;
 using TCatSysManagerLib;
 using IServiceProvider = System.IServiceProvider;
 

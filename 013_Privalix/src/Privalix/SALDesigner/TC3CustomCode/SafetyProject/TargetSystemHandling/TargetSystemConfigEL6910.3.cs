@@ -54,7 +54,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 #endregion
 
                 #region Step3: Initialize view - CustomizeGroupsInfoView
-                mCustomizeGroupsInfoView = new TextPageView((Brush)Brushes.Black, System.Windows.FontWeights.Normal, 12.0);
+                mCustomizeGroupsInfoView = new TextPageView((Brush)Brushes.Black, System.Windows.FontWeights.Normal, 12.0, new CustomizeGroupsInfoViewModel());
                 mCustomizeGroupsInfoViewModel = mCustomizeGroupsInfoView.ViewModel as CustomizeGroupsInfoViewModel;
                 #endregion
 

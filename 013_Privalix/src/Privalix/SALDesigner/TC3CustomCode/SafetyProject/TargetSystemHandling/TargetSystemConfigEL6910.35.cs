@@ -24,8 +24,6 @@ using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.User
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using TCatSysManagerLib;
 
-using TargetSystem = TwinCAT.Ads.TargetSystem;
-using TcHelper = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Instructions.TcHelper;
 
 using Microsoft.Build.Framework;
 using Microsoft.Build.Execution;

@@ -11,11 +11,6 @@ using Microsoft.VisualStudio.Modeling.Diagrams;
 using Microsoft.VisualStudio.Project;
 using Microsoft.VisualStudio.TextManager.Interop;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables;
-using PropertyGridCategoryAttribute = Privalix.TwinCAT.XAE.Vsx.TextManager.Interop.PropertyGridCategoryAttribute;
-using PropertyGridPropertySortOrderAttribute = Privalix.TwinCAT.XAE.Vsx.TextManager.Interop.PropertyGridPropertySortOrderAttribute;
-using PropertyGridNameAttribute = Privalix.TwinCAT.XAE.Vsx.TextManager.Interop.PropertyGridNameAttribute;
-using PropertyGridDescriptionAttribute = Privalix.TwinCAT.XAE.Vsx.TextManager.Interop.PropertyGridDescriptionAttribute;
-using PropertyGridDefaultValueAttribute = Privalix.TwinCAT.XAE.Vsx.TextManager.Interop.PropertyGridDefaultValueAttribute;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 

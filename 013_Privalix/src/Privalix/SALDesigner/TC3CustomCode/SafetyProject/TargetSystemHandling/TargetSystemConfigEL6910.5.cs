@@ -35,7 +35,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 mCustomizeGroupsViewModel = mCustomizeGroupsView.ViewModel;
                 mCustomizeGroupsViewModel.DisplayName = Resources.TargetSystem_CustomizeTwinSAFEGroups;
 
-                mCustomizeGroupsInfoView = new TextPageView(Brushes.Black, FontWeights.Normal, 12);
+                mCustomizeGroupsInfoView = new TextPageView(Brushes.Black, FontWeights.Normal, 12, new CustomizeGroupsInfoViewModel());
                 mCustomizeGroupsInfoViewModel = mCustomizeGroupsInfoView.ViewModel as CustomizeGroupsInfoViewModel;
 
                 mFinalProjectVerificationPageView = new FinalProjectVerificationView();

@@ -291,7 +291,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
         /// Creates the displayed "SafeLogicProject", Mapping" "Parameter" and "Info" CRCs in the rich text box and returns them again
         /// </summary>
         /// <returns></returns>
-        internal override List<DownloadInfo> GetProjectDataSetCrcs()
+        internal List<DownloadInfo> GetProjectDataSetCrcs()
         {
             // The list order is logic, mapping, parameter, info. Each entry reads its online CRC
             // from the device, so this needs an active ADS connection.

@@ -10,7 +10,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
     using System.Collections;
     using FenteFen.SALDesigner.SafetyApplicationLanguage;
     using TargetSystemHandling.UserAdministration;
-    using TwinCAT.Ads;
+    using global::TwinCAT.Ads;
     using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
     using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Ads;
 

@@ -8,7 +8,6 @@ using Privalix.TwinCAT.XAE.Vsx.TwinSafe;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.ErrorListHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TaskHandling;
 using Microsoft.VisualStudio.Shell;
-using Microsoft.VisualStudio.EnterpriseTools.CodeGeneration.Editor.ConstraintTyping;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Microsoft.VisualStudio.Modeling;
 using System.Windows.Forms;

@@ -27,8 +27,26 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 {
     public abstract partial class TargetSystemConfigHSafetyPLC : TargetSystemConfig
     {
-        public partial class PublisherHSafetyPLC
+        public abstract partial class PublisherHSafetyPLC
         {
+            public abstract byte ConnectionTypeInByte(SafetyAliasDevice sad);
+
+            public abstract byte[] BuildSafeUserDataSet(int newUserCount, UserInfo userInfo, UserAdministrationActions userAdminActions, string userNameToDelete);
+
+            public abstract byte[] BuildLoginDataSet();
+
+            public abstract byte[] BuildLoginDataSet(string loginUserName, string loginPass, string loginSerial);
+
+            public abstract byte[] BuildLogoutDataSet();
+
+            public abstract byte[] BuildDeletionDataSet();
+
+            public abstract byte[] BuildClearingDataSet(bool skipDownloadSpecificInfos = false);
+
+            public abstract void BuildCfgDataSets();
+
+            public abstract int PublishLogoutDataSet();
+
             protected SafetyProjectNode mSafetyProjectNode;
             private TargetSystemConfigHSafetyPLC mTscHSafetyPLC;
 

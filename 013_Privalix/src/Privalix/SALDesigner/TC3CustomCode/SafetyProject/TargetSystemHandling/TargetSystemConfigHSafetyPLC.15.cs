@@ -32,7 +32,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
             #region Updating state
 
-            protected abstract void UpdateFbStateOnlineData(FBOnlineData fbData, FunctionBlock fbIntern, out string state, out bool isInError, out bool isInRun, out bool isInSafe, out bool isInStart);
 
             protected void UpdateUfbStateOnlineData(UserFunctionBlock ufb, OnlineDataInformation onlineDataInfo, List<FunctionBlockWrapper> lFbw)
             {

@@ -343,7 +343,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             /// override this. softVersion defaults to 0, and the safe-connection window is updated
             /// unless false is passed.
             /// </summary>
-            internal virtual OnlineDataInformation GetOnlineData(int softVersion = 0, bool updateSafeConnWindow = true) { return null; }
+            internal virtual OnlineViewHSafetyPLC.OnlineDataInformation GetOnlineData(int softVersion = 0, bool updateSafeConnWindow = true) { return null; }
             #endregion
         }
 

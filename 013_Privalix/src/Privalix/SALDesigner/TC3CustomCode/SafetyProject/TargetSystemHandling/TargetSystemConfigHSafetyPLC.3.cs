@@ -420,11 +420,21 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
         #region AdsCommunicator
 
-        public partial class AdsCommunicatorHSafetyPLC : AdsCommunicator
+        public abstract partial class AdsCommunicatorHSafetyPLC : AdsCommunicator
         {
             protected SafetyProjectNode mSafetyProjectNode;
             private TargetSystemConfigHSafetyPLC mTscHSafetyPLC;
             internal ITcSysManager5 SysManager { get; set; }
+
+            public abstract int GetCurrentUserCount();
+
+            public abstract int GetUserIndex(string user);
+
+            public abstract List<string> GetCurrentUserList();
+
+            internal abstract bool CanUserDownloadCompleteProject(string user);
+
+            public abstract OnlineViewHSafetyPLC.OnlineDataInformation GetOnlineDataSet(int softwareVersion = 0, bool updateSafeConnOnlineViewToolWindow = true);
 
             public AdsCommunicatorHSafetyPLC(SafetyProjectNode spn, TargetSystemConfigHSafetyPLC tscHSafetyPLC)
             {

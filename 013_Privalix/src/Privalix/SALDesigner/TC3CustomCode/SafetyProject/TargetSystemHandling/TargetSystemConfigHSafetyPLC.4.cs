@@ -77,8 +77,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
         /// <summary>
         /// CalculatorProjectCrcHSafetyPLC
         /// </summary>
-        public partial class CalculatorProjectCrcHSafetyPLC
+        public abstract partial class CalculatorProjectCrcHSafetyPLC
         {
+            public abstract byte[] GetCrcCheckSum(byte[] input, int numberOfBytesToCalc);
+
+            public abstract byte[] GetProjectCrcByte();
+
             /// <summary>
             /// member variable
             /// </summary>

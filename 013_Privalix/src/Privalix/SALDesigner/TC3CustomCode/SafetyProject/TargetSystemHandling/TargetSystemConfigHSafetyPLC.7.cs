@@ -43,11 +43,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             /// <param name="safetyApplicationFileNode">The safety application file node.</param>
             /// <param name="groupName">Name of the group.</param>
             /// <returns>The verification result</returns>
-            private Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyProject.VerificationResult VerifyGlobalVariableReferences(FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplication safetyApplication, SafetyFileNode safetyApplicationFileNode, string groupName)
+            private VerificationResult VerifyGlobalVariableReferences(FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplication safetyApplication, SafetyFileNode safetyApplicationFileNode, string groupName)
             {
                 // Every reference is checked and every problem reported. The loop never stops at
                 // the first error.
-                Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyProject.VerificationResult result = Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyProject.VerificationResult.Valid;
+                VerificationResult result = VerificationResult.Valid;
 
                 // Check if FB port variables refer to global variables
                 foreach (FenteFen.SALDesigner.SafetyApplicationLanguage.FunctionBlockPortHasFbPortGlobalVariableReferences fbPortRef in safetyApplication.Store.ElementDirectory.FindElements<FenteFen.SALDesigner.SafetyApplicationLanguage.FunctionBlockPortHasFbPortGlobalVariableReferences>())
@@ -59,7 +59,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         // to the application as a whole.
                         string message = string.Format(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.ErrorLists.TargetSystemConfigHSafetyPLC_VerifyGlobalVariableReferences_FBPortNotExist, groupName);
                         AddSafetyApplicationError(message, safetyApplicationFileNode, safetyApplication);
-                        result &= Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyProject.VerificationResult.Invalid;
+                        result &= VerificationResult.Invalid;
                     }
                     else if (fbPortRef.FbPortGlobalVariableReference == null)
                     {
@@ -67,7 +67,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         // the port and names its local link path.
                         string message = string.Format(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.ErrorLists.TargetSystemConfigHSafetyPLC_VerifyGlobalVariableReferences_CounterPartNotDefine, groupName, fbPortRef.FunctionBlockPort.LocalReferenceLinkPath);
                         AddSafetyApplicationError(message, safetyApplicationFileNode, fbPortRef.FunctionBlockPort, safetyApplication);
-                        result &= Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyProject.VerificationResult.Invalid;
+                        result &= VerificationResult.Invalid;
                     }
                     else
                     {
@@ -90,7 +90,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                             string message = string.Format(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.ErrorLists.TargetSystemConfigHSafetyPLC_VerifyGlobalVariableReferences_GlobalSpecifiedNotExist, groupName, localPort.PortName, localPort.FbBase.InstanceName, variableName);
                             AddSafetyApplicationError(message, safetyApplicationFileNode, localPort);
-                            result &= Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyProject.VerificationResult.Invalid;
+                            result &= VerificationResult.Invalid;
                         }
                         else
                         {
@@ -108,7 +108,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 string globalVarPath = mGlobalVariableReferenceResolver.ToString(globVar);
                                 string message = string.Format(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.ErrorLists.TargetSystemConfigHSafetyPLC_VerifyGlobalVariableReferences_ConnectButLinkMissing, groupName, localPort.PortName, localPort.FbBase.InstanceName, globalVarPath);
                                 AddSafetyApplicationError(message, safetyApplicationFileNode, localPort);
-                                result &= Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyProject.VerificationResult.Invalid;
+                                result &= VerificationResult.Invalid;
                             }
                         }
                     }
@@ -124,7 +124,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         // the application, as for function block ports.
                         string message = string.Format(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.ErrorLists.TargetSystemConfigHSafetyPLC_VerifyGlobalVariableReferences_GroupPortHasGlobalVarRef, groupName);
                         AddSafetyApplicationError(message, safetyApplicationFileNode, safetyApplication);
-                        result &= Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyProject.VerificationResult.Invalid;
+                        result &= VerificationResult.Invalid;
                     }
                     else if (tsgapGpvRef.GroupPortGlobalVariableReference == null)
                     {
@@ -133,7 +133,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         string groupPortType = FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortTypeToStringConverter.Convert(tsgapGpvRef.TwinSAFEGroupAliasPort.Type, System.Globalization.CultureInfo.CurrentUICulture);
                         string message = string.Format(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.ErrorLists.TargetSystemConfigHSafetyPLC_VerifyGlobalVariableReferences_GroupPortHasGlobalVarRef, groupName, groupPortType);
                         AddSafetyApplicationError(message, safetyApplicationFileNode, tsgapGpvRef.TwinSAFEGroupAliasPort, safetyApplication);
-                        result &= Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyProject.VerificationResult.Invalid;
+                        result &= VerificationResult.Invalid;
                     }
                     else
                     {
@@ -151,7 +151,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                             string message = string.Format(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.ErrorLists.TargetSystemConfigHSafetyPLC_VerifyGlobalVariableReferences_ReferencedVariable, groupName, groupPortType, variableName);
                             AddSafetyApplicationError(message, safetyApplicationFileNode, localGroupPort);
-                            result &= Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyProject.VerificationResult.Invalid;
+                            result &= VerificationResult.Invalid;
                         }
                         else
                         {
@@ -167,7 +167,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                                 string message = string.Format(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.ErrorLists.TargetSystemConfigHSafetyPLC_VerifyGlobalVariableReferences_GroupPortLinkMissing, groupName, groupPortType, globalVarPath);
                                 AddSafetyApplicationError(message, safetyApplicationFileNode, localGroupPort);
-                                result &= Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyProject.VerificationResult.Invalid;
+                                result &= VerificationResult.Invalid;
                             }
                         }
                     }
@@ -220,7 +220,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     AddSafetyApplicationError(message, safetyFileNode, sApp);
                     // Assigned rather than combined, so the group is invalid whatever the earlier
                     // checks returned.
-                    result = Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyProject.VerificationResult.Invalid;
+                    result = VerificationResult.Invalid;
                 }
 
                 return result;

@@ -6,7 +6,6 @@ using EnvDTE;
 using EnvDTE80;
 
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
-using TC_XAE_ProjectHandling = FenteFen.SALDesigner.ProjectHandling;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 {

@@ -132,6 +132,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
         public abstract TargetSystemConfigHSafetyPLC.PublisherHSafetyPLC Publisher { get; }
 
+        internal abstract string GetOfflineProjectDataSetCrcs();
+
         public Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling.SafetyDsl ApplicationLanguage {
             get {
                 if (ApplicationLanguage_MultiSetting == null)
