@@ -106,7 +106,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
         public override void Edit(FunctionBlockPort port) {
             // Does nothing when CanEdit fails, so callers may call this without checking first.
             if (CanEdit(port)) {
-                MappingDialog.DirectionSettings currentElemDirection = ((port is InPort) ? MappingDialog.DirectionSettings.IN : MappingDialog.DirectionSettings.OUT);
+                MappingDialog.DirectionSettings currentElemDirection = ((port is InPort) ? MappingDialog.DirectionSettings.In : MappingDialog.DirectionSettings.Out);
                 MappingDialog.MappingDialogSettings mDialogSettings = new MappingDialog.MappingDialogSettings(currentElemDirection);
                 mDialogSettings.CurrentObject = port;
                 mDialogSettings.AllowedGroupPorts = MappingDialog.GroupSettings.None;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
-using SALDesigner.SafetyApplicationLanguage;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 {

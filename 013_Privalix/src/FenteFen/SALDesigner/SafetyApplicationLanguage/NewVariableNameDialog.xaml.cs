@@ -8,8 +8,9 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
     public partial class NewVariableNameDialog : ButtonDialog
     {
         protected NewVariableNameDialog()
-            : base(isHelpButtonVisible: false)
+            : base()
         {
+            HasHelpButton = false;
             InitializeComponent();
         }
 

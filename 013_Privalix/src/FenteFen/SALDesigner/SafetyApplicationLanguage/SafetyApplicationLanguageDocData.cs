@@ -1437,7 +1437,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 
         #region Aggregation
 
-        public SafetyApplicationLanguageDocData(IServiceProvider serviceProvider, Guid editorFactoryId) :
+        public SafetyApplicationLanguageDocData(System.IServiceProvider serviceProvider, Guid editorFactoryId) :
                 base(serviceProvider, editorFactoryId)
         {
         }
@@ -1516,7 +1516,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
         public static SafetyApplicationLanguageDocData Create(
             SafetyApplication safetyApplication,
             SafetyProjectNode spn,
-            IServiceProvider serviceProvider,
+            System.IServiceProvider serviceProvider,
             string fileName)
         {
             SafetyApplicationLanguageDocData docData = null;

@@ -10,7 +10,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 {
     internal abstract class SafetyApplicationLanguageEditorFactoryBase : ModelingEditorFactory
     {
-        protected SafetyApplicationLanguageEditorFactoryBase(IServiceProvider serviceProvider)
+        protected SafetyApplicationLanguageEditorFactoryBase(System.IServiceProvider serviceProvider)
             : base(serviceProvider)
         {
         }

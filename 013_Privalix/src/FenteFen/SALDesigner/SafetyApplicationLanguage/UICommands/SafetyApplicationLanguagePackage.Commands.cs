@@ -18,7 +18,6 @@ using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Modeling.Diagrams;
 using TCatSysManagerLib;
 using Application = System.Windows.Application;
-using Constants = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Constants;
 using DiagramItem = Microsoft.VisualStudio.Modeling.Diagrams.DiagramItem;
 using MessageBox = System.Windows.Forms.MessageBox;
 

@@ -151,14 +151,11 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.CommandLine
 
             using (Microsoft.VisualStudio.Modeling.Transaction tx = Safety.Store.TransactionManager.BeginTransaction("Set Assigned Variable Name"))
             {
-                // A missing variable is created in the port's partition and added to the
+                // A missing variable is created with its two usage sets and added to the
                 // application before the usage is recorded, all in the same transaction.
                 if (variable == null)
                 {
-                    PropertyAssignment pa = new PropertyAssignment(Variable.NameDomainPropertyId, variableName);
-
-                    variable = new Variable(port.Partition, new PropertyAssignment[] { pa });
-                    Safety.Variables.Add(variable);
+                    variable = Variable.GetOrCreate(variableName, Safety);
                 }
 
                 variable.AddUsage(port);

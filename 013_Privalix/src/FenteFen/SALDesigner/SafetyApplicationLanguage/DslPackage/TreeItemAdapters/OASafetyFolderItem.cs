@@ -2,7 +2,6 @@ using System;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using Microsoft.VisualStudio.Shell.Interop;
 using TwinCAT.XAE.Automation;
-using TwinCAT.XAE.Vsx;
 using EnvDTE;
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.TreeItemAdapters
 {

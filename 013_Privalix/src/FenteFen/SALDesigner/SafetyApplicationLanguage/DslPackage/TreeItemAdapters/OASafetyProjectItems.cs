@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using TwinCAT.XAE.Automation;
-using TwinCAT.XAE.Vsx;
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.TreeItemAdapters
 {
    /// <summary>

@@ -3,8 +3,6 @@ using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL;
 using Microsoft.VisualStudio.Modeling;
-using Microsoft.VisualStudio.TwinCAT.XAE;
-using Microsoft.VisualStudio.TwinCAT.XAE.Project;
 using System.Linq;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Commands

@@ -1,0 +1,71 @@
+using System.Linq;
+using FenteFen.SALDesigner.SafetyApplicationLanguage;
+using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.CommandLine;
+using Microsoft.VisualStudio.Modeling;
+using Tests.Sal;
+using Xunit;
+
+namespace Tests.Editor013
+{
+    // J16: the command line adds blocks to a network, maps a port to a variable and wires two
+    // blocks, all in one transaction; a statement no command accepts rolls the whole line back.
+    [Collection("Sal store")]
+    public class CommandLineTests
+    {
+        private static CommandLineHandler NewHandler(out SafetyApplication app, out Network network)
+        {
+            Store store = SalSerializationTests.NewStore();
+            using (Transaction t = store.TransactionManager.BeginTransaction("build"))
+            {
+                app = SafetyApplicationLanguageSerializationHelper.Instance.CreateModelHelper(store.DefaultPartition);
+                network = new Network(store);
+                network.NetworkName = "Net1";
+                app.Networks.Add(network);
+                t.Commit();
+            }
+            CommandLineHandler handler = new CommandLineHandler(app);
+            handler.AddCommandLine(new AddFunctionBlockCommandLine(handler));
+            handler.AddCommandLine(new AddWiredLinkCommandLine(handler));
+            handler.AddCommandLine(new AddVariableMappingCommandLine(handler));
+            handler.AddCommandLine(new SearchFunctionBlockCommandLine(handler));
+            return handler;
+        }
+
+        [Fact]
+        public void LineAddsBlocksMapsVariableAndWires()
+        {
+            SafetyApplication app;
+            Network network;
+            CommandLineHandler handler = NewHandler(out app, out network);
+
+            Assert.True(handler.Execute("safeAnd And1 Net1; safeAnd And2 Net1"));
+            FunctionBlockBase and1 = network.FunctionBlocks.Single(f => f.InstanceName == "And1");
+            FunctionBlockBase and2 = network.FunctionBlocks.Single(f => f.InstanceName == "And2");
+            Assert.IsType<FBAnd>(and1);
+            Assert.NotEmpty(and1.InPorts);
+            string in1 = and1.InPorts.First().PortName;
+            string out1 = and1.OutPorts.First().PortName;
+
+            Assert.True(handler.Execute("And1->" + in1 + " = Var1; And1->" + out1 + " = And2->" + in1));
+
+            Variable var1 = app.Variables.Single(v => v.Name == "Var1");
+            Assert.Contains("Var1", and1.InPorts.First().AssignedVariable);
+            Assert.True(and2.InPorts.First().IsConnected);
+            Assert.NotNull(var1);
+        }
+
+        [Fact]
+        public void UnknownStatementRollsBackTheWholeLine()
+        {
+            SafetyApplication app;
+            Network network;
+            CommandLineHandler handler = NewHandler(out app, out network);
+
+            Assert.False(handler.Execute("safeAnd And1 Net1; And1 is not a command"));
+            Assert.Empty(network.FunctionBlocks);
+            // A block in a network that does not exist is refused the same way.
+            Assert.False(handler.Execute("safeAnd And1 NoSuchNet"));
+            Assert.Empty(network.FunctionBlocks);
+        }
+    }
+}
