@@ -8,7 +8,6 @@ using System;
 using System.Linq;
 using System.Windows.Media;
 
-using Privalix.TwinCAT.Ecad.FunctionBlockDesign;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Images;
 

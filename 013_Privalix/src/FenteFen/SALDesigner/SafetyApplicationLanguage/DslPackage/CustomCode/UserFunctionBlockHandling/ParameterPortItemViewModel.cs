@@ -4,7 +4,6 @@
 
 using System.Windows.Media;
 
-using Privalix.TwinCAT.Ecad.FunctionBlockDesign;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Images;
 

@@ -9,29 +9,14 @@ using System.Windows.Forms.VisualStyles;
 using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Diagrams;
-using Privalix.TwinCAT.XAE.Internal.Extensibility.Shell;
 
 using Privalix.SALDesigner.TC3CustomCode;
-using FenteFen.FwUpdater;
 
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables;
-using Privalix.SALDesigner.SafetyApplicationLanguage.DslPackage.SafetyObjects;
 
 using FenteFen.SALDesigner;
-using Privalix.SALDesigner.SafetyUserManagement;
-using Privalix.SALDesigner.TC3CustomCode.History;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafetyFunctionListHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.UserFunctionBlockListHandling;
-using Privalix.SALDesigner.TC3CustomCode.ErrorHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.FunctionBlockRegistration;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.UserFunctionBlockParserHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.NetworkHandling;
-using Privalix.SALDesigner.SafetyApplicationLanguage.DslPackage.SafetyTypes;
-using Privalix.SALDesigner.SafetyApplicationLanguage;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.UserFunctionBlockSchematicHandling;
-using Privalix.TwinCAT.XAE.Internal.UtilsVSVersionSpecific;
-using Privalix.SALDesigner.TC3CustomCode.Logger;
 #endregion
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.CustomCode.UserFunctionBlockHandling
