@@ -67,5 +67,36 @@ namespace Tests.Editor013
             Assert.False(handler.Execute("safeAnd And1 NoSuchNet"));
             Assert.Empty(network.FunctionBlocks);
         }
+
+        [Fact]
+        public void RefusedStatementsLeaveTheModelUnchanged()
+        {
+            SafetyApplication app;
+            Network network;
+            CommandLineHandler handler = NewHandler(out app, out network);
+            Network net2;
+            using (Transaction t = app.Store.TransactionManager.BeginTransaction("net2"))
+            {
+                net2 = new Network(app.Store);
+                net2.NetworkName = "Net2";
+                app.Networks.Add(net2);
+                t.Commit();
+            }
+            Assert.True(handler.Execute("safeAnd And1 Net1; safeOr Or1 Net2"));
+            string out1 = network.FunctionBlocks.Single().OutPorts.First().PortName;
+            string in1 = net2.FunctionBlocks.Single().InPorts.First().PortName;
+
+            // A second block of the same name, a link across networks and an unknown block type.
+            Assert.False(handler.Execute("safeAnd And1 Net2"));
+            Assert.False(handler.Execute("And1->" + out1 + " = Or1->" + in1));
+            Assert.False(handler.Execute("safeNope X1 Net1"));
+            Assert.Single(network.FunctionBlocks);
+            Assert.Single(net2.FunctionBlocks);
+            Assert.False(net2.FunctionBlocks.Single().InPorts.First().IsConnected);
+
+            // Mapping two ports to one name reuses the variable made by the first.
+            Assert.True(handler.Execute("And1->" + out1 + " = Sig; Or1->" + in1 + " = Sig"));
+            Assert.Single(app.Variables.Where(v => v.Name == "Sig"));
+        }
     }
 }

@@ -173,14 +173,15 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
             int start = 0;
             for (int i = 0; i < mLineBuffer.Count; i++)
             {
-                int length = LineText(i).Length;
-                if (iPosition <= start + length)
+                int end = start + LineText(i).Length;
+                if (iPosition < end + LineBreak.Length)
                 {
+                    // A position inside the line break counts as the end of the line.
                     piLine = i;
-                    piColumn = iPosition - start;
+                    piColumn = Math.Min(iPosition, end) - start;
                     return VSConstants.S_OK;
                 }
-                start += length + LineBreak.Length;
+                start = end + LineBreak.Length;
             }
             return VSConstants.E_INVALIDARG;
         }
