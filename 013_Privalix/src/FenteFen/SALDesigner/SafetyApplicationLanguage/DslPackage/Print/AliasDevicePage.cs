@@ -10,7 +10,6 @@ using Microsoft.VisualStudio.Project;
 using PdfSharp;
 using PdfSharp.Drawing;
 using PdfSharp.Drawing.Layout;
-using UtilsResources = Utils.Resources;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
 {

@@ -295,9 +295,9 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
                         IList<string> tmpCharWordLines = new List<string>();
                         foreach (string tmpCharWord in tmpCharWordArray)
                         {
-                            Dictionary<string, XSize> tmpTextInfo = this.GetStringToStringSizeInfo(xFont, gfx, tmpCharWord);
+                            Dictionary<string, XSize> tmpCharTextInfo = this.GetStringToStringSizeInfo(xFont, gfx, tmpCharWord);
                             XSize tmpCharSize = XSize.Empty;
-                            tmpTextInfo.TryGetValue(tmpCharWord, out tmpCharSize);
+                            tmpCharTextInfo.TryGetValue(tmpCharWord, out tmpCharSize);
 
                             // After a flush the running width is zero, but if no flush happened
                             // the characters continue on the current line's width.
@@ -510,9 +510,9 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
                         IList<string> tmpCharWordLines = new List<string>();
                         foreach (string tmpCharWord in tmpCharWordArray)
                         {
-                            Dictionary<string, XSize> tmpTextInfo = this.GetStringToStringSizeInfo(xFont, gfx, tmpCharWord);
+                            Dictionary<string, XSize> tmpCharTextInfo = this.GetStringToStringSizeInfo(xFont, gfx, tmpCharWord);
                             XSize tmpCharSize = XSize.Empty;
-                            tmpTextInfo.TryGetValue(tmpCharWord, out tmpCharSize);
+                            tmpCharTextInfo.TryGetValue(tmpCharWord, out tmpCharSize);
 
                             if (currentWidth + tmpCharSize.Width <= width)
                             {

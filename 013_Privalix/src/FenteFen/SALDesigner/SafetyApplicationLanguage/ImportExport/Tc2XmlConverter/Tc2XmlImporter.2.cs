@@ -9,7 +9,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
     {
         #region FB Initialization
 
-        private ConversionMessages InitializeModel(FBMon fbMon, Repository.FwInterOp.BsonParser.Nodes.FB functionBlock)
+        private ConversionMessages InitializeModel(FBMon fbMon, FB functionBlock)
         {
             // Messages from every port are collected in this one object. It is returned on
             // success, on the first failure and after a caught exception alike.
@@ -147,7 +147,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
             return messages;
         }
 
-        private ConversionMessages InitializeModel(FBMuting fbMuting, Repository.FwInterOp.BsonParser.Nodes.FB functionBlock)
+        private ConversionMessages InitializeModel(FBMuting fbMuting, FB functionBlock)
         {
             ConversionMessages messages = new ConversionMessages();
             try
@@ -299,7 +299,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
             return messages;
         }
 
-        private ConversionMessages InitializeModel(FBOpmode fbOpmode, Repository.FwInterOp.BsonParser.Nodes.FB functionBlock)
+        private ConversionMessages InitializeModel(FBOpmode fbOpmode, FB functionBlock)
         {
             ConversionMessages messages = new ConversionMessages();
             try
@@ -386,7 +386,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
             return messages;
         }
 
-        private ConversionMessages InitializeModel(FBOr fbOr, Repository.FwInterOp.BsonParser.Nodes.FB functionBlock)
+        private ConversionMessages InitializeModel(FBOr fbOr, FB functionBlock)
         {
             ConversionMessages messages = new ConversionMessages();
             try
@@ -440,7 +440,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
             return messages;
         }
 
-        private ConversionMessages InitializeModel(FBRs fbRs, Repository.FwInterOp.BsonParser.Nodes.FB functionBlock)
+        private ConversionMessages InitializeModel(FBRs fbRs, FB functionBlock)
         {
             ConversionMessages messages = new ConversionMessages();
             try

@@ -16,7 +16,6 @@ using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils;
-using SafetyLib = Privalix.SALDesigner.SafetyApplicationLanguage.SafetyLibrary;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConverter {
     internal partial class Tc2XmlImporter : ISafetyProjectImporter {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 
-using SALDesigner;
 
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils;
 

@@ -9,8 +9,6 @@ using System.Windows.Forms;
 using Microsoft.VisualStudio.Modeling;
 using Sal = FenteFen.SALDesigner.SafetyApplicationLanguage;
 using SafetyFile = Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafetyFileNode;
-using C2SpConstants = FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.CodesysToSpConverter.Constants;
-using NcFileConverter = FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.NcFileConverter.NcFileConverter;
 using UserFbLib = Privalix.SALDesigner.TC3CustomCode.SafetyProject.UserFbLibraryHandling.UserFbLibrary;
 using UfbData = Privalix.SALDesigner.TC3CustomCode.SafetyProject.UserFbLibraryHandling.LibraryUserFbData;
 

@@ -3,6 +3,7 @@ using System.Linq;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using System.Collections.Generic;
 using System.Xml.Serialization;
+using SAFfileTypes = FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConverter;
 using Microsoft.VisualStudio.Modeling;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConverter

@@ -453,7 +453,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
         /// A port counts as negated only when Negated is both specified and true; then the make
         /// contact identifier is returned, otherwise the break contact identifier.
         /// </summary>
-        private string GetInPortDeactivateValue(Tc3.Xml.InPort inPort, string defaultValue)
+        private string GetInPortDeactivateValue(InPort inPort, string defaultValue)
         {
             if (inPort == null)
             {
@@ -495,25 +495,25 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
         /// the output set to None.
         /// </summary>
         private bool TryGetFBPortDataType(
-            Tc3.Xml.TypeEnum value,
+            TypeEnum value,
             out TwinSAFEFBPortDataType portDataType)
         {
             portDataType = TwinSAFEFBPortDataType.None;
             switch (value)
             {
-                case Tc3.Xml.TypeEnum.BIT:
+                case TypeEnum.BIT:
                     portDataType = TwinSAFEFBPortDataType.Bool;
                     return true;
-                case Tc3.Xml.TypeEnum.UINT:
+                case TypeEnum.UINT:
                     portDataType = TwinSAFEFBPortDataType.UINT;
                     return true;
-                case Tc3.Xml.TypeEnum.INT:
+                case TypeEnum.INT:
                     portDataType = TwinSAFEFBPortDataType.Int;
                     return true;
-                case Tc3.Xml.TypeEnum.UDINT:
+                case TypeEnum.UDINT:
                     portDataType = TwinSAFEFBPortDataType.UDInt;
                     return true;
-                case Tc3.Xml.TypeEnum.DINT:
+                case TypeEnum.DINT:
                     portDataType = TwinSAFEFBPortDataType.DInt;
                     return true;
             }
@@ -524,7 +524,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
         /// Checks each mapping that names a global variable and stops at the first mapping that
         /// fails.
         /// </summary>
-        private ConversionMessages InitializeGvls(Tc3.Xml.TwinCATExport exported)
+        private ConversionMessages InitializeGvls(TwinCATExport exported)
         {
             ConversionMessages messages = new ConversionMessages();
             if (exported == null)
@@ -541,7 +541,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             {
                 messages.MissingNonOptionalElement("Mappings");
             }
-            foreach (Tc3.Xml.Mapping mapping in exported.ApplicationConfiguration.Mappings)
+            foreach (Mapping mapping in exported.ApplicationConfiguration.Mappings)
             {
                 if (mapping.GlobalVarNameSpecified)
                 {
@@ -561,7 +561,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
         /// "GVL.Var"; empty parts are dropped before counting, so "GVL..Var" also passes this
         /// count. The trimmed full name must then resolve to a known global variable.
         /// </summary>
-        private ConversionMessages InitializeGvls(Tc3.Xml.Mapping mapping, Tc3.Xml.TwinCATExport exported)
+        private ConversionMessages InitializeGvls(Mapping mapping, TwinCATExport exported)
         {
             ConversionMessages messages = new ConversionMessages();
             if (exported == null)
@@ -603,7 +603,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
         /// Every target may be fed by only one mapping. All duplicate targets are reported together
         /// before any mapping is resolved.
         /// </summary>
-        private ConversionMessages InitializeMappings(Tc3.Xml.TwinCATExport exported)
+        private ConversionMessages InitializeMappings(TwinCATExport exported)
         {
             ConversionMessages messages = new ConversionMessages();
             if (exported == null)
@@ -620,14 +620,14 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             {
                 messages.MissingNonOptionalElement("Mappings");
             }
-            foreach (IGrouping<string, Tc3.Xml.Mapping> targets in exported.ApplicationConfiguration.Mappings
+            foreach (IGrouping<string, Mapping> targets in exported.ApplicationConfiguration.Mappings
                 .GroupBy(m => m.TargetId))
             {
                 // Each group lists the source ids that share the target, so the message names
                 // every conflicting source.
                 if (targets.Count() != 1)
                 {
-                    messages.TargetIdSpecifiedMultipleTimes(typeof(Tc3.Xml.Mapping), targets.Key, targets.Select(m => m.SourceId));
+                    messages.TargetIdSpecifiedMultipleTimes(typeof(Mapping), targets.Key, targets.Select(m => m.SourceId));
                 }
             }
             if (messages.Failed)
@@ -636,7 +636,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             }
 
             // Mappings are processed in document order and processing stops at the first failure.
-            foreach (Tc3.Xml.Mapping mapping in exported.ApplicationConfiguration.Mappings)
+            foreach (Mapping mapping in exported.ApplicationConfiguration.Mappings)
             {
                 messages.AddMessages(this.InitializeMappings(mapping, exported));
                 if (messages.Failed)
@@ -651,7 +651,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
         /// Source and target ids are mandatory, and a mapping may name a local or a global variable
         /// but not both.
         /// </summary>
-        private ConversionMessages InitializeMappings(Tc3.Xml.Mapping mapping, Tc3.Xml.TwinCATExport exported)
+        private ConversionMessages InitializeMappings(Mapping mapping, TwinCATExport exported)
         {
             ConversionMessages messages = new ConversionMessages();
             if (mapping == null)
@@ -681,8 +681,8 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
 
             // Both ids are resolved against the whole export; an id that does not resolve reaches
             // the next step as null and is reported there.
-            Tc3.Xml.SerializationIdElement source = exported.ResolveRefId(mapping.SourceId);
-            Tc3.Xml.SerializationIdElement target = exported.ResolveRefId(mapping.TargetId);
+            SerializationIdElement source = exported.ResolveRefId(mapping.SourceId);
+            SerializationIdElement target = exported.ResolveRefId(mapping.TargetId);
             messages.AddMessages(this.InitializeMapping(mapping, source, target));
             return messages;
         }
@@ -691,7 +691,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
         /// Dispatches on the source element type. Only output ports, process data items and group
         /// ports can act as a source; any other type is reported as unsupported.
         /// </summary>
-        private ConversionMessages InitializeMapping(Tc3.Xml.Mapping mapping, Tc3.Xml.SerializationIdElement source, Tc3.Xml.SerializationIdElement target)
+        private ConversionMessages InitializeMapping(Mapping mapping, SerializationIdElement source, SerializationIdElement target)
         {
             ConversionMessages messages = new ConversionMessages();
             if (source == null)
@@ -707,17 +707,17 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                 return messages;
             }
 
-            if (source is Tc3.Xml.OutPort)
+            if (source is OutPort)
             {
-                messages.AddMessages(this.InitializeMapping(mapping, source as Tc3.Xml.OutPort, target));
+                messages.AddMessages(this.InitializeMapping(mapping, source as OutPort, target));
             }
-            else if (source is Tc3.Xml.PdoItem)
+            else if (source is PdoItem)
             {
-                messages.AddMessages(this.InitializeMapping(mapping, source as Tc3.Xml.PdoItem, target));
+                messages.AddMessages(this.InitializeMapping(mapping, source as PdoItem, target));
             }
-            else if (source is Tc3.Xml.GroupPort)
+            else if (source is GroupPort)
             {
-                messages.AddMessages(this.InitializeMapping(mapping, source as Tc3.Xml.GroupPort, target));
+                messages.AddMessages(this.InitializeMapping(mapping, source as GroupPort, target));
             }
             else
             {
@@ -732,7 +732,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
         /// data items and com error acknowledge elements are accepted; anything else is reported as
         /// unsupported.
         /// </summary>
-        private ConversionMessages InitializeMapping(Tc3.Xml.Mapping mapping, Tc3.Xml.OutPort source, Tc3.Xml.SerializationIdElement target)
+        private ConversionMessages InitializeMapping(Mapping mapping, OutPort source, SerializationIdElement target)
         {
             ConversionMessages messages = new ConversionMessages();
             if (source == null)
@@ -748,21 +748,21 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                 return messages;
             }
 
-            if (target is Tc3.Xml.InPort)
+            if (target is InPort)
             {
-                messages.AddMessages(this.InitializeMapping(mapping, source, target as Tc3.Xml.InPort));
+                messages.AddMessages(this.InitializeMapping(mapping, source, target as InPort));
             }
-            else if (target is Tc3.Xml.GroupPort)
+            else if (target is GroupPort)
             {
-                messages.AddMessages(this.InitializeMapping(mapping, source, target as Tc3.Xml.GroupPort));
+                messages.AddMessages(this.InitializeMapping(mapping, source, target as GroupPort));
             }
-            else if (target is Tc3.Xml.PdoItem)
+            else if (target is PdoItem)
             {
-                messages.AddMessages(this.InitializeMapping(mapping, source, target as Tc3.Xml.PdoItem));
+                messages.AddMessages(this.InitializeMapping(mapping, source, target as PdoItem));
             }
-            else if (target is Tc3.Xml.SafetyAliasDeviceComErrAck)
+            else if (target is SafetyAliasDeviceComErrAck)
             {
-                messages.AddMessages(this.InitializeMapping(mapping, source, target as Tc3.Xml.SafetyAliasDeviceComErrAck));
+                messages.AddMessages(this.InitializeMapping(mapping, source, target as SafetyAliasDeviceComErrAck));
             }
             else
             {

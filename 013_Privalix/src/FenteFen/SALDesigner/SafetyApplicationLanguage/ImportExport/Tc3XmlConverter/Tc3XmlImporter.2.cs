@@ -5,7 +5,6 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
     using System.Collections.Generic;
     using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
     using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
-    using Resources;
     using TCatSysManagerLib;
 
     internal partial class Tc3XmlImporter : ISafetyProjectImporter

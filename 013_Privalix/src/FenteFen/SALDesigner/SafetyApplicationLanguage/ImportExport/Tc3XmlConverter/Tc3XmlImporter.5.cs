@@ -4,10 +4,7 @@ using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Diagrams;
 using Microsoft.VisualStudio.Shell.Interop;
 using Microsoft.VisualStudio.TextManager.Interop;
-using Microsoft.VisualStudio.TextTemplating.VSHost;
-using Microsoft.VisualStudio.TextTemplating;
 using Microsoft.Win32;
-using Resources;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -16,11 +13,10 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using System.Xml.Xsl;
 using TwinCAT.Ads;
-using TwinCAT.Ads.TypeSystem;
 using Process = System.Diagnostics.Process;
 using Task = System.Threading.Tasks.Task;
 using Thread = System.Threading.Thread;
-using UpdParamDirection = FenteFen.SALDesigner.SafetyApplicationLanguage.XmlFormat_v3.paramListUpdParamsParam.DirectionEnum;
+using XmlFormat_v3 = FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConverter;
 using EnvDTE;
 
 

@@ -7,7 +7,7 @@ using Microsoft.VisualStudio.Modeling;
 using FenteFen.SALDesigner;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport;
-using CE15 = FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConverter.Models.CE15;
+using CE15 = FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConverter;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConverter
 {

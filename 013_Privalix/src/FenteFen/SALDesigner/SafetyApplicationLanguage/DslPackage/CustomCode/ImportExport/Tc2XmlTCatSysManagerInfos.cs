@@ -1,5 +1,6 @@
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport;
+using Tc2XmlConverter = FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConverter;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using System;
 using System.Collections.Generic;

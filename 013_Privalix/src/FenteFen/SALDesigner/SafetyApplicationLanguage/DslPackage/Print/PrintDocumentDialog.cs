@@ -1,0 +1,10 @@
+namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
+{
+    /// <summary>
+    /// Owner of the documentation's strings: the print classes read them through a
+    /// ComponentResourceManager of this type, which finds PrintDocumentDialog.resx by its name.
+    /// </summary>
+    public class PrintDocumentDialog
+    {
+    }
+}
