@@ -25,9 +25,9 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
                 LineAlignment = XLineAlignment.Center,
                 Alignment = XStringAlignment.Near
             };
-            XFont titleFont = new XFont("Arial", 12, XFontStyleEx.Bold);
-            XFont labelFont = new XFont("Arial", 10, XFontStyleEx.Bold);
-            XFont valueFont = new XFont("Arial", 10, XFontStyleEx.Regular);
+            XFont titleFont = new XFont("Arial", 12, XFontStyle.Bold);
+            XFont labelFont = new XFont("Arial", 10, XFontStyle.Bold);
+            XFont valueFont = new XFont("Arial", 10, XFontStyle.Regular);
             int dataStartX = 175;
             int line = FRAME_Y / NEXT_LINE + 2;
 

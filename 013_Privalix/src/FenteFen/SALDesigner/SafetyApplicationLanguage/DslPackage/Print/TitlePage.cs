@@ -25,11 +25,11 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
             };
             var setting = SafetyProjectDocument.DocumentationSetting;
 
-            Gfx.DrawString(setting.ProjectName ?? string.Empty, new XFont("Arial", 28, XFontStyleEx.Bold), XBrushes.Black,
+            Gfx.DrawString(setting.ProjectName ?? string.Empty, new XFont("Arial", 28, XFontStyle.Bold), XBrushes.Black,
                 new XRect(FRAME_X, 200, PAGE_W - 2 * FRAME_X, 40), format);
 
             // One line each below the name: label and value, in the order of the page frame's fields.
-            XFont font = new XFont("Arial", 14, XFontStyleEx.Regular);
+            XFont font = new XFont("Arial", 14, XFontStyle.Regular);
             string[] lines =
             {
                 Resources.GetString("PDF_TargetSystem") + ": " + SafetyProjectDocument.TscEdit.TargetSystemSubType,
