@@ -314,6 +314,7 @@ namespace Microsoft.VisualStudio.Modeling
 			{
 				ElementGroup group = elementGroupPrototype.Instantiate(target.Partition, new Dictionary<Guid, ModelElement>());
 				foreach (ModelElement root in group.RootElements) target.CallMergeRelate(root, group);
+				NameMerged(group);
 				this.OnMerged(new MergeElementGroupEventArgs(group, elementGroupPrototype, target));
 				t.Commit();
 			}
@@ -325,8 +326,21 @@ namespace Microsoft.VisualStudio.Modeling
 			using (Transaction t = targetElement.Store.TransactionManager.BeginTransaction("Merge"))
 			{
 				foreach (ModelElement root in elementGroup.RootElements) targetElement.CallMergeRelate(root, elementGroup);
+				NameMerged(elementGroup);
 				this.OnMerged(new MergeElementGroupEventArgs(elementGroup, null, targetElement));
 				t.Commit();
+			}
+		}
+
+		/// <summary>
+		/// Merged elements with a name property and no name, or a name a sibling already has, get a
+		/// unique one: the serializers build the monikers of references from these names.
+		/// </summary>
+		private static void NameMerged(ElementGroup group)
+		{
+			foreach (ModelElement e in group.ModelElements)
+			{
+				if (!e.IsDeleted && DomainClassInfo.HasNameProperty(e)) DomainClassInfo.SetUniqueName(e);
 			}
 		}
 
