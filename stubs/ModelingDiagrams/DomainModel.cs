@@ -39,6 +39,11 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 			};
 		}
 
+		protected override Type[] GetCustomDomainModelTypes()
+		{
+			return new Type[] { typeof(NodeShape.AbsoluteBoundsChangedRule) };
+		}
+
 		protected override DomainMemberInfo[] GetGeneratedDomainProperties()
 		{
 			return new DomainMemberInfo[]

@@ -37,7 +37,6 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 				AbsoluteBoundsPropertyHandler.Instance.SetValue(this, value);
 				this.MoveChildren(value.X - old.X, value.Y - old.Y);
 				this.RerouteLinks();
-				this.OnAbsoluteBoundsChanged(new AbsoluteBoundsChangedEventArgs(this, old, value));
 			}
 		}
 
@@ -73,6 +72,22 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 				if (!link.ManuallyRouted)
 				{
 					link.RecalculateRoute();
+				}
+			}
+		}
+
+		/// <summary>
+		/// Tells a shape its bounds changed when the transaction that moved it commits, so shapes
+		/// moved one after another (a layout) see their siblings in their new places.
+		/// </summary>
+		[RuleOn(typeof(NodeShape), FireTime = TimeToFire.LocalCommit)]
+		internal sealed class AbsoluteBoundsChangedRule : ChangeRule
+		{
+			public override void ElementPropertyChanged(ElementPropertyChangedEventArgs e)
+			{
+				if (e.DomainProperty.Id == AbsoluteBoundsDomainPropertyId)
+				{
+					((NodeShape)e.ModelElement).OnAbsoluteBoundsChanged(new AbsoluteBoundsChangedEventArgs((NodeShape)e.ModelElement, (RectangleD)e.OldValue, (RectangleD)e.NewValue));
 				}
 			}
 		}

@@ -230,10 +230,10 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 			return false;
 		}
 
-		/// <summary>The shape's own box: its size at (0, 0).</summary>
+		/// <summary>The shape's box in its parent: where it lies among its siblings, and its size.</summary>
 		public RectangleD BoundingBox
 		{
-			get { return new RectangleD(PointD.Empty, this.AbsoluteBounds.Size); }
+			get { return this.Bounds; }
 		}
 
 		/// <summary>Called when a property shown by one of the shape's fields changed.</summary>
