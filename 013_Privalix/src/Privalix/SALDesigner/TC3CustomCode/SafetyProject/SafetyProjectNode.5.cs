@@ -20,10 +20,7 @@ using TCatSysManagerLib;
 
 
 using TwinCAT.Ads;
-using TwinCAT.TcSysManager;
-using TwinCAT.Ads.InformationService;
 
-using TwinCAT.Ads.Settings;
 using EnvDTE80;
 
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe;
