@@ -12,7 +12,7 @@ using TCatSysManagerLib;
 
 namespace Host
 {
-    public class SystemManager : ITcSysManager14
+    public partial class SystemManager : ITcSysManager14
     {
         private uint lastId;
         private readonly List<TreeItem> roots = new List<TreeItem>();
