@@ -140,6 +140,39 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             return aliasDevice;
         }
 
+        /// <summary>
+        /// As GetAliasDevice(uint, bool), for the device with the given SdsId.
+        /// </summary>
+        public AliasDevice GetAliasDevice(int sdsId, bool forEdit)
+        {
+            AliasDevice aliasDevice = GetAliasDevice(sdsId);
+            return (aliasDevice == null || aliasDevice.SafetyFileNode == null) ? null : GetAliasDevice(aliasDevice.SafetyFileNode.ID, forEdit);
+        }
+
+        /// <summary>
+        /// As GetAliasDevice(uint, bool), for the device of the given file node.
+        /// </summary>
+        public AliasDevice GetAliasDevice(HierarchyNode node, bool forEdit)
+        {
+            return node == null ? null : GetAliasDevice(node.ID, forEdit);
+        }
+
+        /// <summary>
+        /// The saved device of the given file node; null if the node is no alias device.
+        /// </summary>
+        public AliasDevice GetAliasDevice(HierarchyNode node)
+        {
+            return GetAliasDevice(node, false);
+        }
+
+        /// <summary>
+        /// The saved device of the file node with the given id; null if none.
+        /// </summary>
+        public AliasDevice GetAliasDevice(uint itemId)
+        {
+            return GetAliasDevice(itemId, false);
+        }
+
         public List<AliasDevice> GetAliasDevices(SafetyFolderNode groupNode)
         {
             return mAliasDevicesSaved.Values.Where(device => device.GroupNode == groupNode).ToList();

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Xml;
 using System.Xml.XPath;
+using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Project;
 using Microsoft.VisualStudio.Shell.Interop;
 
@@ -230,7 +231,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling
                 }
                 if (IntPtr.Zero == ptr || forceFocus)
                 {
-                    Guid viewGuid = Guid.Empty;
+                    Guid viewGuid = VSConstants.LOGVIEWID_Primary;
                     IVsWindowFrame windowFrame;
                     documentManager.Open(ref viewGuid, ptr, out windowFrame, forceFocus ? WindowFrameShowAction.Show : WindowFrameShowAction.ShowNoActivate);
                 }
