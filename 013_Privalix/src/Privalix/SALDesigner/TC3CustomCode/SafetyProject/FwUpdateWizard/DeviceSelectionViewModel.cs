@@ -308,7 +308,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.FwUpdateWizard
                             if (deviceModel.TcTreeItemXml.PhysAddr.HasValue && deviceModel.TcTreeItemXml.PhysAddr.Value == resolvedAmsAddress.Port)
                             {
                                 FwUpdateLogger logger = new FwUpdateLogger(deviceModel);
-                                logger.Log(Severity.Informational, string.Format(Resources.FwUpdateWizard_LogMessage_CheckingForFwUpdate, deviceModel.TcTreeItemXml.TcTreeItem.Name, resolvedAmsAddress));
+                                logger.Log(Severity.Info, string.Format(Resources.FwUpdateWizard_LogMessage_CheckingForFwUpdate, deviceModel.TcTreeItemXml.TcTreeItem.Name, resolvedAmsAddress));
 
                                 IFwUpdater maintenance = FwUpdaterFactory.Create(resolvedAmsAddress,
                                                                   new IFwUpdateLogger[] { logger },
@@ -331,7 +331,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.FwUpdateWizard
                                     uint serialNum;
                                     if (maintenance.GetSerialNumber(out serialNum))
                                     {
-                                        logger.Log(Severity.Informational, string.Format(Resources.FwUpdateWizard_LogMessage_SerialNumberSucceeded, deviceModel.TcTreeItemXml.TcTreeItem.Name, resolvedAmsAddress, serialNum));
+                                        logger.Log(Severity.Info, string.Format(Resources.FwUpdateWizard_LogMessage_SerialNumberSucceeded, deviceModel.TcTreeItemXml.TcTreeItem.Name, resolvedAmsAddress, serialNum));
                                         deviceModel.SerialNumber = serialNum;
                                     }
                                     else
@@ -351,7 +351,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.FwUpdateWizard
                                                 // state. The remaining bits of stateNr are kept
                                                 // unmasked in EtherCATState.
                                                 ushort reqState = (ushort)(0x000F & stateNr);
-                                                logger.Log(Severity.Informational, string.Format(Resources.FwUpdateWizard_LogMessage_EtherCATStateSucceeded, deviceModel.TcTreeItemXml.TcTreeItem.Name, resolvedAmsAddress, EtherCATSlaveState.StateToString(reqState)));
+                                                logger.Log(Severity.Info, string.Format(Resources.FwUpdateWizard_LogMessage_EtherCATStateSucceeded, deviceModel.TcTreeItemXml.TcTreeItem.Name, resolvedAmsAddress, EtherCATSlaveState.StateToString(reqState)));
                                                 // Only devices whose masked state is 4 or 8 are
                                                 // marked for project backup. Any other value, or a
                                                 // failed read, leaves the flag at its default.

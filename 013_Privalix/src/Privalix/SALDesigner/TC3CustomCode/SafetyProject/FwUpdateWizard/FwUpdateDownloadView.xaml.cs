@@ -51,18 +51,18 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.FwUpdateWizard
         #region Resources
 
         public string CancelLabel { get { return GeneralResources.GeneralStrings_Cancel; } }
-        public string Description { get { return global::Privalix.SALDesigner.TC3CustomCode.SafetyProject.Resources.FwUpdateWizard_DownloadDescription; } }
-        public string LogFileLabel { get { return global::Privalix.SALDesigner.TC3CustomCode.SafetyProject.Resources.FwUpdateWizard_LogFileLabel; } }
-        public string LogMessageHeader { get { return global::Privalix.SALDesigner.TC3CustomCode.SafetyProject.Resources.FwUpdateWizard_MessageLabel; } }
+        public string Description { get { return global::Privalix.SALDesigner.TC3CustomCode.SafetyProject.FwUpdateWizard.Resources.FwUpdateWizard_DownloadDescription; } }
+        public string LogFileLabel { get { return global::Privalix.SALDesigner.TC3CustomCode.SafetyProject.FwUpdateWizard.Resources.FwUpdateWizard_LogFileLabel; } }
+        public string LogMessageHeader { get { return global::Privalix.SALDesigner.TC3CustomCode.SafetyProject.FwUpdateWizard.Resources.FwUpdateWizard_MessageLabel; } }
         public string LogNameHeader { get { return GeneralResources.GeneralStrings_Name; } }
         public string LogSerialNumberHeader { get { return GeneralResources.GeneralStrings_SerialNumber; } }
-        public string LogSeverityHeader { get { return global::Privalix.SALDesigner.TC3CustomCode.SafetyProject.Resources.FwUpdateWizard_SeverityLabel; } }
-        public string LogTimestampHeader { get { return global::Privalix.SALDesigner.TC3CustomCode.SafetyProject.Resources.FwUpdateWizard_TimestampLabel; } }
-        public string ProgressLabel { get { return global::Privalix.SALDesigner.TC3CustomCode.SafetyProject.Resources.FwUpdateWizard_ProgressLabel; } }
-        public string RetryLabel { get { return global::Privalix.SALDesigner.TC3CustomCode.SafetyProject.Resources.FwUpdateWizard_RetryLabel; } }
-        public string RetryToolTip { get { return global::Privalix.SALDesigner.TC3CustomCode.SafetyProject.Resources.FwUpdateWizard_RetryToolTip; } }
-        public string SkipLabel { get { return global::Privalix.SALDesigner.TC3CustomCode.SafetyProject.Resources.FwUpdateWizard_SkipLabel; } }
-        public string SkipToolTip { get { return global::Privalix.SALDesigner.TC3CustomCode.SafetyProject.Resources.FwUpdateWizard_SkipToolTip; } }
+        public string LogSeverityHeader { get { return global::Privalix.SALDesigner.TC3CustomCode.SafetyProject.FwUpdateWizard.Resources.FwUpdateWizard_SeverityLabel; } }
+        public string LogTimestampHeader { get { return global::Privalix.SALDesigner.TC3CustomCode.SafetyProject.FwUpdateWizard.Resources.FwUpdateWizard_TimestampLabel; } }
+        public string ProgressLabel { get { return global::Privalix.SALDesigner.TC3CustomCode.SafetyProject.FwUpdateWizard.Resources.FwUpdateWizard_ProgressLabel; } }
+        public string RetryLabel { get { return global::Privalix.SALDesigner.TC3CustomCode.SafetyProject.FwUpdateWizard.Resources.FwUpdateWizard_RetryLabel; } }
+        public string RetryToolTip { get { return global::Privalix.SALDesigner.TC3CustomCode.SafetyProject.FwUpdateWizard.Resources.FwUpdateWizard_RetryToolTip; } }
+        public string SkipLabel { get { return global::Privalix.SALDesigner.TC3CustomCode.SafetyProject.FwUpdateWizard.Resources.FwUpdateWizard_SkipLabel; } }
+        public string SkipToolTip { get { return global::Privalix.SALDesigner.TC3CustomCode.SafetyProject.FwUpdateWizard.Resources.FwUpdateWizard_SkipToolTip; } }
 
         #endregion Resources
 
