@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using System.Xml;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.TargetSystemTemplateSettings;
+using static Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.TargetSystemTemplateSettings;
 using TCatSysManagerLib;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
