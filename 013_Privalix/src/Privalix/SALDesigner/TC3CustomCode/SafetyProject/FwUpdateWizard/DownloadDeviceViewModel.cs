@@ -28,7 +28,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.FwUpdateWizard
 
         public DownloadDeviceViewModel(FwUpdateWizard wizard, DeviceModel device)
         {
-            Wizard = wizard;
             Device = device;
             if ((device != null) && (device.Logger != null))
             {
@@ -40,8 +39,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.FwUpdateWizard
         public event EventHandler<ProgressChangedEventArgs> ProgressChanged;
         public event EventHandler InternalStateChanged;
         public event EventHandler Finished;
-
-        public FwUpdateWizard Wizard { get; private set; }
 
         public DeviceModel Device { get; private set; }
 

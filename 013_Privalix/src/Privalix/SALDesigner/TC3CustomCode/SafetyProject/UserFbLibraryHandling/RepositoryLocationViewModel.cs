@@ -14,7 +14,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.UserFbLibraryHandling
 
         public RepositoryLocationViewModel(ObservableCollection<EditLocationsViewModel.Repository> repositories)
         {
-            Repositories = repositories;
         }
 
         public RepositoryLocationViewModel(ObservableCollection<EditLocationsViewModel.Repository> repositories, EditLocationsViewModel.Repository repository)
@@ -25,11 +24,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.UserFbLibraryHandling
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
-
-        /// <summary>
-        /// The repositories the edited one belongs to.
-        /// </summary>
-        public ObservableCollection<EditLocationsViewModel.Repository> Repositories { get; private set; }
 
         public string Name
         {
