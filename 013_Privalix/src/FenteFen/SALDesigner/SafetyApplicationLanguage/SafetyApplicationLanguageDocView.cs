@@ -1278,6 +1278,33 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
             return VSConstants.S_OK;
         }
 
+        /// <summary>
+        /// The find engine searches the text image this view hands out (GetCapabilities reports
+        /// image support); the text comes from the model, so it is neither searched nor replaced
+        /// here directly.
+        /// </summary>
+        public int Find(string pszSearch, uint grfOptions, int fResetStartPoint, IVsFindHelper pHelper, out uint pResult)
+        {
+            pResult = 0;
+            return VSConstants.E_NOTIMPL;
+        }
+
+        public int Replace(string pszSearch, string pszReplace, uint grfOptions, int fResetStartPoint, IVsFindHelper pHelper, out int pfReplaced)
+        {
+            pfReplaced = 0;
+            return VSConstants.E_NOTIMPL;
+        }
+
+        public int GetMatchRect(RECT[] prc)
+        {
+            return VSConstants.E_NOTIMPL;
+        }
+
+        public int MarkSpan(TextSpan[] pts)
+        {
+            return VSConstants.E_NOTIMPL;
+        }
+
         #endregion
 
         #region IVsFindTarget, IVsTextView and IVsCodeWindow Members
