@@ -2568,7 +2568,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
             {
                 SafetyApplication currApp = CurrentSafetyApplicationLanguageDocData.RootElement as SafetyApplication;
                 SafetyProjectNode proj = GetCurrentSafetyProjectNode();
-                ShowReferencesDialog showReferences = new ShowReferencesDialog(currApp, proj, CurrentSafetyApplicationLanguageDocData);
+                ShowReferencesDialogViewDatagrid showReferences = new ShowReferencesDialogViewDatagrid(currApp, proj, CurrentSafetyApplicationLanguageDocData);
                 showReferences.ShowDialog();
             }
         }
