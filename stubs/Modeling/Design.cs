@@ -17,23 +17,10 @@ namespace Microsoft.VisualStudio.Modeling.Design
 		public Type ResourceAssemblyType { get; private set; }
 		public string ResourceBaseName { get; private set; }
 
-		/// <summary>The resource text, or the last part of the id where the resources have no entry.</summary>
+		/// <summary>The text the resources of <see cref="ResourceAssemblyType"/>'s assembly hold under the id.</summary>
 		public string GetText()
 		{
-			try
-			{
-				if (this.ResourceAssemblyType != null && this.ResourceBaseName != null)
-				{
-					string s = new ResourceManager(this.ResourceBaseName, this.ResourceAssemblyType.Assembly).GetString(this.ResourceId);
-					if (s != null) return s;
-				}
-			}
-			catch (MissingManifestResourceException) { }
-			string id = this.ResourceId ?? string.Empty;
-			int dot = id.LastIndexOf('.');
-			string head = dot > 0 ? id.Substring(0, dot) : id;
-			int sep = Math.Max(head.LastIndexOf('.'), head.LastIndexOf('/'));
-			return sep >= 0 ? head.Substring(sep + 1) : head;
+			return new ResourceManager(this.ResourceBaseName, this.ResourceAssemblyType.Assembly).GetString(this.ResourceId);
 		}
 	}
 

@@ -29,6 +29,12 @@ namespace Microsoft.VisualStudio.Modeling
 		{
 			if (member == null) return fallback;
 			T a = (T)Attribute.GetCustomAttribute(member, typeof(T), false);
+			// A double-derived class (X over XBase) is described by its generated base.
+			Type type = member as Type;
+			for (Type t = type != null ? type.BaseType : null; a == null && t != null && IdOf(t) == IdOf(type); t = t.BaseType)
+			{
+				a = (T)Attribute.GetCustomAttribute(t, typeof(T), false);
+			}
 			return a != null ? a.GetText() : fallback;
 		}
 

@@ -36,5 +36,32 @@ namespace Tests.Sal
                 t.Commit();
             }
         }
+
+        // The instance name of an added block is its class's display name (read from the
+        // domain model's resources) without spaces, numbered across the application's networks.
+        [Fact]
+        public void AddedBlocksAreNamedFromTheirClassDisplayName()
+        {
+            Store store = SalSerializationTests.NewStore();
+            FBAnd[] blocks = new FBAnd[2];
+            using (Transaction t = store.TransactionManager.BeginTransaction("edit"))
+            {
+                SafetyApplication app = SafetyApplicationLanguageSerializationHelper.Instance.CreateModelHelper(store.DefaultPartition);
+                for (int i = 0; i < blocks.Length; i++)
+                {
+                    Network network = new Network(store);
+                    app.Networks.Add(network);
+                    using (Transaction add = store.TransactionManager.BeginTransaction("add"))
+                    {
+                        blocks[i] = new FBAnd(store);
+                        network.FunctionBlocks.Add(blocks[i]);
+                        add.Commit();
+                    }
+                }
+                t.Commit();
+            }
+            Assert.Equal("FB And", blocks[0].GetDomainClass().DisplayName);
+            Assert.Equal(new[] { "FBAnd1", "FBAnd2" }, blocks.Select(b => b.InstanceName).ToArray());
+        }
     }
 }
