@@ -34,6 +34,20 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		#endregion
 
 		/// <summary>
+		/// The size <paramref name="shape"/> takes expanded: its width, and a height that reaches
+		/// at least the bottom of the lowest shape nested in it (a collapsed lane keeps its blocks).
+		/// </summary>
+		public SizeD ExpandSize(NodeShape shape)
+		{
+			double height = shape.Bounds.Height;
+			foreach (ShapeElement child in shape.NestedChildShapes)
+			{
+				height = System.Math.Max(height, child.Bounds.Bottom);
+			}
+			return new SizeD(shape.Bounds.Width, height);
+		}
+
+		/// <summary>
 		/// The comment shapes on this lane's diagram whose comments refer to the lane's network.
 		/// </summary>
 		public List<ShapeElement> GetCommentsInNetwork()

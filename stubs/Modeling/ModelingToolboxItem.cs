@@ -1,9 +1,10 @@
 // Stand-in for the DSL Tools modeling framework (not served by any registry): a toolbox item
 // that carries the element group prototype it creates.
 using System;
-using System.ComponentModel;
+using System.Collections;
 using System.Drawing;
 using System.Drawing.Design;
+using System.Runtime.Serialization;
 
 namespace Microsoft.VisualStudio.Modeling.Design
 {
@@ -11,7 +12,7 @@ namespace Microsoft.VisualStudio.Modeling.Design
 	public class ModelingToolboxItem : ToolboxItem
 	{
 		public ModelingToolboxItem(string id, int position, string displayName, Bitmap bitmap, string tabNameId, string tabName,
-			string contextSensitiveHelpKeyword, string description, ElementGroupPrototype prototype, ToolboxItemFilterAttribute[] filters)
+			string contextSensitiveHelpKeyword, string description, ElementGroupPrototype prototype, ICollection filters)
 			: base()
 		{
 			this.Id = id;
@@ -24,6 +25,12 @@ namespace Microsoft.VisualStudio.Modeling.Design
 			this.Description = description;
 			this.Prototype = prototype;
 			this.Filter = filters;
+		}
+
+		/// <summary>An item read back from the toolbox's store: the toolbox item's own values.</summary>
+		public ModelingToolboxItem(SerializationInfo info, StreamingContext context)
+		{
+			this.Deserialize(info, context);
 		}
 
 		public string Id { get; private set; }

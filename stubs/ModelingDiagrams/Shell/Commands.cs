@@ -36,18 +36,17 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 	}
 
 	/// <summary>A command of a task (error list) item's context menu.</summary>
-	public class TaskMenuCommand : MenuCommand
+	/// <summary>A command offered on an error list entry: its text, its rank among the entry's commands, and what it does.</summary>
+	public abstract class TaskMenuCommand
 	{
-		public TaskMenuCommand(EventHandler handler, CommandID id) : base(handler, id)
+		protected TaskMenuCommand(int priority)
 		{
+			this.Priority = priority;
 		}
 
-		public TaskMenuCommand(string text, EventHandler handler, CommandID id) : base(handler, id)
-		{
-			this.Text = text;
-		}
-
-		public string Text { get; set; }
+		public int Priority { get; private set; }
+		public abstract string MenuText { get; }
+		public abstract void DoCommand();
 	}
 
 	public static class CommonModelingCommands
