@@ -77,7 +77,9 @@ namespace Microsoft.VisualStudio.Modeling
 	{
 		private readonly Store store;
 		private readonly DomainXmlSerializerDirectory directory;
-		private readonly Dictionary<string, ModelElement> elements = new Dictionary<string, ModelElement>(StringComparer.Ordinal);
+		// Elements by name; elements of different classes may share a name, as the files name the
+		// class of what a moniker refers to by its tag.
+		private readonly Dictionary<string, List<ModelElement>> elements = new Dictionary<string, List<ModelElement>>(StringComparer.Ordinal);
 
 		public SimpleMonikerResolver(Store store, DomainXmlSerializerDirectory directory)
 		{
@@ -107,19 +109,25 @@ namespace Microsoft.VisualStudio.Modeling
 			return names;
 		}
 
-		/// <summary>Registers an element under its qualified name; throws where another element has the name.</summary>
+		/// <summary>Registers an element under its qualified name; throws where another element of its class has the name.</summary>
 		public void ProcessAddedElement(ModelElement element)
 		{
 			List<string> names = this.NamesOf(element);
 			for (int i = 0; i < names.Count; i++)
 			{
-				ModelElement existing;
-				if (this.elements.TryGetValue(names[i], out existing) && existing != element && !existing.IsDeleted
-					&& existing.GetDomainClass().DomainModel == element.GetDomainClass().DomainModel && i == 0)
+				List<ModelElement> named;
+				if (!this.elements.TryGetValue(names[i], out named))
+				{
+					named = new List<ModelElement>();
+					this.elements[names[i]] = named;
+				}
+				ModelElement existing = named.FirstOrDefault(e => e != element && !e.IsDeleted && e.GetDomainClass() == element.GetDomainClass());
+				if (existing != null && i == 0)
 				{
 					throw new AmbiguousMonikerException(names[i], existing);
 				}
-				this.elements[names[i]] = element;
+				named.Remove(existing);
+				if (!named.Contains(element)) named.Add(element);
 			}
 		}
 
@@ -144,10 +152,10 @@ namespace Microsoft.VisualStudio.Modeling
 
 		private ModelElement Find(Moniker moniker)
 		{
-			ModelElement e;
-			if (!this.elements.TryGetValue(moniker.Key.MonikerString, out e) || e.IsDeleted) return null;
+			List<ModelElement> named;
+			if (!this.elements.TryGetValue(moniker.Key.MonikerString, out named)) return null;
 			DomainClassInfo wanted = this.store.DomainDataDirectory.FindDomainClass(moniker.Key.DomainClassId);
-			return wanted == null || e.GetDomainClass().IsDerivedFrom(wanted) ? e : null;
+			return named.FirstOrDefault(e => !e.IsDeleted && (wanted == null || e.GetDomainClass().IsDerivedFrom(wanted)));
 		}
 	}
 }

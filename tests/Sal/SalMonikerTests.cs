@@ -8,7 +8,8 @@ namespace Tests.Sal
 {
     // J12: networks and blocks merged into an application as the editor and the command line add
     // them (an element group merged into its parent) get names, so the menu validation's moniker
-    // check finds each wired port under a name of its own.
+    // check finds each wired port under a name of its own; an in-port and a parameter port of one
+    // block may share a name (their monikers name their classes).
     [Collection("Sal store")]
     public class SalMonikerTests
     {
@@ -28,13 +29,14 @@ namespace Tests.Sal
                 }
                 foreach (Network network in app.Networks)
                 {
-                    for (int b = 0; b < 2; b++)
+                    foreach (System.Guid type in new[] { FBAnd.DomainClassId, FBAnd.DomainClassId, FBCamMonitor.DomainClassId })
                     {
-                        FunctionBlock block = new FunctionBlockInitializer().createBlock((FunctionBlock)store.ElementFactory.CreateElement(FBAnd.DomainClassId));
+                        FunctionBlock block = new FunctionBlockInitializer().createBlock((FunctionBlock)store.ElementFactory.CreateElement(type));
                         ElementGroup group = new ElementGroup(store);
                         group.Add(block, true);
                         group.AddRange(block.InPorts);
                         group.AddRange(block.OutPorts);
+                        group.AddRange(block.ParameterPorts);
                         operations.MergeElementGroup(network, group);
                     }
                     WiredLinkConnectionBuilder.Connect(network.FunctionBlocks[0].OutPorts.First(), network.FunctionBlocks[1].InPorts.First());
