@@ -11,7 +11,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 {
 
     /// <summary>Handling of the usage of safety IOs from alias devices in SAL.</summary>
-    public class AliasDeviceIoUsageResolver : Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.IAliasDeviceIoUsageResolver, IAliasDeviceIoResolver
+    public class AliasDeviceIoUsageResolver : IAliasDeviceIoUsageResolver, IAliasDeviceIoResolver
     {
         /// <summary>The safety project node.</summary>
         public SafetyProjectNode SafetyProjectNode { get; private set; }
@@ -200,7 +200,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 
             // Any bit of SafetyAny counts as safe; IOs without one of those bits are reported as
             // non-safe.
-            isSafe = ((aliasDeviceIo.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None);
+            isSafe = ((aliasDeviceIo.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown);
 
             return true;
         }
