@@ -7,10 +7,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
     using System.Text;
     using AliasDeviceHandling;
     using TwinCAT.XAE.Vsx.TwinSafe;
-    using TwinCAT.XAE.Vsx.TwinSafe.TSM;
     using TwinCAT.XAE.Vsx.TwinSafe.Utilities.Crc;
     using TwinCAT.XAE.Vsx.TwinSafe.FileContentTransformation;
-    using TSM = TwinCAT.XAE.Vsx.TwinSafe.TSM;
 
     public abstract partial class ProcessImageTSafetyPLC : TargetSystemProcessImage
     {

@@ -5,16 +5,12 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Xml.Serialization;
 using TwinCAT.Ads;
-using TwinCAT.XAE.ConfigurationDesigner.EventArgs;
-using TwinCAT.XAE.Vsx.TargetSystemHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling;
-using TwinCAT.XAE.Vsx.EventArgs;
 using Microsoft.VisualStudio.Shell.Interop;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation;
 using System.IO.Packaging;
 using TwinCAT.XAE.Automation;
-using TwinCAT.XAE.Automation.XtiSerializer;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 {
