@@ -53,11 +53,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                         // left in place.
                                         if (xt_ident == null || StringParsing.TryParseHexDecValue(xt_ident.Value, out ident))
                                         {
-                                            FenteFen.SALDesigner.TargetSystemTemplateSettings.TargetSystemSubType tsst = ((FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguagePackage)this.mSafetyProjectNode.Package).TargetSystemTemplateSettings.GetHSafetyPLCTargetSystemSubType(this.VendorId, this.ProductCode);
+                                            TargetSystemTemplateSettings.TargetSystemSubType tsst = ((FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguagePackage)this.mSafetyProjectNode.Package).TargetSystemTemplateSettings.GetHSafetyPLCTargetSystemSubType(this.VendorId, this.ProductCode);
 
                                             if (tsst != null && tsst.IntegratedModules != null)
                                             {
-                                                foreach (FenteFen.SALDesigner.TargetSystemTemplateSettings.Modules modules in tsst.IntegratedModules.Modules)
+                                                foreach (TargetSystemTemplateSettings.Modules modules in tsst.IntegratedModules.Modules)
                                                 {
                                                     if (modules.ModuleIdents.Contains(ident))
                                                     {

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Media;
 using System.Xml;
+using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils;
 using TCatSysManagerLib;
 
