@@ -2998,5 +2998,29 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties {
                 return ResourceManager.GetString("WiredLink_ValidateSameFbPortDataTypes4", resourceCulture);
             }
         }
+        
+        public static string SerializationElement_AlreadySpecifiedElement {
+            get {
+                return ResourceManager.GetString("SerializationElement_AlreadySpecifiedElement", resourceCulture);
+            }
+        }
+        
+        public static string SerializationElement_MissingNonOptionalAttribute {
+            get {
+                return ResourceManager.GetString("SerializationElement_MissingNonOptionalAttribute", resourceCulture);
+            }
+        }
+        
+        public static string SerializationElement_ElementsSpecifiedNotOftenEnough {
+            get {
+                return ResourceManager.GetString("SerializationElement_ElementsSpecifiedNotOftenEnough", resourceCulture);
+            }
+        }
+        
+        public static string SerializationElement_ElementsSpecifiedTooOften {
+            get {
+                return ResourceManager.GetString("SerializationElement_ElementsSpecifiedTooOften", resourceCulture);
+            }
+        }
     }
 }

@@ -120,7 +120,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             }
 
             // Check attribute count
-            CheckAttributeCount(result, node, XML_ATTRIBUTE_NAME_ID, attributeId);
+            CheckAttributeCount(result, node, XML_ATTRIBUTE_NAME_ID, attributeId, false);
 
             // Stop here if loading failed
             if (result.Failed)

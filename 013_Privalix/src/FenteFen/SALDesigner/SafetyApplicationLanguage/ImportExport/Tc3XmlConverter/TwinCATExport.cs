@@ -125,7 +125,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             {
                 // A null node only records an error; the failure check that follows must stop the
                 // method before any use of node.
-                this.ImportMessages.InvalidArgumentNull(result, this.GetType().Name, "node");
+                ImportMessages.InvalidArgumentNull(result, this.GetType().Name, "node");
             }
             if (result.Failed)
             {
@@ -188,7 +188,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             }
             else
             {
-                this.ImportMessages.VersionNumberMissing(result, XML_ATTRIBUTE_NAME_VERSION);
+                ImportMessages.VersionNumberMissing(result, XML_ATTRIBUTE_NAME_VERSION);
             }
         }
         /// <summary>
@@ -282,19 +282,19 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             // problem is reported together.
             if (version < new Version(0, 22))
             {
-                this.ExportMessages.NotSupportedVersionNumber(result, this, version);
+                ExportMessages.NotSupportedVersionNumber(result, this, version);
             }
             if (!GeneralInformationSpecified)
             {
-                this.ExportMessages.MissingNonOptionalSetting(result, this, "GeneralInformation");
+                ExportMessages.MissingNonOptionalSetting(result, this, "GeneralInformation");
             }
             if (!TargetSystemConfigurationSpecified)
             {
-                this.ExportMessages.MissingNonOptionalSetting(result, this, "TargetSystemConfiguration");
+                ExportMessages.MissingNonOptionalSetting(result, this, "TargetSystemConfiguration");
             }
             if (!ApplicationConfigurationSpecified)
             {
-                this.ExportMessages.MissingNonOptionalSetting(result, this, "ApplicationConfiguration");
+                ExportMessages.MissingNonOptionalSetting(result, this, "ApplicationConfiguration");
             }
             if (result.Failed)
             {
