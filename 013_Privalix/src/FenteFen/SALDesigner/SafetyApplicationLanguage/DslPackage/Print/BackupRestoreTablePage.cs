@@ -5,6 +5,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
     using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
     using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
     using PdfSharp.Drawing;
+    using XFontStyle = PdfSharp.Drawing.XFontStyleEx;
 
     /// <summary>
     /// Information page for backup restore routines.

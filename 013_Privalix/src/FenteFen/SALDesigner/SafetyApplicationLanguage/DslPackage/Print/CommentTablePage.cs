@@ -3,6 +3,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
     using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
     using Microsoft.VisualStudio.Modeling;
     using PdfSharp.Drawing;
+    using XFontStyle = PdfSharp.Drawing.XFontStyleEx;
 
     /// <summary>
     /// Page listing the comments of the components of a safety application.

@@ -1,6 +1,7 @@
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
 {
     using PdfSharp.Drawing;
+    using XFontStyle = PdfSharp.Drawing.XFontStyleEx;
 
     /// <summary>
     /// This type generates a content page. 

@@ -4,6 +4,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
     using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
     using PdfSharp;
     using PdfSharp.Drawing;
+    using XFontStyle = PdfSharp.Drawing.XFontStyleEx;
 
     /// <summary>
     /// Informational page of commented safety application.

@@ -6,6 +6,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
     using PdfSharp;
     using PdfSharp.Pdf;
     using PdfSharp.Drawing;
+    using XFontStyle = PdfSharp.Drawing.XFontStyleEx;
     /// <summary>
     /// An A4 page in the documentation that shows one or several function block page images, with
     /// their links.

@@ -8,6 +8,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
 {
     using Microsoft.VisualStudio.Modeling;
     using PdfSharp.Drawing;
+    using XFontStyle = PdfSharp.Drawing.XFontStyleEx;
 
     using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 

@@ -8,6 +8,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
     using Microsoft.VisualStudio.Modeling;
     
     using PdfSharp.Drawing;
+    using XFontStyle = PdfSharp.Drawing.XFontStyleEx;
 
     /// <summary>
     /// Cuts the diagram into page-sized areas and keeps one layout per area, with only the
