@@ -6,12 +6,12 @@ using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport 
 {
     /// <summary>
-    /// Error is -1 and Finished is 0; every other state counts upward in the order the conversion
-    /// passes through them.
+    /// Error is -1 and None, the state of an importer that has not started, is 0; every other state
+    /// counts upward in the order the conversion passes through them.
     /// </summary>
     internal enum SafetyProjectImporterState
     {
-        Error = -1, Finished, Started, Preaggregated, Postaggregated
+        Error = -1, None, Finished, Started, Preaggregated, Postaggregated
     }
 
     /// <summary>

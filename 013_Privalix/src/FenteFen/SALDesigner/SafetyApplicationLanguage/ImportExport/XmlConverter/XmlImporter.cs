@@ -58,7 +58,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.XmlConvert
 		{
 			// Only a fresh importer can start; after EndConversion the state is Finished, so a new
 			// instance is needed.
-			if (State != SafetyProjectImporterState.Initial)
+			if (State != SafetyProjectImporterState.None)
 			{ throw new InvalidOperationException(); }
 			if (string.IsNullOrWhiteSpace(fileName))
 			{ throw new ArgumentException("fileName"); }
