@@ -28,7 +28,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
         /// The class name is passed as the message source, so the entry points at the type whose
         /// Load got a null node rather than at an XML name.
         /// </summary>
-        public static void InvalidArgumentNull(ConversionMessages result, string className, string argumentName)
+        public static void InvalidArgumentNull(this ConversionMessages result, string className, string argumentName)
         {
             string msg = string.Format("Argument '{0}' is null", argumentName);
             result.AddMessage(ConversionMessageKind.Error, className, msg);
@@ -53,7 +53,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
         /// Same as the attribute variant, but the element name is the message source. targetType
         /// must not be null.
         /// </summary>
-        public static void ParsingElementValueFailed(ConversionMessages result, string elementName, string value, Type targetType)
+        public static void ParsingElementValueFailed(this ConversionMessages result, string elementName, string value, Type targetType)
         {
             string msg = string.Format("Failed to convert the value '{0}' of element '{1}' to a '{2}'.",
                 value, elementName, targetType.Name);
@@ -64,13 +64,13 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
 
         #region Missing element/attribute messages
 
-        public static void MissingNonOptionalAttribute(ConversionMessages result, string attributeName)
+        public static void MissingNonOptionalAttribute(this ConversionMessages result, string attributeName)
         {
             string msg = string.Format("The non optional attribute '{0}' is missing.", attributeName);
             result.AddMessage(ConversionMessageKind.Error, attributeName, msg);
         }
 
-        public static void MissingNonOptionalElement(ConversionMessages result, string elementName)
+        public static void MissingNonOptionalElement(this ConversionMessages result, string elementName)
         {
             string msg = string.Format("The non optional element '{0}' is missing.", elementName);
             result.AddMessage(ConversionMessageKind.Error, elementName, msg);
@@ -246,7 +246,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
         /// The message text comes from a resource string that takes ex.Message as {0}. ex must not
         /// be null.
         /// </summary>
-        public static void CriticalExceptionCaught(ConversionMessages result, Exception ex)
+        public static void CriticalExceptionCaught(this ConversionMessages result, Exception ex)
         {
             string msg = string.Format(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.ErrorLists.GeneralString_CriticalExceptionCaught, ex.Message);
             result.AddMessage(ConversionMessageKind.Error, msg);
@@ -364,7 +364,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
         /// Uses the same list-and-trim pattern as OrderIdSpecifiedMultipleTimes, listing every
         /// source that maps to one target. sourceIds must not be null.
         /// </summary>
-        public static void TargetIdSpecifiedMultipleTimes(ConversionMessages result, Type containingType, string targetId, IEnumerable<string> sourceIds)
+        public static void TargetIdSpecifiedMultipleTimes(this ConversionMessages result, Type containingType, string targetId, IEnumerable<string> sourceIds)
         {
             var builder = new StringBuilder();
             builder.AppendFormat("The Id '{0}' is the target of the {1}s from", targetId, containingType.Name);
@@ -380,7 +380,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
         /// Each id is shown with its runtime type name so the unsupported pair of element kinds can
         /// be seen. source and target must not be null.
         /// </summary>
-        public static void UnsupportedMappingType(ConversionMessages result, SerializationIdElement source, SerializationIdElement target)
+        public static void UnsupportedMappingType(this ConversionMessages result, SerializationIdElement source, SerializationIdElement target)
         {
             string msg = string.Format("The mapping from '{0}' ({1}) to '{2}' ({3}) is not supported (yet).", source.Id, source.GetType().Name,
                 target.Id, target.GetType().Name);
@@ -426,7 +426,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
 
         #region Setting messages
 
-        public static void InvalidSetting(ConversionMessages result, string name, object value)
+        public static void InvalidSetting(this ConversionMessages result, string name, object value)
         {
             string msg = string.Format("'{0}' is an invalid setting at '{1}'.", value, name);
             result.AddMessage(ConversionMessageKind.Error, msg);
@@ -440,7 +440,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
         /// Both inPort and its FunctionBlock must be non-null, because the block's type name is
         /// read.
         /// </summary>
-        public static void GettingPortPropertiesFailed(ConversionMessages result, SafetyApplicationLanguage.InPort inPort)
+        public static void GettingPortPropertiesFailed(this ConversionMessages result, SafetyApplicationLanguage.InPort inPort)
         {
             string msg = string.Format("Failed to get port properties from port '{0}' at function block of type '{1}'.", inPort.PortName, inPort.FunctionBlock.GetType().Name);
             result.AddMessage(ConversionMessageKind.Error, msg);
@@ -471,7 +471,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
         /// <summary>
         /// An error, so a mapping cannot give both a local and a global variable name.
         /// </summary>
-        internal static void MappingHasGlobalAndLocalVarNameSpecified(ConversionMessages result, string sourceId, string targetId)
+        internal static void MappingHasGlobalAndLocalVarNameSpecified(this ConversionMessages result, string sourceId, string targetId)
         {
             string msg = string.Format("Mapping from '{0}' to '{1}' specifies a local and a global variable name at the same time.", sourceId, targetId);
             result.AddMessage(ConversionMessageKind.Error, msg);
@@ -486,7 +486,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             result.AddMessage(ConversionMessageKind.Error, msg);
         }
 
-        internal static void MappingHasGlobalVarNameInInvalidFormat(ConversionMessages result, string sourceId, string targetId, string globalVarName)
+        internal static void MappingHasGlobalVarNameInInvalidFormat(this ConversionMessages result, string sourceId, string targetId, string globalVarName)
         {
             string msg = string.Format("Mapping from '{0}' to '{1}' specifies a global variable '{2}', but in an invalid format.", sourceId, targetId, globalVarName);
             result.AddMessage(ConversionMessageKind.Error, msg);

@@ -10,6 +10,7 @@ using Privalix.TwinCAT.XAE.Vsx.TwinSafe;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
 using AliasDeviceHandling = Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
+using DataTypeHandling = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConverter
 {

@@ -16,7 +16,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
         {
             int functionBlockCounter = 1;
             // Iterate over all function blocks in the network.
-            foreach (FunctionBlockBase baseFb in net.FunctionBlockBases)
+            foreach (SafetyApplicationLanguage.FunctionBlockBase baseFb in net.FunctionBlockBases)
             {
                 // Only FunctionBlock and UserFunctionBlock are exported. Any other
                 // FunctionBlockBase is skipped and does not advance the counter.

@@ -154,9 +154,9 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                     }
 
                     // fb
-                    List<InPort> inportsForVariables = new List<InPort>();
+                    List<SafetyApplicationLanguage.InPort> inportsForVariables = new List<SafetyApplicationLanguage.InPort>();
 
-                    foreach (FunctionBlockBase fbb in safetyApp.Functionblocks)
+                    foreach (SafetyApplicationLanguage.FunctionBlockBase fbb in safetyApp.Functionblocks)
                     {
                         // all inputs
                         inportsForVariables.AddRange(fbb.InPorts);
@@ -167,7 +167,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                     inportsForVariables = inportsForVariables.OrderBy(p => p.FunctionBlockBase.OrderOfExecution).ThenBy(p => p.VarId).ToList();
 
                     // now we have all the bodies
-                    foreach (InPort inport in inportsForVariables)
+                    foreach (SafetyApplicationLanguage.InPort inport in inportsForVariables)
                     {
                         // resolver for errors
                         IGlobalRefLinkResolver resolver = new GlobalRefLinkResolver(mExportInfos.SafetyProjectNode);
@@ -292,9 +292,9 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                         }
 
                         // now all bindings for body inputs (function blocks)
-                        List<InPort> inportsForVariables = new List<InPort>();
+                        List<SafetyApplicationLanguage.InPort> inportsForVariables = new List<SafetyApplicationLanguage.InPort>();
 
-                        foreach (FunctionBlockBase fb in sApp.Functionblocks)
+                        foreach (SafetyApplicationLanguage.FunctionBlockBase fb in sApp.Functionblocks)
                         {
                             // all inputs
                             inportsForVariables.AddRange(fb.InPorts);
@@ -305,7 +305,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                         inportsForVariables = inportsForVariables.OrderBy(p => p.FunctionBlockBase.OrderOfExecution).ThenBy(p => p.VarId).ToList();
 
                         // now we have all the bodies
-                        foreach (InPort inport in inportsForVariables)
+                        foreach (SafetyApplicationLanguage.InPort inport in inportsForVariables)
                         {
                             // resolver for errors
                             IGlobalRefLinkResolver resolver = new GlobalRefLinkResolver(mExportInfos.SafetyProjectNode);

@@ -75,7 +75,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
 
         // The block is created in the network's store from the collected assignments, so the
         // domain properties start with the imported values.
-        FBScaling fbScale = new FBScaling(network.Store, fbProps.ToArray());
+        SafetyApplicationLanguage.FBScaling fbScale = new SafetyApplicationLanguage.FBScaling(network.Store, fbProps.ToArray());
         
         // Set the template name, this creates the correct ports.
         FunctionBlockInitializer initializer = new FunctionBlockInitializer();
@@ -134,7 +134,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
           Tc3XmlImporter.InPortImportInfo portImportInfo = mImportInfos.GetImportInfo(inPort.Item1);
           // Ports are matched by name, so a name that differs from the template gives null and the
           // connection for that port is not made.
-          InPort port = fbScale.InPorts.FirstOrDefault(p => p.PortName == inPort.Item2);
+          SafetyApplicationLanguage.InPort port = fbScale.InPorts.FirstOrDefault(p => p.PortName == inPort.Item2);
           conversionMessages.AddMessages(InitializePort(portImportInfo, port));
           if (conversionMessages.Failed) return conversionMessages;
         }
@@ -150,7 +150,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
           // A missing import info for an output is passed on as it is, and InitializePort reports
           // whatever problem results.
           Tc3XmlImporter.OutPortImportInfo portImportInfo = mImportInfos.GetImportInfo(outPort.Item1);
-          OutPort port = fbScale.OutPorts.FirstOrDefault(p => p.PortName == outPort.Item2);
+          SafetyApplicationLanguage.OutPort port = fbScale.OutPorts.FirstOrDefault(p => p.PortName == outPort.Item2);
           conversionMessages.AddMessages(InitializePort(portImportInfo, port));
           if (conversionMessages.Failed) return conversionMessages;
         }
@@ -221,7 +221,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
 
         // Constructing the block with all assignments at once means the domain properties are
         // never seen with default values inside the store.
-        FBCamMonitor fbCamMon = new FBCamMonitor(network.Store, fbProps.ToArray());
+        SafetyApplicationLanguage.FBCamMonitor fbCamMon = new SafetyApplicationLanguage.FBCamMonitor(network.Store, fbProps.ToArray());
         
         // Set the template name, this creates the correct ports.
         FunctionBlockInitializer initializer = new FunctionBlockInitializer();
@@ -308,7 +308,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
           Tc3XmlImporter.InPortImportInfo portImportInfo = mImportInfos.GetImportInfo(inPort.Item1);
           // Matching uses PortNum, so the order of the entries does not matter. A number with no
           // port gives null.
-          InPort port = fbCamMon.InPorts.FirstOrDefault(p => p.PortNum == inPort.Item2);
+          SafetyApplicationLanguage.InPort port = fbCamMon.InPorts.FirstOrDefault(p => p.PortNum == inPort.Item2);
           conversionMessages.AddMessages(InitializePort(portImportInfo, port));
           if (conversionMessages.Failed) return conversionMessages;
         }
@@ -328,7 +328,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
         foreach (var outPort in outPorts)
         {
           Tc3XmlImporter.OutPortImportInfo portImportInfo = mImportInfos.GetImportInfo(outPort.Item1);
-          OutPort port = fbCamMon.OutPorts.FirstOrDefault(p => p.PortNum == outPort.Item2);
+          SafetyApplicationLanguage.OutPort port = fbCamMon.OutPorts.FirstOrDefault(p => p.PortNum == outPort.Item2);
           conversionMessages.AddMessages(InitializePort(portImportInfo, port));
           if (conversionMessages.Failed) return conversionMessages;
         }
@@ -386,7 +386,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
         // construction like the other properties.
         fbProps.Add(new PropertyAssignment(FBSpeedBase.OverflowDomainPropertyId, functionBlock.Overflow));
 
-        FBSpeed fbSpeed = new FBSpeed(network.Store, fbProps.ToArray());
+        SafetyApplicationLanguage.FBSpeed fbSpeed = new SafetyApplicationLanguage.FBSpeed(network.Store, fbProps.ToArray());
         
         // Set the template name, this creates the correct ports.
         FunctionBlockInitializer initializer = new FunctionBlockInitializer();
@@ -411,7 +411,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
         foreach (var inPort in inPorts)
         {
           Tc3XmlImporter.InPortImportInfo portImportInfo = mImportInfos.GetImportInfo(inPort.Item1);
-          InPort port = fbSpeed.InPorts.FirstOrDefault(p => p.PortName == inPort.Item2);
+          SafetyApplicationLanguage.InPort port = fbSpeed.InPorts.FirstOrDefault(p => p.PortName == inPort.Item2);
           conversionMessages.AddMessages(InitializePort(portImportInfo, port));
           if (conversionMessages.Failed) return conversionMessages;
         }
@@ -424,7 +424,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
         foreach (var outPort in outPorts)
         {
           Tc3XmlImporter.OutPortImportInfo portImportInfo = mImportInfos.GetImportInfo(outPort.Item1);
-          OutPort port = fbSpeed.OutPorts.FirstOrDefault(p => p.PortName == outPort.Item2);
+          SafetyApplicationLanguage.OutPort port = fbSpeed.OutPorts.FirstOrDefault(p => p.PortName == outPort.Item2);
           conversionMessages.AddMessages(InitializePort(portImportInfo, port));
           if (conversionMessages.Failed) return conversionMessages;
         }

@@ -8,7 +8,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
 	partial class Tc3XmlImporter : ISafetyProjectImporter
 	{
 
-        private ConversionMessages InitializeModel(FBLoadSensing functionBlock, Network network, List<PropertyAssignment> fbProps)
+        private ConversionMessages InitializeModel(FBLoadSensing functionBlock, SafetyApplicationLanguage.Network network, List<PropertyAssignment> fbProps)
 		{
 			ConversionMessages importMessages = new ConversionMessages();
 
@@ -126,7 +126,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
 			return importMessages;
 		}
 
-		private ConversionMessages InitializeModel(FBViolationCNT functionBlock, Network network, List<PropertyAssignment> fbProps)
+		private ConversionMessages InitializeModel(FBViolationCNT functionBlock, SafetyApplicationLanguage.Network network, List<PropertyAssignment> fbProps)
 		{
 			ConversionMessages importMessages = new ConversionMessages();
 
@@ -220,7 +220,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
 			return importMessages;
 		}
 
-		private ConversionMessages InitializeModel(FBSLI functionBlock, Network network, List<PropertyAssignment> fbProps)
+		private ConversionMessages InitializeModel(FBSLI functionBlock, SafetyApplicationLanguage.Network network, List<PropertyAssignment> fbProps)
 		{
 			ConversionMessages importMessages = new ConversionMessages();
 
@@ -303,7 +303,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
 			return importMessages;
 		}
 
-		private ConversionMessages InitializeModel(FBSLI2 functionBlock, Network network, List<PropertyAssignment> fbProps)
+		private ConversionMessages InitializeModel(FBSLI2 functionBlock, SafetyApplicationLanguage.Network network, List<PropertyAssignment> fbProps)
 		{
 			ConversionMessages importMessages = new ConversionMessages();
 

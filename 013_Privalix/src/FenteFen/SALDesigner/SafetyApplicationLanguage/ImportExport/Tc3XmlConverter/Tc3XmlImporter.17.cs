@@ -7,6 +7,8 @@ using System.Xml;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling;
+using AliasDeviceHandling = Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
+using StringUtils = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
 using Microsoft.Build.Construction;
@@ -75,7 +77,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                             // The 'as' cast gives null for any imported object that is not a
                             // SafetyAliasDevice, and the following member accesses would then
                             // throw.
-                            var alias = imported.ImportedObject as SafetyAliasDevice;
+                            var alias = imported.ImportedObject as AliasDeviceHandling.SafetyAliasDevice;
                             var msAlias = new MsSafetyAliasDevice();
                             msAlias.SdsId = alias.SdsId;
                             msAlias.SafeAddress = alias.SafeAddress;

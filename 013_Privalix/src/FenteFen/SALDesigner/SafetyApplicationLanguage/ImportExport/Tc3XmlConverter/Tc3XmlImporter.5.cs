@@ -24,7 +24,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
 {
     internal partial class Tc3XmlImporter : ISafetyProjectImporter
     {
-        private ConversionMessages InitializeModel(FunctionBlockBase functionBlock, Network network)
+        private ConversionMessages InitializeModel(FunctionBlockBase functionBlock, SafetyApplicationLanguage.Network network)
         {
             var res = new ConversionMessages();
 
@@ -191,7 +191,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
         /// then wires the output delay parameter, the restart/EDM inputs, the paired stop inputs
         /// with discrepancy times, and the outputs. It stops at the first failed step.
         /// </summary>
-        private ConversionMessages InitializeModel(XmlFormat_v3.FBEStop functionBlock, Network network,
+        private ConversionMessages InitializeModel(XmlFormat_v3.FBEStop functionBlock, SafetyApplicationLanguage.Network network,
             List<PropertyAssignment> fbProps)
         {
             var res = new ConversionMessages();
@@ -317,7 +317,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
         /// Builds a monitoring block in the same order as the emergency stop block, with three
         /// input pairs; the last pair is Secure1/Secure2 using DiscTime3.
         /// </summary>
-        private ConversionMessages InitializeModel(XmlFormat_v3.FBMon functionBlock, Network network,
+        private ConversionMessages InitializeModel(XmlFormat_v3.FBMon functionBlock, SafetyApplicationLanguage.Network network,
             List<PropertyAssignment> fbProps)
         {
             var res = new ConversionMessages();
@@ -347,7 +347,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                 fbProps.Add(new PropertyAssignment(FBMonBase.SafeInputsAfterDiscErrorDomainPropertyId,
                     functionBlock.SafeInputsAfterDiscrepancyTimeErrorSpecified &&
                     functionBlock.SafeInputsAfterDiscrepancyTimeError));
-                var fbImported = new FBMon(network.Store, fbProps.ToArray());
+                var fbImported = new SafetyApplicationLanguage.FBMon(network.Store, fbProps.ToArray());
                 new FunctionBlockInitializer().createBlock(fbImported);
                 network.FunctionBlocks.Add(fbImported);
 
@@ -430,7 +430,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
         /// Builds an AND block: it has only the shared properties, eight single inputs and one
         /// output, with no parameters or discrepancy pairs.
         /// </summary>
-        private ConversionMessages InitializeModel(XmlFormat_v3.FBAnd functionBlock, Network network,
+        private ConversionMessages InitializeModel(XmlFormat_v3.FBAnd functionBlock, SafetyApplicationLanguage.Network network,
             List<PropertyAssignment> fbProps)
         {
             var res = new ConversionMessages();
@@ -453,7 +453,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
 
             try
             {
-                var fbImported = new FBAnd(network.Store, fbProps.ToArray());
+                var fbImported = new SafetyApplicationLanguage.FBAnd(network.Store, fbProps.ToArray());
                 new FunctionBlockInitializer().createBlock(fbImported);
                 network.FunctionBlocks.Add(fbImported);
 

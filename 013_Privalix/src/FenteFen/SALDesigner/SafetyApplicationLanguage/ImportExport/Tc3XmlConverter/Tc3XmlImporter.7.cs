@@ -82,7 +82,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
 
                 // The options are read once, when the block is built. Anything added to fbProps
                 // after ToArray does not reach this block.
-                FBMuting fbMuting = new FBMuting(network.Store, fbProps.ToArray());
+                SafetyApplicationLanguage.FBMuting fbMuting = new SafetyApplicationLanguage.FBMuting(network.Store, fbProps.ToArray());
                 new FunctionBlockInitializer().createBlock(fbMuting);
                 network.FunctionBlocks.Add(fbMuting);
 
@@ -283,7 +283,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             {
                 // The block is built only from the caller's fbProps, so any options for it must
                 // already be in the list.
-                FBRs fbRs = new FBRs(network.Store, fbProps.ToArray());
+                SafetyApplicationLanguage.FBRs fbRs = new SafetyApplicationLanguage.FBRs(network.Store, fbProps.ToArray());
                 new FunctionBlockInitializer().createBlock(fbRs);
                 network.FunctionBlocks.Add(fbRs);
 
@@ -381,7 +381,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             try
             {
                 // fbProps is used as given, and no option flags are added for this block type.
-                FBSr fbSr = new FBSr(network.Store, fbProps.ToArray());
+                SafetyApplicationLanguage.FBSr fbSr = new SafetyApplicationLanguage.FBSr(network.Store, fbProps.ToArray());
                 new FunctionBlockInitializer().createBlock(fbSr);
                 network.FunctionBlocks.Add(fbSr);
 
@@ -473,7 +473,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
 
             try
             {
-                FBTof fbTof = new FBTof(network.Store, fbProps.ToArray());
+                SafetyApplicationLanguage.FBTof fbTof = new SafetyApplicationLanguage.FBTof(network.Store, fbProps.ToArray());
                 new FunctionBlockInitializer().createBlock(fbTof);
                 network.FunctionBlocks.Add(fbTof);
 
@@ -572,7 +572,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
 
             try
             {
-                FBTon fbTon = new FBTon(network.Store, fbProps.ToArray());
+                SafetyApplicationLanguage.FBTon fbTon = new SafetyApplicationLanguage.FBTon(network.Store, fbProps.ToArray());
                 new FunctionBlockInitializer().createBlock(fbTon);
                 network.FunctionBlocks.Add(fbTon);
 
