@@ -14,9 +14,9 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.TC3CustomCod
     /// <summary>
     /// Node of the device trees a safety logic is picked from (project, I/O device, box, terminal).
     /// The node reads its tree item's XML once, finds the logic sub type from the EtherCAT vendor id
-    /// and product code, and builds its children at once. A node whose subtree holds a checkable
-    /// node is visible as a branch; a checked node clears the others when the page allows one
-    /// selection only.
+    /// and product code, and builds its children at once. A tree item that passes the filter can be
+    /// checked; a node whose subtree holds a checkable node is visible as a branch; a checked node
+    /// clears the others when the page allows one selection only.
     /// </summary>
     public abstract class TargetItemViewModel : INotifyPropertyChanged
     {
@@ -57,7 +57,8 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.TC3CustomCod
 
             LoadChildren();
 
-            mIsCheckBoxVisible = MatchesFilter();
+            // Only tree items can be chosen as a target, never the project root.
+            mIsCheckBoxVisible = tcSmTreeItem != null && MatchesFilter();
             mIsCheckBoxMarkable = mIsCheckBoxVisible;
             IsVisible = mChildren.Any(c => c.IsVisible || c.IsCheckBoxVisible);
         }
