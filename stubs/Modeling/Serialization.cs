@@ -70,6 +70,18 @@ namespace Microsoft.VisualStudio.Modeling
 		IEnumerator IEnumerable.GetEnumerator() { return this.GetEnumerator(); }
 	}
 
+	/// <summary>Thrown by code that a text template generates when a model fails to load.</summary>
+	public class SerializationException : Exception
+	{
+		public SerializationException(SerializationResult serializationResult)
+			: base(string.Join(Environment.NewLine, serializationResult.Select(m => m.ToString())))
+		{
+			this.SerializationResult = serializationResult;
+		}
+
+		public SerializationResult SerializationResult { get; private set; }
+	}
+
 	public class SerializationContext
 	{
 		/// <summary>The key under which a loading transaction's context holds the serialization context.</summary>
