@@ -283,6 +283,11 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 			}
 		}
 
+		public void SaveModel(SerializationResult serializationResult, SafetyApplication modelRoot, string fileName)
+		{
+			this.SaveModel(serializationResult, modelRoot, fileName, Encoding.UTF8, false);
+		}
+
 		public virtual void SaveModel(SerializationResult serializationResult, SafetyApplication modelRoot, string fileName, Encoding encoding, bool writeOptionalPropertiesWithDefaultValue)
 		{
 			using (FileStream stream = new FileStream(fileName, FileMode.Create, FileAccess.Write, FileShare.None))
@@ -297,6 +302,16 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 			{
 				this.WriteToStream(serializationResult, diagram, diagramFileName, stream, encoding, writeOptionalPropertiesWithDefaultValue);
 			}
+		}
+
+		public void SaveModelAndDiagram(SerializationResult serializationResult, SafetyApplication modelRoot, string modelFileName, SafetyApplicationLanguageDiagram diagram, string diagramFileName)
+		{
+			this.SaveModelAndDiagram(serializationResult, modelRoot, modelFileName, diagram, diagramFileName, Encoding.UTF8, false);
+		}
+
+		public void SaveModelAndDiagram(SerializationResult serializationResult, SafetyApplication modelRoot, string modelFileName, SafetyApplicationLanguageDiagram diagram, string diagramFileName, bool writeOptionalPropertiesWithDefaultValue)
+		{
+			this.SaveModelAndDiagram(serializationResult, modelRoot, modelFileName, diagram, diagramFileName, Encoding.UTF8, writeOptionalPropertiesWithDefaultValue);
 		}
 
 		public virtual void SaveModelAndDiagram(SerializationResult serializationResult, SafetyApplication modelRoot, string modelFileName, SafetyApplicationLanguageDiagram diagram, string diagramFileName, Encoding encoding, bool writeOptionalPropertiesWithDefaultValue)
