@@ -85,6 +85,8 @@ namespace Host
 
         public IEnumerator GetEnumerator() { return children.Concat(vars[Inputs]).Concat(vars[Outputs]).ToList().GetEnumerator(); }
 
+        public ITcSmTreeItem this[int n] { get { return children.Concat(vars[Inputs]).Concat(vars[Outputs]).ElementAt(n - 1); } }
+
         public ITcTreeItemCollection ChildItems { get { return new TreeItemCollection(children.Concat(vars[Inputs]).Concat(vars[Outputs])); } }
 
         #region Children

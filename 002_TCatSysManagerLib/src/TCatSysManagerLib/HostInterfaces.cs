@@ -33,6 +33,9 @@ namespace TCatSysManagerLib
         string PathName { get; }
         [DispId(0x6002000e)]
         int ChildCount { get; }
+        /// <summary>The child at a 1-based index (1 .. ChildCount).</summary>
+        [IndexerName("Child")]
+        ITcSmTreeItem this[[In] int n] { get; }
         [SpecialName]
         ITcSmTreeItem get_Var([In] int nInOut, [In] int n);
         [SpecialName]

@@ -485,6 +485,8 @@ namespace TwinCAT.XAE.Automation
             }
         }
 
+        TCatSysManagerLib.ITcSmTreeItem TCatSysManagerLib.ITcSmTreeItem.this[int index] { get { return get_Child(index); } }
+
         TCatSysManagerLib.ITcSmTreeItem OnGetChildByIndex(int index)// Global
         {
             // Indices are 1-based to match ChildCount, so 0 and negative values are rejected
