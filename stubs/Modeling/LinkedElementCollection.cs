@@ -47,6 +47,7 @@ namespace Microsoft.VisualStudio.Modeling
 		public T[] ToArray() { return this.Items().ToArray(); }
 		public void ForEach(Action<T> action) { this.Items().ForEach(action); }
 		public T Find(Predicate<T> match) { return this.Items().Find(match); }
+		public int FindIndex(Predicate<T> match) { return this.Items().FindIndex(match); }
 		public List<T> FindAll(Predicate<T> match) { return this.Items().FindAll(match); }
 		public bool Exists(Predicate<T> match) { return this.Items().Exists(match); }
 
