@@ -1279,30 +1279,138 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
         }
 
         /// <summary>
-        /// The find engine searches the text image this view hands out (GetCapabilities reports
-        /// image support); the text comes from the model, so it is neither searched nor replaced
-        /// here directly.
+        /// Finds the next match of the search text in the view's text buffer (the text of the
+        /// model the search image shows), after the current match or, going backwards, before it;
+        /// the search wraps once around the text. A match is navigated to and becomes the current
+        /// match. Match case, whole word, wildcards (* and ?) and backwards are honoured.
         /// </summary>
         public int Find(string pszSearch, uint grfOptions, int fResetStartPoint, IVsFindHelper pHelper, out uint pResult)
         {
-            pResult = 0;
-            return VSConstants.E_NOTIMPL;
+            pResult = (uint)__VSFINDRESULT.VSFR_NotFound;
+            if (string.IsNullOrEmpty(pszSearch))
+            {
+                return VSConstants.S_OK;
+            }
+
+            var buffer = ((SafetyApplicationLanguageDocData)DocData).TextBuffer;
+            int lineCount;
+            buffer.GetLineCount(out lineCount);
+            if (lineCount <= 0)
+            {
+                return VSConstants.S_OK;
+            }
+
+            string pattern = System.Text.RegularExpressions.Regex.Escape(pszSearch);
+            if ((grfOptions & (uint)__VSFINDOPTIONS.FR_Wildcard) != 0)
+            {
+                pattern = pattern.Replace(@"\*", ".*").Replace(@"\?", ".");
+            }
+            if ((grfOptions & (uint)__VSFINDOPTIONS.FR_WholeWord) != 0)
+            {
+                pattern = @"\b" + pattern + @"\b";
+            }
+            bool backwards = (grfOptions & (uint)__VSFINDOPTIONS.FR_Backwards) != 0;
+            var regexOptions = (grfOptions & (uint)__VSFINDOPTIONS.FR_MatchCase) != 0
+                ? System.Text.RegularExpressions.RegexOptions.None
+                : System.Text.RegularExpressions.RegexOptions.IgnoreCase;
+            if (backwards)
+            {
+                regexOptions |= System.Text.RegularExpressions.RegexOptions.RightToLeft;
+            }
+            var regex = new System.Text.RegularExpressions.Regex(pattern, regexOptions);
+
+            // Start just after (or, backwards, just before) the current match.
+            bool reset = fResetStartPoint != 0;
+            int startLine = reset ? (backwards ? lineCount - 1 : 0) : (backwards ? mSelection.iStartLine : mSelection.iEndLine);
+            int startIndex = reset ? -1 : (backwards ? mSelection.iStartIndex : mSelection.iEndIndex);
+
+            for (int step = 0; step <= lineCount; step++)
+            {
+                int line = ((backwards ? startLine - step : startLine + step) % lineCount + lineCount) % lineCount;
+                int length;
+                string text;
+                buffer.GetLengthOfLine(line, out length);
+                buffer.GetLineText(line, 0, line, length, out text);
+                text = text ?? string.Empty;
+
+                System.Text.RegularExpressions.Match match;
+                if (step == 0 && startIndex >= 0)
+                {
+                    match = backwards ? regex.Match(text, 0, Math.Min(startIndex, text.Length)) : regex.Match(text, Math.Min(startIndex, text.Length));
+                }
+                else if (step == lineCount && startIndex >= 0)
+                {
+                    // Back at the start line after wrapping: only the part not searched at first.
+                    match = backwards ? regex.Match(text, Math.Min(startIndex, text.Length)) : regex.Match(text, 0, Math.Min(startIndex, text.Length));
+                }
+                else
+                {
+                    match = regex.Match(text);
+                }
+
+                if (match.Success && match.Length > 0)
+                {
+                    var span = new TextSpan { iStartLine = line, iStartIndex = match.Index, iEndLine = line, iEndIndex = match.Index + match.Length };
+                    NavigateTo(new[] { span });
+                    mSelection = span;
+                    pResult = (uint)__VSFINDRESULT.VSFR_Found;
+                    return VSConstants.S_OK;
+                }
+            }
+            return VSConstants.S_OK;
         }
 
+        /// <summary>
+        /// The text is made from the model (names, values of the shapes); the image and buffer
+        /// have no writable text to replace it in, so the view offers no replace.
+        /// </summary>
         public int Replace(string pszSearch, string pszReplace, uint grfOptions, int fResetStartPoint, IVsFindHelper pHelper, out int pfReplaced)
         {
             pfReplaced = 0;
             return VSConstants.E_NOTIMPL;
         }
 
+        /// <summary>
+        /// The screen rectangle of the current match: the bounds of the shape its line stands for.
+        /// </summary>
         public int GetMatchRect(RECT[] prc)
         {
-            return VSConstants.E_NOTIMPL;
+            if (prc == null || prc.Length == 0)
+            {
+                return VSConstants.E_INVALIDARG;
+            }
+            var lineElement = ((SafetyApplicationLanguageDocData)DocData).TextBuffer.GetLineElementByBufferLine(mSelection.iStartLine);
+            var shape = lineElement?.PrimaryShape;
+            var clientView = CurrentDesigner?.DiagramClientView;
+            if (shape == null || clientView == null)
+            {
+                return VSConstants.E_FAIL;
+            }
+            Rectangle bounds = clientView.RectangleToScreen(clientView.WorldToDevice(shape.AbsoluteBoundingBox));
+            prc[0] = new RECT { left = bounds.Left, top = bounds.Top, right = bounds.Right, bottom = bounds.Bottom };
+            return VSConstants.S_OK;
         }
 
+        /// <summary>
+        /// Marks the spans (e.g. bookmark all): the diagram items of their lines are added to the
+        /// diagram's selection.
+        /// </summary>
         public int MarkSpan(TextSpan[] pts)
         {
-            return VSConstants.E_NOTIMPL;
+            if (pts == null)
+            {
+                return VSConstants.E_INVALIDARG;
+            }
+            var buffer = ((SafetyApplicationLanguageDocData)DocData).TextBuffer;
+            foreach (var span in pts)
+            {
+                var item = buffer.GetLineElementByBufferLine(span.iStartLine)?.Item;
+                if (item != null && !CurrentDesigner.Selection.Contains(item))
+                {
+                    CurrentDesigner.Selection.Add(item);
+                }
+            }
+            return VSConstants.S_OK;
         }
 
         #endregion

@@ -156,6 +156,32 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.MappingDialog
 
 
         /// <summary>
+        /// Gets a value indicating whether this item passes the dialog's search: the search text
+        /// is empty, or this item's name (searching all levels also a parent's name) holds it,
+        /// ignoring case.
+        /// </summary>
+        protected bool IsSearchVisible
+        {
+            get
+            {
+                string searchText = RootViewModel.SearchText;
+                if (string.IsNullOrEmpty(searchText))
+                {
+                    return true;
+                }
+                for (BaseItemViewModel item = this; item != null; item = RootViewModel.SearchAllLevels ? item.Parent : null)
+                {
+                    if (item.Name != null && item.Name.IndexOf(searchText, StringComparison.CurrentCultureIgnoreCase) >= 0)
+                    {
+                        return true;
+                    }
+                }
+                return false;
+            }
+        }
+
+
+        /// <summary>
         /// Called when this instance's IsVisible is changed.
         /// </summary>
         protected virtual void OnVisibilityChanged()
