@@ -574,6 +574,36 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		}
 		
 		/// <summary>
+		/// Whether one of the port's global variable references connects the port to a function
+		/// block port of its own group, of another group, to a port of its own or another group,
+		/// or to alias device I/O (the references' answers for the port).
+		/// </summary>
+		public bool IsConnectedToLocalGroupFbPort(IGlobalVariableReferenceResolver variableResolver)
+		{
+			return this.FbPortGlobalVariableReferences.Any(r => r.IsConnectedToLocalGroupFbPort(variableResolver));
+		}
+		
+		public bool IsConnectedToOtherGroupFbPort(IGlobalVariableReferenceResolver variableResolver)
+		{
+			return this.FbPortGlobalVariableReferences.Any(r => r.IsConnectedToOtherGroupFbPort(variableResolver));
+		}
+		
+		public bool IsConnectedToLocalGroupPort(IGlobalVariableReferenceResolver variableResolver)
+		{
+			return this.FbPortGlobalVariableReferences.Any(r => r.IsConnectedToLocalGroupPort(variableResolver));
+		}
+		
+		public bool IsConnectedToOtherGroupPort(IGlobalVariableReferenceResolver variableResolver)
+		{
+			return this.FbPortGlobalVariableReferences.Any(r => r.IsConnectedToOtherGroupPort(variableResolver));
+		}
+		
+		public bool IsConnectedToIAliasDeviceIO(IGlobalVariableReferenceResolver variableResolver)
+		{
+			return this.FbPortGlobalVariableReferences.Any(r => r.IsConnectedToIAliasDeviceIO(variableResolver));
+		}
+		
+		/// <summary>
 		/// The application that holds the port's block, through the block's network; null while
 		/// the port is not placed.
 		/// </summary>
