@@ -75,15 +75,9 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.MappingDialog
             SafetyProjectNode project = settings.CurrentSafetyProject;
             if (project != null)
             {
+                // The project item holds the global variable lists and the groups (with their
+                // applications and alias device folders).
                 Items.Add(new ProjectItemViewModel(project, this));
-                for (var node = project.FirstVisibleChild; node != null; node = node.NextVisibleSibling)
-                {
-                    var folder = node as SafetyFolderNode;
-                    if (folder != null && folder.Type == FolderType.FSOEDevices)
-                    {
-                        Items.Add(new AliasFolderItemViewModel(null, folder, this));
-                    }
-                }
             }
 
             InitializeInUse();
