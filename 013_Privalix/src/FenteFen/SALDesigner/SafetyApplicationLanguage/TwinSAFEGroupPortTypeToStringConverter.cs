@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.Windows.Data;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
+using GroupPorts = Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.TargetSystemConfigTSafetyPLC.GroupPorts;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 {
