@@ -165,6 +165,19 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.GlobalVariablesHandli
             return globalVariableList;
         }
 
+        /// <summary>
+        /// A list added from a template is read and written back, so it takes the current file
+        /// format and CRC.
+        /// </summary>
+        public override void AdaptTemplate(string filename)
+        {
+            GlobalVariableList globalVariableList = FileModelSerializingHelper.Load<GlobalVariableList>(filename);
+            if (globalVariableList != null)
+            {
+                SaveFileModel(globalVariableList, filename);
+            }
+        }
+
         protected override void SaveFileModel(GlobalVariableList globalVariableList, string filename)
         {
             // A null model is saved as an empty list, so the file is always written in a loadable

@@ -10,6 +10,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using AliasDevice = Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.AliasDevice;
 using TargetSystemProcessImage = Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.TargetSystemProcessImage;
+using SafetyAliasDevice = Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.SafetyAliasDevice;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation
 {

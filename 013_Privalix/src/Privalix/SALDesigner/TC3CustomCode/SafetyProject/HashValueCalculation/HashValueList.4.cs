@@ -6,18 +6,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation
 {
     using System.Collections.ObjectModel;
     using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
-    using Privalix.SALDesigner.TC3CustomCode.SafetyProject.UIWindows;
     using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
     using FenteFen.SALDesigner.SafetyApplicationLanguage;
     using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL;
-    using Privalix.TwinCAT.XAE.Vsx.TwinSafe.GSV;
-    using FenteFen.SALDesigner.SafetyApplicationLanguage.AliasDevice;
-    using Privalix.TwinCAT.XAE.TwinSafe.Multicore;
-    using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Checksummarization;
-    using Privalix.SALDesigner.TC3CustomCode.HPlcGenLib.Genop;
-    using Privalix.SALDesigner.TC3CustomCode.HPlcGenLib;
     using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.UserAdministration;
-    using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.UserAdministration.CustomizeGroups;
+    using static Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.UserAdministration.CustomizeGroups;
     using Microsoft.VisualStudio.Modeling;
 
     /// <summary>

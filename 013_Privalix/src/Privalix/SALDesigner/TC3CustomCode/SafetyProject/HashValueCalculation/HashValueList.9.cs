@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using SafetyApplication = FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplication;
 using Network = FenteFen.SALDesigner.SafetyApplicationLanguage.Network;
 using FunctionBlock = FenteFen.SALDesigner.SafetyApplicationLanguage.FunctionBlock;
-using FunctionBlockType = FenteFen.SALDesigner.SafetyApplicationLanguage.FunctionBlockType;
 using InPort = FenteFen.SALDesigner.SafetyApplicationLanguage.InPort;
 using System.Linq;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;

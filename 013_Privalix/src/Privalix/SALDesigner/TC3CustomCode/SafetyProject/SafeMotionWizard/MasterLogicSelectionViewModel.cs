@@ -3,7 +3,6 @@ using System.Linq;
 using System.ComponentModel;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
 using System.Windows;
-using TwinCAT.SystemManager;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
 {

@@ -19,7 +19,6 @@ using TwinCAT.Ads;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Commands;
 using Microsoft.VisualStudio.Modeling;
-using ProtocolItem = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.ProtocolItem;
 using StringParsing = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils.StringParsing;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard

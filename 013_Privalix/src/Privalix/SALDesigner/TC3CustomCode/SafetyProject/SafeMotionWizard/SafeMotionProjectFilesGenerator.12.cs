@@ -6,13 +6,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard {
     using FenteFen.SALDesigner.SafetyApplicationLanguage;
     using EnvDTE;
     using Microsoft.Build.Evaluation;
-    using TcDesignerTools.Diagrams;
     using TCatSysManagerLib;
-    using TwinCATAutomation.Core;
-    using ProjectItemGenerator = TcSelectionDialogTools.Commands.ProjectItemGenerator;
     using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
-    using FenteFen.SALDesigner.SafetyApplicationLanguage.FunctionBlockModelling;
-    using Privalix.TwinCAT.XAE.Vsx.TwinSafe.ScanImageParser;
     using Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser;
     
     internal partial class SafeMotionProjectFilesGenerator : ProjectFilesGeneratorBase {

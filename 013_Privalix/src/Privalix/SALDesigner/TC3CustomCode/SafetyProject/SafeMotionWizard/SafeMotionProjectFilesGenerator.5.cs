@@ -7,7 +7,6 @@ using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Commands;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using Microsoft.VisualStudio.Modeling;
-using Resources = Privalix.SALDesigner.TC3CustomCode.Properties.Resources;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
 {

@@ -4,15 +4,11 @@ using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using Microsoft.VisualStudio.Modeling;
-using Microsoft.VisualStudio.Modeling.Infrastructure;
-using Microsoft.VisualStudio.Modeling.Integration;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using static Privalix.SALDesigner.TC3CustomCode.Common.Logging.Logger;
-using static Privalix.SALDesigner.TC3CustomCode.SafetyProject.PLCSACSFilesHandling.Common;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
 {

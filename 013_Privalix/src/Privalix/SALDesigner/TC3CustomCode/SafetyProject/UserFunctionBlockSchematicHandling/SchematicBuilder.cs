@@ -14,11 +14,9 @@ using OleConstants = Microsoft.VisualStudio.OLE.Interop.Constants;
 using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Project.Automation;
 using Microsoft.VisualStudio.TextManager.Interop;
-using Microsoft.Samples.VisualStudio.IDE;
 using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Shell;
 using Microsoft.VisualStudio.Modeling.Diagrams;
-using CONST = Microsoft.VisualStudio.Project.VsCommands;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 
 using FenteFen.SALDesigner.SafetyApplicationLanguage.AutoLayout;

@@ -8,7 +8,6 @@ using System.Windows.Data;
 using System.Windows.Media;
 
 using SafetyDevicesCategory = Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.TargetSystemConfigTSafetyPLC.SafetyDevicesCategory;
-using XAEConst = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Constants.GroupConfigConstants;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling.GroupConfig.ViewModel
 {

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Data;
 using SafetyDevicesCategory = Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.TargetSystemConfigTSafetyPLC.SafetyDevicesCategory;
-using XAEConst = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Constants.GroupConfigConstants;
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling.GroupConfig.ViewModel
 {
     /// <summary>

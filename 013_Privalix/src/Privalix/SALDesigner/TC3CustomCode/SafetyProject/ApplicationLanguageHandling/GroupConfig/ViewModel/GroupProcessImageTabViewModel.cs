@@ -11,6 +11,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Data;
 using System.Windows.Input;
+using IoDirection = Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.IoDirection;
 using DataType = Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.Dialog.CustomSafetyAliasDeviceIoMappingDialog.DataType;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling.GroupConfig.ViewModel

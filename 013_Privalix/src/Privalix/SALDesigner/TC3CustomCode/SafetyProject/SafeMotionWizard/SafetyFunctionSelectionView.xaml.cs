@@ -1,0 +1,16 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
+{
+    /// <summary>
+    /// Page of the safe motion wizard; its view model is the DataContext.
+    /// </summary>
+    public partial class SafetyFunctionSelectionView : UserControl
+    {
+        public SafetyFunctionSelectionView()
+        {
+            InitializeComponent();
+        }
+    }
+}
