@@ -19,8 +19,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.UserFbLibraryHandling
     /// <summary>
     /// Installs user function block libraries into repository locations and keeps the list of the
     /// installed ones. A library is a CRC-protected XML file: its description and, per user function
-    /// block, the name, the model CRC and the serialized model and diagram. An installed library
-    /// lies in {repository}\ExternalLibs\{target system}\esi.
+    /// block, the name, the model CRC and the model and diagram documents' root elements. An
+    /// installed library lies in {repository}\ExternalLibs\{target system}\esi.
     /// </summary>
     public class UserFbLibraryInstallerHandler : IDisposable
     {
@@ -28,8 +28,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.UserFbLibraryHandling
 
         private const string XML_ROOT = "UserFbLibrary";
         private const string XML_USERFB = "UserFB";
-        private const string XML_MODEL = "Model";
-        private const string XML_DIAGRAM = "Diagram";
         private const string REPOSITORIES_ROOT = "Repositories";
         private const string REPOSITORY = "Repository";
 
@@ -355,12 +353,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.UserFbLibraryHandling
                         writer.WriteStartElement(XML_USERFB);
                         writer.WriteElementString("Name", Path.GetFileNameWithoutExtension(modelFile));
                         writer.WriteElementString("Crc", XmlConvert.ToString(verifier.AccCrc));
-                        writer.WriteStartElement(XML_MODEL);
-                        writer.WriteCData(modelXml);
-                        writer.WriteEndElement();
-                        writer.WriteStartElement(XML_DIAGRAM);
-                        writer.WriteCData(diagramXml);
-                        writer.WriteEndElement();
+                        WriteDocumentElement(writer, modelXml);
+                        WriteDocumentElement(writer, diagramXml);
                         writer.WriteEndElement();
                     }
                     writer.WriteEndElement();
@@ -368,6 +362,19 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.UserFbLibraryHandling
                     writer.Flush();
                 }
                 File.WriteAllBytes(fileName, memStream.ToArray());
+            }
+        }
+
+        /// <summary>
+        /// Writes the root element of the document (without its declaration) into the library.
+        /// </summary>
+        private static void WriteDocumentElement(XmlWriter writer, string xml)
+        {
+            XmlReaderSettings settings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null, IgnoreWhitespace = true };
+            using (XmlReader reader = XmlReader.Create(new StringReader(xml), settings))
+            {
+                reader.MoveToContent();
+                writer.WriteNode(reader, true);
             }
         }
 
@@ -468,8 +475,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.UserFbLibraryHandling
 
                 foreach (XmlElement ufb in root.ChildNodes.OfType<XmlElement>().Where(e => e.Name == XML_USERFB))
                 {
-                    string modelXml = ElementText(ufb, XML_MODEL);
-                    string diagramXml = ElementText(ufb, XML_DIAGRAM);
+                    List<XmlElement> documents = ufb.ChildNodes.OfType<XmlElement>().Where(e => e.Name != "Name" && e.Name != "Crc").ToList();
+                    string modelXml = documents.Count == 2 ? documents[0].OuterXml : null;
+                    string diagramXml = documents.Count == 2 ? documents[1].OuterXml : null;
                     uint crc;
                     if (string.IsNullOrEmpty(modelXml) || string.IsNullOrEmpty(diagramXml) || !uint.TryParse(ElementText(ufb, "Crc"), out crc))
                     {
