@@ -37,7 +37,7 @@ namespace Tests.Resources
             var safeMotion = part013.GetType("Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard.Resources");
             Assert.Equal("Safe motion wizard backup and restore {0}", safeMotion.GetProperty("SafeMotionWizard_BackupAndRestore", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null));
             // The base name ComponentResourceManager(typeof(PrintDocumentDialog)) uses.
-            var print = new ResourceManager("FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print.PrintDocumentDialog", part013);
+            var print = new ResourceManager("FenteFen.SALDesigner.SafetyApplicationLanguage.PrintDocumentDialog", part013);
             Assert.Equal("PDF table of contents", print.GetString("PDF_TableOfContents"));
         }
     }

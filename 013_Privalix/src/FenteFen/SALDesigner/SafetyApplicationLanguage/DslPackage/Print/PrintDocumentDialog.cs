@@ -1,4 +1,4 @@
-namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
+namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 {
     /// <summary>
     /// Owner of the documentation's strings: the print classes read them through a
