@@ -8,6 +8,7 @@ using System.Linq;
 
 using TCatSysManagerLib;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
+using static Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.StandardAliasDevice;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.UserAdministration;
 
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser.Base;
