@@ -486,6 +486,34 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
         }
 
         /// <summary>
+        /// The first variables under the FSoE stack's ConnectionInputs (RxPDO) and ConnectionOutputs
+        /// (TxPDO); each stays null when it is not found.
+        /// </summary>
+        public override void GetSafetyAliasDeviceCounterParts(SafetyAliasDevice sad, out ITcSmTreeItem rxpdo, out ITcSmTreeItem txpdo)
+        {
+            rxpdo = null;
+            txpdo = null;
+            if (null == sad || null == sad.GroupNode)
+                return;
+
+            try
+            {
+                ITcSmTreeItem connectionObject = ConnectionObjectTreeItem(sad);
+                if (null == connectionObject)
+                    return;
+
+                ITcSmTreeItem inputs = connectionObject.LookupChild("ConnectionInputs");
+                if (null != inputs)
+                    rxpdo = inputs[1];
+
+                ITcSmTreeItem outputs = connectionObject.LookupChild("ConnectionOutputs");
+                if (null != outputs)
+                    txpdo = outputs[1];
+            }
+            catch { }
+        }
+
+        /// <summary>
         /// Returns null when the group does not exist or has no child named after the alias plus "
         /// FSoE Stack".
         /// </summary>
