@@ -5,7 +5,6 @@ using System.Linq;
 
 using System.Windows;
 using System.Windows.Data;
-using SafetyDevicesCategory = Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.TargetSystemConfigTSafetyPLC.SafetyDevicesCategory;
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling.GroupConfig.ViewModel
 {
     /// <summary>
