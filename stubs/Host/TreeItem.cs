@@ -83,11 +83,14 @@ namespace Host
 
         public int ChildCount { get { return children.Count + vars[Inputs].Count + vars[Outputs].Count; } }
 
-        public IEnumerator GetEnumerator() { return children.Concat(vars[Inputs]).Concat(vars[Outputs]).ToList().GetEnumerator(); }
+        // The order the host counts and indexes an item's children in: child items, then input and output variables.
+        private IEnumerable<ITcSmTreeItem> ChildrenAndVariables() { return children.Concat(vars[Inputs]).Concat(vars[Outputs]); }
 
-        public ITcSmTreeItem this[int n] { get { return children.Concat(vars[Inputs]).Concat(vars[Outputs]).ElementAt(n - 1); } }
+        public IEnumerator GetEnumerator() { return ChildrenAndVariables().ToList().GetEnumerator(); }
 
-        public ITcTreeItemCollection ChildItems { get { return new TreeItemCollection(children.Concat(vars[Inputs]).Concat(vars[Outputs])); } }
+        public ITcSmTreeItem this[int n] { get { return ChildrenAndVariables().ElementAt(n - 1); } }
+
+        public ITcTreeItemCollection ChildItems { get { return new TreeItemCollection(ChildrenAndVariables()); } }
 
         #region Children
 
@@ -107,7 +110,7 @@ namespace Host
 
         internal ITcSmTreeItem FindChild(string name)
         {
-            return children.Concat(vars[Inputs]).Concat(vars[Outputs]).FirstOrDefault(c => string.Equals(c.Name, name, StringComparison.OrdinalIgnoreCase));
+            return ChildrenAndVariables().FirstOrDefault(c => string.Equals(c.Name, name, StringComparison.OrdinalIgnoreCase));
         }
 
         /// <summary>Adds an item made elsewhere (e.g. the nested safety project's adapter) as child.</summary>
