@@ -1015,7 +1015,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 Array.Copy(input, readyForCrcArray, numberOfBytesToCalc);
 
                 // CRC-16-CCITT with an initial value of zero.
-                Crc16Ccitt crc16 = new Crc16Ccitt(InitialCrcValue.Zeros);
+                Crc16Ccitt crc16 = new Crc16Ccitt();
                 byte[] checksum = crc16.ComputeChecksumBytes(readyForCrcArray);
                 // The two checksum bytes are swapped into the byte order used for the project CRC.
                 byte[] requiredByteOrder = { checksum[1], checksum[0] };

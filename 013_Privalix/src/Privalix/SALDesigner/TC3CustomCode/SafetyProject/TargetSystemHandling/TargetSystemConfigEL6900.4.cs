@@ -148,9 +148,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 				// The project needs at least one global variable that is written from an external
 				// safe input and also drives an output of a safety alias device. Scanning stops at
 				// the first match.
-				foreach (var modelVariable in allSApps.SelectMany((sapp) => sapp.GlobalVariables))
+				foreach (var modelVariable in allSApps.SelectMany((sapp) => sapp.Variables))
 				{
-					if (null != modelVariable.SourceUsages && null != modelVariable.SourceUsages.Usages && modelVariable.SourceUsages.Usages.Any((usage) => usage.UsageElement is ExternalSafeIO)) //contains global variable an assigned InputMapping?
+					if (null != modelVariable.SourceUsages && null != modelVariable.SourceUsages.Usages && modelVariable.SourceUsages.Usages.Any((usage) => usage is AliasDeviceIoUsage)) //contains global variable an assigned InputMapping?
 					{
 						if (null != modelVariable.TargetUsages && null != modelVariable.TargetUsages.Usages) // has input mapped to a F-output?
 						{
@@ -183,9 +183,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
 				var maxConnPossible = 16;
 
-				// Only alias devices with MasterOD equal to 0 are counted against the limit of 16;
+				// Only alias devices of which the EL6900 is the FSoE slave count against the limit of 16;
 				// exactly 16 is still accepted.
-				if(mTsc.SafetyAliasDevices.Count(safConn => safConn.MasterOD == 0) > maxConnPossible)
+				if(mTsc.SafetyAliasDevices.Count(safConn => safConn.ConnectionTypeAndMode == ConnectionTypeAndModeEnum.FSoE_slave) > maxConnPossible)
 				{
 					mSafetyProjectNode.ErrorListHandler.AddErrorMessage(String.Format(ErrorLists.TargetSystemConfigEL6900_VerifyProcessImage_ExceededMaxTwinSAFEConnectionsAsSlaves, mTscEL6900.TargetSystemObjectName, maxConnPossible), "ProjectDownload", mSafetyProjectNode.ProjectFile, 0, 0, "error", "verifyProcessImage");
 
@@ -209,7 +209,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
 				// The sizes of all standard input alias devices are summed as long so a large sum
 				// cannot overflow Int32. A total of 255 is allowed and 256 is rejected.
-				if (standardAliasDevices.Where((ad) => ad.ModelRepresentation.DirectionType == SalIoDirectionType.SalIoDirectionInput).Sum((ad) => (long)ad.Size) > 255)
+				if (standardAliasDevices.Where((ad) => HasIo(ad, IoDirection.In)).Sum((ad) => (long)ad.IOs.Sum(io => io.BitSize)) > 255)
 				{
 					mSafetyProjectNode.ErrorListHandler.AddErrorMessage("Too many Standard-SPS inputs applied for the " + mTscEL6900.TargetSystemObjectName + " (maximum bit size of " + 255.ToString() + " allowed).", "ProjectDownload", mSafetyProjectNode.ProjectFile, 0, 0, "error", "verifyProcessImage");
 
@@ -217,7 +217,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 				}
 
 				// Same 255 limit, applied separately to the standard outputs.
-				if (standardAliasDevices.Where((ad) => ad.ModelRepresentation.DirectionType == SalIoDirectionType.SalIoDirectionOutput).Sum((ad) => (long)ad.Size) > 255)
+				if (standardAliasDevices.Where((ad) => HasIo(ad, IoDirection.Out)).Sum((ad) => (long)ad.IOs.Sum(io => io.BitSize)) > 255)
 				{
 					mSafetyProjectNode.ErrorListHandler.AddErrorMessage("Too many Standard-SPS outputs applied for the " + mTscEL6900.TargetSystemObjectName + " (maximum bit size of " + 255.ToString() + " allowed).", "ProjectDownload", mSafetyProjectNode.ProjectFile, 0, 0, "error", "verifyProcessImage");
 
@@ -278,38 +278,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 					.AddConstraint(new GroupPortDataTypeMatchesGroupPortDataTypeCheck(true))
 					.AddConstraint(new SafeOutputNotAssignedByStandardInputCheck(false))
 					.AddConstraint(new SafeTimerOutputIsAssignedCheck())
-					.AddConstraint(new GroupPortSupportedCheck( TwinSAFEGroupAliasPortType.TsGroupAliasPortTypeFbOutputData, false))
-					.AddConstraint(new GroupPortSupportedCheck( TwinSAFEGroupAliasPortType.TsGroupAliasPortTypeComStatusMasterSlave, false))
-					.AddConstraint(new GroupPortSupportedCheck( TwinSAFEGroupAliasPortType.TsGroupAliasPortTypeCyclicData, false))
-					.AddConstraint(new GroupPortSupportedCheck( TwinSAFEGroupAliasPortType.TsGroupAliasPortTypePollingData, false))
-					.AddConstraint(new GroupPortSupportedCheck( TwinSAFEGroupAliasPortType.TsGroupAliasPortTypePlcData, false))
-					.AddConstraint(new GroupPortSupportedCheck( TwinSAFEGroupAliasPortType.TsGroupAliasPortTypeParallelFunct, false))
 					.AddConstraint(new GlobalVariableCCompliantNameCheck())
 					.AddConstraint(new GlobalVariableReferenceExistsAtFbPortCheck())
 					.AddConstraint(new GlobalVariableReferenceExistsAtGroupPortCheck())
 					.AddConstraint(new GlobalVarNumberOfAssignmentAndUsagesCheck())
 					.AddConstraint(new GlobalVariableOrderOfExecutionCheck())
-					.AddConstraint(new GroupPortConnectedToFbPortCheck(TwinSAFEGroupAliasPortType.TsGroupAliasPortTypeSafetyInputs))
-					.AddConstraint(new GroupPortConnectedToFbPortCheck(TwinSAFEGroupAliasPortType.TsGroupAliasPortTypeSafetyOutputs))
-					.AddConstraint(new GroupPortConnectedToFbPortCheck(TwinSAFEGroupAliasPortType.TsGroupAliasPortTypeDiagnostics))
-					.AddConstraint(new GroupPortConnectedToFbPortCheck(TwinSAFEGroupAliasPortType.TsGroupAliasPortTypeInputStatus))
-					.AddConstraint(new GroupPortConnectedToFbPortCheck(TwinSAFEGroupAliasPortType.TsGroupAliasPortTypeOutputSwitch))
 					.AddConstraint(new GroupPortConnectedToGroupPortCheck())
-					.AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.TsGroupAliasPortTypeSafetyInputs, false))
-					.AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.TsGroupAliasPortTypeSafetyOutputs, false))
-					.AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.TsGroupAliasPortTypeDiagnostics, false))
-					.AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.TsGroupAliasPortTypeInputStatus, false))
-					.AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.TsGroupAliasPortTypeOutputSwitch, false))
-					.AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.TsGroupAliasPortTypeSafetyInputs, true))
-					.AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.TsGroupAliasPortTypeSafetyOutputs, false))
-					.AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.TsGroupAliasPortTypeDiagnostics, true))
-					.AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.TsGroupAliasPortTypeInputStatus, true))
-					.AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.TsGroupAliasPortTypeOutputSwitch, false))
-					.AddConstraint(new GroupPortConnectedToLogicInternalIoCheck(TwinSAFEGroupAliasPortType.TsGroupAliasPortTypeSafetyInputs))
-					.AddConstraint(new GroupPortConnectedToLogicInternalIoCheck(TwinSAFEGroupAliasPortType.TsGroupAliasPortTypeSafetyOutputs))
-					.AddConstraint(new GroupPortConnectedToLogicInternalIoCheck(TwinSAFEGroupAliasPortType.TsGroupAliasPortTypeDiagnostics))
-					.AddConstraint(new GroupPortConnectedToLogicInternalIoCheck(TwinSAFEGroupAliasPortType.TsGroupAliasPortTypeInputStatus))
-					.AddConstraint(new GroupPortConnectedToLogicInternalIoCheck(TwinSAFEGroupAliasPortType.TsGroupAliasPortTypeOutputSwitch))
 					.AddConstraint(new FbPortConnectedToOtherGroupsExternalSafeIoCheck())
 					.AddConstraint(new FbPortConnectedToLogicInternalIoCheck())
 					.AddConstraint(new ExternalSafeIoConnectedToSameGroupsExternalSafeIoCheck())
@@ -364,7 +338,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 					AddSafetyApplicationWarning(warningMsg, parentSafetyFileNode, sApp);
 				}
 
-				if (sApp.AnalogFBOutputReplacementValues == TsGroupAnalogFbOutputReplaceValues.TsGroupAnalogFbOutputReplaceValuesSafe)
+				if (sApp.AnalogFBOutputReplacementValues == TsGroupAnalogFbOutputReplaceValues.Custom)
 				{
 					warningMsg = @"The ""Analog FB Output FailSafe Values"" parameter " +
 								 @"of the TwinSAFE Group """ + groupName +
