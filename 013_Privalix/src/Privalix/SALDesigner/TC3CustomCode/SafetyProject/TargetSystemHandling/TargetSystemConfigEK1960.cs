@@ -93,9 +93,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 // normal publishing runs.
                 if (binFileImporter != null)
                 {
-                    if (AdsCommunicator.DownloadDataSets(DataSetIndex.Logic, 1, binFileImporter.LogicDataSets) != 0) return;
-                    if (AdsCommunicator.DownloadDataSets(DataSetIndex.InputMapping, 1, binFileImporter.InputMappingDataSets) != 0) return;
-                    if (AdsCommunicator.DownloadDataSets(DataSetIndex.OutputMapping, 1, binFileImporter.OutputMappingDataSets) != 0) return;
+                    if (((AdsCommunicatorEL6910)AdsCommunicator).DownloadDataSets(DataSetIndex.Logic, 1, binFileImporter.LogicDataSets) != 0) return;
+                    if (((AdsCommunicatorEL6910)AdsCommunicator).DownloadDataSets(DataSetIndex.InputMapping, 1, binFileImporter.InputMappingDataSets) != 0) return;
+                    if (((AdsCommunicatorEL6910)AdsCommunicator).DownloadDataSets(DataSetIndex.OutputMapping, 1, binFileImporter.OutputMappingDataSets) != 0) return;
                     if (Publisher.PublishLoginDataSet() != 0) return;
                     if (Publisher.PublishDeletionDataSet() != 0) return;
                 }

@@ -173,7 +173,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 bool anyGroupPortRunOExist = false;
 
                 foreach (var tSGAliasPort in sApp.TwinSAFEGroupAliasPorts.Where(p =>
-                    p.Type == TwinSAFEGroupAliasPortType.ToLocal))
+                    p.Type == TwinSAFEGroupAliasPortType.RunStop))
                 {
                     if (tSGAliasPort != null && tSGAliasPort.IsConnected)
                     {
@@ -186,7 +186,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 {
                     var sAppName = safetyFileNode.Caption; 
                     var tSGAliasPortType = TwinSAFEGroupAliasPortTypeToStringConverter.Convert(
-                        TwinSAFEGroupAliasPortType.ToLocal, CultureInfo.CurrentUICulture);
+                        TwinSAFEGroupAliasPortType.RunStop, CultureInfo.CurrentUICulture);
                     var currentSoftVerNo = mTscEL6910.SoftwareVersionAsInt;
                     var currentConfiguration = mTsc.SafetyAliasDevices.Count;
 
