@@ -157,9 +157,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
             Microsoft.Internal.VisualStudio.PlatformUI.WindowHelper.ShowModal(mHostWizardDialogWindow);
 
-            // Clears progress when the dialog was closed by any means other than the Close button,
+            // Clears progress when the dialog was closed by any means other than the Finish button,
             // such as cancel or the window frame. A normal finish is handled by DelegateInfo.
-            if (mHostWizardViewModel.LastButtonActivation != HostWizardViewModel.ButtonText.Close && mHostWizardDialogWindow.IsClosed == true)
+            if (mHostWizardViewModel.LastButtonActivation != HostWizardViewModel.ButtonText.Finish && mHostWizardDialogWindow.IsClosed == true)
             {
                 mVsProgressBar.ProgressBarClear(string.Empty);
             }
@@ -291,7 +291,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 try
                 {
                     mDownloadSafeAddressViewModel.SerialNumberTextbox = targetSystemConfig.SerialNumber.ToString();
-                    targetSystemConfig.InitializeDelete(mHostWizardViewModel, mVsProgressBar, targetSystemConfig.AmsNetId, targetSystemConfig.AmsPort, targetSystemConfig.FsoeAddress, mDownloadSafeAddressViewModel);
+                    targetSystemConfig.InitializeDelete(mHostWizardViewModel, mVsProgressBar, targetSystemConfig.AmsNetId, targetSystemConfig.AmsPort, targetSystemConfig.FsoeAddress, mDownloadSafeAddressViewModel, null);
 
                     TargetSystemConfigEL6910 targetSystemConfigEL6910 = targetSystemConfig as TargetSystemConfigEL6910;
                     TargetSystemConfigEL6910.PublisherEL6910 publisherEL6910 = targetSystemConfig.Publisher as TargetSystemConfigEL6910.PublisherEL6910;
@@ -335,7 +335,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             {
                                 mVsProgressBar.ProgressBarIncreaseValue();
 
-                                uint error = targetSystemConfig.AdsCommunicator.DownloadDataSet(clearingDataSet, targetSystemConfig.ClearingDataSet_DeviceAddress, 0x01);
+                                int error = targetSystemConfig.AdsCommunicator.DownloadDataSet(clearingDataSet, targetSystemConfig.ClearingDataSet_DeviceAddress, 0x01);
                                 if (error == 0)
                                 {
                                     mVsProgressBar.ProgressBarIncreaseValue();
