@@ -228,7 +228,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 mSynchronizationContext                                 = SynchronizationContext.Current;
 
                 // Setup the thread.
-                mUpdateThread                                           = new Thread(new ParameterizedThreadStart(this.RunUpdates));
+                mUpdateThread                                           = new System.Threading.Thread(new ParameterizedThreadStart(this.RunUpdates));
                 mUpdateThread.Name                                      = "Safety Project Online View Update Thread";
 
                 // Start the thread.
@@ -262,7 +262,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         // This sleeps only for the remainder of the interval. For example, if an
                         // update took 120 ms with a 500 ms interval, it sleeps 380 ms. An update
                         // that takes longer than the interval starts the next cycle at once.
-                        Thread.Sleep(mUpdateInterval - (int)interval.TotalMilliseconds);
+                        System.Threading.Thread.Sleep(mUpdateInterval - (int)interval.TotalMilliseconds);
                     }
                 }
 

@@ -9,6 +9,7 @@ using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.ErrorListHan
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TaskHandling;
 using Microsoft.VisualStudio.Shell;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
+using Resources = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources;
 using Microsoft.VisualStudio.Modeling;
 using System.Windows.Forms;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific;
@@ -37,7 +38,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 InPort ip2 = fb.InPorts[1];
 
                 string tmpString = String.Empty;
-                if (ip1.ChannelInterface != Resources.Properties.Resources.SA_FB_Port_Status_Single_Channel_Both_Activated)
+                if (ip1.ChannelInterface != Resources.SA_FB_Port_Status_Single_Channel_Both_Activated)
                 {
                     tmpString = string.Format(ErrorLists.TargetSystemConfigHSafetyPLC_VerifyFbEdm_ChannelInterfaceActive, fb.InstanceName);
                     AddFunctionBlockError(tmpString, safetyFileNode, fbw, fb);
@@ -84,7 +85,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     {
                         var applicationLanguage1 = String.Format("{0}.{1}.{2}", param1.FbBase.Network.NetworkName, param1.FbBase.InstanceName, param1.PortName);
                         var applicationLanguage2 = String.Format("{0}.{1}.{2}", param2.FbBase.Network.NetworkName, param2.FbBase.InstanceName, param2.PortName);
-                        var combinedApplicationLanguage = $"{applicationLanguage1} {Resources.Properties.Resources.GeneralStrings_Or} {applicationLanguage2}";
+                        var combinedApplicationLanguage = $"{applicationLanguage1} {Resources.GeneralStrings_Or} {applicationLanguage2}";
 
                         if (!param1.IsMetaPort && !param2.IsMetaPort)
                         {
@@ -132,7 +133,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             // network.instance.port name.
                             if (fileNode2 != null) { applicationLanguage2 = $"{fileNode2.GetRelationalName()}.{param2.FbBase.Network.NetworkName}.{param2.FbBase.InstanceName}.{param2.PortName}"; }
 
-                            var fileCombinedApplicationLanguage = $"{applicationLanguage1} {Resources.Properties.Resources.GeneralStrings_Or} {applicationLanguage2}";
+                            var fileCombinedApplicationLanguage = $"{applicationLanguage1} {Resources.GeneralStrings_Or} {applicationLanguage2}";
 
                             if ((fileNode1 != null) && (fileNode2 != null))
                             {

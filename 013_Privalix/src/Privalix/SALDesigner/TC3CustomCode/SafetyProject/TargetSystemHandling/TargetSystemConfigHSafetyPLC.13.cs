@@ -14,6 +14,7 @@ using Microsoft.VisualStudio.Shell.Interop;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
+using Resources = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific;
 using Microsoft.VisualStudio.Modeling;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
@@ -437,7 +438,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     // The order of the devices is ignored, so any permutation of a supported set
                     // of device types is accepted.
                     if (this.mTscHSafetyPLC.SupportedLocalIOAliasDeviceConfigurations.Contains(
-                        localIoConfiguration, out TargetSystemConfig.LocalIOAliasDeviceConfigurations resultingSetting, ignoreTheOrderOfDevices: true) == false)
+                        localIoConfiguration, out TargetSystemConfig.LocalIOAliasDeviceConfigurations resultingSetting, ignoreOrder: true) == false)
                     {
                         string content = ErrorLists.TargetSystemConfigHSafetyPLC_VerifySdsConfiguration_LocalIONotSupport;
 

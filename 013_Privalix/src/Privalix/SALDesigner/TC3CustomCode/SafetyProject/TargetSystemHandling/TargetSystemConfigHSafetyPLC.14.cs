@@ -161,7 +161,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     }
 
                     Guid schemId = ((MetaOutPort)connectedPort).SchematicVarId;
-                    connectedPort = (sappAppl.Variables.FirstOrDefault<Variable>(i => i.Id == schemId) as FbPortUsage).SourceUsages.Usages[0].FunctionBlockPort as OutPort;
+                    connectedPort = (sappAppl.Variables.FirstOrDefault<Variable>(i => i.Id == schemId).SourceUsages.Usages[0] as FbPortUsage).FunctionBlockPort as OutPort;
                     if (connectedPort == null)
                     {
                         return ret;
@@ -198,7 +198,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     }
 
                     Guid schemId = ((MetaOutPort)connectedPort).SchematicVarId;
-                    connectedPort = (sappAppl.Variables.FirstOrDefault<Variable>(i => i.Id == schemId) as FbPortUsage).SourceUsages.Usages[0].FunctionBlockPort as OutPort;
+                    connectedPort = (sappAppl.Variables.FirstOrDefault<Variable>(i => i.Id == schemId).SourceUsages.Usages[0] as FbPortUsage).FunctionBlockPort as OutPort;
                     if (connectedPort == null)
                     {
                         return ret;

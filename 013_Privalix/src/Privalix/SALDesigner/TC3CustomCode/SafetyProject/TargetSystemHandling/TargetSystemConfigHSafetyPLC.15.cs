@@ -1,4 +1,5 @@
 using FenteFen.SALDesigner;
+using SafetyApplicationLanguage = FenteFen.SALDesigner.SafetyApplicationLanguage;
 using System.CodeDom.Compiler;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling;
