@@ -69,7 +69,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
                             // The address is resolved against its own project before it is
                             // compared. Without this, two relative addresses that point to the
                             // same device could look different and pass the check.
-                            ads_address = ads_address.ResolveRelative(project.Project);
+                            ads_address = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Ads.AmsAddressExtensions.ResolveRelative(ads_address, project.Project);
 
                             // HashSet.Add returns false when an equal address is already in the
                             // set, so the second project with that target makes the page invalid.
