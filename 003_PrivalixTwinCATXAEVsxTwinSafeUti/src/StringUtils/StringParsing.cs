@@ -379,5 +379,13 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils
             else
                 throw new ArgumentException(String.Format("\"{0}\" is not a hexBinary string.", str));
         }
+
+        /// <summary>
+        /// string.Format with the string as the format, e.g. "{0}.sal".Frmt(name).
+        /// </summary>
+        public static string Frmt(this string format, params object[] args)
+        {
+            return String.Format(format, args);
+        }
     }
 }

@@ -13,7 +13,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
         /// The className argument becomes the message source only; the resource text is formatted
         /// with argumentName alone.
         /// </summary>
-        public static void InvalidArgumentNull(ConversionMessages result, string className, string argumentName)
+        public static void InvalidArgumentNull(this ConversionMessages result, string className, string argumentName)
         {
             string message = String.Format(
 				Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.ErrorLists.Tc2XmlImportMessages_InvalidArgumentNull,
