@@ -1,4 +1,5 @@
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
+using Privalix.TwinCAT.XAE.Vsx.TwinSafe;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport;
 using Tc2XmlConverter = FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConverter;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;

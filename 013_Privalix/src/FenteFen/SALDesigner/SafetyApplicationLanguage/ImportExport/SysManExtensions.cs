@@ -1,10 +1,12 @@
-namespace TCatSysManagerLib
+namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe
 {
+    using TCatSysManagerLib;
+
     /// <summary>
-    /// LookupTreeItem throws for a path with no item; this form answers false instead, for the
-    /// converters and process images that probe paths which may not exist.
+    /// LookupTreeItem throws for a path with no item; TryLookupTreeItem answers false instead, for
+    /// the converters and process images that probe paths which may not exist.
     /// </summary>
-    public static class SysManagerLookup
+    public static class SysManExtensions
     {
         public static bool TryLookupTreeItem(this ITcSysManager sysManager, string path, out ITcSmTreeItem treeItem)
         {
