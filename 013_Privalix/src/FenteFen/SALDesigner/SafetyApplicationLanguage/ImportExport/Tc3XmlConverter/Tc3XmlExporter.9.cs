@@ -40,14 +40,14 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
 
                         if (globalVar.SourceUsages != null && globalVar.SourceUsages != null)
                         {
-                            foreach (var sourceUsage in globalVar.SourceUsages.Usages)
+                            foreach (GlobalVariableUsage sourceUsage in globalVar.SourceUsages.Usages)
                             {
                                 string sourceId;
 
                                 // add mapping for GV
                                 if (GetSerializationId(messages, sourceUsage, ts, out sourceId) && globalVar.TargetUsages != null && globalVar.TargetUsages.Usages != null)
                                 {
-                                    foreach (var targetUsage in globalVar.TargetUsages.Usages)
+                                    foreach (GlobalVariableUsage targetUsage in globalVar.TargetUsages.Usages)
                                     {
                                         string targetId;
                                         if (GetSerializationId(messages, targetUsage, ts, out targetId))
@@ -177,7 +177,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                         {
                             // One input can be fed by several connected outputs, and each gives
                             // its own mapping with the input as target.
-                            foreach (var sourcePort in inport.GetConnectedFbPorts(mExportInfos.GlobalRefLinkResolver, mExportInfos.GlobalVariableReferenceResolver, mExportInfos.FbPortUsageResolver))
+                            foreach (var sourcePort in inport.GetConnectedFbPorts(mExportInfos.GlobalRefLinkResolver, mExportInfos.GlobalVariableReferenceResolver, mExportInfos.FbPortUsageResolver, true))
                             {
                                 // Null entries from the connection lookup are skipped without a
                                 // message.
@@ -313,7 +313,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                             string inPortId;
                             if (GetSerializationId(messages, inport, app, out inPortId))
                             {
-                                foreach (var sourcePort in inport.GetConnectedFbPorts(mExportInfos.GlobalRefLinkResolver, mExportInfos.GlobalVariableReferenceResolver, mExportInfos.FbPortUsageResolver))
+                                foreach (var sourcePort in inport.GetConnectedFbPorts(mExportInfos.GlobalRefLinkResolver, mExportInfos.GlobalVariableReferenceResolver, mExportInfos.FbPortUsageResolver, true))
                                 {
                                     if (sourcePort != null)
                                     {
@@ -376,7 +376,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                         {
                             // Only links that point to another alias device need a mapping. Other
                             // link types add nothing here.
-                            if (aliasDev.IsComErrAckSupported && aliasDev.ComErrAck.Type == SafetyAliasDeviceComErrAck.LinkType.AliasDevice)
+                            if (aliasDev.IsComErrAckSupported && aliasDev.ComErrAck.Type == Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.SafetyAliasDeviceComErrAck.LinkType.AliasDevice)
                             {
                                 Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.SafetyAliasDevice aDevice = (Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.SafetyAliasDevice)mExportInfos.SafetyProjectNode.AliasDeviceDirectory.GetAliasDevice(aliasDev.SdsId);
 
@@ -425,7 +425,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
 
                             // Handled the same way as the error-acknowledge link, but the target
                             // is the slave's dynamic safety address input.
-                            if (aliasDev.IsDynamicPortionSafetyAddressSupported && aliasDev.DynamicPortionSafetyAddress.Type == SafetyAliasDeviceComErrAck.LinkType.AliasDevice)
+                            if (aliasDev.IsDynamicPortionSafetyAddressSupported && aliasDev.DynamicPortionSafetyAddress.Type == Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.SafetyAliasDeviceComErrAck.LinkType.AliasDevice)
                             {
                                 Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.SafetyAliasDevice aDevice = (Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.SafetyAliasDevice)mExportInfos.SafetyProjectNode.AliasDeviceDirectory.GetAliasDevice(aliasDev.SdsId);
 

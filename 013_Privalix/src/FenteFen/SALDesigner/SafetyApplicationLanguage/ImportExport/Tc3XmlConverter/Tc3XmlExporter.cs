@@ -489,7 +489,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
 
                 // Entries whose SdsId matches no current alias device are silently dropped, not
                 // reported as errors.
-                AliasDevice aliasDevice = mExportInfos.SafetyProjectNode.AliasDeviceDirectory.AliasDevices.FirstOrDefault(a => a.SdsId == safetyAliasDeviceBackupRestoreObject.SdsId);
+                Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.AliasDevice aliasDevice = mExportInfos.SafetyProjectNode.AliasDeviceDirectory.AliasDevices.FirstOrDefault(a => a.SdsId == safetyAliasDeviceBackupRestoreObject.SdsId);
 
                 // If null then the alias device does not exist in process
                 // Do not export this backup restore entry

@@ -8,6 +8,7 @@ using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Diagrams;
 using TwinCAT.Ads;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
+using StringUtils = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 
