@@ -103,7 +103,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling
         protected void AddXmlSubItem(XmlWriter xmlWriter, string name, string dataTypeName, TcTypeDictionary tcTypeDictionary)
         {
             Guid dataTypeGuid = Guid.Empty;
-            tcTypeDictionary.GetTypeGuid(dataTypeName, out dataTypeGuid);
+            tcTypeDictionary.GetTypeGuid(dataTypeName, ref dataTypeGuid);
             AddXmlSubItem(xmlWriter, name, dataTypeName, dataTypeGuid);
         }
 
@@ -122,7 +122,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling
         protected void AddXmlSubItem(XmlWriter xmlWriter, string name, string dataTypeName, TcTypeDictionary tcTypeDictionary, int? bitSize, int? bitOffs)
         {
             Guid dataTypeGuid = Guid.Empty;
-            tcTypeDictionary.GetTypeGuid(dataTypeName, out dataTypeGuid);
+            tcTypeDictionary.GetTypeGuid(dataTypeName, ref dataTypeGuid);
             AddXmlSubItem(xmlWriter, name, dataTypeName, dataTypeGuid, bitSize, bitOffs);
         }
 
@@ -150,7 +150,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling
         protected void AddXmlArray(XmlWriter xmlWriter, string dataTypeName, TcTypeDictionary tcTypeDictionary, int lowerBound, int elementCount)
         {
             Guid dataTypeGuid = Guid.Empty;
-            tcTypeDictionary.GetTypeGuid(dataTypeName, out dataTypeGuid);
+            tcTypeDictionary.GetTypeGuid(dataTypeName, ref dataTypeGuid);
             AddXmlArray(xmlWriter, dataTypeName, dataTypeGuid, lowerBound, elementCount);
         }
 

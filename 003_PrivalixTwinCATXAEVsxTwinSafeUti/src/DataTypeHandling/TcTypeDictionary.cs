@@ -61,7 +61,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling
             }   
         }
 
-        public bool GetTypeGuid(string name, out Guid guid)
+        public bool GetTypeGuid(string name, ref Guid guid)
         {
             var found = false;
             guid = Guid.Empty;

@@ -192,7 +192,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         subItem.AppendChild(subItemName);
                         XmlElement subItemType = xmlDocument.CreateElement("Type");
                         subItemType.InnerText = "USINT";
-                        tcTypeDictionary.GetTypeGuid(subItemType.InnerText, out guid);
+                        tcTypeDictionary.GetTypeGuid(subItemType.InnerText, ref guid);
                         subItemType.SetAttribute("GUID", guid.ToString());
                         subItem.AppendChild(subItemType);
                         XmlElement subItemBitSize = xmlDocument.CreateElement("BitSize");
@@ -225,7 +225,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             case 1:
                                 XmlElement subItemType = xmlDocument.CreateElement("Type");
                                 subItemType.InnerText = "USINT";
-                                tcTypeDictionary.GetTypeGuid(subItemType.InnerText, out guid);
+                                tcTypeDictionary.GetTypeGuid(subItemType.InnerText, ref guid);
                                 subItemType.SetAttribute("GUID", guid.ToString());
                                 subItem.AppendChild(subItemType);
                                 XmlElement subItemBitSize = xmlDocument.CreateElement("BitSize");
@@ -236,7 +236,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             case 2:
                                 subItemType = xmlDocument.CreateElement("Type");
                                 subItemType.InnerText = "UINT";
-                                tcTypeDictionary.GetTypeGuid(subItemType.InnerText, out guid);
+                                tcTypeDictionary.GetTypeGuid(subItemType.InnerText, ref guid);
                                 subItemType.SetAttribute("GUID", guid.ToString());
                                 subItem.AppendChild(subItemType);
                                 subItemBitSize = xmlDocument.CreateElement("BitSize");

@@ -178,7 +178,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         subItem.AppendChild(subItemName);
                         XmlElement subItemType = xmlDocument.CreateElement("Type");
                         subItemType.InnerText = "USINT";
-                        tcTypeDictionary.GetTypeGuid(subItemType.InnerText, out guid);
+                        tcTypeDictionary.GetTypeGuid(subItemType.InnerText, ref guid);
                         subItemType.SetAttribute("GUID", guid.ToString());
                         subItem.AppendChild(subItemType);
                         XmlElement subItemBitSize = xmlDocument.CreateElement("BitSize");
@@ -200,7 +200,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         subItem.AppendChild(subItemName);
                         XmlElement subItemType = xmlDocument.CreateElement("Type");
                         subItemType.InnerText = "USINT";
-                        tcTypeDictionary.GetTypeGuid(subItemType.InnerText, out guid);
+                        tcTypeDictionary.GetTypeGuid(subItemType.InnerText, ref guid);
                         subItemType.SetAttribute("GUID", guid.ToString());
                         subItem.AppendChild(subItemType);
                         XmlElement subItemBitSize = xmlDocument.CreateElement("BitSize");

@@ -1,7 +1,6 @@
 #pragma warning disable //CS1591
 
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation.IoDataInterface;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Crc;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling;
 using System;

@@ -1216,10 +1216,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         xmlWriter.WriteElementString("Name", symbolName);
                         // The default is 1, standard acknowledge. It drops to 0 only when the
                         // linked alias device, looked up by the number in ComErrAck.Value1, is of
-                        // type SafetyIn.
+                        // type SafetyAny.
                         lengthValue = 1;
                         if (safetyAliasDevice.IsComErrAckSupported && safetyAliasDevice.ComErrAck.Type == SafetyAliasDeviceComErrAck.LinkType.AliasDevice &&
-                            mSafetyProjectNode.AliasDeviceDirectory.GetAliasDevice(Convert.ToInt32(safetyAliasDevice.ComErrAck.Value1)).SafetyType == IoSafetyType.SafetyIn)
+                            mSafetyProjectNode.AliasDeviceDirectory.GetAliasDevice(Convert.ToInt32(safetyAliasDevice.ComErrAck.Value1)).SafetyType == IoSafetyType.SafetyAny)
                         {
                             lengthValue = 0;
                         }

@@ -110,7 +110,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             /// <param name="name">Parameter name</param>
             /// <param name="codedValueCc1">Coded value 1</param>
             /// <param name="codedValueCc2">Coded value 2</param>
-            public CodedParameter(string name, long codedValueCc1, long codedValueCc2)
+            public CodedParameter(string name, long codedValueCc1 = 0, long codedValueCc2 = 0)
             {
                 this.Name = name;
                 this.CodedValueCc1 = codedValueCc1;

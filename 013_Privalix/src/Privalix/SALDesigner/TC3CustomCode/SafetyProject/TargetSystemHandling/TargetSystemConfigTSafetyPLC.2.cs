@@ -244,7 +244,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 return false;
             }
 
-            ITcSysManager4 systemManager = mSafetyProjectNode.GetSysManagerHierarchy();
+            ITcSysManager5 systemManager = mSafetyProjectNode.GetSysManagerHierarchy();
             // The task's XML is queried for its AMS port, which is the port the ADS client
             // connects to below.
             var xmlString = systemManager.LookupTreeItemById(0, TaskId).ProduceXml(true);
@@ -367,7 +367,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             ProjectInstance project = mSafetyProjectNode.GetProjectInstance();
             TSafetyPLCBuildProcess tSafetyPLCBuildProcess = new TSafetyPLCBuildProcess(new ExtendedSafetyProjectBuildProcessExchangeData()
             {
-                BuildType = BuildType.Build,
+                BuildType = BuildType.SafeBuild,
                 BuildTarget = buildTarget,
                 ConfigName = configName,
                 ConfigPlatForm = configPlatForm,
@@ -395,7 +395,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // Get just the project instance
             ProjectInstance project = mSafetyProjectNode.GetProjectInstance();
             ExtendedSafetyProjectBuildProcessExchangeData safetyProjectBuild = new ExtendedSafetyProjectBuildProcessExchangeData();
-            safetyProjectBuild.BuildType = BuildType.Build;
+            safetyProjectBuild.BuildType = BuildType.SafeBuild;
             safetyProjectBuild.BuildTarget = buildTarget;
             safetyProjectBuild.ConfigName = configName;
             safetyProjectBuild.ConfigPlatForm = configPlatForm;
@@ -554,7 +554,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // Get just the project instance
             ProjectInstance project = mSafetyProjectNode.GetProjectInstance();
             ExtendedSafetyProjectBuildProcessExchangeData safetyProjectBuild = new ExtendedSafetyProjectBuildProcessExchangeData();
-            safetyProjectBuild.BuildType = BuildType.Build;
+            safetyProjectBuild.BuildType = BuildType.SafeBuild;
             safetyProjectBuild.BuildTarget = buildTarget;
             safetyProjectBuild.ConfigName = configName;
             safetyProjectBuild.ConfigPlatForm = configPlatForm;

@@ -14,6 +14,7 @@ using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandli
 using Microsoft.VisualStudio.Project;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation.IoDataInterface;
+using IoDirection = Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation.IoDataInterface.IoDirection;
 using System.Threading;
 
 using System.Windows.Controls;

@@ -29,6 +29,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             ComErr = 2,
             FbErr = 3,
             OutErr = 4,
+            PLCUseInputsAsSafeInputsDecentralDevices = 5,
+            EcSlaveSecModeIn = 6,
+            PLCUseInputsAsSafeInputsOnLocalDevice = 7,
+            LocalSecMode = 8,
+            PLCUseCouplerInputsAsSafeInputs = 9,
         }
 
         private enum MaxNumber : uint

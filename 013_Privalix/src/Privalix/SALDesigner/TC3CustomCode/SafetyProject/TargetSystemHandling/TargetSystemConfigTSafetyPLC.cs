@@ -351,7 +351,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
         {
             try
             {
-                TCatSysManagerLib.ITcSysManager4 sysManager = mSafetyProjectNode.GetSysManagerHierarchy();
+                TCatSysManagerLib.ITcSysManager5 sysManager = mSafetyProjectNode.GetSysManagerHierarchy();
                 TargetSystemConfigTSafetyPLC targetSysConfig = (TargetSystemConfigTSafetyPLC)mSafetyProjectNode.TargetSystemHandler.StoredTargetSystemConfig;
                 // The task is looked up by the TaskId of the stored config, so a task id that was
                 // edited but not yet stored is not used here.
