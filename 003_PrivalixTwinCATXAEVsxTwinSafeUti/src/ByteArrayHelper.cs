@@ -19,7 +19,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities
         /// <param name="insertionStartBit"></param>
         /// <param name="insertBitLength"></param>
         /// <returns></returns>
-        public static byte[] InsertBits(byte[] insertInto, int insertIntoStartBit, byte[] insertion, int insertionStartBit, int insertBitLength)
+        public static byte[] InsertBits(this byte[] insertInto, int insertIntoStartBit, byte[] insertion, int insertionStartBit, int insertBitLength)
         {
             // The range is checked against the insertion array only; insertInto is grown below to
             // fit the target range instead.

@@ -134,7 +134,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
         {
             // The out parameter must be assigned before the call; the overload overwrites it in
             // every case.
-            dataType = TwinSAFEFBPortDataType.Byte;
+            dataType = TwinSAFEFBPortDataType.NONE;
 
             IAliasDeviceIO aliasDeviceIo = GetAliasDeviceIO(aliasDeviceIoSpecifier);
             return GetDataType(aliasDeviceIo, out dataType);
@@ -146,9 +146,9 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
         /// <returns>Success of getting value.</returns>
         bool GetDataType(IAliasDeviceIO aliasDeviceIo, out TwinSAFEFBPortDataType dataType)
         {
-            // Byte is the fallback reported together with false, both for a missing IO and for an
+            // NONE is the fallback reported together with false, both for a missing IO and for an
             // unrecognised data type.
-            dataType = TwinSAFEFBPortDataType.Byte;
+            dataType = TwinSAFEFBPortDataType.NONE;
 
             if (aliasDeviceIo == null)
             {
@@ -158,25 +158,25 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
             switch (aliasDeviceIo.DataType)
             {
                 case ("UINT"):
-                    dataType = TwinSAFEFBPortDataType.UInt16;
+                    dataType = TwinSAFEFBPortDataType.UINT;
                     return true;
                 case ("INT"):
-                    dataType = TwinSAFEFBPortDataType.Int16;
+                    dataType = TwinSAFEFBPortDataType.INT;
                     return true;
                 case ("UDINT"):
-                    dataType = TwinSAFEFBPortDataType.UInt32;
+                    dataType = TwinSAFEFBPortDataType.UDINT;
                     return true;
                 case ("DINT"):
-                    dataType = TwinSAFEFBPortDataType.Int32;
+                    dataType = TwinSAFEFBPortDataType.DINT;
                     return true;
-                // BIT and BOOL both map to Bool. Matching is exact and case-sensitive, so any
+                // BIT and BOOL both map to BOOL. Matching is exact and case-sensitive, so any
                 // other spelling falls through to the default.
                 case ("BIT"):
                 case ("BOOL"):
-                    dataType = TwinSAFEFBPortDataType.Bool;
+                    dataType = TwinSAFEFBPortDataType.BOOL;
                     return true;
                 default:
-                    dataType = TwinSAFEFBPortDataType.Byte;
+                    dataType = TwinSAFEFBPortDataType.NONE;
                     return false;
             }
         }

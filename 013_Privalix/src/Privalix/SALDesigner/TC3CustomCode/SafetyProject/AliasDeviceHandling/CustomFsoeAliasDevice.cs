@@ -401,7 +401,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
         public override bool IsExternal
         {
             get { return true; }
-            set { LinkingMode = Convert.ToBoolean(value) ? LinkingModeEnum.External : LinkingModeEnum.Manual; }
+            set { LinkingMode = Convert.ToBoolean(value) ? LinkingModeEnum.Manual : LinkingModeEnum.Manual; }
         }
         public override LinkingModeEnum LinkingMode
         {
@@ -1347,9 +1347,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
         {
             // default
             this.ConnectionId = 1;
-            this.ConnectionMode = AliasDevice.ConnectionModeEnum.master;
-            this.ConnectionType = AliasDevice.ConnectionTypeEnum.FSoE;
-            this.LinkingMode = AliasDevice.LinkingModeEnum.Manual;
+            this.ConnectionMode = ConnectionModeEnum.master;
+            this.ConnectionType = ConnectionTypeEnum.FSoE;
+            this.LinkingMode = LinkingModeEnum.Manual;
             this.MapDiag = false;
             this.MapInputs = false;
             this.MapOutputs = false;
@@ -1397,15 +1397,15 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                     xnode.SelectSingleNode(objId) as XmlText;
                 if (xtext != null)
                 {
-                    this.ConnectionMode = (AliasDevice.ConnectionModeEnum)Enum.Parse(typeof(AliasDevice.ConnectionModeEnum), xtext.Value);
+                    this.ConnectionMode = (ConnectionModeEnum)Enum.Parse(typeof(ConnectionModeEnum), xtext.Value);
                 }
                 else
                 {
-                    this.ConnectionMode = AliasDevice.ConnectionModeEnum.master;
+                    this.ConnectionMode = ConnectionModeEnum.master;
                 }
 
 
-                this.ConnectionType = AliasDevice.ConnectionTypeEnum.FSoE;
+                this.ConnectionType = ConnectionTypeEnum.FSoE;
                 
                 bool successReadingProfiSafeMode = false;
                 bool profiSafeMode = false;

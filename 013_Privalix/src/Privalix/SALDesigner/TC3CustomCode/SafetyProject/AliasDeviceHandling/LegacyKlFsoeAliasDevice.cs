@@ -12,6 +12,7 @@ using TCatSysManagerLib;
 using TwinCAT.Ads;
 using static Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.ByteArrayHelper;
 using static Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils.StringParsing;
+using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
 {
@@ -362,7 +363,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                 if (txt == null)
                     return false;
 
-                if (!TryParseHexDecValue(txt.Value, out int objId))
+                if (!StringParsing.TryParseHexDecValue(txt.Value, out int objId))
                     return false;
 
                 ObjectId = (uint)objId;
@@ -601,7 +602,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             var subType = (LegacyKlFsoeAliasDeviceSubType)Type.SubType;
 
             // Command Output
-            newIO = new LegacyKlFsoeAliasDeviceIO(this, direction, keepOldNameIfCompatible: true, "USINT", 8, 0, -1, "FSoE Cmd");
+            newIO = new LegacyKlFsoeAliasDeviceIO(this, direction, isProtocolData: true, "USINT", 8, 0, -1, "FSoE Cmd");
             mIOs.Add(newIO);
 
             int numCh = 0;
@@ -626,7 +627,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             {
                 string name = string.Format("Channel {0}", i + 1);
                 // Channel Output
-                newIO = new LegacyKlFsoeAliasDeviceIO(this, direction, keepOldNameIfCompatible: false, "BIT", 1, 8 + i, i, name);
+                newIO = new LegacyKlFsoeAliasDeviceIO(this, direction, isProtocolData: false, "BIT", 1, 8 + i, i, name);
                 mIOs.Add(newIO);
 
                 // A channel keeps a user-given name from the previous IO of the same bit size,
@@ -650,11 +651,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             }
 
             // CRC_0 Output
-            newIO = new LegacyKlFsoeAliasDeviceIO(this, direction, keepOldNameIfCompatible: true, "UINT", 16, 16, -1, "FSoE CRC_0");
+            newIO = new LegacyKlFsoeAliasDeviceIO(this, direction, isProtocolData: true, "UINT", 16, 16, -1, "FSoE CRC_0");
             mIOs.Add(newIO);
 
             // ConnID Output
-            newIO = new LegacyKlFsoeAliasDeviceIO(this, direction, keepOldNameIfCompatible: true, "UINT", 16, 32, -1, "FSoE ConnID");
+            newIO = new LegacyKlFsoeAliasDeviceIO(this, direction, isProtocolData: true, "UINT", 16, 32, -1, "FSoE ConnID");
             mIOs.Add(newIO);
         }
 
@@ -890,7 +891,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                 txt = xnode.SelectSingleNode(xPath) as XmlText;
                 if (txt != null)
                 {
-                    LinkingMode = ParseBool(txt.Value) ? LinkingModeEnum.External : LinkingModeEnum.Automatic;
+                    LinkingMode = StringParsing.ParseBool(txt.Value) ? LinkingModeEnum.Manual : LinkingModeEnum.Automatic;
                 }
 
                 xPath = string.Format(xPath_ParamValue, "FSOEAdd");
@@ -911,35 +912,35 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                 txt = xnode.SelectSingleNode(xPath) as XmlText;
                 if (txt != null)
                 {
-                    MapDiag = ParseBool(txt.Value);
+                    MapDiag = StringParsing.ParseBool(txt.Value);
                 }
 
                 xPath = string.Format(xPath_ParamValue, "MapInputs");
                 txt = xnode.SelectSingleNode(xPath) as XmlText;
                 if (txt != null)
                 {
-                    MapInputs = ParseBool(txt.Value);
+                    MapInputs = StringParsing.ParseBool(txt.Value);
                 }
 
                 xPath = string.Format(xPath_ParamValue, "MapOutputs");
                 txt = xnode.SelectSingleNode(xPath) as XmlText;
                 if (txt != null)
                 {
-                    MapOutputs = ParseBool(txt.Value);
+                    MapOutputs = StringParsing.ParseBool(txt.Value);
                 }
 
                 xPath = string.Format(xPath_ParamValue, "MapState");
                 txt = xnode.SelectSingleNode(xPath) as XmlText;
                 if (txt != null)
                 {
-                    MapState = ParseBool(txt.Value);
+                    MapState = StringParsing.ParseBool(txt.Value);
                 }
 
                 xPath = string.Format(xPath_ParamValue, "ModuleFault");
                 txt = xnode.SelectSingleNode(xPath) as XmlText;
                 if (txt != null)
                 {
-                    ModuleFaultIsComErr = ParseBool(txt.Value);
+                    ModuleFaultIsComErr = StringParsing.ParseBool(txt.Value);
                 }
 
                 // The stored parameter name is upper-cased for the letters a-f before comparing,
@@ -966,7 +967,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                 if (txt != null)
                 {
                     // Accepts the item ID in hex or decimal notation.
-                    ObjectId = (uint)ParseHexDecValue(txt.Value);
+                    ObjectId = (uint)StringParsing.ParseHexDecValue(txt.Value);
                 }
             }
             catch (Exception ex)
@@ -997,7 +998,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                         if (uint.TryParse(xIndex.Value, out index) &&
                             index != 0 &&
                             uint.TryParse(xSubIndex.Value, out subIndex) &&
-                            TryParseHexBinary(xChild.InnerText, out Byte[] data))
+                            StringParsing.TryParseHexBinary(xChild.InnerText, out Byte[] data))
                         {
                             SafeParameters.Find(p => p.Index == index && p.SubIndex == subIndex).Data = data;
                         }
@@ -1495,7 +1496,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                 }
 
                 // A target counts as valid only if it has item type 6 and the sub type of this
-                // terminal. Other items give NoAutoLinkTarget.
+                // terminal. Other items give InvalidTarget.
                 bool isValidAutoLinkTarget = item.ItemType == 6 && GetTreeItemSubType() == item.ItemSubType;
                 if (isValidAutoLinkTarget && createAutoLinkInfos)
                 {
@@ -1507,7 +1508,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                         rxPdoAutoLinkInfos = null;
                     }
                 }
-                return isValidAutoLinkTarget ? CheckAutoLinkTargetResult.Ok : CheckAutoLinkTargetResult.NoAutoLinkTarget;
+                return isValidAutoLinkTarget ? CheckAutoLinkTargetResult.Valid : CheckAutoLinkTargetResult.InvalidTarget;
             }
             catch (Exception)
             {
@@ -1532,19 +1533,19 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                 
                 // The device must have exactly one variable in var set 0 (tx) and one in var set 1
                 // (rx). Var indices are 1-based.
-                if (device.VarCount[0] != 1)
+                if (device.get_VarCount(0) != 1)
                 {
                     return false;
                 }
-                string txBitIsSafeSensorName1 = device.Var[0, 1].Name;
-                string txBitIsSafeSensorLinkPath1 = device.Var[0, 1].PathName;
+                string txBitIsSafeSensorName1 = device.get_Var(0, 1).Name;
+                string txBitIsSafeSensorLinkPath1 = device.get_Var(0, 1).PathName;
                 
-                if (device.VarCount[1] != 1)
+                if (device.get_VarCount(1) != 1)
                 {
                     return false;
                 }
-                string rxBitIsSafeSensorName1 = device.Var[1, 1].Name;
-                string rxBitIsSafeSensorLinkPath1 = device.Var[1, 1].PathName;
+                string rxBitIsSafeSensorName1 = device.get_Var(1, 1).Name;
+                string rxBitIsSafeSensorLinkPath1 = device.get_Var(1, 1).PathName;
 
 
                 // The rx link goes to area 5632 (0x1600) and the tx link to area 6656 (0x1A00),

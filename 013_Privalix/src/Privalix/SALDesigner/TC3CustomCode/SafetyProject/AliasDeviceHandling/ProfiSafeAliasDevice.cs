@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml;
@@ -307,6 +308,88 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             {
                 return false;
             }
+        }
+
+        /// <summary>
+        /// Writes the current F-parameter values into the linked I/O item: the elements of the
+        /// item's XML named like the parameters get the values, and the item takes the XML back.
+        /// </summary>
+        public bool TryUpdateIoTreeItem()
+        {
+            try
+            {
+                ITcSmTreeItem item = GetIoTreeItem();
+                if (item == null)
+                    return false;
+                var doc = new XmlDocument();
+                doc.LoadXml(item.ProduceXml(true));
+                bool found = false;
+                foreach (ProfiSafeFParameter p in FParameters)
+                {
+                    var node = doc.SelectSingleNode(string.Format(CultureInfo.InvariantCulture, "//*[local-name()='{0}']", p.Parameter));
+                    if (node != null)
+                    {
+                        node.InnerText = p.CurrentValue.ToString(CultureInfo.InvariantCulture);
+                        found = true;
+                    }
+                }
+                if (found)
+                    item.ConsumeXml(doc.OuterXml);
+                return found;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Takes the message sizes from the variables of the linked I/O item: the bit sizes of its
+        /// inputs and of its outputs, in whole bytes; false when the item is missing or a size is no
+        /// PROFIsafe message size.
+        /// </summary>
+        public bool TryRefreshProcessImageFromIoTreeItem()
+        {
+            try
+            {
+                ITcSmTreeItem item = GetIoTreeItem();
+                if (item == null)
+                    return false;
+                int inputSize = (GetVarBitSize(item, 0) + 7) / 8;
+                int outputSize = (GetVarBitSize(item, 1) + 7) / 8;
+                if (!mPossibleMessageSizes.Contains(inputSize) || !mPossibleMessageSizes.Contains(outputSize))
+                    return false;
+                InputMessageSize = inputSize;
+                OutputMessageSize = outputSize;
+                OnHasChanged();
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        private ITcSmTreeItem GetIoTreeItem()
+        {
+            if (ObjectId == 0 || AliasDeviceDirectory == null || AliasDeviceDirectory.SafetyProjectNode == null)
+                return null;
+            ITcSysManager5 sysMan = AliasDeviceDirectory.SafetyProjectNode.GetSysManagerHierarchy();
+            return sysMan != null ? sysMan.LookupTreeItemById(0, (int)ObjectId) : null;
+        }
+
+        private static int GetVarBitSize(ITcSmTreeItem item, int inOut)
+        {
+            int bits = 0;
+            for (int n = 1; n <= item.get_VarCount(inOut); n++)
+            {
+                var doc = new XmlDocument();
+                doc.LoadXml(item.get_Var(inOut, n).ProduceXml(false));
+                var txt = doc.SelectSingleNode("//VarBitSize/text()") as XmlText;
+                if (txt != null)
+                    bits += XmlConvert.ToInt32(txt.Value);
+            }
+            return bits;
         }
 
         #endregion

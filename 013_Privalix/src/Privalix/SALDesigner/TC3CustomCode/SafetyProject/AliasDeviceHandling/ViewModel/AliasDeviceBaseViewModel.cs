@@ -16,11 +16,22 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.V
 
         public abstract void OnChanged();
 
-        protected void OnPropertyChanged(string propertyName)
+        /// <summary>
+        /// Makes every binding read its value again.
+        /// </summary>
+        internal virtual void CompleteRefresh()
+        {
+            OnPropertyChanged(string.Empty);
+        }
+
+        protected internal void OnPropertyChanged(params string[] propertyNames)
         {
             PropertyChangedEventHandler handler = PropertyChanged;
             if (handler != null)
-                handler(this, new PropertyChangedEventArgs(propertyName));
+            {
+                foreach (string propertyName in propertyNames)
+                    handler(this, new PropertyChangedEventArgs(propertyName));
+            }
         }
 
         public void Dispose()

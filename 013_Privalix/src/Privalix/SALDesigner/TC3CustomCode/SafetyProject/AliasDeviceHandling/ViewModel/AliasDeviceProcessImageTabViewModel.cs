@@ -287,7 +287,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.V
                     mInputViewModels = new AliasDeviceIOViewModelCollection();
                     // The handler is removed in OnAliasChanged before the collection is dropped,
                     // so only the current collection can raise tab notifications.
-                    mInputViewModels.PropertyChanged += this.InputViewModels_PropertyChanged;
+                    ((INotifyPropertyChanged)mInputViewModels).PropertyChanged += this.InputViewModels_PropertyChanged;
                 }
                 return mInputViewModels;
             }
@@ -402,7 +402,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.V
                 if (mOutputViewModels == null)
                 {
                     mOutputViewModels = new AliasDeviceIOViewModelCollection();
-                    mOutputViewModels.PropertyChanged += this.OutputViewModels_PropertyChanged;
+                    ((INotifyPropertyChanged)mOutputViewModels).PropertyChanged += this.OutputViewModels_PropertyChanged;
                 }
                 return mOutputViewModels;
             }
@@ -737,12 +737,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.V
             mOutputs = null;
             if (mInputViewModels != null)
             {
-                mInputViewModels.PropertyChanged -= InputViewModels_PropertyChanged;
+                ((INotifyPropertyChanged)mInputViewModels).PropertyChanged -= InputViewModels_PropertyChanged;
                 mInputViewModels = null;
             }
             if (mOutputViewModels != null)
             {
-                mOutputViewModels.PropertyChanged -= OutputViewModels_PropertyChanged;
+                ((INotifyPropertyChanged)mOutputViewModels).PropertyChanged -= OutputViewModels_PropertyChanged;
                 mOutputViewModels = null;
             }
 

@@ -1,14 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Privalix.TwinCAT.Ads;
-using Privalix.TwinCAT.XAE.Vsx.Commands;
-using Privalix.TwinCAT.XAE.Vsx.FsoeConf.CommonResources.Data.CommonData;
-using Privalix.TwinCAT.XAE.Vsx.FsoeConf.CommonResources.Data.FsoeData;
-using Privalix.TwinCAT.XAE.Vsx.FsoeConf.CommonResources.Data.FsoeData.SafeProcessData;
-using Privalix.TwinCAT.XAE.Vsx.FsoeConf.CommonResources.Data.Interface;
-using Privalix.TwinCAT.XAE.Vsx.FsoeConf.Data.Ecad;
-using SafetyTransformationLib.CommonData;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.ViewModel
 {
@@ -125,9 +117,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.V
             {
                 // ESI-described alias IOs get the local view model. All other IOs get the generic
                 // one.
-                if (inputIO is Privalix.TwinCAT.XAE.Vsx.FsoeConf.CommonResources.Data.FsoeData.EsiFsoeAliasDeviceIO)
+                if (inputIO is EsiFsoeAliasDeviceIO)
                 {
-                    InputViewModels.Add(new LocalProcessIOViewModel(this, inputIO as Privalix.TwinCAT.XAE.Vsx.FsoeConf.CommonResources.Data.FsoeData.EsiFsoeAliasDeviceIO));
+                    InputViewModels.Add(new LocalProcessIOViewModel(this, inputIO as EsiFsoeAliasDeviceIO));
                 }
                 else
                 {
@@ -149,9 +141,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.V
                 .OrderBy(io => io.BitOffsMessage)
                 .ToList())
             {
-                if (outputIO is Privalix.TwinCAT.XAE.Vsx.FsoeConf.CommonResources.Data.FsoeData.EsiFsoeAliasDeviceIO)
+                if (outputIO is EsiFsoeAliasDeviceIO)
                 {
-                    OutputViewModels.Add(new LocalProcessIOViewModel(this, outputIO as Privalix.TwinCAT.XAE.Vsx.FsoeConf.CommonResources.Data.FsoeData.EsiFsoeAliasDeviceIO));
+                    OutputViewModels.Add(new LocalProcessIOViewModel(this, outputIO as EsiFsoeAliasDeviceIO));
                 }
                 else
                 {

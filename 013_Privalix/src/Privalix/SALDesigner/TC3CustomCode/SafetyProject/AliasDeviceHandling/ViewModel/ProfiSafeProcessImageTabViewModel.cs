@@ -278,7 +278,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.V
 			return AliasDevice != null && 
 				AliasDevice.AliasDeviceDirectory != null && 
 				AliasDevice.AliasDeviceDirectory.SafetyProjectNode != null && 
-				AliasDevice.LinkingMode == EsiAliasDeviceLinkingMode.OnlyWithIo && 
+				AliasDevice.LinkingMode == LinkingModeEnum.Manual && 
 				AliasDevice.ObjectId > 0;
 		}
 

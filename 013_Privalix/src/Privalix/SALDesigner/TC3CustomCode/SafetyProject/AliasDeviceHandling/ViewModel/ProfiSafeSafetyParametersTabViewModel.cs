@@ -292,7 +292,7 @@ public class ProfiSafeSafetyParametersTabViewModel : AliasDeviceTabViewModel
             if (param is IList && AliasDeviceViewModel.AreTabsEnabled)
             {
                 var safeLinkingTab = AliasDeviceViewModel.Tabs.FirstOrDefault(t => t is SafeLinkingTabViewModel);
-                if (safeLinkingTab != null && (SafeLinkingTabViewModel.LinkingModeEnum.Manual == (safeLinkingTab as SafeLinkingTabViewModel).LinkingMode) &&
+                if (safeLinkingTab != null && (LinkingModeEnum.Manual == (safeLinkingTab as SafeLinkingTabViewModel).LinkingMode) &&
                     0 < mAliasDevice.ObjectId)
                 {
                     return true;

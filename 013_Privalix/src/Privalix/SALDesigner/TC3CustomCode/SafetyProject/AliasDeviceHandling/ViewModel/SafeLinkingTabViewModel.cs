@@ -899,7 +899,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.V
 			return AliasDeviceViewModel != null
 				&& AliasDeviceViewModel.AreTabsEnabled
 				&& mAliasDevice.DynamicPortionSafetyAddress != null
-				&& mAliasDevice.DynamicPortionSafetyAddress.Type != MapTypeEnum.Unlinked;
+				&& mAliasDevice.DynamicPortionSafetyAddress.Type != SafetyAliasDeviceComErrAck.LinkType.Unset;
 		}
 
 		protected virtual void UnlinkDynPortSafeAddress()

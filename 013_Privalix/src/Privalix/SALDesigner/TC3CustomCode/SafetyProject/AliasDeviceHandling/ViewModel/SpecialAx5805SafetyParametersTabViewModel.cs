@@ -23,10 +23,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.V
         /// </summary>
         public static List<AliasDeviceType> PossibleAliasDeviceTypes = new List<AliasDeviceType>
         {
-            new AliasDeviceType(AliasDeviceTypeEnum.Esi, 0x00010316u, 2u),
-            new AliasDeviceType(AliasDeviceTypeEnum.Esi, 0x00020316u, 2u),
-            new AliasDeviceType(AliasDeviceTypeEnum.Esi, 0x00010317u, 2u),
-            new AliasDeviceType(AliasDeviceTypeEnum.Esi, 0x00020317u, 2u),
+            new AliasDeviceType(AliasDeviceTypeEnum.Esi, 0x00010316, 2u),
+            new AliasDeviceType(AliasDeviceTypeEnum.Esi, 0x00020316, 2u),
+            new AliasDeviceType(AliasDeviceTypeEnum.Esi, 0x00010317, 2u),
+            new AliasDeviceType(AliasDeviceTypeEnum.Esi, 0x00020317, 2u),
         };
 
         private EsiFsoeAliasDevice mAliasDevice;

@@ -115,7 +115,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.V
         {
             get
             {
-                string name;
+                string name = null;
                 var driver = this.mAliasDevice.AliasDeviceDirectory.TargetSystemProcessImage;
                 bool success = (driver != null) && driver.GetName(this.mAliasDevice, out name);
                 return success ? name : Resources.GeneralStrings_ValueNotAvailable;
