@@ -230,11 +230,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
     /// <param name="groupPort">Group port</param>
     public SafetyAliasDeviceComErrAck(Guid applId, UInt16 groupOrderId, TwinSAFEGroupAliasPortType groupPort)
     {
-      // Only the three master port kinds count as group outputs; CheckSettings enforces the same
-      // set.
-      if ((groupPort != TwinSAFEGroupAliasPortType.FSoEMaster) &&
-          (groupPort != TwinSAFEGroupAliasPortType.FSoEMasterForSafetyOverEtherCAT) &&
-          (groupPort != TwinSAFEGroupAliasPortType.FSoEOverEtherCATMaster))
+      // Only group outputs are accepted; CheckSettings enforces the same set.
+      if (!groupPort.IsOutput())
         throw new ArgumentException(@"groupPort must specify an group output");
 
       // Information needed if Safety Alias Device Communication Error needs Useracknowledgement
@@ -449,14 +446,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
 
         case LinkType.GroupOutPort:
           {
-            // Only the three master port kinds are accepted, which matches the check in the group
-            // constructor, so a group link to any other port type is never valid.
+            // Only group outputs are accepted, which matches the check in the group constructor, so
+            // a group link to any other port type is never valid.
             res = ((this.Value1 is Guid) &&
               (this.Value2 is UInt16) &&
               (this.Value3 is TwinSAFEGroupAliasPortType) &&
-               (((TwinSAFEGroupAliasPortType)this.Value3 == TwinSAFEGroupAliasPortType.FSoEMaster) ||
-               ((TwinSAFEGroupAliasPortType)this.Value3 == TwinSAFEGroupAliasPortType.FSoEMasterForSafetyOverEtherCAT) ||
-               ((TwinSAFEGroupAliasPortType)this.Value3 == TwinSAFEGroupAliasPortType.FSoEOverEtherCATMaster)));
+               ((TwinSAFEGroupAliasPortType)this.Value3).IsOutput());
             break;
           }
       }
@@ -815,15 +810,13 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
 
         String applName = safetyApplications.GetSafetyFileNodeByModel(sappl).GroupNode.Caption;
         TwinSAFEGroupAliasPortType portType = (TwinSAFEGroupAliasPortType)comErrAck.Value3;
-        if ((portType == TwinSAFEGroupAliasPortType.FSoEMaster) ||
-          (portType == TwinSAFEGroupAliasPortType.FSoEMasterForSafetyOverEtherCAT) ||
-          (portType == TwinSAFEGroupAliasPortType.FSoEOverEtherCATMaster))
+        if (portType.IsOutput())
         {
           String portName = TwinSAFEGroupAliasPortTypeToStringConverter.Convert(portType, System.Globalization.CultureInfo.CurrentCulture);
           return String.Format(@"{0}.{1}", applName, portName);
         }
-        // A valid instance never reaches this line, because IsValid already limits Value3 to these
-        // three port types.
+        // A valid instance never reaches this line, because IsValid already limits Value3 to group
+        // outputs.
         throw new ArgumentException(@"comErrAck.ComErrAckLinkValue3");
       }
       else
