@@ -401,7 +401,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
         public override bool IsExternal
         {
             get { return true; }
-            set { LinkingMode = Convert.ToBoolean(value) ? LinkingModeEnum.Manual : LinkingModeEnum.Manual; }
+            set { LinkingMode = LinkingModeEnum.Manual; }
         }
         public override LinkingModeEnum LinkingMode
         {
