@@ -158,22 +158,22 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
             switch (aliasDeviceIo.DataType)
             {
                 case ("UINT"):
-                    dataType = TwinSAFEFBPortDataType.UInt16;
+                    dataType = TwinSAFEFBPortDataType.UINT;
                     return true;
                 case ("INT"):
-                    dataType = TwinSAFEFBPortDataType.Int16;
+                    dataType = TwinSAFEFBPortDataType.INT;
                     return true;
                 case ("UDINT"):
-                    dataType = TwinSAFEFBPortDataType.UInt32;
+                    dataType = TwinSAFEFBPortDataType.UDINT;
                     return true;
                 case ("DINT"):
-                    dataType = TwinSAFEFBPortDataType.Int32;
+                    dataType = TwinSAFEFBPortDataType.DINT;
                     return true;
                 // BIT and BOOL both map to Bool. Matching is exact and case-sensitive, so any
                 // other spelling falls through to the default.
                 case ("BIT"):
                 case ("BOOL"):
-                    dataType = TwinSAFEFBPortDataType.Bool;
+                    dataType = TwinSAFEFBPortDataType.BOOL;
                     return true;
                 default:
                     dataType = TwinSAFEFBPortDataType.Byte;

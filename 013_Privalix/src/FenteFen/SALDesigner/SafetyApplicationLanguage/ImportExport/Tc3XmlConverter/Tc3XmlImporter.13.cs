@@ -498,23 +498,23 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             TypeEnum value,
             out TwinSAFEFBPortDataType portDataType)
         {
-            portDataType = TwinSAFEFBPortDataType.None;
+            portDataType = TwinSAFEFBPortDataType.NONE;
             switch (value)
             {
                 case TypeEnum.BIT:
-                    portDataType = TwinSAFEFBPortDataType.Bool;
+                    portDataType = TwinSAFEFBPortDataType.BOOL;
                     return true;
                 case TypeEnum.UINT:
                     portDataType = TwinSAFEFBPortDataType.UINT;
                     return true;
                 case TypeEnum.INT:
-                    portDataType = TwinSAFEFBPortDataType.Int;
+                    portDataType = TwinSAFEFBPortDataType.INT;
                     return true;
                 case TypeEnum.UDINT:
-                    portDataType = TwinSAFEFBPortDataType.UDInt;
+                    portDataType = TwinSAFEFBPortDataType.UDINT;
                     return true;
                 case TypeEnum.DINT:
-                    portDataType = TwinSAFEFBPortDataType.DInt;
+                    portDataType = TwinSAFEFBPortDataType.DINT;
                     return true;
             }
             return false;

@@ -25,7 +25,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.GlobalVariablesHandli
 
         public string ConvertOnlineValueToString(OnlineValue value)
         {
-            return TwinSAFEFBPortDataType.GroupPort.ProduceString(value.ToArray());
+            return TwinSAFEFBPortDataType.BOOL.ProduceString(value.ToArray());
         }
 
         public string ConvertOnlineValueToString(OnlineValue value, OnlineValueDesiredTextFormat desiredFormat)
@@ -56,7 +56,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.GlobalVariablesHandli
                     default:
                         break;
                 }
-                retVal = TwinSAFEFBPortDataType.GroupPort.ProduceString(value.ToArray(), hexAndDecimalStringOutputFormat);
+                retVal = TwinSAFEFBPortDataType.BOOL.ProduceString(value.ToArray(), hexAndDecimalStringOutputFormat);
             }
 
             return retVal;

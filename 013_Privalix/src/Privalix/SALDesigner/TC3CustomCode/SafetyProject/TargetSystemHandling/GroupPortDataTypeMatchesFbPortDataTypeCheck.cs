@@ -145,7 +145,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             {
                 // The group port side is taken as Bool here, so its size and sign come from that
                 // type and not from the referenced group port.
-                TwinSAFEFBPortDataType groupPortDataType = TwinSAFEFBPortDataType.Bool;
+                TwinSAFEFBPortDataType groupPortDataType = TwinSAFEFBPortDataType.BOOL;
                 int groupPortDataSize = groupPortDataType.GetBitSize();
                 TwinSAFEFBPortDataType fbPortDataType = referencedFbPort.PortDataType;
                 int fbPortDataSize = fbPortDataType.GetBitSize();

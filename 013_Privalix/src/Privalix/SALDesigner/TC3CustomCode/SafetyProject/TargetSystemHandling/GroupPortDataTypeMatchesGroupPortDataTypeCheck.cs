@@ -131,9 +131,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             {
                 // Both group port sides are taken as Bool, so their sizes and signs come from that
                 // type and not from the referenced ports.
-                TwinSAFEFBPortDataType firstGroupPortDataType = TwinSAFEFBPortDataType.Bool;
+                TwinSAFEFBPortDataType firstGroupPortDataType = TwinSAFEFBPortDataType.BOOL;
                 int firstGroupPortBitSize = firstGroupPortDataType.GetBitSize();
-                TwinSAFEFBPortDataType secondGroupPortDataType = TwinSAFEFBPortDataType.Bool;
+                TwinSAFEFBPortDataType secondGroupPortDataType = TwinSAFEFBPortDataType.BOOL;
                 int secondGroupPortBitSize = secondGroupPortDataType.GetBitSize();
 
                 if (firstGroupPortBitSize != secondGroupPortBitSize)

@@ -177,12 +177,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         // bytes.
                         switch (pdt)
                         {
-                            case TwinSAFEFBPortDataType.UINT16RAW:
-                            case TwinSAFEFBPortDataType.INT16RAW:
+                            case TwinSAFEFBPortDataType.UINT:
+                            case TwinSAFEFBPortDataType.INT:
                                 lengthInBytes += sizeof(UInt16);
                                 break;
-                            case TwinSAFEFBPortDataType.UINT32RAW:
-                            case TwinSAFEFBPortDataType.INT32RAW:
+                            case TwinSAFEFBPortDataType.UDINT:
+                            case TwinSAFEFBPortDataType.DINT:
                                 lengthInBytes += sizeof(UInt32);
                                 break;
                         }

@@ -392,7 +392,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         // check INT, DINT, WORD, DWORD
                         switch ((TwinSAFEFBPortDataType)inPortGlobal.PortDataType)
                         {
-                            case TwinSAFEFBPortDataType.PORT_DATA_TYPE_INT:
+                            case TwinSAFEFBPortDataType.INT:
                             {
                                 // The constant is checked only when the bound is not both
                                 // activated and connected, because a connected signal replaces the
@@ -413,7 +413,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 }
                             }
                                 break;
-                            case TwinSAFEFBPortDataType.PORT_DATA_TYPE_DINT:
+                            case TwinSAFEFBPortDataType.DINT:
                                 if (inPortParameter.VarId == (int)TwinSAFEFBPortIoVarId.PORT_IO_LIMIT_IN_MIN_VALUE &&
                                     !(isInPortParameterActivated && isInPortParameterConnected))
                                 {
@@ -429,7 +429,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                         parameterPort2.PortName, fbw);
                                 }
                                 break;
-                            case TwinSAFEFBPortDataType.PORT_DATA_TYPE_WORD:
+                            case TwinSAFEFBPortDataType.UINT:
                             {
                                 if (inPortParameter.VarId == (int) TwinSAFEFBPortIoVarId.PORT_IO_LIMIT_IN_MIN_VALUE &&
                                     !(isInPortParameterActivated && isInPortParameterConnected))
@@ -447,7 +447,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 }
                             }
                                 break;
-                            case TwinSAFEFBPortDataType.PORT_DATA_TYPE_DWORD:
+                            case TwinSAFEFBPortDataType.UDINT:
                                 {
                                 if (inPortParameter.VarId == (int)TwinSAFEFBPortIoVarId.PORT_IO_LIMIT_IN_MIN_VALUE &&
                                     !(isInPortParameterActivated && isInPortParameterConnected))

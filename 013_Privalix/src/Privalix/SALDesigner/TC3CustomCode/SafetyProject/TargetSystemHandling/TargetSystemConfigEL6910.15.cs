@@ -122,13 +122,13 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 ParameterPort fbCntPstVal = fbCnt.ParameterPorts.First(p => p.PortName == "Preset Value");
                 switch ((TwinSAFEFBPortDataType)fbCntOu1.PortDataType)
                 {
-                    case TwinSAFEFBPortDataType.WORD:
+                    case TwinSAFEFBPortDataType.UINT:
                         // The preset and the limit must fit the counter output type: for WORD,
                         // 0..65535 (2^16 - 1). Any other output type skips the range check.
                         result &= IsGivenValueValid(false, fbCntPstVal.Timing, true, true, 0, Math.Pow(2, 16) - 1, fbCntPstVal, 0, fbCntPstVal.PortName, fbw);
                         result &= IsGivenValueValid(false, fbCntCntLmt.Timing, true, true, 0, Math.Pow(2, 16) - 1, fbCntCntLmt, 0, fbCntCntLmt.PortName, fbw);
                         break;
-                    case TwinSAFEFBPortDataType.DWORD:
+                    case TwinSAFEFBPortDataType.UDINT:
                         result &= IsGivenValueValid(false, fbCntPstVal.Timing, true, true, 0, Math.Pow(2, 32) - 1, fbCntPstVal, 0, fbCntPstVal.PortName, fbw);
                         result &= IsGivenValueValid(false, fbCntCntLmt.Timing, true, true, 0, Math.Pow(2, 32) - 1, fbCntCntLmt, 0, fbCntCntLmt.PortName, fbw);
                         break;

@@ -137,7 +137,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                     verificationResult = VerificationResult.Invalid;
                                 }
                                 break;
-                            case TwinSAFEFBPortDataType.WORD:
+                            case TwinSAFEFBPortDataType.UINT:
                                 if (item.X < UInt16.MinValue || item.X > UInt16.MaxValue)
                                 {
                                     messageString = string.Format(Resources.ErrorLists.TargetSystemConfigEL6910_VerifyFbLoadSensing_XValuesDoNotMatchWithInPortDataType, fb.InstanceName, name);
@@ -145,7 +145,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                     verificationResult = VerificationResult.Invalid;
                                 }
                                 break;
-                            case TwinSAFEFBPortDataType.DWORD:
+                            case TwinSAFEFBPortDataType.UDINT:
                                 if (item.X < UInt32.MinValue || item.X > UInt32.MaxValue)
                                 {
                                     messageString = string.Format(Resources.ErrorLists.TargetSystemConfigEL6910_VerifyFbLoadSensing_XValuesDoNotMatchWithInPortDataType, fb.InstanceName, name);
@@ -184,7 +184,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                         verificationResult = VerificationResult.Invalid;
                                     }
                                     break;
-                                case TwinSAFEFBPortDataType.WORD:
+                                case TwinSAFEFBPortDataType.UINT:
                                     if (item.Y1 < UInt16.MinValue || item.Y1 > UInt16.MaxValue || item.Y2 < UInt16.MinValue || item.Y2 > UInt16.MaxValue ||
                                         item.WY1 < UInt16.MinValue || item.WY1 > UInt16.MaxValue || item.WY2 < UInt16.MinValue || item.WY2 > UInt16.MaxValue)
                                     {
@@ -193,7 +193,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                         verificationResult = VerificationResult.Invalid;
                                     }
                                     break;
-                                case TwinSAFEFBPortDataType.DWORD:
+                                case TwinSAFEFBPortDataType.UDINT:
                                     if (item.Y1 < UInt32.MinValue || item.Y1 > UInt32.MaxValue || item.Y2 < UInt32.MinValue || item.Y2 > UInt32.MaxValue ||
                                         item.WY1 < UInt32.MinValue || item.WY1 > UInt32.MaxValue || item.WY2 < UInt32.MinValue || item.WY2 > UInt32.MaxValue)
                                     {

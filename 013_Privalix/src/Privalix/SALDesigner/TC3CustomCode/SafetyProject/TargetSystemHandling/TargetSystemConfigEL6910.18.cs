@@ -83,7 +83,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 // limit of 40000 passes the uint range check yet exceeds 32767 for an INT16
                 // output. A limit that failed parsing stays null and is skipped here, since its
                 // error was already reported.
-                if (datatype == TwinSAFEFBPortDataType.eINT16)
+                if (datatype == TwinSAFEFBPortDataType.INT)
                 {
                     if (limitPos.HasValue && limitPos.Value > short.MaxValue)
                     {
@@ -114,7 +114,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         result = VerificationResult.Invalid;
                     }
                 }
-                else if (datatype == TwinSAFEFBPortDataType.eINT32)
+                else if (datatype == TwinSAFEFBPortDataType.DINT)
                 {
                     // A uint above int.MaxValue (2147483647) cannot be represented in an INT32
                     // output, so only limits from 2147483648 up to uint.MaxValue are rejected.
@@ -179,7 +179,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         
                         // With overflow allowed the in-port must use an unsigned type, so signed
                         // 16- and 32-bit inputs are rejected.
-                        if(InPortDataType == TwinSAFEFBPortDataType.eINT16 || InPortDataType == TwinSAFEFBPortDataType.eINT32)
+                        if(InPortDataType == TwinSAFEFBPortDataType.INT || InPortDataType == TwinSAFEFBPortDataType.DINT)
                         {
                             errMessage = string.Format(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.ErrorLists.TargetSystemConfigEL6910_VerifyFbSli2_UnsignedDataTypeValidForInPort,InPort.PortName);
                             AddFunctionBlockError(errMessage, safetyFileNode, fbw, InPort);
@@ -193,7 +193,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                             // A 16-bit input combined with a 32-bit signed output is not allowed
                             // in overflow mode; the error is attached to the in-port.
-                            if(InPortDataType.GetBitSize() == 16 && OutPortDataType == TwinSAFEFBPortDataType.eINT32)
+                            if(InPortDataType.GetBitSize() == 16 && OutPortDataType == TwinSAFEFBPortDataType.DINT)
                             {
                                 errMessage = string.Format(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.ErrorLists.TargetSystemConfigEL6910_VerifyFbSli2_CombinationDataTypeInPortAndOutPortNotAllowed,InPort.PortName, OutPort.PortName);
                                 AddFunctionBlockError(errMessage, safetyFileNode, fbw, InPort);

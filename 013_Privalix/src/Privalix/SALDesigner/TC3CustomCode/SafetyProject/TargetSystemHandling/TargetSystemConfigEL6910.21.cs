@@ -184,19 +184,19 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 // size.
                 switch ((TwinSAFEFBPortDataType)outPort.PortDataType)
                 {
-                  case TwinSAFEFBPortDataType.Int:
+                  case TwinSAFEFBPortDataType.INT:
                     twoByte = new byte[2];
                     twoByte = BitConverter.GetBytes((Int16)outPort.ReplacementValue);
                     break;
-                  case TwinSAFEFBPortDataType.UInt:
+                  case TwinSAFEFBPortDataType.UINT:
                     twoByte = new byte[2];
                     twoByte = BitConverter.GetBytes((UInt16)outPort.ReplacementValue);
                     break;
-                  case TwinSAFEFBPortDataType.DInt:
+                  case TwinSAFEFBPortDataType.DINT:
                     twoByte = new byte[4];
                     twoByte = BitConverter.GetBytes((Int32)outPort.ReplacementValue);
                     break;
-                  case TwinSAFEFBPortDataType.UDInt:
+                  case TwinSAFEFBPortDataType.UDINT:
                     twoByte = new byte[4];
                     twoByte = BitConverter.GetBytes((UInt32)outPort.ReplacementValue);
                     break;

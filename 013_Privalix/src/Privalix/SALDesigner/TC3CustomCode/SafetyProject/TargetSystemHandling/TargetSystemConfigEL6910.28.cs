@@ -159,7 +159,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                     {
                                         switch (outPortDataType)
                                         {
-                                            case TwinSAFEFBPortDataType.Int: //std_int (2 Byte, 16 Bit)
+                                            case TwinSAFEFBPortDataType.UINT: //std_int (2 Byte, 16 Bit)
                                                 // Each replacement value is cast to its port width
                                                 // before it is serialized, so values out of range
                                                 // wrap instead of failing. Two bytes are added for
@@ -168,17 +168,17 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                                 fbDataSafeValues.AddRange(BitConverter.GetBytes(int_fallbackValue));
                                                 break;
 
-                                            case TwinSAFEFBPortDataType.Dword: //std_int (4 Byte, 32 Bit)
+                                            case TwinSAFEFBPortDataType.UDINT: //std_int (4 Byte, 32 Bit)
                                                 uint dword_fallbackValue = (uint)outPort.ReplacementValueGroupNotInRun;
                                                 fbDataSafeValues.AddRange(BitConverter.GetBytes(dword_fallbackValue));
                                                 break;
 
-                                            case TwinSAFEFBPortDataType.Sint: //var_int (-32 768 ... 32 767, 2 Byte, 16 Bit)
+                                            case TwinSAFEFBPortDataType.INT: //var_int (-32 768 ... 32 767, 2 Byte, 16 Bit)
                                                 short sint_fallbackValue = (short)outPort.ReplacementValueGroupNotInRun;
                                                 fbDataSafeValues.AddRange(BitConverter.GetBytes(sint_fallbackValue));
                                                 break;
 
-                                            case TwinSAFEFBPortDataType.Dint: //var_int (-2 147 483 648 ...2 147 483 647, 4 Byte, 32 Bit)
+                                            case TwinSAFEFBPortDataType.DINT: //var_int (-2 147 483 648 ...2 147 483 647, 4 Byte, 32 Bit)
                                                 int dint_fallbackValue = (int)outPort.ReplacementValueGroupNotInRun;
                                                 fbDataSafeValues.AddRange(BitConverter.GetBytes(dint_fallbackValue));
                                                 break;
@@ -254,19 +254,19 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                             // Sint is coded 00 and takes 2 cyclic bytes. Dint is
                                             // 01 with 4 bytes, Int is 10 with 2 bytes, and Dword
                                             // is 11 with 4 bytes.
-                                            case TwinSAFEFBPortDataType.Sint: //16 Bit
+                                            case TwinSAFEFBPortDataType.INT: //16 Bit
                                                 analogInputFlags |= 0x0000;
                                                 cyclicOffset += 2;
                                                 break;
-                                            case TwinSAFEFBPortDataType.Dint: //32 Bit
+                                            case TwinSAFEFBPortDataType.DINT: //32 Bit
                                                 analogInputFlags |= 0x4000;
                                                 cyclicOffset += 4;
                                                 break;
-                                            case TwinSAFEFBPortDataType.Int: //16 Bit
+                                            case TwinSAFEFBPortDataType.UINT: //16 Bit
                                                 analogInputFlags |= 0x8000;
                                                 cyclicOffset += 2;
                                                 break;
-                                            case TwinSAFEFBPortDataType.Dword: //32 Bit
+                                            case TwinSAFEFBPortDataType.UDINT: //32 Bit
                                                 analogInputFlags |= 0xC000;
                                                 cyclicOffset += 4;
                                                 break;

@@ -1936,16 +1936,16 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                                     switch (typeOfTheSrcFB)
                                     {
-                                        case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED16:
+                                        case TwinSAFEFBPortDataType.INT:
                                             intTemp += (0 << intIndex);
                                             break;
-                                        case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED32:
+                                        case TwinSAFEFBPortDataType.DINT:
                                             intTemp += (1 << intIndex);
                                             break;
-                                        case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED16:
+                                        case TwinSAFEFBPortDataType.UINT:
                                             intTemp += (2 << intIndex);
                                             break;
-                                        case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED32:
+                                        case TwinSAFEFBPortDataType.UDINT:
                                             intTemp += (3 << intIndex);
                                             break;
                                     }
@@ -1966,16 +1966,16 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                             switch (typeOfTheSrcFBCompare)
                             {
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED16:
+                                case TwinSAFEFBPortDataType.INT:
                                     intTemp += (0 << intIndex);
                                     break;
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED32:
+                                case TwinSAFEFBPortDataType.DINT:
                                     intTemp += (1 << intIndex);
                                     break;
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED16:
+                                case TwinSAFEFBPortDataType.UINT:
                                     intTemp += (2 << intIndex);
                                     break;
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED32:
+                                case TwinSAFEFBPortDataType.UDINT:
                                     intTemp += (3 << intIndex);
                                     break;
                             }
@@ -2051,16 +2051,16 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                                         switch (typeOfTheSrcFB)
                                         {
-                                            case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED16:
+                                            case TwinSAFEFBPortDataType.INT:
                                                 intTemp += (0 << skip_bytes);
                                                 break;
-                                            case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED32:
+                                            case TwinSAFEFBPortDataType.DINT:
                                                 intTemp += (1 << skip_bytes);
                                                 break;
-                                            case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED16:
+                                            case TwinSAFEFBPortDataType.UINT:
                                                 intTemp += (2 << skip_bytes);
                                                 break;
-                                            case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED32:
+                                            case TwinSAFEFBPortDataType.UDINT:
                                                 intTemp += (3 << skip_bytes);
                                                 break;
                                         }
@@ -2113,12 +2113,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                                 switch (typeOfTheSrcFB)
                                 {
-                                    case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED16:
-                                    case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED32:
+                                    case TwinSAFEFBPortDataType.INT:
+                                    case TwinSAFEFBPortDataType.DINT:
                                         Array.Copy(BitConverter.GetBytes(Int32.Parse(fbWrapper.ParameterPort(mfb_Limit_Parameter).Timing)), 0, fbDataSetArray, 4, 4);
                                         break;
-                                    case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED16:
-                                    case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED32:
+                                    case TwinSAFEFBPortDataType.UINT:
+                                    case TwinSAFEFBPortDataType.UDINT:
                                         Array.Copy(BitConverter.GetBytes(UInt32.Parse(fbWrapper.ParameterPort(mfb_Limit_Parameter).Timing)), 0, fbDataSetArray, 4, 4);
                                         break;
                                 }
@@ -2133,12 +2133,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                                 switch (typeOfTheSrcFB)
                                 {
-                                    case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED16:
-                                    case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED32:
+                                    case TwinSAFEFBPortDataType.INT:
+                                    case TwinSAFEFBPortDataType.DINT:
                                         Array.Copy(BitConverter.GetBytes(Int32.Parse(fbWrapper.ParameterPort(mfb_Limit_Parameter).Timing)), 0, fbDataSetArray, 8, 4);
                                         break;
-                                    case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED16:
-                                    case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED32:
+                                    case TwinSAFEFBPortDataType.UINT:
+                                    case TwinSAFEFBPortDataType.UDINT:
                                         Array.Copy(BitConverter.GetBytes(UInt32.Parse(fbWrapper.ParameterPort(mfb_Limit_Parameter).Timing)), 0, fbDataSetArray, 8, 4);
                                         break;
                                 }
@@ -2193,16 +2193,16 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                                     switch (typeOfTheSrcFB)
                                     {
-                                        case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED16:
+                                        case TwinSAFEFBPortDataType.INT:
                                             intTemp += (0 << intIndex);
                                             break;
-                                        case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED32:
+                                        case TwinSAFEFBPortDataType.DINT:
                                             intTemp += (1 << intIndex);
                                             break;
-                                        case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED16:
+                                        case TwinSAFEFBPortDataType.UINT:
                                             intTemp += (2 << intIndex);
                                             break;
-                                        case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED32:
+                                        case TwinSAFEFBPortDataType.UDINT:
                                             intTemp += (3 << intIndex);
                                             break;
                                     }
@@ -2224,16 +2224,16 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                             switch (typeOfTheSrcFbSpeed)
                             {
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED16:
+                                case TwinSAFEFBPortDataType.INT:
                                     intTemp += (0 << intIndex);
                                     break;
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED32:
+                                case TwinSAFEFBPortDataType.DINT:
                                     intTemp += (1 << intIndex);
                                     break;
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED16:
+                                case TwinSAFEFBPortDataType.UINT:
                                     intTemp += (2 << intIndex);
                                     break;
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED32:
+                                case TwinSAFEFBPortDataType.UDINT:
                                     intTemp += (3 << intIndex);
                                     break;
                             }
@@ -2353,7 +2353,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                     }
 
                                     // determine, if operation mode 3 (jitter) is used
-                                    if (typeOfTheSrcFB == TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED32)
+                                    if (typeOfTheSrcFB == TwinSAFEFBPortDataType.UDINT)
                                     {
                                         isUsedOperationMode3 = true;
                                     }
@@ -2494,16 +2494,16 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                                 switch (typeOfTheSrcFB)
                                 {
-                                    case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED16:
+                                    case TwinSAFEFBPortDataType.INT:
                                         intTemp += (0 << intIndex);
                                         break;
-                                    case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED32:
+                                    case TwinSAFEFBPortDataType.DINT:
                                         intTemp += (1 << intIndex);
                                         break;
-                                    case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED16:
+                                    case TwinSAFEFBPortDataType.UINT:
                                         intTemp += (2 << intIndex);
                                         break;
-                                    case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED32:
+                                    case TwinSAFEFBPortDataType.UDINT:
                                         intTemp += (3 << intIndex);
                                         break;
                                 }
@@ -2537,17 +2537,17 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                             switch (typeOfTheSrcFbScale)
                             {
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED16:
+                                case TwinSAFEFBPortDataType.INT:
                                     intTemp += (0 << intIndex);
                                     break;
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED32:
+                                case TwinSAFEFBPortDataType.DINT:
                                     intTemp += (1 << intIndex);
                                     intByteShift = 32;
                                     break;
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED16:
+                                case TwinSAFEFBPortDataType.UINT:
                                     intTemp += (2 << intIndex);
                                     break;
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED32:
+                                case TwinSAFEFBPortDataType.UDINT:
                                     intTemp += (3 << intIndex);
                                     intByteShift = 32;
                                     break;
@@ -2650,16 +2650,16 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                                     switch (typeOfTheSrcFB)
                                     {
-                                        case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED16:
+                                        case TwinSAFEFBPortDataType.INT:
                                             intTemp += (0 << intIndex);
                                             break;
-                                        case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED32:
+                                        case TwinSAFEFBPortDataType.DINT:
                                             intTemp += (1 << intIndex);
                                             break;
-                                        case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED16:
+                                        case TwinSAFEFBPortDataType.UINT:
                                             intTemp += (2 << intIndex);
                                             break;
-                                        case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED32:
+                                        case TwinSAFEFBPortDataType.UDINT:
                                             intTemp += (3 << intIndex);
                                             break;
                                     }
@@ -2681,16 +2681,16 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                             switch (typeOfTheSrcFBAdd)
                             {
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED16:
+                                case TwinSAFEFBPortDataType.INT:
                                     intTemp += (0 << intIndex);
                                     break;
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED32:
+                                case TwinSAFEFBPortDataType.DINT:
                                     intTemp += (1 << intIndex);
                                     break;
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED16:
+                                case TwinSAFEFBPortDataType.UINT:
                                     intTemp += (2 << intIndex);
                                     break;
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED32:
+                                case TwinSAFEFBPortDataType.UDINT:
                                     intTemp += (3 << intIndex);
                                     break;
                             }
@@ -2745,16 +2745,16 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                                     switch (typeOfTheSrcFB)
                                     {
-                                        case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED16:
+                                        case TwinSAFEFBPortDataType.INT:
                                             intTemp += (0 << intIndex);
                                             break;
-                                        case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED32:
+                                        case TwinSAFEFBPortDataType.DINT:
                                             intTemp += (1 << intIndex);
                                             break;
-                                        case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED16:
+                                        case TwinSAFEFBPortDataType.UINT:
                                             intTemp += (2 << intIndex);
                                             break;
-                                        case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED32:
+                                        case TwinSAFEFBPortDataType.UDINT:
                                             intTemp += (3 << intIndex);
                                             break;
                                     }
@@ -2776,16 +2776,16 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                             switch (typeOfTheSrcFBSub)
                             {
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED16:
+                                case TwinSAFEFBPortDataType.INT:
                                     intTemp += (0 << intIndex);
                                     break;
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED32:
+                                case TwinSAFEFBPortDataType.DINT:
                                     intTemp += (1 << intIndex);
                                     break;
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED16:
+                                case TwinSAFEFBPortDataType.UINT:
                                     intTemp += (2 << intIndex);
                                     break;
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED32:
+                                case TwinSAFEFBPortDataType.UDINT:
                                     intTemp += (3 << intIndex);
                                     break;
                             }
@@ -2839,16 +2839,16 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                                     switch (typeOfTheSrcFB)
                                     {
-                                        case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED16:
+                                        case TwinSAFEFBPortDataType.INT:
                                             intTemp += (0 << intIndex);
                                             break;
-                                        case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED32:
+                                        case TwinSAFEFBPortDataType.DINT:
                                             intTemp += (1 << intIndex);
                                             break;
-                                        case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED16:
+                                        case TwinSAFEFBPortDataType.UINT:
                                             intTemp += (2 << intIndex);
                                             break;
-                                        case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED32:
+                                        case TwinSAFEFBPortDataType.UDINT:
                                             intTemp += (3 << intIndex);
                                             break;
                                     }
@@ -2870,16 +2870,16 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                             switch (typeOfTheSrcFBMul)
                             {
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED16:
+                                case TwinSAFEFBPortDataType.INT:
                                     intTemp += (0 << intIndex);
                                     break;
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED32:
+                                case TwinSAFEFBPortDataType.DINT:
                                     intTemp += (1 << intIndex);
                                     break;
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED16:
+                                case TwinSAFEFBPortDataType.UINT:
                                     intTemp += (2 << intIndex);
                                     break;
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED32:
+                                case TwinSAFEFBPortDataType.UDINT:
                                     intTemp += (3 << intIndex);
                                     break;
                             }
@@ -2934,16 +2934,16 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                                     switch (typeOfTheSrcFB)
                                     {
-                                        case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED16:
+                                        case TwinSAFEFBPortDataType.INT:
                                             intTemp += (0 << intIndex);
                                             break;
-                                        case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED32:
+                                        case TwinSAFEFBPortDataType.DINT:
                                             intTemp += (1 << intIndex);
                                             break;
-                                        case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED16:
+                                        case TwinSAFEFBPortDataType.UINT:
                                             intTemp += (2 << intIndex);
                                             break;
-                                        case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED32:
+                                        case TwinSAFEFBPortDataType.UDINT:
                                             intTemp += (3 << intIndex);
                                             break;
                                     }
@@ -2965,16 +2965,16 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                             switch (typeOfTheSrcFBDiv)
                             {
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED16:
+                                case TwinSAFEFBPortDataType.INT:
                                     intTemp += (0 << intIndex);
                                     break;
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED32:
+                                case TwinSAFEFBPortDataType.DINT:
                                     intTemp += (1 << intIndex);
                                     break;
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED16:
+                                case TwinSAFEFBPortDataType.UINT:
                                     intTemp += (2 << intIndex);
                                     break;
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED32:
+                                case TwinSAFEFBPortDataType.UDINT:
                                     intTemp += (3 << intIndex);
                                     break;
                             }
@@ -3075,16 +3075,16 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                             switch (typeOfTheDestTypeFromCntr)
                             {
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED16:
+                                case TwinSAFEFBPortDataType.INT:
                                     intTemp += (0 << intIndex);
                                     break;
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED32:
+                                case TwinSAFEFBPortDataType.DINT:
                                     intTemp += (1 << intIndex);
                                     break;
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED16:
+                                case TwinSAFEFBPortDataType.UINT:
                                     intTemp += (2 << intIndex);
                                     break;
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED32:
+                                case TwinSAFEFBPortDataType.UDINT:
                                     intTemp += (3 << intIndex);
                                     break;
                             }
@@ -3105,25 +3105,25 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             // 8. An output type outside these four leaves both fields zero.
                             switch (typeOfTheDestTypeFromCntr)
                             {
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED16:
+                                case TwinSAFEFBPortDataType.INT:
                                     var fbCntrSetStop_INT16 = short.Parse(fbWrapper.ParameterPort(cntrPresetParameterPort_Bool_Int16_UInt16_UInt32).Timing);
                                     var fbCntrLimit_INT16 = short.Parse(fbWrapper.ParameterPort(cntrLimitParameterPort_Int16_UInt16_UInt32).Timing);
                                     Array.Copy(BitConverter.GetBytes(fbCntrSetStop_INT16), 0, fbDataSetArray, 4, 2);
                                     Array.Copy(BitConverter.GetBytes(fbCntrLimit_INT16), 0, fbDataSetArray, 8, 2);
                                     break;
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED32:
+                                case TwinSAFEFBPortDataType.DINT:
                                     var fbCntrSetStop_SINT32 = int.Parse(fbWrapper.ParameterPort(cntrPresetParameterPort_Bool_Int16_UInt16_UInt32).Timing);
                                     var fbCntrLimit_INT32 = int.Parse(fbWrapper.ParameterPort(cntrLimitParameterPort_Int16_UInt16_UInt32).Timing);
                                     Array.Copy(BitConverter.GetBytes(fbCntrSetStop_SINT32), 0, fbDataSetArray, 4, 4);
                                     Array.Copy(BitConverter.GetBytes(fbCntrLimit_INT32), 0, fbDataSetArray, 8, 4);
                                     break;
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED16:
+                                case TwinSAFEFBPortDataType.UINT:
                                     var fbCntrSetStop_UINT16 = ushort.Parse(fbWrapper.ParameterPort(cntrPresetParameterPort_Bool_Int16_UInt16_UInt32).Timing);
                                     var fbCntrLimit_UINT16 = ushort.Parse(fbWrapper.ParameterPort(cntrLimitParameterPort_Int16_UInt16_UInt32).Timing);
                                     Array.Copy(BitConverter.GetBytes(fbCntrSetStop_UINT16), 0, fbDataSetArray, 4, 2);
                                     Array.Copy(BitConverter.GetBytes(fbCntrLimit_UINT16), 0, fbDataSetArray, 8, 2);
                                     break;
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED32:
+                                case TwinSAFEFBPortDataType.UDINT:
                                     var fbCntrSetStop_UINT32 = uint.Parse(fbWrapper.ParameterPort(cntrPresetParameterPort_Bool_Int16_UInt16_UInt32).Timing);
                                     var fbCntrLimit_UINT32 = uint.Parse(fbWrapper.ParameterPort(cntrLimitParameterPort_Int16_UInt16_UInt32).Timing);
                                     Array.Copy(BitConverter.GetBytes(fbCntrSetStop_UINT32), 0, fbDataSetArray, 4, 4);
@@ -3174,16 +3174,16 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                     var typeOfTheSrcFB = (TwinSAFEFBPortDataType)inport.PortDataType;
                                     switch (typeOfTheSrcFB)
                                     {
-                                        case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED16:
+                                        case TwinSAFEFBPortDataType.INT:
                                             intTemp += (0 << intIndex);
                                             break;
-                                        case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED32:
+                                        case TwinSAFEFBPortDataType.DINT:
                                             intTemp += (1 << intIndex);
                                             break;
-                                        case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED16:
+                                        case TwinSAFEFBPortDataType.UINT:
                                             intTemp += (2 << intIndex);
                                             break;
-                                        case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED32:
+                                        case TwinSAFEFBPortDataType.UDINT:
                                             intTemp += (3 << intIndex);
                                             break;
                                     }
@@ -3254,19 +3254,19 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             {
                                 switch (srcAnalogInDataType)
                                 {
-                                    case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED16:
+                                    case TwinSAFEFBPortDataType.INT:
                                         // Every value takes a 4-byte slot, and 16-bit types leave
                                         // the upper two bytes zero. The buffers are recreated
                                         // after each row, so no bytes carry over between rows.
                                         Array.Copy(BitConverter.GetBytes((short)loadSensingTableRow.X), 0, byteArray_X, 0, 2);
                                         break;
-                                    case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED32:
+                                    case TwinSAFEFBPortDataType.DINT:
                                         Array.Copy(BitConverter.GetBytes((Int32)loadSensingTableRow.X), 0, byteArray_X, 0, 4);
                                         break;
-                                    case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED16:
+                                    case TwinSAFEFBPortDataType.UINT:
                                         Array.Copy(BitConverter.GetBytes((ushort)loadSensingTableRow.X), 0, byteArray_X, 0, 2);
                                         break;
-                                    case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED32:
+                                    case TwinSAFEFBPortDataType.UDINT:
                                         Array.Copy(BitConverter.GetBytes((UInt32)loadSensingTableRow.X), 0, byteArray_X, 0, 4);
                                         break;
                                 }
@@ -3277,25 +3277,25 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 {
                                     switch (xTableDataType)
                                     {
-                                        case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED16:
+                                        case TwinSAFEFBPortDataType.INT:
                                             Array.Copy(BitConverter.GetBytes((short)loadSensingTableRow.Y1), 0, byteArray_Y1, 0, 2);
                                             Array.Copy(BitConverter.GetBytes((short)loadSensingTableRow.Y2), 0, byteArray_Y2, 0, 2);
                                             Array.Copy(BitConverter.GetBytes((short)loadSensingTableRow.WY1), 0, byteArray_WY1, 0, 2);
                                             Array.Copy(BitConverter.GetBytes((short)loadSensingTableRow.WY2), 0, byteArray_WY2, 0, 2);
                                             break;
-                                        case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED32:
+                                        case TwinSAFEFBPortDataType.DINT:
                                             Array.Copy(BitConverter.GetBytes((Int32)loadSensingTableRow.Y1), 0, byteArray_Y1, 0, 4);
                                             Array.Copy(BitConverter.GetBytes((Int32)loadSensingTableRow.Y2), 0, byteArray_Y2, 0, 4);
                                             Array.Copy(BitConverter.GetBytes((Int32)loadSensingTableRow.WY1), 0, byteArray_WY1, 0, 4);
                                             Array.Copy(BitConverter.GetBytes((Int32)loadSensingTableRow.WY2), 0, byteArray_WY2, 0, 4);
                                             break;
-                                        case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED16:
+                                        case TwinSAFEFBPortDataType.UINT:
                                             Array.Copy(BitConverter.GetBytes((ushort)loadSensingTableRow.Y1), 0, byteArray_Y1, 0, 2);
                                             Array.Copy(BitConverter.GetBytes((ushort)loadSensingTableRow.Y2), 0, byteArray_Y2, 0, 2);
                                             Array.Copy(BitConverter.GetBytes((ushort)loadSensingTableRow.WY1), 0, byteArray_WY1, 0, 2);
                                             Array.Copy(BitConverter.GetBytes((ushort)loadSensingTableRow.WY2), 0, byteArray_WY2, 0, 2);
                                             break;
-                                        case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED32:
+                                        case TwinSAFEFBPortDataType.UDINT:
                                             Array.Copy(BitConverter.GetBytes((UInt32)loadSensingTableRow.Y1), 0, byteArray_Y1, 0, 4);
                                             Array.Copy(BitConverter.GetBytes((UInt32)loadSensingTableRow.Y2), 0, byteArray_Y2, 0, 4);
                                             Array.Copy(BitConverter.GetBytes((UInt32)loadSensingTableRow.WY1), 0, byteArray_WY1, 0, 4);
@@ -3373,16 +3373,16 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                             switch (typeOfTheSrcFB)
                             {
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED16:
+                                case TwinSAFEFBPortDataType.INT:
                                     fbDataSetArray[3] |= 0x00;
                                     break;
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_SIGNED32:
+                                case TwinSAFEFBPortDataType.DINT:
                                     fbDataSetArray[3] += 0x01;
                                     break;
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED16:
+                                case TwinSAFEFBPortDataType.UINT:
                                     fbDataSetArray[3] += 0x02;
                                     break;
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED32:
+                                case TwinSAFEFBPortDataType.UDINT:
                                     fbDataSetArray[3] += 0x03;
                                     break;
                             }
@@ -3488,10 +3488,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             // other type leaves them 0.
                             switch (typeOfTheSrcFB)
                             {
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED16:
+                                case TwinSAFEFBPortDataType.UINT:
                                     fbDataSetArray[3] += 0x20;
                                     break;
-                                case TwinSAFEFBPortDataType.DataPortType_ANALOG_UNSIGNED32:
+                                case TwinSAFEFBPortDataType.UDINT:
                                     fbDataSetArray[3] += 0x30;
                                     break;
                             }

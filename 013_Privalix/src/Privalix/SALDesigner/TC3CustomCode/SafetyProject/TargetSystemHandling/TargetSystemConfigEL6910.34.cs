@@ -456,19 +456,19 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 // BitConverter produces them.
                                 switch ((TwinSAFEFBPortDataType)triggerFbOPort.PortDataType)
                                 {
-                                    case TwinSAFEFBPortDataType.Short:
+                                    case TwinSAFEFBPortDataType.INT:
                                         bDstAddr = new byte[2];
                                         bDstAddr = BitConverter.GetBytes((short)triggerFbOPort.ReplacementValue);
                                         break;
-                                    case TwinSAFEFBPortDataType.UShort:
+                                    case TwinSAFEFBPortDataType.UINT:
                                         bDstAddr = new byte[2];
                                         bDstAddr = BitConverter.GetBytes((ushort)triggerFbOPort.ReplacementValue);
                                         break;
-                                    case TwinSAFEFBPortDataType.Int:
+                                    case TwinSAFEFBPortDataType.DINT:
                                         bDstAddr = new byte[4];
                                         bDstAddr = BitConverter.GetBytes((int)triggerFbOPort.ReplacementValue);
                                         break;
-                                    case TwinSAFEFBPortDataType.UInt:
+                                    case TwinSAFEFBPortDataType.UDINT:
                                         bDstAddr = new byte[4];
                                         bDstAddr = BitConverter.GetBytes((uint)triggerFbOPort.ReplacementValue);
                                         break;

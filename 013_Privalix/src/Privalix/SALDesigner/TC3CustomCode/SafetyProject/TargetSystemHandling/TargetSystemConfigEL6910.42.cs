@@ -659,7 +659,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 taken_into_account = true;
                             }
                         }
-                        if (dataType == TwinSAFEFBPortDataType.Bit)
+                        if (dataType == TwinSAFEFBPortDataType.BOOL)
                         {
                             int objectIndex = sinkPort.ObjectIndex;
                             if (inputOrder)
@@ -707,7 +707,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         byte[] onlineData = null;
                         TwinSAFEFBPortDataType dataType = (TwinSAFEFBPortDataType)sourcePort.PortDataType;
                         
-                        if (dataType == TwinSAFEFBPortDataType.Bit)
+                        if (dataType == TwinSAFEFBPortDataType.BOOL)
                         {
                             int objectIndex = sourcePort.ObjectIndex;
                             bool val = binaryData[objectIndex];
