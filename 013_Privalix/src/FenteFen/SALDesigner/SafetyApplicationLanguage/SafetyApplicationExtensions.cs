@@ -502,9 +502,9 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 
         private static bool UpgradeFromPreMultiVariableUsageGroupPort(TwinSAFEGroupAliasPortType groupPortType, IEnumerable<TwinSAFEGroupAliasPort> groupPorts, string groupName, SafetyApplication safetyApplication, Dictionary<string, SafetyApplication> otherSafetyApplications, AliasDeviceDirectory aliasDeviceDirectory)
         {
-            // TwinSAFEChannelFB group ports keep FB connections in their names and need the
+            // ModuleFault group ports keep FB connections in their names and need the
             // separate handling below; all other types hold alias-port usages.
-            if (TwinSAFEGroupAliasPortType.TwinSAFEChannelFB != groupPortType)
+            if (TwinSAFEGroupAliasPortType.ModuleFault != groupPortType)
             {
                 return UpgradeFromPreMultiVariableUsageGroupPortNonModuleFault(groupPortType, groupPorts, groupName, safetyApplication, otherSafetyApplications, aliasDeviceDirectory);
             }

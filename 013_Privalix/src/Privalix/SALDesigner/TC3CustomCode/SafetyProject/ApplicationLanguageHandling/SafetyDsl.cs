@@ -1817,8 +1817,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHa
                         if (useErrorAckInputVar)
                         {
                             var attributeValues1 = new PropertyAssignment[] {
-                                    new PropertyAssignment(TwinSAFEGroupAliasPortBase.TypeDomainPropertyId, TwinSAFEGroupAliasPortType.ErrorAcknowledgement),
-                                    new PropertyAssignment(NamedElement.NameDomainPropertyId, string.Format("{0}", TwinSAFEGroupAliasPortType.ErrorAcknowledgement))
+                                    new PropertyAssignment(TwinSAFEGroupAliasPortBase.TypeDomainPropertyId, TwinSAFEGroupAliasPortType.ErrAck),
+                                    new PropertyAssignment(NamedElement.NameDomainPropertyId, string.Format("{0}", TwinSAFEGroupAliasPortType.ErrAck))
                             };
                             TwinSAFEGroupAliasPort portPresentation = new TwinSAFEGroupAliasPort(model.Store, attributeValues1);
                             var errorAckVar = Variable.GetOrCreate(string.Format("GroupPort_{0}", portPresentation.Type), model);
@@ -1830,8 +1830,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHa
                         if (useRunInputvar)
                         {
                             var attributeValues2 = new PropertyAssignment[] {
-                                new PropertyAssignment(TwinSAFEGroupAliasPortBase.TypeDomainPropertyId, TwinSAFEGroupAliasPortType.Run),
-                                new PropertyAssignment(NamedElement.NameDomainPropertyId, string.Format("{0}", TwinSAFEGroupAliasPortType.Run))
+                                new PropertyAssignment(TwinSAFEGroupAliasPortBase.TypeDomainPropertyId, TwinSAFEGroupAliasPortType.RunStop),
+                                new PropertyAssignment(NamedElement.NameDomainPropertyId, string.Format("{0}", TwinSAFEGroupAliasPortType.RunStop))
                             };
                             TwinSAFEGroupAliasPort portPresentation = new TwinSAFEGroupAliasPort(model.Store, attributeValues2);
                             var runVar = Variable.GetOrCreate(string.Format("GroupPort_{0}", portPresentation.Type), model);

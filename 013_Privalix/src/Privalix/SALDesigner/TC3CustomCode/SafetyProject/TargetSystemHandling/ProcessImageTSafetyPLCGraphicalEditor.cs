@@ -1640,7 +1640,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     {
                         localParameterName = "ErrAckOffset";
 
-                        FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPort assignedAliasPort = ((FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationBase) safetyApplication).TwinSAFEGroupAliasPorts.FirstOrDefault(p => p.Type == FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType.TwinSAFEGroupErrAck);
+                        FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPort assignedAliasPort = ((FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationBase) safetyApplication).TwinSAFEGroupAliasPorts.FirstOrDefault(p => p.Type == FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType.ErrAck);
 
                         // With no ErrAck port, the offset keeps the value uncodedValue already
                         // holds at this point, which is its initial 0.
@@ -1680,7 +1680,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     xw.WriteStartElement("Value");
                     localParameterName = "ErrAckConnected";
                     xw.WriteElementString("Name", localParameterName);
-                    if (((FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationBase)safetyApplication).TwinSAFEGroupAliasPorts.FirstOrDefault(p => p.Type == FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType.TwinSAFEGroupErrAck) != null)
+                    if (((FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationBase)safetyApplication).TwinSAFEGroupAliasPorts.FirstOrDefault(p => p.Type == FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType.ErrAck) != null)
                     {
                         // Connected is TRUE exactly when the group has a port of the ErrAck type.
                         // It is not checked whether the referenced alias device exists.
@@ -1699,7 +1699,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     localParameterName = "IsErrAckStandard";
                     xw.WriteElementString("Name", localParameterName);
                     {
-                        FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPort assignedAliasPort = ((FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationBase)safetyApplication).TwinSAFEGroupAliasPorts.FirstOrDefault(p => p.Type == FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType.TwinSAFEGroupErrAck);
+                        FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPort assignedAliasPort = ((FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationBase)safetyApplication).TwinSAFEGroupAliasPorts.FirstOrDefault(p => p.Type == FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType.ErrAck);
                         if (assignedAliasPort != null)
                         {
                             AliasDevice ad = mSafetyProjectNode.AliasDeviceDirectory.GetAliasDevice(((FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortBase)assignedAliasPort).sdsId);
@@ -1732,7 +1732,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     {
                         localParameterName = "RunOffset";
 
-                        FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPort assignedAliasPort = ((FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationBase) safetyApplication).TwinSAFEGroupAliasPorts.FirstOrDefault(p => p.Type == FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType.TwinSAFEGroupRun);
+                        FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPort assignedAliasPort = ((FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationBase) safetyApplication).TwinSAFEGroupAliasPorts.FirstOrDefault(p => p.Type == FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType.RunStop);
 
                         if (assignedAliasPort != null)
                         {
@@ -1761,7 +1761,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     xw.WriteStartElement("Value");
                     localParameterName = "RunConnected";
                     xw.WriteElementString("Name", localParameterName);
-                    if (((FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationBase)safetyApplication).TwinSAFEGroupAliasPorts.FirstOrDefault(p => p.Type == FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType.TwinSAFEGroupRun) != null)
+                    if (((FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationBase)safetyApplication).TwinSAFEGroupAliasPorts.FirstOrDefault(p => p.Type == FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType.RunStop) != null)
                     {
                         xw.WriteElementString("EnumText", "TRUE");
                         uncodedValue = 1;
@@ -1778,7 +1778,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     localParameterName = "IsRunStandard";
                     xw.WriteElementString("Name", localParameterName);
                     {
-                        FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPort assignedAliasPort = ((FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationBase)safetyApplication).TwinSAFEGroupAliasPorts.FirstOrDefault(p => p.Type == FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType.TwinSAFEGroupRun);
+                        FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPort assignedAliasPort = ((FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationBase)safetyApplication).TwinSAFEGroupAliasPorts.FirstOrDefault(p => p.Type == FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType.RunStop);
                         if (assignedAliasPort != null)
                         {
                             AliasDevice ad = mSafetyProjectNode.AliasDeviceDirectory.GetAliasDevice(((FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortBase)assignedAliasPort).sdsId);
@@ -1806,7 +1806,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     {
                         localParameterName = "ComErrOffset";
 
-                        FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPort assignedAliasPort = ((FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationBase) safetyApplication).TwinSAFEGroupAliasPorts.FirstOrDefault(p => p.Type == FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType.TwinSAFEGroupCom);
+                        FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPort assignedAliasPort = ((FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationBase) safetyApplication).TwinSAFEGroupAliasPorts.FirstOrDefault(p => p.Type == FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType.ComErr);
 
                         if (assignedAliasPort != null)
                         {
@@ -1839,7 +1839,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     xw.WriteStartElement("Value");
                     localParameterName = "ComErrConnected";
                     xw.WriteElementString("Name", localParameterName);
-                    if (((FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationBase)safetyApplication).TwinSAFEGroupAliasPorts.FirstOrDefault(p => p.Type == FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType.TwinSAFEGroupCom) != null)
+                    if (((FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationBase)safetyApplication).TwinSAFEGroupAliasPorts.FirstOrDefault(p => p.Type == FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType.ComErr) != null)
                     {
                         xw.WriteElementString("EnumText", "TRUE");
                         uncodedValue = 1;
@@ -1856,7 +1856,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     localParameterName = "IsComErrStandard";
                     xw.WriteElementString("Name", localParameterName);
                     {
-                        FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPort assignedAliasPort = ((FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationBase)safetyApplication).TwinSAFEGroupAliasPorts.FirstOrDefault(p => p.Type == FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType.TwinSAFEGroupCom);
+                        FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPort assignedAliasPort = ((FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationBase)safetyApplication).TwinSAFEGroupAliasPorts.FirstOrDefault(p => p.Type == FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType.ComErr);
                         if (assignedAliasPort != null)
                         {
                             AliasDevice ad = mSafetyProjectNode.AliasDeviceDirectory.GetAliasDevice(((FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortBase)assignedAliasPort).sdsId);
@@ -1884,7 +1884,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     {
                         localParameterName = "FbErrOffset";
 
-                        FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPort assignedAliasPort = ((FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationBase) safetyApplication).TwinSAFEGroupAliasPorts.FirstOrDefault(p => p.Type == FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType.TwinSAFEGroupFb);
+                        FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPort assignedAliasPort = ((FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationBase) safetyApplication).TwinSAFEGroupAliasPorts.FirstOrDefault(p => p.Type == FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType.FbErr);
 
                         if (assignedAliasPort != null)
                         {
@@ -1913,7 +1913,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     xw.WriteStartElement("Value");
                     localParameterName = "FbErrConnected";
                     xw.WriteElementString("Name", localParameterName);
-                    if (((FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationBase)safetyApplication).TwinSAFEGroupAliasPorts.FirstOrDefault(p => p.Type == FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType.TwinSAFEGroupFb) != null)
+                    if (((FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationBase)safetyApplication).TwinSAFEGroupAliasPorts.FirstOrDefault(p => p.Type == FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType.FbErr) != null)
                     {
                         xw.WriteElementString("EnumText", "TRUE");
                         uncodedValue = 1;
@@ -1930,7 +1930,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     localParameterName = "IsFbErrStandard";
                     xw.WriteElementString("Name", localParameterName);
                     {
-                        FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPort assignedAliasPort = ((FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationBase)safetyApplication).TwinSAFEGroupAliasPorts.FirstOrDefault(p => p.Type == FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType.TwinSAFEGroupFb);
+                        FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPort assignedAliasPort = ((FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationBase)safetyApplication).TwinSAFEGroupAliasPorts.FirstOrDefault(p => p.Type == FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType.FbErr);
                         if (assignedAliasPort != null)
                         {
                             AliasDevice ad = mSafetyProjectNode.AliasDeviceDirectory.GetAliasDevice(((FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortBase)assignedAliasPort).sdsId);
@@ -1958,7 +1958,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     {
                         localParameterName = "OutErrOffset";
 
-                        FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPort assignedAliasPort = ((FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationBase) safetyApplication).TwinSAFEGroupAliasPorts.FirstOrDefault(p => p.Type == FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType.TwinSAFEGroupOutError);
+                        FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPort assignedAliasPort = ((FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationBase) safetyApplication).TwinSAFEGroupAliasPorts.FirstOrDefault(p => p.Type == FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType.OutErr);
 
                         if (assignedAliasPort != null)
                         {
@@ -1987,7 +1987,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     xw.WriteStartElement("Value");
                     localParameterName = "OutErrConnected";
                     xw.WriteElementString("Name", localParameterName);
-                    if (((FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationBase)safetyApplication).TwinSAFEGroupAliasPorts.FirstOrDefault(p => p.Type == FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType.TwinSAFEGroupOutError) != null)
+                    if (((FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationBase)safetyApplication).TwinSAFEGroupAliasPorts.FirstOrDefault(p => p.Type == FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType.OutErr) != null)
                     {
                         xw.WriteElementString("EnumText", "TRUE");
                         uncodedValue = 1;
@@ -2004,7 +2004,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     localParameterName = "IsOutErrStandard";
                     xw.WriteElementString("Name", localParameterName);
                     {
-                        FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPort assignedAliasPort = ((FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationBase)safetyApplication).TwinSAFEGroupAliasPorts.FirstOrDefault(p => p.Type == FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType.TwinSAFEGroupOutError);
+                        FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPort assignedAliasPort = ((FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationBase)safetyApplication).TwinSAFEGroupAliasPorts.FirstOrDefault(p => p.Type == FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType.OutErr);
                         if (assignedAliasPort != null)
                         {
                             AliasDevice ad = mSafetyProjectNode.AliasDeviceDirectory.GetAliasDevice(((FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortBase)assignedAliasPort).sdsId);

@@ -159,7 +159,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             }
 
             /// <summary>
-            /// At least one connected ToLocal group port is expected. If none exists, configured
+            /// At least one connected RunStop group port is expected. If none exists, configured
             /// alias devices make this an error. Without alias devices, it is only a warning, and
             /// only when the software version is at most softwareVersionRunExpected, which defaults
             /// to 0.
@@ -173,7 +173,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 bool anyGroupPortRunOExist = false;
 
                 foreach (var tSGAliasPort in sApp.TwinSAFEGroupAliasPorts.Where(p =>
-                    p.Type == TwinSAFEGroupAliasPortType.ToLocal))
+                    p.Type == TwinSAFEGroupAliasPortType.RunStop))
                 {
                     if (tSGAliasPort != null && tSGAliasPort.IsConnected)
                     {
@@ -186,7 +186,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 {
                     var sAppName = safetyFileNode.Caption; 
                     var tSGAliasPortType = TwinSAFEGroupAliasPortTypeToStringConverter.Convert(
-                        TwinSAFEGroupAliasPortType.ToLocal, CultureInfo.CurrentUICulture);
+                        TwinSAFEGroupAliasPortType.RunStop, CultureInfo.CurrentUICulture);
                     var currentSoftVerNo = mTscEL6910.SoftwareVersionAsInt;
                     var currentConfiguration = mTsc.SafetyAliasDevices.Count;
 

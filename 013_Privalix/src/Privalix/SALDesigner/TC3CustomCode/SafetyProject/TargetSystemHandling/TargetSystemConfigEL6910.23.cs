@@ -42,7 +42,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                 // One connected GroupRun alias port is enough, so the loop stops at the first. An
                 // empty sequence or only unconnected ports lead to the error below.
-                foreach (var tsgap in sApp.TwinSAFEGroupAliasPorts.Where(p => p.Type == TwinSAFEGroupAliasPortType.GroupRun))
+                foreach (var tsgap in sApp.TwinSAFEGroupAliasPorts.Where(p => p.Type == TwinSAFEGroupAliasPortType.RunStop))
                 {
                     if (tsgap != null)
                     {
@@ -60,7 +60,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     string spName = safetyFileNode.Caption;
                     // The port name is localized with the current UI culture so that the message
                     // names the port as the editor displays it.
-                    string grouprunPortName = TwinSAFEGroupAliasPortTypeToStringConverter.Convert(TwinSAFEGroupAliasPortType.GroupRun, CultureInfo.CurrentUICulture);
+                    string grouprunPortName = TwinSAFEGroupAliasPortTypeToStringConverter.Convert(TwinSAFEGroupAliasPortType.RunStop, CultureInfo.CurrentUICulture);
                     string errMsg = string.Format(ErrorLists.TargetSystemConfigEL6910_VerifyGroupRunInput, spName, grouprunPortName);
                     AddSafetyApplicationError(errMsg, safetyFileNode, sApp);
 

@@ -128,7 +128,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 			{
 				var destAddr = new byte[0];
 				var listOfAliases = Enumerable.Where(safetyApplication.TwinSAFEGroupAliasPorts, 
-					a => a.Type == TwinSAFEGroupAliasPortType.Out).ToList();
+					a => a.Type == TwinSAFEGroupAliasPortType.ModuleFault).ToList();
 
 				var forcedPorts = new List<OutPort>();
 				foreach (var alias in listOfAliases)

@@ -62,7 +62,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         groupcount = 0;
                         // group acknowledgement allowed
                         var fbPort = saApp.TwinSAFEGroupAliasPorts.FirstOrDefault(p => p.Type 
-                            == TwinSAFEGroupAliasPortType.ResetPort);
+                            == TwinSAFEGroupAliasPortType.ErrAck);
 
                         // The acknowledgement bit (0x1) is set only when the reset port exists and
                         // at least one alias device IO is actually connected to it. A port with
@@ -80,7 +80,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             // group input module fault allowed
                             fbPort = null;
                             fbPort = saApp.TwinSAFEGroupAliasPorts.FirstOrDefault(p => p.Type 
-                                == TwinSAFEGroupAliasPortType.GroupInputModuleFaultPort);
+                                == TwinSAFEGroupAliasPortType.ModuleFault);
 
                             if (fbPort != null && fbPort.GetConnectedFbPorts(mGlobalVariableReferenceResolver, mFbPortUsageResolver).OfType<OutPort>().FirstOrDefault() != null)
                             {

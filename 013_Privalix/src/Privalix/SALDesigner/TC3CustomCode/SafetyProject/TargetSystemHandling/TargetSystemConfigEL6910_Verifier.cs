@@ -271,7 +271,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 variableChecker.AddConstraint(new SafeTimerOutputIsAssignedCheck());
 
                 // run input constraint
-                variableChecker.AddConstraint(new GroupPortSupportedCheck(TwinSAFEGroupAliasPortType.RunInput, inpPortOptional: false));
+                variableChecker.AddConstraint(new GroupPortSupportedCheck(TwinSAFEGroupAliasPortType.RunStop, inpPortOptional: false));
                 #endregion
 
                 #region Build var usage constraints (multiple vars)
@@ -307,10 +307,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 variableChecker.AddConstraint(new GroupPortConnectedToGroupPortCheck());
 
                 // GroupPort (module fault input) -> Alias device IO (external standard)
-                variableChecker.AddConstraint(new GroupPortConnectedToStandardIoCheck(TwinSAFEGroupAliasPortType.ModuleFaultInput));
+                variableChecker.AddConstraint(new GroupPortConnectedToStandardIoCheck(TwinSAFEGroupAliasPortType.ModuleFault));
 
                 // GroupPort -> GroupPort of other groups
-                variableChecker.AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.ModuleFaultInput, allowedToConnectToTwinSafePlc: false))
+                variableChecker.AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.ModuleFault, allowedToConnectToTwinSafePlc: false))
                     .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.CycleTimeExpectedInput, allowedToConnectToTwinSafePlc: true))
                     .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_2_or_4_Input, allowedToConnectToTwinSafePlc: true))
                     .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_2_or_4_Input, allowedToConnectToTwinSafePlc: true))
@@ -322,7 +322,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.Standard_In, allowedToConnectToTwinSafePlc: true));
 
                 // GroupPort -> GroupPort of same group
-                variableChecker.AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.ModuleFaultInput, allowedToConnectToTwinSafePlc: false))
+                variableChecker.AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.ModuleFault, allowedToConnectToTwinSafePlc: false))
                     .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.CycleTimeExpectedInput, allowedToConnectToTwinSafePlc: true))
                     .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_2_or_4_Input, allowedToConnectToTwinSafePlc: true))
                     .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_2_or_4_Input, allowedToConnectToTwinSafePlc: true))
@@ -334,7 +334,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.Standard_In, allowedToConnectToTwinSafePlc: true));
 
                 // GroupPort (module fault input) -> Alias device IO (local input)
-                variableChecker.AddConstraint(new GroupPortConnectedToLogicInternalIoCheck(TwinSAFEGroupAliasPortType.ModuleFaultInput));
+                variableChecker.AddConstraint(new GroupPortConnectedToLogicInternalIoCheck(TwinSAFEGroupAliasPortType.ModuleFault));
 
                 // FbPort (Standard Out) -> GroupPort (Standard In)
                 variableChecker.AddConstraint(new StandardAliasDeviceOutputNotAssignedByAliasDeviceInputCheck());
@@ -345,7 +345,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     // If the device cannot evaluate a module fault input at run time, a connected
                     // ModuleFaultInput group port is rejected, because the port is not optional
                     // here.
-                    variableChecker.AddConstraint(new GroupPortSupportedCheck(TwinSAFEGroupAliasPortType.ModuleFaultInput, inpPortOptional: false));
+                    variableChecker.AddConstraint(new GroupPortSupportedCheck(TwinSAFEGroupAliasPortType.ModuleFault, inpPortOptional: false));
                 }
                 #endregion
 

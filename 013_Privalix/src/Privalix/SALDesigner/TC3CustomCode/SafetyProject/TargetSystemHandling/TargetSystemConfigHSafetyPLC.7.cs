@@ -204,7 +204,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 bool IsConnected = false;
                 // One connected acknowledge alias port is enough. The loop stops at the first one
                 // and skips null entries.
-                foreach (var x in sApp.TwinSAFEGroupAliasPorts.Where(p => p.Type == FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType.Acknowledge))
+                foreach (var x in sApp.TwinSAFEGroupAliasPorts.Where(p => p.Type == FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType.ErrAck))
                 {
                     if (x != null && x.IsConnected)
                     {
@@ -215,7 +215,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 // Also true when the group has no acknowledge alias port at all.
                 if (!IsConnected)
                 {
-                    string groupPortType = FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortTypeToStringConverter.Convert(FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType.Acknowledge, System.Globalization.CultureInfo.CurrentUICulture);
+                    string groupPortType = FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortTypeToStringConverter.Convert(FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType.ErrAck, System.Globalization.CultureInfo.CurrentUICulture);
                     message = string.Format(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.ErrorLists.TargetSystemConfigHSafetyPLC_VerifySingleTwinSAFEGroup_ErrAckGroupPortIsConnected, groupName, groupPortType);
                     AddSafetyApplicationError(message, safetyFileNode, sApp);
                     // Assigned rather than combined, so the group is invalid whatever the earlier
