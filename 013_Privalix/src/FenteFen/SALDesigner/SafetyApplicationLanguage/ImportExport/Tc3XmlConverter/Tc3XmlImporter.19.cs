@@ -634,47 +634,47 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                     // with several flags maps to the earliest in this list.
                     if (DeserializedElement.IsRunStop)
                     {
-                        return TwinSAFEGroupAliasPortType.TwinSAFEUser_iRunStop;
+                        return TwinSAFEGroupAliasPortType.RunStop;
                     }
                     if (DeserializedElement.IsErrAck)
                     {
-                        return TwinSAFEGroupAliasPortType.TwinSAFEUser_iErrAck;
+                        return TwinSAFEGroupAliasPortType.ErrAck;
                     }
                     if (DeserializedElement.IsFbErr)
                     {
-                        return TwinSAFEGroupAliasPortType.TwinSAFEUser_iGroupErr;
+                        return TwinSAFEGroupAliasPortType.FbErr;
                     }
                     if (DeserializedElement.IsComErr)
                     {
-                        return TwinSAFEGroupAliasPortType.TwinSAFEUser_iGroupComErr;
+                        return TwinSAFEGroupAliasPortType.ComErr;
                     }
                     if (DeserializedElement.IsOutErr)
                     {
-                        return TwinSAFEGroupAliasPortType.TwinSAFEUser_iGroupOutErr;
+                        return TwinSAFEGroupAliasPortType.OutErr;
                     }
                     if (DeserializedElement.IsComStartup)
                     {
-                        return TwinSAFEGroupAliasPortType.TwinSAFEUser_iGroupComStartup;
+                        return TwinSAFEGroupAliasPortType.ComStartup;
                     }
                     if (DeserializedElement.IsFbDeactive)
                     {
-                        return TwinSAFEGroupAliasPortType.TwinSAFEUser_iGroupFbDactive;
+                        return TwinSAFEGroupAliasPortType.FbDeactive;
                     }
                     if (DeserializedElement.IsFbRun)
                     {
-                        return TwinSAFEGroupAliasPortType.TwinSAFEUser_iGroupFbRun;
+                        return TwinSAFEGroupAliasPortType.FbRun;
                     }
                     if (DeserializedElement.IsModuleFault)
                     {
-                        return TwinSAFEGroupAliasPortType.TwinSAFEUser_iGroupModuleError;
+                        return TwinSAFEGroupAliasPortType.ModuleFault;
                     }
                     if (DeserializedElement.IsOtherErr)
                     {
-                        return TwinSAFEGroupAliasPortType.TwinSAFEUser_iGroupOtherErr;
+                        return TwinSAFEGroupAliasPortType.OtherErr;
                     }
                     if (DeserializedElement.IsInRun)
                     {
-                        return TwinSAFEGroupAliasPortType.TwinSAFEUser_iRun;
+                        return TwinSAFEGroupAliasPortType.InRun;
                     }
                     // A port with none of the known flags throws whenever this property is read;
                     // the id is printed as eight hex digits.
