@@ -91,9 +91,9 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                     slaveImported.PortDataType = (int)specifiedDataType;
                 }
                 // Max deviation is taken over only for ports that are not master ports.
-                bool masterIsNoMasterPort = !masterImported.Filter.LegacyToCurrentValue().HasFlag(
+                bool masterIsNoMasterPort = !((FunctionBlockPortConnectableFilter)masterImported.Filter).LegacyToCurrentValue().HasFlag(
                         FunctionBlockPortConnectableFilter.IsMasterPort);
-                bool slaveIsNoMasterPort = !slaveImported.Filter.LegacyToCurrentValue().HasFlag(
+                bool slaveIsNoMasterPort = !((FunctionBlockPortConnectableFilter)slaveImported.Filter).LegacyToCurrentValue().HasFlag(
                         FunctionBlockPortConnectableFilter.IsMasterPort);
                 
                 if (masterImportInfo!=null && masterIsNoMasterPort && (masterImportInfo.DeserializedElement.MaxDeviationSpecified))
@@ -194,7 +194,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                     }
                     inPortImported.PortDataType = (int)specifiedDataType;
                 }
-                if (!inPortImported.Filter.LegacyToCurrentValue().HasFlag(
+                if (!((FunctionBlockPortConnectableFilter)inPortImported.Filter).LegacyToCurrentValue().HasFlag(
                         FunctionBlockPortConnectableFilter.IsMasterPort))
                 {
                     if (inPortImportInfo != null && inPortImportInfo.DeserializedElement.MaxDeviationSpecified)
@@ -311,7 +311,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                 {
                     outPortImported.ReplacementValue = outPortImportInfo.DeserializedElement.SubstituteValue;
                 }
-                if (!outPortImported.Filter.LegacyToCurrentValue().HasFlag(
+                if (!((FunctionBlockPortConnectableFilter)outPortImported.Filter).LegacyToCurrentValue().HasFlag(
                         FunctionBlockPortConnectableFilter.IsMasterPort))
                 {
                     if (outPortImportInfo.DeserializedElement.SubstituteValueGroupNotInRunSpecified)

@@ -185,7 +185,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                 // Every analog in-port must match the data type of Position, apart from the ports
                 // that the current mode requires to be disconnected.
-                foreach (InPort analogueInPort in camMonitorFbSpecific.InPorts.Where(ip => ip.PortDataType.IsAnalogValue()))
+                foreach (InPort analogueInPort in camMonitorFbSpecific.InPorts.Where(ip => ((TwinSAFEFBPortDataType)ip.PortDataType).IsAnalogValue()))
                 {
                     // OverrunMax must stay unwired in pendulum mode, so its data type is not
                     // compared.
@@ -211,7 +211,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                 // Only connected analog out-ports take part in the comparison, so an unwired
                 // output of another type is accepted.
-                foreach (OutPort analogueOutPort in camMonitorFbSpecific.OutPorts.Where(op => op.PortDataType.IsAnalogValue() && mTscEL6910.Verifier.IsPortConnected(op, fbw)))
+                foreach (OutPort analogueOutPort in camMonitorFbSpecific.OutPorts.Where(op => ((TwinSAFEFBPortDataType)op.PortDataType).IsAnalogValue() && mTscEL6910.Verifier.IsPortConnected(op, fbw)))
                 {
                     if (analogueOutPort.PortDataType == positionIp.PortDataType)
                     {

@@ -48,7 +48,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 				}
 
 				// get bit size of the port
-				var portBitSize = ((FunctionBlockPort)port).PortDataType.GetBitSize();
+				var portBitSize = ((TwinSAFEFBPortDataType)((FunctionBlockPort)port).PortDataType).GetBitSize();
 				if (portBitSize == 1)
 				{
 					// bool type
@@ -286,7 +286,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 				var virtAddr = 0;
 				var addr = new byte[3];
 
-				var portBitSize = ((FunctionBlockPort)port).PortDataType.GetBitSize();
+				var portBitSize = ((TwinSAFEFBPortDataType)((FunctionBlockPort)port).PortDataType).GetBitSize();
 				if (portBitSize == 1)
 				{
 					var bitMask = 0;
@@ -339,7 +339,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 				var virtAddr = 0;
 				var addr = new byte[3];
 
-				if (((FunctionBlockPort)port).PortDataType.IsBoolValue()) // is bool port
+				if (((TwinSAFEFBPortDataType)((FunctionBlockPort)port).PortDataType).IsBoolValue()) // is bool port
 				{
 					var olVal = mTscEL6910.ApplicationLanguage.GetCountOfAllFbsBeforeCurrentTsGroup(((FunctionBlockPort)port).SafetyApplication);
 					// Uses 2L so the multiplication is done in long; Convert.ToInt32 throws if the

@@ -187,7 +187,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             // This first pass maps only the digital inputs of these blocks. Their
                             // analog inputs are added in the later analog pass, so digital entries
                             // always come before analog ones in the byte stream.
-                            foreach (InPort inPort in fb2.InPorts.Where(p => !p.PortDataType.IsAnalogValue()))
+                            foreach (InPort inPort in fb2.InPorts.Where(p => !((TwinSAFEFBPortDataType)p.PortDataType).IsAnalogValue()))
                             {
                                 if (mTscEL6910.Verifier.IsPortConnectedToIAliasDeviceIO(inPort, fb))
                                 {
@@ -227,7 +227,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         Guid id2 = fb2.GetDomainClass().Id;
                         if (id2 == FBCompareBase.DomainClassId || id2 == FBLimitBase.DomainClassId || id2 == FBSpeedBase.DomainClassId || id2 == FBAddBase.DomainClassId || id2 == FBSubBase.DomainClassId || id2 == FBMulBase.DomainClassId || id2 == FBDivBase.DomainClassId || id2 == FBScalingBase.DomainClassId || id2 == FBLoadSensingBase.DomainClassId || id2 == FBCamMonitorBase.DomainClassId || id2 == FBViolationCNTBase.DomainClassId || id2 == FBSLIBase.DomainClassId || id2 == FBSLI2Base.DomainClassId || id2 == FBEnvelopeBase.DomainClassId || id2 == FBSLPBase.DomainClassId || id2 == FBSBTBase.DomainClassId)
                         {
-                            foreach (InPort inPort in fb2.InPorts.Where(p => p.PortDataType.IsAnalogValue()))
+                            foreach (InPort inPort in fb2.InPorts.Where(p => ((TwinSAFEFBPortDataType)p.PortDataType).IsAnalogValue()))
                             {
                                 if (mTscEL6910.Verifier.IsPortConnectedToIAliasDeviceIO(inPort, fb))
                                 {

@@ -128,7 +128,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                             ports.Add(pin);
 
                                         foreach (var variable in ports)
-                                            variable.OnlineValue = val != null ? new OnlineValue(variable, val, port.PortDataType.IsAnalogValue()) : null;
+                                            variable.OnlineValue = val != null ? new OnlineValue(variable, val, ((TwinSAFEFBPortDataType)port.PortDataType).IsAnalogValue()) : null;
                                     }
                                     //update Parameter ports for UFBs
                                     UpdateFbParameterPortOnlineData(ufb, fb, fbw);
@@ -148,7 +148,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                     // Devices with no online entry keep whatever value they had
                                     // before.
                                     if (onlineDataInfo.GetAliasDeviceIoOnlineValue(device.sdsId, channel, dir, out data))
-                                        device.SetOnlineValueValue(new OnlineValue(device, data, device.DataType.IsAnalogValue()));
+                                        device.SetOnlineValueValue(new OnlineValue(device, data, ((TwinSAFEFBPortDataType)device.DataType).IsAnalogValue()));
                                 }
 
                                 transaction.Commit();
