@@ -46,7 +46,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
             foreach (IAliasDeviceIO aliasIo in port.GetConnectedIAliasDeviceIOs(aliasDeviceUsageResolver, globalVarRefResolver).ToList())
             {
                 // Only inputs receive the value; outputs are left alone.
-                if (aliasIo.Direction == IoDirection.IN)
+                if (aliasIo.Direction == IoDirection.In)
                 {
                     // The config is read from the alias device's own project node rather than this
                     // resolver's node, and may be null when no target system is active; those

@@ -227,7 +227,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                     x => x.Direction == io.Direction
                          && x.Channel != null
                          && x.SafetyType != IoSafetyType.ProtocolData
-                         && x.SafetyType != IoSafetyType.None
+                         && x.SafetyType != IoSafetyType.Unknown
                          && !string.IsNullOrEmpty(x.Name);
 
             // An IO found in neither list leaves iosFiltered null; the method then returns false

@@ -409,7 +409,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             var currentItemId = 1;
             // Protocol-data, unspecified and untyped IOs are skipped, and they do not consume an
             // item number, so item ids stay contiguous.
-            foreach (var aliasDeviceIO in ad.IOs.Where(ios => (ios.Direction == ioDirection) && (ios.Channel != null) && (ios.SafetyType != TcSafetyDesigner.IoSafetyType.ProtocolData) && (ios.SafetyType != TcSafetyDesigner.IoSafetyType.Unspecified) && (!string.IsNullOrWhiteSpace(ios.DataType))))
+            foreach (var aliasDeviceIO in ad.IOs.Where(ios => (ios.Direction == ioDirection) && (ios.Channel != null) && (ios.SafetyType != TcSafetyDesigner.IoSafetyType.ProtocolData) && (ios.SafetyType != TcSafetyDesigner.IoSafetyType.Unknown) && (!string.IsNullOrWhiteSpace(ios.DataType))))
             {
                 var pdoEntry = new PdoItem(pdo);
                 var pdoKey = string.Empty;

@@ -61,11 +61,11 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
         // Set the propertyassignments for the function block.
 
         // Conversion of SafeDivisionRoundingType to FBRoundingMode
-        FBRoundingMode fbRoundingMode = FBRoundingMode.Nearest;
-        // Any rounding type that has no matching FBRoundingMode falls back to Nearest, so an
+        FBRoundingMode fbRoundingMode = FBRoundingMode.FBRoundingMode_Round;
+        // Any rounding type that has no matching FBRoundingMode falls back to Round, so an
         // unknown value never aborts the import.
         if (!TryGetFBRoundingMode(functionBlock.DivisionRounding, out fbRoundingMode))
-          fbRoundingMode = FBRoundingMode.Nearest;
+          fbRoundingMode = FBRoundingMode.FBRoundingMode_Round;
         // All property assignments must be in fbProps before the constructor below, because they
         // are passed in as an array at construction. Anything added to the list later does not
         // reach this block. The caller's list is extended in place.

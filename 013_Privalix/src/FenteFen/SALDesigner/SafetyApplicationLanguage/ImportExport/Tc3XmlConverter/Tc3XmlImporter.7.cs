@@ -68,15 +68,15 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             {
                 // A flag is true only when the source both marks it as specified and sets it. An
                 // unspecified flag becomes false, whatever its value field holds.
-                fbProps.Add(new PropertyAssignment(FBMuting.SequentialInputsDomainPropertyId,
+                fbProps.Add(new PropertyAssignment(FBMutingBase.SequentialInputsDomainPropertyId,
                                                    functionBlock.SequentialInputsActiveSpecified && functionBlock.SequentialInputsActive)
                            );
 
-                fbProps.Add(new PropertyAssignment(FBMuting.BackwardsModeDomainPropertyId,
+                fbProps.Add(new PropertyAssignment(FBMutingBase.BackwardsModeDomainPropertyId,
                                                    functionBlock.BackwardsModeSpecified && functionBlock.BackwardsMode)
                            );
 
-                fbProps.Add(new PropertyAssignment(FBMuting.OSSDCheckOptionalDomainPropertyId, 
+                fbProps.Add(new PropertyAssignment(FBMutingBase.OSSDCheckOptionalDomainPropertyId, 
                                                    functionBlock.OSSDCheckOptionalSpecified && functionBlock.OSSDCheckOptional)
                            );
 

@@ -492,32 +492,32 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             try
             {
                 // The compare mode decides how many of CompIn1 to CompIn5 are active. For example,
-                // RelativeTimeBased gives 3, so CompIn1 to CompIn3 become "Activated" and CompIn4
+                // FBCompareMode_2OutOf3 gives 3, so CompIn1 to CompIn3 become "Activated" and CompIn4
                 // and CompIn5 become "Deactivated".
                 int numberOfActivatedChannels = 0;
                 // This initial value is only a placeholder. Every case that reaches block creation
                 // overwrites it.
-                FBCompareMode tcCompareMode = FBCompareMode.AbsoluteRemainingTime;
+                FBCompareMode tcCompareMode = FBCompareMode.FBCompareMode_Off;
                 // The XML carries the mode as an int, which is compared against the enum's numeric
                 // values. The enum values therefore have to stay in step with the exchange format.
                 switch (functionBlock.CompareMode)
                 {
-                    case ((int)FBCompareMode.AbsoluteTimeBased):
+                    case ((int)FBCompareMode.FBCompareMode_1OutOf2):
                         {
                             numberOfActivatedChannels = 2;
-                            tcCompareMode = FBCompareMode.AbsoluteTimeBased;
+                            tcCompareMode = FBCompareMode.FBCompareMode_1OutOf2;
                             break;
                         }
-                    case ((int)FBCompareMode.RelativeTimeBased):
+                    case ((int)FBCompareMode.FBCompareMode_2OutOf3):
                         {
                             numberOfActivatedChannels = 3;
-                            tcCompareMode = FBCompareMode.RelativeTimeBased;
+                            tcCompareMode = FBCompareMode.FBCompareMode_2OutOf3;
                             break;
                         }
-                    case ((int)FBCompareMode.ExactMatch):
+                    case ((int)FBCompareMode.FBCompareMode_3OutOf5):
                         {
                             numberOfActivatedChannels = 5;
-                            tcCompareMode = FBCompareMode.ExactMatch;
+                            tcCompareMode = FBCompareMode.FBCompareMode_3OutOf5;
                             break;
                         }
                     // Any other value is reported as a parameter failure. The method returns

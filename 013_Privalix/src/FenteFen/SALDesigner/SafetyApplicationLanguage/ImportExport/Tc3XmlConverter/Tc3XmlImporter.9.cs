@@ -329,10 +329,10 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             try
             {
                 // DivisionRounding
-                var divisionRoundingMode = FBRoundingMode.Round;
+                var divisionRoundingMode = FBRoundingMode.FBRoundingMode_Round;
                 if (!TryGetFBRoundingMode(functionBlock.DivisionRounding, out divisionRoundingMode))
                 {
-                    divisionRoundingMode = FBRoundingMode.Round;
+                    divisionRoundingMode = FBRoundingMode.FBRoundingMode_Round;
                 }
                 // This must be added before fbProps.ToArray() below, because the rounding mode
                 // only takes effect when the element is constructed. It also appends to the

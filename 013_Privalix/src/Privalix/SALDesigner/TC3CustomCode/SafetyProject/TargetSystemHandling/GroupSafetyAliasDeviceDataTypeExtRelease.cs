@@ -68,7 +68,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             if ((target == DataTypeConversionTarget.TcXaeShellAliasDeviceConfigurationUserInputReleaseIn)
                 || (target == DataTypeConversionTarget.TcXaeShellAliasDeviceConfigurationUserInputReleaseOut))
             {
-                var direction = ((target == DataTypeConversionTarget.TcXaeShellAliasDeviceConfigurationUserInputReleaseIn) ? AliasDeviceHandling.IoDirection.Input : AliasDeviceHandling.IoDirection.Output);
+                var direction = ((target == DataTypeConversionTarget.TcXaeShellAliasDeviceConfigurationUserInputReleaseIn) ? AliasDeviceHandling.IoDirection.In : AliasDeviceHandling.IoDirection.Out);
                 UInt32 completeBitSize = 0;
                 List<IAliasDeviceIO> ios;
                 foreach (var ad in this.mGroupSafetyAliasDevices)
@@ -103,7 +103,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             if ((target == DataTypeConversionTarget.TcXaeShellAliasDeviceConfigurationUserInputReleaseIn)
                 || (target == DataTypeConversionTarget.TcXaeShellAliasDeviceConfigurationUserInputReleaseOut))
             {
-                var direction = ((target == DataTypeConversionTarget.TcXaeShellAliasDeviceConfigurationUserInputReleaseIn) ? AliasDeviceHandling.IoDirection.Input : AliasDeviceHandling.IoDirection.Output);
+                var direction = ((target == DataTypeConversionTarget.TcXaeShellAliasDeviceConfigurationUserInputReleaseIn) ? AliasDeviceHandling.IoDirection.In : AliasDeviceHandling.IoDirection.Out);
                 return GetSafeCodedIoXmlName(direction, tcTypeDictionary);
             }
             return base.GetXmlName(target, tcTypeDictionary);
@@ -135,7 +135,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             if ((target == DataTypeConversionTarget.TcXaeShellAliasDeviceConfigurationUserInputReleaseIn)
                 || (target == DataTypeConversionTarget.TcXaeShellAliasDeviceConfigurationUserInputReleaseOut))
             {
-                var direction = ((target == DataTypeConversionTarget.TcXaeShellAliasDeviceConfigurationUserInputReleaseIn) ? AliasDeviceHandling.IoDirection.Input : AliasDeviceHandling.IoDirection.Output);
+                var direction = ((target == DataTypeConversionTarget.TcXaeShellAliasDeviceConfigurationUserInputReleaseIn) ? AliasDeviceHandling.IoDirection.In : AliasDeviceHandling.IoDirection.Out);
                 // The name needs mCompleteBitSize. GetXmlDecl relies on CanGetXmlDecl or
                 // GetBitSize having set it for the same target first, or the call throws.
                 var xmlName = GetSafeCodedIoXmlName(direction, tcTypeDictionary);

@@ -1290,8 +1290,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
 				// Standard PDOs are those without a safety type and without a slot-dependent
 				// index.
-				var standardTxPdos = txPdos.Where(p => p.SafetyPdoType == SafetyPdoTypeEnum.None && !p.IndexDependOnSlot && !p.IndexDependOnSlotGroup);
-				var standardRxPdos = rxPdos.Where(p => p.SafetyPdoType == SafetyPdoTypeEnum.None && !p.IndexDependOnSlot && !p.IndexDependOnSlotGroup);
+				var standardTxPdos = txPdos.Where(p => p.SafetyPdoType == SafetyPdoTypeEnum.Unknown && !p.IndexDependOnSlot && !p.IndexDependOnSlotGroup);
+				var standardRxPdos = rxPdos.Where(p => p.SafetyPdoType == SafetyPdoTypeEnum.Unknown && !p.IndexDependOnSlot && !p.IndexDependOnSlotGroup);
 
 				// need a check here...if the ModuleTwinSafeLogic is present, did the XML provide the needed PDOs
 				TwinSAFELogicBase tsLogic = mTscAX891x.ModuleTwinSAFELogic;
@@ -1396,7 +1396,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
 					foreach (SafetyAliasDevice sad in mSafetyAliasDevices)
 					{
-						SafetyPdoTypeEnum connPdoType = SafetyPdoTypeEnum.None;
+						SafetyPdoTypeEnum connPdoType = SafetyPdoTypeEnum.Unknown;
 
 						switch (sad.ConnectionTypeAndMode)
 						{

@@ -88,7 +88,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     {
                         // Only the two safe targets reach here, so anything other than SafeInput
                         // is treated as output.
-                        IoDirection direction = target == DataTypeConversionTarget.SafeInput ? IoDirection.input : IoDirection.output;
+                        IoDirection direction = target == DataTypeConversionTarget.SafeInput ? IoDirection.In : IoDirection.Out;
                         // Same filter and 128 bits per IO as the declaration, so the reported size
                         // matches the size written into the XML; keep the three filters in step.
                         uint size = (uint)mSafetyAliasDevice.IOs.Where(io => io.Direction == direction)
@@ -125,7 +125,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 case DataTypeConversionTarget.SafeInput:
                 case DataTypeConversionTarget.SafeOutput:
 
-                    IoDirection direction = target == DataTypeConversionTarget.SafeInput ? IoDirection.input : IoDirection.output;
+                    IoDirection direction = target == DataTypeConversionTarget.SafeInput ? IoDirection.In : IoDirection.Out;
                     return GetSafeCodedIoXmlName(direction, tcTypeDictionary);
 
                 default:
@@ -156,7 +156,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 case DataTypeConversionTarget.SafeInput:
                 case DataTypeConversionTarget.SafeOutput:
 
-                    IoDirection direction = target == DataTypeConversionTarget.SafeInput ? IoDirection.input : IoDirection.output;
+                    IoDirection direction = target == DataTypeConversionTarget.SafeInput ? IoDirection.In : IoDirection.Out;
 
                     string name = GetSafeCodedIoXmlName(direction, tcTypeDictionary);
                     return GetSafeCodedIoXmlDecl(direction, tcTypeDictionary, name);

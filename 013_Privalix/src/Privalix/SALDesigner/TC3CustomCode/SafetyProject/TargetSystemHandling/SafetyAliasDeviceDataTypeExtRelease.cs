@@ -23,7 +23,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // This filter must match the one in GetSafeCodedIoXmlDecl, or the bit size in the name
             // will not match the declaration.
             List<IAliasDeviceIO> ios = mSafetyAliasDevice.IOs.Where(io => io.Direction == direction)
-                                                             .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
+                                                             .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
                                                              .Where(io => !string.IsNullOrWhiteSpace(io.DataType))
                                                              .ToList<IAliasDeviceIO>();
             if (ios.Count > 0)
@@ -49,7 +49,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
         protected override string GetSafeCodedIoXmlDecl(IoDirection direction, TcTypeDictionary tcTypeDictionary, string name)
         {
             IEnumerable<IAliasDeviceIO> ios = mSafetyAliasDevice.IOs.Where(io => io.Direction == direction)
-                                                                    .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
+                                                                    .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
                                                                     .Where(io => !string.IsNullOrWhiteSpace(io.DataType));
             int numBits = ios.Count() * 128;
 

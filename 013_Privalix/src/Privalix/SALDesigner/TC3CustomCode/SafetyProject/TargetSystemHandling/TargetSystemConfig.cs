@@ -1215,7 +1215,7 @@ public class VerifierSafetyPLC
                         safetyAliasDevicesWithConnectionId.Add(safetyAliasDevice);
                     }
 
-                    if (safetyAliasDevice.LinkingMode == LinkingModeEnum.Auto)
+                    if (safetyAliasDevice.LinkingMode == LinkingModeEnum.Automatic)
                     {
                         //Verify linking with hardware.
                         var resultHardwareCrossLinking = VerificationResult.CurrentValid; //<- dummy variable for project wide verification. Validity of linking can be found in error list.
@@ -1353,7 +1353,7 @@ public class VerifierSafetyPLC
             {
                 var result = VerificationResult.Valid;
                 var sad = aliasDevice as SafetyAliasDevice;
-                if (sad != null && sad.LinkingMode == LinkingModeEnum.Auto)
+                if (sad != null && sad.LinkingMode == LinkingModeEnum.Automatic)
                 {
                     var checkAutoLinkResult = sad.CheckAutoLinkedTarget();
                     string message = null;

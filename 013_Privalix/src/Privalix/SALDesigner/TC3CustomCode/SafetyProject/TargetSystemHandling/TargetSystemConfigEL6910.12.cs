@@ -362,7 +362,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     {
                         switch (this.mFbInPortActivationVerification)
                         {
-                            case FbInPortActivationVerificationType.NotConnectedActivated:
+                            case FbInPortActivationVerificationType.Strict:
                             {
                                 this.AddFunctionBlockError(infoMsg, inPortFileNode, fbw, inPortParameter);
                                 result = VerificationResult.Invalid;

@@ -51,7 +51,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 // Check the proper amount of active and connected inports
                 switch ((FBCompareMode)fbCompare.CompareMode)
                 {
-                    case FBCompareMode._1oo2:
+                    case FBCompareMode.FBCompareMode_1OutOf2:
                         {
                             // The count must match exactly, so connecting more inputs than the
                             // mode uses is also an error, not only connecting fewer.
@@ -65,7 +65,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             break;
                         }
 
-                    case FBCompareMode._2oo3:
+                    case FBCompareMode.FBCompareMode_2OutOf3:
                         {
                             // A 2oo3 block needs exactly three connected inputs.
                             if (nrConnectedInputs != 3)
@@ -78,7 +78,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             break;
                         }
 
-                    case FBCompareMode._3oo5:
+                    case FBCompareMode.FBCompareMode_3OutOf5:
                         {
                             // A 3oo5 block needs all five inputs connected.
                             if (nrConnectedInputs != 5)

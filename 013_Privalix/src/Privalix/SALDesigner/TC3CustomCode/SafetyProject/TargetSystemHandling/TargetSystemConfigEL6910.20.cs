@@ -120,7 +120,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                                 switch (mFbInPortActivationVerification)
                                 {
-                                    case FbInPortActivationVerificationType.Default:
+                                    case FbInPortActivationVerificationType.Strict:
                                         AddFunctionBlockError(errorTemp, sfn, fbw, inPort1);
                                         result = VerificationResult.Invalid;
                                         break;

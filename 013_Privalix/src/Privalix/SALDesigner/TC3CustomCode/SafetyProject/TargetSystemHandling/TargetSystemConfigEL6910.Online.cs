@@ -144,7 +144,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                     int channel = device.channelId - 1;      //alias device handling counts all channels of all devices incl. those without iolist; xae counts only channels with iolist!
                                     // Assignment devices are read from the controller. All other
                                     // devices are written.
-                                    IoDirection dir = device.IsAssignment ? IoDirection.Read : IoDirection.Write;
+                                    IoDirection dir = device.IsAssignment ? IoDirection.In : IoDirection.Out;
                                     // Devices with no online entry keep whatever value they had
                                     // before.
                                     if (onlineDataInfo.GetAliasDeviceIoOnlineValue(device.sdsId, channel, dir, out data))

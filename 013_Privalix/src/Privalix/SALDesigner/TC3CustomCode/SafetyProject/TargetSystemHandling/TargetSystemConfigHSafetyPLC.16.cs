@@ -407,7 +407,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                         // An assignment to the variable reads from the device, so it uses the
                         // input image. Any other use writes, so it uses the output image.
-                        var ioDirection = usage.IsAssignment ? IoDirection.Input : IoDirection.Output;
+                        var ioDirection = usage.IsAssignment ? IoDirection.In : IoDirection.Out;
 
                         if (onlineDataInformation.GetAliasDeviceIoOnlineValue(io.AliasDevice.SdsId,
                                                                               io.BitOffsData,

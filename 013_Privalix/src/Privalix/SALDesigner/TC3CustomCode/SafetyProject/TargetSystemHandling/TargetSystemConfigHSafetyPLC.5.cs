@@ -243,7 +243,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 {
                     switch (mFbInPortActivationVerification)
                     {
-                        case FbInPortActivationVerificationType.ActivatedOrConnectedNotAllowed:
+                        case FbInPortActivationVerificationType.Strict:
                             AddFunctionBlockError(error, sfn, fbw, inPortEntry.Item1);
                             result = VerificationResult.Invalid;
                             break;

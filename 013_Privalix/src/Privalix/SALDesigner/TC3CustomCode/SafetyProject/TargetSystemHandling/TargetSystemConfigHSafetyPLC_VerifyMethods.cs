@@ -150,7 +150,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 						{
 							switch (this.mFbInPortActivationVerification)
 							{
-								case FbInPortActivationVerificationType.ActivatedOrConnectedForbidden:
+								case FbInPortActivationVerificationType.Strict:
 									this.AddFunctionBlockError(errorMessage, safetyFileNode2, fbw, new ModelElement[] { inPort });
 									result = VerificationResult.Invalid;
 									break;

@@ -329,7 +329,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.V
         #region Operation Mode
         public bool IsProfiSafeConnection
         {
-            get { return ((ConnectionTypeAndMode & ConnectionTypeAndModeEnum.TypeMask) == ConnectionTypeAndModeEnum.TwinSafePro); }
+            get { return ((ConnectionTypeAndMode & ConnectionTypeAndModeEnum.TypeMask) == (ConnectionTypeAndModeEnum)ConnectionTypeEnum.PROFIsafe); }
         }
 
         public bool IsNotProfiSafeConnection
@@ -339,7 +339,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.V
 
         public bool IsCustomCrcConnection
         {
-            get { return ((ConnectionTypeAndMode & ConnectionTypeAndModeEnum.TypeMask) == ConnectionTypeAndModeEnum.TwinSafeScCustomCrc); }
+            get { return ((ConnectionTypeAndMode & ConnectionTypeAndModeEnum.TypeMask) == (ConnectionTypeAndModeEnum)ConnectionTypeEnum.TwinSafeScCustomCrc); }
         }
 
         public bool IsNotCustomCrcConnection
@@ -349,12 +349,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.V
 
         public bool IsMasterConnection
         {
-            get { return (ConnectionTypeAndMode & ConnectionTypeAndModeEnum.ModeMask) == ConnectionTypeAndModeEnum.Master; }
+            get { return (ConnectionTypeAndMode & ConnectionTypeAndModeEnum.ModeMask) == (ConnectionTypeAndModeEnum)ConnectionModeEnum.master; }
         }
 
         public bool IsSlaveConnection
         {
-            get { return (ConnectionTypeAndMode & ConnectionTypeAndModeEnum.ModeMask) == ConnectionTypeAndModeEnum.Slave; }
+            get { return (ConnectionTypeAndMode & ConnectionTypeAndModeEnum.ModeMask) == (ConnectionTypeAndModeEnum)ConnectionModeEnum.slave; }
         }
 
         public virtual ObservableCollection<TypeAndModeComboBoxItem> ConnectionTypeAndModes
