@@ -664,27 +664,27 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
             {
                 case FolderType.UserFBs:
                     if (open)
-                        return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.FolderUserFB);
+                        return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.UserFbFolderOpen);
                     else
-                        return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.FolderClosedUserFB);
+                        return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.UserFbFolderClosed);
 
                 case FolderType.TwinSafeGroup:
                     if (open)
-                        return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.FolderGroup);
+                        return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.GroupFolderOpen);
                     else
-                        return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.FolderClosedGroup);
+                        return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.GroupFolderClosed);
 
                 case FolderType.FSOEDevices:
                 case FolderType.FSOEDevicesSubFolder:
                     if (open)
-                        return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.FolderFSoEDevices);
+                        return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.AliasFolderOpen);
                     else
-                        return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.FolderClosedFSoEDevices);
+                        return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.AliasFolderClosed);
 
                 case FolderType.GlobalVariableLists:
                     var safetyprojectIcon = open ?
-                        SafetyProjectNode.SafetyProjectIcons.FolderGlobalVariableLists :
-                        SafetyProjectNode.SafetyProjectIcons.FolderClosedGlobalVariableLists;
+                        SafetyProjectNode.SafetyProjectIcons.GvlFolderOpen :
+                        SafetyProjectNode.SafetyProjectIcons.GvlFolderClosed;
 
                     return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)safetyprojectIcon);
 

@@ -208,7 +208,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                 }
                 // The not-in-run substitute value applies only to analog ports, and only with
                 // four-replace-value evaluation enabled.
-                if (appl.AnalogFBOutputReplacementValues == TsGroupAnalogFbOutputReplaceValues.Enable4ReplaceValueEvaluation
+                if (appl.AnalogFBOutputReplacementValues == TsGroupAnalogFbOutputReplaceValues.Custom
                    && ((TwinSAFEFBPortDataType)salPort.PortDataType).IsAnalogValue())
                 {
                     outPortExport.SubstituteValueGroupNotInRun = salPort.ReplacementValueGroupNotInRun;

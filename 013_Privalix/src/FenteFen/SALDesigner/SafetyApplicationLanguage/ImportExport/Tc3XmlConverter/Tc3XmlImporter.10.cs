@@ -207,7 +207,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
         // Set the propertyassignments for the function block.
 
         // Map bool valued "excentricmode" from tc to an enum of FBCamMonitorMode
-        FBCamMonitorMode opMode = functionBlock.ExcentricMode ? FBCamMonitorMode.AdjustmentAlwaysActive : FBCamMonitorMode.PartiallyActiveAdjustment;
+        FBCamMonitorMode opMode = functionBlock.ExcentricMode ? FBCamMonitorMode.FBOperationMode_Excentric : FBCamMonitorMode.FBOperationMode_Pendulum;
         // ExcentricMode set to true maps to AdjustmentAlwaysActive, and false maps to
         // PartiallyActiveAdjustment. No other mode can come from the file.
         fbProps.Add(new PropertyAssignment(FBCamMonitorBase.OperationModeDomainPropertyId, (int)opMode));

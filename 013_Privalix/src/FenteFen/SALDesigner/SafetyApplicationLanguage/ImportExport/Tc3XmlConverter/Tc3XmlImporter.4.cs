@@ -385,7 +385,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                     // The export stores only a flag here. True maps to replacement values defined
                     // by the user, and false maps to the current value.
                     propertyAssignments.Add(new PropertyAssignment(SafetyApplication.AnalogFBOutputReplacementValuesDomainPropertyId,
-                        twinSafeGroup.TwinSafeGroupOptions.AnalogFBOutputCustomReplacementValues ? TsGroupAnalogFbOutputReplaceValues.DefinedByUser : TsGroupAnalogFbOutputReplaceValues.CurrentValue));
+                        twinSafeGroup.TwinSafeGroupOptions.AnalogFBOutputCustomReplacementValues ? TsGroupAnalogFbOutputReplaceValues.Custom : TsGroupAnalogFbOutputReplaceValues.Zero));
                     // Notes is null, not empty, when the application has no comment.
                     propertyAssignments.Add(new PropertyAssignment(SafetyApplication.NotesDomainPropertyId, twinSafeGroup.Application.CommentSpecified ? twinSafeGroup.Application.Comment : null));
 

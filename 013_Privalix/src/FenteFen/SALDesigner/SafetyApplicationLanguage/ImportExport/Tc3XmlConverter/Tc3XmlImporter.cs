@@ -577,7 +577,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             // Safe to index because both counts were checked to be exactly 1 above.
             PdoItem pdo = pdos.ElementAt(0).ElementAt(0);
 
-            if (!pdo.TypeSpecified || (TypeEnum)pdo.Type == TypeEnum.none)
+            if (!pdo.TypeSpecified || (TypeEnum)pdo.Type == TypeEnum.Unknown)
                 ImportMessages.StandardAliasDevicePdoFailure(messages, aliasDevice.AliasName);
 
             if (messages.Failed)

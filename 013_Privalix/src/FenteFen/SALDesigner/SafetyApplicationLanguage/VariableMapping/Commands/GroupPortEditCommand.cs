@@ -125,7 +125,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Command
                 {
                     // Input ports read from variables, so the dialog offers Get direction. Every
                     // other port type uses Set direction.
-                    var DirectionSetting = groupPortType.IsInput() ? DirectionSettings.Get : DirectionSettings.Set;
+                    var DirectionSetting = groupPortType.IsInput() ? DirectionSettings.In : DirectionSettings.Out;
                     // Only variables and global variables of the BOOL, SINT, INT and DINT types
                     // are offered, and both unused and already used ones are listed.
                     MappingDialog.MappingDialog mappingDialog = new MappingDialog.MappingDialog(

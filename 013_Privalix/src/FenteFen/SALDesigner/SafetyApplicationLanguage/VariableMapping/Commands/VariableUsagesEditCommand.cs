@@ -444,13 +444,13 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Command
         {
             // An assignment imports the values picked in the dialog, while any other usage exports
             // to them.
-            MappingDialogSettings settings = new MappingDialogSettings((varUsages.IsAssignment) ? DirectionSettings.Import : DirectionSettings.Export);
+            MappingDialogSettings settings = new MappingDialogSettings((varUsages.IsAssignment) ? DirectionSettings.In : DirectionSettings.Out);
             settings.CurrentGroup = GroupFolderNode;
             settings.CurrentSafetyProject = ProjectNode;
             settings.CurrentObject = varUsages;
             // Private variables may link only to ports in their own group. Other scopes may link
             // to any group.
-            settings.AllowedFunctionBlockPorts = (varUsages.Variable.Scope == VariableScope.Private) ? GroupSettings.Own : GroupSettings.All;
+            settings.AllowedFunctionBlockPorts = (varUsages.Variable.Scope == VariableScope.Local) ? GroupSettings.Local : GroupSettings.All;
             settings.AllowedVariables = GroupSettings.None;
             settings.AllowedDataTypes = DataTypeSettings.BOOL | DataTypeSettings.USINT | DataTypeSettings.INT | DataTypeSettings.DINT;
             settings.AllowedVariableTypes = VariableTypeSettings.Both;
@@ -470,7 +470,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Command
                 settings.AllowedInternalSafetyIOs = GroupSettings.All;
                 settings.AllowedInternalStandardIOs = GroupSettings.All;
                 settings.AllowedStandardIOs = GroupSettings.All;
-                settings.AllowedGroupPorts = (varUsages.Variable.Scope == VariableScope.Private) ? GroupSettings.Own : GroupSettings.All;
+                settings.AllowedGroupPorts = (varUsages.Variable.Scope == VariableScope.Local) ? GroupSettings.Local : GroupSettings.All;
             }
             // Both usage flags are set, so already used targets are offered as well as unused
             // ones.

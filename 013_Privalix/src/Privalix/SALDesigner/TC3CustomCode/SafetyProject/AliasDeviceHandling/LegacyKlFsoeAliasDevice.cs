@@ -1507,7 +1507,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                         rxPdoAutoLinkInfos = null;
                     }
                 }
-                return isValidAutoLinkTarget ? CheckAutoLinkTargetResult.Ok : CheckAutoLinkTargetResult.NoAutoLinkTarget;
+                return isValidAutoLinkTarget ? CheckAutoLinkTargetResult.Valid : CheckAutoLinkTargetResult.InvalidTarget;
             }
             catch (Exception)
             {

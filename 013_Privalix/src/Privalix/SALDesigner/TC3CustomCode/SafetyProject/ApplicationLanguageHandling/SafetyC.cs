@@ -809,7 +809,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHa
                         {
                             foreach (var itGroupPort in groupConfig.GroupPortsConfig)
                             {
-                                if (itGroupPort.GroupPortXmlName == TargetSystemConfigTSafetyPLC.GroupPorts.ErrorAcknowledgement)
+                                if (itGroupPort.GroupPortXmlName == TargetSystemConfigTSafetyPLC.GroupPorts.ErrAck)
                                 {
                                     GroupPortMapping groupPortMapping = new GroupPortMapping();
                                     groupPortMapping.GroupName = ((SafetyFolderNode)errorActknowloedementIoData.AliasDevice.GroupNode).Caption;

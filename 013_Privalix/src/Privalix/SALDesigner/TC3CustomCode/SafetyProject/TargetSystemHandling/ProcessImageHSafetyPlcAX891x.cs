@@ -2560,7 +2560,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
 					// Links are added only when both directions have auto-link targets.
 					if (success
-						&& autoLinkTargetResult == CheckAutoLinkTargetResult.OK
+						&& autoLinkTargetResult == CheckAutoLinkTargetResult.Valid
 						&& txFsoeAutoLinkInfos != null && txFsoeAutoLinkInfos.Any()
 						&& rxFsoeAutoLinkInfos != null && rxFsoeAutoLinkInfos.Any() )
 					{

@@ -1084,7 +1084,7 @@ public class VerifierSafetyPLC
             {
                 var ret = VerificationResult.Valid;
 
-                if (safetyAliasDevice.ComErrAck != null && safetyAliasDevice.ComErrAck.Type != SafetyAliasDeviceComErrAck.LinkType.Unspecific)
+                if (safetyAliasDevice.ComErrAck != null && safetyAliasDevice.ComErrAck.Type != SafetyAliasDeviceComErrAck.LinkType.Unset)
                 {
                     if (!this.mTsc.ConnectionErrAckSupported)
                     {

@@ -112,7 +112,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             groupcount += DEACTIVATEGROUPS_DATASET_LENGTH; // Analog Input Check
                         }
 
-                        if (saApp.AnalogFBOutputReplacementValues == TsGroupAnalogFbOutputReplaceValues.Use)
+                        if (saApp.AnalogFBOutputReplacementValues == TsGroupAnalogFbOutputReplaceValues.Custom)
                         {
                             groupcount += 0x200; // Analog Output replacement values use
                         }
@@ -155,7 +155,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                     // becomes the analog output length written at byte 10.
                                     groupcount += ((int)outPortDataType.GetBitSize() >> 3);
 
-                                    if (saApp.AnalogFBOutputReplacementValues == TsGroupAnalogFbOutputReplaceValues.Use)
+                                    if (saApp.AnalogFBOutputReplacementValues == TsGroupAnalogFbOutputReplaceValues.Custom)
                                     {
                                         switch (outPortDataType)
                                         {
@@ -310,7 +310,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         }
 
                         // if the safe values are used as replacements then they need to be appended here after adding grp data (necessary for index calculation)
-                        if (saApp.AnalogFBOutputReplacementValues == TsGroupAnalogFbOutputReplaceValues.Use)
+                        if (saApp.AnalogFBOutputReplacementValues == TsGroupAnalogFbOutputReplaceValues.Custom)
                         {
                             Analoginputcheckfb.Clear();
                             // Replacement values are appended after the analog check block, so

@@ -94,8 +94,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         {
                             case FbState.Undefined: return SafeConnectionOnlineViewToolWindow.ColorBrushs.Invalid;
                             case FbState.Run:
-                            case FbState.DelayOut:
-                            case FbState.DelayIn:
+                            case FbState.Delayout:
+                            case FbState.Delayin:
                                 return SafeConnectionOnlineViewToolWindow.ColorBrushs.Ok;
                             case FbState.Error: return SafeConnectionOnlineViewToolWindow.ColorBrushs.Error;
                             default: return SafeConnectionOnlineViewToolWindow.ColorBrushs.Info;

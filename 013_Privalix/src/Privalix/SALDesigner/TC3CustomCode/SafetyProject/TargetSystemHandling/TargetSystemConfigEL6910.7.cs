@@ -239,7 +239,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 return false;
             }
 
-            if (deletionSelection != CfgDataIndex.NONE)
+            if (deletionSelection != CfgDataIndex.None)
             {
                 mSelectedCfgDataIndex = deletionSelection;
                 int result = Publisher.PublishDeletionDataSet();

@@ -178,7 +178,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // The base check runs first; a usage for the acknowledge signal is only recorded when
             // the base did not reject the setting and the link goes to an alias device.
             VerificationResult retVal = base.VerifyAliasDeviceComErrAckSetting(safetyAliasDevice);
-            if (retVal != VerificationResult.Invalid && safetyAliasDevice.ComErrAck != null && safetyAliasDevice.ComErrAck.Type != SafetyAliasDeviceComErrAck.LinkType.None && SafetyAliasDeviceComErrAck.LinkType.AliasDevice == safetyAliasDevice.ComErrAck.Type)
+            if (retVal != VerificationResult.Invalid && safetyAliasDevice.ComErrAck != null && safetyAliasDevice.ComErrAck.Type != SafetyAliasDeviceComErrAck.LinkType.Unset && SafetyAliasDeviceComErrAck.LinkType.AliasDevice == safetyAliasDevice.ComErrAck.Type)
             {
                // For an alias device link, Value1 to Value4 hold the SDS ID, the I/O direction,
                // the bit offset and the function ID, in that order.
@@ -210,7 +210,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                return retVal;
             }
 
-            if (safetyAliasDevice.DynamicPortionSafetyAddress != null && safetyAliasDevice.DynamicPortionSafetyAddress.Type != SafetyAliasDeviceComErrAck.LinkType.None)
+            if (safetyAliasDevice.DynamicPortionSafetyAddress != null && safetyAliasDevice.DynamicPortionSafetyAddress.Type != SafetyAliasDeviceComErrAck.LinkType.Unset)
             {
                // A target system without support rejects any configured link, whatever its type.
                if (!mTscHSafetyPLC.IsDynamicPortionSafeAddressSupported)

@@ -124,7 +124,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.TC3CustomCod
 			Microsoft.Internal.VisualStudio.PlatformUI.WindowHelper.ShowModal(mHostWizardDialogWindow);
 			// The progress bar is cleared only when the dialog closed without the Abort button; an
 			// abort leaves clearing to the code that aborted.
-			if (mHostWizardViewModel.LastButtonActivation != HostWizardViewModel.ButtonText.Abort && mHostWizardDialogWindow.IsClosed)
+			if (mHostWizardViewModel.LastButtonActivation != HostWizardViewModel.ButtonText.Cancel && mHostWizardDialogWindow.IsClosed)
 			{
 				mVsProgressBar.ProgressBarClear(string.Empty);
 			}
