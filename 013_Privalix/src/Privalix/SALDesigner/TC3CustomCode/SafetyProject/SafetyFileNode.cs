@@ -332,7 +332,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
 
         protected override bool CanDeleteItem(__VSDELETEITEMOPERATION deleteOperation)
         {
-            if (deleteOperation == __VSDELETEITEMOPERATION.DELETEITEMOP_RemoveFromProject)
+            if (deleteOperation == __VSDELETEITEMOPERATION.DELITEMOP_RemoveFromProject)
             {
                 if (((SafetyProjectNode)ProjectMgr).TargetSystemHandler.IsOnlineViewActivated)
                 {
@@ -366,7 +366,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
 
             // Double click and Enter run the node's default action here; S_FALSE is returned in
             // place of passing these commands to the base class.
-            if (cmdGroup == Microsoft.VisualStudio.Shell.VsMenus.guidVsUIHierarchyWindowCmds && ((uint)VSConstants.VsUIHierarchyWindowCmdIds.UIHWCmdDoubleClick == cmd || (uint)VSConstants.VsUIHierarchyWindowCmdIds.UIHWCmdEnterKey == cmd))
+            if (cmdGroup == Microsoft.VisualStudio.Shell.VsMenus.guidVsUIHierarchyWindowCmds && ((uint)VSConstants.VsUIHierarchyWindowCmdIds.UIHWCMDID_DoubleClick == cmd || (uint)VSConstants.VsUIHierarchyWindowCmdIds.UIHWCMDID_EnterKey == cmd))
             {
                 DoDefaultAction();
                 return VSConstants.S_FALSE;

@@ -376,7 +376,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                         {
                             // Only links that point to another alias device need a mapping. Other
                             // link types add nothing here.
-                            if (aliasDev.IsComErrAckSupported && aliasDev.ComErrAck.Type == SafetyAliasDeviceComErrAck.LinkType.AliasDevice)
+                            if (aliasDev.IsComErrAckSupported && aliasDev.ComErrAck.Type == Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.SafetyAliasDeviceComErrAck.LinkType.AliasDevice)
                             {
                                 Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.SafetyAliasDevice aDevice = (Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.SafetyAliasDevice)mExportInfos.SafetyProjectNode.AliasDeviceDirectory.GetAliasDevice(aliasDev.SdsId);
 
@@ -425,7 +425,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
 
                             // Handled the same way as the error-acknowledge link, but the target
                             // is the slave's dynamic safety address input.
-                            if (aliasDev.IsDynamicPortionSafetyAddressSupported && aliasDev.DynamicPortionSafetyAddress.Type == SafetyAliasDeviceComErrAck.LinkType.AliasDevice)
+                            if (aliasDev.IsDynamicPortionSafetyAddressSupported && aliasDev.DynamicPortionSafetyAddress.Type == Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.SafetyAliasDeviceComErrAck.LinkType.AliasDevice)
                             {
                                 Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.SafetyAliasDevice aDevice = (Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.SafetyAliasDevice)mExportInfos.SafetyProjectNode.AliasDeviceDirectory.GetAliasDevice(aliasDev.SdsId);
 

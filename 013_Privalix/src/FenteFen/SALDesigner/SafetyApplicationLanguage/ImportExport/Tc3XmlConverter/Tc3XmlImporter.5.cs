@@ -56,14 +56,14 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                 var fbProps = new List<PropertyAssignment>();
                 // The same imported name is used for both the element name and the instance name.
                 fbProps.Add(new PropertyAssignment(NamedElement.NameDomainPropertyId, fbInfo.Name));
-                fbProps.Add(new PropertyAssignment(FunctionBlockBase.InstanceNameDomainPropertyId, fbInfo.Name));
+                fbProps.Add(new PropertyAssignment(SafetyApplicationLanguage.FunctionBlockBase.InstanceNameDomainPropertyId, fbInfo.Name));
                 fbProps.Add(
-                    new PropertyAssignment(FunctionBlockBase.OrderOfExecutionDomainPropertyId,
+                    new PropertyAssignment(SafetyApplicationLanguage.FunctionBlockBase.OrderOfExecutionDomainPropertyId,
                         (long)functionBlock.OrderId));
                 // An unspecified comment gives null notes rather than whatever default the Comment
                 // field holds.
                 fbProps.Add(
-                    new PropertyAssignment(FunctionBlockBase.NotesDomainPropertyId,
+                    new PropertyAssignment(SafetyApplicationLanguage.FunctionBlockBase.NotesDomainPropertyId,
                         functionBlock.CommentSpecified ? functionBlock.Comment : null));
 
                 if (functionBlock is XmlFormat_v3.FunctionBlock)
@@ -71,9 +71,9 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                     var fb = functionBlock as XmlFormat_v3.FunctionBlock;
                     // Optional XML booleans are treated as false unless their Specified flag is
                     // set.
-                    fbProps.Add(new PropertyAssignment(FunctionBlock.MapDiagDomainPropertyId,
+                    fbProps.Add(new PropertyAssignment(SafetyApplicationLanguage.FunctionBlock.MapDiagDomainPropertyId,
                         fb.MapDiagSpecified && fb.MapDiag));
-                    fbProps.Add(new PropertyAssignment(FunctionBlock.MapStateDomainPropertyId,
+                    fbProps.Add(new PropertyAssignment(SafetyApplicationLanguage.FunctionBlock.MapStateDomainPropertyId,
                         fb.MapStateSpecified && fb.MapState));
 
                     // Dispatch is by runtime type; the order matters only if one XML type derives

@@ -532,7 +532,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Command
                 var linkedUndoTransactionManager = SafetyProjectNode.Site.GetService(typeof(SVsLinkedUndoTransactionManager)) as IVsLinkedUndoTransactionManager;
                 if (null != linkedUndoTransactionManager)
                 {
-                    linkedUndoTransactionManager.OpenLinkedUndo((uint)LinkedTransactionFlags.mdtGlobal, transactionName);
+                    linkedUndoTransactionManager.OpenLinkedUndo((uint)LinkedTransactionFlags2.mdtGlobal, transactionName);
                 }
 
                 try
@@ -595,7 +595,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Command
                 var linkedUndoTransactionManager = SafetyProjectNode.Site.GetService(typeof(SVsLinkedUndoTransactionManager)) as IVsLinkedUndoTransactionManager;
                 if (null != linkedUndoTransactionManager)
                 {
-                    linkedUndoTransactionManager.OpenLinkedUndo((uint)LinkedTransactionFlags.mdtGlobal, transactionName);
+                    linkedUndoTransactionManager.OpenLinkedUndo((uint)LinkedTransactionFlags2.mdtGlobal, transactionName);
                 }
 
                 try

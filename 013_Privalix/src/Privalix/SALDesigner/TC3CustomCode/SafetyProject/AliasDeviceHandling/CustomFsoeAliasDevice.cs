@@ -1347,9 +1347,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
         {
             // default
             this.ConnectionId = 1;
-            this.ConnectionMode = AliasDevice.ConnectionModeEnum.master;
-            this.ConnectionType = AliasDevice.ConnectionTypeEnum.FSoE;
-            this.LinkingMode = AliasDevice.LinkingModeEnum.Manual;
+            this.ConnectionMode = ConnectionModeEnum.master;
+            this.ConnectionType = ConnectionTypeEnum.FSoE;
+            this.LinkingMode = LinkingModeEnum.Manual;
             this.MapDiag = false;
             this.MapInputs = false;
             this.MapOutputs = false;
@@ -1401,11 +1401,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                 }
                 else
                 {
-                    this.ConnectionMode = AliasDevice.ConnectionModeEnum.master;
+                    this.ConnectionMode = ConnectionModeEnum.master;
                 }
 
 
-                this.ConnectionType = AliasDevice.ConnectionTypeEnum.FSoE;
+                this.ConnectionType = ConnectionTypeEnum.FSoE;
                 
                 bool successReadingProfiSafeMode = false;
                 bool profiSafeMode = false;

@@ -400,7 +400,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.UserFbHandling
             if (ret)
             {
                 var fileName = node.GetMkDocument();
-                var editFlags = tagVSQueryEditFlags.QEF_DisallowInMemoryEdits | tagVSQueryEditFlags.QEF_DetectAnyChangedFile;
+                var editFlags = tagVSQueryEditFlags.QEF_DisallowInMemoryEdits | (tagVSQueryEditFlags)__VSQueryEditFlags2.QEF_DetectAnyChangedFile;
                 if (mSafetyProjectNode.CanEditFile(fileName, editFlags, false))
                 {
                     // Own-change notifications are suppressed during the save so that writing the
