@@ -781,7 +781,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             var pdoName = stdAliasDevice.AliasDeviceDirectory.SafetyProjectNode.TargetSystemHandler.ActiveTargetSystemConfig.TargetSystemProcessImage.ProcessImageAliasDeviceName(stdAliasDevice);
             if (pdo is TargetSystemProcessImageTxPdo)
             {
-                bitSize = (int)stdAliasDevice.DataType.GetBitSize(DataTypeHandling.DataTypeConversionTarget.StandardOutputFromSafetyPlc);
+                bitSize = (int)stdAliasDevice.DataType.GetBitSize(DataTypeHandling.DataTypeConversionTarget.OUT_STD);
                 if (std.TxPdosSpecified)
                 {
                     std.TxPdos.ElementAt(0);
@@ -789,7 +789,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             }
             else if (pdo is TargetSystemProcessImageRxPdo)
             {
-                bitSize = (int)stdAliasDevice.DataType.GetBitSize(DataTypeHandling.DataTypeConversionTarget.StandardInputToSafetyPlc);
+                bitSize = (int)stdAliasDevice.DataType.GetBitSize(DataTypeHandling.DataTypeConversionTarget.IN_STD);
                 if (std.RxPdosSpecified)
                 {
                     std.RxPdos.ElementAt(0);

@@ -385,13 +385,13 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             if (ad is TcSafetyDesigner.StandardAliasDevice)
             {
                 // If the bit size cannot be determined, the PDO keeps its default BitSize.
-                if (inInputDirection && ad.DataType.CanGetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.StandardInput))
+                if (inInputDirection && ad.DataType.CanGetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.IN_STD))
                 {
-                    pdo.BitSize = (int)ad.DataType.GetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.StandardInput);
+                    pdo.BitSize = (int)ad.DataType.GetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.IN_STD);
                 }
-                else if (!inInputDirection && ad.DataType.CanGetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.StandardOutput))
+                else if (!inInputDirection && ad.DataType.CanGetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.OUT_STD))
                 {
-                    pdo.BitSize = (int)ad.DataType.GetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.StandardOutput);
+                    pdo.BitSize = (int)ad.DataType.GetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.OUT_STD);
                 }
             }
             else if (ad is TcSafetyDesigner.SafetyAliasDevice)

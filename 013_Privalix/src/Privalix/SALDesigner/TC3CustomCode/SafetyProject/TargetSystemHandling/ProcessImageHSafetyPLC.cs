@@ -1164,8 +1164,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
             // The same flag selects the old or new type for both connection info and device info,
             // so the two are always switched together.
-            DataTypeConversionTarget connectionInfoDataDataTypeConversionTarget = mTscHSafetyPLC.ConnectionInfoDataConfigOld ? DataTypeConversionTarget.ConnectionInfoDataTypeOld : DataTypeConversionTarget.ConnectionInfoDataType;
-            DataTypeConversionTarget deviceInfoDataDataTypeConversionTarget = mTscHSafetyPLC.ConnectionInfoDataConfigOld ? DataTypeConversionTarget.DeviceInfoDataTypeOld : DataTypeConversionTarget.DeviceInfoDataType;
+            DataTypeConversionTarget connectionInfoDataDataTypeConversionTarget = mTscHSafetyPLC.ConnectionInfoDataConfigOld ? DataTypeConversionTarget.InfoDataWithOldConfiguration : DataTypeConversionTarget.InfoData;
+            DataTypeConversionTarget deviceInfoDataDataTypeConversionTarget = mTscHSafetyPLC.ConnectionInfoDataConfigOld ? DataTypeConversionTarget.LocalIoInfoDataWithOldConfiguration : DataTypeConversionTarget.LocalIoInfoData;
 
             using (XmlWriter tmiWriter = XmlWriter.Create(strBuilder, xmlWriterSettings))
             {
@@ -1217,7 +1217,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                     tmiWriter.WriteElementString("Name", ProcessImageAliasDeviceName(stad));
                                     try
                                     {
-                                        DataTypeConversionTarget dtct = DataTypeConversionTarget.StandardInputType;
+                                        DataTypeConversionTarget dtct = DataTypeConversionTarget.IN_STD;
                                         if (stad.DataType.CanGetXmlName(dtct))
                                         {
                                             Guid typeGuid = Guid.Empty;
@@ -1296,7 +1296,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                     tmiWriter.WriteElementString("Name", ProcessImageAliasDeviceName(stad));
                                     try
                                     {
-                                        DataTypeConversionTarget dtct = DataTypeConversionTarget.StandardOutputType;
+                                        DataTypeConversionTarget dtct = DataTypeConversionTarget.OUT_STD;
                                         if (stad.DataType.CanGetXmlName(dtct))
                                         {
                                             Guid typeGuid = Guid.Empty;
