@@ -147,7 +147,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 // type and not from the referenced group port.
                 TwinSAFEFBPortDataType groupPortDataType = TwinSAFEFBPortDataType.BOOL;
                 int groupPortDataSize = groupPortDataType.GetBitSize();
-                TwinSAFEFBPortDataType fbPortDataType = referencedFbPort.PortDataType;
+                TwinSAFEFBPortDataType fbPortDataType = (TwinSAFEFBPortDataType)referencedFbPort.PortDataType;
                 int fbPortDataSize = fbPortDataType.GetBitSize();
 
                 // A size mismatch is always an error, whatever IsAllowedMismatchingSign says.

@@ -266,7 +266,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 {
                     if (!mTscEL6910.Verifier.IsPortConnected(inport, fbw))
                     {
-                        TwinSAFEFBPortDataType inportDataType = inport.PortDataType;
+                        TwinSAFEFBPortDataType inportDataType = (TwinSAFEFBPortDataType)inport.PortDataType;
                         switch (inport.Name)
                         {
                             case "TDC1_UpperLimit":
@@ -458,7 +458,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 {
                     if (positionIp != null)
                     {
-                        TwinSAFEFBPortDataType dataTypePosInPort = positionIp.PortDataType;
+                        TwinSAFEFBPortDataType dataTypePosInPort = (TwinSAFEFBPortDataType)positionIp.PortDataType;
                         if (dataTypePosInPort == TwinSAFEFBPortDataType.UDINT)
                         {
                             // A UDINT Position gives a Max Position range of 0 to 4294967295.

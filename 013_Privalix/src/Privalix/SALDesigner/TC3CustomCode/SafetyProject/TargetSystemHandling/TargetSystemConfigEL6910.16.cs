@@ -158,7 +158,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         }
                         // Y limits are checked against the data type of the last input port rather
                         // than the analog X port.
-                        var portDataTypeLastIn = (fbLS.InPorts.Last() as FunctionBlockPort).PortDataType;
+                        var portDataTypeLastIn = (TwinSAFEFBPortDataType)(fbLS.InPorts.Last() as FunctionBlockPort).PortDataType;
                         // Only rows strictly before the last valid X point have their Y limits
                         // checked; with validXvalues = 3, rows 1 and 2 are checked and row 3 is
                         // not, since Y values describe the span up to the next X point.

@@ -37,7 +37,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                 // First throws if the block has no port with this name.
                 TwinSAFEFBPortDataType dataFromType =
-                    ((FunctionBlockPort)fb.InPorts.First(p => ((FunctionBlockPort)p).PortName == "Position"))
+                    (TwinSAFEFBPortDataType)((FunctionBlockPort)fb.InPorts.First(p => ((FunctionBlockPort)p).PortName == "Position"))
                     .PortDataType;
 
                 switch (dataFromType)
@@ -60,7 +60,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 }
 
                 dataFromType =
-                    ((FunctionBlockPort)fb.OutPorts.First(p => ((FunctionBlockPort)p).PortName == "PositionDiff"))
+                    (TwinSAFEFBPortDataType)((FunctionBlockPort)fb.OutPorts.First(p => ((FunctionBlockPort)p).PortName == "PositionDiff"))
                     .PortDataType;
 
                 switch (dataFromType)

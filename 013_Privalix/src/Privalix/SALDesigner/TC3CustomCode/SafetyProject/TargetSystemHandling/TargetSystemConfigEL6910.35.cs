@@ -388,7 +388,7 @@ IEnumerable<ISelectableMapInfoDataAliasDeviceIO> ios)
 
                         int intAccessRights = 0;
 
-                        foreach (AccessRights ar in userInfo.AccesRights.Where(ar => ar.IsSelected))
+                        foreach (var ar in userInfo.AccesRights.Where(ar => ar.IsSelected))
                         {
                             if (mTscEL6910.GetAccessRightsAsDictionary.ContainsKey(ar.CheckBoxText))
                                 intAccessRights += 1 << (int)mTscEL6910.GetAccessRightsAsDictionary[ar.CheckBoxText];
