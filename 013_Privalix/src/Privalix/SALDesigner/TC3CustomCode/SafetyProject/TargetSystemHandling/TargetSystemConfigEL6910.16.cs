@@ -110,7 +110,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     }
                     // The X values are checked against the data type of the first analog input
                     // port; FirstOrDefault returns null when no such port exists.
-                    var analogIp =  fbLS.InPorts.FirstOrDefault((ip) => ip.PortDataType.IsAnalogValue());
+                    var analogIp =  fbLS.InPorts.FirstOrDefault((ip) => ((TwinSAFEFBPortDataType)ip.PortDataType).IsAnalogValue());
                     string name = analogIp.Name;
                     var portDataType = analogIp.PortDataType;
                     // Range checks cover rows up to the count of valid X points, so rows past the
@@ -137,7 +137,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                     verificationResult = VerificationResult.Invalid;
                                 }
                                 break;
-                            case TwinSAFEFBPortDataType.WORD:
+                            case TwinSAFEFBPortDataType.UINT:
                                 if (item.X < UInt16.MinValue || item.X > UInt16.MaxValue)
                                 {
                                     messageString = string.Format(Resources.ErrorLists.TargetSystemConfigEL6910_VerifyFbLoadSensing_XValuesDoNotMatchWithInPortDataType, fb.InstanceName, name);
@@ -145,7 +145,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                     verificationResult = VerificationResult.Invalid;
                                 }
                                 break;
-                            case TwinSAFEFBPortDataType.DWORD:
+                            case TwinSAFEFBPortDataType.UDINT:
                                 if (item.X < UInt32.MinValue || item.X > UInt32.MaxValue)
                                 {
                                     messageString = string.Format(Resources.ErrorLists.TargetSystemConfigEL6910_VerifyFbLoadSensing_XValuesDoNotMatchWithInPortDataType, fb.InstanceName, name);
@@ -158,7 +158,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         }
                         // Y limits are checked against the data type of the last input port rather
                         // than the analog X port.
-                        var portDataTypeLastIn = (fbLS.InPorts.Last() as FunctionBlockPort).PortDataType;
+                        var portDataTypeLastIn = (TwinSAFEFBPortDataType)(fbLS.InPorts.Last() as FunctionBlockPort).PortDataType;
                         // Only rows strictly before the last valid X point have their Y limits
                         // checked; with validXvalues = 3, rows 1 and 2 are checked and row 3 is
                         // not, since Y values describe the span up to the next X point.
@@ -184,7 +184,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                         verificationResult = VerificationResult.Invalid;
                                     }
                                     break;
-                                case TwinSAFEFBPortDataType.WORD:
+                                case TwinSAFEFBPortDataType.UINT:
                                     if (item.Y1 < UInt16.MinValue || item.Y1 > UInt16.MaxValue || item.Y2 < UInt16.MinValue || item.Y2 > UInt16.MaxValue ||
                                         item.WY1 < UInt16.MinValue || item.WY1 > UInt16.MaxValue || item.WY2 < UInt16.MinValue || item.WY2 > UInt16.MaxValue)
                                     {
@@ -193,7 +193,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                         verificationResult = VerificationResult.Invalid;
                                     }
                                     break;
-                                case TwinSAFEFBPortDataType.DWORD:
+                                case TwinSAFEFBPortDataType.UDINT:
                                     if (item.Y1 < UInt32.MinValue || item.Y1 > UInt32.MaxValue || item.Y2 < UInt32.MinValue || item.Y2 > UInt32.MaxValue ||
                                         item.WY1 < UInt32.MinValue || item.WY1 > UInt32.MaxValue || item.WY2 < UInt32.MinValue || item.WY2 > UInt32.MaxValue)
                                     {
