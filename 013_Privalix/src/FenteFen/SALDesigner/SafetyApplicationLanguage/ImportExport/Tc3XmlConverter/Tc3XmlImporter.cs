@@ -589,7 +589,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             //2) identify standard alias device type and subtype 
             AliasDeviceTypeEnum type = AliasDeviceTypeEnum.Standard;
 
-            SalAliasDevices.StandardAliasDevice.StandardAliasDeviceSubType subType = SalAliasDevices.StandardAliasDevice.StandardAliasDeviceSubType.Undefined;
+            SalAliasDevices.StandardAliasDevice.StandardAliasDeviceSubType subType = default(SalAliasDevices.StandardAliasDevice.StandardAliasDeviceSubType);
 
             // Standard devices are looked up with version 0 in the prototype directory.
             UInt32 version = 0; //no version for standard devices
