@@ -159,7 +159,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             }
 
             /// <summary>
-            /// At least one connected ToLocal group port is expected. If none exists, configured
+            /// At least one connected RunStop group port is expected. If none exists, configured
             /// alias devices make this an error. Without alias devices, it is only a warning, and
             /// only when the software version is at most softwareVersionRunExpected, which defaults
             /// to 0.
