@@ -103,13 +103,13 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 // Ports with an object index below 3 are treated as single inputs.
                                 // From there on, even-indexed ports start a channel pair, and the
                                 // second channel is reached through GetSlave.
-                                if (inPort.ObjectIndex < 3 && mTscEL6910.Verifier.IsPortConnectedToIAliasDeviceIO(inPort, fb))
+                                if (inPort.ObjectIndex < 3 && mTscEL6910.mVerifierEL6910.IsPortConnectedToIAliasDeviceIO(inPort, fb))
                                 {
                                     addressBytes.AddRange(InputMappingAddr(inPort, fb));
                                 }
                                 else if (inPort.ObjectIndex % 2 == 0)
                                 {
-                                    if (mTscEL6910.Verifier.IsInPortFirstChannelOfGroupActive(inPort) && mTscEL6910.Verifier.IsPortConnectedToIAliasDeviceIO(inPort, fb))
+                                    if (mTscEL6910.mVerifierEL6910.IsInPortFirstChannelOfGroupActive(inPort) && mTscEL6910.mVerifierEL6910.IsPortConnectedToIAliasDeviceIO(inPort, fb))
                                     {
                                         addressBytes.AddRange(InputMappingAddr(inPort, fb));
                                     }
@@ -117,7 +117,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                     // The second channel is mapped only if the pair's second
                                     // channel is active and the slave itself is connected to an
                                     // alias-device I/O.
-                                    if (slave != null && mTscEL6910.Verifier.IsInPortSecondChannelOfGroupActive(inPort) && mTscEL6910.Verifier.IsPortConnectedToIAliasDeviceIO(slave, fb))
+                                    if (slave != null && mTscEL6910.mVerifierEL6910.IsInPortSecondChannelOfGroupActive(inPort) && mTscEL6910.mVerifierEL6910.IsPortConnectedToIAliasDeviceIO(slave, fb))
                                     {
                                         addressBytes.AddRange(InputMappingAddr(slave, fb));
                                     }
@@ -130,12 +130,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             {
                                 if (inPort.ObjectIndex % 2 == 0)
                                 {
-                                    if (mTscEL6910.Verifier.IsInPortFirstChannelOfGroupActive(inPort) && mTscEL6910.Verifier.IsPortConnectedToIAliasDeviceIO(inPort, fb))
+                                    if (mTscEL6910.mVerifierEL6910.IsInPortFirstChannelOfGroupActive(inPort) && mTscEL6910.mVerifierEL6910.IsPortConnectedToIAliasDeviceIO(inPort, fb))
                                     {
                                         addressBytes.AddRange(InputMappingAddr(inPort, fb));
                                     }
                                     InPort slave = inPort.GetSlave();
-                                    if (slave != null && mTscEL6910.Verifier.IsInPortSecondChannelOfGroupActive(inPort) && mTscEL6910.Verifier.IsPortConnectedToIAliasDeviceIO(slave, fb))
+                                    if (slave != null && mTscEL6910.mVerifierEL6910.IsInPortSecondChannelOfGroupActive(inPort) && mTscEL6910.mVerifierEL6910.IsPortConnectedToIAliasDeviceIO(slave, fb))
                                     {
                                         addressBytes.AddRange(InputMappingAddr(slave, fb));
                                     }
@@ -146,7 +146,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         {
                             foreach (InPort inPort in fb2.InPorts)
                             {
-                                if (mTscEL6910.Verifier.IsInPortStandaloneActive(inPort) && mTscEL6910.Verifier.IsPortConnectedToIAliasDeviceIO(inPort, fb))
+                                if (mTscEL6910.mVerifierEL6910.IsInPortStandaloneActive(inPort) && mTscEL6910.mVerifierEL6910.IsPortConnectedToIAliasDeviceIO(inPort, fb))
                                 {
                                     addressBytes.AddRange(InputMappingAddr(inPort, fb));
                                 }
@@ -156,7 +156,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         {
                             foreach (InPort inPort in fb2.InPorts)
                             {
-                                if (mTscEL6910.Verifier.IsPortConnectedToIAliasDeviceIO(inPort, fb))
+                                if (mTscEL6910.mVerifierEL6910.IsPortConnectedToIAliasDeviceIO(inPort, fb))
                                 {
                                     addressBytes.AddRange(InputMappingAddr(inPort, fb));
                                 }
@@ -168,14 +168,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             {
                                 // For XOR blocks, the first and second channels must both be
                                 // active before either port of the pair is mapped.
-                                if (inPort.ObjectIndex <= 7 && mTscEL6910.Verifier.IsInPortFirstChannelOfGroupActive(inPort) && mTscEL6910.Verifier.IsInPortSecondChannelOfGroupActive(inPort))
+                                if (inPort.ObjectIndex <= 7 && mTscEL6910.mVerifierEL6910.IsInPortFirstChannelOfGroupActive(inPort) && mTscEL6910.mVerifierEL6910.IsInPortSecondChannelOfGroupActive(inPort))
                                 {
-                                    if (mTscEL6910.Verifier.IsPortConnectedToIAliasDeviceIO(inPort, fb))
+                                    if (mTscEL6910.mVerifierEL6910.IsPortConnectedToIAliasDeviceIO(inPort, fb))
                                     {
                                         addressBytes.AddRange(InputMappingAddr(inPort, fb));
                                     }
                                     InPort slave = inPort.GetSlave();
-                                    if (slave != null && mTscEL6910.Verifier.IsPortConnectedToIAliasDeviceIO(slave, fb))
+                                    if (slave != null && mTscEL6910.mVerifierEL6910.IsPortConnectedToIAliasDeviceIO(slave, fb))
                                     {
                                         addressBytes.AddRange(InputMappingAddr(slave, fb));
                                     }
@@ -189,7 +189,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             // always come before analog ones in the byte stream.
                             foreach (InPort inPort in fb2.InPorts.Where(p => !((TwinSAFEFBPortDataType)p.PortDataType).IsAnalogValue()))
                             {
-                                if (mTscEL6910.Verifier.IsPortConnectedToIAliasDeviceIO(inPort, fb))
+                                if (mTscEL6910.mVerifierEL6910.IsPortConnectedToIAliasDeviceIO(inPort, fb))
                                 {
                                     addressBytes.AddRange(InputMappingAddr(inPort, fb));
                                 }
@@ -199,14 +199,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         {
                             foreach (InPort inPort in fb2.InPorts)
                             {
-                                if (mTscEL6910.Verifier.IsPortConnectedToIAliasDeviceIO(inPort, fb))
+                                if (mTscEL6910.mVerifierEL6910.IsPortConnectedToIAliasDeviceIO(inPort, fb))
                                 {
                                     // A break-contact single-channel input also needs standalone
                                     // activation. Every other setting is mapped as soon as it is
                                     // connected.
                                     if (inPort.InPortSettings is BreakContactOnlySingleChannelInPortSettings)
                                     {
-                                        if (mTscEL6910.Verifier.IsInPortStandaloneActive(inPort))
+                                        if (mTscEL6910.mVerifierEL6910.IsInPortStandaloneActive(inPort))
                                         {
                                             addressBytes.AddRange(InputMappingAddr(inPort, fb));
                                         }
@@ -229,11 +229,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         {
                             foreach (InPort inPort in fb2.InPorts.Where(p => ((TwinSAFEFBPortDataType)p.PortDataType).IsAnalogValue()))
                             {
-                                if (mTscEL6910.Verifier.IsPortConnectedToIAliasDeviceIO(inPort, fb))
+                                if (mTscEL6910.mVerifierEL6910.IsPortConnectedToIAliasDeviceIO(inPort, fb))
                                 {
                                     if (inPort.InPortSettings is BreakContactOnlySingleChannelInPortSettings)
                                     {
-                                        if (mTscEL6910.Verifier.IsInPortStandaloneActive(inPort))
+                                        if (mTscEL6910.mVerifierEL6910.IsInPortStandaloneActive(inPort))
                                         {
                                             addressBytes.AddRange(InputMappingAddr(inPort, fb));
                                         }
