@@ -175,8 +175,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 Microsoft.Internal.VisualStudio.PlatformUI.WindowHelper.ShowModal(mHostWizardDialogWindow);
 
                 // The progress bar is cleared only if the dialog closed by a button other than
-                // Skip.
-                if (mHostWizardViewModel.LastButtonActivation != HostWizardViewModel.ButtonText.Skip && this.mHostWizardDialogWindow.IsClosed == true)
+                // Finish.
+                if (mHostWizardViewModel.LastButtonActivation != HostWizardViewModel.ButtonText.Finish && this.mHostWizardDialogWindow.IsClosed == true)
                 {
                     mVsProgressBar.ProgressBarClear(string.Empty);
                 }

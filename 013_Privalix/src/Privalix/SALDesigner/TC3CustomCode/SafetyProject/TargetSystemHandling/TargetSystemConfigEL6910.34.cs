@@ -543,7 +543,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     {
                         // Groups are matched to applications by model name. An application without
                         // a match still takes a byte slot, with value 0.
-                        CustomizeGroups customGrp = mTscEL6910.mCustomizeGroupsViewModel.CustomizeGroupsCollection.FirstOrDefault(c => c.GroupName == mTscEL6910.ApplicationLanguage.GetModelName(sApp));
+                        CustomizeGroups customGrp = mTscEL6910.mCustomizeGroupsViewModel.CustomizeGroupsCollection.FirstOrDefault(c => c.TwinSAFEGroupName == mTscEL6910.ApplicationLanguage.GetModelName(sApp));
 
                         if (customGrp != null)
                         {

@@ -68,6 +68,18 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             RestartError = 0x6
         }
 
+        /// <summary>
+        /// State byte of a customizable group in the customize-groups data set (0xFE20).
+        /// </summary>
+        protected enum DeactivateGroupState : byte
+        {
+            Unknown = 0x00,
+            Passivate = 0x01,
+            DeactivateTemporarily = 0x02,
+            DeactivatePermanently = 0x03,
+            Activate = 0x10
+        }
+
         //s. BC9000/BC9100/BX9000 Firmware Version 3.03
         protected enum FbState : uint
         {
@@ -260,10 +272,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             public override Color GetMessageForeColor(int groupState)
             {
                 // Default - Online colors
-                Color runCol = TargetSystemConfig.RunForeColor;
-                Color errorCol = TargetSystemConfig.ErrorForeColor;
-                Color infoCol = TargetSystemConfig.InfoForeColor;
-                Color errorInfoCol = TargetSystemConfig.ErrorInfoForeColor;
+                Color runCol = RunForeColor;
+                Color errorCol = ErrorForeColor;
+                Color infoCol = InfoForeColor;
+                Color errorInfoCol = ErrorInfoForeColor;
 
                 // The debugger palettes are chosen only while the debugger view is activated;
                 // otherwise the online colours above stay in effect.
@@ -271,17 +283,17 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 {
                     if (mSafetyProjectNode.TargetSystemHandler.ActiveTargetSystemConfig.Debugger.LogicIsRunning)
                     {   // Debugger is running & online
-                        runCol = TargetSystemConfig.RunDebuggerIsRunningForeColor;
-                        errorCol = TargetSystemConfig.ErrorDebuggerIsRunningForeColor;
-                        infoCol = TargetSystemConfig.InfoDebuggerIsRunningForeColor;
-                        errorInfoCol = TargetSystemConfig.ErrorInfoDebuggerIsRunningForeColor;
+                        runCol = RunDebuggerIsRunningForeColor;
+                        errorCol = ErrorDebuggerIsRunningForeColor;
+                        infoCol = InfoDebuggerIsRunningForeColor;
+                        errorInfoCol = ErrorInfoDebuggerIsRunningForeColor;
                     }
                     else
                     {   // Debugger is only active & online
-                        runCol = TargetSystemConfig.RunDebuggerIsActiveForeColor;
-                        errorCol = TargetSystemConfig.ErrorDebuggerIsActiveForeColor;
-                        infoCol = TargetSystemConfig.InfoDEbuggerIsActiveForeColor;
-                        errorInfoCol = TargetSystemConfig.ErrorInfoDebuggerIsActiveForeColor;
+                        runCol = RunDebuggerIsActiveForeColor;
+                        errorCol = ErrorDebuggerIsActiveForeColor;
+                        infoCol = InfoDEbuggerIsActiveForeColor;
+                        errorInfoCol = ErrorInfoDebuggerIsActiveForeColor;
                     }
                 }
                 switch (groupState)

@@ -175,7 +175,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             mHostWizardViewModel.StatusMessage = string.Empty;
             mPublishingSuccessful = false;
             if (mHostWizardViewModel.LastButtonActivation == HostWizardViewModel.ButtonText.Next ||
-                mHostWizardViewModel.LastButtonActivation == HostWizardViewModel.ButtonText.Login)
+                mHostWizardViewModel.LastButtonActivation == HostWizardViewModel.ButtonText.Finish)
             {
                 if (mLoginPageViewModel != null)
                 {

@@ -10,6 +10,7 @@ using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.User
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Wizards;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Images;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources;
+using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
 using EnvDTE;
 using EnvDTE80;
@@ -37,7 +38,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             }
             else if (mHostWizardViewModel.LastButtonActivation == HostWizardViewModel.ButtonText.Cancel)
             {  // abort scenario
-                mVsProgressBar.ProgressBarClear();
+                mVsProgressBar.ProgressBarClear(string.Empty);
                 return true;
             }
 
@@ -46,7 +47,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // undoes the progress step taken just before.
             if (Publisher.PublishLoginDataSet() != 0)
             {
-                mHostWizardViewModel.StatusMessage = Resources.Properties.Resources.GeneralStrings_LoginFailed;
+                mHostWizardViewModel.StatusMessage = Resources.GeneralStrings_LoginFailed;
                 mVsProgressBar.ProgressBarDecreaseValue();
                 return false;       // remain at the page, if login failed
             }
@@ -68,7 +69,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                     // Without a safety project node both images stay the "unknown" bitmap, so
                     // every item shows an unknown CRC state whatever the check results are.
-                    var unknownImage = ImageConverter.GetImageSourceFromDrawingBitmap(Resources.Properties.Images.ProjectCrcState_Unknown);
+                    var unknownImage = ImageConverter.GetImageSourceFromDrawingBitmap(Images.ProjectCrcState_Unknown);
                     var errorImage = unknownImage;
                     // Frozen image sources can be shared by several combo box items and used
                     // across threads.
@@ -99,8 +100,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                         // With a project present the pair is reused: the first image shows a
                         // mismatching CRC, the second a matching one.
-                        unknownImage = ImageConverter.GetImageSourceFromDrawingBitmap(Resources.Properties.Images.ProjectCrcState_False);
-                        errorImage = ImageConverter.GetImageSourceFromDrawingBitmap(Resources.Properties.Images.ProjectCrcState_Ok);
+                        unknownImage = ImageConverter.GetImageSourceFromDrawingBitmap(Images.ProjectCrcState_False);
+                        errorImage = ImageConverter.GetImageSourceFromDrawingBitmap(Images.ProjectCrcState_Ok);
                         if (unknownImage.CanFreeze)
                             unknownImage.Freeze();
                         if (errorImage.CanFreeze)
@@ -146,14 +147,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 else
                 {
                     mVsProgressBar.ProgressBarDecreaseValue();
-                    mHostWizardViewModel.StatusMessage = Resources.Properties.Resources.TargetSystem_NoAccessRightsToDeleteProjectData;
+                    mHostWizardViewModel.StatusMessage = Resources.TargetSystem_NoAccessRightsToDeleteProjectData;
                     return false;
                 }
             }
             else
             {
                 mVsProgressBar.ProgressBarDecreaseValue();
-                mHostWizardViewModel.StatusMessage = Resources.Properties.Resources.TargetSystem_LoginFailedByFetchingUserAccessRights;
+                mHostWizardViewModel.StatusMessage = Resources.TargetSystem_LoginFailedByFetchingUserAccessRights;
                 return false;
             }
 

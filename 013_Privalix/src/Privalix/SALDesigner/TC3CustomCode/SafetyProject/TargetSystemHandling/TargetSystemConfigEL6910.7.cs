@@ -132,7 +132,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // message instead of an empty page.
             if (mCustomzeGroupsOnlineCollection.Count == 0)
             {
-                mHostWizardViewModel.StatusMessage = Properties.ErrorLists.TargetSystemConfigEL6910_SetCustomizeSettings_ProjectNotConfigureForCustomizationSetting;
+                mHostWizardViewModel.StatusMessage = ErrorLists.TargetSystemConfigEL6910_SetCustomizeSettings_ProjectNotConfigureForCustomizationSetting;
                 return false;
             }
             return true;
@@ -187,7 +187,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // after logic.
             if (receivedCrc == 0)
             {
-                mHostWizardViewModel.StatusMessage = Properties.ErrorLists.TargetSystemConfigEL6910_VerifyMappingDownload_SafeLogicDataHasToBeDownloaded;
+                mHostWizardViewModel.StatusMessage = ErrorLists.TargetSystemConfigEL6910_VerifyMappingDownload_SafeLogicDataHasToBeDownloaded;
                 return false;
             }
             return true;
@@ -204,7 +204,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // non-zero; either one missing blocks the parameter and info download.
             if (projectCRC == null || BitConverter.ToInt16(projectCRC, 0) == 0)
             {
-                mHostWizardViewModel.StatusMessage = Properties.ErrorLists.TargetSystemConfigEL6910_VerifyParameterInfoDownload_MappingDataHasToBeDownloaded;
+                mHostWizardViewModel.StatusMessage = ErrorLists.TargetSystemConfigEL6910_VerifyParameterInfoDownload_MappingDataHasToBeDownloaded;
                 return false;
             }
 
@@ -213,13 +213,13 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                                                                        ConfigDataSetLength, 1);
             if (projectCRC == null || BitConverter.ToInt16(projectCRC, 0) == 0)
             {
-                mHostWizardViewModel.StatusMessage = Properties.ErrorLists.TargetSystemConfigEL6910_VerifyParameterInfoDownload_MappingDataHasToBeDownloaded;
+                mHostWizardViewModel.StatusMessage = ErrorLists.TargetSystemConfigEL6910_VerifyParameterInfoDownload_MappingDataHasToBeDownloaded;
                 return false;
             }
             return true;
         }
 
-        private bool DelegateDownload(CfgDataIndex deletionSelection, AccessRights dataSetsToDownload, bool logOut)
+        private bool DelegateDownload(CfgDataIndex deletionSelection, AccessRights dataSetsToDownload, bool logOut = false)
         {
             AccessRights availableDataSetsToDownload = 
                 AccessRights.Logic | AccessRights.Mapping | AccessRights.Parameter | AccessRights.Info

@@ -56,7 +56,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     ).Count() > 0)
                     {
                         Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Crc.CrcUInt16.CrcUInt16Polynomial polynomial =
-                            Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Crc.CrcUInt16.CrcUInt16Polynomial.CCITT_0x11B;
+                            Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Crc.CrcUInt16.CrcUInt16Polynomial.CRC_16nuk;
                         Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Crc.CrcUInt16Accumulator CrcParameterMaster = new CrcUInt16Accumulator(polynomial);
                         // Every online read in this method may return null, meaning the read
                         // failed. Null leads to the "0x----" placeholder further down.
@@ -118,7 +118,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 try
                 {
                     Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Crc.CrcUInt16.CrcUInt16Polynomial polynomial =
-                        Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Crc.CrcUInt16.CrcUInt16Polynomial.CCITT_0x11B;
+                        Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Crc.CrcUInt16.CrcUInt16Polynomial.CRC_16nuk;
                     Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Crc.CrcUInt16Accumulator CrcMappingMaster = new CrcUInt16Accumulator(polynomial);
                     result = ((AdsCommunicatorEL6910)AdsCommunicator).GetDataSetsCRC(DataSetIndex.InputMapping, ConfigDataSetLength, 1);
                     if (result != null) //if successfull
@@ -503,13 +503,13 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
             // When the user wizard button is "Next" or "Login" the user login process ist started.
             if ((mHostWizardViewModel.LastButtonActivation == HostWizardViewModel.ButtonText.Next) ||
-                (mHostWizardViewModel.LastButtonActivation == HostWizardViewModel.ButtonText.Login))
+                (mHostWizardViewModel.LastButtonActivation == HostWizardViewModel.ButtonText.Finish))
             {
                 mLoginUserName = mLoginPageViewModel.UserNameTextbox;
                 mLoginSerial = mLoginPageViewModel.SerialNumberTextbox;
                 mLoginPass = mLoginPageViewModel.Password;
             }
-            else if (mHostWizardViewModel.LastButtonActivation == HostWizardViewModel.ButtonText.Close)
+            else if (mHostWizardViewModel.LastButtonActivation == HostWizardViewModel.ButtonText.Cancel)
             {
                 mVsProgressBar.ProgressBarClear(string.Empty);
                 return true;

@@ -53,7 +53,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                         // The dataset index goes in the upper 16 bits and the subindex in the
                         // lower 16. The same layout is used by Write, Read and GetDataSetsCRC.
-                        AdsErrorCode err = tcClient.TryRead(mTscEL6910.AdsMasterGroupIndex, (uint)DataSetIndex.DeactivateGroups << 16 | (uint)SubIndex.DeactivateGroupSubIndex.DissolvingDataSet, stream, out bytesReturned);
+                        AdsErrorCode err = tcClient.TryRead(mTscEL6910.AdsMasterGroupIndex, (uint)DataSetIndex.CustomizeGroupsLong, stream, out bytesReturned);
                         if (err == AdsErrorCode.NoError)
                         {
                             byte[] result = ((MemoryStream)stream).ToArray();
@@ -191,19 +191,18 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 {
                     // Only the state bits are compared; other bits in the slave state word are
                     // masked off. Any value not listed falls to default and blocks changes.
-                    switch ((EtherCATSlaveStateEnum)(this.GetEtherCATSlaveState() & (ushort)EtherCATSlaveStateEnum.AllStateBits))
+                    switch (this.GetEtherCATSlaveState() & EtherCATSlaveState.DEVICE_STATE_MASK)
                     {
-                        case EtherCATSlaveStateEnum.SafeOp:
-                        case EtherCATSlaveStateEnum.OP:
+                        case EtherCATSlaveState.DEVICE_STATE_SAFEOP:
+                        case EtherCATSlaveState.DEVICE_STATE_OP:
                             canChange = true;
                             break;
-                        case EtherCATSlaveStateEnum.Init:
-                        case EtherCATSlaveStateEnum.PRE_OP:
-                        case EtherCATSlaveStateEnum.ColdOp:
+                        case EtherCATSlaveState.DEVICE_STATE_INIT:
+                        case EtherCATSlaveState.DEVICE_STATE_PREOP:
                             canChange = false;
                             canChangeReason = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources.TargetSystem_Customization_EtherCATStateInsufficient;
                             break; 
-                        case EtherCATSlaveStateEnum.Bootstrap:
+                        case EtherCATSlaveState.DEVICE_STATE_BOOTSTRAP:
                             canChange = false;
                             canChangeReason = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources.TargetSystem_Customization_EtherCATStateUnknown;
                             break;
@@ -501,37 +500,37 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         // First throws if the dictionary has no name for the flag. The catch below
                         // turns that into a null result, so one missing name discards all rights
                         // for the user.
-                        result.Add(this.mTscEL6910.GetAccessRightsAsDictionary.First(v => v.Value == (uint)AccessRights.TakeControl).Key);
+                        result.Add(this.mTscEL6910.GetAccessRightsAsDictionary.First(v => v.Value == 2u).Key);
                     }
 
                     if (accessRightsBitArray[3])
                     {
-                        result.Add(this.mTscEL6910.GetAccessRightsAsDictionary.First(v => v.Value == (uint)AccessRights.ManageFirmware).Key);    
+                        result.Add(this.mTscEL6910.GetAccessRightsAsDictionary.First(v => v.Value == 3u).Key);    
                     }
 
                     if (accessRightsBitArray[4])
                     {
-                        result.Add(this.mTscEL6910.GetAccessRightsAsDictionary.First(v => v.Value == (uint)AccessRights.Customize).Key);
+                        result.Add(this.mTscEL6910.GetAccessRightsAsDictionary.First(v => v.Value == 4u).Key);
                     }
 
                     if (accessRightsBitArray[5])
                     {
-                        result.Add(this.mTscEL6910.GetAccessRightsAsDictionary.First(v => v.Value == (uint)AccessRights.Commission).Key);
+                        result.Add(this.mTscEL6910.GetAccessRightsAsDictionary.First(v => v.Value == 5u).Key);
                     }
 
                     if (accessRightsBitArray[6])
                     {
-                        result.Add(this.mTscEL6910.GetAccessRightsAsDictionary.First(v => v.Value == (uint)AccessRights.FsoReset).Key);
+                        result.Add(this.mTscEL6910.GetAccessRightsAsDictionary.First(v => v.Value == 6u).Key);
                     }
 
                     if (accessRightsBitArray[7])
                     {
-                        result.Add(this.mTscEL6910.GetAccessRightsAsDictionary.First(v => v.Value == (uint)AccessRights.FsoReadAndWrite).Key);
+                        result.Add(this.mTscEL6910.GetAccessRightsAsDictionary.First(v => v.Value == 7u).Key);
                     }
 
                     if (accessRightsBitArray[16])
                     {
-                        result.Add(this.mTscEL6910.GetAccessRightsAsDictionary.First(v => v.Value == (uint)AccessRights.ManageUsers).Key);
+                        result.Add(this.mTscEL6910.GetAccessRightsAsDictionary.First(v => v.Value == 16u).Key);
                     }
                 }
                 catch
@@ -679,7 +678,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             {
                 // FailSafeDataNotValid is the sentinel returned on every failure path. Callers
                 // must compare against it rather than against 0.
-                int result = (int)TargetSystemConfigSafetyContext.FailSafeDataNotValid;
+                int result = CRC_UNAVAILABLE;
 
                 if (mTscEL6910.AmsPort == -1 || mTscEL6910.AmsNetId == AmsNetId.Empty)
                 {
@@ -707,7 +706,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     {
                         int bytesReturned;
 
-                        AdsErrorCode err = tcClient.TryRead(mTscEL6910.AdsMasterGroupIndex, (uint)EL6910_F.DataSetIndex.ExtendedFailSafeData << 16 | (uint)EL6910_F.SubIndex.ReadFailsafeOutputDataSubIndex.ProgramCRC, stream, out bytesReturned);
+                        AdsErrorCode err = tcClient.TryRead(mTscEL6910.AdsMasterGroupIndex, (uint)DataSetIndex.DefaultProjectCrc, stream, out bytesReturned);
                         if (err == AdsErrorCode.NoError)
                         {
                             // The program CRC is two bytes, converted unsigned, so valid results
@@ -834,7 +833,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
             public override int GetOnlineProjectCRC()
             {
-                int result = (int)TargetSystemConfigSafetyContext.FailSafeDataNotValid;
+                int result = CRC_UNAVAILABLE;
 
                 if (mTscEL6910.AmsPort == -1 || mTscEL6910.AmsNetId == AmsNetId.Empty)
                 {
@@ -885,7 +884,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             /// </summary>
             public override int GetOnlineProjectCRC(AmsNetId amsNetId, int amsPort) 
             {
-                int result = (int)TargetSystemConfigSafetyContext.FailSafeDataNotValid;
+                int result = CRC_UNAVAILABLE;
 
                 using (TcAdsClient tcClient = new TcAdsClient())
                 {

@@ -40,6 +40,36 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
         public string ToolTipTextDeactivateTemporarily { get { return mToolTipTextDeactivateTemporarily; } set { Set(ref mToolTipTextDeactivateTemporarily, value); } }
         public string ToolTipTextDeactivatePermanently { get { return mToolTipTextDeactivatePermanently; } set { Set(ref mToolTipTextDeactivatePermanently, value); } }
 
+        /// <summary>
+        /// True when the states were read back from the unit, false when they are the project's defaults.
+        /// </summary>
+        public bool AreSettingFromProjectDownload { get; set; }
+
+        /// <summary>
+        /// True when the unit reports the group as running after an activation.
+        /// </summary>
+        public bool ActivateDeactivateState { get; set; }
+
+        private bool[] mCurrentState;
+
+        /// <summary>
+        /// Records the chosen state as the current one; <see cref="CustomizationHasChanged"/> compares against it.
+        /// </summary>
+        public void MarkAsCurrentState()
+        {
+            mCurrentState = new[] { Activate, Passivate, DeactivateTemporarily, DeactivatePermanently };
+        }
+
+        public bool CustomizationHasChanged
+        {
+            get
+            {
+                return mCurrentState == null
+                    || mCurrentState[0] != Activate || mCurrentState[1] != Passivate
+                    || mCurrentState[2] != DeactivateTemporarily || mCurrentState[3] != DeactivatePermanently;
+            }
+        }
+
         private void Set<T>(ref T field, T value, [CallerMemberName] string name = null)
         {
             if (!Equals(field, value))
