@@ -206,6 +206,11 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		UINT = 2,
 		DINT = 260,
 		UDINT = 4,
+		Safe16_TO_UINT = 3,
+		Safe32_TO_UDINT = 5,
+		ULINT = 6,
+		AT15TIMER_INT = 261,
+		AT15TIMER_DINT = 262,
 	}
 
 	/// <summary>

@@ -3022,5 +3022,59 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties {
                 return ResourceManager.GetString("SerializationElement_ElementsSpecifiedTooOften", resourceCulture);
             }
         }
+        
+        public static string TargetSystemConfigEL6910_VerifyFbLimit_MinValueGreaterThanMaxValue {
+            get {
+                return ResourceManager.GetString("TargetSystemConfigEL6910_VerifyFbLimit_MinValueGreaterThanMaxValue", resourceCulture);
+            }
+        }
+        
+        public static string TargetSystemConfigEL6910_VerifyFbLimit_MaxValueSmallerThanMinValue {
+            get {
+                return ResourceManager.GetString("TargetSystemConfigEL6910_VerifyFbLimit_MaxValueSmallerThanMinValue", resourceCulture);
+            }
+        }
+        
+        public static string TargetSystemConfigEL6910_VerifyFbViolationCnt_NotSupportSelectedDataType {
+            get {
+                return ResourceManager.GetString("TargetSystemConfigEL6910_VerifyFbViolationCnt_NotSupportSelectedDataType", resourceCulture);
+            }
+        }
+        
+        public static string TargetSystemConfigEL6910_VerifyFbViolationCnt_ErrorMsgFmtCounterLimitMetaPort {
+            get {
+                return ResourceManager.GetString("TargetSystemConfigEL6910_VerifyFbViolationCnt_ErrorMsgFmtCounterLimitMetaPort", resourceCulture);
+            }
+        }
+        
+        public static string TargetSystemConfigEL6910_VerifyFbViolationCnt_ErrorMsgFmtCounterLimit {
+            get {
+                return ResourceManager.GetString("TargetSystemConfigEL6910_VerifyFbViolationCnt_ErrorMsgFmtCounterLimit", resourceCulture);
+            }
+        }
+        
+        public static string TargetSystemConfigEL6910_VerifyFbViolationCnt_ErrorMsgFmtIncValueCounterLimit {
+            get {
+                return ResourceManager.GetString("TargetSystemConfigEL6910_VerifyFbViolationCnt_ErrorMsgFmtIncValueCounterLimit", resourceCulture);
+            }
+        }
+        
+        public static string TargetSystemConfigEL6910_VerifyFbViolationCnt_ErrorMsgFmtIncValueMetaPortCounterLimit {
+            get {
+                return ResourceManager.GetString("TargetSystemConfigEL6910_VerifyFbViolationCnt_ErrorMsgFmtIncValueMetaPortCounterLimit", resourceCulture);
+            }
+        }
+        
+        public static string TargetSystemConfigEL6910_VerifyFbViolationCnt_ErrorMsgFmtIncValueCounterLimitMetaPort {
+            get {
+                return ResourceManager.GetString("TargetSystemConfigEL6910_VerifyFbViolationCnt_ErrorMsgFmtIncValueCounterLimitMetaPort", resourceCulture);
+            }
+        }
+        
+        public static string TargetSystemConfigEL6910_VerifyFbViolationCnt_ErrorMsgFmtIncValueMetaPortCounterLimitMetaPort {
+            get {
+                return ResourceManager.GetString("TargetSystemConfigEL6910_VerifyFbViolationCnt_ErrorMsgFmtIncValueMetaPortCounterLimitMetaPort", resourceCulture);
+            }
+        }
     }
 }

@@ -74,14 +74,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         // to have some reserve compared to max value of Safe16_TO_UINT
                         upperLimitTimeOut = (uint)Int16.MaxValue;
                         break;
-                    case TwinSAFEFBPortDataType.BIT16:
+                    case TwinSAFEFBPortDataType.UINT:
                         upperLimitTimeOut = (uint)UInt16.MaxValue;
                         break;
                     case TwinSAFEFBPortDataType.Safe32_TO_UDINT:
                         // to have some reserve compared to max value of Safe32_TO_UDINT
                         upperLimitTimeOut = (uint)Int32.MaxValue;
                         break;
-                    case TwinSAFEFBPortDataType.BIT32:
+                    case TwinSAFEFBPortDataType.UDINT:
                         upperLimitTimeOut = (uint)UInt32.MaxValue;
                         break;
                     // The unsupported type error is added here directly, but verification

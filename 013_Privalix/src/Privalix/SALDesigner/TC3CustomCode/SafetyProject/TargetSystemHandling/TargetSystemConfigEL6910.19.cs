@@ -63,10 +63,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 var uSupportedGivenCounterLimit = UInt32.MaxValue;
                 switch (actViolationCntDataType)
                 {
-                    case TwinSAFEFBPortDataType.ScInt16:
+                    case TwinSAFEFBPortDataType.INT:
                         uSupportedGivenCounterLimit = UInt16.MaxValue;
                         break;
-                    case TwinSAFEFBPortDataType.ScInt32:
+                    case TwinSAFEFBPortDataType.DINT:
                         uSupportedGivenCounterLimit = UInt32.MaxValue;
                         break;
                     default:

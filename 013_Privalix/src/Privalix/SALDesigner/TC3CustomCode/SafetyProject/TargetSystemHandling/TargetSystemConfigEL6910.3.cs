@@ -281,8 +281,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             {
                 // Both PROFIsafe modes report false. Every other connection type, including all
                 // FSoE types, reports true.
-                case ConnectionTypeAndModeEnum.PROFIsafeEL6900:
-                case ConnectionTypeAndModeEnum.PROFIsafeEL6910:
+                case ConnectionTypeAndModeEnum.PROFIsafe_master:
+                case ConnectionTypeAndModeEnum.PROFIsafe_slave:
                     isSupported = false;
                     break;
             }

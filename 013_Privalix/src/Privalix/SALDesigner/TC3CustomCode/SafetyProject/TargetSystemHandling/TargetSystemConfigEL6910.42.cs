@@ -61,14 +61,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 {
                     // The online view is switched into debugging mode only after the simulation
                     // has been created and initialised.
-                    mTscEL6910.OnlineViewer.StartOnlineViewInDebuggingMode(setInDebuggingAction);
+                    mTscEL6910.mOnlineViewEL6910.StartOnlineViewInDebuggingMode(setInDebuggingAction);
                     DebuggerIsStarted = true;
                 }
             }
 
             public override void StopDebugger()
             {
-                mTscEL6910.OnlineViewer.StopOnlineView();
+                mTscEL6910.mOnlineViewEL6910.StopOnlineView();
                 DebuggerIsStarted = false;
                 // The online view is stopped and the flag cleared before the simulation instance
                 // is stopped.
@@ -222,7 +222,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 //
                 // To reduce the visualized changes we do the changes silently and then we force the visualization update. 
                 foreach (SafetyApplication model in
-                    this.mSafetyProjectNode.ApplicationLanguageHandler.ApplicationLanguage.GetFreshestModels())
+                    ((ApplicationLanguageHandling.SafetyDsl)this.mSafetyProjectNode.ApplicationLanguageHandler.ApplicationLanguage).GetFreshestModels())
                 {
                     // store and change the selected model
                     UndoState mOriginalUndoState = model.Store.UndoManager.UndoState;
@@ -491,7 +491,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 byte[] bytesToDownload = dataToDownload.ToArray();
                 DebuggerHSafetyPLC.WriteObject(instanceId, bytesToDownload, (UInt32)bytesToDownload.Length);
                 // Always returns NoError; the result of WriteObject is not checked.
-                return (int)AdsErrorCode.NoError;
+                return (int)global::TwinCAT.Ads.AdsErrorCode.NoError;
             }
         }
 

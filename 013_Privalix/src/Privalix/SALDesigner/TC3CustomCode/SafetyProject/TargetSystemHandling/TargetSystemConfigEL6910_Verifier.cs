@@ -271,7 +271,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 variableChecker.AddConstraint(new SafeTimerOutputIsAssignedCheck());
 
                 // run input constraint
-                variableChecker.AddConstraint(new GroupPortSupportedCheck(TwinSAFEGroupAliasPortType.RunStop, inpPortOptional: false));
+                variableChecker.AddConstraint(new GroupPortSupportedCheck(TwinSAFEGroupAliasPortType.RunStop, isAllowed: false));
                 #endregion
 
                 #region Build var usage constraints (multiple vars)
@@ -310,28 +310,28 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 variableChecker.AddConstraint(new GroupPortConnectedToStandardIoCheck(TwinSAFEGroupAliasPortType.ModuleFault));
 
                 // GroupPort -> GroupPort of other groups
-                variableChecker.AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.ModuleFault, allowedToConnectToTwinSafePlc: false))
-                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.CycleTimeExpectedInput, allowedToConnectToTwinSafePlc: true))
-                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_2_or_4_Input, allowedToConnectToTwinSafePlc: true))
-                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_2_or_4_Input, allowedToConnectToTwinSafePlc: true))
-                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_of_2_Input, allowedToConnectToTwinSafePlc: true))
-                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_2_or_4_Output, allowedToConnectToTwinSafePlc: true))
-                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_2_or_4_Output, allowedToConnectToTwinSafePlc: true))
-                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_of_2_Output, allowedToConnectToTwinSafePlc: true))
-                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.Standard_Out, allowedToConnectToTwinSafePlc: true))
-                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.Standard_In, allowedToConnectToTwinSafePlc: true));
+                variableChecker.AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.ModuleFault, isAllowed: false))
+                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.CycleTimeExpectedInput, isAllowed: true))
+                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_2_or_4_Input, isAllowed: true))
+                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_2_or_4_Input, isAllowed: true))
+                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_of_2_Input, isAllowed: true))
+                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_2_or_4_Output, isAllowed: true))
+                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_2_or_4_Output, isAllowed: true))
+                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_of_2_Output, isAllowed: true))
+                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.Standard_Out, isAllowed: true))
+                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.Standard_In, isAllowed: true));
 
                 // GroupPort -> GroupPort of same group
-                variableChecker.AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.ModuleFault, allowedToConnectToTwinSafePlc: false))
-                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.CycleTimeExpectedInput, allowedToConnectToTwinSafePlc: true))
-                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_2_or_4_Input, allowedToConnectToTwinSafePlc: true))
-                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_2_or_4_Input, allowedToConnectToTwinSafePlc: true))
-                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_of_2_Input, allowedToConnectToTwinSafePlc: true))
-                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_2_or_4_Output, allowedToConnectToTwinSafePlc: true))
-                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_2_or_4_Output, allowedToConnectToTwinSafePlc: true))
-                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_of_2_Output, allowedToConnectToTwinSafePlc: true))
-                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.Standard_Out, allowedToConnectToTwinSafePlc: true))
-                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.Standard_In, allowedToConnectToTwinSafePlc: true));
+                variableChecker.AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.ModuleFault, isAllowed: false))
+                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.CycleTimeExpectedInput, isAllowed: true))
+                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_2_or_4_Input, isAllowed: true))
+                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_2_or_4_Input, isAllowed: true))
+                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_of_2_Input, isAllowed: true))
+                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_2_or_4_Output, isAllowed: true))
+                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_2_or_4_Output, isAllowed: true))
+                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_of_2_Output, isAllowed: true))
+                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.Standard_Out, isAllowed: true))
+                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.Standard_In, isAllowed: true));
 
                 // GroupPort (module fault input) -> Alias device IO (local input)
                 variableChecker.AddConstraint(new GroupPortConnectedToLogicInternalIoCheck(TwinSAFEGroupAliasPortType.ModuleFault));
@@ -345,7 +345,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     // If the device cannot evaluate a module fault input at run time, a connected
                     // ModuleFaultInput group port is rejected, because the port is not optional
                     // here.
-                    variableChecker.AddConstraint(new GroupPortSupportedCheck(TwinSAFEGroupAliasPortType.ModuleFault, inpPortOptional: false));
+                    variableChecker.AddConstraint(new GroupPortSupportedCheck(TwinSAFEGroupAliasPortType.ModuleFault, isAllowed: false));
                 }
                 #endregion
 
