@@ -48,6 +48,10 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling
         SafeInput,
         SafeOutput,
         TcXaeShellAliasDeviceConfigurationUserInputReleaseIn,
-        TcXaeShellAliasDeviceConfigurationUserInputReleaseOut
+        TcXaeShellAliasDeviceConfigurationUserInputReleaseOut,
+        FromEtherCATTwinSAFEParameterNotification,
+        ToEtherCATTwinSAFEParameterRequest,
+        UpdateTcVarInput,
+        UpdateTcVarOutput
     }
 }

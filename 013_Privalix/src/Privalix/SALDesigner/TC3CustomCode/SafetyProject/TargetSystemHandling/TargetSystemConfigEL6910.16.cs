@@ -119,7 +119,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     foreach (var item in fbLS.LoadSensingTableRows.Where((t) => { return t.Index <= validXvalues; }))
                     {
                         // Data types not listed here get no range check on X.
-                        switch (portDataType)
+                        switch ((TwinSAFEFBPortDataType)portDataType)
                         {
                             case TwinSAFEFBPortDataType.INT:
                                 if (item.X < Int16.MinValue || item.X > Int16.MaxValue)

@@ -66,7 +66,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     {
                         // In multiturn mode, port 17 must be both connected and activated. In
                         // single-turn mode it must be neither.
-                        if (fbSlp.OperationMode == OperationMode.MultiturnMode)
+                        if (fbSlp.OperationMode == (int)FBSLPMode.Multiturn)
                         {
                             result &= VerifyInPorts(iPortTuple.Key, fbw, sfn, ref countErrorDuplicateInputConnected);
                             result &= VerifyInPortsActivated(iPortTuple.Key, fbw, sfn);
@@ -154,7 +154,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         // Attention: In this case the connected port has to be exchanged.
                         // The standard implementation shows the FB name as error sender
                         // Take this into consideration when implementing your HW Support package!
-                        if (multiturnPosLLPortConnected && fbSlp.OperationMode == OperationMode.SingleturnMode)
+                        if (multiturnPosLLPortConnected && fbSlp.OperationMode == (int)FBSLPMode.Singleturn)
                         {
                             errorTemp = string.Format(
                                 ErrorLists.TargetSystemConfigEL6910_VerifyFbSlp_MultiturnPosLLDisconInSingleturnMode,
@@ -181,7 +181,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         // Attention: In this case the connected port has to be exchanged.
                         // The standard implementation shows the FB name as error sender
                         // Take this into consideration when implementing your HW Support package!
-                        if (multiturnPosULPortConnected && fbSlp.OperationMode == OperationMode.SingleturnMode)
+                        if (multiturnPosULPortConnected && fbSlp.OperationMode == (int)FBSLPMode.Singleturn)
                         {
                             errorTemp = string.Format(
                                 ErrorLists.TargetSystemConfigEL6910_VerifyFbSlp_MultiturnPosULDisconInSingleturnmode,
@@ -197,7 +197,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     }
                 }
 
-                if (fbSlp.OperationMode == OperationMode.MultiturnMode)
+                if (fbSlp.OperationMode == (int)FBSLPMode.Multiturn)
                 {
                     // In multiturn mode the singleturn and multiturn limit inputs must be
                     // connected in pairs, separately for the lower and upper limit. The error goes
@@ -367,7 +367,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 // In single-turn mode the multiturn limits must stay at 0. Any other parsed value
                 // is an error. A value that failed to parse was already counted as invalid above
                 // and is not reported again.
-                if (fbSlp.OperationMode == OperationMode.SingleturnMode)
+                if (fbSlp.OperationMode == (int)FBSLPMode.Singleturn)
                 {
                     if (multiturnPosLL.HasValue && multiturnPosLL.Value != 0)
                     {

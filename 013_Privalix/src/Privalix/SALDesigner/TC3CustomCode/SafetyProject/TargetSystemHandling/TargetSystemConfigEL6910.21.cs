@@ -30,23 +30,23 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
         List<SafetyAliasDevice> localSafetyAliasDevices = mTsc.LocalSafetyAliasDevices;
         foreach (SafetyAliasDevice safetyAliasDevice in safetyAliasDevices.Where(a => true))
         {
-          if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.ToEtherCATIOType))
+          if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareInputT))
           {
-            rxpdoSize += (int)safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.ToEtherCATIOType);
+            rxpdoSize += (int)safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareInputT);
           }
-          if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.FromEtherCATIOType))
+          if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareOutputT))
           {
-            txpdoSize += (int)safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.FromEtherCATIOType);
+            txpdoSize += (int)safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareOutputT);
           }
         }
         foreach (StandardAliasDevice standardAliasDevice in mSafetyProjectNode.AliasDeviceDirectory.StandardAliasDevices)
         {
-          if (standardAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.ToEtherCATTwinSAFEParameterType))
+          if (standardAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.IN_STD))
           {
             // Standard alias devices with no IOs add nothing, even when their type has a size.
             if (standardAliasDevice.IOs.Count(p => true) > 0)
             {
-              safetyAliasDevicesIoBitSize = (int)standardAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.ToEtherCATTwinSAFEParameterType);
+              safetyAliasDevicesIoBitSize = (int)standardAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.IN_STD);
 
               // Byte-aligned types start on a byte boundary. For example, rxpdoSize 13 gets 3 fill
               // bits and becomes 16 before a 16-bit type is added. Types whose size is not a
@@ -60,11 +60,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
               rxpdoSize = (rxpdoSize + safetyAliasDevicesIoBitSize);
             }
           }
-          if (standardAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.FromEtherCATTwinSAFEParameterStatusType))
+          if (standardAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.OUT_STD))
           {
             if (standardAliasDevice.IOs.Count(p => true) > 0)
             {
-              safetyAliasDevicesIoBitSize = (int)standardAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.FromEtherCATTwinSAFEParameterStatusType);
+              safetyAliasDevicesIoBitSize = (int)standardAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.OUT_STD);
 
               if (0 == ((safetyAliasDevicesIoBitSize) & 7) && 0 < ((txpdoSize) & 7))
               {
@@ -84,25 +84,25 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
         foreach (FunctionBlockWrapper groupFb in groupFbs)
         {
           FbInfoTargetSystemDependent fbInfoTargetSystemDependent = new FbInfoTargetSystemDependent(groupFb.FunctionBlock, mTscEL6910);
-          txpdoSize += (int)fbInfoTargetSystemDependent.GetBitSize(DataTypeConversionTarget.TcInternalToEtherCATInstanceName);
+          txpdoSize += (int)fbInfoTargetSystemDependent.GetBitSize(DataTypeConversionTarget.FSoE);
         }
 
-        Func<SafetyAliasDevice, bool> funcEtherCATIOType = (p) => p.DataType.CanGetBitSize(DataTypeConversionTarget.TcInternalToEtherCATConnectionInfo);
+        Func<SafetyAliasDevice, bool> funcEtherCATIOType = (p) => p.DataType.CanGetBitSize(DataTypeConversionTarget.InfoData);
         foreach (SafetyAliasDevice instanceName in safetyAliasDevices.Where(funcEtherCATIOType))
         {
-          txpdoSize += (int)instanceName.DataType.GetBitSize(DataTypeConversionTarget.TcInternalToEtherCATConnectionInfo);
+          txpdoSize += (int)instanceName.DataType.GetBitSize(DataTypeConversionTarget.InfoData);
         }
 
-        Func<SafetyAliasDevice, bool> funcEtherCATParameterStatusType = (p) => p.DataType.CanGetBitSize(DataTypeConversionTarget.TcInternalToEtherCATLocalConnectionInfo);
+        Func<SafetyAliasDevice, bool> funcEtherCATParameterStatusType = (p) => p.DataType.CanGetBitSize(DataTypeConversionTarget.LocalIoInfoData);
         foreach (SafetyAliasDevice instanceName in localSafetyAliasDevices.Where(funcEtherCATParameterStatusType))
         {
-          txpdoSize += (int)instanceName.DataType.GetBitSize(DataTypeConversionTarget.TcInternalToEtherCATLocalConnectionInfo);
+          txpdoSize += (int)instanceName.DataType.GetBitSize(DataTypeConversionTarget.LocalIoInfoData);
         }
 
         foreach (SafetyApplication group in mTscEL6910.ApplicationLanguage.GetAllModels().Where(p => p.Groups.Count != 0).ToList())
         {
           GroupInfoTargetSystemDependent groupInfo = new GroupInfoTargetSystemDependent(group, mTscEL6910);
-          txpdoSize += (int)groupInfo.GetBitSize(DataTypeConversionTarget.TcInternalToEtherCATGroupInfo);
+          txpdoSize += (int)groupInfo.GetBitSize(DataTypeConversionTarget.FSoE);
         }
 
         if (mTscEL6910.MapProjectCrc)

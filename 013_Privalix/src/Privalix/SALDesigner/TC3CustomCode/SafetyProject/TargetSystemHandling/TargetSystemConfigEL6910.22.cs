@@ -143,8 +143,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     // Both directions are checked against the full message size, rounded down to
                     // whole bytes by the integer division. The reported limit is 4 bytes less, the
                     // user data left after command and CRC32.
-                    if (sad.DataType.GetBitSize(DataTypeConversionTarget.DstDataType) / 8 > mTscEL6910.Max_ProfisafeMessageSize
-                        || sad.DataType.GetBitSize(DataTypeConversionTarget.SrcDataType) / 8 > mTscEL6910.Max_ProfisafeMessageSize)
+                    if (sad.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOsCConform) / 8 > mTscEL6910.Max_ProfisafeMessageSize
+                        || sad.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOs) / 8 > mTscEL6910.Max_ProfisafeMessageSize)
                     {
                         //4 Byte for command and crc32 need to be substracted!
                         var maxUserDataSize = mTscEL6910.Max_ProfisafeMessageSize - 4;
@@ -208,9 +208,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 // and dword values start on a byte boundary, while any other size, such as single
                 // bits, packs right after the previous value. Example: 3 bits then 16 bits pads to
                 // bit 8 and ends at bit 24.
-                foreach (var item in standardAliasDevices.Where(sad => sad.DataType.CanGetBitSize(DataTypeConversionTarget.MasterDataType)))
+                foreach (var item in standardAliasDevices.Where(sad => sad.DataType.CanGetBitSize(DataTypeConversionTarget.IN_STD)))
                 {
-                    var bitSize = (int)item.DataType.GetBitSize(DataTypeConversionTarget.MasterDataType);
+                    var bitSize = (int)item.DataType.GetBitSize(DataTypeConversionTarget.IN_STD);
 
                     switch (bitSize)
                     {
@@ -245,9 +245,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 //for Std Outputs
                 int stdOutBitsQueue = 0;
                 // Same packing as the inputs, but using the slave-side data type size.
-                foreach (var item in standardAliasDevices.Where(sad => sad.DataType.CanGetBitSize(DataTypeConversionTarget.SlaveDataType)))
+                foreach (var item in standardAliasDevices.Where(sad => sad.DataType.CanGetBitSize(DataTypeConversionTarget.OUT_STD)))
                 {
-                    var bitSize = (int)item.DataType.GetBitSize(DataTypeConversionTarget.SlaveDataType);
+                    var bitSize = (int)item.DataType.GetBitSize(DataTypeConversionTarget.OUT_STD);
 
                     switch (bitSize)
                     {
@@ -346,10 +346,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 uint numCrcProcessingInputs = 0;
                 // PROFIsafe devices are left out of the CRC count. Only whole 32-bit chunks count,
                 // because the unsigned division rounds down: 40 bits give 1 and 24 bits give 0.
-                foreach (var input in safetyAliasDevices.Where(ad => ad.ConnectionType != ConnectionTypeEnum.PROFIsafe && ad.DataType.CanGetBitSize(DataTypeConversionTarget.SrcDataType)))
+                foreach (var input in safetyAliasDevices.Where(ad => ad.ConnectionType != ConnectionTypeEnum.PROFIsafe && ad.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareInputT)))
                 {
                     // count the 32-bit chunks
-                    numCrcProcessingInputs += (input.DataType.GetBitSize(DataTypeConversionTarget.SrcDataType)/32);
+                    numCrcProcessingInputs += (input.DataType.GetBitSize(DataTypeConversionTarget.HardwareInputT)/32);
                 }
 
                 if (mTscEL6910.Max_SendMessageCrcs < numCrcProcessingInputs)

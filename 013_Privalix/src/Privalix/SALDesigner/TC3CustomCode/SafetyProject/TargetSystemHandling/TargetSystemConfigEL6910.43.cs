@@ -80,6 +80,15 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             Activate = 0x10
         }
 
+        /// <summary>
+        /// VarIds of function block in-ports, as the function block initializer assigns them.
+        /// </summary>
+        protected enum TwinSAFEFBPortIoVarId
+        {
+            PORT_IO_LIMIT_IN_MIN_VALUE = 2,
+            PORT_IO_LIMIT_IN_MAX_VALUE = 3
+        }
+
         //s. BC9000/BC9100/BX9000 Firmware Version 3.03
         protected enum FbState : uint
         {

@@ -380,7 +380,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         {
                             // Only 2 and 4 byte analog ports are read; other sizes take no bytes
                             // and do not move the analog input offset.
-                            int inPortByteCount = inPort.PortDataType.GetBitSize() >> 3;
+                            int inPortByteCount = ((TwinSAFEFBPortDataType)inPort.PortDataType).GetBitSize() >> 3;
                             switch (inPortByteCount)
                             {
                                 case 2:
@@ -420,7 +420,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         // analog output area is read in step with how it is laid out.
                         if (UseOutPortSpaceInAnalogFbOutputArea(outPort, fbw))
                         {
-                            int outPortByteCount = outPort.PortDataType.GetBitSize() >> 3;
+                            int outPortByteCount = ((TwinSAFEFBPortDataType)outPort.PortDataType).GetBitSize() >> 3;
                             switch (outPortByteCount)
                             {
                                 case 2:
