@@ -534,6 +534,30 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 }
                 return result;
             }
+
+            /// <summary>
+            /// verify FB SBT: each input that is activated must be connected and each connected input activated
+            /// </summary>
+            protected virtual VerificationResult VerifyFbSbt(VerificationLevel verificationLevel, FunctionBlockWrapper fbw, SafetyFileNode safetyFileNode)
+            {
+                VerificationResult result = VerificationResult.Valid;
+                int countActiveAndConnectedInPort = 0;
+
+                foreach (var inPortLinks in this.GetInPorts(fbw, safetyFileNode))
+                {
+                    result &= this.VerifyInPorts(inPortLinks.Key, fbw, inPortLinks.Value, ref countActiveAndConnectedInPort);
+                }
+
+                return result;
+            }
+
+            /// <summary>
+            /// verify FB AdvPosMon: the inputs are checked as for the SBT
+            /// </summary>
+            protected virtual VerificationResult VerifyFbAdvPosMon(VerificationLevel verificationLevel, FunctionBlockWrapper fbw, SafetyFileNode safetyFileNode)
+            {
+                return this.VerifyFbSbt(verificationLevel, fbw, safetyFileNode);
+            }
         }
 
         #endregion

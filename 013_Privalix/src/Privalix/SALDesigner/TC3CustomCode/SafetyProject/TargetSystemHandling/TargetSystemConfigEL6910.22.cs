@@ -281,7 +281,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 #endregion Max_StdInSize and Max_StdOutSize
 
                 #region Max_FramDataSize
-                var lengthOfFramData = GetLenghtOfFramData();
+                var lengthOfFramData = mTscEL6910.FramCyclicDataLength();
 
                 if (lengthOfFramData > mTscEL6910.Max_FramDataSize)
                 {

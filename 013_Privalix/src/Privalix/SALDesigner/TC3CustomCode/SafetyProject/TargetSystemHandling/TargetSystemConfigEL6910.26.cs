@@ -290,7 +290,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 				if (portBitSize == 1)
 				{
 					var bitMask = 0;
-					var class1Id = ((FunctionBlockPort)port).FunctionBlock.GetDomainClass().Id;
+					var class1Id = ((FunctionBlockPort)port).FbBase.GetDomainClass().Id;
 					if (class1Id == FBSrBase.DomainClassId && ((FunctionBlockPort)port).PortName == "Set")
 					{
 						// Set and Reset of the SR block use fixed bit positions 9 and 8 instead of

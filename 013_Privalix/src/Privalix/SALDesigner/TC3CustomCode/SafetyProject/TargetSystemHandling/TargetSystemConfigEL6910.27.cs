@@ -300,7 +300,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                     // used. Its bit offset is divided by 8 and added as a
                                     // whole-byte offset.
                                     IAliasDeviceIO tcSafeOutput = (from aliasDeviceIO in tcSafetyDevice.IOs
-                                                                   where aliasDeviceIO.IsInput
+                                                                   where aliasDeviceIO.Direction == IoDirection.In
                                                                    where aliasDeviceIO.IsSafetyType
                                                                    where aliasDeviceIO.IsProtocolParam == false
                                                                    where false == string.Equals("WcState", 

@@ -77,7 +77,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         else
                         {
                             // bytes needed for the alias devices, rounded up to whole bytes
-                            var TxpdoInExtByteSize = ((int)mTsc.SafetyAliasDevices.Where(alias => alias.Direction == IoDirection.In).Sum(alias => alias.Size) + 7) / 8;
+                            var TxpdoInExtByteSize = ((int)mTsc.SafetyAliasDevices.Sum(alias => alias.DataType.GetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.HardwareInputT)) + 7) / 8;
                             // available Safety Logic bytes on Rx/Tx side
                             int availByteRxSafe = (int)((mTscEL6910.mPROFIsafeReceiveMessagesOffset + (UInt32)1 - mTscEL6910.mReceiveMessagesOffset) & 0xFFFFFFFE/*MODULO 2*/);
                             // If restrictions in the SM are present and available safety bytes are larger than on SM
