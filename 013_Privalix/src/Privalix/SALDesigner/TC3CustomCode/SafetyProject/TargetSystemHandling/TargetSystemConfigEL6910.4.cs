@@ -52,7 +52,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
             // Standard communication
             bitsToAllocate = 0;
-            foreach (StandardAliasDevice standardAliasDevice in standardAliasDevices.Where(x => x.ExchangeMode == StandardExchangeModes.Send))
+            foreach (StandardAliasDevice standardAliasDevice in standardAliasDevices.Where(x => x.IOs.Any(io => io.Direction == IoDirection.Out)))
             {
                 // Sizes of send devices are measured for the PlcOpen target, while receive devices
                 // below use the Code target. The two directions may count a data type with
@@ -80,7 +80,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             mStandardInputOffset = mStandardOutputOffset + (bitsToAllocate + 7 >> 3);
 
             bitsToAllocate = 0;
-            foreach (StandardAliasDevice standardAliasDevice in standardAliasDevices.Where(x => x.ExchangeMode == StandardExchangeModes.Receive))
+            foreach (StandardAliasDevice standardAliasDevice in standardAliasDevices.Where(x => !x.IOs.Any(io => io.Direction == IoDirection.Out)))
             {
                 int tmpSize = (int)standardAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.IN_STD);
                 switch (tmpSize)
@@ -112,13 +112,13 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             mSafeInputsOffset = mFbOutputsOffset + bitsToAllocate;
 
             bitsToAllocate = 0;
-            foreach (SafetyAliasDevice safetyAliasDevice in safetyAliasDevices.Where(x => x.ExchangeMode == SafetyExchangeModes.Send))
+            foreach (SafetyAliasDevice safetyAliasDevice in safetyAliasDevices.Where(x => x.IOs.Any(io => io.Direction == IoDirection.Out)))
                 bitsToAllocate += (int)safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOsCConform) + 7 >> 3;
 
             mSafeOutputsOffset = mSafeInputsOffset + bitsToAllocate;
 
             bitsToAllocate = 0;
-            foreach (SafetyAliasDevice safetyAliasDevice in safetyAliasDevices.Where(x => x.ExchangeMode == SafetyExchangeModes.Receive))
+            foreach (SafetyAliasDevice safetyAliasDevice in safetyAliasDevices.Where(x => !x.IOs.Any(io => io.Direction == IoDirection.Out)))
                 bitsToAllocate += (int)safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOs) + 7 >> 3;
 
             mConnectionInputsOffset = mSafeOutputsOffset + bitsToAllocate;
@@ -159,13 +159,13 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // the whole direction. This differs from the per-device rounding of the safe inputs
             // and outputs above.
             bitsToAllocate = (int)safetyAliasDevices
-                .Where(x => x.ExchangeMode == SafetyExchangeModes.Send)
+                .Where(x => x.IOs.Any(io => io.Direction == IoDirection.Out))
                 .Sum(safetyAliasDevice => safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOsCConform)) + 7 >> 3;
 
             mPROFIsafeReceiveMessagesOffset = mReceiveMessagesOffset + bitsToAllocate;
 
             bitsToAllocate = (int)safetyAliasDevices
-                .Where(x => x.ExchangeMode == SafetyExchangeModes.Receive)
+                .Where(x => !x.IOs.Any(io => io.Direction == IoDirection.Out))
                 .Sum(safetyAliasDevice => safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOs)) + 7 >> 3;
 
              

@@ -286,23 +286,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                 // wiring constraints
 
-                // safe inputs: special inputs -> FB inputs 
-                variableChecker.AddConstraint(new GroupPortConnectedToFbPortCheck(TwinSAFEGroupAliasPortType.CycleTimeExpectedInput))
-                    .AddConstraint(new GroupPortConnectedToFbPortCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_2_or_4_Input))
-                    .AddConstraint(new GroupPortConnectedToFbPortCheck(TwinSAFEGroupAliasPortType.AnalogSafe_2_or_4_Input))
-                    .AddConstraint(new GroupPortConnectedToFbPortCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_of_2_Input));
-
-                // safe outputs: control outputs -> FB outputs 
-                variableChecker.AddConstraint(new GroupPortConnectedToFbPortCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_2_or_4_Output))
-                    .AddConstraint(new GroupPortConnectedToFbPortCheck(TwinSAFEGroupAliasPortType.AnalogSafe_2_or_4_Output))
-                    .AddConstraint(new GroupPortConnectedToFbPortCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_of_2_Output));
-
-                // FbPort (Standard In) -> Groups
-                variableChecker.AddConstraint(new GroupPortConnectedToFbPortCheck(TwinSAFEGroupAliasPortType.Standard_In));
-
-                // FbPort (Standard Out) -> Groups
-                variableChecker.AddConstraint(new GroupPortConnectedToFbPortCheck(TwinSAFEGroupAliasPortType.Standard_Out));
-
                 // GroupPort (ExternalSafe 1bit) -> GroupPort (ExternalSafe 1bit)
                 variableChecker.AddConstraint(new GroupPortConnectedToGroupPortCheck());
 
@@ -310,28 +293,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 variableChecker.AddConstraint(new GroupPortConnectedToStandardIoCheck(TwinSAFEGroupAliasPortType.ModuleFault));
 
                 // GroupPort -> GroupPort of other groups
-                variableChecker.AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.ModuleFault, isAllowed: false))
-                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.CycleTimeExpectedInput, isAllowed: true))
-                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_2_or_4_Input, isAllowed: true))
-                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_2_or_4_Input, isAllowed: true))
-                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_of_2_Input, isAllowed: true))
-                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_2_or_4_Output, isAllowed: true))
-                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_2_or_4_Output, isAllowed: true))
-                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_of_2_Output, isAllowed: true))
-                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.Standard_Out, isAllowed: true))
-                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.Standard_In, isAllowed: true));
+                variableChecker.AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.ModuleFault, isAllowed: false));
 
                 // GroupPort -> GroupPort of same group
-                variableChecker.AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.ModuleFault, isAllowed: false))
-                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.CycleTimeExpectedInput, isAllowed: true))
-                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_2_or_4_Input, isAllowed: true))
-                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_2_or_4_Input, isAllowed: true))
-                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_of_2_Input, isAllowed: true))
-                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_2_or_4_Output, isAllowed: true))
-                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_2_or_4_Output, isAllowed: true))
-                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_of_2_Output, isAllowed: true))
-                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.Standard_Out, isAllowed: true))
-                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.Standard_In, isAllowed: true));
+                variableChecker.AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.ModuleFault, isAllowed: false));
 
                 // GroupPort (module fault input) -> Alias device IO (local input)
                 variableChecker.AddConstraint(new GroupPortConnectedToLogicInternalIoCheck(TwinSAFEGroupAliasPortType.ModuleFault));
