@@ -77,7 +77,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         else
                         {
                             // bytes needed for the alias devices, rounded up to whole bytes
-                            var TxpdoInExtByteSize = ((int)mTsc.SafetyAliasDevices.Where(alias => alias.Direction == IoDirection.In).Sum(alias => alias.Size) + 7) / 8;
+                            var TxpdoInExtByteSize = ((int)mTsc.SafetyAliasDevices.Sum(alias => alias.DataType.GetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.HardwareInputT)) + 7) / 8;
                             // available Safety Logic bytes on Rx/Tx side
                             int availByteRxSafe = (int)((mTscEL6910.mPROFIsafeReceiveMessagesOffset + (UInt32)1 - mTscEL6910.mReceiveMessagesOffset) & 0xFFFFFFFE/*MODULO 2*/);
                             // If restrictions in the SM are present and available safety bytes are larger than on SM
@@ -271,7 +271,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 variableChecker.AddConstraint(new SafeTimerOutputIsAssignedCheck());
 
                 // run input constraint
-                variableChecker.AddConstraint(new GroupPortSupportedCheck(TwinSAFEGroupAliasPortType.RunStop, inpPortOptional: false));
+                variableChecker.AddConstraint(new GroupPortSupportedCheck(TwinSAFEGroupAliasPortType.RunStop, isAllowed: false));
                 #endregion
 
                 #region Build var usage constraints (multiple vars)
@@ -286,23 +286,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                 // wiring constraints
 
-                // safe inputs: special inputs -> FB inputs 
-                variableChecker.AddConstraint(new GroupPortConnectedToFbPortCheck(TwinSAFEGroupAliasPortType.CycleTimeExpectedInput))
-                    .AddConstraint(new GroupPortConnectedToFbPortCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_2_or_4_Input))
-                    .AddConstraint(new GroupPortConnectedToFbPortCheck(TwinSAFEGroupAliasPortType.AnalogSafe_2_or_4_Input))
-                    .AddConstraint(new GroupPortConnectedToFbPortCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_of_2_Input));
-
-                // safe outputs: control outputs -> FB outputs 
-                variableChecker.AddConstraint(new GroupPortConnectedToFbPortCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_2_or_4_Output))
-                    .AddConstraint(new GroupPortConnectedToFbPortCheck(TwinSAFEGroupAliasPortType.AnalogSafe_2_or_4_Output))
-                    .AddConstraint(new GroupPortConnectedToFbPortCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_of_2_Output));
-
-                // FbPort (Standard In) -> Groups
-                variableChecker.AddConstraint(new GroupPortConnectedToFbPortCheck(TwinSAFEGroupAliasPortType.Standard_In));
-
-                // FbPort (Standard Out) -> Groups
-                variableChecker.AddConstraint(new GroupPortConnectedToFbPortCheck(TwinSAFEGroupAliasPortType.Standard_Out));
-
                 // GroupPort (ExternalSafe 1bit) -> GroupPort (ExternalSafe 1bit)
                 variableChecker.AddConstraint(new GroupPortConnectedToGroupPortCheck());
 
@@ -310,28 +293,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 variableChecker.AddConstraint(new GroupPortConnectedToStandardIoCheck(TwinSAFEGroupAliasPortType.ModuleFault));
 
                 // GroupPort -> GroupPort of other groups
-                variableChecker.AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.ModuleFault, allowedToConnectToTwinSafePlc: false))
-                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.CycleTimeExpectedInput, allowedToConnectToTwinSafePlc: true))
-                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_2_or_4_Input, allowedToConnectToTwinSafePlc: true))
-                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_2_or_4_Input, allowedToConnectToTwinSafePlc: true))
-                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_of_2_Input, allowedToConnectToTwinSafePlc: true))
-                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_2_or_4_Output, allowedToConnectToTwinSafePlc: true))
-                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_2_or_4_Output, allowedToConnectToTwinSafePlc: true))
-                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_of_2_Output, allowedToConnectToTwinSafePlc: true))
-                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.Standard_Out, allowedToConnectToTwinSafePlc: true))
-                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.Standard_In, allowedToConnectToTwinSafePlc: true));
+                variableChecker.AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.ModuleFault, isAllowed: false));
 
                 // GroupPort -> GroupPort of same group
-                variableChecker.AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.ModuleFault, allowedToConnectToTwinSafePlc: false))
-                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.CycleTimeExpectedInput, allowedToConnectToTwinSafePlc: true))
-                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_2_or_4_Input, allowedToConnectToTwinSafePlc: true))
-                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_2_or_4_Input, allowedToConnectToTwinSafePlc: true))
-                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_of_2_Input, allowedToConnectToTwinSafePlc: true))
-                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_2_or_4_Output, allowedToConnectToTwinSafePlc: true))
-                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_2_or_4_Output, allowedToConnectToTwinSafePlc: true))
-                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_of_2_Output, allowedToConnectToTwinSafePlc: true))
-                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.Standard_Out, allowedToConnectToTwinSafePlc: true))
-                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.Standard_In, allowedToConnectToTwinSafePlc: true));
+                variableChecker.AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.ModuleFault, isAllowed: false));
 
                 // GroupPort (module fault input) -> Alias device IO (local input)
                 variableChecker.AddConstraint(new GroupPortConnectedToLogicInternalIoCheck(TwinSAFEGroupAliasPortType.ModuleFault));
@@ -345,7 +310,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     // If the device cannot evaluate a module fault input at run time, a connected
                     // ModuleFaultInput group port is rejected, because the port is not optional
                     // here.
-                    variableChecker.AddConstraint(new GroupPortSupportedCheck(TwinSAFEGroupAliasPortType.ModuleFault, inpPortOptional: false));
+                    variableChecker.AddConstraint(new GroupPortSupportedCheck(TwinSAFEGroupAliasPortType.ModuleFault, isAllowed: false));
                 }
                 #endregion
 
