@@ -38,7 +38,10 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser
         FSoEMultipleSlave,
         FSoEMaster,
         FSoEMultipleMaster,
+        Out,
+        InOut,
     }
+
 
 
     /// <summary>

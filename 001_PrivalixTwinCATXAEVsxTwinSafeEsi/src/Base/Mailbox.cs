@@ -1370,8 +1370,13 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser.Base
             FSoEMaster = 3,
 
             /// <summary>Multiple Safety Related Master</summary>
-            FSoEMultipleMaster = 4
+            FSoEMultipleMaster = 4,
+
+            Out = 5,
+
+            InOut = 6
         }
+
 
         #region Accessors
 

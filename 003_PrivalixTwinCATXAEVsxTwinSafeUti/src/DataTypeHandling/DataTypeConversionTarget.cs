@@ -48,6 +48,17 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling
         SafeInput,
         SafeOutput,
         TcXaeShellAliasDeviceConfigurationUserInputReleaseIn,
-        TcXaeShellAliasDeviceConfigurationUserInputReleaseOut
+        TcXaeShellAliasDeviceConfigurationUserInputReleaseOut,
+        ByteSizeWriteData,
+        ByteSizeReadData,
+        FBInfoDataType,
+        GroupState,
+        ConnectionType_PDO1,
+        ConnectionType_PDO2,
+        SafetyAddressOut,
+        SafetyAddressIn,
+        TcOut,
+        TcIn,
+        PlainMemory
     }
 }

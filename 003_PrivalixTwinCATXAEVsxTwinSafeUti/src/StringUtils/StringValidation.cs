@@ -27,7 +27,8 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils
         // [_a-zA-Z][_a-zA-Z0-9]* <-- cannot use ", therefore, ^$ instead
         private static Regex RegexCCompliancy = new Regex(@"^[a-zA-Z_][a-zA-Z0-9_]*$", RegexOptions.Compiled);
 
-        public static bool IsCCompliant(string str)
+        public static bool IsCCompliant(this string str)
+
         {
             return RegexCCompliancy.IsMatch(str);
         }

@@ -3022,5 +3022,17 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties {
                 return ResourceManager.GetString("SerializationElement_ElementsSpecifiedTooOften", resourceCulture);
             }
         }
+        
+        public static string TargetSystemConfigHSafetyPLC_VerifyProcessImage_NoFunctionBlocksAndNoConnections {
+            get {
+                return ResourceManager.GetString("TargetSystemConfigHSafetyPLC_VerifyProcessImage_NoFunctionBlocksAndNoConnections", resourceCulture);
+            }
+        }
+        
+        public static string TargetSystemConfigHSafetyPLC_VerifyProcessImage_FunctionBlockBases {
+            get {
+                return ResourceManager.GetString("TargetSystemConfigHSafetyPLC_VerifyProcessImage_FunctionBlockBases", resourceCulture);
+            }
+        }
     }
 }

@@ -14,5 +14,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
         Error_SysManNotAvailable = int.MinValue,
         Error_Exception = int.MinValue + 1,
         Error_NotImplemented = int.MinValue + 2,
+        Error_NotCheckable = int.MinValue + 3,
+
     }
 }

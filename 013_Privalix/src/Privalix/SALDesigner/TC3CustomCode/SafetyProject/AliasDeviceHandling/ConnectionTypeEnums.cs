@@ -88,5 +88,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
         /// </summary>
         TypeMask = 0xFFFFFF00,
         ModeMask = 0xFF,
+        [Description("TSoE master")]
+        TSoE_master = 0x80001,
+
     }
 }

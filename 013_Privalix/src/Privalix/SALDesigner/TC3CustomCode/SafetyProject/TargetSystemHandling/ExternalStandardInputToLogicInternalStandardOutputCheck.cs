@@ -7,7 +7,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 {
   /// <summary>
   /// Reports an error when an I/O of a non-safety device is linked to an internal I/O whose
-  /// SafetyType has no SafeBoth bits. An exception can be made for a channel error acknowledge
+  /// SafetyType has no SafetyAny bits. An exception can be made for a channel error acknowledge
   /// output.
   /// </summary>
   internal sealed class ExternalStandardInputToLogicInternalStandardOutputCheck : IVariableUsagesConstraintCheck
@@ -83,11 +83,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
       ISafetyHierarchyNode sourceNode, targetNode;
       if (context.TryGetResolvedObjectsAndNodes(sourceAliasDeviceIOUsage, targetAliasDeviceIOUsage, out sourceIO, out sourceNode, out targetIO, out targetNode))
       {
-        // (SafetyType & SafeBoth) == 0 selects a standard target I/O. An I/O with any bit in
-        // SafeBoth is excluded.
+        // (SafetyType & SafetyAny) == 0 selects a standard target I/O. An I/O with any bit in
+        // SafetyAny is excluded.
         if (sourceIO.AliasDevice != null && targetIO.AliasDevice != null &&
           !(sourceIO.AliasDevice is AliasDeviceHandling.SafetyAliasDevice) &&
-          (targetIO.SafetyType & ProcessImageIOType.SafeBoth) == 0 &&
+          (targetIO.SafetyType & AliasDeviceHandling.IoSafetyType.SafetyAny) == 0 &&
           targetIO.AliasDevice.CanHaveInternalIOs && targetIO.AliasDevice.InternalIOs != null &&
           targetIO.AliasDevice.InternalIOs.Contains(targetIO))
         {

@@ -98,7 +98,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 SafetyFolderNode folderNode = fileNode != null ? fileNode.Parent as SafetyFolderNode : null;
                 string groupName = folderNode != null && !string.IsNullOrEmpty(folderNode.Caption) ? folderNode.Caption : "(unknown)";
                 // CHECK DATA TYPE
-                TwinSAFEFBPortDataType fbPortDataType = resolvedFunctionBlockPort.PortDataType.Value;
+                TwinSAFEFBPortDataType fbPortDataType = (TwinSAFEFBPortDataType)resolvedFunctionBlockPort.PortDataType;
                 // The bit size of the port type must equal the I/O's BitSize. For example, a 16
                 // bit port wired to an 8 bit I/O is reported.
                 int fbDataTypeSize = fbPortDataType.GetBitSize();

@@ -196,10 +196,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             // assumed in GetBitSize.
                             for (var idx = 0; idx < 8; idx++)
                             {
-                                AddXmlSubItem(xmlWriter, "Byte_" + count.ToString(), "BYTE", tcTypeDictionary, byteLen: 8, targetBitOffs: offset);
+                                AddXmlSubItem(xmlWriter, "Byte_" + count.ToString(), "BYTE", tcTypeDictionary, bitSize: 8, bitOffs: offset);
                                 offset += 8;
                                 count++;
-                                AddXmlSubItem(xmlWriter, "Byte_" + count.ToString(), "BYTE", tcTypeDictionary, byteLen: 8, targetBitOffs: offset);
+                                AddXmlSubItem(xmlWriter, "Byte_" + count.ToString(), "BYTE", tcTypeDictionary, bitSize: 8, bitOffs: offset);
                                 offset += 8;
                                 count++;
                             }

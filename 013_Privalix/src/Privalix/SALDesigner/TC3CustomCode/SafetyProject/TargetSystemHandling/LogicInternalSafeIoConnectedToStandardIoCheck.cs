@@ -71,12 +71,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
       ISafetyHierarchyNode sourceNode, targetNode;
       if (context.TryGetResolvedObjectsAndNodes(sourceAliasDeviceIOUsage, targetAliasDeviceIOUsage, out sourceIO, out sourceNode, out targetIO, out targetNode))
       {
-        // The source must be both in InternalIOs and share a bit with SafeBoth. An internal
+        // The source must be both in InternalIOs and share a bit with SafetyAny. An internal
         // standard source does not match here.
         if (sourceIO.AliasDevice != null && targetIO.AliasDevice != null &&
           sourceIO.AliasDevice is AliasDeviceHandling.SafetyAliasDevice &&
           !(targetIO.AliasDevice is AliasDeviceHandling.SafetyAliasDevice) &&
-          (sourceIO.SafetyType & ProcessImageIOType.SafeBoth) != 0 &&
+          (sourceIO.SafetyType & AliasDeviceHandling.IoSafetyType.SafetyAny) != 0 &&
           sourceIO.AliasDevice.CanHaveInternalIOs && sourceIO.AliasDevice.InternalIOs != null &&
           sourceIO.AliasDevice.InternalIOs.Contains(sourceIO) &&
           targetIO.AliasDevice.IOs.Contains(targetIO))

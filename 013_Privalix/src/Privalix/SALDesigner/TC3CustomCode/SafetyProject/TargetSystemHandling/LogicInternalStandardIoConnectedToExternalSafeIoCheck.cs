@@ -80,7 +80,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 				&& resolvedTargetAliasDeviceIO.AliasDevice != null
 				&& resolvedSourceAliasDeviceIO.AliasDevice is SafetyAliasDevice
 				&& resolvedTargetAliasDeviceIO.AliasDevice is SafetyAliasDevice
-				&& (resolvedTargetAliasDeviceIO.SafetyType & IO_SAFETY_TYPE.IO_SAFETY_TYPE_SAFE) != IO_SAFETY_TYPE.IO_SAFETY_TYPE_NONE
+				&& (resolvedTargetAliasDeviceIO.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown
 				&& resolvedTargetAliasDeviceIO.AliasDevice.CanHaveInternalIOs
 				&& resolvedTargetAliasDeviceIO.AliasDevice.InternalIOs != null
 				&& resolvedTargetAliasDeviceIO.AliasDevice.InternalIOs.Contains(resolvedTargetAliasDeviceIO)

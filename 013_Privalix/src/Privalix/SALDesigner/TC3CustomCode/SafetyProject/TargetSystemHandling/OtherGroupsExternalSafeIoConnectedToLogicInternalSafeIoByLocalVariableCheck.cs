@@ -71,19 +71,20 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 // IOs, usually internal.
                 bool isSourceIoInIos = resolvedSourceIo.AliasDevice.GroupNode.ID != context.VariableContainerFileNode.Parent.ID &&
                                        resolvedSourceIo.AliasDevice.IOs.Contains(resolvedSourceIo);
-                // Only internal I/Os whose SafetyType shares a flag with Input, Monitoring or
-                // SafeInput qualify. Anything with none of these flags yields false. The
+                // Only internal I/Os whose SafetyType shares a flag with SafetyAny qualify.
+                // Anything with none of these flags yields false. The
                 // capability and null checks avoid dereferencing a missing InternalIOs.
-                bool isSourceIoInInternalIos = !isSourceIoInIos && (resolvedSourceIo.SafetyType & (SafetyIoType.Input | SafetyIoType.Monitoring | SafetyIoType.SafeInput)) != SafetyIoType.None && resolvedSourceIo.AliasDevice.CanHaveInternalIOs &&
+                bool isSourceIoInInternalIos = !isSourceIoInIos && (resolvedSourceIo.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown && resolvedSourceIo.AliasDevice.CanHaveInternalIOs &&
                                                resolvedSourceIo.AliasDevice.InternalIOs != null &&
                                                resolvedSourceIo.AliasDevice.InternalIOs.Contains(resolvedSourceIo);
                 // The same group exclusion applies to the target, so a device in the logic file's
                 // group never counts as the regular side.
                 bool isTargetIoInIos = resolvedTargetIo.AliasDevice.GroupNode.ID != context.VariableContainerFileNode.Parent.ID &&
                                        resolvedTargetIo.AliasDevice.IOs.Contains(resolvedTargetIo);
-                // The target must also carry at least one input-type flag. The internal test runs
+                // The target must also carry at least one safety flag. The internal test runs
+
                 // only when the target was not already classified as regular.
-                bool isTargetIoInInternalIos = !isTargetIoInIos && (resolvedTargetIo.SafetyType & (SafetyIoType.Input | SafetyIoType.Monitoring | SafetyIoType.SafeInput)) != SafetyIoType.None && resolvedTargetIo.AliasDevice.CanHaveInternalIOs &&
+                bool isTargetIoInInternalIos = !isTargetIoInIos && (resolvedTargetIo.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown && resolvedTargetIo.AliasDevice.CanHaveInternalIOs &&
                                                resolvedTargetIo.AliasDevice.InternalIOs != null &&
                                                resolvedTargetIo.AliasDevice.InternalIOs.Contains(resolvedTargetIo);
                 // One side must be a regular I/O from another group and the other an internal

@@ -1368,7 +1368,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 tmiWriter.WriteElementString("Name", fbWholeLocalPath);
                                 try
                                 {
-                                    IDataType dataType = new FbInfoTargetSystemDependent(fblock.FunctionBlock, mTscHSafetyPLC);
+                                    DataType dataType = new FbInfoTargetSystemDependent(fblock.FunctionBlock, mTscHSafetyPLC);
 
                                     if (dataType.CanGetXmlName(DataTypeConversionTarget.FBInfoDataType))
                                     {
@@ -1484,7 +1484,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 tmiWriter.WriteElementString("Name", mSafetyDsl.GetModelName(sa) + " Info Data");
                                 try
                                 {
-                                    IDataType dataType = new GroupInfoTargetSystemDependent(sa, mTscHSafetyPLC);
+                                    DataType dataType = new GroupInfoTargetSystemDependent(sa, mTscHSafetyPLC);
                                     if (dataType.CanGetXmlName(DataTypeConversionTarget.GroupState))
                                     {
                                         Guid typeGuid = Guid.Empty;
@@ -1563,8 +1563,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         {
                             tmiWriter.WriteStartElement("Symbol");
                             {
-                                tmiWriter.WriteElementString("Name", mTscHSafetyPLC.PropertyAttribute(t => t.ProjectCrc).DisplayName);
-                                baseTypeName = mTscHSafetyPLC.PropertyAttribute(t => t.ProjectCrc).TcBaseTypeName;
+                                tmiWriter.WriteElementString("Name", mTscHSafetyPLC.PropertyAttribute((TargetSystemConfigHSafetyPLC t) => t.ProjectCrc).DisplayName);
+                                baseTypeName = mTscHSafetyPLC.PropertyAttribute((TargetSystemConfigHSafetyPLC t) => t.ProjectCrc).TcBaseTypeName;
                                 mTcTypeDictionary.GetTypeGuid(baseTypeName, ref typeGuid);
                                 tmiWriter.WriteStartElement("BaseType");
                                 tmiWriter.WriteAttributeString("GUID", typeGuid.ToString());
@@ -1578,8 +1578,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         {
                             tmiWriter.WriteStartElement("Symbol");
                             {
-                                tmiWriter.WriteElementString("Name", mTscHSafetyPLC.PropertyAttribute(t => t.SerialNumber).DisplayName);
-                                baseTypeName = mTscHSafetyPLC.PropertyAttribute(t => t.SerialNumber).TcBaseTypeName;
+                                tmiWriter.WriteElementString("Name", mTscHSafetyPLC.PropertyAttribute((TargetSystemConfigHSafetyPLC t) => t.SerialNumber).DisplayName);
+                                baseTypeName = mTscHSafetyPLC.PropertyAttribute((TargetSystemConfigHSafetyPLC t) => t.SerialNumber).TcBaseTypeName;
                                 mTcTypeDictionary.GetTypeGuid(baseTypeName, ref typeGuid);
                                 tmiWriter.WriteStartElement("BaseType");
                                 tmiWriter.WriteAttributeString("GUID", typeGuid.ToString());

@@ -8,6 +8,8 @@ using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandli
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser.Base;
 using ObjectTypeItem = Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser.ObjectTypeItem;
+using ObjectType = Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser.ObjectType;
+
 using Pdo = Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser.Pdo;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils;
 using TCatSysManagerLib;
@@ -2341,12 +2343,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 		private bool CreateLocalInOutputInfo(SafetyAliasDevice sad, XmlNode pdoNode, string varGrpName, ref HashSet<Tuple<uint, uint>> excludedIndexSubindexTuples, ref List<ObjectTypeItem> mappableItemsConnInfoDataInOutputs)
 		{
 			bool retVal = false;
-			if (sad.MapLocalInputsInfoDataMode != MapInfoDataModeEnum.None && !CreateLocalInOutputInfo(IoDirection.In, sad, pdoNode, varGrpName, ref excludedIndexSubindexTuples, ref mappableItemsConnInfoDataInOutputs))
+			if (sad.MapLocalInputsInfoDataMode != MapIoInfoDataMode.None && !CreateLocalInOutputInfo(IoDirection.In, sad, pdoNode, varGrpName, ref excludedIndexSubindexTuples, ref mappableItemsConnInfoDataInOutputs))
 			{
 				return retVal;
 			}
 
-			if (sad.MapLocalOutputsInfoDataMode != MapInfoDataModeEnum.None && !CreateLocalInOutputInfo(IoDirection.Out, sad, pdoNode, varGrpName, ref excludedIndexSubindexTuples, ref mappableItemsConnInfoDataInOutputs))
+			if (sad.MapLocalOutputsInfoDataMode != MapIoInfoDataMode.None && !CreateLocalInOutputInfo(IoDirection.Out, sad, pdoNode, varGrpName, ref excludedIndexSubindexTuples, ref mappableItemsConnInfoDataInOutputs))
 			{
 				return retVal;
 			}

@@ -80,12 +80,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
           // device's IOs rather than its internal I/Os.
           bool isSourceSame = sourceIO.AliasDevice.GroupNode.ID == context.VariableContainerFileNode.Parent.ID && sourceIO.AliasDevice.IOs.Contains(sourceIO);
           // The "logic internal" flag requires that the I/O is not "same", that its SafetyType
-          // shares at least one bit with SafeBoth, and that it is listed in InternalIOs.
+          // shares at least one bit with SafetyAny, and that it is listed in InternalIOs.
           // InternalIOs is tested for null before Contains, so a device without internal I/Os just
           // yields false.
-          bool isSourceLogicSafeInternal = (!isSourceSame) && (sourceIO.SafetyType & ProcessImageIOType.SafeBoth) != 0 && sourceIO.AliasDevice.CanHaveInternalIOs && sourceIO.AliasDevice.InternalIOs != null && sourceIO.AliasDevice.InternalIOs.Contains(sourceIO);
+          bool isSourceLogicSafeInternal = (!isSourceSame) && (sourceIO.SafetyType & AliasDeviceHandling.IoSafetyType.SafetyAny) != 0 && sourceIO.AliasDevice.CanHaveInternalIOs && sourceIO.AliasDevice.InternalIOs != null && sourceIO.AliasDevice.InternalIOs.Contains(sourceIO);
           bool isTargetSame = targetIO.AliasDevice.GroupNode.ID == context.VariableContainerFileNode.Parent.ID && targetIO.AliasDevice.IOs.Contains(targetIO);
-          bool isTargetLogicSafeInternal = (!isTargetSame) && (targetIO.SafetyType & ProcessImageIOType.SafeBoth) != 0 && targetIO.AliasDevice.CanHaveInternalIOs && targetIO.AliasDevice.InternalIOs != null && targetIO.AliasDevice.InternalIOs.Contains(targetIO);
+          bool isTargetLogicSafeInternal = (!isTargetSame) && (targetIO.SafetyType & AliasDeviceHandling.IoSafetyType.SafetyAny) != 0 && targetIO.AliasDevice.CanHaveInternalIOs && targetIO.AliasDevice.InternalIOs != null && targetIO.AliasDevice.InternalIOs.Contains(targetIO);
           // Only the mixed pairing counts. Two "same" ends are left to the same-group check, and
           // two internal ends are left to the internal-to-internal check.
           if ((isSourceSame && isTargetLogicSafeInternal) || (isTargetSame && isSourceLogicSafeInternal))

@@ -437,7 +437,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     // The order of the devices is ignored, so any permutation of a supported set
                     // of device types is accepted.
                     if (this.mTscHSafetyPLC.SupportedLocalIOAliasDeviceConfigurations.Contains(
-                        localIoConfiguration, out TargetSystemConfig.LocalIOAliasDeviceConfigurations resultingSetting, ignoreTheOrderOfDevices: true) == false)
+                        localIoConfiguration, out TargetSystemConfig.LocalIOAliasDeviceConfigurations resultingSetting, ignoreOrder: true) == false)
+
                     {
                         string content = ErrorLists.TargetSystemConfigHSafetyPLC_VerifySdsConfiguration_LocalIONotSupport;
 

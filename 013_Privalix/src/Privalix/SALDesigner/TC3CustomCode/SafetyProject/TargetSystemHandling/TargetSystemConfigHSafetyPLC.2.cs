@@ -7,7 +7,9 @@ using System;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.UserAdministration;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Wizards;
 using System.Runtime.InteropServices;
+using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Shell;
+
 using Microsoft.VisualStudio.Shell.Interop;
 using System.Windows.Controls;
 using Microsoft.VisualStudio.Project;

@@ -305,7 +305,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         }
                         else if (sourcePortDataType != targetPortDataType)
                         {
-                            string message = string.Format(ErrorLists.TargetSystemConfigHSafetyPLC_VerifyLocalReferenceLinks_RefLinkTwinSAFEGroup, groupName, targetFBPort.PortName, targetFBPort.FbBase.InstanceName, sourceFBPort.GetLocalReferenceLinkPathValue());
+                            string message = string.Format(ErrorLists.TargetSystemConfigHSafetyPLC_VerifyLocalReferenceLinks_RefLinkTwinSAFEGroup, groupName, targetFBPort.PortName, targetFBPort.FbBase.InstanceName, sourceFBPort.LocalReferenceLinkPath);
+
                             this.AddSafetyApplicationError(message, safetyApplicationFileNode, sourceFBPort, targetFBPort);
                             allLinksValid &= VerificationResult.Invalid;
                         }

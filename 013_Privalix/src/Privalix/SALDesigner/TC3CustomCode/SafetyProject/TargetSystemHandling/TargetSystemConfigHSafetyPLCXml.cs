@@ -5,6 +5,8 @@ using System.Linq.Expressions;
 using System.Xml;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.UInt32BasedSerialization;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
+using StringUtils = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils;
+
 using TwinCAT.Ads;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling

@@ -13,6 +13,8 @@ using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.Wpf.Dialogs;
 using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.Shell.Interop;
 using TCatSysManagerLib;
+using Privalix.TwinCAT.XAE.Vsx.TwinSafe;
+
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 {
@@ -82,7 +84,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     var xmlDoc = new XmlDocument();
                     // The full subtree XML is parsed on every access, so callers should keep the
                     // result instead of reading the property repeatedly.
-                    xmlDoc.LoadXml(TargetSystemObjectNode.ProduceXml(recursive: true));
+                    xmlDoc.LoadXml(TargetSystemObjectNode.ProduceXml(bRecursive: true));
                     var helper = new DeviceTwinSAFELogicHandler(xmlDoc);
                     deviceTwinSAFELogic = helper.TwinSAFELogic;
                 }
@@ -349,7 +351,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 if (treeItem != null)
                 {
                     var xmlDoc = new XmlDocument();
-                    xmlDoc.LoadXml(treeItem.ProduceXml(recursive: true));
+                    xmlDoc.LoadXml(treeItem.ProduceXml(bRecursive: true));
                     var xmlNode
                         = xmlDoc.SelectSingleNode("TreeItem")
                             .SelectSingleNode("ObjectId");
@@ -520,7 +522,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
             // Only auto linked devices with an assigned physical device get link entries; the rest
             // are written without them.
-            if (safetyAliasDevice.LinkingMode == LinkingMode.AutoLinked
+            if (safetyAliasDevice.LinkingMode == LinkingModeEnum.Automatic
                 && safetyAliasDevice.ObjectId != 0)
             {
                 IEnumerable<AliasDeviceAutoLinkInfo> txpdoAliasDeviceAutoLinkInfos;
@@ -575,8 +577,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 return false;
             }
 
-            Int32 rxPdoAreaNo = Constants.ZERO;
-            Int32 txPdoAreaNo = Constants.ZERO;
+            Int32 rxPdoAreaNo = 0;
+            Int32 txPdoAreaNo = 0;
 
             switch (safetyAliasDevice.Type.Type)
             {
@@ -733,7 +735,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 return false;
             }
 
-            if (safetyAliasDevice.LinkingMode != LinkingMode.AutoLinked)
+            if (safetyAliasDevice.LinkingMode != LinkingModeEnum.Automatic)
             {
                 checkAutoLinkTargetResult = CheckAutoLinkTargetResult.InvalidLinkingMode;
                 return false;
@@ -865,10 +867,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     {
                         // The main title is inserted at index zero of all four lists so that it
                         // heads the dialog, with an empty body and the exclamation icon.
-                        warningMsgMainTitleList.Insert(Constants.ZERO, Resources.TargetSystemProcessImageUpdate_Dialog_Warning_AliasDeviceMappingFailure_TitleMain);
-                        warningMsgMainList.Insert(Constants.ZERO, string.Empty);
-                        warningMsgIsCollapsedList.Insert(Constants.ZERO, false);
-                        warningMsgIconList.Insert(Constants.ZERO, MessageBoxIcon.Exclamation);
+                        warningMsgMainTitleList.Insert(0, Resources.TargetSystemProcessImageUpdate_Dialog_Warning_AliasDeviceMappingFailure_TitleMain);
+                        warningMsgMainList.Insert(0, string.Empty);
+                        warningMsgIsCollapsedList.Insert(0, false);
+                        warningMsgIconList.Insert(0, MessageBoxIcon.Exclamation);
 
                         // The dialog reads and writes the flag through the ref argument; its
                         // result is stored back so the choice lasts for the session.
@@ -896,7 +898,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 foreach (SafetyAliasDevice safetyAliasDevice in mSafetyAliasDevices)
                 {
                     if (safetyAliasDevice != null &&
-                        safetyAliasDevice.LinkingMode == LinkingMode.AutoLinked)
+                        safetyAliasDevice.LinkingMode == LinkingModeEnum.Automatic)
                     {
                         IEnumerable<AliasDeviceAutoLinkInfo> txpdoAliasDeviceAutoLinkInfos;
                         IEnumerable<AliasDeviceAutoLinkInfo> rxpdoAliasDeviceAutoLinkInfos;

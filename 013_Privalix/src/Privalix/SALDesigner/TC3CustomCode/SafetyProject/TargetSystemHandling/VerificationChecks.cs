@@ -6,6 +6,8 @@ using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL;
 
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
+using FenteFen.SALDesigner.SafetyApplicationLanguage;
+
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 {

@@ -15,6 +15,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
       /// <summary>
       /// Valid is set only when both the current and the legacy rules pass.
       /// </summary>
-      Valid = CurrentValid | LegacyValid
+      Valid = CurrentValid | LegacyValid,
+      ForceHardwareRecreation = 0x4u
+
   }
 }

@@ -41,6 +41,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
 
         private uint mItemId;
 
+        private TypeSystem mTypeSytem;
+
+
         private SafetyProjectNode mSafetyProjectNode;
 
         /// <summary>

@@ -3,6 +3,8 @@ using System.Linq;
 using System.Windows;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Wizards;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
+using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Ads;
+
 using System.Collections.ObjectModel;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.MultiDownload
