@@ -46,8 +46,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
         }
 
         /// <summary>
-        /// Only projects whose complete verification passes take part; the wizard is not shown
-        /// when none is left.
+        /// Shows the wizard for the projects on a safety logic; each is ticked for download and
+        /// activation at first.
         /// </summary>
         public void MultiDownloadProjects()
         {
@@ -55,26 +55,22 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
             foreach (SafetyProjectNode project in mProjects)
             {
                 var pm = new ProjectModel(project, project.GetSysManagerHierarchy());
-                bool existAnyFirmwareVersionDependentError;
-                if (pm.Valid && pm.TargetSystemConfig.VerifyComplete(out existAnyFirmwareVersionDependentError) && !existAnyFirmwareVersionDependentError)
-                {
-                    pm.Download = true;
-                    pm.Activate = true;
-                    mProjectCollection.Add(pm);
-                }
-            }
-
-            if (!mProjectCollection.Any())
-            {
-                return;
+                pm.Download = pm.Valid;
+                pm.Activate = pm.Valid;
+                mProjectCollection.Add(pm);
             }
 
             var dict = new Dictionary<HostWizardPageViewModelBase, Tuple<UserControl, MoveNextAction, MoveBackAction>>();
 
+            var selectProjectsView = new SelectProjectsView();
+            selectProjectsView.ViewModel.ProjectCollection = mProjectCollection;
+            selectProjectsView.ViewModel.DisplayName = Resources.TargetSystem_Download_SelectValidProjects;
+            dict.Add(selectProjectsView.ViewModel, Tuple.Create<UserControl, MoveNextAction, MoveBackAction>(selectProjectsView, this.DelegateVerifySelection, null));
+
             mGeneralSettingsView = new GeneralSettingsView();
             mGeneralSettingsView.ViewModel.ProjectCollection = mProjectCollection;
             mGeneralSettingsView.ViewModel.CompleteDownloadVisibility = Visibility.Visible;
-            mGeneralSettingsView.ViewModel.DisplayName = Resources.MultiDownload_DownloadCompleteProjectLabel;
+            mGeneralSettingsView.ViewModel.DisplayName = Resources.TargetSystem_Download_GeneralDownloadSettings;
             dict.Add(mGeneralSettingsView.ViewModel, Tuple.Create<UserControl, MoveNextAction, MoveBackAction>(mGeneralSettingsView, this.DelegateDownload, null));
 
             var customizeProjectsView = new CustomizeProjectsView();
@@ -84,7 +80,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
 
             var finalVerificationView = new FinalVerificationView();
             finalVerificationView.ViewModel.ProjectCollection = mProjectCollection;
-            finalVerificationView.ViewModel.DisplayName = Resources.Control_FinalVerification_Title;
+            finalVerificationView.ViewModel.DisplayName = Resources.TargetSystem_Download_MultiDownloadResult;
             dict.Add(finalVerificationView.ViewModel, Tuple.Create<UserControl, MoveNextAction, MoveBackAction>(finalVerificationView, null, null));
 
             mActivationView = new ActivationView();
@@ -111,13 +107,33 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
         }
 
         /// <summary>
+        /// Each ticked project must pass its complete verification without a firmware-version
+        /// dependent error before anything is downloaded; the first that fails keeps the wizard on
+        /// the selection page.
+        /// </summary>
+        private bool DelegateVerifySelection()
+        {
+            mHostWizardViewModel.StatusMessage = string.Empty;
+            foreach (ProjectModel pm in mProjectCollection.Where(p => p.Valid && p.Download))
+            {
+                bool existAnyFirmwareVersionDependentError;
+                if (!pm.TargetSystemConfig.VerifyComplete(out existAnyFirmwareVersionDependentError) || existAnyFirmwareVersionDependentError)
+                {
+                    mHostWizardViewModel.StatusMessage = pm.ProjectName + ": " + Resources.TargetSystem_Download_SelectValidProjects;
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
         /// Downloads every selected project with the credentials of the general settings page and
         /// the serial number of its device; the wizard moves on when at least one download worked.
         /// </summary>
         private bool DelegateDownload()
         {
             GeneralSettingsViewModel settings = mGeneralSettingsView.ViewModel;
-            foreach (ProjectModel pm in mProjectCollection.Where(p => p.Download))
+            foreach (ProjectModel pm in mProjectCollection.Where(p => p.Valid && p.Download))
             {
                 pm.TargetSystemConfig.SetWizardAndVsProgressBar_MultiDownload(mHostWizardViewModel, mHostWizardDialogWindow, mVsProgressBar);
                 pm.TargetSystemConfig.SetLogincredentialsForComplete_MultiDwonload(settings.UserNameTextbox, settings.Password, pm.TargetSystemConfig.SerialNumber.ToString());
