@@ -52,6 +52,17 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling
         FromEtherCATTwinSAFEParameterNotification,
         ToEtherCATTwinSAFEParameterRequest,
         UpdateTcVarInput,
-        UpdateTcVarOutput
+        UpdateTcVarOutput,
+        ByteSizeWriteData,
+        ByteSizeReadData,
+        FBInfoDataType,
+        GroupState,
+        ConnectionType_PDO1,
+        ConnectionType_PDO2,
+        SafetyAddressOut,
+        SafetyAddressIn,
+        TcOut,
+        TcIn,
+        PlainMemory
     }
 }

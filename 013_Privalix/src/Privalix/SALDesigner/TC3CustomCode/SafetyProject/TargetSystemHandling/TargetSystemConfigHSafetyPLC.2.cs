@@ -9,6 +9,7 @@ using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Wizards;
 using System.Runtime.InteropServices;
 using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Shell;
+
 using Microsoft.VisualStudio.Shell.Interop;
 using System.Windows.Controls;
 using Microsoft.VisualStudio.Project;
