@@ -17,7 +17,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 	[DomainModelOwner(typeof(global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel))]
 	[global::System.CLSCompliant(true)]
 	[DomainObjectId("200a20fb-a77a-45ae-b94c-2e7bc74eef19")]
-	public abstract partial class FunctionBlockPort : NamedElement, IOnlineValueContainer
+	public abstract partial class FunctionBlockPort : NamedElement, IOnlineValueContainer, Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.IFbPortSpecifier
 	{
 		#region Constructor, domain class Id
 		
@@ -648,6 +648,153 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 			}
 			return ((TwinSAFEFBPortDataType)this.PortDataType).ProduceString(value.ToArray(), format);
 		}
+		
+		/// <summary>
+		/// The port as the target of a variable usage: addressed by its element id; an output port
+		/// writes the variable, the other ports read it.
+		/// </summary>
+		Guid Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.IFbPortSpecifier.FbPortId
+		{
+			get { return this.Id; }
+		}
+		
+		bool Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.IUsageTargetSpecifier.TargetAssignsValueToVariable
+		{
+			get { return this is OutPort; }
+		}
+		
+		#region Variable and reference link manipulations
+		
+		/// <summary>
+		/// Links the port to another port: a local reference link when both are in the same
+		/// application, otherwise a reference by the other port's id and path (each side of a
+		/// link across applications holds its own reference). A link already there is kept.
+		/// </summary>
+		internal void AddRefLink(FunctionBlockPort port)
+		{
+			if (port.SafetyApplication == this.SafetyApplication)
+			{
+				if (this.LocalRefLinkTargetFBPorts.Contains(port) || this.LocalRefLinkSourceFBPorts.Contains(port))
+				{
+					return;
+				}
+				using (var transaction = Store.TransactionManager.BeginTransaction("Add reference link"))
+				{
+					this.LocalRefLinkTargetFBPorts.Add(port);
+					transaction.Commit();
+				}
+				return;
+			}
+			if (this.FunctionBlockPortReferences.Any(r => r.PortId == port.Id))
+			{
+				return;
+			}
+			var resolver = this.SafetyApplication != null ? this.SafetyApplication.GlobalRefLinkResolver : null;
+			var lastKnownPath = resolver != null ? resolver.ToString(port) : String.Empty;
+			using (var transaction = Store.TransactionManager.BeginTransaction("Add reference link '" + lastKnownPath + "'"))
+			{
+				this.FunctionBlockPortReferences.Add(new FunctionBlockPortReference(Partition,
+					new PropertyAssignment(FunctionBlockPortReference.PortIdDomainPropertyId, port.Id),
+					new PropertyAssignment(FunctionBlockPortReference.LastKnownPathDomainPropertyId, lastKnownPath)));
+				transaction.Commit();
+			}
+		}
+		
+		/// <summary>
+		/// Removes the local reference link to the port, or the references to it by its id.
+		/// </summary>
+		internal bool RemoveRefLink(FunctionBlockPort port)
+		{
+			var links = LocalReferenceLink.GetLinks(this, port).Concat(LocalReferenceLink.GetLinks(port, this)).ToList();
+			if (links.Count == 0)
+			{
+				return RemoveRefLink(port.Id);
+			}
+			using (var transaction = Store.TransactionManager.BeginTransaction("Remove reference link"))
+			{
+				foreach (var link in links)
+				{
+					link.Delete();
+				}
+				transaction.Commit();
+			}
+			return true;
+		}
+		
+		/// <summary>
+		/// Removes every reference of the port to the port of the given id.
+		/// </summary>
+		internal bool RemoveRefLink(Guid portId)
+		{
+			var references = this.FunctionBlockPortReferences.Where(r => r.PortId == portId).ToList();
+			if (references.Count > 0)
+			{
+				using (var transaction = Store.TransactionManager.BeginTransaction("Remove reference link"))
+				{
+					foreach (var reference in references)
+					{
+						reference.Delete();
+					}
+					transaction.Commit();
+				}
+			}
+			return references.Count > 0;
+		}
+		
+		/// <summary>
+		/// Adds a reference to a global variable (if not already there), its path given by the
+		/// resolver or the application's one; false while the port is in no application.
+		/// </summary>
+		internal bool AddGlobalVariableReference(Guid globalVariableId, IGlobalVariableReferenceResolver resolver)
+		{
+			if (SafetyApplication == null)
+			{
+				return false;
+			}
+			var usedResolver = resolver ?? SafetyApplication.GlobalVariableReferenceResolver;
+			return AddGlobalVariableReference(globalVariableId, usedResolver != null ? usedResolver.ToString(globalVariableId) : String.Empty);
+		}
+		
+		/// <summary>
+		/// Adds a reference to a global variable with its last known path (if not already there).
+		/// </summary>
+		internal bool AddGlobalVariableReference(Guid globalVariableId, String lastKnownPath)
+		{
+			if (FbPortGlobalVariableReferences.Any(varref => varref.VariableId == globalVariableId))
+			{
+				return true;
+			}
+			using (var transaction = Store.TransactionManager.BeginTransaction("Add Variable '" + lastKnownPath + "'"))
+			{
+				FbPortGlobalVariableReferences.Add(new FbPortGlobalVariableReference(Partition,
+					new PropertyAssignment(GlobalVariableReference.LastKnownPathDomainPropertyId, lastKnownPath),
+					new PropertyAssignment(GlobalVariableReference.VariableIdDomainPropertyId, globalVariableId)));
+				transaction.Commit();
+			}
+			return true;
+		}
+		
+		/// <summary>
+		/// Removes every reference of the port to the global variable.
+		/// </summary>
+		internal bool RemoveGlobalVariableReference(Guid globalVariableId)
+		{
+			var toRemove = FbPortGlobalVariableReferences.Where(r => r.VariableId.Equals(globalVariableId)).ToList();
+			if (toRemove.Count > 0)
+			{
+				using (var transaction = Store.TransactionManager.BeginTransaction("Remove variable"))
+				{
+					foreach (var reference in toRemove)
+					{
+						reference.Delete();
+					}
+					transaction.Commit();
+				}
+			}
+			return toRemove.Count > 0;
+		}
+		
+		#endregion
 		
 		#region Linking rules
 		

@@ -437,7 +437,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		/// <param name="functionId">function ID.</param>
 		/// <param name="allowDoubles">true, if an already existing matching usage does not prevent adding</param>
 		/// <returns>true, if usage could be added, false otherwise</returns>
-		public bool AddUsage(int sdsId, int channelId, int functionId, bool allowDoubles)
+		public bool AddUsage(int sdsId, int channelId, int functionId, bool allowDoubles = false)
 		{
 			// The duplicate check treats a stored FunctionId of 0 as matching any function on the
 			// same SDS and channel. For example, an existing usage (sdsId 3, channelId 1,

@@ -297,7 +297,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		/// <summary>The in-place editor open on the field (none: nothing is edited in place here).</summary>
 		public Control GetActiveInPlaceEditor(ShapeElement parentShape, DiagramClientView view)
 		{
-			return null;
+			return InPlaceTextEditor.Instance.EditorControl;
 		}
 
 		public virtual SizeD GetMinimumInPlaceEditorSize(ShapeElement parentShape)
@@ -525,5 +525,16 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		}
 
 		public ConnectorDecoratorPosition Position { get; set; }
+	}
+
+	/// <summary>The designer's one in-place text editor; in use while it holds an editor control
+	/// (nothing here opens one by itself).</summary>
+	public class InPlaceTextEditor
+	{
+		private static readonly InPlaceTextEditor instance = new InPlaceTextEditor();
+
+		public static InPlaceTextEditor Instance { get { return instance; } }
+		public Control EditorControl { get; set; }
+		public bool InUse { get { return this.EditorControl != null; } }
 	}
 }

@@ -28,6 +28,8 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 			this.Y += dy;
 		}
 
+		public static System.Drawing.PointF ToPointF(PointD point) { return new System.Drawing.PointF((float)point.X, (float)point.Y); }
+
 		public static bool operator ==(PointD a, PointD b) { return a.X == b.X && a.Y == b.Y; }
 		public static bool operator !=(PointD a, PointD b) { return !(a == b); }
 		public override bool Equals(object obj) { return obj is PointD && (PointD)obj == this; }

@@ -134,9 +134,30 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 
 		public void Clear() { this.items.Clear(); this.FocusedItem = null; }
 
-		public IEnumerable<DiagramItem> GetDiagramItemsContainingShape(ShapeElement shape)
+		public DiagramItemCollection GetDiagramItemsContainingShape(ShapeElement shape)
 		{
-			return this.items.Where(i => i.Shape == shape).ToList();
+			return new DiagramItemCollection(this.items.Where(i => i.Shape == shape));
+		}
+
+		/// <summary>The item itself if it can be selected, else the nearest shape above it that can.</summary>
+		public static DiagramItem FindFirstSelectableDiagramItem(DiagramItem item)
+		{
+			if (item == null)
+			{
+				return null;
+			}
+			if (item.Field != null && item.Shape != null && item.Field.GetSelectable(item.Shape))
+			{
+				return item;
+			}
+			for (ShapeElement shape = item.Shape; shape != null; shape = shape.ParentShape)
+			{
+				if (shape.CanSelect)
+				{
+					return item.Field == null && shape == item.Shape ? item : new DiagramItem(shape);
+				}
+			}
+			return null;
 		}
 
 		public IEnumerator<DiagramItem> GetEnumerator() { return this.items.GetEnumerator(); }
@@ -177,6 +198,8 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		}
 
 		public void ZoomAtViewCenter(float zoomFactor) { this.ZoomFactor = zoomFactor; }
+		public void ZoomIn() { this.ZoomFactor *= 1.25f; }
+		public void ZoomOut() { this.ZoomFactor /= 1.25f; }
 
 		/// <summary>The toolbox of the shell as seen by this view (none here unless the view is given one).</summary>
 		public IToolboxService Toolbox { get; set; }
@@ -208,7 +231,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		public double VerticalScrollPosition { get; set; }
 		public RectangleD ViewBounds { get { return new RectangleD(this.HorizontalScrollPosition, this.VerticalScrollPosition, this.Width / (96.0 * this.ZoomFactor), this.Height / (96.0 * this.ZoomFactor)); } }
 
-		public event EventHandler ScrollPositionChanged;
+		public event EventHandler<DiagramEventArgs> ScrollPositionChanged;
 
 		public void EnsureVisible(IEnumerable<ShapeElement> shapes)
 		{
@@ -222,7 +245,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 					this.VerticalScrollPosition = bounds.Y;
 					if (this.ScrollPositionChanged != null)
 					{
-						this.ScrollPositionChanged(this, EventArgs.Empty);
+						this.ScrollPositionChanged(this, new DiagramEventArgs(this));
 					}
 					return;
 				}

@@ -131,6 +131,17 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 			return this.CurrentSelection.Count == 1;
 		}
 
+		protected bool IsSingleDocumentSelection()
+		{
+			return this.CurrentDocumentSelection.Count == 1;
+		}
+
+		/// <summary>The one selected object; null unless exactly one is selected.</summary>
+		protected object SingleSelection
+		{
+			get { return this.IsSingleSelection() ? this.CurrentSelection.Cast<object>().First() : null; }
+		}
+
 		protected virtual void ProcessOnStatusDeleteCommand(MenuCommand command)
 		{
 			command.Visible = true;
@@ -167,6 +178,20 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 		private Diagram CurrentDiagram
 		{
 			get { return this.CurrentDocView == null ? null : this.CurrentDocView.CurrentDiagram; }
+		}
+
+		/// <summary>Where a paste goes: the element behind the one selected item, else the current diagram's element.</summary>
+		protected ModelElement TargetElement
+		{
+			get
+			{
+				ICollection selected = this.SelectedElements;
+				if (selected.Count == 1)
+				{
+					return selected.Cast<ModelElement>().First();
+				}
+				return this.CurrentDiagram == null ? null : this.CurrentDiagram.ModelElement;
+			}
 		}
 
 		protected virtual void ProcessOnStatusCopyCommand(MenuCommand command)

@@ -27,7 +27,7 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 	}
 
 	/// <summary>A document open in an editor: its file, its dirty state and its views.</summary>
-	public abstract class DocData : IVsPersistDocData, IDisposable
+	public abstract class DocData : IVsPersistDocData, IDisposable, IServiceProvider
 	{
 		private readonly List<object> docViews = new List<object>();
 		private readonly HashSet<string> suspendedFiles = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
@@ -43,6 +43,13 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 
 		public IServiceProvider ServiceProvider { get; private set; }
 		public Guid EditorFactoryId { get; private set; }
+
+		/// <summary>The services of the provider the document was made with.</summary>
+		public object GetService(Type serviceType)
+		{
+			return this.ServiceProvider == null ? null : this.ServiceProvider.GetService(serviceType);
+		}
+
 		public string FileName { get; private set; }
 		public IVsHierarchy Hierarchy { get; set; }
 		public uint ItemId { get; set; }
@@ -383,6 +390,7 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 		{
 			this.Store = sharedStore ?? this.CreateStore();
 			this.ModelingDocStore = this.CreateModelingDocStore(this.Store);
+			this.ModelingDocStore.ModelingDocuments.Add(this);
 		}
 
 		/// <summary>Loads inside a serializing transaction of the document's store, as the designers' Load expects.</summary>
@@ -403,7 +411,7 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 		}
 
 		/// <summary>The elements validated on open and save: the model's, not the diagrams'.</summary>
-		protected virtual IEnumerable<ModelElement> GetAllElementsForValidation()
+		public virtual IEnumerable<ModelElement> GetAllElementsForValidation()
 		{
 			return this.Store.ElementDirectory.AllElements.Where(e => !(e is PresentationElement) && !(e is ElementLink)).ToList();
 		}
@@ -436,6 +444,9 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 		public IServiceProvider ServiceProvider { get; private set; }
 		public Store Store { get; private set; }
 		public Encoding Encoding { get; private set; }
+
+		/// <summary>The documents whose model this store holds.</summary>
+		public ICollection<ModelingDocData> ModelingDocuments { get; } = new List<ModelingDocData>();
 
 		public ModelingPackage ModelingPackage
 		{

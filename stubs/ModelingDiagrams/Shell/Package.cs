@@ -3,6 +3,7 @@
 // the toolbox set-up does nothing here.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Microsoft.VisualStudio.Modeling.Diagrams;
 
 namespace Microsoft.VisualStudio.Modeling.Shell
@@ -109,8 +110,28 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 			return null;
 		}
 
+		/// <summary>The open view showing the shape's diagram, if any (the view is found, not opened, here).</summary>
+		public virtual DiagramDocView FindAndOpenDocView(Guid logicalView, ShapeElement shape)
+		{
+			return shape == null || shape.Diagram == null ? null : this.FindDocView(logicalView, shape.Diagram);
+		}
+
+		/// <summary>Selects the shape (or, given, the items) in the view showing its diagram.</summary>
+		public bool NavigateTo(Guid logicalView, ShapeElement shape, ICollection<DiagramItem> selection = null)
+		{
+			if (shape == null)
+			{
+				return false;
+			}
+			if (selection != null && selection.Count > 0)
+			{
+				return this.NavigateTo(logicalView, selection.First(), selection.Skip(1).ToList(), true);
+			}
+			return this.NavigateTo(logicalView, new DiagramItem(shape), null, true);
+		}
+
 		/// <summary>Selects <paramref name="targetDiagramItem"/> in the view showing its diagram; false when no view shows it.</summary>
-		public virtual bool NavigateTo(Guid logicalView, DiagramItem targetDiagramItem, ICollection<DiagramItem> extendedSelection, bool changeSelection)
+		public virtual bool NavigateTo(Guid logicalView, DiagramItem targetDiagramItem, ICollection<DiagramItem> extendedSelection = null, bool changeSelection = true)
 		{
 			if (targetDiagramItem == null || targetDiagramItem.Shape == null)
 			{
