@@ -239,7 +239,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
             // The name is split on dots and reversed so index 0 is always the variable name and
             // index 1 the list name; for example "Gvl1.Var" becomes ["Var", "Gvl1"].
             string[] enteredNewVariableNameSplits = enteredNewVariableName.Split(new[] { '.' });
-            enteredNewVariableNameSplits = enteredNewVariableNameSplits.Reverse().ToArray();
+            enteredNewVariableNameSplits = enteredNewVariableNameSplits.AsEnumerable().Reverse().ToArray();
 
             IVariableContainer resolvedVariableContainer = null;
             switch (enteredNewVariableNameSplits.Length)

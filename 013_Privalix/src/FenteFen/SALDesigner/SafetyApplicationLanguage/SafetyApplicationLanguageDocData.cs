@@ -25,6 +25,7 @@ using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.UserFbHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
+using VSVersionSpecific = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 {

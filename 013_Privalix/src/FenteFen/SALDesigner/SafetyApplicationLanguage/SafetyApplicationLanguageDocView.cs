@@ -24,6 +24,7 @@ using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
 using System.Xml.XPath;
 using System.Xml.Schema;
+using PropertyChangedEventArgs = System.ComponentModel.PropertyChangedEventArgs;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 {

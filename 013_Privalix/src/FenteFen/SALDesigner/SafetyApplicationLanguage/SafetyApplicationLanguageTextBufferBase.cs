@@ -14,7 +14,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
     /// fills the lines in Reload and sets IsDirty on model changes, and the lines are rebuilt on
     /// the next read.
     /// </summary>
-    public abstract class SafetyApplicationLanguageTextBufferBase<T> : ISafetyApplicationTextBuffer where T : LineElementBase
+    public abstract class SafetyApplicationLanguageTextBufferBase<T> : ISafetyApplicationTextBuffer, IVsTextLines where T : LineElementBase
     {
         /// <summary>
         /// Line break counted between two lines in positions and in the text of a span.
@@ -254,6 +254,119 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
         public int Reserved8() { return VSConstants.E_NOTIMPL; }
         public int Reserved9() { return VSConstants.E_NOTIMPL; }
         public int Reserved10() { return VSConstants.E_NOTIMPL; }
+
+        #endregion
+
+        #region IVsTextLines
+
+        /// <summary>
+        /// The line's text in memory the caller frees with ReleaseLineData.
+        /// </summary>
+        public int GetLineData(int iLine, LINEDATA[] pLineData, MARKERDATA[] pMarkerData)
+        {
+            RefreshIfDirty();
+            if (!IsValidLine(iLine) || pLineData == null || pLineData.Length == 0)
+            {
+                return VSConstants.E_INVALIDARG;
+            }
+            pLineData[0].pszText = System.Runtime.InteropServices.Marshal.StringToCoTaskMemUni(LineText(iLine));
+            pLineData[0].iLength = LineText(iLine).Length;
+            pLineData[0].iEolType = iLine < mLineBuffer.Count - 1 ? EOLTYPE.eolCRLF : EOLTYPE.eolNONE;
+            return VSConstants.S_OK;
+        }
+
+        public int ReleaseLineData(LINEDATA[] pLineData)
+        {
+            if (pLineData != null && pLineData.Length > 0 && pLineData[0].pszText != IntPtr.Zero)
+            {
+                System.Runtime.InteropServices.Marshal.FreeCoTaskMem(pLineData[0].pszText);
+                pLineData[0].pszText = IntPtr.Zero;
+            }
+            return VSConstants.S_OK;
+        }
+
+        public int GetLineDataEx(uint dwFlags, int iLine, int iStartIndex, int iEndIndex, LINEDATAEX[] pLineData, MARKERDATA[] pMarkerData)
+        {
+            RefreshIfDirty();
+            if (!IsValidLine(iLine) || pLineData == null || pLineData.Length == 0
+                || iStartIndex < 0 || iEndIndex < iStartIndex || iEndIndex > LineText(iLine).Length)
+            {
+                return VSConstants.E_INVALIDARG;
+            }
+            string text = LineText(iLine).Substring(iStartIndex, iEndIndex - iStartIndex);
+            pLineData[0].pszText = System.Runtime.InteropServices.Marshal.StringToCoTaskMemUni(text);
+            pLineData[0].iLength = text.Length;
+            pLineData[0].iEolType = iLine < mLineBuffer.Count - 1 ? EOLTYPE.eolCRLF : EOLTYPE.eolNONE;
+            return VSConstants.S_OK;
+        }
+
+        public int ReleaseLineDataEx(LINEDATAEX[] pLineData)
+        {
+            if (pLineData != null && pLineData.Length > 0 && pLineData[0].pszText != IntPtr.Zero)
+            {
+                System.Runtime.InteropServices.Marshal.FreeCoTaskMem(pLineData[0].pszText);
+                pLineData[0].pszText = IntPtr.Zero;
+            }
+            return VSConstants.S_OK;
+        }
+
+        /// <summary>
+        /// Copies the span's text into the buffer of pcchBuf characters when one is given (as much
+        /// as fits); pcchBuf returns the span's length.
+        /// </summary>
+        public int CopyLineText(int iStartLine, int iStartIndex, int iEndLine, int iEndIndex, IntPtr pszBuf, ref int pcchBuf)
+        {
+            string text;
+            int hr = GetLineText(iStartLine, iStartIndex, iEndLine, iEndIndex, out text);
+            if (hr != VSConstants.S_OK)
+            {
+                return hr;
+            }
+            if (pszBuf != IntPtr.Zero)
+            {
+                System.Runtime.InteropServices.Marshal.Copy(text.ToCharArray(), 0, pszBuf, Math.Min(text.Length, Math.Max(0, pcchBuf)));
+            }
+            pcchBuf = text.Length;
+            return VSConstants.S_OK;
+        }
+
+        /// <summary>
+        /// The text is read-only: it is rebuilt from the model, never edited through the buffer.
+        /// </summary>
+        public int CanReplaceLines(int iStartLine, int iStartIndex, int iEndLine, int iEndIndex, int iNewLen)
+        {
+            return VSConstants.E_ACCESSDENIED;
+        }
+
+        public int ReplaceLines(int iStartLine, int iStartIndex, int iEndLine, int iEndIndex, IntPtr pszText, int iNewLen, TextSpan[] pChangedSpan)
+        {
+            return VSConstants.E_ACCESSDENIED;
+        }
+
+        public int ReplaceLinesEx(uint dwFlags, int iStartLine, int iStartIndex, int iEndLine, int iEndIndex, IntPtr pszText, int iNewLen, TextSpan[] pChangedSpan)
+        {
+            return VSConstants.E_ACCESSDENIED;
+        }
+
+        public int ReloadLines(int iStartLine, int iStartIndex, int iEndLine, int iEndIndex, IntPtr pszText, int iNewLen, TextSpan[] pChangedSpan)
+        {
+            return VSConstants.E_ACCESSDENIED;
+        }
+
+        /// <summary>
+        /// The buffer carries no markers, edit points or events of its own.
+        /// </summary>
+        public int CreateLineMarker(int iMarkerType, int iStartLine, int iStartIndex, int iEndLine, int iEndIndex, IVsTextMarkerClient pClient, IVsTextLineMarker[] ppMarker) { return VSConstants.E_NOTIMPL; }
+        public int EnumMarkers(int iStartLine, int iStartIndex, int iEndLine, int iEndIndex, int iMarkerType, uint dwFlags, out IVsEnumLineMarkers ppEnum) { ppEnum = null; return VSConstants.E_NOTIMPL; }
+        public int FindMarkerByLineIndex(int iMarkerType, int iStartingLine, int iStartingIndex, uint dwFlags, out IVsTextLineMarker ppMarker) { ppMarker = null; return VSConstants.E_NOTIMPL; }
+        public int GetMarkerData(int iTopLine, int iBottomLine, MARKERDATA[] pMarkerData) { return VSConstants.E_NOTIMPL; }
+        public int ReleaseMarkerData(MARKERDATA[] pMarkerData) { return VSConstants.E_NOTIMPL; }
+        public int GetPairExtents(TextSpan[] pSpanIn, TextSpan[] pSpanOut) { return VSConstants.E_NOTIMPL; }
+        public int CreateEditPoint(int iLine, int iIndex, out object ppEditPoint) { ppEditPoint = null; return VSConstants.E_NOTIMPL; }
+        public int CreateTextPoint(int iLine, int iIndex, out object ppTextPoint) { ppTextPoint = null; return VSConstants.E_NOTIMPL; }
+        public int AdviseTextLinesEvents(IVsTextLinesEvents pSink, out uint pdwCookie) { pdwCookie = 0; return VSConstants.E_NOTIMPL; }
+        public int UnadviseTextLinesEvents(uint dwCookie) { return VSConstants.E_NOTIMPL; }
+        public int IVsTextLinesReserved1(int iLine, LINEDATA[] pLineData, int fAttributes) { return VSConstants.E_NOTIMPL; }
 
         #endregion
     }

@@ -15,6 +15,7 @@ using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL;
 using System.IO;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.FileModel;
+using TargetSystemHandling = Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.UICommands
 {

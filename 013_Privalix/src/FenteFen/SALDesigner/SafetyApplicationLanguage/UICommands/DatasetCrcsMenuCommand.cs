@@ -71,9 +71,9 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.UICommands
 
             // A verification that passes completely sets the flag, which replaces every calculated
             // CRC with dashes.
-            TargetSystemVerifyErrorEnum verifyProjectWithoutSuccess = targetSystemConfigEL6910.VerifyProjectWithoutProgressBar(TargetSystemHandling.VerificationLevel.CompleteLogic);
+            VerificationResult verifyProjectWithoutSuccess = targetSystemConfigEL6910.VerifyProjectWithoutProgressBar(TargetSystemHandling.VerificationLevel.CompleteLogic);
 
-            if (verifyProjectWithoutSuccess == TargetSystemVerifyErrorEnum.NoError)
+            if (verifyProjectWithoutSuccess == VerificationResult.Valid)
             {
                 isSlvInCfg = true;
             }

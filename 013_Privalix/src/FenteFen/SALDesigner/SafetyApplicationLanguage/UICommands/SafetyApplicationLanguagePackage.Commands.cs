@@ -20,6 +20,7 @@ using TCatSysManagerLib;
 using Application = System.Windows.Application;
 using DiagramItem = Microsoft.VisualStudio.Modeling.Diagrams.DiagramItem;
 using MessageBox = System.Windows.Forms.MessageBox;
+using Resources = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.UICommands
 {

@@ -9,6 +9,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.UICommands
     using Microsoft.VisualStudio.Modeling.Diagrams;
     using Microsoft.VisualStudio.Project;
     using Microsoft.VisualStudio.Shell.Interop;
+    using Constants = FenteFen.SALDesigner.SafetyApplicationLanguage.Constants;
 
     /// <summary>
     /// One instance of this command exists per command ID from 3338 upward, and each shows one

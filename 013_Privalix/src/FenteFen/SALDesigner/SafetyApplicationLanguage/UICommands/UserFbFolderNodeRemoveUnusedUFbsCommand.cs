@@ -7,6 +7,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.UICommands
     using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
     using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific;
     using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.Wpf.Dialogs;
+    using Resources = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources;
 
     /// <summary>
     /// Deletes every user FB file that no application or user FB uses, after the user confirms.

@@ -15,6 +15,7 @@ using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific;
 using TCatSysManagerLib;
 
 using TwinCAT.Ads;
+using Resources = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
 {

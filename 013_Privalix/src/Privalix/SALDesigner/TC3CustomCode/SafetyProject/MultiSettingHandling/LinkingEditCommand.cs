@@ -13,6 +13,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling
   using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils;
   using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific;
   using TCatSysManagerLib;
+  using Resources = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources;
 
   /// <c>
   /// Represents the linking command.

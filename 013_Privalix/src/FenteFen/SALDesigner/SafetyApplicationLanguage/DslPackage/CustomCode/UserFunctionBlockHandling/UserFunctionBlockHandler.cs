@@ -14,6 +14,7 @@ using Privalix.SALDesigner.TC3CustomCode.SafetyProject.UserFbLibraryHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.Wpf.Dialogs;
 using System.Collections;
 using System.Windows.Forms;
+using DialogResult = System.Windows.Forms.DialogResult;
 
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.CustomCode.UserFunctionBlockHandling
