@@ -8,6 +8,7 @@ using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Diagrams;
 using TwinCAT.Ads;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
+using StringUtils = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 
@@ -385,7 +386,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                     // The export stores only a flag here. True maps to replacement values defined
                     // by the user, and false maps to the current value.
                     propertyAssignments.Add(new PropertyAssignment(SafetyApplication.AnalogFBOutputReplacementValuesDomainPropertyId,
-                        twinSafeGroup.TwinSafeGroupOptions.AnalogFBOutputCustomReplacementValues ? TsGroupAnalogFbOutputReplaceValues.DefinedByUser : TsGroupAnalogFbOutputReplaceValues.CurrentValue));
+                        twinSafeGroup.TwinSafeGroupOptions.AnalogFBOutputCustomReplacementValues ? TsGroupAnalogFbOutputReplaceValues.Custom : TsGroupAnalogFbOutputReplaceValues.Zero));
                     // Notes is null, not empty, when the application has no comment.
                     propertyAssignments.Add(new PropertyAssignment(SafetyApplication.NotesDomainPropertyId, twinSafeGroup.Application.CommentSpecified ? twinSafeGroup.Application.Comment : null));
 

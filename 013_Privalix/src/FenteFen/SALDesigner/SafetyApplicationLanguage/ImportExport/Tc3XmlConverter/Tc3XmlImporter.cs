@@ -577,7 +577,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             // Safe to index because both counts were checked to be exactly 1 above.
             PdoItem pdo = pdos.ElementAt(0).ElementAt(0);
 
-            if (!pdo.TypeSpecified || (TypeEnum)pdo.Type == TypeEnum.none)
+            if (!pdo.TypeSpecified || (TypeEnum)pdo.Type == TypeEnum.Unknown)
                 ImportMessages.StandardAliasDevicePdoFailure(messages, aliasDevice.AliasName);
 
             if (messages.Failed)
@@ -589,7 +589,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             //2) identify standard alias device type and subtype 
             AliasDeviceTypeEnum type = AliasDeviceTypeEnum.Standard;
 
-            SalAliasDevices.StandardAliasDevice.StandardAliasDeviceSubType subType = SalAliasDevices.StandardAliasDevice.StandardAliasDeviceSubType.Undefined;
+            SalAliasDevices.StandardAliasDevice.StandardAliasDeviceSubType subType = default(SalAliasDevices.StandardAliasDevice.StandardAliasDeviceSubType);
 
             // Standard devices are looked up with version 0 in the prototype directory.
             UInt32 version = 0; //no version for standard devices
