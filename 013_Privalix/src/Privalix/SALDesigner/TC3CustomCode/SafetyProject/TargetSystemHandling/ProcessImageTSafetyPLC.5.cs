@@ -20,6 +20,7 @@ using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandli
 using Privalix.SALDesigner.TC3CustomCode;
 
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling;
+using IoDirection = Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.IoDirection;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 {

@@ -13,6 +13,7 @@ using IoDirection = Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDevice
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling;
 
 using Microsoft.VisualStudio.Project;
+using IoDirection = Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.IoDirection;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 {
