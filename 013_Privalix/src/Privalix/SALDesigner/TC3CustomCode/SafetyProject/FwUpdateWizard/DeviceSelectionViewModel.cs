@@ -299,7 +299,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.FwUpdateWizard
 
                         if (null != deviceModel.TcTreeItemXml.AmsAddress)
                         {
-                            AmsAddress resolvedAmsAddress = AmsAddressExtensions.ResolveRelative(deviceModel.TcTreeItemXml.AmsAddress, sysManager);
+                            AmsAddress resolvedAmsAddress = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Ads.AmsAddressExtensions.ResolveRelative(deviceModel.TcTreeItemXml.AmsAddress, sysManager);
                             deviceModel.AmsAddress = resolvedAmsAddress;
 
                             // A device is queried only when its physical address equals the port
