@@ -116,7 +116,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHa
                             var newIoSet = new IoExchangeData();
                             newIoSet.Name = inSafety.Name;
                             newIoSet.DataType = inSafety.DataType;
-                            newIoSet.SafetyType = inSafety.SafetyType;
+                            newIoSet.SafetyType = (ExchangeIoSafetyType)inSafety.SafetyType;
 
                             newSafetyInIoDataSet.ListOfIos.Add(newIoSet);
                         }
@@ -140,7 +140,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHa
                             var newIoSet = new IoExchangeData();
                             newIoSet.Name = outSafety.Name;
                             newIoSet.DataType = outSafety.DataType;
-                            newIoSet.SafetyType = outSafety.SafetyType;
+                            newIoSet.SafetyType = (ExchangeIoSafetyType)outSafety.SafetyType;
 
                             newSafetyOutIoDataSet.ListOfIos.Add(newIoSet);
                         }
@@ -177,7 +177,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHa
                             var newIoSet = new IoExchangeData();
                             newIoSet.Name = inStd.Name;
                             newIoSet.DataType = inStd.DataType;
-                            newIoSet.SafetyType = inStd.SafetyType;
+                            newIoSet.SafetyType = (ExchangeIoSafetyType)inStd.SafetyType;
 
                             newStandardInIoDataSet.ListOfIos.Add(newIoSet);
                         }
@@ -204,7 +204,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHa
                             var newIoSet = new IoExchangeData();
                             newIoSet.Name = outSafety.Name;
                             newIoSet.DataType = outSafety.DataType;
-                            newIoSet.SafetyType = outSafety.SafetyType;
+                            newIoSet.SafetyType = (ExchangeIoSafetyType)outSafety.SafetyType;
 
                             newStandardOutIoDataSet.ListOfIos.Add(newIoSet);
                         }
@@ -809,7 +809,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHa
                         {
                             foreach (var itGroupPort in groupConfig.GroupPortsConfig)
                             {
-                                if (itGroupPort.GroupPortXmlName == TargetSystemConfigTSafetyPLC.GroupPorts.ErrorAcknowledgement)
+                                if (itGroupPort.GroupPortXmlName == TargetSystemConfigTSafetyPLC.GroupPorts.ErrAck)
                                 {
                                     GroupPortMapping groupPortMapping = new GroupPortMapping();
                                     groupPortMapping.GroupName = ((SafetyFolderNode)errorActknowloedementIoData.AliasDevice.GroupNode).Caption;

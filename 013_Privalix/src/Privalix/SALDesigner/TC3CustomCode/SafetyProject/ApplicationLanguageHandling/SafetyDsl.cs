@@ -343,7 +343,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHa
             if (!crcsEqual)
             {
                 var message = string.Format($"The calculated CRC checksum for the diagram file of the TwinSAFE group \"{Directory.GetParent(safetyFileNode.Url).Parent.Name + "." + Directory.GetParent(safetyFileNode.Url).Name}\" do not match the saved CRC checksum. Please verify their configuration.");
-                MessageBoxHelper.ShowMessageBox(mSafetyProjectNode.Site, message, "", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1, DialogResult.OK);
+                MessageBoxHelper.ShowMessageBox(mSafetyProjectNode.Site, message, "", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1, System.Windows.Forms.DialogResult.OK);
             }
 
             // Flush
@@ -823,14 +823,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHa
                 var modified = false;
                 // Rows are matched by tooltip name, while the checkout above matched by group
                 // name. Rows whose file cannot be edited keep their old id.
-                foreach (var updateModel in modifiedList.Where(i => mSafetyProjectNode.CanEditFile(GetSafetyFileNodeByModelName(i.TwinSAFEGroupNameToolTip).Url, tagVSQueryEditFlags.QEF_NoReload, false)))
+                foreach (var updateModel in modifiedList.Where(i => mSafetyProjectNode.CanEditFile(GetSafetyFileNodeByModelName(i.TwinSAFEGroupName).Url, tagVSQueryEditFlags.QEF_NoReload, false)))
                 {
                     var app = (SafetyApplication)null;
-                    app = GetModelByGroupName(updateModel.TwinSAFEGroupNameToolTip);
+                    app = GetModelByGroupName(updateModel.TwinSAFEGroupName);
                     var newOrderId = updateModel.NewValue;
                     if (app.GroupOrderId != newOrderId)
                     {
-                        var filePath = GetSafetyFileNodeByModelName(updateModel.TwinSAFEGroupNameToolTip).Url;
+                        var filePath = GetSafetyFileNodeByModelName(updateModel.TwinSAFEGroupName).Url;
 
                         var doc = docDatas2.FirstOrDefault(docData => docData.FileName == filePath);
 
@@ -1232,6 +1232,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHa
         {
             var kvp = mSafetyFileNode_Models.FirstOrDefault(p => p.Key.ID == hierarchyNodeId);
             return kvp.Value;
+        }
+
+        /// <summary>
+        /// The project node of a model file, found by its path; null where the file is not part of the project.
+        /// </summary>
+        internal SafetyFileNode GetSafetyFileNode(string modelPath)
+        {
+            return mSafetyProjectNode.FindChild(modelPath) as SafetyFileNode;
         }
 
         /// <summary>
@@ -1795,7 +1803,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHa
                 {
                     // The ports are mapped only to a 1-bit standard input of the device with that
                     // exact name.
-                    errorAckInput_DataObj = errorAckInput.IOs.FirstOrDefault(io => io.Direction == DeviceIODirection.Input &&
+                    errorAckInput_DataObj = errorAckInput.IOs.FirstOrDefault(io => io.Direction == IoDirection.In &&
                                                                                     io.BitSize == 1 &&
                                                                                     io.SafetyType == IoSafetyType.Standard);
                 }
@@ -1804,7 +1812,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHa
                 IAliasDeviceIO runInput_DataObj = null;
                 if (runInput != null)
                 {
-                    runInput_DataObj = runInput.IOs.FirstOrDefault(io => io.Direction == DeviceIODirection.Input &&
+                    runInput_DataObj = runInput.IOs.FirstOrDefault(io => io.Direction == IoDirection.In &&
                                                                             io.BitSize == 1 &&
                                                                             io.SafetyType == IoSafetyType.Standard);
                 }
@@ -1817,8 +1825,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHa
                         if (useErrorAckInputVar)
                         {
                             var attributeValues1 = new PropertyAssignment[] {
-                                    new PropertyAssignment(TwinSAFEGroupAliasPortBase.TypeDomainPropertyId, TwinSAFEGroupAliasPortType.ErrorAcknowledgement),
-                                    new PropertyAssignment(NamedElement.NameDomainPropertyId, string.Format("{0}", TwinSAFEGroupAliasPortType.ErrorAcknowledgement))
+                                    new PropertyAssignment(TwinSAFEGroupAliasPortBase.TypeDomainPropertyId, TwinSAFEGroupAliasPortType.ErrAck),
+                                    new PropertyAssignment(NamedElement.NameDomainPropertyId, string.Format("{0}", TwinSAFEGroupAliasPortType.ErrAck))
                             };
                             TwinSAFEGroupAliasPort portPresentation = new TwinSAFEGroupAliasPort(model.Store, attributeValues1);
                             var errorAckVar = Variable.GetOrCreate(string.Format("GroupPort_{0}", portPresentation.Type), model);
@@ -1830,8 +1838,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHa
                         if (useRunInputvar)
                         {
                             var attributeValues2 = new PropertyAssignment[] {
-                                new PropertyAssignment(TwinSAFEGroupAliasPortBase.TypeDomainPropertyId, TwinSAFEGroupAliasPortType.Run),
-                                new PropertyAssignment(NamedElement.NameDomainPropertyId, string.Format("{0}", TwinSAFEGroupAliasPortType.Run))
+                                new PropertyAssignment(TwinSAFEGroupAliasPortBase.TypeDomainPropertyId, TwinSAFEGroupAliasPortType.RunStop),
+                                new PropertyAssignment(NamedElement.NameDomainPropertyId, string.Format("{0}", TwinSAFEGroupAliasPortType.RunStop))
                             };
                             TwinSAFEGroupAliasPort portPresentation = new TwinSAFEGroupAliasPort(model.Store, attributeValues2);
                             var runVar = Variable.GetOrCreate(string.Format("GroupPort_{0}", portPresentation.Type), model);

@@ -73,6 +73,18 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.GlobalVariablesHandli
         }
 
         /// <summary>
+        /// Tells the directory's listeners that a global variable list file of the project was renamed.
+        /// </summary>
+        private void SafetyProjectNode_ItemRenamed(object sender, SafetyProjectNode.ItemRenamedEventArgs e)
+        {
+            FileNode node = ProjectNode.NodeFromItemId(e.ItemId) as FileNode;
+            if (node != null && IsFileModelNode(node))
+            {
+                OnItemRenamed(node, GetFileModel(node), e.OldName, e.NewName);
+            }
+        }
+
+        /// <summary>
         /// Counts up from GVL1.sgvl and returns the first name not taken by a saved entry's
         /// caption, e.g. with GVL1.sgvl and GVL2.sgvl present the result is GVL3.sgvl. The parent
         /// is not consulted, and the comparison is case sensitive.

@@ -597,7 +597,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation
         /// </summary>
         private void AppendRxPdo(IListItem parent, FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConverter.RxPdo rxPdo, AliasDevice device, bool local)
         {
-            foreach (var pdoItem in rxPdo.Children)
+            foreach (FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConverter.PdoItem pdoItem in rxPdo.Children)
             {
                 ListItemLeaf psPdoA2PdoItem = new ListItemLeaf(parent, "_" + pdoItem.BitOffs.ToString(), pdoItem.Name, false, null, "RxPdo item",
                     local ? NavigateToType.AliasDeviceProcessImageLocal : NavigateToType.AliasDeviceProcessImage, device);

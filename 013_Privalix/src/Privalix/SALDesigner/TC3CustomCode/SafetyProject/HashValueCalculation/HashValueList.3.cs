@@ -514,7 +514,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation
                 ListItemLeaf fb = new ListItemLeaf(logic, "_" + network.Id.ToString(), network.NetworkName, false, null, "Information for the network", NavigateToType.Network, network);
                 this.Add(fb);
 
-                foreach (FunctionBlock functionBlock in network.FunctionBlocks)
+                foreach (FenteFen.SALDesigner.SafetyApplicationLanguage.FunctionBlock functionBlock in network.FunctionBlocks)
                 {
                     ListItemLeaf processFunction = new ListItemLeaf(fb, "_" + functionBlock.Id.ToString(), functionBlock.InstanceName, false, null, "Name of the Function Block", NavigateToType.FunctionBlock, functionBlock);
                     this.Add(processFunction);

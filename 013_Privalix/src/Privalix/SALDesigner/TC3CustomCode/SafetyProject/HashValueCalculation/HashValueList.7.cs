@@ -289,7 +289,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation
             this.Add(l6);
             // BOOL ports have no start deviation, so key "_2" is absent for them and the next
             // entry is "_3".
-            if (port.PortDataType != TwinSAFEFBPortDataType.BOOL)
+            if (port.PortDataType != (int)TwinSAFEFBPortDataType.BOOL)
             {
                 // When Multi Settings owns MaxDeviation, the entry keeps key "_2" but shows a
                 // fixed text in place of the value and its flag is false, so the listing does not

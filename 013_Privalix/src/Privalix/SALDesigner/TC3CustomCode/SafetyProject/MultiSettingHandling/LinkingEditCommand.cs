@@ -13,6 +13,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling
   using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils;
   using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific;
   using TCatSysManagerLib;
+  using Resources = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources;
 
   /// <c>
   /// Represents the linking command.
@@ -217,7 +218,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling
           terminalTreeNode.ItemID = targetSystemItem.ObjectId.ToString();
         }
 
-        Handlers.TargetSystemHandler tsh = ProjectNode.TargetSystemHandler;
+        TargetSystemHandler tsh = ProjectNode.TargetSystemHandler;
 
         if (tsh == null)
         {

@@ -31,7 +31,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
         /// </summary>
         public FeedbackSelectionViewModel(SafeMotionWizard wizard)
         {
-            DisplayName = Properties.Resources.SafeMotionWizard_SelectFeedbacks;
+            DisplayName = Resources.SafeMotionWizard_SelectFeedbacks;
 
             Wizard = wizard;
 
@@ -103,7 +103,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
 
         public SafeMotionWizard Wizard { get; private set; }
 
-        public string Description { get { return string.Format(Properties.Resources.SafeMotionWizard_SelectAttachedFeedbackPerChannel, ":"); } }
+        public string Description { get { return string.Format(Resources.SafeMotionWizard_SelectAttachedFeedbackPerChannel, ":"); } }
 
         public ICollectionView Channels
         {

@@ -237,7 +237,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
     private SafetyFolderNode GetOrCreateFirstGroup()
     {
       var safetyProjectNode = this.mMasterLogicProject.ProjectNode;
-      var firstSafetyFileNode = safetyProjectNode.ApplicationLanguageHandler.ApplicationLanguage.GetAllSafetyFileNodesAndModels().Select(kvp => kvp.Key).FirstOrDefault();
+      var firstSafetyFileNode = ((ApplicationLanguageHandling.SafetyDsl)safetyProjectNode.ApplicationLanguageHandler.ApplicationLanguage).GetAllSafetyFileNodesAndModels().Select(kvp => kvp.Key).FirstOrDefault();
       var containingFolder = firstSafetyFileNode?.Parent as SafetyFolderNode;
 
       if ((firstSafetyFileNode == null) || (containingFolder == null))

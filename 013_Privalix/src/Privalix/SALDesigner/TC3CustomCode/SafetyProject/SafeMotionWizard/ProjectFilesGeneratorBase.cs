@@ -477,8 +477,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
             // together on Commit.
             using (var transaction = mStore.TransactionManager.BeginTransaction())
             {
-                // The port name is the enum name, so the ports are named "Input" and "Output".
-                var aliasPortType = TwinSAFEGroupAliasPortType.Input;
+                // The port name is the enum name, so the ports are named "ErrAck" and "RunStop".
+                var aliasPortType = TwinSAFEGroupAliasPortType.ErrAck;
                 var aliasPort = new TwinSAFEGroupAliasPort(mStore, new PropertyAssignment[]
                 {
                     new PropertyAssignment(TwinSAFEGroupAliasPort.NameDomainPropertyId, aliasPortType.ToString()),
@@ -501,7 +501,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
                 globalErackVariable.AddUsage(aliasErrackDeviceSpecifier);
                 globalErackVariable.AddUsage(aliasPort);
 
-                aliasPortType = TwinSAFEGroupAliasPortType.Output;
+                aliasPortType = TwinSAFEGroupAliasPortType.RunStop;
                 aliasPort = new TwinSAFEGroupAliasPort(mStore, new PropertyAssignment[]
                 {
                     new PropertyAssignment(TwinSAFEGroupAliasPort.NameDomainPropertyId, aliasPortType.ToString()),

@@ -32,7 +32,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard {
             this.mErrorHandlingGroupName.Add(channel.ChannelIndex, errorHandlingGroupName);
 
             // A missing Feedback object and an encoder type of none both count as no feedback.
-            bool hasFeedback = channel.Feedback != null && channel.Feedback.SafeEncoderType != EncoderType.none;
+            bool hasFeedback = channel.Feedback != null && channel.Feedback.SafeEncoderType != SafeEncoderType.None;
             // True when any selected function other than STO_SS1 exists. The feedback-fault and
             // position-valid bindings below need both this and hasFeedback.
             bool plusSafeBraking = channel.SafetyFunctions.Any(s => s.IsSelected && "STO_SS1" != s.FunctionName);

@@ -33,7 +33,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
             {
                 // A null Feedback is treated as no encoder, which keeps the later
                 // FeedbackParameterCrc reads from touching a null Feedback.
-                bool isFeedbackSelected = channel.Feedback != null && channel.Feedback.SafeEncoderType != SafeEncoderTypeEnum.None;
+                bool isFeedbackSelected = channel.Feedback != null && channel.Feedback.SafeEncoderType != SafeEncoderType.None;
                 // STO_SS1 alone does not count as a function that needs the encoder, so a channel
                 // with only that selected is left unconfigured.
                 bool isActuatingFunctionSelected = channel.SafetyFunctions.Any(s => s.IsSelected && "STO_SS1" != s.FunctionName);

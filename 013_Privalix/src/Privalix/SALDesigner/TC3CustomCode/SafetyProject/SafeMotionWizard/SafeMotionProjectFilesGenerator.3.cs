@@ -4,6 +4,7 @@ using System.Linq;
 using Microsoft.VisualStudio.Modeling;
 using FenteFen.SALDesigner;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
+using SafetyApplicationLanguage = FenteFen.SALDesigner.SafetyApplicationLanguage;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser;
 
@@ -123,7 +124,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
 					// Port 1 of the enable block, on both the input and output side, is wired only
 					// when the channel has a safe encoder and at least one selected function other
 					// than STO_SS1. Otherwise only port 0 is used.
-					bool needsPositionFeedback = c.Feedback != null && c.Feedback.SafeEncoderType != SafeEncoderType.NoEncoder;
+					bool needsPositionFeedback = c.Feedback != null && c.Feedback.SafeEncoderType != SafeEncoderType.None;
 					bool selFns = c.SafetyFunctions.Any(s => s.IsSelected && "STO_SS1" != s.FunctionName);
 
 					Network network = null;

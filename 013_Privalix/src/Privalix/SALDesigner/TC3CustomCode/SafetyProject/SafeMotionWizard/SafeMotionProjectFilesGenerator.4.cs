@@ -178,7 +178,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
 
             using (var transaction = store.TransactionManager.BeginTransaction())
             {
-                var groupPortType = TwinSAFEGroupAliasPortType.GroupErrAck;
+                var groupPortType = TwinSAFEGroupAliasPortType.ErrAck;
 
                 var groupErrAckPort = new TwinSAFEGroupAliasPort(store,
                     new PropertyAssignment(NamedElement.NameDomainPropertyId, groupPortType.ToString()),
@@ -239,7 +239,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
                 variable.AddUsage(ioWrapper);
                 variable.AddUsage(groupErrAckPort);
 
-                groupPortType = TwinSAFEGroupAliasPortType.GroupRun;
+                groupPortType = TwinSAFEGroupAliasPortType.RunStop;
 
                 var groupRunPort = new TwinSAFEGroupAliasPort(store,
                     new PropertyAssignment(NamedElement.NameDomainPropertyId, groupPortType.ToString()),

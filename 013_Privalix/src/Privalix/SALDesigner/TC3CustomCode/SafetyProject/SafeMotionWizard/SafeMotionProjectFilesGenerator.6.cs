@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Design;
 using System.Linq;
+using Microsoft.VisualStudio.Modeling;
+using VariableMapping = FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping;
 using System.Xml.XPath;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
@@ -133,7 +135,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
                     var myCmdInput = fbOr.InPorts.FirstOrDefault(p => p.ObjectIndex == 9);
                       
                     {
-                        AliasDeviceIO deviceSafeFbToSetState = null;
+                        IAliasDeviceIO deviceSafeFbToSetState = null;
                         // Supported flavours are listed explicitly; any other value stops
                         // generation with NotImplementedException, leaving the open transaction
                         // uncommitted.
@@ -202,7 +204,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
                         }
                         {
                             var myProcDevInput = fbAnd.InPorts.FirstOrDefault(x => x.ObjectIndex == 8);
-                            AliasDeviceIO deviceSafeFbSafeMotionOutput = null;
+                            IAliasDeviceIO deviceSafeFbSafeMotionOutput = null;
                             switch (channel.ProjectGenerationFlavour)
                             {
                                 case 1581785:

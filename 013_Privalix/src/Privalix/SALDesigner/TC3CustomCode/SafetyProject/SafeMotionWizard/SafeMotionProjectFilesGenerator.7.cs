@@ -444,10 +444,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
                     // Links the OR output of this group to the supervision input by a global
                     // reference naming both groups.
                     CreateGlobalReference(
-                        dio: fbOr.OutPorts.FirstOrDefault(),
-                        groupName: safetyFunction.GroupName,
-                        referencingInstance: inOr2Port2,
-                        errorHandlingGroupName: errorHandlingGroupName
+                        fbOr.OutPorts.FirstOrDefault(),
+                        safetyFunction.GroupName,
+                        inOr2Port2,
+                        errorHandlingGroupName
                     );
                 }
             }

@@ -3,6 +3,7 @@ using System.Linq;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using FenteFen.SALDesigner;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
+using SafetyApplicationLanguage = FenteFen.SALDesigner.SafetyApplicationLanguage;
 using EnvDTE;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables;
 using System.Windows.Forms;
@@ -352,7 +353,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
             // TryGetValue overwrites the empty string with null when the channel has no error
             // handling group, so CreateGlobalReference can receive null here.
             mErrorHandlingGroupName.TryGetValue(channel.ChannelIndex, out groupErrAckGroupName);
-            CreateGlobalReference(fbUsedInOtherSafetyModule: fbOrInPortP3, groupName: safetyFunction.GroupName, groupActiveInPort: groupActiveInPortP1, groupErrAckGroupName: groupErrAckGroupName);
+            CreateGlobalReference(fbOrInPortP3, safetyFunction.GroupName, groupActiveInPortP1, groupErrAckGroupName);
 
             //this function aligns the functition blocks left to right
             IFunctionBlocksAlignment fbAlignment = new FunctionBlocksSs2SOSAlignment();

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
+using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
 {
@@ -12,7 +13,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
     {
         public SafetyFunction()
         {
-            IOs = new List<ConfiguringAliasDeviceIO>();
+            IOs = new List<IAliasDeviceIO>();
         }
 
         /// <summary>
@@ -36,7 +37,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
         /// </summary>
         public int InstanceIndex { get; set; }
 
-        internal List<ConfiguringAliasDeviceIO> IOs { get; private set; }
+        internal List<IAliasDeviceIO> IOs { get; private set; }
 
         /// <summary>
         /// The group model the generator created for this function.

@@ -5,6 +5,8 @@ using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.Wpf.Dialogs;
+using Resources = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources;
+using Microsoft.VisualStudio;
 using FenteFen.SALDesigner;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.CustomCode.CustomToolboxHandling;
@@ -400,7 +402,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.UserFbHandling
             if (ret)
             {
                 var fileName = node.GetMkDocument();
-                var editFlags = tagVSQueryEditFlags.QEF_DisallowInMemoryEdits | tagVSQueryEditFlags.QEF_DetectAnyChangedFile;
+                var editFlags = tagVSQueryEditFlags.QEF_DisallowInMemoryEdits | (tagVSQueryEditFlags)__VSQueryEditFlags2.QEF_DetectAnyChangedFile;
                 if (mSafetyProjectNode.CanEditFile(fileName, editFlags, false))
                 {
                     // Own-change notifications are suppressed during the save so that writing the

@@ -368,13 +368,13 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHa
                             // Every child is read as one IO element regardless of its name.
                             foreach (XmlNode inputsNode in node.ChildNodes)
                             {
-                                this.InternalGroupInputs.Add(LoadGroupIO(inputsNode, IoDirection.Input));
+                                this.InternalGroupInputs.Add(LoadGroupIO(inputsNode, IoDirection.In));
                             }
                             break;
                         case XML_GROUPOUTPUTSCONFIG:
                             foreach (XmlNode outputsNode in node.ChildNodes)
                             {
-                                this.InternalGroupOutputs.Add(LoadGroupIO(outputsNode, IoDirection.Output));
+                                this.InternalGroupOutputs.Add(LoadGroupIO(outputsNode, IoDirection.Out));
                             }
                             break;
                     }

@@ -6,7 +6,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling.
     /// Root of the add-columns tree of the multi-setting editor: the items the user ticked, which
     /// become new columns.
     /// </summary>
-    public class AddColumnsViewModel
+    public partial class AddColumnsViewModel
     {
         public AddColumnsViewModel()
         {

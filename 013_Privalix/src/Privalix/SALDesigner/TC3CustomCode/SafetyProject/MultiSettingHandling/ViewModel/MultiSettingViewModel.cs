@@ -526,7 +526,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling.
             {
                 return;
             }
-            AddColumnsViewModel root = new AddColumnsViewModel();
+            AddColumnsViewModel root = new AddColumnsViewModel { SafetyDsl = spn.ApplicationLanguageHandler.ApplicationLanguage as ApplicationLanguageHandling.SafetyDsl, UserFbHandler = spn.UserFbHandler };
             ProjectItemViewModel project = new ProjectItemViewModel(spn, root);
             if (!ShowCheckTreeDialog(Resources.MultiSetting_AddOptionalColumns, new[] { project }))
             {

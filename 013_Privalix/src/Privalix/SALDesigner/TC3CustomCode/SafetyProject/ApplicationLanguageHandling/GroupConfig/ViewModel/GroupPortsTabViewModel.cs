@@ -190,7 +190,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHa
 
                 // Configure a the mapping dialog
                 MappingDialogSettings settings = new MappingDialogSettings((groupPort.Direction == "input" ?
-                        DirectionSettings.Input : DirectionSettings.Output));
+                        DirectionSettings.In : DirectionSettings.Out));
                 settings.CurrentGroup = groupNode;
                 settings.CurrentObject = mViewModel.mGroupConfig;
                 settings.CurrentSelection = groupPort;
