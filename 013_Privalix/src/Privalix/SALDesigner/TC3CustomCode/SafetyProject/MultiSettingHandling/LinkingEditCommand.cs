@@ -218,7 +218,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling
           terminalTreeNode.ItemID = targetSystemItem.ObjectId.ToString();
         }
 
-        Handlers.TargetSystemHandler tsh = ProjectNode.TargetSystemHandler;
+        TargetSystemHandler tsh = ProjectNode.TargetSystemHandler;
 
         if (tsh == null)
         {

@@ -4,6 +4,7 @@ using System.Linq;
 using Microsoft.VisualStudio.Modeling;
 using FenteFen.SALDesigner;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
+using SafetyApplicationLanguage = FenteFen.SALDesigner.SafetyApplicationLanguage;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser;
 
