@@ -127,7 +127,7 @@ namespace Microsoft.VisualStudio.Project
 
     public class FolderNode : HierarchyNode
     {
-        private string virtualNodeName;
+        protected string virtualNodeName;
 
         public FolderNode(ProjectNode root, string relativePath, ProjectElement element) : base(root, element)
         {

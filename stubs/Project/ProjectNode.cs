@@ -391,12 +391,12 @@ namespace Microsoft.VisualStudio.Project
             buildProject.SetProperty(propertyName, propertyValue);
             if (!raise) return;
             SetProjectFileDirty(true);
-            RaiseProjectPropertyChanged(oldValue, propertyValue);
+            RaiseProjectPropertyChanged(propertyName, oldValue, propertyValue);
         }
 
-        protected void RaiseProjectPropertyChanged(string oldValue, string newValue)
+        protected void RaiseProjectPropertyChanged(string propertyName, string oldValue, string newValue)
         {
-            OnProjectPropertyChanged?.Invoke(this, new ProjectPropertyChangedArgs(oldValue, newValue));
+            OnProjectPropertyChanged?.Invoke(this, new ProjectPropertyChangedArgs(propertyName, oldValue, newValue));
         }
 
         public ProjectExtensionsElement GetProjectExtensions()
@@ -622,7 +622,7 @@ namespace Microsoft.VisualStudio.Project
         }
         #endregion
 
-        public virtual bool IsFlavorDirty() => false;
+        public virtual int IsFlavorDirty() => 0;
 
         public IReferenceContainer GetReferenceContainer() => FindChild(ReferenceContainerNode.ReferencesNodeVirtualName) as IReferenceContainer;
 

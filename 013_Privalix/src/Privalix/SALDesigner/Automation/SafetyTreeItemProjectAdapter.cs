@@ -17,6 +17,16 @@ namespace Privalix.SALDesigner.Automation
     [ComDefaultInterface(typeof(ITcSmTreeItem3))]
     public partial class SafetyTreeItemProjectAdapter : TcSafTreeItemAdapter
     {
+        // Elements of the commands section of the project's XML: export commands with their
+        // active flag, target file and format.
+        private const string XML_ROOT_COMMANDS = "Commands";
+        private const string XML_CMD_EXPORT = "Export";
+        private const string XML_CMD_ACTIVE = "Active";
+        private const string XML_CMD_EXPORT_PARAM_FILE = "File";
+        private const string XML_CMD_EXPORT_PARAM_FORMAT = "Format";
+
+        private readonly bool _showCommands;
+
         internal SafetyTreeItemProjectAdapter(HierarchyNode hierarchy, int subType)
             : base(hierarchy, TREEITEMTYPES.TREEITEMTYPE_SAF_APP, subType, "Safety Project")
         {

@@ -415,7 +415,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
                         var removedDevice = new SafetyAliasDeviceBackupRestoreObject(sadBackupRestoreObject.SdsId, "Not Available", sadBackupRestoreObject.StoreProjectCrcInSlave, sadBackupRestoreObject.StoreSlaveProjectCrcInMaster, sadBackupRestoreObject.StoreMasterProjectCrcInSlave, sadBackupRestoreObject.ReadProjectCrcFromMaster);
                         // Which connection mode is shown is inferred only from the store-in-slave
                         // selection.
-                        removedDevice.ConnectionTypeAndModeEnum = sadBackupRestoreObject.StoreProjectCrcInSlave ? ConnectionTypeAndModeEnum.ConnectionModeFSoEMasterTransparent : ConnectionTypeAndModeEnum.ConnectionModeUserConnectionFSoE;
+                        removedDevice.ConnectionTypeAndModeEnum = sadBackupRestoreObject.StoreProjectCrcInSlave ? ConnectionTypeAndModeEnum.FSoE_master : ConnectionTypeAndModeEnum.FSoE_slave;
                         removedDevice.CanStoreProjectCrcInSlave = sadBackupRestoreObject.StoreProjectCrcInSlave;
                         removedDevice.CanStoreSlaveProjectCrcInMaster = sadBackupRestoreObject.StoreSlaveProjectCrcInMaster;
                         removedDevice.CanStoreMasterProjectCrcInSlave = sadBackupRestoreObject.StoreMasterProjectCrcInSlave;

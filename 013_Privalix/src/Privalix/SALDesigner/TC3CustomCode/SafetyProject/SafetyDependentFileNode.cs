@@ -104,7 +104,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
         {
             // Diagram dependents cannot be copied, cut or deleted; all other commands and file
             // types go to the base handling.
-            if (cmdGroup == VsMenus.guidStandardCommandSet97 && Path.GetExtension(this.FileName).ToUpper() == ".DIAGRAM")
+            if (cmdGroup == Microsoft.VisualStudio.Project.VsMenus.guidStandardCommandSet97 && Path.GetExtension(this.FileName).ToUpper() == ".DIAGRAM")
             {
                 VSConstants.VSStd97CmdID command = (VSConstants.VSStd97CmdID)cmd;
                 switch (command)

@@ -7,6 +7,7 @@ using System.IO;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific;
+using Resources = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.TreeItemAdapters;
@@ -332,7 +333,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
 
         protected override bool CanDeleteItem(__VSDELETEITEMOPERATION deleteOperation)
         {
-            if (deleteOperation == __VSDELETEITEMOPERATION.DELETEITEMOP_RemoveFromProject)
+            if (deleteOperation == __VSDELETEITEMOPERATION.DELITEMOP_RemoveFromProject)
             {
                 if (((SafetyProjectNode)ProjectMgr).TargetSystemHandler.IsOnlineViewActivated)
                 {
@@ -366,7 +367,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
 
             // Double click and Enter run the node's default action here; S_FALSE is returned in
             // place of passing these commands to the base class.
-            if (cmdGroup == Microsoft.VisualStudio.Shell.VsMenus.guidVsUIHierarchyWindowCmds && ((uint)VSConstants.VsUIHierarchyWindowCmdIds.UIHWCmdDoubleClick == cmd || (uint)VSConstants.VsUIHierarchyWindowCmdIds.UIHWCmdEnterKey == cmd))
+            if (cmdGroup == Microsoft.VisualStudio.Shell.VsMenus.guidVsUIHierarchyWindowCmds && ((uint)VSConstants.VsUIHierarchyWindowCmdIds.UIHWCMDID_DoubleClick == cmd || (uint)VSConstants.VsUIHierarchyWindowCmdIds.UIHWCMDID_EnterKey == cmd))
             {
                 DoDefaultAction();
                 return VSConstants.S_FALSE;

@@ -12,6 +12,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
 
     using TCatSysManagerLib;
     using TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific;
+    using Resources = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources;
     using TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils;
 
     using FenteFen.SALDesigner.SafetyApplicationLanguage;
@@ -664,27 +665,27 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
             {
                 case FolderType.UserFBs:
                     if (open)
-                        return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.FolderUserFB);
+                        return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.UserFbFolderOpen);
                     else
-                        return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.FolderClosedUserFB);
+                        return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.UserFbFolderClosed);
 
                 case FolderType.TwinSafeGroup:
                     if (open)
-                        return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.FolderGroup);
+                        return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.GroupFolderOpen);
                     else
-                        return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.FolderClosedGroup);
+                        return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.GroupFolderClosed);
 
                 case FolderType.FSOEDevices:
                 case FolderType.FSOEDevicesSubFolder:
                     if (open)
-                        return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.FolderFSoEDevices);
+                        return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.AliasFolderOpen);
                     else
-                        return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.FolderClosedFSoEDevices);
+                        return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.AliasFolderClosed);
 
                 case FolderType.GlobalVariableLists:
                     var safetyprojectIcon = open ?
-                        SafetyProjectNode.SafetyProjectIcons.FolderGlobalVariableLists :
-                        SafetyProjectNode.SafetyProjectIcons.FolderClosedGlobalVariableLists;
+                        SafetyProjectNode.SafetyProjectIcons.GvlFolderOpen :
+                        SafetyProjectNode.SafetyProjectIcons.GvlFolderClosed;
 
                     return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)safetyprojectIcon);
 
@@ -955,7 +956,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
                 {
                     safetyAliasDevices.AddRange(
                         project.AliasDeviceDirectory.AliasDevices.OfType<SafetyAliasDevice>()
-                            .Where(alias => alias.LinkingMode == AliasLinkingMode.Manually && alias.ObjectId != 0));
+                            .Where(alias => alias.LinkingMode == LinkingModeEnum.Manual && alias.ObjectId != 0));
 
                     // With more than one multi-setting entry, devices referenced only by the other
                     // settings are added as clones carrying that setting's object id. Object id 0
@@ -1337,7 +1338,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
                                     store.LoadDomainModels(typeof(SafetyApplicationLanguageDomainModel));
                                     using (Transaction transaction = store.TransactionManager.BeginTransaction("Load domain model", true))
                                     {
-                                        SafetyApplicationLanguageSerializationHelper.Instance.LoadModel(store, fileChild.Url, null, null, null);
+                                        SafetyApplicationLanguageSerializationHelper.Instance.LoadModel(new SerializationResult(), store.DefaultPartition, fileChild.Url, null, null, null);
 
                                         transaction.Commit();
                                     }
@@ -1389,6 +1390,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
             var helper = new PreVariableSafetyApplicationRenamingHelper(this.ProjectMgr as SafetyProjectNode);
             helper.Rename(this, oldName, newName);
         }
+
+        TCatSysManagerLib.ITcSmTreeItem8 _sysManAdapter;
 
         public TCatSysManagerLib.ITcSmTreeItem8 SysManTreeItem
         {

@@ -503,7 +503,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
                 0 == selectedNodes.Count ||
                 IntPtr.Zero == pointerToVariant)
             {
-                return Microsoft.VisualStudio.OLE.Interop.Constants.OLECMDERR_E_NOTSUPPORTED;
+                return (int)Microsoft.VisualStudio.OLE.Interop.Constants.OLECMDERR_E_NOTSUPPORTED;
             }
             int menuId = 0;
 
@@ -878,6 +878,17 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
         internal static ProjectNode.GetProjectMemoryStream CreateGetProjectMemoryStream()
         {
             return new ProjectNode.GetProjectMemoryStream(GetProjectMemoryStreamFallback);
+        }
+
+        /// <summary>
+        /// The writer of a project file held in memory: it stores the stream's bytes as the file.
+        /// </summary>
+        internal static ProjectNode.SetProjectMemoryStream CreateSetProjectMemoryStream(SafetyProjectNode projectNode)
+        {
+            return delegate (string fileName, MemoryStream stream)
+            {
+                File.WriteAllBytes(fileName, stream.ToArray());
+            };
         }
 
         private static ProjectNode.GetProjectMemoryStream CreateGetProjectMemoryStream(SafetyProjectNode projectNode)

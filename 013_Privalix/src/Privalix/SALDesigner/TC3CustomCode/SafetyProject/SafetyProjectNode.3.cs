@@ -159,7 +159,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
                     ((SafetyDsl)this.ApplicationLanguageHandler.ApplicationLanguage).IsIdUniquenessViolated)
                 {
                     string exceptionMessage =
-                        string.Format("{0} (0x{1:X})", Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.ErrorLists.GeneralString_SafetyProjectInvalidAndUnloadable, (uint)Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.ErrorCodes.CP_E_NOTSAFEPROJECT);
+                        string.Format("{0} (0x{1:X})", Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.ErrorLists.GeneralString_SafetyProjectInvalidAndUnloadable, (uint)Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.ErrorCodes.GroupModelElementIdsNotUnique);
                     throw new Exception(exceptionMessage);
                 }
 
@@ -171,7 +171,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
                 // An HsafetyPLC project loads only if its subtype appears in the package's
                 // template settings. An EL6910 config that supports group input module faults also
                 // needs a TwinSAFE logic module. Either failure aborts the load.
-                if (this.TargetSystemHandler.StoredTargetSystemConfig.TargetSystemType == TargetSystemType.HsafetyPLC)
+                if (this.TargetSystemHandler.StoredTargetSystemConfig.TargetSystemType == TargetSystemTypeEnum.HSafetyPLC)
                 {
                     bool isTargetSystemAllowedInSr =
                         pkg.TargetSystemTemplateSettings.TargetSystemHSafetyPLCSubTypes
@@ -323,7 +323,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
                     var icon = OLEMSGICON.OLEMSGICON_CRITICAL;
                     var buttons = OLEMSGBUTTON.OLEMSGBUTTON_OK;
                     var defaultButton = OLEMSGDEFBUTTON.OLEMSGDEFBUTTON_FIRST;
-                    VsShellUtilities.ShowMessageBox(Site, title, message, icon, buttons, defaultButton);
+                    Microsoft.VisualStudio.Shell.VsShellUtilities.ShowMessageBox(Site, title, message, icon, buttons, defaultButton);
                 }
                 else
                 {
@@ -493,6 +493,23 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
             // Overwrite prompting is off here because this path takes a file name directly,
             // without a dialog.
             return this.Export(fileName, exporter, false);
+        }
+
+        /// <summary>
+        /// Runs one exporter on the project into fileName and shows the messages it collected. The
+        /// save dialog has asked about overwriting already where overwritePrompt is set; a direct
+        /// call overwrites the file. True when the export did not fail.
+        /// </summary>
+        internal bool Export(string fileName, ISafetyProjectExporter exporter, bool overwritePrompt)
+        {
+            ConversionMessages messages = exporter.Export(this, fileName);
+            string text = string.Join(Environment.NewLine, messages.Select(m => string.Format("{0}: {1}", m.Kind, m.Message)));
+            if (text.Length > 0)
+            {
+                var icon = messages.Failed ? OLEMSGICON.OLEMSGICON_CRITICAL : OLEMSGICON.OLEMSGICON_INFO;
+                MessageBoxHelper.ShowMessageBox(this.Site, text, null, icon, OLEMSGBUTTON.OLEMSGBUTTON_OK, OLEMSGDEFBUTTON.OLEMSGDEFBUTTON_FIRST);
+            }
+            return !messages.Failed;
         }
     }
 }

@@ -149,7 +149,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
             {
                 Array contextParams = applicationObject;
                 Array customParams = safetyProjectObject;
-                var result = globalSafetyProject.RunWizardFileEx(wizardToRun, (int)dlgOwner, ref contextParams, ref customParams, out safetyProjectResult);
+                var result = globalSafetyProject.RunWizardFileEx(wizardToRun, dlgOwner, ref contextParams, ref customParams, out safetyProjectResult);
                 // OLE_E_PROMPTSAVECANCELLED is not thrown; the outcome then rests on the wizard
                 // result code alone.
                 if (!ErrorHandler.Succeeded(result) && result != VSConstants.OLE_E_PROMPTSAVECANCELLED)
@@ -496,7 +496,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
 
         internal void SetBuildInProgress(bool buildInProgress)
         {
-            buildInProcess = buildInProgress;
+            BuildInProgress = buildInProgress;
         }
 
         /// <summary>
@@ -641,6 +641,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
         }
 
         internal SafetyProjectNodeRenovator Renovator { get; private set; }
+
+        ITcSmTreeItem8 _sysManAdapter;
 
         public ITcSmTreeItem8 SysManTreeItem
         {
@@ -923,7 +925,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
         {
             // The error-list clear handler gets each command first. Only S_OK from it ends
             // handling; any other code falls through to the base.
-            int hr = VSConstants.OLECMDERR_E_NOTSUPPORTED;
+            int hr = OleConstants.OLECMDERR_E_NOTSUPPORTED;
 
             if(this.mClearErrorList != null)
             {

@@ -48,7 +48,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject {
 		/// </summary>
 		public override int QueryStatus(ref Guid guidCmdGroup, uint cCmds, OLECMD[] prgCmds, IntPtr pCmdText) {
 
-			int returnCode = (int)OLECMDERR.OLECMDERR_E_NOTSUPP;
+			int returnCode = OleConstants.OLECMDERR_E_NOTSUPPORTED;
 
 			if (mClearErrorList != null) {
 				returnCode = this.mClearErrorList.QueryStatusLocal(ref guidCmdGroup, cCmds, prgCmds, pCmdText);
@@ -263,7 +263,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject {
 				if (null == mGroupSortMode) {
 					try {
 						string modeString = GetProjectProperty("SortMode");
-						GroupSortMode modeValue;
+						GroupSortMode modeValue = default(GroupSortMode);
 						// Enum.TryParse also accepts the numeric text that the setter writes.
 						bool parserSuccess = !String.IsNullOrWhiteSpace(modeString) && Enum.TryParse<GroupSortMode>(modeString, out modeValue);
 						if (parserSuccess) {

@@ -88,7 +88,63 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
                 NewName = newName;
             }
         }
+        /// <summary>
+        /// Image index of a plain file in the project framework's image list (ProjectMgr.ImageHandler).
+        /// </summary>
+        public enum ProjectImageIndex
+        {
+            File = 0
+        }
+
+        /// <summary>
+        /// Image indices of dependent files: none, or the diagram icon of SafetyProjectImageHandler.
+        /// </summary>
+        public enum DependentFileSafetyProjectImageIndex
+        {
+            None = HierarchyNode.NoImage,
+            SafeA = SafetyProjectIcons.TS_SE_groupDiagram_16x16
+        }
         #endregion Nested types
+
+        /// <summary>
+        /// Raised when TargetSystemConfig.xml was reloaded from disk (an undo of pending changes):
+        /// the open target property pages read their values again.
+        /// </summary>
+        public event TargetSystemConfigXmlUndoPendingChange tscUndoPendingChange;
+        public event ProjectCrcChangeEvent projectCrcChanged;
+        public event SafeAddressChangeEvent safeAddressChanged;
+
+        internal void ProjectCrcChanged()
+        {
+            projectCrcChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        internal void SafeAddressChanged()
+        {
+            safeAddressChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        internal void TscUndoPendingChangePageOpen()
+        {
+            tscUndoPendingChange?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// After the reload, the pages showing the project CRC or the safe address are told when
+        /// the reloaded configuration holds another value than the one before.
+        /// </summary>
+        internal void TscUndoPendingChangePageClosed(TargetSystemHandling.TargetSystemConfig oldTargetSystemConfig)
+        {
+            TargetSystemHandling.TargetSystemConfig newTargetSystemConfig = TargetSystemHandler.StoredTargetSystemConfig;
+            if (oldTargetSystemConfig == null || oldTargetSystemConfig.ProjectCrc != newTargetSystemConfig.ProjectCrc)
+            {
+                ProjectCrcChanged();
+            }
+            if (oldTargetSystemConfig == null || oldTargetSystemConfig.FsoeAddress != newTargetSystemConfig.FsoeAddress)
+            {
+                SafeAddressChanged();
+            }
+        }
 
         /// <summary>
         /// Suffix for the ProcessImage names.

@@ -527,7 +527,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
 
         protected override int PasteFromClipboard(HierarchyNode targetNode)
         {
-            int result = VSConstants.OLECMDERR_E_NOTSUPPORTED;
+            int result = OleConstants.OLECMDERR_E_NOTSUPPORTED;
             if (CanTargetNodeAcceptPaste(targetNode))
             {
                 // Add .ufb files to the UserFBs folder
@@ -762,7 +762,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
             }
 
             // S_FALSE and a cancel are not errors. Success is then decided only by the add result.
-            if (hr != VSConstants.S_OK && hr != VSConstants.S_FALSE && hr != VSConstants.OLECMDERR_E_CANCELED)
+            if (hr != VSConstants.S_OK && hr != VSConstants.S_FALSE && hr != OleConstants.OLECMDERR_E_CANCELED)
             {
                 ErrorHandler.ThrowOnFailure(hr);
                 return false;

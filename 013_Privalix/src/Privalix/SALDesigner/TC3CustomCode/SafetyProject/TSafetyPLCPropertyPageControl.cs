@@ -9,6 +9,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject {
     using TCatSysManagerLib;
     using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
     using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific;
+    using Resources = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources;
     using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
     using global::TwinCAT.Ads;
     using System.IO;

@@ -378,6 +378,43 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
         }
 
         /// <summary>
+        /// Links the safety alias device of a file made from a terminal's template to that
+        /// terminal (producedXml: the terminal's tree item XML), takes the terminal's hardware
+        /// address as its safe address and saves it.
+        /// </summary>
+        public ImportFromIoTreeResult ImportFromIoTree(SafetyFileNode node, string producedXml)
+        {
+            SafetyAliasDevice aliasDevice = GetAliasDevice(node, true) as SafetyAliasDevice;
+            if (aliasDevice == null)
+            {
+                return ImportFromIoTreeResult.CreateMappingFailed;
+            }
+            try
+            {
+                if (!aliasDevice.CreateMappingTo(producedXml))
+                {
+                    return ImportFromIoTreeResult.CreateMappingFailed;
+                }
+                ImportFromIoTreeResult result = ImportFromIoTreeResult.Ok;
+                uint hardwareAddress;
+                if (aliasDevice.GetHardwareAddress(out hardwareAddress))
+                {
+                    aliasDevice.SafeAddress = hardwareAddress;
+                }
+                else
+                {
+                    result = ImportFromIoTreeResult.GetSafeAddressFailed;
+                }
+                Save(aliasDevice);
+                return result;
+            }
+            finally
+            {
+                EndEdit(aliasDevice);
+            }
+        }
+
+        /// <summary>
         /// Writes the device to another file (a backup); the saved device stays.
         /// </summary>
         public void SaveAs(AliasDevice aliasDevice, string filename)

@@ -610,7 +610,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 StoredTargetSystemConfig.SupportedLocalIOAliasDeviceConfigurations.IsEmpty)
             {
                 // This means the IO device type changed - we need another config: BD-content and/or sort mode
-                mSafetyProjectNode.SortAliasDeviceFolders(AliasDeviceSortMode.StandardRoot2DevicesMerged, false);
+                mSafetyProjectNode.SortAliasDeviceFolders(AliasDeviceSortMode.ProcessImagePosition, false);
             }
         }
 
@@ -755,7 +755,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 StoredTargetSystemConfig.SupportedLocalIOAliasDeviceConfigurations.IsEmpty)
             {
                 // This means the IO device type changed - we need another config: BD-content and/or sort mode
-                mSafetyProjectNode.SortAliasDeviceFolders(AliasDeviceSortMode.StandardRoot2DevicesMerged, false);
+                mSafetyProjectNode.SortAliasDeviceFolders(AliasDeviceSortMode.ProcessImagePosition, false);
             }
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Microsoft.VisualStudio.Shell;
 using EnvDTE;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
