@@ -12,6 +12,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
 
     using TCatSysManagerLib;
     using TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific;
+    using Resources = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources;
     using TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils;
 
     using FenteFen.SALDesigner.SafetyApplicationLanguage;
@@ -956,7 +957,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
                 {
                     safetyAliasDevices.AddRange(
                         project.AliasDeviceDirectory.AliasDevices.OfType<SafetyAliasDevice>()
-                            .Where(alias => alias.LinkingMode == AliasLinkingMode.Manually && alias.ObjectId != 0));
+                            .Where(alias => alias.LinkingMode == LinkingModeEnum.Manual && alias.ObjectId != 0));
 
                     // With more than one multi-setting entry, devices referenced only by the other
                     // settings are added as clones carrying that setting's object id. Object id 0
@@ -1338,7 +1339,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
                                     store.LoadDomainModels(typeof(SafetyApplicationLanguageDomainModel));
                                     using (Transaction transaction = store.TransactionManager.BeginTransaction("Load domain model", true))
                                     {
-                                        SafetyApplicationLanguageSerializationHelper.Instance.LoadModel(store, fileChild.Url, null, null, null);
+                                        SafetyApplicationLanguageSerializationHelper.Instance.LoadModel(new SerializationResult(), store.DefaultPartition, fileChild.Url, null, null, null);
 
                                         transaction.Commit();
                                     }
@@ -1390,6 +1391,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
             var helper = new PreVariableSafetyApplicationRenamingHelper(this.ProjectMgr as SafetyProjectNode);
             helper.Rename(this, oldName, newName);
         }
+
+        TCatSysManagerLib.ITcSmTreeItem8 _sysManAdapter;
 
         public TCatSysManagerLib.ITcSmTreeItem8 SysManTreeItem
         {
