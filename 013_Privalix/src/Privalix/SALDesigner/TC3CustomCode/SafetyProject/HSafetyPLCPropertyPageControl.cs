@@ -16,7 +16,6 @@ using Resources = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resourc
 using TCatSysManagerLib;
 
 using TwinCAT.Ads;
-using Resources = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
 {

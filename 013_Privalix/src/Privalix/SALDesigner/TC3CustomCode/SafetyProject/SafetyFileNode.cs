@@ -21,7 +21,6 @@ using Microsoft.VisualStudio.Project.Automation;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling.GroupConfig;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
-using Resources = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
 {

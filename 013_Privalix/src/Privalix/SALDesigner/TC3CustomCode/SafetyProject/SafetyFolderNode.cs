@@ -39,7 +39,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
     using System.Diagnostics.CodeAnalysis;
     using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.Wpf.Dialogs;
     using Privalix.SALDesigner.Automation;
-    using Resources = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources;
 
     using VsCommands = Microsoft.VisualStudio.VSConstants.VSStd97CmdID;
 

@@ -14,7 +14,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject {
     using global::TwinCAT.Ads;
     using System.IO;
     using System.Security.AccessControl;
-    using Resources = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources;
 
     public class TSafetyPLCPropertyPageControl : UserControl {
         private TargetSystemPropertyPage mFather;

@@ -13,7 +13,6 @@ using Resources = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resourc
 using Microsoft.VisualStudio.Modeling;
 using System.Windows.Forms;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific;
-using Resources = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources;
 
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling

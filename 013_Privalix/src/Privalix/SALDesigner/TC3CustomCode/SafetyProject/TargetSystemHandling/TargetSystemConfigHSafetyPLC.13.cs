@@ -22,7 +22,6 @@ using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TaskHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
 using EnvDTE;
-using Resources = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources;
 
 
 

@@ -17,7 +17,6 @@ using System.Linq;
 using System.Windows.Forms;
 using TCatSysManagerLib;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
-using SafetyApplicationLanguage = FenteFen.SALDesigner.SafetyApplicationLanguage;
 
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables;
