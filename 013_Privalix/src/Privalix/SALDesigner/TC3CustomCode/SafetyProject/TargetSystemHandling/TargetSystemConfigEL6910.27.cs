@@ -301,7 +301,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                     // whole-byte offset.
                                     IAliasDeviceIO tcSafeOutput = (from aliasDeviceIO in tcSafetyDevice.IOs
                                                                    where aliasDeviceIO.Direction == IoDirection.In
-                                                                   where aliasDeviceIO.IsSafetyType
+                                                                   where (aliasDeviceIO.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown
                                                                    where aliasDeviceIO.IsProtocolParam == false
                                                                    where false == string.Equals("WcState", 
                                                                         aliasDeviceIO.Name, StringComparison.OrdinalIgnoreCase)
