@@ -256,6 +256,11 @@ namespace Host
         /// <summary>The host's link dialog: nobody answers it here, the links stay as they are.</summary>
         public void OpenLinkToDialog(string bstrFilter) { }
 
+        public void AddLinkToVariable(string bstrLinkToVar, int offs, int offsVar, int size)
+        {
+            SystemManager.LinkVariables(PathName, bstrLinkToVar, offs, offsVar, size);
+        }
+
         #endregion
 
         #region XML

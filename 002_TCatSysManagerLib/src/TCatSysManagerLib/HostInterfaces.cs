@@ -204,6 +204,8 @@ namespace TCatSysManagerLib
         void GetLinkedVariableOffsSize([In] int n, out int offs, out int offsVar, out int size);
         /// <summary>Shows the host's link dialog for this variable, filtered by the given text.</summary>
         void OpenLinkToDialog([In] string bstrFilter);
+        /// <summary>Links this variable with the variable at the given path (bit offsets, bit size; 0 = whole).</summary>
+        void AddLinkToVariable([In] string bstrLinkToVar, [In] int offs, [In] int offsVar, [In] int size);
     }
 
     /// <summary>A module instance (TcCOM object) of the host.</summary>
