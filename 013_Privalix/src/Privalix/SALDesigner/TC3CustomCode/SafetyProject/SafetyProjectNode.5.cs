@@ -12,6 +12,7 @@ using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Shell.Interop;
 using Microsoft.VisualStudio.TextManager.Interop;
 using Microsoft.VisualStudio.Project;
+using __VSPTIP_MODE = Microsoft.VisualStudio.Project.__VSPTIP_MODE;
 using Microsoft.VisualStudio.OLE.Interop;
 
 using EnvDTE;
