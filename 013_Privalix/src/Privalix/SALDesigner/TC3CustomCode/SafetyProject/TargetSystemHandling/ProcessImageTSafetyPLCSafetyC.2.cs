@@ -13,7 +13,6 @@ using IoDirection = Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDevice
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling;
 
 using Microsoft.VisualStudio.Project;
-using IoDirection = Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.IoDirection;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 {

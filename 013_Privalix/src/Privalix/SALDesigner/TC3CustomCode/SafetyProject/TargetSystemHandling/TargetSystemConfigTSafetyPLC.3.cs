@@ -24,7 +24,6 @@ using Microsoft.VisualStudio.Shell.Interop;
 using Microsoft.VisualStudio.Shell;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.ErrorListHandling;
 using System.Collections;
-using IoDirection = Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation.IoDataInterface.IoDirection;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 {
