@@ -22,7 +22,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
         /// <summary>
         /// Gets self OR first ancestor of given ModelElement, which is of given type T.
         /// </summary>
-        public static T GetSelfOrNextAncestorOfType<T>(ModelElement modelElement) where T : ModelElement
+        public static T GetSelfOrNextAncestorOfType<T>(this ModelElement modelElement) where T : ModelElement
         {
             ModelElement result = modelElement;
             // Walks up the embedding chain; returns null when the root is reached without finding

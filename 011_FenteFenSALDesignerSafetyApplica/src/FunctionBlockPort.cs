@@ -17,7 +17,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 	[DomainModelOwner(typeof(global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel))]
 	[global::System.CLSCompliant(true)]
 	[DomainObjectId("200a20fb-a77a-45ae-b94c-2e7bc74eef19")]
-	public abstract partial class FunctionBlockPort : NamedElement, IOnlineValueContainer
+	public abstract partial class FunctionBlockPort : NamedElement, IOnlineValueContainer, global::Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.IFbPortSpecifier
 	{
 		#region Constructor, domain class Id
 		
@@ -648,6 +648,182 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 			}
 			return ((TwinSAFEFBPortDataType)this.PortDataType).ProduceString(value.ToArray(), format);
 		}
+		
+		/// <summary>
+		/// The port is addressed as a usage target by its element id; an out port assigns its
+		/// value to the variable, the other ports read it.
+		/// </summary>
+		Guid global::Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.IFbPortSpecifier.FbPortId
+		{
+			get { return this.Id; }
+		}
+		
+		bool global::Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.IUsageTargetSpecifier.TargetAssignsValueToVariable
+		{
+			get { return this is OutPort; }
+		}
+		
+		/// <summary>
+		/// The function block that holds the port (the ports' own FunctionBlock role answers the same).
+		/// </summary>
+		public FunctionBlock FunctionBlock
+		{
+			get { return this.FbBase as FunctionBlock; }
+		}
+		
+		/// <summary>
+		/// The port's path inside its application: network, block instance and port name.
+		/// </summary>
+		public string GetLocalReferenceLinkPathValue()
+		{
+			FunctionBlockBase fbBase = this.FbBase;
+			Network network = fbBase != null ? fbBase.Network : null;
+			return string.Format("{0}.{1}.{2}", network != null ? network.NetworkName : string.Empty, fbBase != null ? fbBase.InstanceName : string.Empty, this.PortName);
+		}
+		
+		#region Reference links
+		
+		/// <summary>
+		/// Links the port to a port of another network: a local reference link within the same
+		/// application, a global reference (port id and path) to a port of another application.
+		/// </summary>
+		internal bool AddRefLink(FunctionBlockPort port)
+		{
+			if (port == null)
+			{
+				return false;
+			}
+			if (port.Store == this.Store && port.SafetyApplication == this.SafetyApplication)
+			{
+				return this.AddLocalRefLink(port);
+			}
+			IGlobalRefLinkResolver resolver = this.SafetyApplication != null ? this.SafetyApplication.GlobalRefLinkResolver : null;
+			return this.AddGlobalRefLink(port, resolver != null ? resolver.ToString(port) : String.Empty);
+		}
+		
+		/// Add a local reference link to a port of the same application (if the two are not linked yet)
+		internal bool AddLocalRefLink(FunctionBlockPort port)
+		{
+			if (port == null || port == this)
+			{
+				return false;
+			}
+			if (!this.LocalRefLinkTargetFBPorts.Contains(port) && !this.LocalRefLinkSourceFBPorts.Contains(port))
+			{
+				using (var transaction = Store.TransactionManager.BeginTransaction("Add reference link"))
+				{
+					this.LocalRefLinkTargetFBPorts.Add(port);
+					transaction.Commit();
+				}
+			}
+			return true;
+		}
+		
+		/// Add a global reference to a port of another application, kept by its id and last known path
+		internal bool AddGlobalRefLink(FunctionBlockPort port, String lastKnownPath)
+		{
+			if (port == null)
+			{
+				return false;
+			}
+			if (!this.FunctionBlockPortReferences.Any(r => r.PortId == port.Id))
+			{
+				using (var transaction = Store.TransactionManager.BeginTransaction("Add reference link '" + lastKnownPath + "'"))
+				{
+					var reference = new FunctionBlockPortReference(Partition,
+						new PropertyAssignment(FunctionBlockPortReference.PortIdDomainPropertyId, port.Id),
+						new PropertyAssignment(FunctionBlockPortReference.LastKnownPathDomainPropertyId, lastKnownPath));
+					this.FunctionBlockPortReferences.Add(reference);
+					transaction.Commit();
+				}
+			}
+			return true;
+		}
+		
+		/// Remove the local and global reference links between this port and the given one
+		internal bool RemoveRefLink(FunctionBlockPort port)
+		{
+			return port != null && this.RemoveRefLink(port.Id);
+		}
+		
+		/// Remove the local reference links and the global references to the port with the given id
+		internal bool RemoveRefLink(Guid portId)
+		{
+			var links = LocalReferenceLink.GetLinksToLocalRefLinkTargetFBPorts(this).Where(l => l.TargetFunctionBlockPort.Id == portId)
+				.Concat(LocalReferenceLink.GetLinksToLocalRefLinkSourceFBPorts(this).Where(l => l.SourceFunctionBlockPort.Id == portId)).ToList<ModelElement>();
+			var references = this.FunctionBlockPortReferences.Where(r => r.PortId == portId).ToList<ModelElement>();
+			var toRemove = links.Concat(references).ToList();
+			if (toRemove.Count > 0)
+			{
+				using (var transaction = Store.TransactionManager.BeginTransaction("Remove reference link"))
+				{
+					foreach (var element in toRemove)
+					{
+						element.Delete();
+					}
+					transaction.Commit();
+				}
+			}
+			return toRemove.Count > 0;
+		}
+		
+		#endregion
+		
+		#region Variable Manipulations
+		
+		/// Add a global variable reference to the port
+		/// (if not already in the collection)
+		internal bool AddGlobalVariableReference(Guid globalVariableId, IGlobalVariableReferenceResolver resolver)
+		{
+			if (SafetyApplication != null)
+			{
+				if (FbPortGlobalVariableReferences.Any(varref => varref.VariableId == globalVariableId))
+				{
+					return true;
+				}
+				var usedResolver = resolver ?? SafetyApplication.GlobalVariableReferenceResolver;
+				return AddGlobalVariableReference(globalVariableId, usedResolver != null ? usedResolver.ToString(globalVariableId) : String.Empty);
+			}
+			return false;
+		}
+		
+		// Add a global variable reference to the port
+		// (if not already in the collection)
+		internal bool AddGlobalVariableReference(Guid globalVariableId, String lastKnownPath)
+		{
+			if (FbPortGlobalVariableReferences.Any(varref => varref.VariableId == globalVariableId))
+			{
+				return true;
+			}
+			using (var transaction = Store.TransactionManager.BeginTransaction("Add Variable '" + lastKnownPath + "'"))
+			{
+				var reference = new FbPortGlobalVariableReference(Partition,
+					new PropertyAssignment(GlobalVariableReference.LastKnownPathDomainPropertyId, lastKnownPath),
+					new PropertyAssignment(GlobalVariableReference.VariableIdDomainPropertyId, globalVariableId));
+				FbPortGlobalVariableReferences.Add(reference);
+				transaction.Commit();
+			}
+			return true;
+		}
+		
+		internal bool RemoveGlobalVariableReference(Guid globalVariableId)
+		{
+			var variablestoremove = FbPortGlobalVariableReferences.Where(r => r.VariableId.Equals(globalVariableId)).ToList();
+			if (variablestoremove.Count > 0)
+			{
+				using (var locTransaction = Store.TransactionManager.BeginTransaction("Remove variable"))
+				{
+					foreach (var varreference in variablestoremove)
+					{
+						varreference.Delete();
+					}
+					locTransaction.Commit();
+				}
+			}
+			return variablestoremove.Count > 0;
+		}
+		
+		#endregion
 		
 		#region Linking rules
 		
