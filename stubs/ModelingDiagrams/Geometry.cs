@@ -37,6 +37,11 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		{
 			return string.Format(CultureInfo.InvariantCulture, "{0}, {1}", this.X, this.Y);
 		}
+
+		public static System.Drawing.PointF ToPointF(PointD point)
+		{
+			return new System.Drawing.PointF((float)point.X, (float)point.Y);
+		}
 	}
 
 	/// <summary>A size in world units.</summary>

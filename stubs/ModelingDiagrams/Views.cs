@@ -139,6 +139,16 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 			return this.items.Where(i => i.Shape == shape).ToList();
 		}
 
+		/// <summary>The item itself or its nearest parent whose shape can be selected; null when none can.</summary>
+		public static DiagramItem FindFirstSelectableDiagramItem(DiagramItem item)
+		{
+			while (item != null && (item.Shape == null || !item.Shape.CanSelect))
+			{
+				item = item.Parent;
+			}
+			return item;
+		}
+
 		public IEnumerator<DiagramItem> GetEnumerator() { return this.items.GetEnumerator(); }
 		IEnumerator IEnumerable.GetEnumerator() { return this.GetEnumerator(); }
 	}
@@ -177,6 +187,8 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		}
 
 		public void ZoomAtViewCenter(float zoomFactor) { this.ZoomFactor = zoomFactor; }
+		public void ZoomIn() { this.ZoomFactor *= 1.25f; }
+		public void ZoomOut() { this.DiagramClientView.ZoomOut(); }
 
 		/// <summary>The toolbox of the shell as seen by this view (none here unless the view is given one).</summary>
 		public IToolboxService Toolbox { get; set; }

@@ -3,6 +3,7 @@
 // the toolbox set-up does nothing here.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Microsoft.VisualStudio.Modeling.Diagrams;
 
 namespace Microsoft.VisualStudio.Modeling.Shell
@@ -110,7 +111,23 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 		}
 
 		/// <summary>Selects <paramref name="targetDiagramItem"/> in the view showing its diagram; false when no view shows it.</summary>
-		public virtual bool NavigateTo(Guid logicalView, DiagramItem targetDiagramItem, ICollection<DiagramItem> extendedSelection, bool changeSelection)
+		/// <summary>The open view showing the diagram of <paramref name="shape"/> (opening documents is the shell's part: none here).</summary>
+		public virtual DiagramDocView FindAndOpenDocView(Guid logicalView, ShapeElement shape)
+		{
+			return shape == null || shape.Diagram == null ? null : this.FindDocView(logicalView, shape.Diagram);
+		}
+
+		/// <summary>Shows <paramref name="shape"/> selected; a diagram given with items selects the items.</summary>
+		public virtual bool NavigateTo(Guid logicalView, ShapeElement shape, ICollection<DiagramItem> extendedSelection = null)
+		{
+			if (shape is Diagram && extendedSelection != null && extendedSelection.Count > 0)
+			{
+				return this.NavigateTo(logicalView, extendedSelection.First(), extendedSelection.Skip(1).ToList());
+			}
+			return this.NavigateTo(logicalView, shape == null ? null : new DiagramItem(shape), extendedSelection);
+		}
+
+		public virtual bool NavigateTo(Guid logicalView, DiagramItem targetDiagramItem, ICollection<DiagramItem> extendedSelection, bool changeSelection = true)
 		{
 			if (targetDiagramItem == null || targetDiagramItem.Shape == null)
 			{

@@ -117,6 +117,15 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 			return this.ServiceProvider == null ? null : this.ServiceProvider.GetService(serviceType);
 		}
 
+		/// <summary>Brings the view's window to the front (through its frame, when the shell gave one).</summary>
+		public void Show()
+		{
+			if (this.Frame != null)
+			{
+				this.Frame.Show();
+			}
+		}
+
 		/// <summary>Fills the view from the document data; false when the document cannot be shown.</summary>
 		protected virtual bool LoadView()
 		{
