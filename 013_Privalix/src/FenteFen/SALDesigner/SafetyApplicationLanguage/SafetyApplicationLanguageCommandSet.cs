@@ -1231,7 +1231,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
                                 {
                                     // Only the first usage is compared, because an InPort can
                                     // carry at most one variable usage.
-                                    if (ufb.InPorts.FirstOrDefault(i => i.SchematicVarId == port.FbPortUsages.FirstOrDefault().Variable.Id) is InPort inPort)
+                                    if (ufb.InPorts.OfType<MetaInPort>().FirstOrDefault(i => i.SchematicVarId == port.FbPortUsages.FirstOrDefault().Variable.Id) is InPort inPort)
                                     {
                                         result.Add(inPort);
                                     }
@@ -1241,7 +1241,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
                             {
                                 foreach (FbPortUsage fpu in port.FbPortUsages)
                                 {
-                                    List<OutPort> outPorts = ufb.OutPorts.Where(i => i.SchematicVarId == fpu.Variable.Id).ToList();
+                                    List<OutPort> outPorts = ufb.OutPorts.OfType<MetaOutPort>().Where(i => i.SchematicVarId == fpu.Variable.Id).ToList<OutPort>();
                                     if (outPorts.Any())
                                     {
                                         result.AddRange(outPorts);
@@ -1253,7 +1253,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
                                 // A parameter port is matched by both its schematic port id and
                                 // its owning function block id, since port ids alone could repeat
                                 // across blocks.
-                                if (ufb.ParameterPorts.FirstOrDefault(i => i.SchematicPortId == port.Id && i.SchematicFunctionblockId == port.FbBase.Id) is ParameterPort parameterPort)
+                                if (ufb.ParameterPorts.OfType<MetaParameterPort>().FirstOrDefault(i => i.SchematicPortId == port.Id && i.SchematicFunctionblockId == port.FbBase.Id) is ParameterPort parameterPort)
                                 {
                                     result.Add(parameterPort);
                                 }

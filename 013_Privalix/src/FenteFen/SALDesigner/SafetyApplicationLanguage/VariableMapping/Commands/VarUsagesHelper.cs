@@ -135,7 +135,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Command
 		/// Removes a variable usage entry while keeping the usages of Visual Studio GVL and
 		/// SAL Desinger in sync after the operation.
 		/// </summary>
-		internal static bool Remove(IVariableUsages varUsages, IVariableUsage oldVariableUsage, SafetyProjectNode projectNode)
+		internal static bool Remove(this IVariableUsages varUsages, IVariableUsage oldVariableUsage, SafetyProjectNode projectNode)
 		{
 			// Sends each usage to the overload for its target kind so that designer ports are also
 			// kept in step; any other kind is only removed from the list.
@@ -155,7 +155,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Command
 		/// <summary>
 		/// Removes all variable usage entries targeting the specified FB Port for the specified variable.
 		/// </summary>
-		internal static bool Remove(IVariable variable, IFbPortSpecifier oldFbPortSpecifier, SafetyProjectNode projectNode)
+		internal static bool Remove(this IVariable variable, IFbPortSpecifier oldFbPortSpecifier, SafetyProjectNode projectNode)
 		{
 			if (variable == null)
 				return false;
@@ -204,7 +204,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Command
 		/// <summary>
 		/// Removes all variable usage entries targeting the specified Group Port for the specified variable.
 		/// </summary>
-		internal static bool Remove(IVariable variable, IGroupPortSpecifier oldGroupPortSpecifier, SafetyProjectNode projectNode)
+		internal static bool Remove(this IVariable variable, IGroupPortSpecifier oldGroupPortSpecifier, SafetyProjectNode projectNode)
 		{
 			if (variable == null)
 				return false;
@@ -340,7 +340,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Command
 		}
 
 
-		internal static FunctionBlockPort Open(IFbPortSpecifier fbPortSpecifier, SafetyProjectNode projectNode)
+		internal static FunctionBlockPort Open(this IFbPortSpecifier fbPortSpecifier, SafetyProjectNode projectNode)
 		{
 			if (fbPortSpecifier == null)
 				throw new System.ArgumentNullException("fbPortSpecifier");
@@ -355,7 +355,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Command
 			return resolver.Open(fbPortSpecifier);
 		}
 
-		internal static TwinSAFEGroupAliasPort Open(IGroupPortSpecifier groupPortSpecifier, SafetyProjectNode projectNode)
+		internal static TwinSAFEGroupAliasPort Open(this IGroupPortSpecifier groupPortSpecifier, SafetyProjectNode projectNode)
 		{
 			if (groupPortSpecifier == null)
 				throw new System.ArgumentNullException("groupPortSpecifier");

@@ -208,7 +208,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables
         /// <returns>
         /// the targeted VariableUsages. If the UsageTargetSpecifier is <c>null</c> null, too.
         /// </returns>
-        public static IVariableUsages GetTargetedUsages(IVariable variable, IUsageTargetSpecifier usageTargetSpecifier)
+        public static IVariableUsages GetTargetedUsages(this IVariable variable, IUsageTargetSpecifier usageTargetSpecifier)
         {
             // A null specifier yields null rather than either usage group.
             IVariableUsages result = null;
