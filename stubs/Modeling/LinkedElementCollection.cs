@@ -149,5 +149,16 @@ namespace Microsoft.VisualStudio.Modeling
 		}
 
 		public void Move(T element, int newIndex) { this.Move(this.IndexOf(element), newIndex); }
+
+		/// <summary>Puts the source's links in the order <paramref name="comparison"/> gives their elements (equal ones keep their order).</summary>
+		public void Sort(Comparison<T> comparison)
+		{
+			List<T> sorted = this.ToArray().OrderBy(e => e, Comparer<T>.Create(comparison)).ToList();
+			for (int i = 0; i < sorted.Count; i++)
+			{
+				int index = this.IndexOf(sorted[i]);
+				if (index != i) this.Move(index, i);
+			}
+		}
 	}
 }

@@ -568,6 +568,8 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 			return view != null && view.Selection.Any(item => item.Shape == this);
 		}
 		public virtual bool CanSelect { get { return true; } }
+		/// <summary>Whether the shape may stay selected together with shapes inside it (not by default).</summary>
+		public virtual bool AllowsChildrenInSelection { get { return false; } }
 
 		#endregion
 	}

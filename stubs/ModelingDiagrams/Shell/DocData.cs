@@ -48,8 +48,23 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 		public uint ItemId { get; set; }
 		public uint Cookie { get; set; }
 		public virtual Encoding Encoding { get { return Encoding.UTF8; } }
-		public bool IsDirty { get { return this.dirty; } }
 		public bool IsLoading { get; private set; }
+		/// <summary>Whether a file has been read into this document.</summary>
+		public bool IsLoaded { get; private set; }
+		/// <summary>Whether changes of the file on disk are to be ignored (set by IgnoreFileChanges).</summary>
+		public bool FileChangesIgnored { get; private set; }
+
+		public int IsDirty(out int isDirty)
+		{
+			isDirty = this.dirty ? 1 : 0;
+			return VSConstants.S_OK;
+		}
+
+		public int IgnoreFileChanges(int ignoreFlag)
+		{
+			this.FileChangesIgnored = ignoreFlag != 0;
+			return VSConstants.S_OK;
+		}
 
 		/// <summary>The views showing this document.</summary>
 		public IList<object> DocViews { get { return this.docViews; } }
@@ -95,6 +110,7 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 				this.IsLoading = false;
 			}
 			this.dirty = false;
+			this.IsLoaded = true;
 			if (isReload)
 			{
 				this.OnDocumentReloaded(EventArgs.Empty);
@@ -242,7 +258,7 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 			return VSConstants.S_OK;
 		}
 
-		int IVsPersistDocData.IsDocDataDirty(out int pfDirty)
+		public int IsDocDataDirty(out int pfDirty)
 		{
 			pfDirty = this.dirty ? 1 : 0;
 			return VSConstants.S_OK;
@@ -254,13 +270,13 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 			return VSConstants.S_OK;
 		}
 
-		int IVsPersistDocData.LoadDocData(string pszMkDocument)
+		public int LoadDocData(string pszMkDocument)
 		{
 			this.Load(pszMkDocument);
 			return VSConstants.S_OK;
 		}
 
-		int IVsPersistDocData.SaveDocData(VSSAVEFLAGS dwSave, out string pbstrMkDocumentNew, out int pfSaveCanceled)
+		public int SaveDocData(VSSAVEFLAGS dwSave, out string pbstrMkDocumentNew, out int pfSaveCanceled)
 		{
 			return this.SaveDocDataToFile(dwSave, out pbstrMkDocumentNew, out pfSaveCanceled, this.ServiceProvider == null ? null : this.ServiceProvider.GetService(typeof(SVsUIShell)) as IVsUIShell);
 		}
@@ -383,6 +399,7 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 		{
 			this.Store = sharedStore ?? this.CreateStore();
 			this.ModelingDocStore = this.CreateModelingDocStore(this.Store);
+			this.ModelingDocStore.ModelingDocuments.Add(this);
 		}
 
 		/// <summary>Loads inside a serializing transaction of the document's store, as the designers' Load expects.</summary>
@@ -412,6 +429,10 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 		{
 			try
 			{
+				if (disposing && this.ModelingDocStore != null)
+				{
+					this.ModelingDocStore.ModelingDocuments.Remove(this);
+				}
 				if (disposing && this.Store != null)
 				{
 					this.Store.Dispose();
@@ -436,6 +457,9 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 		public IServiceProvider ServiceProvider { get; private set; }
 		public Store Store { get; private set; }
 		public Encoding Encoding { get; private set; }
+
+		/// <summary>The documents whose store this is.</summary>
+		public IList<ModelingDocData> ModelingDocuments { get; } = new List<ModelingDocData>();
 
 		public ModelingPackage ModelingPackage
 		{
