@@ -17,7 +17,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 	[DomainModelOwner(typeof(global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel))]
 	[global::System.CLSCompliant(true)]
 	[DomainObjectId("200a20fb-a77a-45ae-b94c-2e7bc74eef19")]
-	public abstract partial class FunctionBlockPort : NamedElement, IOnlineValueContainer, Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.IFbPortSpecifier
+	public abstract partial class FunctionBlockPort : NamedElement, IOnlineValueContainer, global::Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.IFbPortSpecifier
 	{
 		#region Constructor, domain class Id
 		
@@ -650,114 +650,145 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		}
 		
 		/// <summary>
-		/// The port as the target of a variable usage: addressed by its element id; an output port
-		/// writes the variable, the other ports read it.
+		/// The port is addressed as a usage target by its element id; an out port assigns its
+		/// value to the variable, the other ports read it.
 		/// </summary>
-		Guid Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.IFbPortSpecifier.FbPortId
+		Guid global::Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.IFbPortSpecifier.FbPortId
 		{
 			get { return this.Id; }
 		}
 		
-		bool Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.IUsageTargetSpecifier.TargetAssignsValueToVariable
+		bool global::Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.IUsageTargetSpecifier.TargetAssignsValueToVariable
 		{
 			get { return this is OutPort; }
 		}
 		
-		#region Variable and reference link manipulations
+		/// <summary>
+		/// The function block that holds the port (the ports' own FunctionBlock role answers the same).
+		/// </summary>
+		public FunctionBlock FunctionBlock
+		{
+			get { return this.FbBase as FunctionBlock; }
+		}
 		
 		/// <summary>
-		/// Links the port to another port: a local reference link when both are in the same
-		/// application, otherwise a reference by the other port's id and path (each side of a
-		/// link across applications holds its own reference). A link already there is kept.
+		/// The port's path inside its application: network, block instance and port name.
 		/// </summary>
-		internal void AddRefLink(FunctionBlockPort port)
+		public string GetLocalReferenceLinkPathValue()
 		{
-			if (port.SafetyApplication == this.SafetyApplication)
+			FunctionBlockBase fbBase = this.FbBase;
+			Network network = fbBase != null ? fbBase.Network : null;
+			return string.Format("{0}.{1}.{2}", network != null ? network.NetworkName : string.Empty, fbBase != null ? fbBase.InstanceName : string.Empty, this.PortName);
+		}
+		
+		#region Reference links
+		
+		/// <summary>
+		/// Links the port to a port of another network: a local reference link within the same
+		/// application, a global reference (port id and path) to a port of another application.
+		/// </summary>
+		internal bool AddRefLink(FunctionBlockPort port)
+		{
+			if (port == null)
 			{
-				if (this.LocalRefLinkTargetFBPorts.Contains(port) || this.LocalRefLinkSourceFBPorts.Contains(port))
-				{
-					return;
-				}
+				return false;
+			}
+			if (port.Store == this.Store && port.SafetyApplication == this.SafetyApplication)
+			{
+				return this.AddLocalRefLink(port);
+			}
+			IGlobalRefLinkResolver resolver = this.SafetyApplication != null ? this.SafetyApplication.GlobalRefLinkResolver : null;
+			return this.AddGlobalRefLink(port, resolver != null ? resolver.ToString(port) : String.Empty);
+		}
+		
+		/// Add a local reference link to a port of the same application (if the two are not linked yet)
+		internal bool AddLocalRefLink(FunctionBlockPort port)
+		{
+			if (port == null || port == this)
+			{
+				return false;
+			}
+			if (!this.LocalRefLinkTargetFBPorts.Contains(port) && !this.LocalRefLinkSourceFBPorts.Contains(port))
+			{
 				using (var transaction = Store.TransactionManager.BeginTransaction("Add reference link"))
 				{
 					this.LocalRefLinkTargetFBPorts.Add(port);
 					transaction.Commit();
 				}
-				return;
-			}
-			if (this.FunctionBlockPortReferences.Any(r => r.PortId == port.Id))
-			{
-				return;
-			}
-			var resolver = this.SafetyApplication != null ? this.SafetyApplication.GlobalRefLinkResolver : null;
-			var lastKnownPath = resolver != null ? resolver.ToString(port) : String.Empty;
-			using (var transaction = Store.TransactionManager.BeginTransaction("Add reference link '" + lastKnownPath + "'"))
-			{
-				this.FunctionBlockPortReferences.Add(new FunctionBlockPortReference(Partition,
-					new PropertyAssignment(FunctionBlockPortReference.PortIdDomainPropertyId, port.Id),
-					new PropertyAssignment(FunctionBlockPortReference.LastKnownPathDomainPropertyId, lastKnownPath)));
-				transaction.Commit();
-			}
-		}
-		
-		/// <summary>
-		/// Removes the local reference link to the port, or the references to it by its id.
-		/// </summary>
-		internal bool RemoveRefLink(FunctionBlockPort port)
-		{
-			var links = LocalReferenceLink.GetLinks(this, port).Concat(LocalReferenceLink.GetLinks(port, this)).ToList();
-			if (links.Count == 0)
-			{
-				return RemoveRefLink(port.Id);
-			}
-			using (var transaction = Store.TransactionManager.BeginTransaction("Remove reference link"))
-			{
-				foreach (var link in links)
-				{
-					link.Delete();
-				}
-				transaction.Commit();
 			}
 			return true;
 		}
 		
-		/// <summary>
-		/// Removes every reference of the port to the port of the given id.
-		/// </summary>
+		/// Add a global reference to a port of another application, kept by its id and last known path
+		internal bool AddGlobalRefLink(FunctionBlockPort port, String lastKnownPath)
+		{
+			if (port == null)
+			{
+				return false;
+			}
+			if (!this.FunctionBlockPortReferences.Any(r => r.PortId == port.Id))
+			{
+				using (var transaction = Store.TransactionManager.BeginTransaction("Add reference link '" + lastKnownPath + "'"))
+				{
+					var reference = new FunctionBlockPortReference(Partition,
+						new PropertyAssignment(FunctionBlockPortReference.PortIdDomainPropertyId, port.Id),
+						new PropertyAssignment(FunctionBlockPortReference.LastKnownPathDomainPropertyId, lastKnownPath));
+					this.FunctionBlockPortReferences.Add(reference);
+					transaction.Commit();
+				}
+			}
+			return true;
+		}
+		
+		/// Remove the local and global reference links between this port and the given one
+		internal bool RemoveRefLink(FunctionBlockPort port)
+		{
+			return port != null && this.RemoveRefLink(port.Id);
+		}
+		
+		/// Remove the local reference links and the global references to the port with the given id
 		internal bool RemoveRefLink(Guid portId)
 		{
-			var references = this.FunctionBlockPortReferences.Where(r => r.PortId == portId).ToList();
-			if (references.Count > 0)
+			var links = LocalReferenceLink.GetLinksToLocalRefLinkTargetFBPorts(this).Where(l => l.TargetFunctionBlockPort.Id == portId)
+				.Concat(LocalReferenceLink.GetLinksToLocalRefLinkSourceFBPorts(this).Where(l => l.SourceFunctionBlockPort.Id == portId)).ToList<ModelElement>();
+			var references = this.FunctionBlockPortReferences.Where(r => r.PortId == portId).ToList<ModelElement>();
+			var toRemove = links.Concat(references).ToList();
+			if (toRemove.Count > 0)
 			{
 				using (var transaction = Store.TransactionManager.BeginTransaction("Remove reference link"))
 				{
-					foreach (var reference in references)
+					foreach (var element in toRemove)
 					{
-						reference.Delete();
+						element.Delete();
 					}
 					transaction.Commit();
 				}
 			}
-			return references.Count > 0;
+			return toRemove.Count > 0;
 		}
 		
-		/// <summary>
-		/// Adds a reference to a global variable (if not already there), its path given by the
-		/// resolver or the application's one; false while the port is in no application.
-		/// </summary>
+		#endregion
+		
+		#region Variable Manipulations
+		
+		/// Add a global variable reference to the port
+		/// (if not already in the collection)
 		internal bool AddGlobalVariableReference(Guid globalVariableId, IGlobalVariableReferenceResolver resolver)
 		{
-			if (SafetyApplication == null)
+			if (SafetyApplication != null)
 			{
-				return false;
+				if (FbPortGlobalVariableReferences.Any(varref => varref.VariableId == globalVariableId))
+				{
+					return true;
+				}
+				var usedResolver = resolver ?? SafetyApplication.GlobalVariableReferenceResolver;
+				return AddGlobalVariableReference(globalVariableId, usedResolver != null ? usedResolver.ToString(globalVariableId) : String.Empty);
 			}
-			var usedResolver = resolver ?? SafetyApplication.GlobalVariableReferenceResolver;
-			return AddGlobalVariableReference(globalVariableId, usedResolver != null ? usedResolver.ToString(globalVariableId) : String.Empty);
+			return false;
 		}
 		
-		/// <summary>
-		/// Adds a reference to a global variable with its last known path (if not already there).
-		/// </summary>
+		// Add a global variable reference to the port
+		// (if not already in the collection)
 		internal bool AddGlobalVariableReference(Guid globalVariableId, String lastKnownPath)
 		{
 			if (FbPortGlobalVariableReferences.Any(varref => varref.VariableId == globalVariableId))
@@ -766,32 +797,30 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 			}
 			using (var transaction = Store.TransactionManager.BeginTransaction("Add Variable '" + lastKnownPath + "'"))
 			{
-				FbPortGlobalVariableReferences.Add(new FbPortGlobalVariableReference(Partition,
+				var reference = new FbPortGlobalVariableReference(Partition,
 					new PropertyAssignment(GlobalVariableReference.LastKnownPathDomainPropertyId, lastKnownPath),
-					new PropertyAssignment(GlobalVariableReference.VariableIdDomainPropertyId, globalVariableId)));
+					new PropertyAssignment(GlobalVariableReference.VariableIdDomainPropertyId, globalVariableId));
+				FbPortGlobalVariableReferences.Add(reference);
 				transaction.Commit();
 			}
 			return true;
 		}
 		
-		/// <summary>
-		/// Removes every reference of the port to the global variable.
-		/// </summary>
 		internal bool RemoveGlobalVariableReference(Guid globalVariableId)
 		{
-			var toRemove = FbPortGlobalVariableReferences.Where(r => r.VariableId.Equals(globalVariableId)).ToList();
-			if (toRemove.Count > 0)
+			var variablestoremove = FbPortGlobalVariableReferences.Where(r => r.VariableId.Equals(globalVariableId)).ToList();
+			if (variablestoremove.Count > 0)
 			{
-				using (var transaction = Store.TransactionManager.BeginTransaction("Remove variable"))
+				using (var locTransaction = Store.TransactionManager.BeginTransaction("Remove variable"))
 				{
-					foreach (var reference in toRemove)
+					foreach (var varreference in variablestoremove)
 					{
-						reference.Delete();
+						varreference.Delete();
 					}
-					transaction.Commit();
+					locTransaction.Commit();
 				}
 			}
-			return toRemove.Count > 0;
+			return variablestoremove.Count > 0;
 		}
 		
 		#endregion
