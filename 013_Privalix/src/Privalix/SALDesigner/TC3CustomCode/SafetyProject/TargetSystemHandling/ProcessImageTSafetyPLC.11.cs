@@ -1094,7 +1094,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 {
                     xmlWriter.WriteStartElement("DataPointer");
                         xmlWriter.WriteElementString("Name", "SafetyInputs");
-                        xmlWriter.WriteElementString("Type", ((DataType)safetyAliasDevice.DataType).GetXmlName(DataTypeConversionTarget.DataElementSafeInput, mTcTypeDictionary));
+                        xmlWriter.WriteElementString("Type", ((DataType)safetyAliasDevice.DataType).GetXmlName(DataTypeConversionTarget.InSafeIOs, mTcTypeDictionary));
                         xmlWriter.WriteElementString("PTCID", "#x00000001");
                     xmlWriter.WriteEndElement();
                 }
@@ -1103,7 +1103,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 {
                     xmlWriter.WriteStartElement("DataPointer");
                         xmlWriter.WriteElementString("Name", "SafetyOutputs");
-                        xmlWriter.WriteElementString("Type", ((DataType)safetyAliasDevice.DataType).GetXmlName(DataTypeConversionTarget.DataElementSafeOutput, mTcTypeDictionary));
+                        xmlWriter.WriteElementString("Type", ((DataType)safetyAliasDevice.DataType).GetXmlName(DataTypeConversionTarget.InSafeIOsCConform, mTcTypeDictionary));
                         xmlWriter.WriteElementString("PTCID", "#x00000002");
                     xmlWriter.WriteEndElement();
                 }
@@ -1114,7 +1114,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         xmlWriter.WriteElementString("Name", "InternalInputs");
                         // Internal pointers take their type from the coded extension rather than
                         // from the device data type.
-                        xmlWriter.WriteElementString("Type", safeAliasDeviceDataTypeExt.GetXmlName(DataTypeConversionTarget.DataElementSafeInputCoded, mTcTypeDictionary));
+                        xmlWriter.WriteElementString("Type", safeAliasDeviceDataTypeExt.GetXmlName(DataTypeConversionTarget.SafeInput, mTcTypeDictionary));
                         xmlWriter.WriteElementString("PTCID", "#x00000003");
                     xmlWriter.WriteEndElement();
                 }
@@ -1123,7 +1123,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 {
                     xmlWriter.WriteStartElement("DataPointer");
                         xmlWriter.WriteElementString("Name", "InternalOutputs");
-                        xmlWriter.WriteElementString("Type", safeAliasDeviceDataTypeExt.GetXmlName(DataTypeConversionTarget.DataElementSafeOutputCoded, mTcTypeDictionary));
+                        xmlWriter.WriteElementString("Type", safeAliasDeviceDataTypeExt.GetXmlName(DataTypeConversionTarget.SafeOutput, mTcTypeDictionary));
                         xmlWriter.WriteElementString("PTCID", "#x00000004");
                     xmlWriter.WriteEndElement();
                 }
@@ -1347,11 +1347,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     xmlWriter.WriteStartElement("Value");
                         symbolName = "SafetyInputsUncodedLength";
                         xmlWriter.WriteElementString("Name", symbolName);
-                        if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.DataElementSafeInput))
+                        if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.InSafeIOs))
                         {
                             // Uncoded safety input length in bytes uses the same rounding, for
                             // example 9 bits become 2 bytes.
-                            lengthValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.DataElementSafeInput) + 7) / 8; // Byte size
+                            lengthValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOs) + 7) / 8; // Byte size
                         }
                         else
                         {
@@ -1363,9 +1363,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     xmlWriter.WriteStartElement("Value");
                         symbolName = "SafetyOutputsUncodedLength";
                         xmlWriter.WriteElementString("Name", symbolName);
-                        if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.DataElementSafeOutput))
+                        if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.InSafeIOsCConform))
                         {
-                            lengthValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.DataElementSafeOutput) + 7) / 8; // Byte size
+                            lengthValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOsCConform) + 7) / 8; // Byte size
                         }
                         else
                         {
@@ -1377,11 +1377,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     xmlWriter.WriteStartElement("Value");
                         symbolName = "SafetyInputsCodedLength";
                         xmlWriter.WriteElementString("Name", symbolName);
-                        if (safeAliasDeviceDataTypeExt.CanGetBitSize(DataTypeConversionTarget.DataElementSafeInputCoded))
+                        if (safeAliasDeviceDataTypeExt.CanGetBitSize(DataTypeConversionTarget.SafeInput))
                         {
                             // Coded lengths are taken from the debug or release extension chosen
                             // at the top. The two can therefore differ between build modes.
-                            lengthValue = (safeAliasDeviceDataTypeExt.GetBitSize(DataTypeConversionTarget.DataElementSafeInputCoded) + 7) / 8; // Byte size
+                            lengthValue = (safeAliasDeviceDataTypeExt.GetBitSize(DataTypeConversionTarget.SafeInput) + 7) / 8; // Byte size
                         }
                         else
                         {
@@ -1393,9 +1393,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     xmlWriter.WriteStartElement("Value");
                         symbolName = "SafetyOutputsCodedLength";
                         xmlWriter.WriteElementString("Name", symbolName);
-                        if (safeAliasDeviceDataTypeExt.CanGetBitSize(DataTypeConversionTarget.DataElementSafeOutputCoded))
+                        if (safeAliasDeviceDataTypeExt.CanGetBitSize(DataTypeConversionTarget.SafeOutput))
                         {
-                            lengthValue = (safeAliasDeviceDataTypeExt.GetBitSize(DataTypeConversionTarget.DataElementSafeOutputCoded) + 7) / 8; // Byte size
+                            lengthValue = (safeAliasDeviceDataTypeExt.GetBitSize(DataTypeConversionTarget.SafeOutput) + 7) / 8; // Byte size
                         }
                         else
                         {
@@ -1735,7 +1735,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         // declared pointer without a value, breaks the pairing.
                         if (safetyAliasDevice.IOs.Where((io) => { return io.Direction == IoDirection.In; }).Where((io) => { return (io.SafetyType & IoSafetyType.SafetyAny) != 0; }).Where((io) => { return !String.IsNullOrWhiteSpace(io.DataType); }).Count() > 0)
                         {
-                            dataSizeByte = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.DataElementSafeInput) + 7) / 8;
+                            dataSizeByte = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOs) + 7) / 8;
 
                             xmlWriter.WriteStartElement("Value");
                                 xmlWriter.WriteElementString("Name", "SafetyInputs");
@@ -1755,7 +1755,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                         if (safetyAliasDevice.IOs.Where((io) => { return io.Direction == IoDirection.Out; }).Where((io) => { return (io.SafetyType & IoSafetyType.SafetyAny) != 0; }).Where((io) => { return !String.IsNullOrWhiteSpace(io.DataType); }).Count() > 0)
                         {
-                            dataSizeByte = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.DataElementSafeOutput) + 7) / 8;
+                            dataSizeByte = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOsCConform) + 7) / 8;
 
                             xmlWriter.WriteStartElement("Value");
                                 xmlWriter.WriteElementString("Name", "SafetyOutputs");
@@ -1771,7 +1771,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                         if (safetyAliasDevice.IOs.Where((io) => { return io.Direction == IoDirection.In; }).Where((io) => { return (io.SafetyType & IoSafetyType.SafetyAny) != 0; }).Where((io) => { return !String.IsNullOrWhiteSpace(io.DataType); }).Count() > 0)
                         {
-                            dataSizeByte = (safeAliasDeviceDataTypeExt.GetBitSize(DataTypeConversionTarget.DataElementSafeInputCoded) + 7) / 8;
+                            dataSizeByte = (safeAliasDeviceDataTypeExt.GetBitSize(DataTypeConversionTarget.SafeInput) + 7) / 8;
 
                             xmlWriter.WriteStartElement("Value");
                                 xmlWriter.WriteElementString("Name", "InternalInputs");
@@ -1788,7 +1788,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                         if (safetyAliasDevice.IOs.Where((io) => { return io.Direction == IoDirection.Out; }).Where((io) => { return (io.SafetyType & IoSafetyType.SafetyAny) != 0; }).Where((io) => { return !String.IsNullOrWhiteSpace(io.DataType); }).Count() > 0)
                         {
-                            dataSizeByte = (safeAliasDeviceDataTypeExt.GetBitSize(DataTypeConversionTarget.DataElementSafeOutputCoded) + 7) / 8;
+                            dataSizeByte = (safeAliasDeviceDataTypeExt.GetBitSize(DataTypeConversionTarget.SafeOutput) + 7) / 8;
 
                             xmlWriter.WriteStartElement("Value");
                                 xmlWriter.WriteElementString("Name", "InternalOutputs");

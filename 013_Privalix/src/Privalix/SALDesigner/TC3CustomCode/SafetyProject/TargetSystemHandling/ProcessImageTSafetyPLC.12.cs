@@ -889,7 +889,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     {
                         tmi.WriteStartElement("DataPointer");
                         tmi.WriteElementString("Name", "SafetyInputs");
-                        tmi.WriteElementString("Type", safetyAliasDevice.DataType.GetXmlName(DataTypeConversionTarget.SafetyProcessImageInput, this.mTcTypeDictionary));
+                        tmi.WriteElementString("Type", safetyAliasDevice.DataType.GetXmlName(DataTypeConversionTarget.InSafeIOs, this.mTcTypeDictionary));
                         tmi.WriteElementString("PTCID", "#x00000001");
                         tmi.WriteEndElement();
                     }
@@ -897,7 +897,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     {
                         tmi.WriteStartElement("DataPointer");
                         tmi.WriteElementString("Name", "SafetyOutputs");
-                        tmi.WriteElementString("Type", safetyAliasDevice.DataType.GetXmlName(DataTypeConversionTarget.SafetyProcessImageOutput, this.mTcTypeDictionary));
+                        tmi.WriteElementString("Type", safetyAliasDevice.DataType.GetXmlName(DataTypeConversionTarget.InSafeIOsCConform, this.mTcTypeDictionary));
                         tmi.WriteElementString("PTCID", "#x00000002");
                         tmi.WriteEndElement();
                     }
@@ -905,7 +905,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     {
                         tmi.WriteStartElement("DataPointer");
                         tmi.WriteElementString("Name", "InternalInputs");
-                        tmi.WriteElementString("Type", safetyAliasDeviceDataTypeExt.GetXmlName(DataTypeConversionTarget.SafetyPlcDataIo, this.mTcTypeDictionary));
+                        tmi.WriteElementString("Type", safetyAliasDeviceDataTypeExt.GetXmlName(DataTypeConversionTarget.SafeInput, this.mTcTypeDictionary));
                         tmi.WriteElementString("PTCID", "#x00000003");
                         tmi.WriteEndElement();
                     }
@@ -913,7 +913,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     {
                         tmi.WriteStartElement("DataPointer");
                         tmi.WriteElementString("Name", "InternalOutputs");
-                        tmi.WriteElementString("Type", safetyAliasDeviceDataTypeExt.GetXmlName(DataTypeConversionTarget.SafetyPlcDataOut, this.mTcTypeDictionary));
+                        tmi.WriteElementString("Type", safetyAliasDeviceDataTypeExt.GetXmlName(DataTypeConversionTarget.SafeOutput, this.mTcTypeDictionary));
                         tmi.WriteElementString("PTCID", "#x00000004");
                         tmi.WriteEndElement();
                     }
@@ -1110,9 +1110,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     tmi.WriteStartElement("Value");
                     parameterName = "SafetyInputsUncodedLength";
                     tmi.WriteElementString("Name", parameterName);
-                    if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.SafetyProcessImageInput))
+                    if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.InSafeIOs))
                     {
-                        value = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.SafetyProcessImageInput) + 7) / 8;
+                        value = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOs) + 7) / 8;
                     }
                     else
                     {
@@ -1124,9 +1124,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     tmi.WriteStartElement("Value");
                     parameterName = "SafetyOutputsUncodedLength";
                     tmi.WriteElementString("Name", parameterName);
-                    if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.SafetyProcessImageOutput))
+                    if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.InSafeIOsCConform))
                     {
-                        value = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.SafetyProcessImageOutput) + 7) / 8;
+                        value = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOsCConform) + 7) / 8;
                     }
                     else
                     {
@@ -1138,9 +1138,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     tmi.WriteStartElement("Value");
                     parameterName = "SafetyInputsCodedLength";
                     tmi.WriteElementString("Name", parameterName);
-                    if (safetyAliasDeviceDataTypeExt.CanGetBitSize(DataTypeConversionTarget.SafetyPlcDataIo))
+                    if (safetyAliasDeviceDataTypeExt.CanGetBitSize(DataTypeConversionTarget.SafeInput))
                     {
-                        value = (safetyAliasDeviceDataTypeExt.GetBitSize(DataTypeConversionTarget.SafetyPlcDataIo) + 7) / 8;
+                        value = (safetyAliasDeviceDataTypeExt.GetBitSize(DataTypeConversionTarget.SafeInput) + 7) / 8;
                     }
                     else
                     {
@@ -1152,9 +1152,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     tmi.WriteStartElement("Value");
                     parameterName = "SafetyOutputsCodedLength";
                     tmi.WriteElementString("Name", parameterName);
-                    if (safetyAliasDeviceDataTypeExt.CanGetBitSize(DataTypeConversionTarget.SafetyPlcDataOut))
+                    if (safetyAliasDeviceDataTypeExt.CanGetBitSize(DataTypeConversionTarget.SafeOutput))
                     {
-                        value = (safetyAliasDeviceDataTypeExt.GetBitSize(DataTypeConversionTarget.SafetyPlcDataOut) + 7) / 8;
+                        value = (safetyAliasDeviceDataTypeExt.GetBitSize(DataTypeConversionTarget.SafeOutput) + 7) / 8;
                     }
                     else
                     {
@@ -1452,7 +1452,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     // 6.
                     if (safetyAliasDevice.IOs.Where(io => io.Direction == IoDirection.In).Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != 0).Where(io => !string.IsNullOrWhiteSpace(io.DataType)).Count() > 0)
                     {
-                        byteOffsetSafetyInputs = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.SafetyProcessImageInput) + 7) / 8;
+                        byteOffsetSafetyInputs = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOs) + 7) / 8;
                         tmi.WriteStartElement("Value");
                         tmi.WriteElementString("Name", "SafetyInputs");
                         tmi.WriteElementString("OTCID", groupObjectId.ToString());
@@ -1468,7 +1468,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     uint byteOffsetSafetyOutputs = 0;
                     if (safetyAliasDevice.IOs.Where(io => io.Direction == IoDirection.Out).Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != 0).Where(io => !string.IsNullOrWhiteSpace(io.DataType)).Count() > 0)
                     {
-                        byteOffsetSafetyOutputs = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.SafetyProcessImageOutput) + 7) / 8;
+                        byteOffsetSafetyOutputs = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOsCConform) + 7) / 8;
                         tmi.WriteStartElement("Value");
                         tmi.WriteElementString("Name", "SafetyOutputs");
                         tmi.WriteElementString("OTCID", groupObjectId.ToString());
@@ -1483,7 +1483,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     {
                         // The coded (internal) sizes come from the debug or release extended type
                         // chosen at the start.
-                        byteOffsetSafetyInputCoded = (safetyAliasDeviceDataTypeExt.GetBitSize(DataTypeConversionTarget.SafetyPlcDataIo) + 7) / 8;
+                        byteOffsetSafetyInputCoded = (safetyAliasDeviceDataTypeExt.GetBitSize(DataTypeConversionTarget.SafeInput) + 7) / 8;
                         tmi.WriteStartElement("Value");
                         tmi.WriteElementString("Name", "InternalInputs");
                         tmi.WriteElementString("OTCID", groupObjectId.ToString());
@@ -1496,7 +1496,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     uint byteOffsetSafetyOutputCoded = 0;
                     if (safetyAliasDevice.IOs.Where(io => io.Direction == IoDirection.Out).Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != 0).Where(io => !string.IsNullOrWhiteSpace(io.DataType)).Count() > 0)
                     {
-                        byteOffsetSafetyOutputCoded = (safetyAliasDeviceDataTypeExt.GetBitSize(DataTypeConversionTarget.SafetyPlcDataOut) + 7) / 8;
+                        byteOffsetSafetyOutputCoded = (safetyAliasDeviceDataTypeExt.GetBitSize(DataTypeConversionTarget.SafeOutput) + 7) / 8;
                         tmi.WriteStartElement("Value");
                         tmi.WriteElementString("Name", "InternalOutputs");
                         tmi.WriteElementString("OTCID", groupObjectId.ToString());

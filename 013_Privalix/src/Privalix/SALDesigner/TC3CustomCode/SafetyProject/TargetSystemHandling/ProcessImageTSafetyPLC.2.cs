@@ -229,9 +229,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             index = 20;
             byteSize = 4;
             connectionParameterCrc.SetIndexAndDataTypeByteLength(key, index, byteSize);
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.ProcessImageSafetyInBits))
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.InSafeIOs))
             {
-                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.ProcessImageSafetyInBits) + 7) / 8;
+                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOs) + 7) / 8;
             }
             else
             {
@@ -243,9 +243,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             index = 21;
             byteSize = 4;
             connectionParameterCrc.SetIndexAndDataTypeByteLength(key, index, byteSize);
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.ProcessImageSafetyOutBits))
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.InSafeIOsCConform))
             {
-                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.ProcessImageSafetyOutBits) + 7) / 8;
+                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOsCConform) + 7) / 8;
             }
             else
             {
@@ -259,9 +259,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             connectionParameterCrc.SetIndexAndDataTypeByteLength(key, index, byteSize);
             // The coded lengths use the debug or release extension instead of DataType, because
             // coding changes the bit count.
-            if (safeInputDataTypeExt.CanGetBitSize(DataTypeConversionTarget.ProcessImageSafetyInCodedBits))
+            if (safeInputDataTypeExt.CanGetBitSize(DataTypeConversionTarget.SafeInput))
             {
-                uncodedValue = (safeInputDataTypeExt.GetBitSize(DataTypeConversionTarget.ProcessImageSafetyInCodedBits) + 7) / 8;
+                uncodedValue = (safeInputDataTypeExt.GetBitSize(DataTypeConversionTarget.SafeInput) + 7) / 8;
             }
             else
             {
@@ -273,9 +273,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             index = 23;
             byteSize = 4;
             connectionParameterCrc.SetIndexAndDataTypeByteLength(key, index, byteSize);
-            if (safeInputDataTypeExt.CanGetBitSize(DataTypeConversionTarget.ProcessImageSafetyOutCodedBits))
+            if (safeInputDataTypeExt.CanGetBitSize(DataTypeConversionTarget.SafeOutput))
             {
-                uncodedValue = (safeInputDataTypeExt.GetBitSize(DataTypeConversionTarget.ProcessImageSafetyOutCodedBits) + 7) / 8;
+                uncodedValue = (safeInputDataTypeExt.GetBitSize(DataTypeConversionTarget.SafeOutput) + 7) / 8;
             }
             else
             {

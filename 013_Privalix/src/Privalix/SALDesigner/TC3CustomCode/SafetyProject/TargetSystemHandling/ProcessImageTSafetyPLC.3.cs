@@ -221,32 +221,32 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             name = "SafetyInputsUncodedLength";
             numericId = 20;
             checksumParameterUncoded.SetIndexAndDataTypeByteLength(name, numericId, 4);
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.inpUnCodedSf))
-                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.inpUnCodedSf) + 7) / 8;
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.InSafeIOs))
+                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOs) + 7) / 8;
             else
                 uncodedValue = 0L;
             checksumParameterUncoded.SetUncodedValue(name, uncodedValue);
             name = "SafetyOutputsUncodedLength";
             numericId = 21;
             checksumParameterUncoded.SetIndexAndDataTypeByteLength(name, numericId, 4);
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.outpUnCodedSf))
-                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.outpUnCodedSf) + 7) / 8;
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.InSafeIOsCConform))
+                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOsCConform) + 7) / 8;
             else
                 uncodedValue = 0L;
             checksumParameterUncoded.SetUncodedValue(name, uncodedValue);
             name = "SafetyInputsCodedLength";
             numericId = 22;
             checksumParameterUncoded.SetIndexAndDataTypeByteLength(name, numericId, 4);
-            if (safetyAliasDeviceDataTypesExt.CanGetBitSize(DataTypeConversionTarget.inpCoded))
-                uncodedValue = (safetyAliasDeviceDataTypesExt.GetBitSize(DataTypeConversionTarget.inpCoded) + 7) / 8;
+            if (safetyAliasDeviceDataTypesExt.CanGetBitSize(DataTypeConversionTarget.SafeInput))
+                uncodedValue = (safetyAliasDeviceDataTypesExt.GetBitSize(DataTypeConversionTarget.SafeInput) + 7) / 8;
             else
                 uncodedValue = 0L;
             checksumParameterUncoded.SetUncodedValue(name, uncodedValue);
             name = "SafetyOutputsCodedLength";
             numericId = 23;
             checksumParameterUncoded.SetIndexAndDataTypeByteLength(name, numericId, 4);
-            if (safetyAliasDeviceDataTypesExt.CanGetBitSize(DataTypeConversionTarget.outpCoded))
-                uncodedValue = (safetyAliasDeviceDataTypesExt.GetBitSize(DataTypeConversionTarget.outpCoded) + 7) / 8;
+            if (safetyAliasDeviceDataTypesExt.CanGetBitSize(DataTypeConversionTarget.SafeOutput))
+                uncodedValue = (safetyAliasDeviceDataTypesExt.GetBitSize(DataTypeConversionTarget.SafeOutput) + 7) / 8;
             else
                 uncodedValue = 0L;
             checksumParameterUncoded.SetUncodedValue(name, uncodedValue);

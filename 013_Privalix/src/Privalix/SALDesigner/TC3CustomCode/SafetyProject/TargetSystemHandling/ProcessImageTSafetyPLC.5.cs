@@ -98,11 +98,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 {
                     foreach (StandardAliasDevice standardAliasDevice in standardAliasDevices.Where(alias => alias.IOs.Where(io => io.Direction == IoDirection.In).Count() > 0))
                     {
-                        if (standardAliasDevice.Type.SubType != MfcComponentDeviceType_SubType.MEMORY &&
-                            standardAliasDevice.Type.SubType != MfcComponentDeviceType_SubType.DUT)
+                        if (standardAliasDevice.Type.SubType != (int)StandardAliasDevice.StandardAliasDeviceSubType.In_Array &&
+                            standardAliasDevice.Type.SubType != (int)StandardAliasDevice.StandardAliasDeviceSubType.Out_Array)
                         {
                             mBitSize_StandardInput_Group += ((StandardAliasDeviceDataType)standardAliasDevice.DataType).GetBitSize(
-                                DataTypeConversionTarget.ADS_IG_F200);
+                                DataTypeConversionTarget.IN_STD);
                         }
                         else
                         {
@@ -120,7 +120,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 numberOfArrayelements = numberOfArrayelements * standardAliasDevice.NumberOfElementsDim3;
                             }
                             UInt32 mByteSize_standardInput_Array = numberOfArrayelements * ((StandardAliasDeviceDataType)standardAliasDevice.DataType).GetBitSize(
-                                DataTypeConversionTarget.ADS_IG_F200);
+                                DataTypeConversionTarget.IN_STD);
 
                             mBitSize_StandardInput_Group += mByteSize_standardInput_Array;
                         }
@@ -130,11 +130,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 {
                     foreach (StandardAliasDevice standardAliasDevice in standardAliasDevices.Where(alias => alias.IOs.Where(io => io.Direction == IoDirection.Out).Count() > 0))
                     {
-                        if (standardAliasDevice.Type.SubType != MfcComponentDeviceType_SubType.MEMORY &&
-                            standardAliasDevice.Type.SubType != MfcComponentDeviceType_SubType.DUT)
+                        if (standardAliasDevice.Type.SubType != (int)StandardAliasDevice.StandardAliasDeviceSubType.In_Array &&
+                            standardAliasDevice.Type.SubType != (int)StandardAliasDevice.StandardAliasDeviceSubType.Out_Array)
                         {
                             mBitSize_StandardOutput_Group += ((StandardAliasDeviceDataType)standardAliasDevice.DataType).GetBitSize(
-                                DataTypeConversionTarget.ADS_IG_F201);
+                                DataTypeConversionTarget.OUT_STD);
                         }
                         else
                         {
@@ -152,7 +152,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 numberOfArrayelements = numberOfArrayelements * standardAliasDevice.NumberOfElementsDim3;
                             }
                             UInt32 mByteSize_standardOutput_Array = numberOfArrayelements * ((StandardAliasDeviceDataType)standardAliasDevice.DataType).GetBitSize(
-                                DataTypeConversionTarget.ADS_IG_F200);
+                                DataTypeConversionTarget.OUT_STD);
 
                             mBitSize_StandardOutput_Group += mByteSize_standardOutput_Array;
                         }
@@ -171,10 +171,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                                                         .Where(io => string.IsNullOrWhiteSpace(io.DataType) == false)
                                                                         .Count() > 0))
                     {
-                        if (groupSafetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.TC3_SAFETY_UF_UINDYNQUEUE) == true)
+                        if (groupSafetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.InSafeIOs) == true)
                         {
                             mByteSize_SafetyInputsUncoded_Group += (groupSafetyAliasDevice.DataType.GetBitSize(
-                                DataTypeConversionTarget.TC3_SAFETY_UF_UINDYNQUEUE) + 7) / 8;
+                                DataTypeConversionTarget.InSafeIOs) + 7) / 8;
                         }
                     }
                 }
@@ -188,10 +188,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                                                         .Where(io => string.IsNullOrWhiteSpace(io.DataType) == false)
                                                                         .Count() > 0))
                     {
-                        if (groupSafetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.TC3_SAFETY_UF_UOUTDYNQUEUE) == true)
+                        if (groupSafetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.InSafeIOsCConform) == true)
                         {
                             mByteSize_SafetyOutputsUncoded_Group += (groupSafetyAliasDevice.DataType.GetBitSize(
-                                DataTypeConversionTarget.TC3_SAFETY_UF_UOUTDYNQUEUE) + 7) / 8;
+                                DataTypeConversionTarget.InSafeIOsCConform) + 7) / 8;
                         }
                     }
                 }
@@ -214,9 +214,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         {
                             devDataType = new SafetyAliasDeviceDataTypeExtRelease(groupSafetyAliasDevice, this.mTscSafetyPLC);
                         }
-                        if (devDataType.CanGetBitSize(DataTypeConversionTarget.TC3_SAFETY_X_IO_CODED) == true)
+                        if (devDataType.CanGetBitSize(DataTypeConversionTarget.SafeInput) == true)
                         {
-                            mByteSize_SafetyInputsCoded_Group += (devDataType.GetBitSize(DataTypeConversionTarget.TC3_SAFETY_X_IO_CODED) + 7) / 8;
+                            mByteSize_SafetyInputsCoded_Group += (devDataType.GetBitSize(DataTypeConversionTarget.SafeInput) + 7) / 8;
                         }
                     }
                 }
@@ -239,9 +239,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         {
                             devDataType = new SafetyAliasDeviceDataTypeExtRelease(groupSafetyAliasDevice, this.mTscSafetyPLC);
                         }
-                        if (devDataType.CanGetBitSize(DataTypeConversionTarget.TC3_SAFETY_X_OUT_CODED) == true)
+                        if (devDataType.CanGetBitSize(DataTypeConversionTarget.SafeOutput) == true)
                         {
-                            mByteSize_SafetyOutputsCoded_Group += (devDataType.GetBitSize(DataTypeConversionTarget.TC3_SAFETY_X_OUT_CODED) + 7) / 8;
+                            mByteSize_SafetyOutputsCoded_Group += (devDataType.GetBitSize(DataTypeConversionTarget.SafeOutput) + 7) / 8;
                         }
                     }
                 }
@@ -706,9 +706,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
             var GroupInfo = new GroupInfoTargetSystemDependent(groupConfig.GroupGeneralConfig, mTscSafetyPLC);
 
-            if (GroupInfo.CanGetBitSize(DataTypeConversionTarget.TC3_SAFETY_INFO_TypeSafetyGroup))
+            if (GroupInfo.CanGetBitSize(DataTypeConversionTarget.FSoE))
             {
-                parameterValue = (GroupInfo.GetBitSize(DataTypeConversionTarget.TC3_SAFETY_INFO_TypeSafetyGroup) + 7) / 8;
+                parameterValue = (GroupInfo.GetBitSize(DataTypeConversionTarget.FSoE) + 7) / 8;
             }
             else
             {

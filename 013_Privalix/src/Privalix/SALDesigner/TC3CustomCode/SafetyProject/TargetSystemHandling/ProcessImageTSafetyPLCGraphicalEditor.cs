@@ -876,22 +876,21 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             // which count bytes.
                             foreach (StandardAliasDevice alias in standardAliasDevices.Where(alias => alias.IOs.Count(io => io.Direction == IoDirection.In) > 0))
                             {
-                                // Generic Profisafe and FSoE master devices count dimensions ×
-                                // element bit size using the regular parameter-definition
-                                // conversion. For example, 2 × 3 × 1 × 8 = 48 bits. All other
-                                // devices use the TcPlc30 size of their data type.
-                                if ((alias.Type.SubType != SafetyAliasDeviceSubType.GenericProfisafe && alias.Type.SubType != SafetyAliasDeviceSubType.GenericFSOEMaster))
+                                // Array devices (In_Array/Out_Array) count dimensions ×
+                                // element bit size. For example, 2 × 3 × 1 × 8 = 48 bits. All other
+                                // devices use the size of their data type.
+                                if ((alias.Type.SubType != (int)StandardAliasDevice.StandardAliasDeviceSubType.In_Array && alias.Type.SubType != (int)StandardAliasDevice.StandardAliasDeviceSubType.Out_Array))
                                 {
                                     // Accumulated into an instance field. The matching length
                                     // parameter value reads it later in this method.
-                                    mBitSize_StandardInput_Group += (alias.DataType as StandardAliasDeviceDataType).GetBitSize(DataTypeConversionTarget.TcPlc30);
+                                    mBitSize_StandardInput_Group += (alias.DataType as StandardAliasDeviceDataType).GetBitSize(DataTypeConversionTarget.IN_STD);
                                 }
                                 else
                                 {
                                     UInt32 aliasDevSize = alias.NumberOfElementsDim1 *
                                                             alias.NumberOfElementsDim2 *
                                                             alias.NumberOfElementsDim3 *
-                                                            (alias.DataType as StandardAliasDeviceDataType).GetBitSize(DataTypeConversionTarget.TcPlcTwinSafeParameterDefinitionRegular);
+                                                            (alias.DataType as StandardAliasDeviceDataType).GetBitSize(DataTypeConversionTarget.IN_STD);
 
                                     mBitSize_StandardInput_Group += aliasDevSize;
                                 }
@@ -901,18 +900,18 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                                 try
                                 {
-                                    if (alias.DataType.CanGetXmlName(DataTypeConversionTarget.TcPlc30))
+                                    if (alias.DataType.CanGetXmlName(DataTypeConversionTarget.IN_STD))
                                     {
                                         Guid localDataTypeGuid = Guid.Empty;
-                                        String localDataType = alias.DataType.GetXmlName(DataTypeConversionTarget.TcPlc30, mTcTypeDictionary);
+                                        String localDataType = alias.DataType.GetXmlName(DataTypeConversionTarget.IN_STD, mTcTypeDictionary);
 
-                                        if (alias.DataType.CanGetXmlDecl(DataTypeConversionTarget.TcPlc30))
+                                        if (alias.DataType.CanGetXmlDecl(DataTypeConversionTarget.IN_STD))
                                         {
                                             var dataTypeFragment = sTS_DataTypes.CreateDocumentFragment();
                                             // Assigning InnerXml parses the declaration, so
                                             // malformed XML throws here. The throw is caught below
                                             // and reported with the alias SdsId.
-                                            dataTypeFragment.InnerXml = alias.DataType.GetXmlDecl(DataTypeConversionTarget.TcPlc30, mTcTypeDictionary);
+                                            dataTypeFragment.InnerXml = alias.DataType.GetXmlDecl(DataTypeConversionTarget.IN_STD, mTcTypeDictionary);
                                             if (!sTS_DataTypeSet.Contains(localDataType))
                                             {
                                                 sTS_DataTypeSet.Add(localDataType);
@@ -929,7 +928,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                             xw.WriteEndElement();
                                         }
 
-                                        bitSize = alias.DataType.GetBitSize(DataTypeConversionTarget.TcPlc30);
+                                        bitSize = alias.DataType.GetBitSize(DataTypeConversionTarget.IN_STD);
                                         // The map is keyed by the bit offset before alignment. Two
                                         // alias devices reaching the same offset make Add throw,
                                         // and that is reported through the catch below.
@@ -993,22 +992,22 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             {
                                 // Output size always uses the TcPlc30Output conversion. Unlike
                                 // inputs, the generic subtypes get no dimension product.
-                                mBitSize_StandardOutput_Group += (alias.DataType as StandardAliasDeviceDataType).GetBitSize(DataTypeConversionTarget.TcPlc30Output);
+                                mBitSize_StandardOutput_Group += (alias.DataType as StandardAliasDeviceDataType).GetBitSize(DataTypeConversionTarget.OUT_STD);
 
                                 xw.WriteStartElement("Symbol");
                                 xw.WriteElementString("Name", "Standard Out Var " + alias.SdsId);
 
                                 try
                                 {
-                                    if (alias.DataType.CanGetXmlName(DataTypeConversionTarget.TcPlc30Output))
+                                    if (alias.DataType.CanGetXmlName(DataTypeConversionTarget.OUT_STD))
                                     {
                                         Guid localDataTypeGuid = Guid.Empty;
-                                        String localDataType = alias.DataType.GetXmlName(DataTypeConversionTarget.TcPlc30Output, mTcTypeDictionary);
+                                        String localDataType = alias.DataType.GetXmlName(DataTypeConversionTarget.OUT_STD, mTcTypeDictionary);
 
-                                        if (alias.DataType.CanGetXmlDecl(DataTypeConversionTarget.TcPlc30Output))
+                                        if (alias.DataType.CanGetXmlDecl(DataTypeConversionTarget.OUT_STD))
                                         {
                                             var dataTypeFragment = sTS_DataTypes.CreateDocumentFragment();
-                                            dataTypeFragment.InnerXml = alias.DataType.GetXmlDecl(DataTypeConversionTarget.TcPlc30Output, mTcTypeDictionary);
+                                            dataTypeFragment.InnerXml = alias.DataType.GetXmlDecl(DataTypeConversionTarget.OUT_STD, mTcTypeDictionary);
                                             if (!sTS_DataTypeSet.Contains(localDataType))
                                             {
                                                 sTS_DataTypeSet.Add(localDataType);
@@ -1025,7 +1024,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                             xw.WriteEndElement();
                                         }
 
-                                        bitSize = alias.DataType.GetBitSize(DataTypeConversionTarget.TcPlc30Output);
+                                        bitSize = alias.DataType.GetBitSize(DataTypeConversionTarget.OUT_STD);
                                         uncodedStandardOutputMap.Add(stOutputOffs, alias);
 
                                         switch (bitSize)
@@ -1177,15 +1176,15 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 // is written with only its name and no BaseType.
                                 var fBlockInfo = new FbInfoTargetSystemDependent(fb.FunctionBlock, mTscSafetyPLC);
                                 
-                                if (fBlockInfo.CanGetXmlName(DataTypeConversionTarget.TcPlcTwinSafeInfoVar))
+                                if (fBlockInfo.CanGetXmlName(DataTypeConversionTarget.FSoE))
                                 {
                                     Guid localDataTypeGuid = Guid.Empty;
-                                    String localDataType = fBlockInfo.GetXmlName(DataTypeConversionTarget.TcPlcTwinSafeInfoVar, mTcTypeDictionary);
+                                    String localDataType = fBlockInfo.GetXmlName(DataTypeConversionTarget.FSoE, mTcTypeDictionary);
 
-                                    if (fBlockInfo.CanGetXmlDecl(DataTypeConversionTarget.TcPlcTwinSafeInfoVar))
+                                    if (fBlockInfo.CanGetXmlDecl(DataTypeConversionTarget.FSoE))
                                     {
                                         var dataTypeFragment = sTS_DataTypes.CreateDocumentFragment();
-                                        dataTypeFragment.InnerXml = fBlockInfo.GetXmlDecl(DataTypeConversionTarget.TcPlcTwinSafeInfoVar, mTcTypeDictionary);
+                                        dataTypeFragment.InnerXml = fBlockInfo.GetXmlDecl(DataTypeConversionTarget.FSoE, mTcTypeDictionary);
                                         if (!sTS_DataTypeSet.Contains(localDataType))
                                         {
                                             sTS_DataTypeSet.Add(localDataType);
@@ -1253,11 +1252,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             {
                                 var dt = alias.DataType;
 
-                                if (dt.CanGetBitSize(DataTypeConversionTarget.TcPlc30Defs_SfString))
+                                if (dt.CanGetBitSize(DataTypeConversionTarget.InSafeIOs))
                                 {
                                     // Rounded per device. For example, 12 bits adds 2 bytes, so
                                     // the total can exceed the rounded sum of all bits.
-                                    mByteSize_SafetyInputsUncoded_Group += (dt.GetBitSize(DataTypeConversionTarget.TcPlc30Defs_SfString) + 7) / 8;
+                                    mByteSize_SafetyInputsUncoded_Group += (dt.GetBitSize(DataTypeConversionTarget.InSafeIOs) + 7) / 8;
                                 }
 
                                 xw.WriteStartElement("Symbol");
@@ -1265,15 +1264,15 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                                 try
                                 {
-                                    if (dt.CanGetXmlName(DataTypeConversionTarget.TcPlc30Defs_SfString))
+                                    if (dt.CanGetXmlName(DataTypeConversionTarget.InSafeIOs))
                                     {
                                         Guid localDataTypeGuid = Guid.Empty;
-                                        String localDataType = dt.GetXmlName(DataTypeConversionTarget.TcPlc30Defs_SfString, mTcTypeDictionary);
+                                        String localDataType = dt.GetXmlName(DataTypeConversionTarget.InSafeIOs, mTcTypeDictionary);
 
-                                        if (dt.CanGetXmlDecl(DataTypeConversionTarget.TcPlc30Defs_SfString))
+                                        if (dt.CanGetXmlDecl(DataTypeConversionTarget.InSafeIOs))
                                         {
                                             var dataTypeFragment = sTS_DataTypes.CreateDocumentFragment();
-                                            dataTypeFragment.InnerXml = dt.GetXmlDecl(DataTypeConversionTarget.TcPlc30Defs_SfString, mTcTypeDictionary);
+                                            dataTypeFragment.InnerXml = dt.GetXmlDecl(DataTypeConversionTarget.InSafeIOs, mTcTypeDictionary);
                                             if (!sTS_DataTypeSet.Contains(localDataType))
                                             {
                                                 sTS_DataTypeSet.Add(localDataType);
@@ -1295,7 +1294,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                         UInt32 bitOffset = siInputOffs * 8;
                                         xw.WriteElementString("BitOffs", bitOffset.ToString());
 
-                                        bitSize = dt.GetBitSize(DataTypeConversionTarget.TcPlc30Defs_SfString);
+                                        bitSize = dt.GetBitSize(DataTypeConversionTarget.InSafeIOs);
                                         // The map is keyed by byte offset, which is why the group
                                         // port offsets multiply the key by 8.
                                         uncodedSafePhysInputsMap.Add(siInputOffs, alias);
@@ -1366,9 +1365,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                                 // Safe outputs use the SbString conversion, while inputs use
                                 // SfString.
-                                if (dt.CanGetBitSize(DataTypeConversionTarget.TcPlc30Defs_SbString))
+                                if (dt.CanGetBitSize(DataTypeConversionTarget.InSafeIOsCConform))
                                 {
-                                    mByteSize_SafetyOutputsUncoded_Group += (dt.GetBitSize(DataTypeConversionTarget.TcPlc30Defs_SbString) + 7) / 8;
+                                    mByteSize_SafetyOutputsUncoded_Group += (dt.GetBitSize(DataTypeConversionTarget.InSafeIOsCConform) + 7) / 8;
                                 }
 
                                 xw.WriteStartElement("Symbol");
@@ -1376,15 +1375,15 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                                 try
                                 {
-                                    if (dt.CanGetXmlName(DataTypeConversionTarget.TcPlc30Defs_SbString))
+                                    if (dt.CanGetXmlName(DataTypeConversionTarget.InSafeIOsCConform))
                                     {
                                         Guid localDataTypeGuid = Guid.Empty;
-                                        String localDataType = dt.GetXmlName(DataTypeConversionTarget.TcPlc30Defs_SbString, mTcTypeDictionary);
+                                        String localDataType = dt.GetXmlName(DataTypeConversionTarget.InSafeIOsCConform, mTcTypeDictionary);
 
-                                        if (dt.CanGetXmlDecl(DataTypeConversionTarget.TcPlc30Defs_SbString))
+                                        if (dt.CanGetXmlDecl(DataTypeConversionTarget.InSafeIOsCConform))
                                         {
                                             var dataTypeFragment = sTS_DataTypes.CreateDocumentFragment();
-                                            dataTypeFragment.InnerXml = dt.GetXmlDecl(DataTypeConversionTarget.TcPlc30Defs_SbString, mTcTypeDictionary);
+                                            dataTypeFragment.InnerXml = dt.GetXmlDecl(DataTypeConversionTarget.InSafeIOsCConform, mTcTypeDictionary);
                                             if (!sTS_DataTypeSet.Contains(localDataType))
                                             {
                                                 sTS_DataTypeSet.Add(localDataType);
@@ -1404,7 +1403,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                         UInt32 bitOffset = soOutputOffs * 8;
                                         xw.WriteElementString("BitOffs", bitOffset.ToString());
 
-                                        bitSize = dt.GetBitSize(DataTypeConversionTarget.TcPlc30Defs_SbString);
+                                        bitSize = dt.GetBitSize(DataTypeConversionTarget.InSafeIOsCConform);
                                         // Byte-offset key, as for inputs. Output port offsets
                                         // multiply it by 8.
                                         uncodedSafePhysOutputsMap.Add(soOutputOffs, alias);
@@ -1479,11 +1478,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                     dt = new SafetyAliasDeviceDataTypeExtRelease(alias, mTscSafetyPLC);
                                 }
 
-                                if (dt.CanGetBitSize(DataTypeConversionTarget.TcPlc30Defs_SfMisc))
+                                if (dt.CanGetBitSize(DataTypeConversionTarget.SafeInput))
                                 {
                                     // Per-device byte rounding of the Misc size, summed into the
                                     // coded input length.
-                                    mByteSize_SafetyInputsCoded_Group += (dt.GetBitSize(DataTypeConversionTarget.TcPlc30Defs_SfMisc) + 7) / 8;
+                                    mByteSize_SafetyInputsCoded_Group += (dt.GetBitSize(DataTypeConversionTarget.SafeInput) + 7) / 8;
                                 }
 
                                 xw.WriteStartElement("Symbol");
@@ -1493,15 +1492,15 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                                 try
                                 {
-                                    if (dt.CanGetXmlName(DataTypeConversionTarget.TcPlc30Defs_SfMisc))
+                                    if (dt.CanGetXmlName(DataTypeConversionTarget.SafeInput))
                                     {
                                         Guid localDataTypeGuid = Guid.Empty;
-                                        String localDataType = dt.GetXmlName(DataTypeConversionTarget.TcPlc30Defs_SfMisc, mTcTypeDictionary);
+                                        String localDataType = dt.GetXmlName(DataTypeConversionTarget.SafeInput, mTcTypeDictionary);
 
-                                        if (dt.CanGetXmlDecl(DataTypeConversionTarget.TcPlc30Defs_SfMisc))
+                                        if (dt.CanGetXmlDecl(DataTypeConversionTarget.SafeInput))
                                         {
                                             var dataTypeFragment = sTS_DataTypes.CreateDocumentFragment();
-                                            dataTypeFragment.InnerXml = dt.GetXmlDecl(DataTypeConversionTarget.TcPlc30Defs_SfMisc, mTcTypeDictionary);
+                                            dataTypeFragment.InnerXml = dt.GetXmlDecl(DataTypeConversionTarget.SafeInput, mTcTypeDictionary);
                                             if (!sTS_DataTypeSet.Contains(localDataType))
                                             {
                                                 sTS_DataTypeSet.Add(localDataType);
@@ -1568,10 +1567,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                     dt = new SafetyAliasDeviceDataTypeExtRelease(alias, mTscSafetyPLC);
                                 }
 
-                                if (dt.CanGetBitSize(DataTypeConversionTarget.TcPlc30Defs_SbMisc))
+                                if (dt.CanGetBitSize(DataTypeConversionTarget.SafeOutput))
                                 {
                                     // Per-device byte rounding of the Misc output size.
-                                    mByteSize_SafetyOutputsCoded_Group += (dt.GetBitSize(DataTypeConversionTarget.TcPlc30Defs_SbMisc) + 7) / 8;
+                                    mByteSize_SafetyOutputsCoded_Group += (dt.GetBitSize(DataTypeConversionTarget.SafeOutput) + 7) / 8;
                                 }
 
                                 xw.WriteStartElement("Symbol");
@@ -1579,15 +1578,15 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                                 try
                                 {
-                                    if (dt.CanGetXmlName(DataTypeConversionTarget.TcPlc30Defs_SbMisc))
+                                    if (dt.CanGetXmlName(DataTypeConversionTarget.SafeOutput))
                                     {
                                         Guid localDataTypeGuid = Guid.Empty;
-                                        String localDataType = dt.GetXmlName(DataTypeConversionTarget.TcPlc30Defs_SbMisc, mTcTypeDictionary);
+                                        String localDataType = dt.GetXmlName(DataTypeConversionTarget.SafeOutput, mTcTypeDictionary);
 
-                                        if (dt.CanGetXmlDecl(DataTypeConversionTarget.TcPlc30Defs_SbMisc))
+                                        if (dt.CanGetXmlDecl(DataTypeConversionTarget.SafeOutput))
                                         {
                                             var dataTypeFragment = sTS_DataTypes.CreateDocumentFragment();
-                                            dataTypeFragment.InnerXml = dt.GetXmlDecl(DataTypeConversionTarget.TcPlc30Defs_SbMisc, mTcTypeDictionary);
+                                            dataTypeFragment.InnerXml = dt.GetXmlDecl(DataTypeConversionTarget.SafeOutput, mTcTypeDictionary);
                                             if (!sTS_DataTypeSet.Contains(localDataType))
                                             {
                                                 sTS_DataTypeSet.Add(localDataType);
@@ -2033,12 +2032,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     xw.WriteElementString("Name", localParameterName);
                     {
                         GroupInfoTargetSystemDependent groupInfo = new GroupInfoTargetSystemDependent(safetyApplication, mTscSafetyPLC);
-                        if (groupInfo.CanGetBitSize(DataTypeConversionTarget.TcPlcTwinSafeInfoStruct))
+                        if (groupInfo.CanGetBitSize(DataTypeConversionTarget.FSoE))
                         {
                             // Rounds bits up to whole bytes. For example, 17 bits gives (17 + 7) /
                             // 8 = 3. When the size is not available for this target, the length is
                             // 0.
-                            uncodedValue = (groupInfo.GetBitSize(DataTypeConversionTarget.TcPlcTwinSafeInfoStruct) + 7) / 8;
+                            uncodedValue = (groupInfo.GetBitSize(DataTypeConversionTarget.FSoE) + 7) / 8;
                         }
                         else
                         {
@@ -2073,7 +2072,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     // rounded to bytes once. For example, three blocks of 12 bits give 36 bits,
                     // which becomes 5 bytes, not 3 × 2 = 6. Blocks whose size is unavailable add
                     // nothing.
-                    uncodedValue = (UInt32)fblocks.Where(fb => mSafetyDsl.GetModelName(fb.Network.SafetyApplication) == groupFolder.GetRelationalName()).Where(fb => new FbInfoTargetSystemDependent(fb.FunctionBlock, mTscSafetyPLC).CanGetBitSize(DataTypeConversionTarget.TcPlcTwinSafeInfoVar)).Sum(fb => new FbInfoTargetSystemDependent(fb.FunctionBlock, mTscSafetyPLC).GetBitSize(DataTypeConversionTarget.TcPlcTwinSafeInfoVar));
+                    uncodedValue = (UInt32)fblocks.Where(fb => mSafetyDsl.GetModelName(fb.Network.SafetyApplication) == groupFolder.GetRelationalName()).Where(fb => new FbInfoTargetSystemDependent(fb.FunctionBlock, mTscSafetyPLC).CanGetBitSize(DataTypeConversionTarget.FSoE)).Sum(fb => new FbInfoTargetSystemDependent(fb.FunctionBlock, mTscSafetyPLC).GetBitSize(DataTypeConversionTarget.FSoE));
                     uncodedValue = (uncodedValue + 7) / 8;
                     xw.WriteElementString("Name", localParameterName);
                     xw.WriteElementString("Value", uncodedValue.ToString());

@@ -1091,15 +1091,15 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         foreach (StandardAliasDevice alias in standardAliasDevices
                             .Where(alias => alias.IOs.Count(io => io.Direction == IoDirection.In) > 0))
                         {
-                            // For non-Time and non-Enumeration types the group bit size adds one
-                            // element's size. Time and enumeration aliases are multiplied by their
-                            // non-zero dimensions. Example: a Time array of 4 x 2 with 32 bits per
-                            // element adds 256 bits.
-                            if (alias.Type.SubType != (int)STSubTypes.Time &&
-                                alias.Type.SubType != (int)STSubTypes.Enumeration)
+                            // For non-array types the group bit size adds one element's size.
+                            // Array aliases (In_Array/Out_Array) are multiplied by their non-zero
+                            // dimensions. Example: an array of 4 x 2 with 32 bits per element adds
+                            // 256 bits.
+                            if (alias.Type.SubType != (int)StandardAliasDevice.StandardAliasDeviceSubType.In_Array &&
+                                alias.Type.SubType != (int)StandardAliasDevice.StandardAliasDeviceSubType.Out_Array)
                             {
                                 // Check for BIT
-                                mBitSize_StandardInput_Group += alias.DataType.GetBitSize(DataTypeConversionTarget.SafetyConfTool);
+                                mBitSize_StandardInput_Group += alias.DataType.GetBitSize(DataTypeConversionTarget.IN_STD);
                             }
                             else
                             {
@@ -1119,7 +1119,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 {
                                     numberOfElements *= alias.NumberOfElementsDim3;
                                 }
-                                uint numberOfBits = numberOfElements * alias.DataType.GetBitSize(DataTypeConversionTarget.SafetyConfTool);
+                                uint numberOfBits = numberOfElements * alias.DataType.GetBitSize(DataTypeConversionTarget.IN_STD);
                                 mBitSize_StandardInput_Group += numberOfBits;
                             }
 
@@ -1127,15 +1127,15 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             writer.WriteElementString("Name", ProcessImageAliasDeviceName(alias));
                             try
                             {
-                                if (alias.DataType.CanGetXmlName(DataTypeConversionTarget.SafetyConfTool))
+                                if (alias.DataType.CanGetXmlName(DataTypeConversionTarget.IN_STD))
                                 {
                                     // prepare declaration part for datatype 
                                     Guid typeGuid = Guid.Empty;
-                                    string refTypeName = alias.DataType.GetXmlName(DataTypeConversionTarget.SafetyConfTool, mTcTypeDictionary);
-                                    if (alias.DataType.CanGetXmlDecl(DataTypeConversionTarget.SafetyConfTool))
+                                    string refTypeName = alias.DataType.GetXmlName(DataTypeConversionTarget.IN_STD, mTcTypeDictionary);
+                                    if (alias.DataType.CanGetXmlDecl(DataTypeConversionTarget.IN_STD))
                                     {
                                         XmlDocumentFragment subTypeElems = xDocDecl.CreateDocumentFragment();
-                                        subTypeElems.InnerXml = alias.DataType.GetXmlDecl(DataTypeConversionTarget.PlcOpen, mTcTypeDictionary);
+                                        subTypeElems.InnerXml = alias.DataType.GetXmlDecl(DataTypeConversionTarget.IN_STD, mTcTypeDictionary);
                                         if (!nameList.Contains(refTypeName))
                                         {
                                             nameList.Add(refTypeName);
@@ -1199,7 +1199,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                         // This product has no guard against a zero dimension. A 4
                                         // x 0 x 0 array gives a size of 0 here, while the element
                                         // count above gives 4.
-                                        bitSizeStandardInputs = alias.NumberOfElementsDim1 * alias.NumberOfElementsDim2 * alias.NumberOfElementsDim3 * alias.DataType.GetBitSize(DataTypeConversionTarget.SafetyConfTool);
+                                        bitSizeStandardInputs = alias.NumberOfElementsDim1 * alias.NumberOfElementsDim2 * alias.NumberOfElementsDim3 * alias.DataType.GetBitSize(DataTypeConversionTarget.IN_STD);
                                         // Arrays and 8/16/32-bit scalars start on a byte boundary.
                                         // Example: offset 13 becomes 13 + 8 - 5 = 16. Smaller
                                         // scalars such as BIT stay packed at the current bit.
@@ -1210,7 +1210,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                     }
                                     else
                                     {
-                                        bitSizeStandardInputs = alias.DataType.GetBitSize(DataTypeConversionTarget.SafetyConfTool);
+                                        bitSizeStandardInputs = alias.DataType.GetBitSize(DataTypeConversionTarget.IN_STD);
                                         switch (bitSizeStandardInputs)
                                         {
                                             case 8:
@@ -1258,11 +1258,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         foreach (StandardAliasDevice alias in standardAliasDevices
                             .Where(alias => alias.IOs.Count(io => io.Direction == IoDirection.Out) > 0))
                         {
-                            if (alias.Type.SubType != (int)STSubTypes.Time &&
-                                alias.Type.SubType != (int)STSubTypes.Enumeration)
+                            if (alias.Type.SubType != (int)StandardAliasDevice.StandardAliasDeviceSubType.In_Array &&
+                                alias.Type.SubType != (int)StandardAliasDevice.StandardAliasDeviceSubType.Out_Array)
                             {
                                 // Check for BIT
-                                mBitSize_StandardOutput_Group += alias.DataType.GetBitSize(DataTypeConversionTarget.SafetyConfTool);
+                                mBitSize_StandardOutput_Group += alias.DataType.GetBitSize(DataTypeConversionTarget.OUT_STD);
                             }
                             else
                             {
@@ -1280,7 +1280,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 {
                                     numberOfElements *= alias.NumberOfElementsDim3;
                                 }
-                                uint numberOfBits = numberOfElements * alias.DataType.GetBitSize(DataTypeConversionTarget.SafetyConfTool);
+                                uint numberOfBits = numberOfElements * alias.DataType.GetBitSize(DataTypeConversionTarget.OUT_STD);
                                 mBitSize_StandardOutput_Group += numberOfBits;
                             }
 
@@ -1288,15 +1288,15 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             writer.WriteElementString("Name", ProcessImageAliasDeviceName(alias));
                             try
                             {
-                                if (alias.DataType.CanGetXmlName(DataTypeConversionTarget.SafetyConfTool))
+                                if (alias.DataType.CanGetXmlName(DataTypeConversionTarget.OUT_STD))
                                 {
                                     // prepare declaration part for datatype 
                                     Guid typeGuid = Guid.Empty;
-                                    string refTypeName = alias.DataType.GetXmlName(DataTypeConversionTarget.SafetyConfTool, mTcTypeDictionary);
-                                    if (alias.DataType.CanGetXmlDecl(DataTypeConversionTarget.SafetyConfTool))
+                                    string refTypeName = alias.DataType.GetXmlName(DataTypeConversionTarget.OUT_STD, mTcTypeDictionary);
+                                    if (alias.DataType.CanGetXmlDecl(DataTypeConversionTarget.OUT_STD))
                                     {
                                         XmlDocumentFragment subTypeElems = xDocDecl.CreateDocumentFragment();
-                                        subTypeElems.InnerXml = alias.DataType.GetXmlDecl(DataTypeConversionTarget.PlcOpen, mTcTypeDictionary);
+                                        subTypeElems.InnerXml = alias.DataType.GetXmlDecl(DataTypeConversionTarget.OUT_STD, mTcTypeDictionary);
                                         if (!nameList.Contains(refTypeName))
                                         {
                                             nameList.Add(refTypeName);
@@ -1350,7 +1350,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                     }
                                     if (alias.NumberOfElementsDim1 > 1 || alias.NumberOfElementsDim2 > 1 || alias.NumberOfElementsDim3 > 1)
                                     {
-                                        bitSizeStandardOutputs = alias.NumberOfElementsDim1 * alias.NumberOfElementsDim2 * alias.NumberOfElementsDim3 * alias.DataType.GetBitSize(DataTypeConversionTarget.SafetyConfTool);
+                                        bitSizeStandardOutputs = alias.NumberOfElementsDim1 * alias.NumberOfElementsDim2 * alias.NumberOfElementsDim3 * alias.DataType.GetBitSize(DataTypeConversionTarget.OUT_STD);
                                         if (bitOffsetStandardOutputs % 8 > 0)
                                         {
                                             bitOffsetStandardOutputs = (bitOffsetStandardOutputs + 8) - (bitOffsetStandardOutputs % 8);
@@ -1358,7 +1358,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                     }
                                     else
                                     {
-                                        bitSizeStandardOutputs = alias.DataType.GetBitSize(DataTypeConversionTarget.SafetyConfTool);
+                                        bitSizeStandardOutputs = alias.DataType.GetBitSize(DataTypeConversionTarget.OUT_STD);
                                         switch (bitSizeStandardOutputs)
                                         {
                                             case 8:
@@ -1495,26 +1495,26 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             .Count() > 0))
                         {
                             // check BIT and BSTRING
-                            if (alias.DataType.CanGetBitSize(DataTypeConversionTarget.SafetyConfTool))
+                            if (alias.DataType.CanGetBitSize(DataTypeConversionTarget.InSafeIOs))
                             {
                                 // Uncoded sizes are rounded up to whole bytes per alias. Example:
                                 // 1 bit gives 1 byte, 12 bits give 2 bytes.
-                                this.mByteSize_SafetyInputsUncoded_Group += (alias.DataType.GetBitSize(DataTypeConversionTarget.SafetyConfTool) + 7) / 8;
+                                this.mByteSize_SafetyInputsUncoded_Group += (alias.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOs) + 7) / 8;
                             }
 
                             writer.WriteStartElement("Symbol");
                             writer.WriteElementString("Name", alias.Name);
                             try
                             {
-                                if (alias.DataType.CanGetXmlName(DataTypeConversionTarget.SafetyConfTool))
+                                if (alias.DataType.CanGetXmlName(DataTypeConversionTarget.InSafeIOs))
                                 {
                                     // prepare declaration part for datatype 
                                     Guid typeGuid = Guid.Empty;
-                                    string refTypeName = alias.DataType.GetXmlName(DataTypeConversionTarget.SafetyConfTool, mTcTypeDictionary);
-                                    if (alias.DataType.CanGetXmlDecl(DataTypeConversionTarget.SafetyConfTool))
+                                    string refTypeName = alias.DataType.GetXmlName(DataTypeConversionTarget.InSafeIOs, mTcTypeDictionary);
+                                    if (alias.DataType.CanGetXmlDecl(DataTypeConversionTarget.InSafeIOs))
                                     {
                                         XmlDocumentFragment subTypeElems = xDocDecl.CreateDocumentFragment();
-                                        subTypeElems.InnerXml = alias.DataType.GetXmlDecl(DataTypeConversionTarget.SafetyConfTool, mTcTypeDictionary);
+                                        subTypeElems.InnerXml = alias.DataType.GetXmlDecl(DataTypeConversionTarget.InSafeIOs, mTcTypeDictionary);
                                         if (!nameList.Contains(refTypeName))
                                         {
                                             nameList.Add(refTypeName);
@@ -1531,7 +1531,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                         writer.WriteEndElement();
                                     }
 
-                                    bitSizeSafetyInputs = alias.DataType.GetBitSize(DataTypeConversionTarget.SafetyConfTool);
+                                    bitSizeSafetyInputs = alias.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOs);
                                     // The offset is recorded before byte alignment. Later, error
                                     // ports on safety aliases use this key multiplied by 8 as a
                                     // bit position.
@@ -1589,24 +1589,24 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             .Where(io => !string.IsNullOrWhiteSpace(io.DataType))
                         .Count() > 0))
                         {
-                            if (alias.DataType.CanGetBitSize(DataTypeConversionTarget.SafetyConfTool))
+                            if (alias.DataType.CanGetBitSize(DataTypeConversionTarget.InSafeIOsCConform))
                             {
-                                this.mByteSize_SafetyOutputsUncoded_Group += (alias.DataType.GetBitSize(DataTypeConversionTarget.SafetyConfTool) + 7) / 8;
+                                this.mByteSize_SafetyOutputsUncoded_Group += (alias.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOsCConform) + 7) / 8;
                             }
 
                             writer.WriteStartElement("Symbol");
                             writer.WriteElementString("Name", alias.Name);
                             try
                             {
-                                if (alias.DataType.CanGetXmlName(DataTypeConversionTarget.SafetyConfTool))
+                                if (alias.DataType.CanGetXmlName(DataTypeConversionTarget.InSafeIOsCConform))
                                 {
                                     // prepare declaration part for datatype 
                                     Guid typeGuid = Guid.Empty;
-                                    string refTypeName = alias.DataType.GetXmlName(DataTypeConversionTarget.SafetyConfTool, mTcTypeDictionary);
-                                    if (alias.DataType.CanGetXmlDecl(DataTypeConversionTarget.SafetyConfTool))
+                                    string refTypeName = alias.DataType.GetXmlName(DataTypeConversionTarget.InSafeIOsCConform, mTcTypeDictionary);
+                                    if (alias.DataType.CanGetXmlDecl(DataTypeConversionTarget.InSafeIOsCConform))
                                     {
                                         XmlDocumentFragment subTypeElems = xDocDecl.CreateDocumentFragment();
-                                        subTypeElems.InnerXml = alias.DataType.GetXmlDecl(DataTypeConversionTarget.SafetyConfTool, mTcTypeDictionary);
+                                        subTypeElems.InnerXml = alias.DataType.GetXmlDecl(DataTypeConversionTarget.InSafeIOsCConform, mTcTypeDictionary);
                                         if (!nameList.Contains(refTypeName))
                                         {
                                             nameList.Add(refTypeName);
@@ -1623,7 +1623,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                         writer.WriteEndElement();
                                     }
 
-                                    bitSizeSafetyOutputs = alias.DataType.GetBitSize(DataTypeConversionTarget.SafetyConfTool);
+                                    bitSizeSafetyOutputs = alias.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOsCConform);
                                     channelBitOffsetsStandard.Add(bitOffsetSafetyOutputs, alias);
                                     switch (bitSizeSafetyOutputs)
                                     {
@@ -1685,24 +1685,24 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             {
                                 Extension = new SafetyAliasDeviceDataTypeExtRelease(alias, this.mTscSafetyPLC);
                             }
-                            if (Extension.CanGetBitSize(DataTypeConversionTarget.SafetyConfTool))
+                            if (Extension.CanGetBitSize(DataTypeConversionTarget.SafeInput))
                             {
-                                this.mByteSize_SafetyInputsCoded_Group += (Extension.GetBitSize(DataTypeConversionTarget.SafetyConfTool) + 7) / 8;
+                                this.mByteSize_SafetyInputsCoded_Group += (Extension.GetBitSize(DataTypeConversionTarget.SafeInput) + 7) / 8;
                             }
 
                             writer.WriteStartElement("Symbol");
                             writer.WriteElementString("Name", "InternalInputs" + internalChannelCounter);
                             try
                             {
-                                if (Extension.CanGetXmlName(DataTypeConversionTarget.SafetyConfTool))
+                                if (Extension.CanGetXmlName(DataTypeConversionTarget.SafeInput))
                                 {
                                     // prepare declaration part for datatype 
                                     Guid typeGuid = Guid.Empty;
-                                    string refTypeName = Extension.GetXmlName(DataTypeConversionTarget.SafetyConfTool, mTcTypeDictionary);
-                                    if (Extension.CanGetXmlDecl(DataTypeConversionTarget.SafetyConfTool))
+                                    string refTypeName = Extension.GetXmlName(DataTypeConversionTarget.SafeInput, mTcTypeDictionary);
+                                    if (Extension.CanGetXmlDecl(DataTypeConversionTarget.SafeInput))
                                     {
                                         XmlDocumentFragment subTypeElems = xDocDecl.CreateDocumentFragment();
-                                        subTypeElems.InnerXml = Extension.GetXmlDecl(DataTypeConversionTarget.SafetyConfTool, mTcTypeDictionary);
+                                        subTypeElems.InnerXml = Extension.GetXmlDecl(DataTypeConversionTarget.SafeInput, mTcTypeDictionary);
                                         if (!nameList.Contains(refTypeName))
                                         {
                                             nameList.Add(refTypeName);
@@ -1764,9 +1764,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 Extension = new SafetyAliasDeviceDataTypeExtRelease(alias, this.mTscSafetyPLC);
                             }
                             // check Bit and BSTRING
-                            if (Extension.CanGetBitSize(DataTypeConversionTarget.SafetyConfTool))
+                            if (Extension.CanGetBitSize(DataTypeConversionTarget.SafeOutput))
                             {
-                                this.mByteSize_SafetyOutputsCoded_Group += (Extension.GetBitSize(DataTypeConversionTarget.SafetyConfTool) + 7) / 8;
+                                this.mByteSize_SafetyOutputsCoded_Group += (Extension.GetBitSize(DataTypeConversionTarget.SafeOutput) + 7) / 8;
                             }
 
 
@@ -1774,15 +1774,15 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             writer.WriteElementString("Name", "InternalOutputs" + internalChannelCounter);
                             try
                             {
-                                if (Extension.CanGetXmlName(DataTypeConversionTarget.SafetyConfTool))
+                                if (Extension.CanGetXmlName(DataTypeConversionTarget.SafeOutput))
                                 {
                                     // prepare declaration part for datatype 
                                     Guid typeGuid = Guid.Empty;
-                                    string refTypeName = Extension.GetXmlName(DataTypeConversionTarget.SafetyConfTool, mTcTypeDictionary);
-                                    if (Extension.CanGetXmlDecl(DataTypeConversionTarget.SafetyConfTool))
+                                    string refTypeName = Extension.GetXmlName(DataTypeConversionTarget.SafeOutput, mTcTypeDictionary);
+                                    if (Extension.CanGetXmlDecl(DataTypeConversionTarget.SafeOutput))
                                     {
                                         XmlDocumentFragment subTypeElems = xDocDecl.CreateDocumentFragment();
-                                        subTypeElems.InnerXml = Extension.GetXmlDecl(DataTypeConversionTarget.SafetyConfTool, mTcTypeDictionary);
+                                        subTypeElems.InnerXml = Extension.GetXmlDecl(DataTypeConversionTarget.SafeOutput, mTcTypeDictionary);
                                         if (!nameList.Contains(refTypeName))
                                         {
                                             nameList.Add(refTypeName);
@@ -2265,11 +2265,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 line = "TwinSAFEGroupInfoDataLength";
                 writer.WriteElementString("Name", line);
                 GroupInfoTargetSystemDependent groupInfo = new GroupInfoTargetSystemDependent(groupConfig.GroupGeneralConfig, mTscSafetyPLC);
-                if (groupInfo.CanGetBitSize(DataTypeConversionTarget.SafetyConfTool))
+                if (groupInfo.CanGetBitSize(DataTypeConversionTarget.FSoE))
                 {
                     // The length is rounded up to whole bytes, and it is 0 when the size cannot be
                     // determined.
-                    intValue = (groupInfo.GetBitSize(DataTypeConversionTarget.SafetyConfTool) + 7) / 8;
+                    intValue = (groupInfo.GetBitSize(DataTypeConversionTarget.FSoE) + 7) / 8;
                 }
                 else
                 {

@@ -241,10 +241,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // Note hexadecimal!
             symbolicSubIndex = "SafetyInputsUncodedLength"; index = 0X14;
             connectionParameter.SetIndexAndDataTypeByteLength(symbolicSubIndex, index, UCV_DataType.DWORD_Length);
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.UserSafetyInpUncoded))
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.InSafeIOs))
             {
                 // Uncoded input length in whole bytes, rounded up as above.
-                portValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.UserSafetyInpUncoded) + 7) / 8;
+                portValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOs) + 7) / 8;
             }
             else
             {
@@ -255,9 +255,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // Note hexadecimal!
             symbolicSubIndex = "SafetyOutputsUncodedLength"; index = 0X15;
             connectionParameter.SetIndexAndDataTypeByteLength(symbolicSubIndex, index, UCV_DataType.DWORD_Length);
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.UserSafetyOutUncoded))
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.InSafeIOsCConform))
             {
-                portValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.UserSafetyOutUncoded) + 7) / 8;
+                portValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOsCConform) + 7) / 8;
             }
             else
             {
@@ -268,11 +268,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // Note hexadecimal!
             symbolicSubIndex = "SafetyInputsCodedLength"; index = 0X16;
             connectionParameter.SetIndexAndDataTypeByteLength(symbolicSubIndex, index, UCV_DataType.DWORD_Length);
-            if (dataTypeExtensionDebug.CanGetBitSize(DataTypeConversionTarget.UserSafetyInpCoded))
+            if (dataTypeExtensionDebug.CanGetBitSize(DataTypeConversionTarget.SafeInput))
             {
                 // Coded lengths come from the debug or release data type extension chosen at the
                 // start, not from the device data type.
-                portValue = (dataTypeExtensionDebug.GetBitSize(DataTypeConversionTarget.UserSafetyInpCoded) + 7) / 8;
+                portValue = (dataTypeExtensionDebug.GetBitSize(DataTypeConversionTarget.SafeInput) + 7) / 8;
             }
             else
             {
@@ -283,9 +283,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // Note hexadecimal!
             symbolicSubIndex = "SafetyOutputsCodedLength"; index = 0X17;
             connectionParameter.SetIndexAndDataTypeByteLength(symbolicSubIndex, index, UCV_DataType.DWORD_Length);
-            if (dataTypeExtensionDebug.CanGetBitSize(DataTypeConversionTarget.UserSafetyOutCoded))
+            if (dataTypeExtensionDebug.CanGetBitSize(DataTypeConversionTarget.SafeOutput))
             {
-                portValue = (dataTypeExtensionDebug.GetBitSize(DataTypeConversionTarget.UserSafetyOutCoded) + 7) / 8;
+                portValue = (dataTypeExtensionDebug.GetBitSize(DataTypeConversionTarget.SafeOutput) + 7) / 8;
             }
             else
             {

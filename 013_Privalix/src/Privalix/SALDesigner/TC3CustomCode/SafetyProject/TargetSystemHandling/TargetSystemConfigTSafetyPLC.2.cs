@@ -188,7 +188,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 }
 
                 // Generate definition
-                streamWriter.WriteLine(pDTS.Name + " : " + pDTS.SafetyCDeclaration);
+                streamWriter.WriteLine(pDTS.Name + " : " + pDTS.TypeInstance.CDeclaration);
                 streamWriter.WriteLine(renderer.RenderString(ProjectDTSUncodedTemplate.LutPostamble));
             }
             streamWriter.WriteLine(renderer.RenderString(ProjectDTSUncodedTemplate.PostambleFileContent));
