@@ -941,15 +941,15 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         {
                             // If the type can't give a TMI name, the Symbol is left without a
                             // BaseType.
-                            if (safetyAliasDevice.DataType.CanGetXmlName(DataTypeConversionTarget.TcSaveFormatTmi))
+                            if (safetyAliasDevice.DataType.CanGetXmlName(DataTypeConversionTarget.HardwareInputT))
                             {
                                 Guid typeGuid = Guid.Empty;
-                                strType = ((DataType)safetyAliasDevice.DataType).GetXmlName(DataTypeConversionTarget.TcSaveFormatTmi, mTcTypeDictionary);
+                                strType = ((DataType)safetyAliasDevice.DataType).GetXmlName(DataTypeConversionTarget.HardwareInputT, mTcTypeDictionary);
 
-                                if (safetyAliasDevice.DataType.CanGetXmlDecl(DataTypeConversionTarget.TcSaveFormatTmi))
+                                if (safetyAliasDevice.DataType.CanGetXmlDecl(DataTypeConversionTarget.HardwareInputT))
                                 {
                                     XmlDocumentFragment xmlFragDataType = xmlDocumentFragment.CreateDocumentFragment();
-                                    xmlFragDataType.InnerXml = ((DataType)safetyAliasDevice.DataType).GetXmlDecl(DataTypeConversionTarget.TcSaveFormatTmi, mTcTypeDictionary);
+                                    xmlFragDataType.InnerXml = ((DataType)safetyAliasDevice.DataType).GetXmlDecl(DataTypeConversionTarget.HardwareInputT, mTcTypeDictionary);
 
                                     // Only the first declaration for a type name is appended;
                                     // later ones are dropped. This avoids duplicate entries in
@@ -995,17 +995,17 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         xmlWriter.WriteElementString("Name", ProcessImageAliasDeviceName(safetyAliasDevice) + " TxPDO");
                         try
                         {
-                            // Outputs use the runtime format, while inputs above use the TMI save
-                            // format.
-                            if (safetyAliasDevice.DataType.CanGetXmlName(DataTypeConversionTarget.TcRuntimeFormat))
+                            // Outputs use the hardware output size, inputs above the hardware
+                            // input size.
+                            if (safetyAliasDevice.DataType.CanGetXmlName(DataTypeConversionTarget.HardwareOutputT))
                             {
                                 Guid typeGuid = Guid.Empty;
-                                strType = ((DataType)safetyAliasDevice.DataType).GetXmlName(DataTypeConversionTarget.TcRuntimeFormat, mTcTypeDictionary);
+                                strType = ((DataType)safetyAliasDevice.DataType).GetXmlName(DataTypeConversionTarget.HardwareOutputT, mTcTypeDictionary);
 
-                                if (safetyAliasDevice.DataType.CanGetXmlDecl(DataTypeConversionTarget.TcRuntimeFormat))
+                                if (safetyAliasDevice.DataType.CanGetXmlDecl(DataTypeConversionTarget.HardwareOutputT))
                                 {
                                     XmlDocumentFragment xmlFragDataType = xmlDocumentFragment.CreateDocumentFragment();
-                                    xmlFragDataType.InnerXml = ((DataType)safetyAliasDevice.DataType).GetXmlDecl(DataTypeConversionTarget.TcRuntimeFormat, mTcTypeDictionary);
+                                    xmlFragDataType.InnerXml = ((DataType)safetyAliasDevice.DataType).GetXmlDecl(DataTypeConversionTarget.HardwareOutputT, mTcTypeDictionary);
 
                                     if (!addedDataTypesOfAliasDevice.Contains(strType))
                                     {
@@ -1033,7 +1033,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 xmlWriter.WriteEndElement();
 
                 // Connection info data outputs
-                if (safetyAliasDevice.DataType.CanGetXmlName(DataTypeConversionTarget.TcRuntimeFormatConnectionInfo) &&
+                if (safetyAliasDevice.DataType.CanGetXmlName(DataTypeConversionTarget.InfoData) &&
                     mTscSafetyPLC.ConnectionInfoDataSupported)
                 {
                     xmlWriter.WriteStartElement("DataArea");
@@ -1049,12 +1049,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             try
                             {
                                 Guid typeGuid = Guid.Empty;
-                                strType = ((DataType)safetyAliasDevice.DataType).GetXmlName(DataTypeConversionTarget.TcRuntimeFormatConnectionInfo, mTcTypeDictionary);
+                                strType = ((DataType)safetyAliasDevice.DataType).GetXmlName(DataTypeConversionTarget.InfoData, mTcTypeDictionary);
 
-                                if (safetyAliasDevice.DataType.CanGetXmlDecl(DataTypeConversionTarget.TcRuntimeFormatConnectionInfo))
+                                if (safetyAliasDevice.DataType.CanGetXmlDecl(DataTypeConversionTarget.InfoData))
                                 {
                                     XmlDocumentFragment xmlFragDataType = xmlDocumentFragment.CreateDocumentFragment();
-                                    xmlFragDataType.InnerXml = ((DataType)safetyAliasDevice.DataType).GetXmlDecl(DataTypeConversionTarget.TcRuntimeFormatConnectionInfo, mTcTypeDictionary);
+                                    xmlFragDataType.InnerXml = ((DataType)safetyAliasDevice.DataType).GetXmlDecl(DataTypeConversionTarget.InfoData, mTcTypeDictionary);
 
                                     if (!addedDataTypesOfAliasDevice.Contains(strType))
                                     {
@@ -1150,12 +1150,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     xmlWriter.WriteStartElement("Value");
                         symbolName = "ConnectionInputsLength";
                         xmlWriter.WriteElementString("Name", symbolName);
-                        if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.TcSaveFormatTmi))
+                        if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareInputT))
                         {
                             // This is a bit size rounded up to whole bytes, for example 17 bits
                             // become (17 + 7) / 8 = 3 bytes and 16 bits become 2. When no bit size
                             // is available the length is 0.
-                            lengthValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.TcSaveFormatTmi) + 7) / 8;
+                            lengthValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareInputT) + 7) / 8;
                         }
                         else
                         {
@@ -1167,9 +1167,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     xmlWriter.WriteStartElement("Value");
                         symbolName = "ConnectionOutputsLength";
                         xmlWriter.WriteElementString("Name", symbolName);
-                        if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.TcRuntimeFormat))
+                        if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareOutputT))
                         {
-                            lengthValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.TcRuntimeFormat) + 7) / 8;
+                            lengthValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareOutputT) + 7) / 8;
                         }
                         else
                         {
@@ -1183,9 +1183,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         xmlWriter.WriteElementString("Name", symbolName);
                         // The info length is 0 whenever the data type can't give a connection-info
                         // bit size. The info data area is omitted under the same condition.
-                        if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.TcRuntimeFormatConnectionInfo))
+                        if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.InfoData))
                         {
-                            lengthValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.TcRuntimeFormatConnectionInfo) + 7) / 8;
+                            lengthValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InfoData) + 7) / 8;
                         }
                         else
                         {
@@ -1467,11 +1467,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     xmlWriter.WriteStartElement("Value");
                         symbolName = "SafetyParameters.SizeOfInputMessage";
                         xmlWriter.WriteElementString("Name", symbolName);
-                        if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.TcSaveFormatTmi))
+                        if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareInputT))
                         {
                             // SizeOfInputMessage is computed like ConnectionInputsLength from the
-                            // TMI save-format size. The two values are the same for one device.
-                            lengthValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.TcSaveFormatTmi) + 7) / 8; // Byte size
+                            // hardware input size. The two values are the same for one device.
+                            lengthValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareInputT) + 7) / 8; // Byte size
                         }
                         else
                         {
@@ -1483,11 +1483,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     xmlWriter.WriteStartElement("Value");
                         symbolName = "SafetyParameters.SizeOfOutputMessage";
                         xmlWriter.WriteElementString("Name", symbolName);
-                        if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.TcRuntimeFormat))
+                        if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareOutputT))
                         {
-                            // SizeOfOutputMessage uses the runtime format, matching
+                            // SizeOfOutputMessage uses the hardware output size, matching
                             // ConnectionOutputsLength.
-                            lengthValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.TcRuntimeFormat) + 7) / 8; // Byte size
+                            lengthValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareOutputT) + 7) / 8; // Byte size
                         }
                         else
                         {

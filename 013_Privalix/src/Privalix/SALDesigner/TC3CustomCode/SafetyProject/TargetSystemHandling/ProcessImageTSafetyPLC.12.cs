@@ -748,18 +748,18 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     {
                         // If the data type has no process-image input name, the Symbol is written
                         // without a BaseType.
-                        if (safetyAliasDevice.DataType.CanGetXmlName(DataTypeConversionTarget.ProcessImageInput))
+                        if (safetyAliasDevice.DataType.CanGetXmlName(DataTypeConversionTarget.HardwareInputT))
                         {
                             Guid guidConnectionInputs = Guid.Empty;
-                            string connectionInputsDataTypeName = safetyAliasDevice.DataType.GetXmlName(DataTypeConversionTarget.ProcessImageInput, this.mTcTypeDictionary);
+                            string connectionInputsDataTypeName = safetyAliasDevice.DataType.GetXmlName(DataTypeConversionTarget.HardwareInputT, this.mTcTypeDictionary);
 
-                            if (safetyAliasDevice.DataType.CanGetXmlDecl(DataTypeConversionTarget.ProcessImageInput))
+                            if (safetyAliasDevice.DataType.CanGetXmlDecl(DataTypeConversionTarget.HardwareInputT))
                             {
                                 // The fragment is always parsed, but it is appended only the first
                                 // time its type name appears. A repeated name therefore adds no
                                 // duplicate declaration.
                                 XmlDocumentFragment xmldocFragmentConnectionInputsDataTypeDefinition = xmlDocument.CreateDocumentFragment();
-                                xmldocFragmentConnectionInputsDataTypeDefinition.InnerXml = safetyAliasDevice.DataType.GetXmlDecl(DataTypeConversionTarget.ProcessImageInput, this.mTcTypeDictionary);
+                                xmldocFragmentConnectionInputsDataTypeDefinition.InnerXml = safetyAliasDevice.DataType.GetXmlDecl(DataTypeConversionTarget.HardwareInputT, this.mTcTypeDictionary);
 
                                 if (!sortedSetUsedTypeNames.Contains(connectionInputsDataTypeName))
                                 {
@@ -798,15 +798,15 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                     try
                     {
-                        if (safetyAliasDevice.DataType.CanGetXmlName(DataTypeConversionTarget.ProcessImageOutput))
+                        if (safetyAliasDevice.DataType.CanGetXmlName(DataTypeConversionTarget.HardwareOutputT))
                         {
                             Guid guidConnectionOutputs = Guid.Empty;
-                            string connectionOutputsDataTypeName = safetyAliasDevice.DataType.GetXmlName(DataTypeConversionTarget.ProcessImageOutput, this.mTcTypeDictionary);
+                            string connectionOutputsDataTypeName = safetyAliasDevice.DataType.GetXmlName(DataTypeConversionTarget.HardwareOutputT, this.mTcTypeDictionary);
 
-                            if (safetyAliasDevice.DataType.CanGetXmlDecl(DataTypeConversionTarget.ProcessImageOutput))
+                            if (safetyAliasDevice.DataType.CanGetXmlDecl(DataTypeConversionTarget.HardwareOutputT))
                             {
                                 XmlDocumentFragment xmldocFragmentConnectionOutputsDataTypeDefinition = xmlDocument.CreateDocumentFragment();
-                                xmldocFragmentConnectionOutputsDataTypeDefinition.InnerXml = safetyAliasDevice.DataType.GetXmlDecl(DataTypeConversionTarget.ProcessImageOutput, this.mTcTypeDictionary);
+                                xmldocFragmentConnectionOutputsDataTypeDefinition.InnerXml = safetyAliasDevice.DataType.GetXmlDecl(DataTypeConversionTarget.HardwareOutputT, this.mTcTypeDictionary);
 
                                 if (!sortedSetUsedTypeNames.Contains(connectionOutputsDataTypeName))
                                 {
@@ -833,7 +833,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                     // The info data area is emitted only when the data type has a TSCDataInfo name
                     // and the controller supports connection info data.
-                    if (safetyAliasDevice.DataType.CanGetXmlName(DataTypeConversionTarget.TSCDataInfo)
+                    if (safetyAliasDevice.DataType.CanGetXmlName(DataTypeConversionTarget.InfoData)
                         && mTscSafetyPLC.ConnectionInfoDataSupported
                         )
                     {
@@ -850,12 +850,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         try
                         {
                             Guid guidConnectionInfoData = Guid.Empty;
-                            string connectionInfoDataDataTypeName = safetyAliasDevice.DataType.GetXmlName(DataTypeConversionTarget.TSCDataInfo, this.mTcTypeDictionary);
+                            string connectionInfoDataDataTypeName = safetyAliasDevice.DataType.GetXmlName(DataTypeConversionTarget.InfoData, this.mTcTypeDictionary);
 
-                            if (safetyAliasDevice.DataType.CanGetXmlDecl(DataTypeConversionTarget.TSCDataInfo))
+                            if (safetyAliasDevice.DataType.CanGetXmlDecl(DataTypeConversionTarget.InfoData))
                             {
                                 XmlDocumentFragment xmldocFragmentConnectionInfoDataTypeDefinition = xmlDocument.CreateDocumentFragment();
-                                xmldocFragmentConnectionInfoDataTypeDefinition.InnerXml = safetyAliasDevice.DataType.GetXmlDecl(DataTypeConversionTarget.TSCDataInfo, this.mTcTypeDictionary);
+                                xmldocFragmentConnectionInfoDataTypeDefinition.InnerXml = safetyAliasDevice.DataType.GetXmlDecl(DataTypeConversionTarget.InfoData, this.mTcTypeDictionary);
 
                                 if (!sortedSetUsedTypeNames.Contains(connectionInfoDataDataTypeName))
                                 {
@@ -936,11 +936,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     tmi.WriteStartElement("Value");
                     parameterName = "ConnectionInputsLength";
                     tmi.WriteElementString("Name", parameterName);
-                    if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.ProcessImageInput))
+                    if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareInputT))
                     {
                         // Bits are rounded up to whole bytes, for example 9 bits gives (9 + 7) / 8
                         // = 2 bytes and 0 bits gives 0 bytes.
-                        value = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.ProcessImageInput) + 7) / 8;
+                        value = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareInputT) + 7) / 8;
                     }
                     else
                     {
@@ -952,9 +952,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     tmi.WriteStartElement("Value");
                     parameterName = "ConnectionOutputsLength";
                     tmi.WriteElementString("Name", parameterName);
-                    if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.ProcessImageOutput))
+                    if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareOutputT))
                     {
-                        value = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.ProcessImageOutput) + 7) / 8;
+                        value = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareOutputT) + 7) / 8;
                     }
                     else
                     {
@@ -966,9 +966,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     tmi.WriteStartElement("Value");
                     parameterName = "ConnectionInfoLength";
                     tmi.WriteElementString("Name", parameterName);
-                    if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.TSCDataInfo))
+                    if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.InfoData))
                     {
-                        value = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.TSCDataInfo) + 7) / 8;
+                        value = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InfoData) + 7) / 8;
                     }
                     else
                     {
@@ -1224,9 +1224,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     tmi.WriteStartElement("Value");
                     parameterName = "SafetyParameters.SizeOfInputMessage";
                     tmi.WriteElementString("Name", parameterName);
-                    if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.ProcessImageInput))
+                    if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareInputT))
                     {
-                        value = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.ProcessImageInput) + 7) / 8;
+                        value = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareInputT) + 7) / 8;
                     }
                     else
                     {
@@ -1238,9 +1238,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     tmi.WriteStartElement("Value");
                     parameterName = "SafetyParameters.SizeOfOutputMessage";
                     tmi.WriteElementString("Name", parameterName);
-                    if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.ProcessImageOutput))
+                    if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareOutputT))
                     {
-                        value = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.ProcessImageOutput) + 7) / 8;
+                        value = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareOutputT) + 7) / 8;
                     }
                     else
                     {

@@ -52,11 +52,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             byteSize = 4;
             connectionParameterCrc.SetIndexAndDataTypeByteLength(key, index, byteSize);
 
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.ProcessImageInBits))
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareInputT))
             {
                 // Bits are rounded up to whole bytes, so 9 bits give (9 + 7) / 8 = 2 bytes and 0
                 // bits give 0. A data type whose size cannot be computed also counts as 0 bytes.
-                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.ProcessImageInBits) + 7) / 8;
+                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareInputT) + 7) / 8;
             }
             else
             {
@@ -69,9 +69,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             byteSize = 4;
             connectionParameterCrc.SetIndexAndDataTypeByteLength(key, index, byteSize);
 
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.ProcessImageOutBits))
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareOutputT))
             {
-                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.ProcessImageOutBits) + 7) / 8;
+                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareOutputT) + 7) / 8;
             }
             else
             {
@@ -84,9 +84,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             byteSize = 4;
             connectionParameterCrc.SetIndexAndDataTypeByteLength(key, index, byteSize);
 
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.ProcessImageInfoBits))
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.InfoData))
             {
-                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.ProcessImageInfoBits) + 7) / 8;
+                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InfoData) + 7) / 8;
             }
             else
             {
@@ -341,9 +341,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             connectionParameterCrc.SetIndexAndDataTypeByteLength(key, index, 4);
             // The input and output message sizes repeat the ConnectionInputsLength and
             // ConnectionOutputsLength rounding, so each pair always matches.
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.ProcessImageInBits))
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareInputT))
             {
-                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.ProcessImageInBits) + 7) / 8;
+                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareInputT) + 7) / 8;
             }
             else
             {
@@ -353,9 +353,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
             key = "SafetyParameters.SizeOfOutputMessage";
             connectionParameterCrc.SetIndexAndDataTypeByteLength(key, index, 4);
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.ProcessImageOutBits))
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareOutputT))
             {
-                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.ProcessImageOutBits) + 7) / 8;
+                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareOutputT) + 7) / 8;
             }
             else
             {

@@ -54,12 +54,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // Note hexadecimal!
             symbolicSubIndex = "ConnectionInputsLength"; index = 0X11;
             connectionParameter.SetIndexAndDataTypeByteLength(symbolicSubIndex, index, UCV_DataType.DWORD_Length);
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.SysImage))
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareInputT))
             {
                 // Bits are rounded up to whole bytes: 12 bits gives (12 + 7) / 8 = 2, 16 bits
                 // gives 2, and 0 bits gives 0. A data type whose size cannot be determined also
                 // yields 0.
-                portValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.SysImage) + 7) / 8;
+                portValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareInputT) + 7) / 8;
             }
             else
             {
@@ -70,10 +70,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // Note hexadecimal!
             symbolicSubIndex = "ConnectionOutputsLength"; index = 0X12;
             connectionParameter.SetIndexAndDataTypeByteLength(symbolicSubIndex, index, UCV_DataType.DWORD_Length);
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.SafetyProc))
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareOutputT))
             {
-                // Same rounding up to whole bytes, here for the SafetyProc image size.
-                portValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.SafetyProc) + 7) / 8;
+                // Same rounding up to whole bytes, here for the hardware output size.
+                portValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareOutputT) + 7) / 8;
             }
             else
             {
@@ -84,10 +84,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // Note hexadecimal!
             symbolicSubIndex = "ConnectionInfoLength"; index = 0X13;
             connectionParameter.SetIndexAndDataTypeByteLength(symbolicSubIndex, index, UCV_DataType.DWORD_Length);
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.SafetyDiag))
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.InfoData))
             {
-                // Same rounding up to whole bytes, here for the SafetyDiag size.
-                portValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.SafetyDiag) + 7) / 8;
+                // Same rounding up to whole bytes, here for the info data size.
+                portValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InfoData) + 7) / 8;
             }
             else
             {
@@ -343,11 +343,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             connectionParameter.SetUncodedValue(symbolicSubIndex, portValue);
             symbolicSubIndex = "SafetyParameters.SizeOfInputMessage";
             connectionParameter.SetIndexAndDataTypeByteLength(symbolicSubIndex, index, UCV_DataType.DWORD_Length);
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.SysImage))
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareInputT))
             {
                 // This repeats the ConnectionInputsLength computation, so both entries always hold
                 // the same byte count.
-                portValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.SysImage) + 7) / 8;
+                portValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareInputT) + 7) / 8;
             }
             else
             {
@@ -356,11 +356,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             connectionParameter.SetUncodedValue(symbolicSubIndex, portValue);
             symbolicSubIndex = "SafetyParameters.SizeOfOutputMessage";
             connectionParameter.SetIndexAndDataTypeByteLength(symbolicSubIndex, index, UCV_DataType.DWORD_Length);
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.SafetyProc))
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareOutputT))
             {
                 // This repeats the ConnectionOutputsLength computation, so both entries always
                 // hold the same byte count.
-                portValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.SafetyProc) + 7) / 8;
+                portValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareOutputT) + 7) / 8;
             }
             else
             {
