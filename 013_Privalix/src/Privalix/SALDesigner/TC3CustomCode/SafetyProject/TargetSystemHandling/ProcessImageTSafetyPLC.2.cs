@@ -52,11 +52,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             byteSize = 4;
             connectionParameterCrc.SetIndexAndDataTypeByteLength(key, index, byteSize);
 
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.ProcessImageInBits))
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareInputT))
             {
                 // Bits are rounded up to whole bytes, so 9 bits give (9 + 7) / 8 = 2 bytes and 0
                 // bits give 0. A data type whose size cannot be computed also counts as 0 bytes.
-                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.ProcessImageInBits) + 7) / 8;
+                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareInputT) + 7) / 8;
             }
             else
             {
@@ -69,9 +69,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             byteSize = 4;
             connectionParameterCrc.SetIndexAndDataTypeByteLength(key, index, byteSize);
 
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.ProcessImageOutBits))
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareOutputT))
             {
-                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.ProcessImageOutBits) + 7) / 8;
+                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareOutputT) + 7) / 8;
             }
             else
             {
@@ -84,9 +84,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             byteSize = 4;
             connectionParameterCrc.SetIndexAndDataTypeByteLength(key, index, byteSize);
 
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.ProcessImageInfoBits))
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.InfoData))
             {
-                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.ProcessImageInfoBits) + 7) / 8;
+                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InfoData) + 7) / 8;
             }
             else
             {
@@ -229,9 +229,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             index = 20;
             byteSize = 4;
             connectionParameterCrc.SetIndexAndDataTypeByteLength(key, index, byteSize);
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.ProcessImageSafetyInBits))
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.InSafeIOs))
             {
-                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.ProcessImageSafetyInBits) + 7) / 8;
+                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOs) + 7) / 8;
             }
             else
             {
@@ -243,9 +243,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             index = 21;
             byteSize = 4;
             connectionParameterCrc.SetIndexAndDataTypeByteLength(key, index, byteSize);
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.ProcessImageSafetyOutBits))
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.InSafeIOsCConform))
             {
-                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.ProcessImageSafetyOutBits) + 7) / 8;
+                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOsCConform) + 7) / 8;
             }
             else
             {
@@ -259,9 +259,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             connectionParameterCrc.SetIndexAndDataTypeByteLength(key, index, byteSize);
             // The coded lengths use the debug or release extension instead of DataType, because
             // coding changes the bit count.
-            if (safeInputDataTypeExt.CanGetBitSize(DataTypeConversionTarget.ProcessImageSafetyInCodedBits))
+            if (safeInputDataTypeExt.CanGetBitSize(DataTypeConversionTarget.SafeInput))
             {
-                uncodedValue = (safeInputDataTypeExt.GetBitSize(DataTypeConversionTarget.ProcessImageSafetyInCodedBits) + 7) / 8;
+                uncodedValue = (safeInputDataTypeExt.GetBitSize(DataTypeConversionTarget.SafeInput) + 7) / 8;
             }
             else
             {
@@ -273,9 +273,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             index = 23;
             byteSize = 4;
             connectionParameterCrc.SetIndexAndDataTypeByteLength(key, index, byteSize);
-            if (safeInputDataTypeExt.CanGetBitSize(DataTypeConversionTarget.ProcessImageSafetyOutCodedBits))
+            if (safeInputDataTypeExt.CanGetBitSize(DataTypeConversionTarget.SafeOutput))
             {
-                uncodedValue = (safeInputDataTypeExt.GetBitSize(DataTypeConversionTarget.ProcessImageSafetyOutCodedBits) + 7) / 8;
+                uncodedValue = (safeInputDataTypeExt.GetBitSize(DataTypeConversionTarget.SafeOutput) + 7) / 8;
             }
             else
             {
@@ -341,9 +341,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             connectionParameterCrc.SetIndexAndDataTypeByteLength(key, index, 4);
             // The input and output message sizes repeat the ConnectionInputsLength and
             // ConnectionOutputsLength rounding, so each pair always matches.
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.ProcessImageInBits))
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareInputT))
             {
-                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.ProcessImageInBits) + 7) / 8;
+                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareInputT) + 7) / 8;
             }
             else
             {
@@ -353,9 +353,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
             key = "SafetyParameters.SizeOfOutputMessage";
             connectionParameterCrc.SetIndexAndDataTypeByteLength(key, index, 4);
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.ProcessImageOutBits))
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareOutputT))
             {
-                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.ProcessImageOutBits) + 7) / 8;
+                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareOutputT) + 7) / 8;
             }
             else
             {
