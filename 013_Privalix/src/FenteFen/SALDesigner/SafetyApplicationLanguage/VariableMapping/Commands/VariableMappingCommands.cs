@@ -274,11 +274,11 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Command
             if (null == documentManager)
                 return;
 
-            // Internal IOs of the device sit on the encoded-input tab and every other IO sits on
-            // the input/output tab, so the tab is chosen by membership in InternalIOs.
+            // Internal IOs of the device sit on the local process image tab and every other IO sits
+            // on the process image tab, so the tab is chosen by membership in InternalIOs.
             var tabType = (null != device.InternalIOs && device.InternalIOs.Contains(target))
-                              ? AliasDeviceTabViewModel.AliasDeviceViewModelTabType.EncodedInput
-                              : AliasDeviceTabViewModel.AliasDeviceViewModelTabType.InputOutput;
+                              ? AliasDeviceTabViewModel.AliasDeviceViewModelTabType.LocalProcessImageTab
+                              : AliasDeviceTabViewModel.AliasDeviceViewModelTabType.ProcessImageTab;
 
             IntPtr docData = IntPtr.Zero;
             try
