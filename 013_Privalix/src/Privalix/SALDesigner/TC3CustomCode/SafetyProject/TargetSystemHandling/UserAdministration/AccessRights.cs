@@ -29,6 +29,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
         public bool IsSelected { get; set; }
 
         /// <summary>
+        /// False locks the check box of a right the user may keep but not change.
+        /// </summary>
+        public bool IsEnabled { get; set; } = true;
+
+        /// <summary>
         /// The check box shows the text.
         /// </summary>
         public override string ToString()
