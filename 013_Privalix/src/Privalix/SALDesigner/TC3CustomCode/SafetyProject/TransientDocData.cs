@@ -4,6 +4,7 @@ using System.Runtime.InteropServices;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Project;
+using __VSPTIP_MODE = Microsoft.VisualStudio.Shell.Interop.__VSPTIP_MODE;
 using Microsoft.VisualStudio.Shell.Interop;
 using Microsoft.VisualStudio.TextManager.Interop;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.GlobalVariablesHandling;

@@ -32,6 +32,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
         private List<IAliasDeviceChannel> mChannels;
         private List<IAliasDeviceChannel> mInternalChannels;
 
+        /// <summary>The internal IOs' direct mappings of a project from before the variable usages; null when it had none.</summary>
+        public List<InternalIODirectMappings> InternalDirectMappings { get; set; }
+
         public EsiFsoeAliasDevice(EsiModule module)
         {
             if (module == null)
