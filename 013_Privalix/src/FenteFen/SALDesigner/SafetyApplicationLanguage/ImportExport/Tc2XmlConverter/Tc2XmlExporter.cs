@@ -1527,25 +1527,10 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
                                 string direction = p.IsInput ? "Out" : "In";
                                 string standardDirection = p.IsInput ? "In" : "Out";
                                 int varId = 0;
-                                // Group alias port types map to owner var ids 1 to 5. Any other
-                                // type is reported and skipped without a link.
+                                // The owner var ids 1 to 5 belong to group alias port types the
+                                // model does not hold, so each port is reported and skipped.
                                 switch (p.Type)
                                 {
-                                    case TwinSAFEGroupAliasPortType.ActorForRuntimeMeasurement:
-                                        varId = 1;
-                                        break;
-                                    case TwinSAFEGroupAliasPortType.EdmFeedbackLoop:
-                                        varId = 2;
-                                        break;
-                                    case TwinSAFEGroupAliasPortType.EstopReset:
-                                        varId = 3;
-                                        break;
-                                    case TwinSAFEGroupAliasPortType.SystemStartup:
-                                        varId = 4;
-                                        break;
-                                    case TwinSAFEGroupAliasPortType.ShutdownMulti:
-                                        varId = 5;
-                                        break;
                                     default:
                                         //Error
                                         string modelName = this.mExportInfos.SafetyDsl.GetModelName(safety);

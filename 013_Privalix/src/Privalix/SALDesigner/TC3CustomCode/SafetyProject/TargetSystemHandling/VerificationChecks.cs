@@ -685,12 +685,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 source.AliasDevice != null &&
                 target.AliasDevice != null)
             {
-                // The I/O counts as safe if either the SafetyInput or the SafetyOutput bit is set.
+                // The I/O counts as safe if any of its safety bits (SafetyAny) is set.
                 // Any other SafetyType counts as standard.
                 bool isSourceSafetyIO =
-                    (source.SafetyType & (FenteFen.SALDesigner.SafetyApplicationLanguage.IoType.SafetyInput | FenteFen.SALDesigner.SafetyApplicationLanguage.IoType.SafetyOutput)) != 0;
+                    (source.SafetyType & IoSafetyType.SafetyAny) != 0;
                 bool isTargetSafetyIO =
-                    (target.SafetyType & (FenteFen.SALDesigner.SafetyApplicationLanguage.IoType.SafetyInput | FenteFen.SALDesigner.SafetyApplicationLanguage.IoType.SafetyOutput)) != 0;
+                    (target.SafetyType & IoSafetyType.SafetyAny) != 0;
 
                 // a standard I/O must not directly assign a safe I/O, unless the target is a channel's error acknowledge and this is allowed
                 if (!isSourceSafetyIO && isTargetSafetyIO &&
