@@ -27,7 +27,7 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 	}
 
 	/// <summary>A document open in an editor: its file, its dirty state and its views.</summary>
-	public abstract class DocData : IVsPersistDocData, IDisposable
+	public abstract class DocData : IVsPersistDocData, IServiceProvider, IDisposable
 	{
 		private readonly List<object> docViews = new List<object>();
 		private readonly HashSet<string> suspendedFiles = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
@@ -49,6 +49,12 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 		public uint Cookie { get; set; }
 		public virtual Encoding Encoding { get { return Encoding.UTF8; } }
 		public bool IsLoading { get; private set; }
+
+		/// <summary>The services of the provider the document was made with.</summary>
+		public object GetService(Type serviceType)
+		{
+			return this.ServiceProvider == null ? null : this.ServiceProvider.GetService(serviceType);
+		}
 		/// <summary>Whether a file has been read into this document.</summary>
 		public bool IsLoaded { get; private set; }
 		/// <summary>Whether changes of the file on disk are to be ignored (set by IgnoreFileChanges).</summary>

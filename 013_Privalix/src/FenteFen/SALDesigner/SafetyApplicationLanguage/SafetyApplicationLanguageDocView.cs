@@ -829,7 +829,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
             if(managerType == typeof(PropertyChangedEventManager))
             {
                 TwinSafeOptionsGroupDiagramEditor obj = sender as TwinSafeOptionsGroupDiagramEditor;
-                PropertyChangedEventArgs pce = e as PropertyChangedEventArgs;
+                System.ComponentModel.PropertyChangedEventArgs pce = e as System.ComponentModel.PropertyChangedEventArgs;
                 if(obj != null && pce != null && pce.PropertyName == FbPortDoubleClickActionPropertyName)
                 {
                     OnFbPortDoubleClickActionChanged();
