@@ -134,9 +134,9 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 
 		public void Clear() { this.items.Clear(); this.FocusedItem = null; }
 
-		public IEnumerable<DiagramItem> GetDiagramItemsContainingShape(ShapeElement shape)
+		public DiagramItemCollection GetDiagramItemsContainingShape(ShapeElement shape)
 		{
-			return this.items.Where(i => i.Shape == shape).ToList();
+			return new DiagramItemCollection(this.items.Where(i => i.Shape == shape));
 		}
 
 		/// <summary>The item itself or its nearest parent whose shape can be selected; null when none can.</summary>
