@@ -139,14 +139,25 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 			return new DiagramItemCollection(this.items.Where(i => i.Shape == shape));
 		}
 
-		/// <summary>The item itself or its nearest parent whose shape can be selected; null when none can.</summary>
+		/// <summary>The item itself if it can be selected, else the nearest shape above it that can.</summary>
 		public static DiagramItem FindFirstSelectableDiagramItem(DiagramItem item)
 		{
-			while (item != null && (item.Shape == null || !item.Shape.CanSelect))
+			if (item == null)
 			{
-				item = item.Parent;
+				return null;
 			}
-			return item;
+			if (item.Field != null && item.Shape != null && item.Field.GetSelectable(item.Shape))
+			{
+				return item;
+			}
+			for (ShapeElement shape = item.Shape; shape != null; shape = shape.ParentShape)
+			{
+				if (shape.CanSelect)
+				{
+					return item.Field == null && shape == item.Shape ? item : new DiagramItem(shape);
+				}
+			}
+			return null;
 		}
 
 		public IEnumerator<DiagramItem> GetEnumerator() { return this.items.GetEnumerator(); }
@@ -188,7 +199,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 
 		public void ZoomAtViewCenter(float zoomFactor) { this.ZoomFactor = zoomFactor; }
 		public void ZoomIn() { this.ZoomFactor *= 1.25f; }
-		public void ZoomOut() { this.DiagramClientView.ZoomOut(); }
+		public void ZoomOut() { this.ZoomFactor /= 1.25f; }
 
 		/// <summary>The toolbox of the shell as seen by this view (none here unless the view is given one).</summary>
 		public IToolboxService Toolbox { get; set; }
@@ -220,7 +231,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		public double VerticalScrollPosition { get; set; }
 		public RectangleD ViewBounds { get { return new RectangleD(this.HorizontalScrollPosition, this.VerticalScrollPosition, this.Width / (96.0 * this.ZoomFactor), this.Height / (96.0 * this.ZoomFactor)); } }
 
-		public event EventHandler ScrollPositionChanged;
+		public event EventHandler<DiagramEventArgs> ScrollPositionChanged;
 
 		public void EnsureVisible(IEnumerable<ShapeElement> shapes)
 		{
@@ -234,7 +245,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 					this.VerticalScrollPosition = bounds.Y;
 					if (this.ScrollPositionChanged != null)
 					{
-						this.ScrollPositionChanged(this, EventArgs.Empty);
+						this.ScrollPositionChanged(this, new DiagramEventArgs(this));
 					}
 					return;
 				}

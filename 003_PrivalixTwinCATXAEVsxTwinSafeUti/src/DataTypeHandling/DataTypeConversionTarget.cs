@@ -48,6 +48,21 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling
         SafeInput,
         SafeOutput,
         TcXaeShellAliasDeviceConfigurationUserInputReleaseIn,
-        TcXaeShellAliasDeviceConfigurationUserInputReleaseOut
+        TcXaeShellAliasDeviceConfigurationUserInputReleaseOut,
+        FromEtherCATTwinSAFEParameterNotification,
+        ToEtherCATTwinSAFEParameterRequest,
+        UpdateTcVarInput,
+        UpdateTcVarOutput,
+        ByteSizeWriteData,
+        ByteSizeReadData,
+        FBInfoDataType,
+        GroupState,
+        ConnectionType_PDO1,
+        ConnectionType_PDO2,
+        SafetyAddressOut,
+        SafetyAddressIn,
+        TcOut,
+        TcIn,
+        PlainMemory
     }
 }

@@ -27,7 +27,7 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 	}
 
 	/// <summary>A document open in an editor: its file, its dirty state and its views.</summary>
-	public abstract class DocData : IVsPersistDocData, IServiceProvider, IDisposable
+	public abstract class DocData : IVsPersistDocData, IDisposable, IServiceProvider
 	{
 		private readonly List<object> docViews = new List<object>();
 		private readonly HashSet<string> suspendedFiles = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
@@ -43,18 +43,19 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 
 		public IServiceProvider ServiceProvider { get; private set; }
 		public Guid EditorFactoryId { get; private set; }
-		public string FileName { get; private set; }
-		public IVsHierarchy Hierarchy { get; set; }
-		public uint ItemId { get; set; }
-		public uint Cookie { get; set; }
-		public virtual Encoding Encoding { get { return Encoding.UTF8; } }
-		public bool IsLoading { get; private set; }
 
 		/// <summary>The services of the provider the document was made with.</summary>
 		public object GetService(Type serviceType)
 		{
 			return this.ServiceProvider == null ? null : this.ServiceProvider.GetService(serviceType);
 		}
+
+		public string FileName { get; private set; }
+		public IVsHierarchy Hierarchy { get; set; }
+		public uint ItemId { get; set; }
+		public uint Cookie { get; set; }
+		public virtual Encoding Encoding { get { return Encoding.UTF8; } }
+		public bool IsLoading { get; private set; }
 		/// <summary>Whether a file has been read into this document.</summary>
 		public bool IsLoaded { get; private set; }
 		/// <summary>Whether changes of the file on disk are to be ignored (set by IgnoreFileChanges).</summary>
@@ -426,7 +427,7 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 		}
 
 		/// <summary>The elements validated on open and save: the model's, not the diagrams'.</summary>
-		protected virtual IEnumerable<ModelElement> GetAllElementsForValidation()
+		public virtual IEnumerable<ModelElement> GetAllElementsForValidation()
 		{
 			return this.Store.ElementDirectory.AllElements.Where(e => !(e is PresentationElement) && !(e is ElementLink)).ToList();
 		}
@@ -464,8 +465,8 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 		public Store Store { get; private set; }
 		public Encoding Encoding { get; private set; }
 
-		/// <summary>The documents whose store this is.</summary>
-		public IList<ModelingDocData> ModelingDocuments { get; } = new List<ModelingDocData>();
+		/// <summary>The documents whose model this store holds.</summary>
+		public ICollection<ModelingDocData> ModelingDocuments { get; } = new List<ModelingDocData>();
 
 		public ModelingPackage ModelingPackage
 		{

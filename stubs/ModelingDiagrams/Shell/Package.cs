@@ -110,24 +110,28 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 			return null;
 		}
 
-		/// <summary>Selects <paramref name="targetDiagramItem"/> in the view showing its diagram; false when no view shows it.</summary>
-		/// <summary>The open view showing the diagram of <paramref name="shape"/> (opening documents is the shell's part: none here).</summary>
+		/// <summary>The open view showing the shape's diagram, if any (the view is found, not opened, here).</summary>
 		public virtual DiagramDocView FindAndOpenDocView(Guid logicalView, ShapeElement shape)
 		{
 			return shape == null || shape.Diagram == null ? null : this.FindDocView(logicalView, shape.Diagram);
 		}
 
-		/// <summary>Shows <paramref name="shape"/> selected; a diagram given with items selects the items.</summary>
-		public virtual bool NavigateTo(Guid logicalView, ShapeElement shape, ICollection<DiagramItem> extendedSelection = null)
+		/// <summary>Selects the shape (or, given, the items) in the view showing its diagram.</summary>
+		public bool NavigateTo(Guid logicalView, ShapeElement shape, ICollection<DiagramItem> selection = null)
 		{
-			if (shape is Diagram && extendedSelection != null && extendedSelection.Count > 0)
+			if (shape == null)
 			{
-				return this.NavigateTo(logicalView, extendedSelection.First(), extendedSelection.Skip(1).ToList());
+				return false;
 			}
-			return this.NavigateTo(logicalView, shape == null ? null : new DiagramItem(shape), extendedSelection);
+			if (selection != null && selection.Count > 0)
+			{
+				return this.NavigateTo(logicalView, selection.First(), selection.Skip(1).ToList(), true);
+			}
+			return this.NavigateTo(logicalView, new DiagramItem(shape), null, true);
 		}
 
-		public virtual bool NavigateTo(Guid logicalView, DiagramItem targetDiagramItem, ICollection<DiagramItem> extendedSelection, bool changeSelection = true)
+		/// <summary>Selects <paramref name="targetDiagramItem"/> in the view showing its diagram; false when no view shows it.</summary>
+		public virtual bool NavigateTo(Guid logicalView, DiagramItem targetDiagramItem, ICollection<DiagramItem> extendedSelection = null, bool changeSelection = true)
 		{
 			if (targetDiagramItem == null || targetDiagramItem.Shape == null)
 			{

@@ -117,7 +117,7 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 			return this.ServiceProvider == null ? null : this.ServiceProvider.GetService(serviceType);
 		}
 
-		/// <summary>Brings the view's window to the front (through its frame, when the shell gave one).</summary>
+		/// <summary>Brings the view's window to the front.</summary>
 		public void Show()
 		{
 			if (this.Frame != null)

@@ -320,7 +320,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Command
 		/// <summary>
 		/// Resolves the AliasDeviceIO to the respective item in the SAL Designer.
 		/// </summary>
-		internal static IAliasDeviceIO Resolve(IAliasDeviceIoSpecifier aliasDeviceIoSpecifier, SafetyProjectNode projectNode)
+		internal static IAliasDeviceIO Resolve(this IAliasDeviceIoSpecifier aliasDeviceIoSpecifier, SafetyProjectNode projectNode)
 		{
 			if (aliasDeviceIoSpecifier == null)
 				throw new System.ArgumentNullException("aliasDeviceIoSpecifier");

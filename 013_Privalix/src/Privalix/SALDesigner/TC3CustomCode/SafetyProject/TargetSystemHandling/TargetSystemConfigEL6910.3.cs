@@ -175,8 +175,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 Microsoft.Internal.VisualStudio.PlatformUI.WindowHelper.ShowModal(mHostWizardDialogWindow);
 
                 // The progress bar is cleared only if the dialog closed by a button other than
-                // Skip.
-                if (mHostWizardViewModel.LastButtonActivation != HostWizardViewModel.ButtonText.Skip && this.mHostWizardDialogWindow.IsClosed == true)
+                // Finish.
+                if (mHostWizardViewModel.LastButtonActivation != HostWizardViewModel.ButtonText.Finish && this.mHostWizardDialogWindow.IsClosed == true)
                 {
                     mVsProgressBar.ProgressBarClear(string.Empty);
                 }
@@ -281,8 +281,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             {
                 // Both PROFIsafe modes report false. Every other connection type, including all
                 // FSoE types, reports true.
-                case ConnectionTypeAndModeEnum.PROFIsafeEL6900:
-                case ConnectionTypeAndModeEnum.PROFIsafeEL6910:
+                case ConnectionTypeAndModeEnum.PROFIsafe_master:
+                case ConnectionTypeAndModeEnum.PROFIsafe_slave:
                     isSupported = false;
                     break;
             }

@@ -1,4 +1,5 @@
 using FenteFen.SALDesigner;
+using SafetyApplicationLanguage = FenteFen.SALDesigner.SafetyApplicationLanguage;
 using System.CodeDom.Compiler;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling;
@@ -16,6 +17,7 @@ using System.Linq;
 using System.Windows.Forms;
 using TCatSysManagerLib;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
+
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL;
