@@ -674,23 +674,40 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		{
 			if (port.SafetyApplication == this.SafetyApplication)
 			{
-				if (this.LocalRefLinkTargetFBPorts.Contains(port) || this.LocalRefLinkSourceFBPorts.Contains(port))
-				{
-					return;
-				}
-				using (var transaction = Store.TransactionManager.BeginTransaction("Add reference link"))
-				{
-					this.LocalRefLinkTargetFBPorts.Add(port);
-					transaction.Commit();
-				}
+				this.AddLocalRefLink(port);
 				return;
 			}
+			var resolver = this.SafetyApplication != null ? this.SafetyApplication.GlobalRefLinkResolver : null;
+			this.AddGlobalRefLink(port, resolver != null ? resolver.ToString(port) : String.Empty);
+		}
+		
+		/// <summary>
+		/// Links the port to a port of the same application by a local reference link (if the two
+		/// are not linked yet).
+		/// </summary>
+		internal void AddLocalRefLink(FunctionBlockPort port)
+		{
+			if (this.LocalRefLinkTargetFBPorts.Contains(port) || this.LocalRefLinkSourceFBPorts.Contains(port))
+			{
+				return;
+			}
+			using (var transaction = Store.TransactionManager.BeginTransaction("Add reference link"))
+			{
+				this.LocalRefLinkTargetFBPorts.Add(port);
+				transaction.Commit();
+			}
+		}
+		
+		/// <summary>
+		/// Links the port to a port of another application by a reference to its id with the given
+		/// last known path (if there is none to that port yet).
+		/// </summary>
+		internal void AddGlobalRefLink(FunctionBlockPort port, String lastKnownPath)
+		{
 			if (this.FunctionBlockPortReferences.Any(r => r.PortId == port.Id))
 			{
 				return;
 			}
-			var resolver = this.SafetyApplication != null ? this.SafetyApplication.GlobalRefLinkResolver : null;
-			var lastKnownPath = resolver != null ? resolver.ToString(port) : String.Empty;
 			using (var transaction = Store.TransactionManager.BeginTransaction("Add reference link '" + lastKnownPath + "'"))
 			{
 				this.FunctionBlockPortReferences.Add(new FunctionBlockPortReference(Partition,
