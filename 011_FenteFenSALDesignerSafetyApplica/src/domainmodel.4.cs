@@ -50,7 +50,10 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		/// 3oo5.
 		/// </summary>
 		[Description("At least 3 out of 5 values must match")]
-		FBCompareMode_3OutOf5 = 3
+		FBCompareMode_3OutOf5 = 3,
+		Equal = 4,
+		Greater = 5,
+		Less = 6
 	}
 
 	/// <summary>

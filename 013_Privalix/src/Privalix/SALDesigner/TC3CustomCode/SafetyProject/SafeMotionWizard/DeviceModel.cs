@@ -29,7 +29,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
 
     public int ModuleIdent { get; set; }
 
-    public TargetSystemSubType TargetSystemSubType { get; set; }
+    public TargetSystemTemplateSettings.TargetSystemSubType TargetSystemSubType { get; set; }
 
     public int? Tc2ConnectionType { get; set; }
 

@@ -424,7 +424,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
                             XmlTextNode vendorIdNode = treeItemContainer.ProducedXml.SelectSingleNode("/TreeItem/EtherCAT/Slave/Info/VendorId/text()") as XmlTextNode;
                             XmlTextNode productCodeNode = treeItemContainer.ProducedXml.SelectSingleNode("/TreeItem/EtherCAT/Slave/Info/ProductCode/text()") as XmlTextNode;
 
-                            TargetSystemSubType tsst = null;
+                            TargetSystemTemplateSettings.TargetSystemSubType tsst = null;
                             int vendorId = 0;
                             int productCode = 0;
                             // A tree item becomes a master proposal only when both its vendor id
@@ -502,7 +502,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
                 string subTypeKey = "AX891x";
                 var am = this.GetTargetSystemType();
                 // Null when the settings lack this subtype. The family is then skipped.
-                TargetSystemSubType targetSubType = null;
+                TargetSystemTemplateSettings.TargetSystemSubType targetSubType = null;
                 if (null != am)
                 {
                     targetSubType = am.TargetSystemSubTypes.FirstOrDefault(x => x.Type == subTypeKey);

@@ -80,7 +80,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
         // added after this is in fixed bit counts and is not padded again.
         rxpdoSize = ((rxpdoSize + 7) >> 3) * 8;
         txpdoSize = ((txpdoSize + 7) >> 3) * 8;
-        List<FunctionBlockWrapper> groupFbs = mTscEL6910.ApplicationLanguage.AllFunctionBlocks.Where(p => p.Group != null).ToList();
+        List<FunctionBlockWrapper> groupFbs = mTscEL6910.ApplicationLanguage.AllFunctionBlocks.Where(p => p.Network.SafetyApplication != null).ToList();
         foreach (FunctionBlockWrapper groupFb in groupFbs)
         {
           FbInfoTargetSystemDependent fbInfoTargetSystemDependent = new FbInfoTargetSystemDependent(groupFb.FunctionBlock, mTscEL6910);
@@ -99,7 +99,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
           txpdoSize += (int)instanceName.DataType.GetBitSize(DataTypeConversionTarget.LocalIoInfoData);
         }
 
-        foreach (SafetyApplication group in mTscEL6910.ApplicationLanguage.GetAllModels().Where(p => p.Groups.Count != 0).ToList())
+        foreach (SafetyApplication group in mTscEL6910.ApplicationLanguage.GetAllModels().ToList())
         {
           GroupInfoTargetSystemDependent groupInfo = new GroupInfoTargetSystemDependent(group, mTscEL6910);
           txpdoSize += (int)groupInfo.GetBitSize(DataTypeConversionTarget.FSoE);

@@ -42,7 +42,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 var previousDstWord = -1;
 
                 //Select signature mappings
-                var sortedMappings = from mapping in mappings where mapping is TargetSystemConfigEL6910.PublisherEL6910.SigMapping select mapping;
+                var sortedMappings = from mapping in mappings where mapping.ByteSize != 0 select mapping;
 
                 var orderedMappingsAsArray = sortedMappings.ToArray();
 
@@ -86,12 +86,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 // Each mapping adds the bit size of its destination type to the estimate, widened
                 // to long for the sum and cast back to int, so a total beyond int range would
                 // wrap.
-                var bitLocalMappingSize = (int)mappings.Sum(m => { return (long) m.DstBits.DataType.GetBitSize(DataTypeConversionTarget.SrcDataType); });               
+                var bitLocalMappingSize = (int)mappings.Sum(m => { return (long) m.BitSize; });               
 
                 // Each distinct pair of destination byte and bit size adds 2 more, so two mappings
                 // into the same byte with equal sizes count once. Example: 3 mappings, 2 sharing
                 // byte and size, add 2*2 = 4.
-                return byteLocalMappingKosiSize + bitLocalMappingSize + 2 * mappings.Select(m => { return new Tuple<ushort, long>(m.DstByte, m.DstBits.DataType.GetBitSize(DataTypeConversionTarget.SrcDataType)); }).Distinct().Count();
+                return byteLocalMappingKosiSize + bitLocalMappingSize + 2 * mappings.Select(m => { return new Tuple<ushort, long>(m.DstByte, m.BitSize); }).Distinct().Count();
                 
             }
 

@@ -135,6 +135,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 /// 32, word 16.
                 /// </summary>
                 public UInt16 DstWord { get { return (UInt16)(BitConverter.ToUInt16(DstAddr, 1) >> 1); } }
+                public UInt16 DstByte { get { return BitConverter.ToUInt16(DstAddr, 1); } }
                 public UInt32 BitSize { get; set; }
                 /// <summary>
                 /// Whole bytes only, rounded down. For example, 12 bits gives 1 byte, and anything

@@ -118,10 +118,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             {
                 // A CRC mismatch shows the "config changed" icon, and the Saved handler redraws
                 // the icon to refresh it.
-                return mParent.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectImageHandler.ProjectImageIndex.SafetyPlcTargetConfigChanged);
+                return mParent.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.MapErrorIcon);
             }
 
-            return mParent.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectImageHandler.ProjectImageIndex.SafetyPlcTargetValid);
+            return mParent.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.MapIcon);
         }
 
         /// <summary>
