@@ -55,8 +55,23 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 		public uint ItemId { get; set; }
 		public uint Cookie { get; set; }
 		public virtual Encoding Encoding { get { return Encoding.UTF8; } }
-		public bool IsDirty { get { return this.dirty; } }
 		public bool IsLoading { get; private set; }
+		/// <summary>Whether a file has been read into this document.</summary>
+		public bool IsLoaded { get; private set; }
+		/// <summary>Whether changes of the file on disk are to be ignored (set by IgnoreFileChanges).</summary>
+		public bool FileChangesIgnored { get; private set; }
+
+		public int IsDirty(out int isDirty)
+		{
+			isDirty = this.dirty ? 1 : 0;
+			return VSConstants.S_OK;
+		}
+
+		public int IgnoreFileChanges(int ignoreFlag)
+		{
+			this.FileChangesIgnored = ignoreFlag != 0;
+			return VSConstants.S_OK;
+		}
 
 		/// <summary>The views showing this document.</summary>
 		public IList<object> DocViews { get { return this.docViews; } }
@@ -102,6 +117,7 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 				this.IsLoading = false;
 			}
 			this.dirty = false;
+			this.IsLoaded = true;
 			if (isReload)
 			{
 				this.OnDocumentReloaded(EventArgs.Empty);
@@ -249,7 +265,7 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 			return VSConstants.S_OK;
 		}
 
-		int IVsPersistDocData.IsDocDataDirty(out int pfDirty)
+		public int IsDocDataDirty(out int pfDirty)
 		{
 			pfDirty = this.dirty ? 1 : 0;
 			return VSConstants.S_OK;
@@ -261,13 +277,13 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 			return VSConstants.S_OK;
 		}
 
-		int IVsPersistDocData.LoadDocData(string pszMkDocument)
+		public int LoadDocData(string pszMkDocument)
 		{
 			this.Load(pszMkDocument);
 			return VSConstants.S_OK;
 		}
 
-		int IVsPersistDocData.SaveDocData(VSSAVEFLAGS dwSave, out string pbstrMkDocumentNew, out int pfSaveCanceled)
+		public int SaveDocData(VSSAVEFLAGS dwSave, out string pbstrMkDocumentNew, out int pfSaveCanceled)
 		{
 			return this.SaveDocDataToFile(dwSave, out pbstrMkDocumentNew, out pfSaveCanceled, this.ServiceProvider == null ? null : this.ServiceProvider.GetService(typeof(SVsUIShell)) as IVsUIShell);
 		}
@@ -420,6 +436,10 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 		{
 			try
 			{
+				if (disposing && this.ModelingDocStore != null)
+				{
+					this.ModelingDocStore.ModelingDocuments.Remove(this);
+				}
 				if (disposing && this.Store != null)
 				{
 					this.Store.Dispose();
