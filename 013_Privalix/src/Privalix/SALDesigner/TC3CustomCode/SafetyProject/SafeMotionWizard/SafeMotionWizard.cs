@@ -891,7 +891,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
             {
                 string subTypeKey = "AMP891x";
                 var am = this.GetTargetSystemType();
-                TargetSystemSubType targetSubType = null;
+                TargetSystemTemplateSettings.TargetSystemSubType targetSubType = null;
                 if (null != am)
                 {
                     targetSubType = am.TargetSystemSubTypes.FirstOrDefault(x => x.Type == subTypeKey);
@@ -1142,7 +1142,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
             {
                 string subTypeKey = "AMI891x";
                 var am = this.GetTargetSystemType();
-                TargetSystemSubType targetSubType = null;
+                TargetSystemTemplateSettings.TargetSystemSubType targetSubType = null;
                 if (null != am)
                 {
                     targetSubType = am.TargetSystemSubTypes.FirstOrDefault(x => x.Type == subTypeKey);
@@ -1423,7 +1423,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
                     am = mPackage.TargetSystemTemplateSettings.TargetSystemSettings.SupportedTargetSystemTypes.FirstOrDefault(i => i.Type == TargetSystemTypeEnum.HSafetyPLC);
                 }
 
-                TargetSystemSubType targetSubType = null;
+                TargetSystemTemplateSettings.TargetSystemSubType targetSubType = null;
                 if (null != am)
                 {
                     targetSubType = am.TargetSystemSubTypes.FirstOrDefault(x => x.Type == subTypeKey);

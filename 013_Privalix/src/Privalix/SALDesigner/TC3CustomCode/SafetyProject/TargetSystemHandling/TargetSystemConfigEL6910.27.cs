@@ -302,7 +302,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                     IAliasDeviceIO tcSafeOutput = (from aliasDeviceIO in tcSafetyDevice.IOs
                                                                    where aliasDeviceIO.Direction == IoDirection.In
                                                                    where (aliasDeviceIO.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown
-                                                                   where aliasDeviceIO.IsProtocolParam == false
+                                                                   where (aliasDeviceIO.SafetyType & IoSafetyType.ProtocolData) == 0
                                                                    where false == string.Equals("WcState", 
                                                                         aliasDeviceIO.Name, StringComparison.OrdinalIgnoreCase)
                                                                    select aliasDeviceIO)
