@@ -63,6 +63,9 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling
         SafetyAddressIn,
         TcOut,
         TcIn,
-        PlainMemory
+        PlainMemory,
+        TcSafetyDevice,
+        TcSafetyInput,
+        TcSafetyOutput
     }
 }

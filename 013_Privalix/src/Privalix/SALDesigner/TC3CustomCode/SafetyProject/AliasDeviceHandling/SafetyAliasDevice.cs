@@ -29,6 +29,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
         public abstract ReadOnlyCollection<ConnectionTypeAndModeEnum> PossibleConnectionTypeAndModes { get; }
 
         public abstract bool IsComErrAckSupported { get; }
+
+        /// <summary>The TC safety device this device is mapped onto; null while no mapping is made.</summary>
+        public AliasDeviceMapping AliasDeviceMapping { get; set; }
+
+        /// <summary>Whether this device is the TC safety device that others are mapped onto.</summary>
+        public bool IsTcSafetyDevice { get; set; }
         public abstract bool IsDynamicPortionSafetyAddressSupported { get; }
 
         /// <summary>
