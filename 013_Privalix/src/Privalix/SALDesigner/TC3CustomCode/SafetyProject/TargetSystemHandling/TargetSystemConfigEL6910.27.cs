@@ -189,7 +189,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                             // Sum over int? returns null when nothing matches, and ?? 0 turns that
                             // into zero bytes.
-                            lValue = (((int)(from safetyAliasDevice in safetyAliasDevices 
+                            lValue = (((from safetyAliasDevice in safetyAliasDevices 
                                             where safetyAliasDevice.AliasDeviceMapping != null
                                             where safetyAliasDevice.AliasDeviceMapping.IsMappingAllowed
                                             where !safetyAliasDevice.AliasDeviceMapping.IsDirectMapping
@@ -198,7 +198,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                                 DataTypeConversionTarget.TcSafetyInput)) ?? 0) + 7) >> 3;
                             Array.Copy(BitConverter.GetBytes(lValue), 0, lLogicDataSet, 18, 2);
 
-                            lValue = (((int)(from safetyAliasDevice in safetyAliasDevices 
+                            lValue = (((from safetyAliasDevice in safetyAliasDevices 
                                             where safetyAliasDevice.AliasDeviceMapping != null
                                             where !safetyAliasDevice.AliasDeviceMapping.IsMappingAllowed
                                             where !safetyAliasDevice.AliasDeviceMapping.IsDirectMapping
@@ -239,7 +239,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             lValue = mTscEL6910.mCyclicFramDataOffset - mTscEL6910.mFbAnalogOutputsOffset;
                             Array.Copy(BitConverter.GetBytes(lValue), 0, lLogicDataSet, 28, 2);
 
-                            lValue = (((int)(from safetyAliasDevice in safetyAliasDevices 
+                            lValue = (((from safetyAliasDevice in safetyAliasDevices 
                                             where safetyAliasDevice.AliasDeviceMapping != null
                                             where safetyAliasDevice.AliasDeviceMapping.IsMappingAllowed
                                             where safetyAliasDevice.AliasDeviceMapping.IsDirectMapping
@@ -248,7 +248,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                                 DataTypeConversionTarget.TcSafetyInput)) ?? 0) + 7) >> 3;
                             Array.Copy(BitConverter.GetBytes(lValue), 0, lLogicDataSet, 30, 2);
 
-                            lValue = (((int)(from safetyAliasDevice in safetyAliasDevices 
+                            lValue = (((from safetyAliasDevice in safetyAliasDevices 
                                             where safetyAliasDevice.AliasDeviceMapping != null
                                             where !safetyAliasDevice.AliasDeviceMapping.IsMappingAllowed
                                             where safetyAliasDevice.AliasDeviceMapping.IsDirectMapping
