@@ -131,12 +131,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation
             if (aliasDevice.IOs == null || aliasDevice.IOs.Count < 1)
                 return string.Empty;
 
-            // The direction of the first IO decides between the TPDO and RPDO type definition;
+            // The direction of the first IO decides between the output and input standard type;
             // with no IOs the data type is empty.
-            if (aliasDevice.IOs[0].Direction == SafetyBusSlotDirection.Output)
-                return ((DataType)aliasDevice.DataType).GetXmlName(DataTypeConversionTarget.TpdoTypeDef, new TcTypeDictionary(mSafetyProjectNode.GetSysManagerHierarchy()));
+            if (aliasDevice.IOs[0].Direction == IoDirection.Out)
+                return ((DataType)aliasDevice.DataType).GetXmlName(DataTypeConversionTarget.OUT_STD, new TcTypeDictionary(mSafetyProjectNode.GetSysManagerHierarchy()));
             else
-                return ((DataType)aliasDevice.DataType).GetXmlName(DataTypeConversionTarget.RpdoTypeDef, new TcTypeDictionary(mSafetyProjectNode.GetSysManagerHierarchy()));
+                return ((DataType)aliasDevice.DataType).GetXmlName(DataTypeConversionTarget.IN_STD, new TcTypeDictionary(mSafetyProjectNode.GetSysManagerHierarchy()));
         }
         internal IHashValueDefinition GetSelectedDefinition()
         {

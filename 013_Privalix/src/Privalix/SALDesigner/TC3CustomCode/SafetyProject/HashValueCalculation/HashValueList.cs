@@ -166,5 +166,54 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation
                 AppendMS(branchMS);
             }
         }
+
+        /// <summary>
+        /// One node per saved multi-setting data set, holding what the Hardware and Software
+        /// branches leave to Multi Settings: the target system's physical device, safe address
+        /// and customizing, each safety alias device's physical device, links, safe address,
+        /// watchdog and safety parameters, and the function block parameters.
+        /// </summary>
+        private void AppendMS(IListItem parent)
+        {
+            var pi = mSafetyProjectNode.TargetSystemHandler.StoredTargetSystemConfig.TargetSystemProcessImage;
+            foreach (MsProjectData pData in mSafetyProjectNode.MultiSettingHandler.MultiSettingSaved.ProjectDataList)
+            {
+                ListItemLeaf set = new ListItemLeaf(parent, "_" + pData.Id.ToString(), pData.IdString, true, pData.Comment, "Information of a specific Multi Setting");
+                Add(set);
+                if (pData.TargetSystem != null)
+                {
+                    ListItemLeaf ts = new ListItemLeaf(set, "_T", "Target System", true, pData.TargetSystem.SubType, "Information for the configured Target System", NavigateToType.TargetSystem, mTargetSystemConfigHSafetyPLC);
+                    Add(ts);
+                    Add(new ListItemLeaf(ts, "_1", "Physical Device", true, pData.TargetSystem.ObjectId > 0 ? GetTreeItemPath((int)pData.TargetSystem.ObjectId) : "not mapped", "Physical device of the Target System", NavigateToType.TargetSystem, mTargetSystemConfigHSafetyPLC));
+                    Add(new ListItemLeaf(ts, "_A", "Safe Address", true, pData.TargetSystem.SafeAddress, "Safe Address of the Target System", NavigateToType.TargetSystem, mTargetSystemConfigHSafetyPLC));
+                    foreach (var group in pData.TargetSystem.CustomizedGroups ?? Enumerable.Empty<System.Collections.Generic.KeyValuePair<Guid, int>>())
+                    {
+                        string state;
+                        CustomizingState.TryGetValue(group.Value, out state);
+                        Add(new ListItemLeaf(ts, "_C" + group.Key.ToString(), "Customizing Settings", true, !string.IsNullOrEmpty(state) ? state : group.Value.ToString(), "Customizing of a TwinSAFE Group"));
+                    }
+                }
+                foreach (MsSafetyAliasDevice msAlias in pData.SafetyAliasDevices ?? Enumerable.Empty<MsSafetyAliasDevice>())
+                {
+                    var ad = msAlias.SdsId.HasValue ? mSafetyProjectNode.AliasDeviceDirectory.GetAliasDevice(msAlias.SdsId.Value) : null;
+                    ListItemLeaf adNode = new ListItemLeaf(set, "_" + msAlias.SdsId.ToString(), ad != null ? ad.Name : msAlias.SdsId.ToString(), false, null, "Information of a specific Safety Alias Device", NavigateToType.AliasDeviceConnection, ad);
+                    Add(adNode);
+                    Add(new ListItemLeaf(adNode, "_0", "Physical Device", true, msAlias.ObjectId > 0 ? GetTreeItemPath((int)msAlias.ObjectId) : "not mapped", "Physical device of the Safety Alias Device", NavigateToType.AliasDeviceConnection, ad));
+                    if (ad != null)
+                    {
+                        Add(new ListItemLeaf(adNode, "_I", "Linked Inputs", true, GetMultiSettingsAliasDeviceManualLinks(pi, pData, ad, IoDirection.In), "Manual link of the inputs", NavigateToType.AliasDeviceLinking, ad));
+                        Add(new ListItemLeaf(adNode, "_O", "Linked Outputs", true, GetMultiSettingsAliasDeviceManualLinks(pi, pData, ad, IoDirection.Out), "Manual link of the outputs", NavigateToType.AliasDeviceLinking, ad));
+                    }
+                    Add(new ListItemLeaf(adNode, "_A", "Safe Address", true, msAlias.SafeAddress, "Safe Address of the Safety Alias Device", NavigateToType.AliasDeviceConnection, ad));
+                    Add(new ListItemLeaf(adNode, "_W", "Watchdog", true, msAlias.Watchdog, "Watchdog of the Safety Alias Device", NavigateToType.AliasDeviceConnection, ad));
+                    if (msAlias.CustomFsoeConnectionGuid.HasValue)
+                        Add(new ListItemLeaf(adNode, "_G", "Custom FSoE Connection Guid", true, msAlias.CustomFsoeConnectionGuid, "Guid to identifying connected custom FsoE connections", NavigateToType.AliasDeviceConnection, ad));
+                    foreach (MsSafeParameter para in msAlias.Parameters ?? Enumerable.Empty<MsSafeParameter>())
+                        Add(new ListItemLeaf(adNode, "_P" + para.Name, para.DisplayName ?? para.Name, true, para.Value, "Safety Parameter of the Safety Alias Device", NavigateToType.AliasDeviceSafetyParameter, ad));
+                }
+                foreach (MsFbParameter fbPara in pData.FbParameters())
+                    Add(new ListItemLeaf(set, "_F" + fbPara.FbId.ToString() + "_" + fbPara.PortId.ToString() + "_" + fbPara.Name, fbPara.Name, true, fbPara.Value, "Function block parameter"));
+            }
+        }
     }
 }

@@ -23,5 +23,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation
         AliasDeviceProcessImage,
         AliasDeviceSafetyParameterLocal,
         AliasDeviceProcessImageLocal,
+        ExportedTSGDefinition,
+        AliasDeviceGenerateToolTab,
     }
 }
