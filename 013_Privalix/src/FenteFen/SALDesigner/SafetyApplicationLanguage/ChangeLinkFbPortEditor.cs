@@ -497,9 +497,8 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
         }
 
         /// <summary>
-        /// Combines the port's data types into one dialog filter flag. Generic and concrete
-        /// variants map to the same flag, so [TS_BOOL, TS_INT_GENERIC] gives BOOL | INT. An empty
-        /// list gives NONE.
+        /// Combines the port's data types into one dialog filter flag, so [BOOL, INT] gives
+        /// BOOL | INT. An empty list gives NONE.
         /// </summary>
         private MappingDialog.DataTypeSettings Convert(List<TwinSAFEFBPortDataType> possibleDataTypes) {
             MappingDialog.DataTypeSettings result = MappingDialog.DataTypeSettings.NONE;
@@ -508,15 +507,13 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
                     // The enum's default value adds no flag and is skipped.
                     case default(TwinSAFEFBPortDataType):
                         break;
-                    case TwinSAFEFBPortDataType.TS_BOOL:
+                    case TwinSAFEFBPortDataType.BOOL:
                         result |= MappingDialog.DataTypeSettings.BOOL;
                         break;
-                    case TwinSAFEFBPortDataType.TS_INT:
-                    case TwinSAFEFBPortDataType.TS_INT_GENERIC:
+                    case TwinSAFEFBPortDataType.INT:
                         result |= MappingDialog.DataTypeSettings.INT;
                         break;
-                    case TwinSAFEFBPortDataType.TS_DINT:
-                    case TwinSAFEFBPortDataType.TS_DINT_GENERIC:
+                    case TwinSAFEFBPortDataType.DINT:
                         result |= MappingDialog.DataTypeSettings.DINT;
                         break;
                     // Any data type without a mapping here throws, which stops Edit before the

@@ -41,7 +41,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.UICommands
   
                 var safetyAliasDevice = aliasDevice as SafetyAliasDevice;
                 if (safetyAliasDevice != null &&
-                    safetyAliasDevice.LinkingMode == AliasDeviceLinkingMode.Linked)
+                    safetyAliasDevice.LinkingMode == LinkingModeEnum.Automatic)
                     Text = Resources.Command_Text_TakeNameOverfromlinkedPhysicalDevice;
             }
         }
@@ -69,7 +69,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.UICommands
                         i.SafetyFileNode.ID == selected.ID);
 
                     if (latestSafetyAliasDevice == null) return;
-                    if (latestSafetyAliasDevice.LinkingMode == AliasDeviceLinkingMode.Linked)
+                    if (latestSafetyAliasDevice.LinkingMode == LinkingModeEnum.Automatic)
                     {
                         Visible = true;
                         Supported = true;
@@ -128,7 +128,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.UICommands
 
                     if (latestSafetyAliasDevice != null)
                     {
-                        if (latestSafetyAliasDevice.LinkingMode == AliasDeviceLinkingMode.Linked)
+                        if (latestSafetyAliasDevice.LinkingMode == LinkingModeEnum.Automatic)
                         {
                             TCatSysManagerLib.ITcSmTreeItem treeItem = null;
                             if (targetSystemPorcess.GetItem(latestSafetyAliasDevice.ObjectId, out treeItem))
