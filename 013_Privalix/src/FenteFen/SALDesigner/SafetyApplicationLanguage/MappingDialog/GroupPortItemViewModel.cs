@@ -52,17 +52,17 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.MappingDialog
             // values and is called while building.
             switch (portType)
             {
-                case TwinSAFEGroupAliasPortType.InputBOOL:
-                case TwinSAFEGroupAliasPortType.InputBOOLNegated:
-                case TwinSAFEGroupAliasPortType.InputBOOLDelayed:
-                case TwinSAFEGroupAliasPortType.OutputBOOL:
-                case TwinSAFEGroupAliasPortType.OutputBOOLNegated:
-                case TwinSAFEGroupAliasPortType.OutputBOOLDelayed:
-                case TwinSAFEGroupAliasPortType.InputINT:
-                case TwinSAFEGroupAliasPortType.InputDINT:
-                case TwinSAFEGroupAliasPortType.InputREAL:
-                case TwinSAFEGroupAliasPortType.OutputINT:
-                case TwinSAFEGroupAliasPortType.OutputDINT:
+                case TwinSAFEGroupAliasPortType.RunStop:
+                case TwinSAFEGroupAliasPortType.ErrAck:
+                case TwinSAFEGroupAliasPortType.ModuleFault:
+                case TwinSAFEGroupAliasPortType.ComStartup:
+                case TwinSAFEGroupAliasPortType.FbDeactive:
+                case TwinSAFEGroupAliasPortType.FbRun:
+                case TwinSAFEGroupAliasPortType.InRun:
+                case TwinSAFEGroupAliasPortType.FbErr:
+                case TwinSAFEGroupAliasPortType.ComErr:
+                case TwinSAFEGroupAliasPortType.OutErr:
+                case TwinSAFEGroupAliasPortType.OtherErr:
                     break;
                 default:
                     throw new NotImplementedException(string.Format("portType = {0}", portType));
@@ -136,7 +136,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.MappingDialog
             var direction = GetDirection();
 
             // Direction is given from the mapping side: In means the port is written by the
-            // application. For example, OutputBOOL gives In and gets the output images.
+            // application. For example, ComErr gives In and gets the output images.
             bool isOutput = (direction == DirectionSettings.In);
             if (!IsAlreadyInUse && isOutput)
             {
@@ -217,20 +217,18 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.MappingDialog
         {
             switch (PortType)
             {
-                case TwinSAFEGroupAliasPortType.InputBOOL:
-                case TwinSAFEGroupAliasPortType.InputBOOLNegated:
-                case TwinSAFEGroupAliasPortType.InputBOOLDelayed:
+                case TwinSAFEGroupAliasPortType.RunStop:
+                case TwinSAFEGroupAliasPortType.ErrAck:
+                case TwinSAFEGroupAliasPortType.ModuleFault:
                     return DirectionSettings.Out;
-                case TwinSAFEGroupAliasPortType.OutputBOOL:
-                case TwinSAFEGroupAliasPortType.OutputBOOLNegated:
-                case TwinSAFEGroupAliasPortType.OutputBOOLDelayed:
-                // The INT, DINT and REAL inputs are treated as direction In, the same as the BOOL
-                // outputs.
-                case TwinSAFEGroupAliasPortType.InputINT:
-                case TwinSAFEGroupAliasPortType.InputDINT:
-                case TwinSAFEGroupAliasPortType.InputREAL:
-                case TwinSAFEGroupAliasPortType.OutputINT:
-                case TwinSAFEGroupAliasPortType.OutputDINT:
+                case TwinSAFEGroupAliasPortType.ComStartup:
+                case TwinSAFEGroupAliasPortType.FbDeactive:
+                case TwinSAFEGroupAliasPortType.FbRun:
+                case TwinSAFEGroupAliasPortType.InRun:
+                case TwinSAFEGroupAliasPortType.FbErr:
+                case TwinSAFEGroupAliasPortType.ComErr:
+                case TwinSAFEGroupAliasPortType.OutErr:
+                case TwinSAFEGroupAliasPortType.OtherErr:
                     return DirectionSettings.In;
                 default:
                     throw new NotImplementedException(PortType.ToString());

@@ -53,11 +53,11 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.MappingDialog
             // built instead of during filtering.
             switch (portType)
             {
-                case GroupPorts.ReadBit:
-                case GroupPorts.ReadInteger:
-                case GroupPorts.WriteBit:
-                case GroupPorts.WriteInteger:
-                case GroupPorts.WriteDoubleInteger:
+                case GroupPorts.ErrAck:
+                case GroupPorts.RunStop:
+                case GroupPorts.ComErr:
+                case GroupPorts.FbErr:
+                case GroupPorts.OutErr:
                     break;
                 default:
                     throw new NotImplementedException(string.Format("portType = {0}", portType));
@@ -130,8 +130,8 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.MappingDialog
         {
             var direction = GetDirection();
 
-            // WriteBit, WriteInteger and WriteDoubleInteger give direction In and get the output
-            // images; the Read ports get the input images.
+            // The output ports ComErr, FbErr and OutErr give direction In and get the output
+            // images; the input ports ErrAck and RunStop get the input images.
             bool isOutput = (direction == DirectionSettings.In);
             if (!IsAlreadyInUse && isOutput)
             {
@@ -179,7 +179,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.MappingDialog
             bool isVisible = IsSelected; // Always visible
 
             // A selected port always stays visible. Otherwise all filters must match, including
-            // BOOL being allowed even for integer ports.
+            // BOOL being allowed.
             isVisible |=
                 // Matching direction?
                 (RootViewModel.DirectionFilter == GetDirection()) &&
@@ -193,7 +193,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.MappingDialog
                 IsSearchVisible;
 
             IsVisible = isVisible;
-            // Read ports, which give direction Out, are disabled once in use. Write ports always
+            // Input ports, which give direction Out, are disabled once in use. Output ports always
             // stay enabled.
             IsEnabled = GetDirection() == DirectionSettings.In || !IsAlreadyInUse;
         }
@@ -210,12 +210,12 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.MappingDialog
         {
             switch (PortType)
             {
-                case GroupPorts.ReadBit:
-                case GroupPorts.ReadInteger:
+                case GroupPorts.ErrAck:
+                case GroupPorts.RunStop:
                     return DirectionSettings.Out;
-                case GroupPorts.WriteBit:
-                case GroupPorts.WriteInteger:
-                case GroupPorts.WriteDoubleInteger:
+                case GroupPorts.ComErr:
+                case GroupPorts.FbErr:
+                case GroupPorts.OutErr:
                     return DirectionSettings.In;
                 default:
                     throw new NotImplementedException(PortType.ToString());
