@@ -103,4 +103,25 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling.
             }
         }
     }
+
+    /// <summary>
+    /// Node for an FSoE device alias folder in the add-columns tree. The tree's columns are
+    /// function block parameters, which no alias device holds, so the folder gets no child and
+    /// the group leaves it out.
+    /// </summary>
+    public class AliasFolderItemViewModel : AddColumnsItemViewModel<SafetyFolderNode>
+    {
+        public override string Name
+        {
+            get
+            {
+                return Object.Caption;
+            }
+        }
+
+        public AliasFolderItemViewModel(BaseItemViewModel parent, SafetyFolderNode aliasFolderNode, AddColumnsViewModel rootViewModel) :
+            base(parent, aliasFolderNode, rootViewModel)
+        {
+        }
+    }
 }
