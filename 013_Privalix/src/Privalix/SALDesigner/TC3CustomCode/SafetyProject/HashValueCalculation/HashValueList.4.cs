@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using static Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.UserAdministration.CustomizeGroups;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation
 {
@@ -287,16 +288,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation
                 }
             }
         }
-
-        /// <summary>
-        /// Text for a group's customizing value as TargetSystemConfigEL6910 stores it in
-        /// CustomizedGroups: the state byte of the customize-groups data set (1 passivate, 2 and 3
-        /// deactivate temporarily/permanently, 16 activate).
-        /// </summary>
-        private static readonly Dictionary<int, string> CustomizingState = new Dictionary<int, string>
-        {
-            { 1, "Passivate" }, { 2, "Deactivate temporarily" }, { 3, "Deactivate permanently" }, { 16, "Activate" },
-        };
 
         /// <summary>
         /// No entries are added for the general logic section.

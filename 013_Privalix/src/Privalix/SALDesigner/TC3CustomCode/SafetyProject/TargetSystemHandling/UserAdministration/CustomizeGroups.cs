@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 
@@ -15,6 +16,17 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
         private string mToolTipTextActivate, mToolTipTextPassivate, mToolTipTextDeactivateTemporarily, mToolTipTextDeactivatePermanently;
 
         public event PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
+        /// Text for a group's customizing value as TargetSystemConfigEL6910 stores it in
+        /// CustomizedGroups: the state byte of the customize-groups data set (1 passivate, 2 and 3
+        /// deactivate temporarily/permanently, 16 activate).
+        /// </summary>
+        public static readonly Dictionary<int, string> CustomizingState = new Dictionary<int, string>
+        {
+            { 1, "Passivate" }, { 2, "Deactivate temporarily" }, { 3, "Deactivate permanently" }, { 16, "Activate" },
+        };
+
 
         public string TwinSAFEGroupName { get; set; }
 
