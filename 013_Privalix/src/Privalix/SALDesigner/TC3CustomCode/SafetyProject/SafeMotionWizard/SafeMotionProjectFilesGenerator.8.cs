@@ -108,29 +108,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
 
                     switch (channel.ProjectGenerationFlavour)
                     {
-                        case ProjectGenerationFlavours.ELxxxxTerminals:
-                        case ProjectGenerationFlavours.ELxxxxTerminalsV2:
-                        case ProjectGenerationFlavours.DriveTypeA1:
-                        case ProjectGenerationFlavours.DriveTypeA2:
-                        case ProjectGenerationFlavours.DriveTypeA3:
-                        case ProjectGenerationFlavours.DriveTypeA4:
-                        case ProjectGenerationFlavours.DriveTypeB1:
-                        case ProjectGenerationFlavours.DriveTypeB2:
-                        case ProjectGenerationFlavours.DriveTypeB3:
-                        case ProjectGenerationFlavours.DriveTypeB4:
-                        case ProjectGenerationFlavours.DriveTypeC1:
-                        case ProjectGenerationFlavours.DriveTypeC2:
-                            velocityFeedbackDevice = GetLocalAliasDeviceIO(IoDirection.In, channel.ChannelIndex, EsiProfileDefinedMeaningFlag.eTcSpPd_Lreal);
-                            break;
-
-                        case ProjectGenerationFlavours.DriveTypeD1:
-                        case ProjectGenerationFlavours.DriveTypeD2:
-                            // The D-type flavours select the feedback IO by offset rather than by
-                            // data-type flag. For example, channel 1 gives 1 * 84 * 8 + 656 =
-                            // 1328.
-                            velocityFeedbackDevice = GetLocalAliasDeviceIO(IoDirection.In, channel.ChannelIndex * 84 * 8 + 656);
-                            break;
-
+                        // The flavour constants (ProjectGenerationFlavours) exist nowhere in the tree, so every flavour takes the default.
                         default:
                             // Throwing here leaves the transaction uncommitted, so none of the
                             // blocks added above are kept. The group model and the

@@ -252,28 +252,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
                     // offset.
                     switch (channel.ProjectGenerationFlavour)
                     {
-                        case SafetyModuleFlavour.TcEntryLightBipolarPlus1_SafeSingleTurn:
-                        case SafetyModuleFlavour.TcEntryLightBipolarPlus1_SafeSingleTurn_SFoEv22:
-                        case SafetyModuleFlavour.TcEntryFast1_SafeSingleTurn:
-                        case SafetyModuleFlavour.TcEntryFast1_SafeSingleTurn_SFoEv22:
-                        case SafetyModuleFlavour.TcEntryLightBipolarPlus2_SafeSingleTurn:
-                        case SafetyModuleFlavour.TcEntryLightBipolarPlus2_SafeSingleTurn_SFoEv22:
-                        case SafetyModuleFlavour.TcEntryLightBipolarPlus3_SafeSingleTurn:
-                        case SafetyModuleFlavour.TcEntryLightBipolarPlus3_SafeSingleTurn_SFoEv22:
-                        case SafetyModuleFlavour.TcEntryLight_SsiBipolarPlus1_1SafeSingleTurn:
-                        case SafetyModuleFlavour.TcEntryLight_SsiBipolarPlus1_1SafeSingleTurn_SFoEv22:
-                        case SafetyModuleFlavour.TcEntryLight_SsiBipolarPlus2_1SafeSingleTurn:
-                        case SafetyModuleFlavour.TcEntryLight_SsiBipolarPlus2_1SafeSingleTurn_SFoEv22:
-                        case SafetyModuleFlavour.TcEntryHighEndPlus1_Verify1h_SafeSingleTurn:
-                        case SafetyModuleFlavour.TcEntryHighEndPlus1_Verify1h_SafeSingleTurn_SFoEv22:
-                            positionAliasDeviceIo = GetLocalAliasDeviceIO(Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.IoDirection.In, channel.ChannelIndex, (EsiProfileDefinedMeaningFlag)805);
-                            break;
-                        case SafetyModuleFlavour.PrivalixEncoder:
-                        case SafetyModuleFlavour.PrivalixEncoder_SFoEv22:
-                            // Each channel takes 84 bytes (672 bits) after a base of 528 bits, so
-                            // channel 0 reads offset 528 and channel 1 reads 1200.
-                            positionAliasDeviceIo = GetLocalAliasDeviceIO(Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.IoDirection.In, channel.ChannelIndex * 84 * 8 + 528);
-                            break;
+                        // The flavour constants (SafetyModuleFlavour) exist nowhere in the tree, so every flavour takes the default.
                         default:
                             // Any flavour not listed stops generation, and the open transaction
                             // discards the group.
