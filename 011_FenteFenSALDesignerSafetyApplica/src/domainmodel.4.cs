@@ -186,7 +186,8 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		ConnectableTo_INT = 1 << 17, // 131072
 		ConnectableTo_UINT = 1 << 18, // 262144
 		ConnectableTo_DINT = 1 << 19, // 524288
-		ConnectableTo_UDINT = 1 << 20 // 1048576
+		ConnectableTo_UDINT = 1 << 20, // 1048576
+		ConnectableToTC3_NC = 1 << 21 // 2097152
 	}
 
     #endregion // port connection enumeration

@@ -215,34 +215,9 @@ private sealed class GroupPortImportInfo : ImportInfo<Var, List<TwinSAFEGroupAli
     {
         get
         {
-            // The source Id picks the port type: 1 device output, 2 device input, 3 safety input,
-            // 4 safety output, 5 safety tunnel input.
-            if (this.DeserializedElement.Id == 1)
-            {
-                return TwinSAFEGroupAliasPortType.DeviceOutput;
-            }
-            else if (this.DeserializedElement.Id == 2)
-            {
-                return TwinSAFEGroupAliasPortType.DeviceInput;
-            }
-            else if (this.DeserializedElement.Id == 3)
-            {
-                return TwinSAFEGroupAliasPortType.SafetyInput;
-            }
-            else if (this.DeserializedElement.Id == 4)
-            {
-                return TwinSAFEGroupAliasPortType.SafetyOutput;
-            }
-            else if (this.DeserializedElement.Id == 5)
-            {
-                return TwinSAFEGroupAliasPortType.SafetyTunnelInput;
-            }
-            else
-            {
-                // Any other Id throws when the property is read, not when the info object is
-                // built.
-                throw new NotImplementedException(string.Format(ErrorLists.Tc2XmlImporter_GroupPortImportInfo, this.DeserializedElement.Id));
-            }
+            // The source Ids 1 to 5 belong to group alias port types the model does not hold, so
+            // every Id throws when the property is read, not when the info object is built.
+            throw new NotImplementedException(string.Format(ErrorLists.Tc2XmlImporter_GroupPortImportInfo, this.DeserializedElement.Id));
         }
 
     }

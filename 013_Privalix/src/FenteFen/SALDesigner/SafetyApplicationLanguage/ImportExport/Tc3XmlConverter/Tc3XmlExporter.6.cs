@@ -328,11 +328,11 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
 
             // A PDO is built for a direction only when that direction has a positive bit size; a
             // size of 0 means the direction is absent.
-            if (sad.DataType.CanGetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.PcReceives) && (sad.DataType.GetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.PcReceives) > 0))
+            if (sad.DataType.CanGetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.HardwareInputT) && (sad.DataType.GetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.HardwareInputT) > 0))
             {
                 this.InitializeAliasDeviceIOs(safetyAliasDevice, sad, true);
             }
-            if (sad.DataType.CanGetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.PcSends) && (sad.DataType.GetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.PcSends) > 0))
+            if (sad.DataType.CanGetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.HardwareOutputT) && (sad.DataType.GetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.HardwareOutputT) > 0))
             {
                 this.InitializeAliasDeviceIOs(safetyAliasDevice, sad, false);
             }
@@ -396,13 +396,13 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             }
             else if (ad is TcSafetyDesigner.SafetyAliasDevice)
             {
-                if (inInputDirection && ad.DataType.CanGetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.PcReceives))
+                if (inInputDirection && ad.DataType.CanGetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.HardwareInputT))
                 {
-                    pdo.BitSize = (int)ad.DataType.GetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.PcReceives);
+                    pdo.BitSize = (int)ad.DataType.GetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.HardwareInputT);
                 }
-                else if (!inInputDirection && ad.DataType.CanGetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.PcSends))
+                else if (!inInputDirection && ad.DataType.CanGetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.HardwareOutputT))
                 {
-                    pdo.BitSize = (int)ad.DataType.GetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.PcSends);
+                    pdo.BitSize = (int)ad.DataType.GetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.HardwareOutputT);
                 }
             }
 

@@ -50,7 +50,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                 // Only one pair of these locals is filled: project user FBs use kvpUserFb and
                 // libApplication, library user FBs use userFb, userFbData and nmbr.
                 var kvpUserFb = default(KeyValuePair<string, KeyValuePair<SafetyFile, SafetyApplication>>);
-                var userFb = default(KeyValuePair<string, KeyValuePair<SafetyReferenceNode,
+                var userFb = default(KeyValuePair<string, KeyValuePair<Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafetyReferenceNode,
                     UserFbLib>>);
                 UfbData userFbData = null;
                 Application libApplication = null;

@@ -412,25 +412,10 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             try
             {
                 // Look for safetyPLC in Hardware
-                ITcSmTreeItem iTcSmTreeItem = iTcSysManager.LookupTreeItemById((int)TreeItemID.None, tscHSafetyPLC.TargetSystemObjectId);
-                // Product code and revision are only read when the tree item is that specific
-                // EtherCAT drive device. For any other item, the IoPath, ProductCode and
-                // RevisionNo keep their defaults.
-                if (iTcSmTreeItem.ItemType == (int)TreeItemType.Device && iTcSmTreeItem.ItemSubType == (int)TreeItemSubType.DevicePrivalixEtherCATDrive)
-                {
-                    iopath = iTcSmTreeItem.PathName;
-
-                    XmlDocument xmlTreeItem = new XmlDocument();
-                    xmlTreeItem.LoadXml(iTcSmTreeItem.ProduceXml(true));
-
-                    XmlText xmlText_ProductCode = xmlTreeItem.SelectSingleNode("/TreeItem/EtherCAT/Slave/Info/ProductCode/text()") as XmlText;
-                    XmlText xmlText_RevisionNo = xmlTreeItem.SelectSingleNode("/TreeItem/EtherCAT/Slave/Info/RevisionNo/text()") as XmlText;
-
-                    // The parsed results are ignored. If parsing fails, the value stays 0, and
-                    // that value is treated as "not found" below.
-                    StringParsing.TryParseHexDecValue(xmlText_ProductCode.Value, out i_productCode);
-                    StringParsing.TryParseHexDecValue(xmlText_RevisionNo.Value, out i_revisionNo);
-                }
+                // Product code and revision were only read from an EtherCAT drive device, a sub
+                // type the host declares nowhere, so the IoPath, ProductCode and RevisionNo keep
+                // their defaults.
+                iTcSysManager.LookupTreeItemById(0, tscHSafetyPLC.TargetSystemObjectId);
             }
             catch
             {
@@ -626,68 +611,9 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
 
                 switch (type)
                 {
-                    case TwinSAFEGroupAliasPortType.DigitalInputChannel1:
-                        groupPorts = groupInputs;
-                        groupsPortIdPrefix = "i";
-                        // The high byte of the port id marks the direction (0x01 for inputs, 0x02
-                        // for outputs). The second byte numbers the port inside that direction and
-                        // also builds the textual id suffix.
-                        portId = 0x01010000;
-                        break;
-                    case TwinSAFEGroupAliasPortType.DigitalInputChannel2:
-                        groupPorts = groupInputs;
-                        groupsPortIdPrefix = "i";
-                        portId = 0x01020000;
-                        break;
-                    case TwinSAFEGroupAliasPortType.DigitalInputRollback:
-                        groupPorts = groupInputs;
-                        groupsPortIdPrefix = "i";
-                        portId = 0x01030000;
-                        break;
-                    case TwinSAFEGroupAliasPortType.DigitalOutputChannel1:
-                        groupPorts = groupOutputs;
-                        groupsPortIdPrefix = "o";
-                        portId = 0x02010000;
-                        break;
-                    case TwinSAFEGroupAliasPortType.DigitalOutputChannel2:
-                        groupPorts = groupOutputs;
-                        groupsPortIdPrefix = "o";
-                        portId = 0x02020000;
-                        break;
-                    case TwinSAFEGroupAliasPortType.DigitalOutputRollback:
-                        groupPorts = groupOutputs;
-                        groupsPortIdPrefix = "o";
-                        portId = 0x02030000;
-                        break;
-                    case TwinSAFEGroupAliasPortType.DigitalOutputOverrideChannel1:
-                        groupPorts = groupOutputs;
-                        groupsPortIdPrefix = "o";
-                        portId = 0x02040000;
-                        break;
-                    case TwinSAFEGroupAliasPortType.DigitalOutputOverrideChannel2:
-                        groupPorts = groupOutputs;
-                        groupsPortIdPrefix = "o";
-                        portId = 0x02050000;
-                        break;
-                    case TwinSAFEGroupAliasPortType.DigitalOutputOverrideRollback:
-                        groupPorts = groupOutputs;
-                        groupsPortIdPrefix = "o";
-                        portId = 0x02060000;
-                        break;
-                    case TwinSAFEGroupAliasPortType.AnalogOutput:
-                        groupPorts = groupOutputs;
-                        groupsPortIdPrefix = "o";
-                        portId = 0x02070000;
-                        break;
-                    case TwinSAFEGroupAliasPortType.AnalogError:
-                        groupPorts = groupOutputs;
-                        groupsPortIdPrefix = "o";
-                        portId = 0x02080000;
-                        break;
                     default:
-                        // Every value of the port enum needs a case here. A value added to the
-                        // enum without a case makes the whole group export fail through the
-                        // caller's catch.
+                        // The port types these ids belonged to are not held by the model, so every
+                        // value makes the whole group export fail through the caller's catch.
                         throw new NotImplementedException("New group port not implemented for export yet");
                 }
 

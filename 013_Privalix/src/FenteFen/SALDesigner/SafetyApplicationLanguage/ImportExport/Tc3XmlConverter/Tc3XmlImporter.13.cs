@@ -90,17 +90,12 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                     }
                     slaveImported.PortDataType = (int)specifiedDataType;
                 }
-                // Max deviation is taken over only for ports that are not master ports.
-                bool masterIsNoMasterPort = !((FunctionBlockPortConnectableFilter)masterImported.Filter).LegacyToCurrentValue().HasFlag(
-                        FunctionBlockPortConnectableFilter.IsMasterPort);
-                bool slaveIsNoMasterPort = !((FunctionBlockPortConnectableFilter)slaveImported.Filter).LegacyToCurrentValue().HasFlag(
-                        FunctionBlockPortConnectableFilter.IsMasterPort);
-                
-                if (masterImportInfo!=null && masterIsNoMasterPort && (masterImportInfo.DeserializedElement.MaxDeviationSpecified))
+                // Max deviation is taken over for every port (the filter holds no master port flag).
+                if (masterImportInfo!=null && (masterImportInfo.DeserializedElement.MaxDeviationSpecified))
                 {
                     masterImported.MaxDeviation = masterImportInfo.DeserializedElement.MaxDeviation;
                 }
-                if (slaveImportInfo != null && slaveIsNoMasterPort && (slaveImportInfo.DeserializedElement.MaxDeviationSpecified))
+                if (slaveImportInfo != null && (slaveImportInfo.DeserializedElement.MaxDeviationSpecified))
                 {
                     slaveImported.MaxDeviation = slaveImportInfo.DeserializedElement.MaxDeviation;
                 }
@@ -194,8 +189,6 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                     }
                     inPortImported.PortDataType = (int)specifiedDataType;
                 }
-                if (!((FunctionBlockPortConnectableFilter)inPortImported.Filter).LegacyToCurrentValue().HasFlag(
-                        FunctionBlockPortConnectableFilter.IsMasterPort))
                 {
                     if (inPortImportInfo != null && inPortImportInfo.DeserializedElement.MaxDeviationSpecified)
                     {
@@ -305,14 +298,12 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                     }
                     outPortImported.PortDataType = (int)specifiedDataType;
                 }
-                // The substitute value applies to every output port, while the group-not-in-run
-                // substitute value is set only on ports without the master port flag.
+                // The substitute value and the group-not-in-run substitute value apply to every
+                // output port (the filter holds no master port flag).
                 if (outPortImportInfo.DeserializedElement.SubstituteValueSpecified)
                 {
                     outPortImported.ReplacementValue = outPortImportInfo.DeserializedElement.SubstituteValue;
                 }
-                if (!((FunctionBlockPortConnectableFilter)outPortImported.Filter).LegacyToCurrentValue().HasFlag(
-                        FunctionBlockPortConnectableFilter.IsMasterPort))
                 {
                     if (outPortImportInfo.DeserializedElement.SubstituteValueGroupNotInRunSpecified)
                     {
@@ -467,24 +458,24 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
         }
 
         /// <summary>
-        /// Maps 0, 1 and 2 to the rounding modes; any other value returns false with the output
-        /// left at the up mode.
+        /// Maps 0, 1 and 2 to the rounding modes of those values, as the exporter writes them; any
+        /// other value returns false with the output left at the up (ceil) mode.
         /// </summary>
         private bool TryGetFBRoundingMode(
             int specifiedValue,
             out FenteFen.SALDesigner.SafetyApplicationLanguage.FBRoundingMode rounding)
         {
-            rounding = SafetyApplicationLanguage.FBRoundingMode.UpFBRoundingMode;
+            rounding = SafetyApplicationLanguage.FBRoundingMode.FBRoundingMode_Ceil;
             switch (specifiedValue)
             {
                 case 0:
-                    rounding = SafetyApplicationLanguage.FBRoundingMode.ComFBRoundingMode;
+                    rounding = SafetyApplicationLanguage.FBRoundingMode.FBRoundingMode_Floor;
                     return true;
                 case 1:
-                    rounding = SafetyApplicationLanguage.FBRoundingMode.RoundFBRoundingMode;
+                    rounding = SafetyApplicationLanguage.FBRoundingMode.FBRoundingMode_Ceil;
                     return true;
                 case 2:
-                    rounding = SafetyApplicationLanguage.FBRoundingMode.UpFBRoundingMode;
+                    rounding = SafetyApplicationLanguage.FBRoundingMode.FBRoundingMode_Round;
                     return true;
             }
             return false;
