@@ -204,15 +204,15 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
                     // Round. If none is set, the label is printed with an empty value.
                     if (fb.DivisionRounding_Ceil)
                     {
-                        enumValue = TypeDescriptor.GetConverter(typeof(FBRoundingMode)).ConvertToString(FBRoundingMode.Ceil);
+                        enumValue = TypeDescriptor.GetConverter(typeof(FBRoundingMode)).ConvertToString(FBRoundingMode.FBRoundingMode_Ceil);
                     }
                     else if (fb.DivisionRounding_Floor)
                     {
-                        enumValue = TypeDescriptor.GetConverter(typeof(FBRoundingMode)).ConvertToString(FBRoundingMode.Floor);
+                        enumValue = TypeDescriptor.GetConverter(typeof(FBRoundingMode)).ConvertToString(FBRoundingMode.FBRoundingMode_Floor);
                     }
                     else if (fb.DivisionRounding_Round)
                     {
-                        enumValue = TypeDescriptor.GetConverter(typeof(FBRoundingMode)).ConvertToString(FBRoundingMode.Round);
+                        enumValue = TypeDescriptor.GetConverter(typeof(FBRoundingMode)).ConvertToString(FBRoundingMode.FBRoundingMode_Round);
                     }
                     Gfx.DrawString(Resources.GetString("PDF_DivisionRounding") + " " + enumValue, xFont, XBrushes.Black, new XRect(580, 520 - 15 * portCount, 200, 32), xStringFormat);
 
@@ -226,15 +226,15 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
                     string enumValue = string.Empty;
                     if (fb.DivisionRounding_Ceil)
                     {
-                        enumValue = TypeDescriptor.GetConverter(typeof(FBRoundingMode)).ConvertToString(FBRoundingMode.Ceil);
+                        enumValue = TypeDescriptor.GetConverter(typeof(FBRoundingMode)).ConvertToString(FBRoundingMode.FBRoundingMode_Ceil);
                     }
                     else if (fb.DivisionRounding_Floor)
                     {
-                        enumValue = TypeDescriptor.GetConverter(typeof(FBRoundingMode)).ConvertToString(FBRoundingMode.Floor);
+                        enumValue = TypeDescriptor.GetConverter(typeof(FBRoundingMode)).ConvertToString(FBRoundingMode.FBRoundingMode_Floor);
                     }
                     else if (fb.DivisionRounding_Round)
                     {
-                        enumValue = TypeDescriptor.GetConverter(typeof(FBRoundingMode)).ConvertToString(FBRoundingMode.Round);
+                        enumValue = TypeDescriptor.GetConverter(typeof(FBRoundingMode)).ConvertToString(FBRoundingMode.FBRoundingMode_Round);
                     }
                     Gfx.DrawString(Resources.GetString("PDF_DivisionRounding") + " " + enumValue, xFont, XBrushes.Black, new XRect(580, 520 - 15 * portCount, 200, 32), xStringFormat);
                 }
@@ -246,11 +246,11 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
                     // The compare mode is resolved the same way: the first flag set wins, in the
                     // order 1oo2, 2oo3, 3oo5, and an empty value is printed if none is set.
                     if (fb.CompareMode_1oo2)
-                        enumValue = TypeDescriptor.GetConverter(typeof(FBCompareMode)).ConvertToString(FBCompareMode.OneOutOfTwo);
+                        enumValue = TypeDescriptor.GetConverter(typeof(FBCompareMode)).ConvertToString(FBCompareMode.FBCompareMode_1OutOf2);
                     else if (fb.CompareMode_2oo3)
-                        enumValue = TypeDescriptor.GetConverter(typeof(FBCompareMode)).ConvertToString(FBCompareMode.TwoOutOfThree);
+                        enumValue = TypeDescriptor.GetConverter(typeof(FBCompareMode)).ConvertToString(FBCompareMode.FBCompareMode_2OutOf3);
                     else if (fb.CompareMode_3oo5)
-                        enumValue = TypeDescriptor.GetConverter(typeof(FBCompareMode)).ConvertToString(FBCompareMode.ThreeOutOfFive);
+                        enumValue = TypeDescriptor.GetConverter(typeof(FBCompareMode)).ConvertToString(FBCompareMode.FBCompareMode_3OutOf5);
 
                     Gfx.DrawString(Resources.GetString("PDF_FBCompare_CompareMode") + " " + enumValue, xFont, XBrushes.Black, new XRect(580, 520 - 15 * portCount, 200, 32), xStringFormat);
                 }
@@ -290,11 +290,11 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
                     // If neither mode flag is set, the operation mode line shows an empty value.
                     if (fb.PendulumMode)
                     {
-                        enumValue = TypeDescriptor.GetConverter(typeof(FBCamMonitorMode)).ConvertToString(FBCamMonitorMode.PendulumMode);
+                        enumValue = TypeDescriptor.GetConverter(typeof(FBCamMonitorMode)).ConvertToString(FBCamMonitorMode.FBOperationMode_Pendulum);
                     }
                     else if (fb.ExcentricMode)
                     {
-                        enumValue = TypeDescriptor.GetConverter(typeof(FBCamMonitorMode)).ConvertToString(FBCamMonitorMode.EcentricMode);
+                        enumValue = TypeDescriptor.GetConverter(typeof(FBCamMonitorMode)).ConvertToString(FBCamMonitorMode.FBOperationMode_Excentric);
                     }
                     portCount++;
                     Gfx.DrawString(Resources.GetString("PDF_FBCamMonitor_StopDetectionTime") + " " + fb.StopDetectionTime, xFont, XBrushes.Black, new XRect(580, 520 - 15 * portCount, 200, 32), xStringFormat);
