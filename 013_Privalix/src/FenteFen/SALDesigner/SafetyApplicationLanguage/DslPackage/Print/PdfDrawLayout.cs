@@ -394,8 +394,9 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
             IList<string> s = this.mSafetyProjectDocument.PdfStringInfos.SplitVariableByLength(fontPort, this.Gfx, ((FunctionBlockPort)pdfParamp.ParameterPort).PortName, _portNameWidth);
 
             Guid pdfParampFb = ((FunctionBlockPort)pdfParamp.ParameterPort).FbBase.GetDomainClass().Id;
-            // Blocks are told apart by domain class id; the moves of single scaling, cam monitor,
-            // SBT, SLP and muting ports named port ids that exist nowhere, so those ports stay put.
+            // The blocks whose parameter ports were moved by port number (scaling, cam monitor, SBT,
+            // SLP, muting) name port ids that exist nowhere in the model, so only the two-hand block's
+            // shift is kept.
             if(pdfParampFb == FBTwohandBase.DomainClassId)
             {
                 // Every parameter port of a two-hand block is shifted, not only selected ones.

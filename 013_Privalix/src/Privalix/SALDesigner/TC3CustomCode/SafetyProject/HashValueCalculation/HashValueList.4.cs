@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using static Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.UserAdministration.CustomizeGroups;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation
 {
