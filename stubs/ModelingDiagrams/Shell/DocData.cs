@@ -63,8 +63,7 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 
 		public int IsDirty(out int isDirty)
 		{
-			isDirty = this.dirty ? 1 : 0;
-			return VSConstants.S_OK;
+			return this.IsDocDataDirty(out isDirty);
 		}
 
 		public int IgnoreFileChanges(int ignoreFlag)
