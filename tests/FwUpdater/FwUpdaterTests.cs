@@ -120,6 +120,7 @@ namespace Tests.FwUpdater
             byte[] clearing = DataSet(0, 0x01);
             clearing[0] = 0xDE;
             clearing[1] = 0xC0;
+            BitConverter.GetBytes((ushort)0xBEEF).CopyTo(clearing, 2);
             mLogic.SetObject(0xFE01, 0, clearing);
         }
 
