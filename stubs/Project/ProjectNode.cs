@@ -154,7 +154,8 @@ namespace Microsoft.VisualStudio.Project
         #region site
         public virtual int SetSite(Microsoft.VisualStudio.OLE.Interop.IServiceProvider site)
         {
-            this.site = site == null ? null : new ServiceProvider(site);
+            // A managed site (a package) answers directly; the shell's wrapper needs WPF under Mono.
+            this.site = site as IServiceProvider ?? (site == null ? null : new ServiceProvider(site));
             return VSConstants.S_OK;
         }
 
