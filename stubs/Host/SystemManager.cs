@@ -72,10 +72,14 @@ namespace Host
             return segments.Length == 1 ? root : root.LookupChild(segments[1]);
         }
 
-        /// <summary>The item of the given id; ItemType 0 takes any type.</summary>
+        /// <summary>
+        /// The item of the given id; ItemType 0 takes any type, and so does TREEITEMTYPE_HIERARCHYNODE
+        /// (the id is then a hierarchy item id, which here is the tree item id).
+        /// </summary>
         public ITcSmTreeItem LookupTreeItemById(int ItemType, int itemId)
         {
-            ITcSmTreeItem item = All().FirstOrDefault(i => IdOf(i) == (uint)itemId && (ItemType == 0 || i.ItemType == ItemType));
+            bool anyType = ItemType == 0 || ItemType == (int)TREEITEMTYPES.TREEITEMTYPE_HIERARCHYNODE;
+            ITcSmTreeItem item = All().FirstOrDefault(i => IdOf(i) == (uint)itemId && (anyType || i.ItemType == ItemType));
             if (item == null)
                 throw new ArgumentException(string.Format("No tree item with id {0}", itemId));
             return item;

@@ -41,6 +41,11 @@ namespace Host
         /// <summary>The XML of a module instance given by ImportXml.</summary>
         public string ModuleInstanceXml { get; private set; }
         public IList<ITcSmTreeItem> Children { get { return children; } }
+        /// <summary>
+        /// The project the host nested at this item (a nested hierarchy takes the item's place): a
+        /// lookup of the item's path answers the project's own tree item.
+        /// </summary>
+        public TwinCAT.XAE.Automation.ITcHierarchyNode NestedProject { get; set; }
 
         public SystemManager SystemManager { get; }
         ITcSysManager12 ITcSmTreeItem7.SystemManager { get { return SystemManager; } }
@@ -103,7 +108,8 @@ namespace Host
                 ITcSmTreeItem next = own != null ? own.FindChild(segment) : item.LookupChild(segment);
                 if (next == null)
                     throw new ArgumentException(string.Format("Child '{0}' not found in '{1}'", segment, item.PathName));
-                item = next;
+                TreeItem slot = next as TreeItem;
+                item = slot != null && slot.NestedProject != null ? slot.NestedProject.SysManTreeItem : next;
             }
             return item;
         }

@@ -195,6 +195,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
             return new SafetyFileNode(this, item);
         }
 
+        protected override FolderNode CreateFolderNode(string path, ProjectElement element)
+        {
+            return new SafetyFolderNode(this, path, element);
+        }
+
         /// <summary>
         /// A References node exists only for C-language projects. For any other or unparsable
         /// language this returns null and no node is created. Spaces are removed before the
