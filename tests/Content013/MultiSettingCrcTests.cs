@@ -1,70 +1,78 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
-using System.Text;
+using System.Linq;
 using System.Xml;
+using Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling.UInt32BasedSerialization;
 using Xunit;
 
 namespace Tests.Content013
 {
-    // J30: a multi-setting data set written the way MultiSetting.ToXml writes it, through the
-    // multi-setting CRC writer; its CRC verified, and changed by a parameter change.
+    // J30: a multi-setting data set added the way the project generator adds one (a MultiSetting of a
+    // handler without project, written as a new file), read back through MultiSetting.Load with its
+    // CRC verified; a parameter change gives another CRC, a change without a new CRC is refused.
     public class MultiSettingCrcTests
     {
-        private static string Write(string watchdog)
+        private static MultiSetting DataSet(uint watchdog)
         {
-            var stream = new MemoryStream();
-            using (var w = new MultiSettingXmlCrcWriter(stream))
+            var multiSetting = new MultiSetting(new MultiSettingHandler());
+            multiSetting.ProjectDataList.Add(new MsProjectData
             {
-                w.WriteStartDocument();
-                w.WriteStartElement("MultiSetting");
-                w.WriteAttributeString("Version", "1.3");
-                w.WriteStartElement("ProjectData");
-                w.WriteElementString("Id", "2");
-                w.WriteStartElement("SafetyAliasDevice");
-                w.WriteElementString("SdsId", "7");
-                w.WriteElementString("SafeAddress", "42");
-                w.WriteElementString("Watchdog", watchdog);
-                w.WriteStartElement("SafeParameter");
-                w.WriteElementString("Name", "FSOE_Timeout");
-                w.WriteElementString("Value", "100");
-                w.WriteEndElement();
-                w.WriteEndElement();
-                w.WriteStartElement("Comment");
-                w.WriteCData("data set 2");
-                w.WriteEndElement();
-                w.WriteEndElement();
-                w.WriteEndElement();
-                w.WriteEndDocument();
-                w.Flush();
-            }
-            return Encoding.UTF8.GetString(stream.ToArray()).TrimStart('\uFEFF');
+                Id = 2,
+                Comment = "data set 2",
+                TargetSystem = new MsTargetSystem { SubType = "EL6910", SafeAddress = 7 },
+                SafetyAliasDevices = new List<MsSafetyAliasDevice>
+                {
+                    new MsSafetyAliasDevice
+                    {
+                        SdsId = 3, SafeAddress = 42, Watchdog = watchdog,
+                        Parameters = new List<MsSafeParameter> { new MsSafeParameter { Name = "FSOE_Timeout", Value = 100 } }
+                    }
+                }
+            });
+            return multiSetting;
         }
 
-        private static XmlDocument Load(string xml)
+        private static XmlDocument Write(MultiSetting multiSetting)
         {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + MultiSetting.FILE_EXTENSION);
+            multiSetting.CreateFromImportData(file);
             var doc = new XmlDocument();
-            doc.LoadXml(xml);
+            doc.Load(file);
             return doc;
         }
 
-        [Fact]
-        public void DataSetCrcVerifiesAndChangesWithAParameter()
+        private static MultiSetting Read(XmlDocument doc)
         {
-            var doc = Load(Write("100"));
-            var root = doc.DocumentElement;
-            Assert.False(string.IsNullOrEmpty(root.GetAttribute("Crc")));
+            Assert.True(MultiSetting.TryLoadCoreSettings(doc, out Version version));
+            var multiSetting = new MultiSetting(new MultiSettingHandler());
+            multiSetting.Load(version, doc, null);
+            return multiSetting;
+        }
 
-            var verifier = new MultiSettingXmlCrcVerifier(new Version(1, 3));
-            Assert.True(verifier.Verify(doc));
-            Assert.Equal(uint.Parse(root.GetAttribute("Crc")), verifier.AccCrc);
+        [Fact]
+        public void DataSetIsWrittenWithItsCrcReadBackAndAParameterChangeChangesTheCrc()
+        {
+            XmlDocument doc = Write(DataSet(100));
+            string crc = doc.DocumentElement.GetAttribute("Crc");
+            Assert.False(string.IsNullOrEmpty(crc));
 
-            var changed = Load(Write("200"));
-            Assert.NotEqual(root.GetAttribute("Crc"), changed.DocumentElement.GetAttribute("Crc"));
+            MultiSetting read = Read(doc);
+            Assert.False(read.FileCrcMismatch);
+            MsSafetyAliasDevice device = read.ProjectDataList.Single().SafetyAliasDevices.Single();
+            Assert.Equal(new uint?[] { 42, 100 }, new[] { device.SafeAddress, device.Watchdog });
+            Assert.Equal("100", device.Parameters.Single().Value.ToString());
+
+            device.Watchdog = 200;
+            XmlDocument changed = Write(read);
+            Assert.NotEqual(crc, changed.DocumentElement.GetAttribute("Crc"));
+            Assert.False(Read(changed).FileCrcMismatch);
 
             // the parameter changed in the file without a new CRC: the data set no longer verifies
-            var tampered = Load(Write("100").Replace("<Watchdog>100<", "<Watchdog>200<"));
-            Assert.False(new MultiSettingXmlCrcVerifier(new Version(1, 3)).Verify(tampered));
+            XmlDocument tampered = Write(DataSet(100));
+            tampered.DocumentElement.SelectSingleNode("ProjectData/SafetyAliasDevice/Watchdog").InnerText = "200";
+            Assert.False(new MultiSettingXmlCrcVerifier(MultiSetting.VersionWriting).Verify(tampered));
         }
     }
 }

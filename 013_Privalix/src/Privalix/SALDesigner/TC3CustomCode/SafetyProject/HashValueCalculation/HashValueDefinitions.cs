@@ -20,7 +20,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation
 	[XmlRoot("HashValueDefinitions")]
 	public class HashValueDefinitions :
 		ObservableCollection<IHashValueDefinition>,
-		IFileModel
+		IFileModel, IXmlSerializable
 	{
 		#region Public types / fields
 

@@ -1,0 +1,71 @@
+using System;
+using System.IO;
+using System.Linq;
+using Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation;
+using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.FileModel;
+using Xunit;
+
+namespace Tests.Content013
+{
+    // J29: the hash values of a project. The document (HashValueDocData, a VS doc data) hands the
+    // project's tree to HashValueList and HashValueDefinitions: the test builds the tree as
+    // HashValueList.Load appends it (roots HW/SW, leaves with values), calculates the hashes for each
+    // definition, writes the baseline file, reads it back and merges and compares a changed project.
+    public class HashValueTests
+    {
+        // A project's tree, as HashValueList.Load lays it out.
+        private static void Fill(HashValueList list, uint watchdog, bool withGroup, bool withNewDevice)
+        {
+            var hw = new ListItemRoot(null, HashValueListCategory.HW.ToString(), "Hardware", false, null, HashValueListCategory.HW, list.GetSelectedDefinition, "All hardware relevant information", false);
+            list.Add(hw);
+            var device = new ListItemLeaf(hw, "_1", "Axis1.sds", false, null, "Alias device");
+            list.Add(device);
+            list.Add(new ListItemLeaf(device, "_A", "Safe Address", true, 42, "Safe Address of the Safety Alias Device"));
+            list.Add(new ListItemLeaf(device, "_W", "Watchdog", true, watchdog, "Watchdog of the Safety Alias Device"));
+            if (withNewDevice)
+                list.Add(new ListItemLeaf(hw, "_2", "Axis2.sds", true, "new", "Alias device"));
+            var sw = new ListItemRoot(null, HashValueListCategory.SW.ToString(), "Software", false, null, HashValueListCategory.SW, list.GetSelectedDefinition, "All software relevant information", false);
+            list.Add(sw);
+            if (withGroup)
+                list.Add(new ListItemLeaf(sw, "_T", "TwinSAFE Group", true, "Group1", "All TwinSAFE Groups"));
+        }
+
+        private static IListItem Item(HashValueList list, string id) => list.Single(i => i.Id == id);
+
+        [Fact]
+        public void HashesAreWrittenReadBackAndComparedWithAChangedProject()
+        {
+            // RefreshData(rebuildTree) and CreateBaseline of the document
+            var definitions = new HashValueDefinitions();
+            var list = new HashValueList(definitions);
+            list.SetSelectedDefinition(definitions.First());
+            Fill(list, 100, true, false);
+            foreach (var definition in definitions)
+                list.CalculateHashes(null, definition);
+            definitions.BasedOnTree.CopyFrom(list);
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".shv");
+            definitions.HandlingBaselineFile = true;
+            FileModelSerializingHelper.Save(definitions, file);
+            definitions.HandlingBaselineFile = false;
+
+            HashValueDefinitions stored = FileModelSerializingHelper.Load<HashValueDefinitions>(file);
+            Assert.Equal(list.Select(i => i.Id), stored.BasedOnTree.Select(i => i.Id));
+            Assert.Equal(Item(list, "HW").HashValueString, Item(stored.BasedOnTree, "HW").HashValueString);
+            Assert.Equal(64, Item(stored.BasedOnTree, "HW_1_W").HashValueString.Length);
+            Assert.NotEqual(Item(list, "HW").HashValueString, Item(list, "SW").HashValueString);
+
+            // the project changed: another watchdog, a new device, the group gone
+            var current = new HashValueList(stored);
+            current.SetSelectedDefinition(stored.First());
+            Fill(current, 200, false, true);
+            current.MergeMissing(stored.BasedOnTree);
+            current.CalculateHashes(null, stored.First());
+
+            Assert.Equal(ListItemExistence.New, Item(current, "HW_2").Existence);
+            Assert.Equal(ListItemExistence.Missing, Item(current, "SW_T").Existence);
+            Assert.Equal(Item(stored.BasedOnTree, "HW_1_A").HashValueString, Item(current, "HW_1_A").HashValueString);
+            Assert.NotEqual(Item(stored.BasedOnTree, "HW_1_W").HashValueString, Item(current, "HW_1_W").HashValueString);
+            Assert.NotEqual(Item(stored.BasedOnTree, "HW").HashValueString, Item(current, "HW").HashValueString);
+        }
+    }
+}
