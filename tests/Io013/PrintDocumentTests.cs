@@ -1,0 +1,161 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Runtime.Serialization;
+using System.Text;
+using FenteFen.SALDesigner.SafetyApplicationLanguage;
+using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage;
+using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print;
+using Microsoft.VisualStudio.Modeling;
+using Microsoft.VisualStudio.Modeling.Diagrams;
+using PdfSharp.Drawing;
+using PdfSharp.Pdf;
+using PdfSharp.Pdf.Advanced;
+using PdfSharp.Pdf.IO;
+using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
+using Xunit;
+using Images = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images;
+
+namespace Tests.Io013
+{
+    // J19: printing a group of the project to PDF. The program builds SafetyProjectDocument from the
+    // project node and its target configuration; that class carries the download wizard's WPF views
+    // and cannot be loaded under Mono, so the document is set up here through its own setters with
+    // what its constructor makes (PDF document, resources, string and link infos, logo). From there
+    // the function block chapter's group and network pages are made as PdfChapter makes them, and
+    // the document links and saves itself.
+    [Collection("Sal store")]
+    public class PrintDocumentTests
+    {
+        internal static SafetyApplication BuildGroup(out Store store)
+        {
+            store = new Store(typeof(CoreDesignSurfaceDomainModel), typeof(SafetyApplicationLanguageDomainModel));
+            SafetyApplicationLanguageDomainModel.EnableDiagramRules(store);
+            SafetyApplication app;
+            using (Transaction t = store.TransactionManager.BeginTransaction("build"))
+            {
+                app = SafetyApplicationLanguageSerializationHelper.Instance.CreateModelHelper(store.DefaultPartition);
+                SafetyApplicationLanguageDiagram diagram = SafetyApplicationLanguageSerializationHelper.Instance.CreateDiagramHelper(new Partition(store), app);
+                foreach (string name in new[] { "DoorGuard", "EStop" })
+                {
+                    ElementGroup networkGroup = new ElementGroup(store);
+                    networkGroup.Add(new Network(store), true);
+                    diagram.ElementOperations.MergeElementGroup(app, networkGroup);
+                    Network network = app.Networks.Last();
+                    network.NetworkName = name;
+                    var blocks = new List<FunctionBlock>();
+                    for (int b = 0; b < 2; b++)
+                    {
+                        FunctionBlock block = new FunctionBlockInitializer().createBlock((FunctionBlock)store.ElementFactory.CreateElement(FBAnd.DomainClassId));
+                        ElementGroup group = new ElementGroup(store);
+                        group.Add(block, true);
+                        group.AddRange(block.InPorts);
+                        group.AddRange(block.OutPorts);
+                        diagram.ElementOperations.MergeElementGroup(network, group);
+                        blocks.Add(block);
+                    }
+                    WiredLinkConnectionBuilder.Connect(blocks[0].OutPorts.First(), blocks[1].InPorts.First());
+                }
+                t.Commit();
+            }
+            return app;
+        }
+
+        internal static SafetyProjectDocument NewDocument()
+        {
+            PdfFontResolver.Install();
+            var document = (SafetyProjectDocument)FormatterServices.GetUninitializedObject(typeof(SafetyProjectDocument));
+            // The node as the project factory makes it for the host (it is not loaded: SetSite needs
+            // the VS shell); the drawing asks it for global variables and alias devices.
+            document.SafetyProjectNode = new SafetyProjectNode(new Host.SystemManager(), 1);
+            document.Resources = new ComponentResourceManager(typeof(PrintDocumentDialog));
+            document.DocumentationSetting = new DocumentationSetting { ProjectName = "Plant", DocuEditor = "Tester", CompanyName = "ACME", PlotDate = new DateTime(2026, 1, 2) };
+            document.PdfDocument = new PdfDocument();
+            document.PdfLinkInfos = new PdfLinkInfos();
+            document.PdfImageInfos = new PdfImageInfos();
+            document.PdfStringInfos = new PdfStringInfos();
+            document.PdfChapters = new List<PdfChapter>();
+            document.CompanyLogo = XImage.FromStream(PdfImageInfos.BitmapToSource(Images.Print_Privalix_Font));
+            return document;
+        }
+
+        // The text a page shows: its content and the forms drawn into it, as PDFsharp reads them back.
+        internal static string PageText(PdfPage page)
+        {
+            var text = new StringBuilder();
+            foreach (PdfDictionary stream in page.Contents.Elements.Select(e => (PdfDictionary)((PdfReference)e).Value))
+                text.Append(Encoding.GetEncoding(1252).GetString(stream.Stream.UnfilteredValue));
+            AppendForms(page.Resources, text);
+            return text.ToString();
+        }
+
+        private static void AppendForms(PdfDictionary resources, StringBuilder text)
+        {
+            PdfDictionary forms = resources?.Elements.GetDictionary("/XObject");
+            if (forms == null)
+                return;
+            foreach (PdfItem item in forms.Elements.Values)
+            {
+                var form = (PdfDictionary)((PdfReference)item).Value;
+                if (form.Elements.GetName("/Subtype") != "/Form")
+                    continue;
+                text.Append(Encoding.GetEncoding(1252).GetString(form.Stream.UnfilteredValue));
+                AppendForms(form.Elements.GetDictionary("/Resources"), text);
+            }
+        }
+
+        [Fact]
+        public void GroupAndNetworkPagesArePrintedLinkedAndSavedAsPdf()
+        {
+            SafetyApplication app = BuildGroup(out Store store);
+            SafetyProjectDocument document = NewDocument();
+            var pages = new List<PdfPageBase>();
+            string group = document.Resources.GetString("PDF_TwinSAFEGroup") + " G1";
+
+            // PdfChapter.CreateGroupPage (function block chapter), then CreateNetworkPage per network.
+            var layout = new PdfLayoutHelper(app, document);
+            foreach (PdfDrawLayout area in layout.PdfDiagramLayoutList)
+            {
+                var diagramPage = new SafetyApplicationDiagramPage(document, app, group, area.XForm);
+                diagramPage.Draw();
+                pages.Add(diagramPage);
+            }
+            // (The group's parameter page follows here; it reads the target configuration.)
+            foreach (Network network in app.Networks)
+            {
+                var networkPage = new NetworkPage(document, network.NetworkName);
+                networkPage.Draw();
+                pages.Add(networkPage);
+            }
+            foreach (PdfPageBase page in pages)
+                page.Gfx.Dispose();
+            var chapter = (PdfChapter)FormatterServices.GetUninitializedObject(typeof(PdfChapter));
+            chapter.PdfPages = pages;
+            document.PdfChapters.Add(chapter);
+
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".pdf");
+            try
+            {
+                Assert.True(document.LinkDocument());
+                Assert.True(document.SaveDocument(file));
+
+                PdfDocument read = PdfReader.Open(file, PdfDocumentOpenMode.Import);
+                Assert.Equal(layout.PdfDiagramLayoutList.Count + app.Networks.Count, read.PageCount);
+                string first = PageText(read.Pages[0]);
+                Assert.Contains("DoorGuard", first);
+                Assert.Contains("EStop", first);
+                Assert.Contains("FBAnd1", first);
+                Assert.Contains("ACME", first);
+                Assert.Contains(group, first);
+                Assert.Contains("EStop", PageText(read.Pages[read.PageCount - 1]));
+            }
+            finally
+            {
+                File.Delete(file);
+                store.Dispose();
+            }
+        }
+    }
+}
