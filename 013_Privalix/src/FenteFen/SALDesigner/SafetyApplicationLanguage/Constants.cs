@@ -60,6 +60,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage {
         /// </summary>
         public static readonly System.ComponentModel.Design.CommandID UsedByCmdId = new System.ComponentModel.Design.CommandID(CommandSetId, 8192);
         public static readonly System.ComponentModel.Design.CommandID ShowReferencesCmdId = new System.ComponentModel.Design.CommandID(CommandSetId, 289);
+        public static readonly System.ComponentModel.Design.CommandID CommandLineCmdId = new System.ComponentModel.Design.CommandID(CommandSetId, 290);
         public static readonly System.ComponentModel.Design.CommandID ShowVariableMappingCmdId = new System.ComponentModel.Design.CommandID(CommandSetId, 512);
         public static readonly System.ComponentModel.Design.CommandID ShowSafeShowSafeConnOnlineViewCmdId = new System.ComponentModel.Design.CommandID(CommandSetId, 513);
         public static readonly System.ComponentModel.Design.CommandID VerificationProjectCmdId = new System.ComponentModel.Design.CommandID(CommandSetId, 769);
@@ -176,6 +177,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage {
         public const int AddNewVariableId = 279;                  //0x00000117;
         public const int ClearLinksId = 281;                      //0x00000119;
         public const int ShowReferencesId = 289; //0x00000121
+        public const int CommandLineId = 290; //0x00000122
         public const int GotoLinkPortButtonId = 4096; //0x00001000;
         public const int UsedById = 8192;       //0x00002000;
         public const int ShowVariableMappingId = 512; //0x00000200

@@ -23,6 +23,7 @@ using System.Windows;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.CustomCode.ShowReferences;
 using Microsoft.Internal.VisualStudio.PlatformUI;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.UserFbHandling;
+using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.CommandLine;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 {
@@ -117,6 +118,10 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
             menuCommands.Add(menuCommandShowVariableMapping);
             MenuCommand menuCommandShowReferences = new DynamicStatusMenuCommand(OnStatusShowReferences, OnShowReferences, Constants.ShowReferencesCmdId);
             menuCommands.Add(menuCommandShowReferences);
+            // The command line: the statements given as the command's argument run on the current application.
+            OleMenuCommand menuCommandCommandLine = new OleMenuCommand(OnCommandLine, Constants.CommandLineCmdId);
+            menuCommandCommandLine.ParametersDescription = "$";
+            menuCommands.Add(menuCommandCommandLine);
 
             return menuCommands;
         }
@@ -2570,6 +2575,21 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
                 SafetyProjectNode proj = GetCurrentSafetyProjectNode();
                 ShowReferencesDialogViewDatagrid showReferences = new ShowReferencesDialogViewDatagrid(currApp, proj, CurrentSafetyApplicationLanguageDocData);
                 showReferences.ShowDialog();
+            }
+        }
+
+        internal void OnCommandLine(object sender, EventArgs e)
+        {
+            OleMenuCmdEventArgs args = e as OleMenuCmdEventArgs;
+            SafetyApplication currApp = CurrentSafetyApplicationLanguageDocData != null ? CurrentSafetyApplicationLanguageDocData.RootElement as SafetyApplication : null;
+            if (currApp != null && args != null && args.InValue is string)
+            {
+                CommandLineHandler handler = new CommandLineHandler(currApp);
+                handler.AddCommandLine(new AddFunctionBlockCommandLine(handler));
+                handler.AddCommandLine(new AddWiredLinkCommandLine(handler));
+                handler.AddCommandLine(new AddVariableMappingCommandLine(handler));
+                handler.AddCommandLine(new SearchFunctionBlockCommandLine(handler));
+                handler.Execute((string)args.InValue);
             }
         }
 

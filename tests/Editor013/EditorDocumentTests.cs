@@ -1,0 +1,118 @@
+using System;
+using System.Collections;
+using System.ComponentModel.Design;
+using System.IO;
+using System.Linq;
+using System.Text;
+using FenteFen.SALDesigner.SafetyApplicationLanguage;
+using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.CommandLine;
+using Microsoft.VisualStudio;
+using Microsoft.VisualStudio.Modeling;
+using Microsoft.VisualStudio.Modeling.Diagrams;
+using Microsoft.VisualStudio.Modeling.Shell;
+using Microsoft.VisualStudio.Shell.Interop;
+using Tests.Sal;
+using Xunit;
+
+namespace Tests.Editor013
+{
+    // J17: the editor factory's doc data loads a .sal and its diagram from disk as the shell loads
+    // it (IVsPersistDocData.LoadDocData). J16: the designer's command set runs a command line on the
+    // application of the current document. The views are WinForms controls (no display under Mono):
+    // followed, so the shell's selection here names the document without a view.
+    [Collection("Sal store")]
+    public class EditorDocumentTests : IDisposable
+    {
+        private readonly string dir = Path.Combine(Path.GetTempPath(), "editor-" + Guid.NewGuid().ToString("N"));
+
+        public EditorDocumentTests() { Directory.CreateDirectory(this.dir); }
+
+        public void Dispose() { Directory.Delete(this.dir, true); }
+
+        // The shell's part: the menu command service and the current document.
+        private sealed class Shell : IServiceProvider, IMonitorSelectionService
+        {
+            public readonly MenuCommandService Menus;
+            public ModelingDocData Document;
+            public Shell() { this.Menus = new MenuCommandService(this); }
+            public object GetService(Type type) { return type == typeof(IMonitorSelectionService) ? this : type == typeof(IMenuCommandService) ? (object)this.Menus : null; }
+            public object CurrentWindow { get { return null; } }
+            public object CurrentDocument { get { return this.Document; } }
+            public object CurrentDocumentView { get { return null; } }
+            public ICollection CurrentSelection { get { return new object[0]; } }
+            public event EventHandler<MonitorSelectionEventArgs> DocumentWindowChanged;
+            public event EventHandler<MonitorSelectionEventArgs> WindowChanged;
+            public event EventHandler<MonitorSelectionEventArgs> SelectionChanged;
+        }
+
+        // An application with block And1 in network Net1, saved with its diagram.
+        private string SaveApplication(out RectangleD bounds)
+        {
+            string model = Path.Combine(this.dir, "App.sal");
+            Store store = SalSerializationTests.NewStore();
+            SafetyApplicationLanguageDomainModel.EnableDiagramRules(store);
+            SafetyApplication app;
+            SafetyApplicationLanguageDiagram diagram;
+            using (Transaction t = store.TransactionManager.BeginTransaction("build"))
+            {
+                app = SafetyApplicationLanguageSerializationHelper.Instance.CreateModelHelper(store.DefaultPartition);
+                diagram = SafetyApplicationLanguageSerializationHelper.Instance.CreateDiagramHelper(store.DefaultPartition, app);
+                Network network = new Network(store);
+                network.NetworkName = "Net1";
+                app.Networks.Add(network);
+                t.Commit();
+            }
+            CommandLineHandler handler = new CommandLineHandler(app);
+            handler.AddCommandLine(new AddFunctionBlockCommandLine(handler));
+            Assert.True(handler.Execute("safeAnd And1 Net1"));
+            bounds = PresentationViewsSubject.GetPresentation(app.Networks.Single().FunctionBlocks.Single()).OfType<NodeShape>().Single().AbsoluteBounds;
+            SerializationResult saved = new SerializationResult();
+            SafetyApplicationLanguageSerializationHelper.Instance.SaveModelAndDiagram(saved, app, model, diagram, model + ".diagram", Encoding.UTF8, false);
+            Assert.False(saved.Failed, string.Join("; ", saved.Select(m => m.Message)));
+            return model;
+        }
+
+        private ModelingDocData Open(Shell shell, out RectangleD bounds)
+        {
+            string model = SaveApplication(out bounds);
+            ModelingDocData docData = new SafetyApplicationLanguageEditorFactory(shell).CreateDocData(model, null, VSConstants.VSITEMID_NIL);
+            Assert.Equal(VSConstants.S_OK, ((IVsPersistDocData)docData).LoadDocData(model));
+            return docData;
+        }
+
+        [Fact]
+        public void EditorFactoryDocDataLoadsApplicationAndDiagram()
+        {
+            RectangleD bounds;
+            ModelingDocData docData = Open(new Shell(), out bounds);
+
+            SafetyApplication app = Assert.IsType<SafetyApplication>(docData.RootElement);
+            FunctionBlockBase block = app.Networks.Single(n => n.NetworkName == "Net1").FunctionBlocks.Single();
+            Assert.Equal("And1", block.InstanceName);
+            Assert.NotEmpty(block.InPorts);
+            NodeShape shape = PresentationViewsSubject.GetPresentation(block).OfType<NodeShape>().Single();
+            Assert.Equal(bounds, shape.AbsoluteBounds);
+            int dirty;
+            Assert.Equal(VSConstants.S_OK, docData.IsDirty(out dirty));
+            Assert.Equal(0, dirty);
+        }
+
+        [Fact]
+        public void CommandSetRunsCommandLineOnCurrentDocument()
+        {
+            Shell shell = new Shell();
+            RectangleD bounds;
+            shell.Document = Open(shell, out bounds);
+            new SafetyApplicationLanguageCommandSet(shell).Initialize();
+            MenuCommand commandLine = shell.Menus.FindCommand(FenteFen.SALDesigner.SafetyApplicationLanguage.Constants.CommandLineCmdId);
+            Network network = ((SafetyApplication)shell.Document.RootElement).Networks.Single();
+            FunctionBlockBase and1 = network.FunctionBlocks.Single();
+
+            commandLine.Invoke("safeAnd And2 Net1; And1->" + and1.OutPorts.First().PortName + " = And2->" + and1.InPorts.First().PortName);
+
+            FunctionBlockBase and2 = network.FunctionBlocks.Single(f => f.InstanceName == "And2");
+            Assert.True(and2.InPorts.First().IsConnected);
+            Assert.NotEmpty(PresentationViewsSubject.GetPresentation(and2).OfType<NodeShape>());
+        }
+    }
+}
