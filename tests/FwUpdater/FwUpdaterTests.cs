@@ -21,6 +21,7 @@ namespace Tests.FwUpdater
     {
         private const ushort PhysAddr = 1003;
         private const uint SerialNo = 0x00C0FFEE;
+        private const string DefaultPassword = "TwinSAFE";
         private static readonly byte[] ProductCode = { 0x36, 0x1B, 0x00, 0x00 };
         private static readonly byte[] Firmware = Enumerable.Range(0, 40000).Select(i => (byte)(i * 7 + 3)).ToArray();
         private static readonly AmsNetId NetId = new AmsNetId("5.80.201.17.2.1");
@@ -98,15 +99,15 @@ namespace Tests.FwUpdater
             mLogic.SetObject(0xF980, 1, BitConverter.GetBytes(0x0000002Au), EtherCATSlave.AccessRead);
             mLogic.SetObject(0xF980, 3, BitConverter.GetBytes(0x0000BEEFu), EtherCATSlave.AccessRead);
             mLogic.SetObject(0xF9A8, 0x1D, new byte[2], EtherCATSlave.AccessRead);
-            mLogic.AddUser("Administrator", "secret");
             mLogic.AddUser("RestoreMode-User", Encoding.ASCII.GetBytes("RESTORE-HASH-PH0"));
 
-            // What a download left on the logic: the user list (already hashed), the logic with one
+            // What a download left on the logic: the user list (the Administrator's default password
+            // and no further users, so the backup keeps no user list), the logic with one
             // filler entry behind its header, mappings, parameters, info and the clearing data set.
             byte[] users = new byte[0x800];
             using (MD5 md5 = MD5.Create())
             {
-                md5.ComputeHash(Encoding.ASCII.GetBytes("TwinSAFE")).CopyTo(users, 16);
+                md5.ComputeHash(Encoding.ASCII.GetBytes(DefaultPassword)).CopyTo(users, 16);
             }
             mLogic.SetObject(0xFE09, 0, users);
             byte[] logic = DataSet(1, 0x5A);
@@ -149,7 +150,7 @@ namespace Tests.FwUpdater
             Assert.True(updater.SetLogin("Administrator", "wrong", serialNo));
             Assert.False(updater.TestLogin());
             Assert.Null(updater.CreateDataBackup(true));
-            Assert.True(updater.SetLogin("Administrator", "secret", serialNo));
+            Assert.True(updater.SetLogin("Administrator", DefaultPassword, serialNo));
             Assert.True(updater.TestLogin());
 
             uint[] project = { 0xFE100001, 0xFE110001, 0xFE120001, 0xFE130001, 0xFE150001, 0xFE010000 };
@@ -186,6 +187,31 @@ namespace Tests.FwUpdater
         }
 
         [Fact]
+        public void KeepsTheListedUsersThroughBackupAndRestore()
+        {
+            // A user besides the Administrator: the backup keeps the user list, the restore logs in
+            // with the default password (as the logic is after an update) and writes it back.
+            byte[] defaultUsers = mLogic.GetObject(0xFE09, 0);
+            byte[] users = (byte[])defaultUsers.Clone();
+            users[0] = 1;
+            Encoding.ASCII.GetBytes("operator").CopyTo(users, 48);
+            using (MD5 md5 = MD5.Create())
+            {
+                md5.ComputeHash(Encoding.ASCII.GetBytes("op-pw")).CopyTo(users, 64);
+            }
+            BitConverter.GetBytes(0x78u).CopyTo(users, 80);
+            mLogic.SetObject(0xFE09, 0, users);
+            IFwUpdater updater = Create(PhysAddr);
+            Assert.True(updater.SetLogin("Administrator", DefaultPassword, SerialNo));
+            IDataBackup backup = updater.CreateDataBackup(true);
+            Assert.NotNull(backup);
+
+            mLogic.SetObject(0xFE09, 0, defaultUsers);
+            Assert.True(updater.RestoreDataBackup(backup));
+            Assert.Equal(users, mLogic.GetObject(0xFE09, 0));
+        }
+
+        [Fact]
         public void OffersNoUpdateForAnUnlistedOrHiddenDevice()
         {
             mLogic.SetObject(0x1018, 2, new byte[] { 0x37, 0x1B, 0x00, 0x00 }, EtherCATSlave.AccessRead);
@@ -199,7 +225,7 @@ namespace Tests.FwUpdater
         public void RefusesToRestoreOnAnotherTarget()
         {
             IFwUpdater updater = Create(PhysAddr);
-            Assert.True(updater.SetLogin("Administrator", "secret", SerialNo));
+            Assert.True(updater.SetLogin("Administrator", DefaultPassword, SerialNo));
             IDataBackup backup = updater.CreateDataBackup(true);
             mLogic.SetObject(0x1018, 2, new byte[] { 0x36, 0x1C, 0x00, 0x00 }, EtherCATSlave.AccessRead);
             mLogic.RemoveObject(0xFE10, 1);
