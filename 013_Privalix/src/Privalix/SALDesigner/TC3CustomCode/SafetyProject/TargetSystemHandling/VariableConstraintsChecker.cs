@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.VisualStudio.Shell;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables;
+using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 {
@@ -123,7 +124,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
             public string VariableContainerTypeName
             {
-                get { return mChecker.mVariableContainer.Scope == VariableScope.Global ? "global variable list" : "TwinSAFE group"; }
+                get { return mChecker.mVariableContainer is GlobalVariableList ? "global variable list" : "TwinSAFE group"; }
             }
 
             public string VariableName { get { return Variable.Name; } }
