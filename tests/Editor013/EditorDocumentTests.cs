@@ -98,6 +98,16 @@ namespace Tests.Editor013
         }
 
         [Fact]
+        public void UnreadableFileIsRefusedWithoutRoot()
+        {
+            string model = Path.Combine(this.dir, "Broken.sal");
+            File.WriteAllText(model, "<safetyApplication");
+            ModelingDocData docData = new SafetyApplicationLanguageEditorFactory(new Shell()).CreateDocData(model, null, VSConstants.VSITEMID_NIL);
+            Assert.Throws<InvalidOperationException>(() => ((IVsPersistDocData)docData).LoadDocData(model));
+            Assert.Null(docData.RootElement);
+        }
+
+        [Fact]
         public void CommandSetRunsCommandLineOnCurrentDocument()
         {
             Shell shell = new Shell();

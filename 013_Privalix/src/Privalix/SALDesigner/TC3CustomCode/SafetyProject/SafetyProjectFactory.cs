@@ -3,6 +3,10 @@ using System.IO;
 using System.Runtime.InteropServices;
 using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.Shell.Interop;
+using FenteFen.SALDesigner.SafetyApplicationLanguage;
+using FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport;
+using FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.XmlConverter;
+using TCatSysManagerLib;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
 {
@@ -28,6 +32,21 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
         /// </summary>
         public SafetyProjectNode CreateProject(IVsHierarchy sysmanHierarchy, int idNestedNode, string fileName)
         {
+            // An exported project (XML) is converted first: the importer writes the project's files
+            // and names its project file, the project is created from that file and then handed back
+            // to the importer.
+            var importer = new XmlImporter();
+            if (importer.IsExtensionSupported(Path.GetExtension(fileName)))
+            {
+                importer.StartNewConversion((SafetyApplicationLanguagePackage)mPackage, (ITcSysManager6)sysmanHierarchy, (uint)idNestedNode, fileName);
+                fileName = importer.State == SafetyProjectImporterState.Started ? importer.PreAggregate() : null;
+                if (importer.State != SafetyProjectImporterState.Preaggregated)
+                {
+                    importer.EndConversion();
+                    return null;
+                }
+            }
+
             var project = new SafetyProjectNode(sysmanHierarchy, idNestedNode);
             project.Package = mPackage;
             project.SetSite((Microsoft.VisualStudio.OLE.Interop.IServiceProvider)mPackage);
@@ -40,6 +59,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
             {
                 Marshal.Release(projectPointer);
             }
+            if (importer.State == SafetyProjectImporterState.Preaggregated && hr == 0 && canceled == 0)
+            {
+                importer.PostAggregate(project);
+            }
+            importer.EndConversion();
             return hr == 0 && canceled == 0 ? project : null;
         }
     }
