@@ -157,5 +157,57 @@ namespace Tests.Io013
                 store.Dispose();
             }
         }
+    
+        // The diagram is cut into page areas 18.5 x 10.5 diagram units (with a 20 point overlap);
+        // each area's page shows only the blocks that reach into it.
+        [Fact]
+        public void AWideNetworkIsCutIntoPagesEachShowingItsOwnBlocks()
+        {
+            SafetyApplication app = BuildGroup(out Store store);
+            try
+            {
+                FunctionBlock far = app.Networks.First().FunctionBlocks.OfType<FunctionBlock>().Last();
+                var shape = PresentationViewsSubject.GetPresentation(far).OfType<FunctionBlockBaseShape>().Single();
+                using (Transaction t = store.TransactionManager.BeginTransaction("move"))
+                {
+                    // The diagram and its network lanes as the designer stores them: as wide as the
+                    // far block needs.
+                    var diagram = (SafetyApplicationLanguageDiagram)shape.Diagram;
+                    diagram.AbsoluteBounds = new RectangleD(0, 0, 36, 4);
+                    foreach (NodeShape lane in diagram.NestedChildShapes.OfType<NetworkSwimLane>())
+                        lane.AbsoluteBounds = new RectangleD(0, lane.AbsoluteBounds.Y, 36, lane.AbsoluteBounds.Height);
+                    shape.Location = new PointD(30, shape.Location.Y);
+                    t.Commit();
+                }
+                SafetyProjectDocument document = NewDocument();
+
+                var layout = new PdfLayoutHelper(app, document);
+
+                Assert.Equal(2, layout.PdfDiagramLayoutList.Count);
+                var texts = layout.PdfDiagramLayoutList.Select(area =>
+                {
+                    var page = new SafetyApplicationDiagramPage(document, app, "G1", area.XForm);
+                    page.Draw();
+                    page.Gfx.Dispose();
+                    return page;
+                }).ToList();
+                var chapter = (PdfChapter)FormatterServices.GetUninitializedObject(typeof(PdfChapter));
+                chapter.PdfPages = new List<PdfPageBase>(texts);
+                document.PdfChapters.Add(chapter);
+                Assert.True(document.LinkDocument());
+                var stream = new MemoryStream();
+                document.PdfDocument.Save(stream, false);
+                PdfDocument read = PdfReader.Open(stream, PdfDocumentOpenMode.Import);
+                string left = PageText(read.Pages[0]), right = PageText(read.Pages[1]);
+                Assert.Contains("(" + far.InstanceName + ")", right);
+                Assert.DoesNotContain("(" + far.InstanceName + ")", left);
+                Assert.Contains("(FBAnd1)", left);
+                Assert.DoesNotContain("(FBAnd1)", right);
+            }
+            finally
+            {
+                store.Dispose();
+            }
+        }
     }
 }
