@@ -209,5 +209,37 @@ namespace Tests.Io013
                 store.Dispose();
             }
         }
+    
+        // Saving over an existing file: refused while another handle holds it open (the file keeps
+        // its bytes), done once it is closed.
+        [Fact]
+        public void SaveRefusesAFileOpenElsewhereAndOverwritesItWhenClosed()
+        {
+            SafetyProjectDocument document = NewDocument();
+            var page = new NetworkPage(document, "EStop");
+            page.Draw();
+            page.Gfx.Dispose();
+            var chapter = (PdfChapter)FormatterServices.GetUninitializedObject(typeof(PdfChapter));
+            chapter.PdfPages = new List<PdfPageBase> { page };
+            document.PdfChapters.Add(chapter);
+            Assert.True(document.LinkDocument());
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".pdf");
+            File.WriteAllText(file, "old");
+            try
+            {
+                using (new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                {
+                    Assert.False(document.SaveDocument(file));
+                }
+                Assert.Equal("old", File.ReadAllText(file));
+
+                Assert.True(document.SaveDocument(file));
+                Assert.Equal(1, PdfReader.Open(file, PdfDocumentOpenMode.Import).PageCount);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
     }
 }
