@@ -1,6 +1,7 @@
 // Stand-in for the automation host's system-manager tree items: an in-memory item with a name,
 // type, sub type, id, its own item XML (ProduceXml/ConsumeXml), children, variables (inputs and
-// outputs) and variable links. Written from the callers of part 002's interfaces.
+// outputs), variable links, or a project nested at it. Written from the callers of part 002's
+// interfaces.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -41,6 +42,11 @@ namespace Host
         /// <summary>The XML of a module instance given by ImportXml.</summary>
         public string ModuleInstanceXml { get; private set; }
         public IList<ITcSmTreeItem> Children { get { return children; } }
+        /// <summary>
+        /// The project the host nested at this item (a nested hierarchy takes the item's place): a
+        /// lookup of the item's path answers the project's own tree item.
+        /// </summary>
+        public TwinCAT.XAE.Automation.ITcHierarchyNode NestedProject { get; set; }
 
         public SystemManager SystemManager { get; }
         ITcSysManager12 ITcSmTreeItem7.SystemManager { get { return SystemManager; } }
@@ -103,7 +109,8 @@ namespace Host
                 ITcSmTreeItem next = own != null ? own.FindChild(segment) : item.LookupChild(segment);
                 if (next == null)
                     throw new ArgumentException(string.Format("Child '{0}' not found in '{1}'", segment, item.PathName));
-                item = next;
+                TreeItem slot = next as TreeItem;
+                item = slot != null && slot.NestedProject != null ? slot.NestedProject.SysManTreeItem : next;
             }
             return item;
         }
