@@ -67,5 +67,40 @@ namespace Tests.Content013
             Assert.NotEqual(Item(stored.BasedOnTree, "HW_1_W").HashValueString, Item(current, "HW_1_W").HashValueString);
             Assert.NotEqual(Item(stored.BasedOnTree, "HW").HashValueString, Item(current, "HW").HashValueString);
         }
+    
+        [Fact]
+        public void AUserDefinitionHashesOnlyItsCheckedItemsAndKeepsItsChoiceInTheFile()
+        {
+            var definitions = new HashValueDefinitions();
+            var list = new HashValueList(definitions);
+            list.SetSelectedDefinition(definitions.First());
+            Fill(list, 100, true, false);
+            var user = new UserDefinedHashValueCollection("Addresses", "safe addresses only");
+            definitions.Add(user);
+            list.SetSelectedDefinition(user);
+            Item(list, "HW_1_A").IsChecked = true;
+            foreach (var definition in definitions)
+                list.CalculateHashes(null, definition);
+
+            Assert.Equal(false, Item(list, "HW_1_W").IsChecked);
+            Assert.Null(Item(list, "HW_1_W").HashValue);
+            Assert.Null(Item(list, "HW").IsChecked);
+            Assert.NotEqual(definitions.First().HashValueOfCompleteDefinition, user.HashValueOfCompleteDefinition);
+            string userHash = user.HashValueOfCompleteDefinition;
+            Assert.False(string.IsNullOrEmpty(userHash));
+
+            // the document's Save: the choice is kept, the hashes follow from the project again
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".shv");
+            FileModelSerializingHelper.Save(definitions, file);
+            HashValueDefinitions stored = FileModelSerializingHelper.Load<HashValueDefinitions>(file);
+            var storedUser = stored.OfType<UserDefinedHashValueCollection>().Single();
+            Assert.Equal(user.Id, storedUser.Id);
+            var current = new HashValueList(stored);
+            current.SetSelectedDefinition(stored.First());
+            Fill(current, 100, true, false);
+            foreach (var definition in stored)
+                current.CalculateHashes(null, definition);
+            Assert.Equal(userHash, storedUser.HashValueOfCompleteDefinition);
+        }
     }
 }
