@@ -102,5 +102,36 @@ namespace Tests.Content013
                 current.CalculateHashes(null, definition);
             Assert.Equal(userHash, storedUser.HashValueOfCompleteDefinition);
         }
+    
+        // HashValueDocData.Prune after a merge: the items gone from the project leave the list and
+        // the file (the document's CanEdit answers the definitions' change query).
+        [Fact]
+        public void PruningDropsTheMissingItemsFromListAndFile()
+        {
+            var definitions = new HashValueDefinitions();
+            var list = new HashValueList(definitions);
+            list.SetSelectedDefinition(definitions.First());
+            Fill(list, 100, true, false);
+            definitions.BasedOnTree.CopyFrom(list);
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".shv");
+            FileModelSerializingHelper.Save(definitions, file);
+
+            HashValueDefinitions stored = FileModelSerializingHelper.Load<HashValueDefinitions>(file);
+            stored.QueryCanChangeCallback = () => true;
+            var current = new HashValueList(stored);
+            current.SetSelectedDefinition(stored.First());
+            Fill(current, 100, false, false);
+            current.MergeMissing(stored.BasedOnTree);
+            stored.BasedOnTree.CopyFrom(current);
+            Assert.Contains(current, i => i.Id == "SW_T");
+
+            var keep = new System.Collections.Generic.HashSet<string>(current.Where(i => i.Existence != ListItemExistence.Missing).Select(i => i.Id));
+            stored.Prune(keep);
+            current.Prune(keep);
+            Assert.DoesNotContain(current, i => i.Id == "SW_T");
+            Assert.Empty(Item(current, "SW").Children);
+            FileModelSerializingHelper.Save(stored, file);
+            Assert.Equal(current.Select(i => i.Id), FileModelSerializingHelper.Load<HashValueDefinitions>(file).BasedOnTree.Select(i => i.Id));
+        }
     }
 }
