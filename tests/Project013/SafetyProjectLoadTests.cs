@@ -6,7 +6,6 @@ using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Project;
 using Microsoft.VisualStudio.Shell.Interop;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
-using TCatSysManagerLib;
 using Xunit;
 
 namespace Tests.Project013
@@ -29,9 +28,7 @@ namespace Tests.Project013
         public static SafetyProjectNode Load(string projectFile, SystemManager sysMan = null)
         {
             sysMan = sysMan ?? new SystemManager();
-            var safety = (TreeItem)sysMan.LookupTreeItem("TISC");
-            var nested = new TreeItem(sysMan, safety, Path.GetFileNameWithoutExtension(projectFile), TREEITEMTYPES.TREEITEMTYPE_SAF_APP);
-            safety.AddChild(nested);
+            var nested = (TreeItem)sysMan.LookupTreeItem("TISC").CreateChild(Path.GetFileNameWithoutExtension(projectFile));
 
             var package = (Microsoft.VisualStudio.Shell.Package)Activator.CreateInstance(typeof(SafetyProjectFactory).Assembly.GetType(
                 "FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguagePackage", true), true);
@@ -44,6 +41,7 @@ namespace Tests.Project013
             Guid iid = typeof(IVsHierarchy).GUID;
             int canceled;
             project.Load(projectFile, Path.GetDirectoryName(projectFile), Path.GetFileNameWithoutExtension(projectFile), (uint)__VSCREATEPROJFLAGS.CPF_OPENFILE, ref iid, out canceled);
+            nested.NestedProject = project;
             return project;
         }
 
