@@ -565,12 +565,19 @@ namespace Microsoft.VisualStudio.Project
 
         /// <summary>
         /// Adds items under a node: CLONEFILE copies the template files[0] as itemName, OPENFILE adds
-        /// existing files (copied into the folder when they lie outside it).
+        /// existing files (copied into the folder when they lie outside it), RUNWIZARD runs the
+        /// wizard file files[0] for itemName.
         /// </summary>
         public virtual int AddItem(uint itemIdLoc, VSADDITEMOPERATION op, string itemName, uint filesToOpen, string[] files, IntPtr dlgOwner, VSADDRESULT[] result)
         {
             HierarchyNode parent = NodeFromItemId(itemIdLoc);
             if (parent == null) return VSConstants.E_INVALIDARG;
+            if (op == VSADDITEMOPERATION.VSADDITEMOP_RUNWIZARD)
+            {
+                VSADDRESULT wizardResult = RunWizard(parent, itemName, files[0], dlgOwner);
+                if (result != null && result.Length > 0) result[0] = wizardResult;
+                return wizardResult == VSADDRESULT.ADDRESULT_Failure ? VSConstants.E_FAIL : VSConstants.S_OK;
+            }
             string dir = parent is ProjectNode ? ProjectFolder : Path.GetDirectoryName(parent.GetMkDocument().TrimEnd('\\', '/') + Path.DirectorySeparatorChar);
             if (parent is FolderNode) dir = parent.Url.TrimEnd('\\', '/');
             Directory.CreateDirectory(dir);
