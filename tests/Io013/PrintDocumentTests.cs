@@ -21,8 +21,8 @@ using Images = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images;
 namespace Tests.Io013
 {
     // J19: printing a group of the project to PDF. The program builds SafetyProjectDocument from the
-    // project node and its target configuration; that class carries the download wizard's WPF views
-    // and cannot be loaded under Mono, so the document is set up here through its own setters with
+    // project node and its target configuration; TargetSystemConfigHSafetyPLC holds the login page's
+    // WPF view in a field and cannot be loaded under Mono, so the document is set up here through its own setters with
     // what its constructor makes (PDF document, resources, string and link infos, logo). From there
     // the function block chapter's group and network pages are made as PdfChapter makes them, and
     // the document links and saves itself.
