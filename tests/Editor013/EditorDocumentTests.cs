@@ -75,7 +75,11 @@ namespace Tests.Editor013
         private ModelingDocData Open(Shell shell, out RectangleD bounds)
         {
             string model = SaveApplication(out bounds);
-            ModelingDocData docData = new SafetyApplicationLanguageEditorFactory(shell).CreateDocData(model, null, VSConstants.VSITEMID_NIL);
+            SafetyApplicationLanguageEditorFactory factory = new SafetyApplicationLanguageEditorFactory(shell);
+            Guid primary = VSConstants.LOGVIEWID_Primary;
+            string physicalView;
+            Assert.Equal(VSConstants.S_OK, ((IVsEditorFactory)factory).MapLogicalView(ref primary, out physicalView));
+            ModelingDocData docData = factory.CreateDocData(model, null, VSConstants.VSITEMID_NIL);
             Assert.Equal(VSConstants.S_OK, ((IVsPersistDocData)docData).LoadDocData(model));
             return docData;
         }

@@ -28,14 +28,14 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 
 		protected abstract ModelingDocView CreateDocView(ModelingDocData docData, string physicalView, out string editorCaption);
 
-		/// <summary>The physical view opened for a logical view: the designer ("") for the primary and designer views.</summary>
+		/// <summary>The physical view opened for a logical view: the designer ("Design") for the primary and designer views; empty for views the factory does not open.</summary>
 		protected virtual string MapLogicalView(Guid logicalView, object viewContext)
 		{
 			if (logicalView == VSConstants.LOGVIEWID_Primary || logicalView == VSConstants.LOGVIEWID_Designer)
 			{
-				return string.Empty;
+				return "Design";
 			}
-			return null;
+			return string.Empty;
 		}
 
 		/// <summary>Makes (or reuses) the document data of <paramref name="fileName"/>, loads it when new, and makes its view.</summary>
@@ -75,7 +75,7 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 		int IVsEditorFactory.MapLogicalView(ref Guid rguidLogicalView, out string pbstrPhysicalView)
 		{
 			pbstrPhysicalView = this.MapLogicalView(rguidLogicalView, null);
-			return pbstrPhysicalView == null ? VSConstants.E_NOTIMPL : VSConstants.S_OK;
+			return string.IsNullOrEmpty(pbstrPhysicalView) ? VSConstants.E_NOTIMPL : VSConstants.S_OK;
 		}
 
 		int IVsEditorFactory.CreateEditorInstance(uint grfCreateDoc, string pszMkDocument, string pszPhysicalView, IVsHierarchy pvHier, uint itemid, IntPtr punkDocDataExisting, out IntPtr ppunkDocView, out IntPtr ppunkDocData, out string pbstrEditorCaption, out Guid pguidCmdUI, out int pgrfCDW)
