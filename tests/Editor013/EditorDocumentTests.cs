@@ -46,9 +46,9 @@ namespace Tests.Editor013
         }
 
         // An application with block And1 in network Net1, saved with its diagram.
-        private string SaveApplication(out RectangleD bounds)
+        private string SaveApplication(out RectangleD bounds, string name)
         {
-            string model = Path.Combine(this.dir, "App.sal");
+            string model = Path.Combine(this.dir, name);
             Store store = SalSerializationTests.NewStore();
             SafetyApplicationLanguageDomainModel.EnableDiagramRules(store);
             SafetyApplication app;
@@ -72,9 +72,9 @@ namespace Tests.Editor013
             return model;
         }
 
-        private ModelingDocData Open(Shell shell, out RectangleD bounds)
+        private ModelingDocData Open(Shell shell, out RectangleD bounds, string name = "App.sal")
         {
-            string model = SaveApplication(out bounds);
+            string model = SaveApplication(out bounds, name);
             SafetyApplicationLanguageEditorFactory factory = new SafetyApplicationLanguageEditorFactory(shell);
             Guid primary = VSConstants.LOGVIEWID_Primary;
             string physicalView;
@@ -99,6 +99,18 @@ namespace Tests.Editor013
             int dirty;
             Assert.Equal(VSConstants.S_OK, docData.IsDirty(out dirty));
             Assert.Equal(0, dirty);
+            Assert.True(((SafetyApplicationLanguageDocData)docData).CanEdit);
+        }
+
+        // A user FB file opened outside a project (from a library) is read-only: edits are refused.
+        [Fact]
+        public void UserFbFileOutsideAProjectOpensReadOnly()
+        {
+            RectangleD bounds;
+            SafetyApplicationLanguageDocData docData = (SafetyApplicationLanguageDocData)Open(new Shell(), out bounds, "Lib.ufb");
+            Assert.NotNull(docData.RootElement);
+            Assert.False(docData.CanEdit);
+            Assert.Equal(tagVSQueryEditResult.QER_EditNotOK, docData.QueryEditFile(docData.FileName, tagVSQueryEditFlags.QEF_AllowInMemoryEdits).Result);
         }
 
         [Fact]
