@@ -7,6 +7,7 @@ namespace System.Windows
 {
     public partial class FrameworkElement : UIElement { }
     public partial class Window : Controls.ContentControl { }
+    public partial class Application : Threading.DispatcherObject { public static Application Current { get; private set; } }
     public abstract partial class FrameworkTemplate { }
     public partial class DataTemplate : FrameworkTemplate { }
     public partial class Style { }
