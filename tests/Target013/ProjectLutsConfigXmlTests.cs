@@ -1,60 +1,55 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Xml;
+using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.LUTSHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.LUTSHandling.UInt32BasedSerialization;
+using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.LUTHandling;
 using Xunit;
 
 namespace Tests.Target013
 {
-    // J35: the project's lookup table file as ProjectLUTSConfig writes and loads it. The config
-    // itself waits for its handler (core): the test writes one table the way its WriteXmlStart
-    // does through the handling's CRC writer and checks it the way its Load does.
+    // J35: the project's lookup table file as ProjectLUTSConfig writes it (CreateTemplate, as the
+    // project node does for a software target without one) and loads it (core settings, CRC,
+    // tables); a changed element is refused by the CRC.
     public class ProjectLutsConfigXmlTests
     {
         [Fact]
         public void WrittenLookupTableLoadsAndAChangedElementIsRefused()
         {
-            var stream = new MemoryStream();
-            using (var writer = new ProjectLUTSConfigXmlCrcWriter(stream))
+            string dir = Path.Combine(Path.GetTempPath(), "luts" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            var dataType = new Guid("0b4a0c5e-1d2f-4a5b-9c8d-7e6f5a4b3c2d");
+            var written = new ProjectLUTSConfig
             {
-                writer.WriteStartDocument();
-                writer.WriteStartElement("ProjectLUTSConfig");
-                writer.WriteAttributeString("Version", "1.0");
-                writer.WriteStartElement("ProjectLUT");
-                writer.WriteStartElement("General");
-                writer.WriteElementString("Name", "Ramp");
-                writer.WriteElementString("Comment", string.Empty);
-                writer.WriteElementString("ID", "1");
-                writer.WriteElementString("NumberOfElemsDim1", "3");
-                writer.WriteElementString("NumberOfElemsDim2", "0");
-                writer.WriteElementString("NumberOfElemsDim3", "0");
-                writer.WriteElementString("DataType", new Guid("0b4a0c5e-1d2f-4a5b-9c8d-7e6f5a4b3c2d").ToString());
-                writer.WriteElementString("ShowInHex", "False");
-                writer.WriteEndElement();
-                writer.WriteStartElement("Data");
-                foreach (string elem in new[] { "0", "100", "200" })
+                ProjectLUTS = new List<ProjectLUTConfig>
                 {
-                    writer.WriteElementString("Elem", elem);
+                    new ProjectLUTConfig { Name = "Ramp", Comment = string.Empty, LUTID = 1, NumberOfElemsDim1 = 3, DataTypeGuid = dataType, DataElements = new List<object> { 0f, 2.5f, 5f } }
                 }
-                writer.WriteEndElement();
-                writer.WriteEndElement();
-                writer.WriteEndElement();
-                writer.WriteEndDocument();
-                writer.Flush();
-            }
+            };
+            string path;
+            Assert.Equal(0, written.CreateTemplate(dir, out path));
 
             var doc = new XmlDocument();
-            doc.Load(new MemoryStream(stream.ToArray()));
-            var verifier = new ProjectLUTSConfigXmlCrcVerifier(new Version(doc.DocumentElement.GetAttribute("Version")));
-            Assert.True(verifier.Verify(doc));
-            Assert.Equal(3, doc.SelectNodes("/ProjectLUTSConfig/ProjectLUT/Data/Elem").Count);
+            doc.Load(path);
+            Version version;
+            Assert.True(ProjectLUTSConfig.TryLoadCoreSettings(doc, out version));
+            var loaded = new ProjectLUTSConfig();
+            loaded.Load(version, doc, null);
+            Assert.False(loaded.FileCrcMismatch);
+            ProjectLUTConfig table = Assert.Single(loaded.ProjectLUTS);
+            Assert.Equal("Ramp", table.Name);
+            Assert.Equal(1u, table.LUTID);
+            Assert.Equal(3u, table.NumberOfElemsDim1);
+            Assert.Equal(dataType, table.DataTypeGuid);
+            Assert.Equal(new object[] { "0", "2.5", "5" }, table.DataElements);
 
-            doc.SelectNodes("/ProjectLUTSConfig/ProjectLUT/Data/Elem")[1].InnerText = "150";
-            Assert.False(verifier.Verify(doc));
+            doc.SelectNodes("/ProjectLUTSConfig/ProjectLUT/Data/Elem")[1].InnerText = "3";
+            Assert.False(new ProjectLUTSConfigXmlCrcVerifier(version).Verify(doc));
 
             var unprotected = new XmlDocument();
             unprotected.LoadXml("<ProjectLUTSConfig Version=\"1.0\"><ProjectLUT><Data><Elem>0</Elem></Data></ProjectLUT></ProjectLUTSConfig>");
-            Assert.True(verifier.Verify(unprotected));
+            Assert.True(new ProjectLUTSConfigXmlCrcVerifier(version).Verify(unprotected));
         }
     }
 }
