@@ -153,7 +153,7 @@ namespace Host
     }
 
     /// <summary>The host's data types: created from their XML (DataType/Name with a GUID attribute).</summary>
-    public class TypeSystem : ITcTypeSystem
+    public partial class TypeSystem : ITcTypeSystem
     {
         private readonly List<TypeInstance> types = new List<TypeInstance>();
 
@@ -176,7 +176,7 @@ namespace Host
         public void DeleteType(Guid Guid) { types.RemoveAll(t => t.Guid == Guid); }
     }
 
-    public class TypeInstance : ITcTypeInstance
+    public partial class TypeInstance : ITcTypeInstance
     {
         public TypeInstance(string name, Guid guid, string xml) { Name = name; Guid = guid; Xml = xml; }
 

@@ -9,9 +9,10 @@ using Xunit;
 
 namespace Tests.Target013
 {
-    // J35: the project's data type file (DataTypes.pdts) as ProjectDTSConfig writes it, checked
-    // the way its handler loads it (core settings, CRC). The project node creates the empty file
-    // the same way when a software target has none (EnsureProjectDTSConfigurationExists).
+    // J35: the project's data type file (DataTypes.pdts) as ProjectDTSConfig writes it and loads
+    // it the way its handler does (core settings, CRC, the data types over the host's type system,
+    // which holds the base types). The project node creates the empty file the same way when a
+    // software target has none (EnsureProjectDTSConfigurationExists).
     public class ProjectDtsConfigTests
     {
         private static XmlDocument Read(string path)
@@ -47,15 +48,26 @@ namespace Tests.Target013
             Assert.Equal(0, new ProjectDTSConfig().WriteProjectDTSConfigDumpToFile(dir, out path, new List<ProjectDTGeneralConfig> { type }));
             doc = Read(path);
             Assert.True(ProjectDTSConfig.TryLoadCoreSettings(doc, out version));
-            var verifier = new ProjectDTSConfigXmlCrcVerifier(version);
-            Assert.True(verifier.Verify(doc));
-            XmlNode general = doc.SelectSingleNode("/ProjectDTSConfig/ProjectDT/General");
-            Assert.Equal(type.GUID, new Guid(general["GUID"].InnerText));
-            Assert.Equal("speed limits", general["Comment"].InnerText);
-            Assert.Equal(type.XMLDescription, general["XML"].InnerText);
 
+            // The project node hands the host to the type system; the host knows the base types.
+            var host = new Host.SystemManager();
+            foreach (string id in new[] { "10", "02", "03", "05", "06", "08", "09" })
+            {
+                host.GetTypeSystem().CreateType(string.Format("<DataType><Name GUID=\"{{18071995-0000-0000-0000-0000000000{0}}}\">Base{0}</Name><BitSize>16</BitSize></DataType>", id));
+            }
+            TypeSystem.SetSysManagerInterface(host);
+            var loaded = new ProjectDTSConfig(null);
+            loaded.Load(version, doc, null);
+            Assert.False(loaded.FileCrcMismatch);
+            Assert.Equal(7, loaded.ProjectBaseDTSList.Count);
+            ProjectDTGeneralConfig read = Assert.Single(loaded.ProjectDTSList);
+            Assert.Equal(type.GUID, read.GUID);
+            Assert.Equal("speed limits", read.Comment);
+            Assert.Equal(type.XMLDescription, read.XMLDescription);
+
+            XmlNode general = doc.SelectSingleNode("/ProjectDTSConfig/ProjectDT/General");
             general["Comment"].InnerText = "changed";
-            Assert.False(verifier.Verify(doc));
+            Assert.False(new ProjectDTSConfigXmlCrcVerifier(version).Verify(doc));
 
             // A file of another format version is not taken.
             doc.DocumentElement.SetAttribute("Version", "1.1");
