@@ -79,22 +79,24 @@ namespace Tests.Target013
         }
 
         [Fact]
-        public void GlobalVariableNeverAssignedNorUsedIsReportedForItsList()
+        public void GlobalVariableWithNoCNameNeverAssignedNorUsedIsReportedForItsList()
         {
             var list = new GlobalVariableList { QueryCanChangeCallback = () => true };
-            var spare = new GlobalVariable("Spare");
+            var spare = new GlobalVariable("2Spare");
             list.Add(spare);
 
             var messages = new KeptMessages();
             IVariableConstraintsChecker checker = new VariableConstraintsChecker(list, null, "Gvl1", null)
                 .AddReporter(messages)
+                .AddConstraint(new GlobalVariableCCompliantNameCheck())
                 .AddConstraint(new GlobalVarNumberOfAssignmentAndUsagesCheck());
 
             Assert.Equal(VerificationResult.Invalid, checker.Verify(spare));
             Assert.Equal(new[]
             {
-                "Error: Variable 'Spare' of global variable list 'Gvl1' is never assigned.",
-                "Error: Variable 'Spare' of global variable list 'Gvl1' is never used."
+                "Error: Name of variable '2Spare' in global variable list 'Gvl1' is not compliant with C variable naming rules.",
+                "Error: Variable '2Spare' of global variable list 'Gvl1' is never assigned.",
+                "Error: Variable '2Spare' of global variable list 'Gvl1' is never used."
             }, messages.Messages);
         }
     }
