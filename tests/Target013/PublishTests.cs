@@ -1,43 +1,20 @@
 using System;
-using Ads.StandIn;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Ads;
-using TwinCAT.Ads;
 using Xunit;
 
 namespace Tests.Target013
 {
-    // J24, J26: an EL6910 target configuration talks to the safety logic stand-in. The project
-    // keeps the terminal's net id relative to its target; the host resolves it against its
-    // target net id (setting HOST_TARGET_NETID). The data sets of a project are built from a
-    // loaded project node (followed); the clearing data set that completes a download is made
+    // J24, J26: a download to the EL6910 (El6910OnHost). The data sets of a project are built from
+    // a loaded project node (followed); the clearing data set that completes a download is made
     // here with the fields the publisher fills (validity 0xC0DE, project CRC in bytes 2-3). The
     // CRC is read as the terminal selection reads it (net id and port given: without a project
     // node the configuration has no process image to tell a disabled terminal).
     public class PublishTests : IDisposable
     {
-        private const ushort PhysAddr = 1004;
-        private const uint SerialNo = 123456;
-        private static readonly AmsNetId Relative = new AmsNetId("0.0.0.0.2.1");
-        private readonly Host.SystemManager mSysMan = new Host.SystemManager();
-        private readonly AmsNetId mNetId;
-        private readonly SafetyLogic mLogic;
-        private readonly TargetSystemConfigEL6910 mTsc;
-
-        public PublishTests()
-        {
-            mNetId = Relative.ResolveRelative(mSysMan);
-            mLogic = new EtherCATMaster(mNetId).AddSlave(new SafetyLogic(PhysAddr, SerialNo));
-            mLogic.RequestState(EtherCATSlave.StateOp);
-            mLogic.AddUser("Administrator", "TwinSAFE");
-            mTsc = new TargetSystemConfigEL6910((SafetyProjectNode)null) { AmsNetId = Relative, AmsPort = PhysAddr };
-            mTsc.AdsCommunicator.SysManager = mSysMan;
-        }
+        private readonly El6910OnHost mEl6910 = new El6910OnHost();
 
         public void Dispose()
         {
-            AdsRouter.Unregister(mNetId);
+            mEl6910.Dispose();
         }
 
         private static byte[] Clearing(ushort projectCrc)
@@ -48,26 +25,31 @@ namespace Tests.Target013
             return clearing;
         }
 
+        private int OnlineProjectCrc()
+        {
+            return mEl6910.Tsc.AdsCommunicator.GetOnlineProjectCRC(mEl6910.Tsc.AmsNetId, El6910OnHost.PhysAddr);
+        }
+
         [Fact]
         public void DownloadCompletedByTheClearingDataSetIsReportedWithItsProjectCrc()
         {
-            Assert.Equal(0, mTsc.AdsCommunicator.GetOnlineProjectCRC(Relative, PhysAddr));
+            Assert.Equal(0, OnlineProjectCrc());
 
-            mTsc.Publisher.BuildLoginDataSet("Administrator", "TwinSAFE", SerialNo.ToString());
-            Assert.Equal(0, mTsc.Publisher.PublishLoginDataSet());
-            Assert.Equal(0, mTsc.AdsCommunicator.DownloadDataSet(Clearing(0x4A1F), mTsc.ClearingDataSet_DeviceAddress, 1));
-            Assert.Equal(0, mTsc.Publisher.PublishLogoutDataSet());
+            mEl6910.Tsc.Publisher.BuildLoginDataSet("Administrator", El6910OnHost.AdminPassword, El6910OnHost.Serial.ToString());
+            Assert.Equal(0, mEl6910.Tsc.Publisher.PublishLoginDataSet());
+            Assert.Equal(0, mEl6910.Tsc.AdsCommunicator.DownloadDataSet(Clearing(0x4A1F), mEl6910.Tsc.ClearingDataSet_DeviceAddress, 1));
+            Assert.Equal(0, mEl6910.Tsc.Publisher.PublishLogoutDataSet());
 
-            Assert.Equal(0x4A1F, mTsc.AdsCommunicator.GetOnlineProjectCRC(Relative, PhysAddr));
+            Assert.Equal(0x4A1F, OnlineProjectCrc());
         }
 
         [Fact]
         public void DownloadIsRefusedWithoutALogin()
         {
-            mTsc.Publisher.BuildLoginDataSet("Administrator", "wrong", SerialNo.ToString());
-            Assert.NotEqual(0, mTsc.Publisher.PublishLoginDataSet());
-            Assert.Equal(1, mTsc.AdsCommunicator.DownloadDataSet(Clearing(0x4A1F), mTsc.ClearingDataSet_DeviceAddress, 1));
-            Assert.Equal(0, mTsc.AdsCommunicator.GetOnlineProjectCRC(Relative, PhysAddr));
+            mEl6910.Tsc.Publisher.BuildLoginDataSet("Administrator", "wrong", El6910OnHost.Serial.ToString());
+            Assert.NotEqual(0, mEl6910.Tsc.Publisher.PublishLoginDataSet());
+            Assert.Equal(1, mEl6910.Tsc.AdsCommunicator.DownloadDataSet(Clearing(0x4A1F), mEl6910.Tsc.ClearingDataSet_DeviceAddress, 1));
+            Assert.Equal(0, OnlineProjectCrc());
         }
     }
 }
