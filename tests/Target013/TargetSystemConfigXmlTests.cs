@@ -6,10 +6,10 @@ using Xunit;
 
 namespace Tests.Target013
 {
-    // J22: TargetSystemConfig.xml as the target handling saves and loads it. The configurations
-    // themselves hold WPF views (wizard pages) and don't load under Mono: the test writes the
-    // elements their Save writes for a hardware safety PLC through the handling's CRC writer, reads
-    // them back the way Save checks them, and verifies the file the way the handler does on loading.
+    // J22: TargetSystemConfig.xml's CRC as the target handling writes and checks it: the test writes
+    // the elements a hardware safety PLC's Save writes through the handling's CRC writer, reads
+    // them back the way Save checks them, and verifies the file the way the handler does on loading
+    // (the configurations themselves: TargetSystemConfigSaveTests).
     public class TargetSystemConfigXmlTests
     {
         private static XmlDocument Save(string subType, string fsoeAddress)

@@ -11,8 +11,7 @@ namespace Tests.Target013
     // J22: the target system types the project offers and accepts. The package's Initialize (VS
     // shell, not run here) reads them into TargetSystemTemplateSettings from the settings file
     // shipped next to SALDesignerControl.dll; the project loads a hardware target only if its sub
-    // type is listed there. The target configurations themselves (TargetSystemConfig* and the
-    // handler that creates them) hold WPF views and don't load under Mono: followed.
+    // type is listed there.
     public class TargetSystemSelectionTests
     {
         [Fact]
