@@ -1,25 +1,25 @@
 using System;
 using System.ComponentModel.Design;
 using System.IO;
+using System.Reflection;
 using Host;
 using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Project;
 using Microsoft.VisualStudio.Shell.Interop;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
+using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
+using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.UInt32BasedSerialization;
 using Xunit;
 
 namespace Tests.Project013
 {
     /// <summary>
-    /// A loaded safety project for tests: the host's system manager with the nested node under
-    /// SAFETY, the editor's package holding Visual Studio's file change and query edit/save
-    /// services, and the project node made as SafetyProjectFactory.CreateProject makes it
-    /// (nested under the host's node, given the package, sited on it) and loaded from its file.
-    /// Under Mono the package can't be sited (the VS Shell library needs WPF) and the node's
-    /// InitializeForOuter can't be compiled (it names the hardware target configurations, whose
-    /// base holds a WPF login view), so the node is loaded through its own Load, which
-    /// InitializeForOuter hands the file to first; its handlers (target system, alias devices,
-    /// application language) are not made.
+    /// A safety project for tests, made as the host makes it: the host's system manager with the
+    /// nested node under SAFETY, the editor's package holding Visual Studio's file change and
+    /// query edit/save services, and the project created by the package's SafetyProjectFactory
+    /// (node nested under the host's node, given the package, sited on it, InitializeForOuter:
+    /// loaded from its file, its handlers made). The package is not sited (the VS Shell library
+    /// needs WPF), so its Initialize's target system settings are set as Initialize sets them.
     /// </summary>
     internal static class SafetyProjects
     {
@@ -34,13 +34,12 @@ namespace Tests.Project013
                 "FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguagePackage", true), true);
             ((IServiceContainer)package).AddService(typeof(SVsFileChangeEx), new FileChangeService());
             ((IServiceContainer)package).AddService(typeof(SVsQueryEditQuerySave), new QueryEditQuerySave());
+            ((IServiceContainer)package).AddService(typeof(Microsoft.VisualStudio.OLE.Interop.IServiceProvider), package);
+            package.GetType().GetField("mTargetSystemTemplateSettings", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(package, new TargetSystemTemplateSettings(package));
+            package.GetType().GetField("mProjects", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(package, Activator.CreateInstance(
+                package.GetType().GetField("mProjects", BindingFlags.NonPublic | BindingFlags.Instance).FieldType));
 
-            var project = new SafetyProjectNode(sysMan, (int)nested.TreeItemId);
-            project.Package = package;
-            project.SetSite((Microsoft.VisualStudio.OLE.Interop.IServiceProvider)package);
-            Guid iid = typeof(IVsHierarchy).GUID;
-            int canceled;
-            project.Load(projectFile, Path.GetDirectoryName(projectFile), Path.GetFileNameWithoutExtension(projectFile), (uint)__VSCREATEPROJFLAGS.CPF_OPENFILE, ref iid, out canceled);
+            SafetyProjectNode project = new SafetyProjectFactory(package).CreateProject(sysMan, (int)nested.TreeItemId, projectFile);
             nested.NestedProject = project;
             return project;
         }
@@ -53,14 +52,33 @@ namespace Tests.Project013
             foreach (string group in groups)
             {
                 Directory.CreateDirectory(Path.Combine(dir, group));
-                File.Copy(Template014, Path.Combine(dir, group, group + ".sal"));
+                File.WriteAllText(Path.Combine(dir, group, group + ".sal"), File.ReadAllText(Template014).Replace("<safetyApplication ", "<safetyApplication dslVersion=\"1.0.0.0\" "));
                 items += string.Format("    <Folder Include=\"{0}\" />\n    <None Include=\"{0}\\{0}.sal\" />\n", group);
             }
             string file = Path.Combine(dir, "Safety.splcproj");
+            var config = new MemoryStream();
+            using (var writer = new TargetSystemConfigXmlCrcWriter(config))
+            {
+                writer.WriteStartElement("TargetSystemConfig");
+                writer.WriteAttributeString("Version", "1.5");
+                foreach (string[] element in new[] { new[] { "TargetSystemType", "HSafetyPLC" }, new[] { "TargetSystemSubType", "EL6910" },
+                    new[] { "IsExternalDevice", "false" }, new[] { "TargetSystemObjectId", "" }, new[] { "TargetSystemObjectName", "" },
+                    new[] { "SoftwareVersion", "" }, new[] { "SerialNumber", "" }, new[] { "ProjectCRC", "" }, new[] { "MapProjectCRC", "false" }, new[] { "MapSerialNumber", "false" },
+                    new[] { "VersionNumber", "" }, new[] { "FSOEAddress", "1" }, new[] { "DipSwitch", "" }, new[] { "AmsNetID", "" }, new[] { "AmsPort", "" } })
+                {
+                    writer.WriteElementString(element[0], element[1]);
+                }
+                writer.WriteStartElement("BackupRestore");
+                writer.WriteAttributeString("Needed", "0");
+                writer.WriteAttributeString("Activated", "false");
+                writer.WriteEndElement();
+                writer.WriteEndElement();
+            }
+            File.WriteAllBytes(Path.Combine(dir, "TargetSystemConfig.xml"), config.ToArray());
             File.WriteAllText(file, "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n" +
                 "<Project DefaultTargets=\"Build\" xmlns=\"http://schemas.microsoft.com/developer/msbuild/2003\">\n" +
                 "  <PropertyGroup>\n    <ProjectGuid>{6A1D6B3C-0F43-4C55-9D2A-1B7E8C3D4F50}</ProjectGuid>\n" +
-                "    <TargetSystem>EL6910</TargetSystem>\n    <ProgrammingLanguage>Graphical</ProgrammingLanguage>\n" +
+                "    <TargetSystem>EL6910</TargetSystem>\n    <ProgrammingLanguage>Graphical Editor</ProgrammingLanguage>\n" +
                 "    <SPlcProjVersion>" + version + "</SPlcProjVersion>\n  </PropertyGroup>\n" +
                 "  <ItemGroup>\n" + items + "  </ItemGroup>\n</Project>\n");
             return file;
