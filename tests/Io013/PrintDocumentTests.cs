@@ -20,12 +20,10 @@ using Images = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images;
 
 namespace Tests.Io013
 {
-    // J19: printing a group of the project to PDF. The program builds SafetyProjectDocument from the
-    // project node and its target configuration; TargetSystemConfigHSafetyPLC holds the login page's
-    // WPF view in a field and cannot be loaded under Mono, so the document is set up here through its own setters with
-    // what its constructor makes (PDF document, resources, string and link infos, logo). From there
-    // the function block chapter's group and network pages are made as PdfChapter makes them, and
-    // the document links and saves itself.
+    // J19 rests on these: a group's diagram cut into pages, and the save of the PDF. The whole job
+    // runs in GenerateDocumentationTests; here the document is set up through its own setters with
+    // what its constructor makes (PDF document, resources, string and link infos, logo), without a
+    // loaded project.
     [Collection("Sal store")]
     public class PrintDocumentTests
     {
@@ -106,58 +104,6 @@ namespace Tests.Io013
             }
         }
 
-        [Fact]
-        public void GroupAndNetworkPagesArePrintedLinkedAndSavedAsPdf()
-        {
-            SafetyApplication app = BuildGroup(out Store store);
-            SafetyProjectDocument document = NewDocument();
-            var pages = new List<PdfPageBase>();
-            string group = document.Resources.GetString("PDF_TwinSAFEGroup") + " G1";
-
-            // PdfChapter.CreateGroupPage (function block chapter), then CreateNetworkPage per network.
-            var layout = new PdfLayoutHelper(app, document);
-            foreach (PdfDrawLayout area in layout.PdfDiagramLayoutList)
-            {
-                var diagramPage = new SafetyApplicationDiagramPage(document, app, group, area.XForm);
-                diagramPage.Draw();
-                pages.Add(diagramPage);
-            }
-            // (The group's parameter page follows here; it reads the target configuration.)
-            foreach (Network network in app.Networks)
-            {
-                var networkPage = new NetworkPage(document, network.NetworkName);
-                networkPage.Draw();
-                pages.Add(networkPage);
-            }
-            foreach (PdfPageBase page in pages)
-                page.Gfx.Dispose();
-            var chapter = (PdfChapter)FormatterServices.GetUninitializedObject(typeof(PdfChapter));
-            chapter.PdfPages = pages;
-            document.PdfChapters.Add(chapter);
-
-            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".pdf");
-            try
-            {
-                Assert.True(document.LinkDocument());
-                Assert.True(document.SaveDocument(file));
-
-                PdfDocument read = PdfReader.Open(file, PdfDocumentOpenMode.Import);
-                Assert.Equal(layout.PdfDiagramLayoutList.Count + app.Networks.Count, read.PageCount);
-                string first = PageText(read.Pages[0]);
-                Assert.Contains("DoorGuard", first);
-                Assert.Contains("EStop", first);
-                Assert.Contains("FBAnd1", first);
-                Assert.Contains("ACME", first);
-                Assert.Contains(group, first);
-                Assert.Contains("EStop", PageText(read.Pages[read.PageCount - 1]));
-            }
-            finally
-            {
-                File.Delete(file);
-                store.Dispose();
-            }
-        }
-    
         // The diagram is cut into page areas 18.5 x 10.5 diagram units (with a 20 point overlap);
         // each area's page shows only the blocks that reach into it.
         [Fact]

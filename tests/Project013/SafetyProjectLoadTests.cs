@@ -60,7 +60,7 @@ namespace Tests.Project013
             File.WriteAllText(file, "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n" +
                 "<Project DefaultTargets=\"Build\" xmlns=\"http://schemas.microsoft.com/developer/msbuild/2003\">\n" +
                 "  <PropertyGroup>\n    <ProjectGuid>{6A1D6B3C-0F43-4C55-9D2A-1B7E8C3D4F50}</ProjectGuid>\n" +
-                "    <TargetSystem>EL6910</TargetSystem>\n    <ProgrammingLanguage>Graphical</ProgrammingLanguage>\n" +
+                "    <TargetSystem>EL6910</TargetSystem>\n    <ProgrammingLanguage>Graphical Editor</ProgrammingLanguage>\n" +
                 "    <SPlcProjVersion>" + version + "</SPlcProjVersion>\n  </PropertyGroup>\n" +
                 "  <ItemGroup>\n" + items + "  </ItemGroup>\n</Project>\n");
             return file;
