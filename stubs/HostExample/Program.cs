@@ -37,6 +37,7 @@ namespace HostExample
             var services = new Services();
             services.Add(typeof(SDTE), Dte.Create(VsVersion, new RemoteManager(BaseVersion)));
             services.Add(typeof(Host.SystemManager), new Host.SystemManager());
+            services.Add(typeof(SVsActivityLog), new ActivityLog());
 
             string step = "set the global service provider";
             try

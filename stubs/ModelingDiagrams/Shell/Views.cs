@@ -390,7 +390,8 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 		}
 	}
 
-	/// <summary>The shell's current window, document and selection, with change events.</summary>
+	/// <summary>The shell's current window, document and selection, with change events (a service the package proffers, so it has a Guid).</summary>
+	[Guid("abd638b8-3a00-403f-abb1-af32a294ea8e")]
 	public interface IMonitorSelectionService
 	{
 		object CurrentWindow { get; }
