@@ -1,10 +1,11 @@
 // Stands in for Visual Studio (with the automation host) at the start of the editor (J01): it
-// answers the services the loader package of part 012 asks for (SDTE with a Version string and
-// the host's remote manager with the base version), creates the package from the install layout
+// answers the services the loader package of part 012 and the VS Shell library ask for (SDTE with a
+// Version string, the host's remote manager with the base version, the activity log, the editor and
+// project type registrations, the proffer service), creates the package from the install layout
 // beside this program, sites it, gives it the host version (which loads the editor, part 013, by
-// file name and sites it) and asks it to open a safety project. Each step is printed; where a step
-// fails the program prints where and why it stops (the VS Shell library needs WPF, which Mono
-// does not have).
+// file name and sites it) and opens a safety project through the project factory the editor's
+// package proffers, nested under an item of the host's tree. Each step is printed; where a step
+// fails the program prints where and why it stops.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -30,13 +31,16 @@ namespace HostExample
         private const string BaseVersion = "3.1.4026.5";
         private const string LoaderFile = "FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.dll";
         private const string LoaderType = "FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguagePackage";
+        /// <summary>The registration Guid of the safety project factory, which the editor's package proffers.</summary>
+        private static readonly Guid ProjectFactoryGuid = new Guid("7341AC35-8B6F-4394-9326-9DD801D2AD8F");
 
         private static int Main(string[] args)
         {
             string safetyFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Safety");
             var services = new Services();
+            var sysMan = new Host.SystemManager();
             services.Add(typeof(SDTE), Dte.Create(VsVersion, new RemoteManager(BaseVersion)));
-            services.Add(typeof(Host.SystemManager), new Host.SystemManager());
+            services.Add(typeof(Host.SystemManager), sysMan);
             services.Add(typeof(SVsActivityLog), new ActivityLog());
 
             string step = "set the global service provider";
@@ -71,16 +75,23 @@ namespace HostExample
                 ((ITcInternalVersionInfo)package).SetVersion((uint)v.Major, (uint)v.Minor, (uint)v.Build, (uint)v.Revision);
                 Console.WriteLine("Host: editor loaded; project template {0}", ((ITcNestedProjectTemplate)package).GetProjectTemplateGuid());
 
-                step = "open a safety project through the package's project factory";
+                foreach (object registered in services.Registered<object>())
+                    Console.WriteLine("Host: the editor registered {0}", registered.GetType().FullName);
+
+                step = "open a safety project through the project factory the editor's package proffers";
                 string project = args.Length > 0 ? args[0] : Path.Combine(safetyFolder, "Example", "Example.splcproj");
-                var factory = services.Registered<IVsProjectFactory>();
+                object factory = services.Proffered(ProjectFactoryGuid);
                 if (factory == null)
-                    throw new InvalidOperationException("the editor registered no project factory");
-                IntPtr hierarchy;
-                int canceled;
-                Guid iid = typeof(IVsHierarchy).GUID;
-                ErrorHandler.ThrowOnFailure(factory.CreateProject(project, null, null, (uint)__VSCREATEPROJFLAGS.CPF_OPENFILE, ref iid, out hierarchy, out canceled));
-                Console.WriteLine("Host: opened {0}", project);
+                    throw new InvalidOperationException("the editor proffered no project factory");
+                // The project is nested under a new item below SAFETY of the host's tree.
+                var nested = (Host.TreeItem)sysMan.LookupTreeItem("TISC").CreateChild(Path.GetFileNameWithoutExtension(project));
+                object node = factory.GetType().GetMethod("CreateProject").Invoke(factory, new object[] { sysMan, (int)nested.TreeItemId, project });
+                if (node == null)
+                    throw new InvalidOperationException("the project factory made no project of " + project);
+                nested.NestedProject = (TwinCAT.XAE.Automation.ITcHierarchyNode)node;
+                object name;
+                ErrorHandler.ThrowOnFailure(((IVsHierarchy)node).GetProperty(VSConstants.VSITEMID_ROOT, (int)__VSHPROPID.VSHPROPID_Name, out name));
+                Console.WriteLine("Host: opened {0} as project '{1}' ({2})", project, name, node.GetType().FullName);
                 return 0;
             }
             catch (Exception ex)
@@ -88,7 +99,7 @@ namespace HostExample
                 Exception inner = ex is TargetInvocationException && ex.InnerException != null ? ex.InnerException : ex;
                 Console.WriteLine("Host: stopped where it tried to {0}:", step);
                 Console.WriteLine("  {0}: {1}", inner.GetType().FullName, inner.Message);
-                if (inner is TypeLoadException || inner is FileNotFoundException || inner is TypeInitializationException)
+                if (inner is TypeLoadException || (inner is FileNotFoundException && !Path.IsPathRooted(((FileNotFoundException)inner).FileName ?? string.Empty)) || inner is TypeInitializationException)
                     Console.WriteLine("  (the VS Shell library needs WPF/PresentationFramework, which Mono does not have)");
                 Console.WriteLine(inner.StackTrace);
                 return 1;
@@ -97,20 +108,41 @@ namespace HostExample
     }
 
     /// <summary>Visual Studio's service provider: the services by type, and the factories packages register.</summary>
-    internal class Services : IOleServiceProvider, System.IServiceProvider, IVsRegisterProjectTypes, IVsRegisterEditors
+    internal class Services : IOleServiceProvider, System.IServiceProvider, IVsRegisterProjectTypes, IVsRegisterEditors, IProfferService
     {
         private readonly Dictionary<Guid, object> services = new Dictionary<Guid, object>();
         private readonly List<object> registered = new List<object>();
+        private readonly Dictionary<Guid, IOleServiceProvider> proffered = new Dictionary<Guid, IOleServiceProvider>();
 
         public Services()
         {
             Add(typeof(SVsRegisterProjectTypes), this);
             Add(typeof(SVsRegisterEditors), this);
+            Add(typeof(SProfferService), this);
         }
 
         public void Add(Type serviceType, object service) { services[serviceType.GUID] = service; }
 
-        public T Registered<T>() where T : class { return registered.Find(r => r is T) as T; }
+        public IEnumerable<T> Registered<T>() where T : class { return registered.FindAll(r => r is T).ConvertAll(r => (T)r); }
+
+        /// <summary>The service a package proffered under the Guid, asked of that package as Visual Studio does.</summary>
+        public object Proffered(Guid service)
+        {
+            IOleServiceProvider provider;
+            if (!proffered.TryGetValue(service, out provider))
+                return null;
+            Guid unknown = VSConstants.IID_IUnknown;
+            IntPtr pointer;
+            ErrorHandler.ThrowOnFailure(provider.QueryService(ref service, ref unknown, out pointer));
+            try
+            {
+                return Marshal.GetObjectForIUnknown(pointer);
+            }
+            finally
+            {
+                Marshal.Release(pointer);
+            }
+        }
 
         public object GetService(Type serviceType)
         {
@@ -123,7 +155,10 @@ namespace HostExample
             object service;
             ppvObject = IntPtr.Zero;
             if (!services.TryGetValue(guidService, out service))
-                return VSConstants.E_NOINTERFACE;
+            {
+                IOleServiceProvider provider;
+                return proffered.TryGetValue(guidService, out provider) ? provider.QueryService(ref guidService, ref riid, out ppvObject) : VSConstants.E_NOINTERFACE;
+            }
             IntPtr unknown = Marshal.GetIUnknownForObject(service);
             try
             {
@@ -152,6 +187,15 @@ namespace HostExample
         }
 
         public int UnregisterEditor(uint dwCookie) { return VSConstants.S_OK; }
+
+        public int ProfferService(ref Guid rguidService, IOleServiceProvider psp, out uint pdwCookie)
+        {
+            proffered[rguidService] = psp;
+            pdwCookie = (uint)proffered.Count;
+            return VSConstants.S_OK;
+        }
+
+        public int RevokeService(uint dwCookie) { return VSConstants.S_OK; }
     }
 
     /// <summary>The host's remote manager: reports the base version the loader chooses the editor by.</summary>

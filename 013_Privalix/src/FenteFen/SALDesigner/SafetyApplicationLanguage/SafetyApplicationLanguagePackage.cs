@@ -275,6 +275,8 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
             this.mTargetSystemTemplateSettings = new TargetSystemTemplateSettings(this);
             this.mUserFbLibraryInstallerHandler = new UserFbLibraryInstallerHandler(this);
             this.ProjectFactory = new SafetyProjectFactory(this);
+            // Offered to the host under the factory's registration Guid: the host creates the nested projects through it.
+            ((System.ComponentModel.Design.IServiceContainer)this).AddService(typeof(SafetyProjectFactory), this.ProjectFactory, true);
         }
 
         // Toolbox items can only be added once the toolbox is initialized. If it is not ready yet,
