@@ -19,6 +19,7 @@ using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.Shell.Interop;
 using TCatSysManagerLib;
+using Microsoft.VisualStudio.OLE.Interop;
 using IOleServiceProvider = Microsoft.VisualStudio.OLE.Interop.IServiceProvider;
 
 namespace HostExample
@@ -42,6 +43,7 @@ namespace HostExample
             services.Add(typeof(SDTE), Dte.Create(VsVersion, new RemoteManager(BaseVersion)));
             services.Add(typeof(Host.SystemManager), sysMan);
             services.Add(typeof(SVsActivityLog), new ActivityLog());
+            services.Add(typeof(SVsShellMonitorSelection), new MonitorSelection());
 
             string step = "set the global service provider";
             try
@@ -77,6 +79,12 @@ namespace HostExample
 
                 foreach (object registered in services.Registered<object>())
                     Console.WriteLine("Host: the editor registered {0}", registered.GetType().FullName);
+
+                step = "ask the editor's command \"verify project\" for its state (as the menus do, through the loader)";
+                var verify = new[] { new OLECMD { cmdID = 769 } };
+                Guid commandSet = new Guid("671064ea-efc6-41a9-9f05-94bed7cabae0");
+                int hr = ((IOleCommandTarget)package).QueryStatus(ref commandSet, 1, verify, IntPtr.Zero);
+                Console.WriteLine("Host: command 769 of the editor's command set: hr 0x{0:X8}, state {1}", hr, (OLECMDF)verify[0].cmdf);
 
                 step = "open a safety project through the project factory the editor's package proffers";
                 string project = args.Length > 0 ? args[0] : Path.Combine(safetyFolder, "Example", "Example.splcproj");
