@@ -93,7 +93,7 @@ namespace Microsoft.VisualStudio.Modeling
 			TransactionManager manager = this.Store.TransactionManager;
 			if (!this.IsActive) throw new InvalidOperationException("The transaction is not active.");
 			if (manager.CurrentTransaction != this) throw new InvalidOperationException("Only the innermost transaction can be committed.");
-			if (this.Parent == null && this.Store.PendingMonikers.Count > 0) this.ResolveMonikers();
+			if ((this.Parent == null || this.IsSerializing) && this.Store.PendingMonikers.Count > 0) this.ResolveMonikers();
 			manager.RunPending(this.LocalRules);
 			if (this.Parent == null)
 			{

@@ -611,9 +611,69 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
 
                 switch (type)
                 {
+                    case TwinSAFEGroupAliasPortType.RunStop:
+                        groupPorts = groupInputs;
+                        groupsPortIdPrefix = "i";
+                        // The high byte of the port id marks the direction (0x01 for inputs, 0x02
+                        // for outputs). The second byte numbers the port inside that direction and
+                        // also builds the textual id suffix; the importer's GroupPort reads the
+                        // port type back from these ids.
+                        portId = 0x01010000;
+                        break;
+                    case TwinSAFEGroupAliasPortType.ErrAck:
+                        groupPorts = groupInputs;
+                        groupsPortIdPrefix = "i";
+                        portId = 0x01020000;
+                        break;
+                    case TwinSAFEGroupAliasPortType.ModuleFault:
+                        groupPorts = groupInputs;
+                        groupsPortIdPrefix = "i";
+                        portId = 0x01030000;
+                        break;
+                    case TwinSAFEGroupAliasPortType.FbErr:
+                        groupPorts = groupOutputs;
+                        groupsPortIdPrefix = "o";
+                        portId = 0x02010000;
+                        break;
+                    case TwinSAFEGroupAliasPortType.ComErr:
+                        groupPorts = groupOutputs;
+                        groupsPortIdPrefix = "o";
+                        portId = 0x02020000;
+                        break;
+                    case TwinSAFEGroupAliasPortType.OutErr:
+                        groupPorts = groupOutputs;
+                        groupsPortIdPrefix = "o";
+                        portId = 0x02030000;
+                        break;
+                    case TwinSAFEGroupAliasPortType.OtherErr:
+                        groupPorts = groupOutputs;
+                        groupsPortIdPrefix = "o";
+                        portId = 0x02040000;
+                        break;
+                    case TwinSAFEGroupAliasPortType.ComStartup:
+                        groupPorts = groupOutputs;
+                        groupsPortIdPrefix = "o";
+                        portId = 0x02050000;
+                        break;
+                    case TwinSAFEGroupAliasPortType.FbDeactive:
+                        groupPorts = groupOutputs;
+                        groupsPortIdPrefix = "o";
+                        portId = 0x02060000;
+                        break;
+                    case TwinSAFEGroupAliasPortType.FbRun:
+                        groupPorts = groupOutputs;
+                        groupsPortIdPrefix = "o";
+                        portId = 0x02070000;
+                        break;
+                    case TwinSAFEGroupAliasPortType.InRun:
+                        groupPorts = groupOutputs;
+                        groupsPortIdPrefix = "o";
+                        portId = 0x02080000;
+                        break;
                     default:
-                        // The port types these ids belonged to are not held by the model, so every
-                        // value makes the whole group export fail through the caller's catch.
+                        // Every value of the port enum needs a case here. A value added to the
+                        // enum without a case makes the whole group export fail through the
+                        // caller's catch.
                         throw new NotImplementedException("New group port not implemented for export yet");
                 }
 
