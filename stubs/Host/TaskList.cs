@@ -1,7 +1,8 @@
-// Stand-in for Visual Studio's task list service (SVsTaskList) that the editor's error list
-// (016's ErrorListHandler over the VS Shell's ErrorListProvider) registers with: providers are
-// registered by cookie, and a refresh reads the provider's task items, which the list then holds.
-// Written from the callers; nothing is shown.
+// Stand-in for Visual Studio's task list service (SVsTaskList) behind the error list that the
+// safety project writes its verification and download messages to (ErrorListProvider): providers
+// register and refresh; a refresh reads the provider's tasks, which the host then holds as its
+// error list (Items: the text of each task). Written from the callers in 013 and 016.
+using System;
 using System.Collections.Generic;
 using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Shell.Interop;
@@ -10,65 +11,52 @@ namespace Host
 {
     public class TaskList : IVsTaskList
     {
-        private readonly Dictionary<uint, IVsTaskProvider> providers = new Dictionary<uint, IVsTaskProvider>();
-        private readonly Dictionary<uint, List<IVsTaskItem>> items = new Dictionary<uint, List<IVsTaskItem>>();
-        private uint lastCookie;
+        private readonly Dictionary<uint, IVsTaskProvider> mProviders = new Dictionary<uint, IVsTaskProvider>();
+        private uint mLastCookie;
 
-        /// <summary>The task items of every provider as its last refresh gave them.</summary>
-        public IEnumerable<IVsTaskItem> Items
-        {
-            get { foreach (List<IVsTaskItem> list in items.Values) foreach (IVsTaskItem item in list) yield return item; }
-        }
+        /// <summary>The text of the tasks the providers held at their last refresh.</summary>
+        public readonly List<string> Items = new List<string>();
 
         public int RegisterTaskProvider(IVsTaskProvider pProvider, out uint pdwProviderCookie)
         {
-            pdwProviderCookie = ++lastCookie;
-            providers[pdwProviderCookie] = pProvider;
-            items[pdwProviderCookie] = new List<IVsTaskItem>();
+            pdwProviderCookie = ++mLastCookie;
+            mProviders[pdwProviderCookie] = pProvider;
             return VSConstants.S_OK;
         }
 
         public int UnregisterTaskProvider(uint dwProviderCookie)
         {
-            items.Remove(dwProviderCookie);
-            return providers.Remove(dwProviderCookie) ? VSConstants.S_OK : VSConstants.E_INVALIDARG;
+            mProviders.Remove(dwProviderCookie);
+            return VSConstants.S_OK;
         }
 
         public int RefreshTasks(uint dwProviderCookie)
         {
-            IVsTaskProvider provider;
-            if (!providers.TryGetValue(dwProviderCookie, out provider))
-                return VSConstants.E_INVALIDARG;
-            var list = items[dwProviderCookie];
-            list.Clear();
-            IVsEnumTaskItems enumerator;
-            if (ErrorHandler.Succeeded(provider.EnumTaskItems(out enumerator)) && enumerator != null)
+            Items.Clear();
+            foreach (IVsTaskProvider provider in mProviders.Values)
             {
+                IVsEnumTaskItems items;
+                if (provider.EnumTaskItems(out items) != VSConstants.S_OK || items == null) continue;
                 var item = new IVsTaskItem[1];
                 var fetched = new uint[1];
-                while (enumerator.Next(1, item, fetched) == VSConstants.S_OK && fetched[0] == 1)
-                    list.Add(item[0]);
+                while (items.Next(1, item, fetched) == VSConstants.S_OK && fetched[0] == 1)
+                {
+                    string text;
+                    item[0].get_Text(out text);
+                    Items.Add(text);
+                }
             }
             return VSConstants.S_OK;
         }
 
-        public int RefreshAllProviders()
-        {
-            foreach (uint cookie in new List<uint>(providers.Keys))
-                RefreshTasks(cookie);
-            return VSConstants.S_OK;
-        }
-
-        public int EnumTaskItems(out IVsEnumTaskItems ppenum) { ppenum = null; return VSConstants.E_NOTIMPL; }
-        public int AutoFilter(VSTASKCATEGORY cat) { return VSConstants.S_OK; }
+        // Not called by the project: filters, output, custom categories.
         public int UpdateProviderInfo(uint dwProviderCookie) { return VSConstants.S_OK; }
         public int SetSilentOutputMode(int fSilent) { return VSConstants.S_OK; }
+        public int EnumTaskItems(out IVsEnumTaskItems ppenum) { ppenum = null; return VSConstants.E_NOTIMPL; }
+        public int AutoFilter(VSTASKCATEGORY cat) { return VSConstants.E_NOTIMPL; }
+        public int AutoFilter2(ref Guid guidCustomView) { return VSConstants.E_NOTIMPL; }
         public int DumpOutput(uint dwReserved, VSTASKCATEGORY cat, Microsoft.VisualStudio.OLE.Interop.IStream pstmOutput, out int pfOutputWritten) { pfOutputWritten = 0; return VSConstants.E_NOTIMPL; }
-        public int GetCaretPos(out IVsTaskItem ppItem) { ppItem = null; return VSConstants.S_FALSE; }
-        public int GetSelectedTasks(out IVsEnumTaskItems ppenum) { ppenum = null; return VSConstants.E_NOTIMPL; }
-        public int GetTaskItemsWithProvider(out IVsEnumTaskItems ppenum) { ppenum = null; return VSConstants.E_NOTIMPL; }
-        public int RegisterCustomCategory(ref System.Guid guidCat, uint dwSortOrder, VSTASKCATEGORY[] pCat) { return VSConstants.E_NOTIMPL; }
+        public int RegisterCustomCategory(ref Guid guidCat, uint dwSortOrder, VSTASKCATEGORY[] pCat) { return VSConstants.E_NOTIMPL; }
         public int UnregisterCustomCategory(VSTASKCATEGORY catAssigned) { return VSConstants.E_NOTIMPL; }
-        public int AutoFilter2(ref System.Guid guidCustomView) { return VSConstants.S_OK; }
     }
 }
