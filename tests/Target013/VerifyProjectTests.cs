@@ -1,7 +1,10 @@
+using System;
 using System.ComponentModel.Design;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Xml;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.CommandLine;
 using Host;
@@ -10,6 +13,7 @@ using Microsoft.VisualStudio.Shell.Interop;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
+using TCatSysManagerLib;
 using Tests.Project013;
 using Tests.Sal;
 using Xunit;
@@ -24,9 +28,9 @@ namespace Tests.Target013
     {
         /// <summary>
         /// Writes a group's .sal as the editor's command line builds it (blocks on network Net1, then
-        /// variable mappings); the group ports named are connected to variable Run, then deleted.
+        /// variable mappings, then the change given); the group ports named are connected to variable Run, then deleted.
         /// </summary>
-        internal static void WriteGroup(string salFile, string blocks, string mappings, params TwinSAFEGroupAliasPortType[] deletedRunPorts)
+        internal static void WriteGroup(string salFile, string blocks, string mappings, Action<SafetyApplication> change, params TwinSAFEGroupAliasPortType[] deletedRunPorts)
         {
             Store store = SalSerializationTests.NewStore();
             SafetyApplication app;
@@ -41,6 +45,11 @@ namespace Tests.Target013
             lines.AddCommandLine(new AddVariableMappingCommandLine(lines));
             Assert.True(lines.Execute(blocks));
             Assert.True(lines.Execute(mappings));
+            using (Transaction t = store.TransactionManager.BeginTransaction("change"))
+            {
+                change?.Invoke(app);
+                t.Commit();
+            }
             foreach (TwinSAFEGroupAliasPortType port in deletedRunPorts)
             {
                 Assert.True(app.Variables.Single(v => v.Name == "Run").AddUsage(port));
@@ -76,7 +85,7 @@ namespace Tests.Target013
                 // Wide: a 16 bit sum read by a 1 bit input; Run: an AND output driving the group's
                 // Run/Stop input, which is then deleted; the error acknowledge input stays unused.
                 WriteGroup(Path.Combine(Path.GetDirectoryName(file), "Group1", "Group1.sal"), "safeAdd Add1 Net1; safeAnd And1 Net1; safeOr Or1 Net1",
-                    "Add1->AnalogOut = Wide; And1->AndIn1 = Wide; And1->AndOut = Run; Or1->OrOut = Ok; And1->AndIn2 = Ok", TwinSAFEGroupAliasPortType.RunStop);
+                    "Add1->AnalogOut = Wide; And1->AndIn1 = Wide; And1->AndOut = Run; Or1->OrOut = Ok; And1->AndIn2 = Ok", null, TwinSAFEGroupAliasPortType.RunStop);
                 SafetyProjectNode project = WithShellServices(SafetyProjects.Load(file));
 
                 Assert.Equal(VerificationResult.Invalid, project.TargetSystemHandler.ActiveTargetSystemConfig.Verify(VerificationLevel.CompleteLogic, true));
@@ -88,6 +97,60 @@ namespace Tests.Target013
                 Assert.Contains(string.Format(ErrorLists.TargetSystemConfigHSafetyPLC_VerifySingleTwinSAFEGroup_ErrAckGroupPortIsConnected, "Group1",
                     TwinSAFEGroupAliasPortTypeToStringConverter.Convert(TwinSAFEGroupAliasPortType.ErrAck, CultureInfo.CurrentUICulture)), messages);
                 Assert.DoesNotContain(messages, m => m.Contains("'Ok'"));
+            }
+            finally
+            {
+                Directory.Delete(Path.GetDirectoryName(file), true);
+            }
+        }
+        // J35: the process image of a loaded project on its EL6910 terminal, computed when the target
+        // system page saves the terminal chosen (TargetSystemHandler's edit clone saved): the
+        // module instance imported into the host's terminal holds the group and block info data
+        // of the group and block that map their state, and the project CRC the device info maps.
+        [Fact]
+        public void ProcessImageOnTheChosenTerminalHoldsTheMappedGroupAndBlockInfoData()
+        {
+            string file = SafetyProjects.Write("1.8.0.0", "Group1");
+            try
+            {
+                WriteGroup(Path.Combine(Path.GetDirectoryName(file), "Group1", "Group1.sal"), "safeAnd And1 Net1; safeOr Or1 Net1",
+                    "Or1->OrOut = Ok; And1->AndIn2 = Ok", app =>
+                    {
+                        app.MapState = true;
+                        app.Networks.Single().FunctionBlocks.Single(b => b.InstanceName == "And1").MapState = true;
+                    });
+                // The target system configuration is an item of the project, as a generated project lists it.
+                File.WriteAllText(file, File.ReadAllText(file).Replace("  </ItemGroup>", "    <None Include=\"TargetSystemConfig.xml\" />\n  </ItemGroup>"));
+                // An EL6910 terminal in the host's I/O tree, and the device ids the installed target
+                // system settings give for the EL6910.
+                var sysMan = new SystemManager();
+                var devices = (TreeItem)sysMan.LookupTreeItem("TIID");
+                var device = new TreeItem(sysMan, devices, "Device 1 (EtherCAT)", TREEITEMTYPES.TREEITEMTYPE_DEVICE);
+                devices.AddChild(device);
+                var terminal = new TreeItem(sysMan, device, "Term 1 (EL6910)", TREEITEMTYPES.TREEITEMTYPE_BOX);
+                device.AddChild(terminal);
+                terminal.ConsumeXml("<TreeItem><EtherCAT><Slave><Info><VendorId>2</VendorId><ProductCode>#x1b0e3052</ProductCode></Info></Slave></EtherCAT></TreeItem>");
+                SafetyProjectNode project = WithShellServices(SafetyProjects.Load(file, sysMan));
+                var settings = (TargetSystemTemplateSettings)project.Package.GetType().GetProperty("TargetSystemTemplateSettings", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(project.Package);
+                settings.GetHSafetyPLCTargetSystemSubTypes().Single(t => t.Type == "EL6910").Devices = new TargetSystemTemplateSettings.Devices
+                    { DeviceList = { new TargetSystemTemplateSettings.Device { VendorId = 2, ProductCode = 0x1b0e3052 } } };
+
+                TargetSystemHandler handler = project.TargetSystemHandler;
+                var edit = (TargetSystemConfigHSafetyPLC)handler.CloneOfStoredTargetSystemConfigForEdit;
+                edit.TargetSystemObjectId = (int)terminal.TreeItemId;
+                edit.TargetSystemObjectName = terminal.Name;
+                edit.MapProjectCrc = true;
+                handler.SaveTscEditAndRefreshTscStoredObject();
+
+                var image = new XmlDocument();
+                image.LoadXml(terminal.ModuleInstanceXml);
+                Assert.Equal("Term 1 (EL6910)", image.SelectSingleNode("/TcModuleInstance/Module/Name").InnerText);
+                Func<string, string[]> symbols = area => image.SelectNodes("/TcModuleInstance/Module/DataAreas/DataArea[Name='" + area + "']/Symbol/Name")
+                    .Cast<XmlNode>().Select(n => n.InnerText).ToArray();
+                Assert.Equal(new[] { "Group1 Info Data" }, symbols("TwinSAFE Group Info Data"));
+                Assert.Equal(new[] { "Group1.Net1.And1 Info Data" }, symbols("Function Block Info Data"));
+                Assert.Single(symbols("Device Info Data"));
+                Assert.Equal(3, image.SelectNodes("/TcModuleInstance/Module/DataAreas/DataArea").Count);
             }
             finally
             {
