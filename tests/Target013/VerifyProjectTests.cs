@@ -103,6 +103,46 @@ namespace Tests.Target013
                 Directory.Delete(Path.GetDirectoryName(file), true);
             }
         }
+        // J23: the offline project CRC follows the group's logic. The program calculates it only
+        // after a valid verification (CalculateOfflineProjectCrc marks it invalid otherwise), and a
+        // valid EL6910 project needs alias devices and the terminal's logic description; so the
+        // CRC is calculated here as it then would be, from the data sets built of the loaded
+        // groups, before and after the .sal changed on disk and its item was reloaded.
+        [Fact]
+        public void OfflineProjectCrcChangesWithTheGroupLogic()
+        {
+            string file = SafetyProjects.Write("1.8.0.0", "Group1");
+            string sal = Path.Combine(Path.GetDirectoryName(file), "Group1", "Group1.sal");
+            try
+            {
+                WriteGroup(sal, "safeAnd And1 Net1; safeOr Or1 Net1", "Or1->OrOut = Ok; And1->AndIn2 = Ok", null);
+                SafetyProjectNode project = WithShellServices(SafetyProjects.Load(file));
+                var tsc = (TargetSystemConfigEL6910)project.TargetSystemHandler.StoredTargetSystemConfig;
+                tsc.CalculateOfflineProjectCrc();
+                Assert.Equal(-40000, tsc.OfflineProjectCRC);
+
+                int before = OfflineProjectCrc(tsc);
+                Assert.Equal(before, OfflineProjectCrc(tsc));
+                WriteGroup(sal, "safeAnd And1 Net1; safeOr Or1 Net1; safeOr Or2 Net1", "Or1->OrOut = Ok; And1->AndIn2 = Ok", null);
+                ((SafetyFileNode)project.FirstChild.FirstChild).ReloadItem(0);
+                Assert.NotEqual(before, OfflineProjectCrc(tsc));
+            }
+            finally
+            {
+                Directory.Delete(Path.GetDirectoryName(file), true);
+            }
+        }
+
+        private static int OfflineProjectCrc(TargetSystemConfigEL6910 tsc)
+        {
+            var publisher = (TargetSystemConfigEL6910.PublisherEL6910)tsc.Publisher;
+            Assert.Equal(0, publisher.BuildLogicDataSets() + publisher.BuildInputMappingDataSets() + publisher.BuildOutputMappingDataSets() + publisher.BuildSafeParameterDataSets());
+            publisher.BuildCfgDataSets();
+            object calculator = typeof(TargetSystemConfigEL6910).GetProperty("CalcProjectCrc", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tsc);
+            calculator.GetType().GetMethod("CalculateOfflineProjectCrcs").Invoke(calculator, null);
+            return tsc.OfflineProjectCRC;
+        }
+
         // J35: the process image of a loaded project on its EL6910 terminal, computed when the target
         // system page saves the terminal chosen (TargetSystemHandler's edit clone saved): the
         // module instance imported into the host's terminal holds the group and block info data
