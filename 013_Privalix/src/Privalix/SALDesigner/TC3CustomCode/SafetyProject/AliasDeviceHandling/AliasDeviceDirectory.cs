@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Xml;
@@ -37,7 +36,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
         public AliasDeviceDirectory(SafetyProjectNode spn)
         {
             SafetyProjectNode = spn;
-            foreach (SafetyFileNode node in GetAliasDeviceFileNodes(spn))
+            foreach (SafetyFileNode node in SafetyXmlFile.FileNodes(spn, SafetyFileType.DeviceStructure))
             {
                 AliasDevice aliasDevice = LoadAliasDevice(node);
                 if (aliasDevice != null)
@@ -343,7 +342,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             aliasDevice.Load(version, xdoc);
             int sdsId = mAliasDevicesSaved.Values.Select(device => device.SdsId).DefaultIfEmpty(0).Max() + 1;
             aliasDevice.SetSdsId(sdsId);
-            WriteToFile(aliasDevice, filename);
+            SafetyXmlFile.Write(m => aliasDevice.ToXml(m), filename);
         }
 
         public bool CanSave(AliasDevice aliasDevice)
@@ -365,7 +364,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             node.IgnoreItemFileChanges(true);
             try
             {
-                WriteToFile(aliasDevice, node.Url);
+                SafetyXmlFile.Write(m => aliasDevice.ToXml(m), node.Url);
             }
             finally
             {
@@ -419,7 +418,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
         /// </summary>
         public void SaveAs(AliasDevice aliasDevice, string filename)
         {
-            WriteToFile(aliasDevice, filename);
+            SafetyXmlFile.Write(m => aliasDevice.ToXml(m), filename);
         }
 
         public void EndEdit(AliasDevice aliasDevice)
@@ -610,41 +609,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
 
         private static bool TryReadFile(SafetyFileNode node, out XmlDocument xdoc, out Version version, out AliasDeviceType type)
         {
-            version = null;
-            type = null;
-            xdoc = new XmlDocument();
-            xdoc.XmlResolver = null;
-            if (!File.Exists(node.Url))
-            {
-                return false;
-            }
-            xdoc.Load(node.Url);
-            return AliasDevice.TryLoadCoreSettings(xdoc, out version, out type);
-        }
-
-        private static void WriteToFile(AliasDevice aliasDevice, string filename)
-        {
-            using (MemoryStream memStream = new MemoryStream())
-            {
-                aliasDevice.ToXml(memStream);
-                File.WriteAllBytes(filename, memStream.ToArray());
-            }
-        }
-
-        private static IEnumerable<SafetyFileNode> GetAliasDeviceFileNodes(HierarchyNode parent)
-        {
-            for (HierarchyNode child = parent.FirstChild; child != null; child = child.NextSibling)
-            {
-                SafetyFileNode fileNode = child as SafetyFileNode;
-                if (fileNode != null && fileNode.Type == SafetyFileType.DeviceStructure)
-                {
-                    yield return fileNode;
-                }
-                foreach (SafetyFileNode descendant in GetAliasDeviceFileNodes(child))
-                {
-                    yield return descendant;
-                }
-            }
+            AliasDeviceType fileType = null;
+            bool read = SafetyXmlFile.TryRead(node, (XmlDocument x, out Version v) => AliasDevice.TryLoadCoreSettings(x, out v, out fileType), out xdoc, out version);
+            type = fileType;
+            return read;
         }
 
         [DllImport("user32.dll")]

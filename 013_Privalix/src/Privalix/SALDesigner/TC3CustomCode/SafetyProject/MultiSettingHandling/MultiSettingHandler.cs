@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Xml;
 using System.Xml.XPath;
 using Microsoft.VisualStudio;
@@ -29,7 +30,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling
         public MultiSettingHandler(SafetyProjectNode spn)
         {
             SafetyProjectNode = spn;
-            SafetyFileNode node = FindFileNode(spn);
+            SafetyFileNode node = SafetyXmlFile.FileNodes(spn, SafetyFileType.MultiSetting).FirstOrDefault();
             if (node != null)
             {
                 MultiSettingSaved = LoadMultiSetting(node);
@@ -96,7 +97,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling
             node.IgnoreItemFileChanges(true);
             try
             {
-                WriteToFile(multiSetting, node.Url, FileMode.Create);
+                SafetyXmlFile.Write(m => multiSetting.ToXml(m), node.Url, FileMode.Create);
             }
             finally
             {
@@ -116,7 +117,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling
         /// </summary>
         public void SaveAs(MultiSetting multiSetting, string filename, bool overwrite)
         {
-            WriteToFile(multiSetting, filename, overwrite ? FileMode.Create : FileMode.CreateNew);
+            SafetyXmlFile.Write(m => multiSetting.ToXml(m), filename, overwrite ? FileMode.Create : FileMode.CreateNew);
         }
 
         /// <summary>
@@ -125,7 +126,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling
         /// </summary>
         public void SaveAs(MultiSetting multiSetting, string filename, FileMode fileMode)
         {
-            WriteToFile(multiSetting, filename, fileMode);
+            SafetyXmlFile.Write(m => multiSetting.ToXml(m), filename, fileMode);
         }
 
         public void EndEdit(MultiSetting multiSetting)
@@ -151,7 +152,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling
         {
             XmlDocument xdoc;
             Version version;
-            if (TryReadFile(multiSetting.SafetyFileNode, out xdoc, out version))
+            if (SafetyXmlFile.TryRead(multiSetting.SafetyFileNode, MultiSetting.TryLoadCoreSettings, out xdoc, out version))
             {
                 multiSetting.Reload(version, xdoc);
                 MultiSettingSaved = LoadMultiSetting(multiSetting.SafetyFileNode);
@@ -200,7 +201,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling
                 return null;
             }
             string filename = Path.Combine(SafetyProjectNode.ProjectFolder, MultiSetting.FILE_NAME_EXTENSION);
-            WriteToFile(new MultiSetting(this), filename, FileMode.Create);
+            SafetyXmlFile.Write(m => new MultiSetting(this).ToXml(m), filename, FileMode.Create);
             SafetyFileNode node = SafetyProjectNode.AddNewFileNodeToHierarchy(SafetyProjectNode, filename) as SafetyFileNode;
             if (node != null)
             {
@@ -311,7 +312,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling
         {
             XmlDocument xdoc;
             Version version;
-            if (!TryReadFile(node, out xdoc, out version))
+            if (!SafetyXmlFile.TryRead(node, MultiSetting.TryLoadCoreSettings, out xdoc, out version))
             {
                 return null;
             }
@@ -319,50 +320,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling
             multiSetting.Load(version, xdoc, node);
             multiSetting.Initialize(node, this);
             return multiSetting;
-        }
-
-        private static bool TryReadFile(SafetyFileNode node, out XmlDocument xdoc, out Version version)
-        {
-            version = null;
-            xdoc = new XmlDocument();
-            xdoc.XmlResolver = null;
-            if (!File.Exists(node.Url))
-            {
-                return false;
-            }
-            xdoc.Load(node.Url);
-            return MultiSetting.TryLoadCoreSettings(xdoc, out version);
-        }
-
-        private static void WriteToFile(MultiSetting multiSetting, string filename, FileMode fileMode)
-        {
-            using (MemoryStream memStream = new MemoryStream())
-            {
-                multiSetting.ToXml(memStream);
-                byte[] bytes = memStream.ToArray();
-                using (FileStream fileStream = new FileStream(filename, fileMode, FileAccess.Write))
-                {
-                    fileStream.Write(bytes, 0, bytes.Length);
-                }
-            }
-        }
-
-        private static SafetyFileNode FindFileNode(HierarchyNode parent)
-        {
-            for (HierarchyNode child = parent.FirstChild; child != null; child = child.NextSibling)
-            {
-                SafetyFileNode fileNode = child as SafetyFileNode;
-                if (fileNode != null && fileNode.Type == SafetyFileType.MultiSetting)
-                {
-                    return fileNode;
-                }
-                fileNode = FindFileNode(child);
-                if (fileNode != null)
-                {
-                    return fileNode;
-                }
-            }
-            return null;
         }
     }
 }

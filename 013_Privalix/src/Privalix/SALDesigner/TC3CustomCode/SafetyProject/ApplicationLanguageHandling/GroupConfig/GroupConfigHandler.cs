@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Xml;
 using Microsoft.VisualStudio.Project;
@@ -25,7 +24,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHa
         public GroupConfigHandler(SafetyProjectNode spn)
         {
             SafetyProjectNode = spn;
-            foreach (SafetyFileNode node in GetGroupConfigFileNodes(spn))
+            foreach (SafetyFileNode node in SafetyXmlFile.FileNodes(spn, SafetyFileType.GroupConfig))
             {
                 GroupConfig groupConfig = LoadGroupConfig(node);
                 if (groupConfig != null)
@@ -117,7 +116,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHa
             node.IgnoreItemFileChanges(true);
             try
             {
-                WriteToFile(groupConfig, node.Url);
+                SafetyXmlFile.Write(m => groupConfig.ToXml(m), node.Url);
             }
             finally
             {
@@ -136,7 +135,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHa
         /// </summary>
         public void SaveAs(GroupConfig groupConfig, string filename)
         {
-            WriteToFile(groupConfig, filename);
+            SafetyXmlFile.Write(m => groupConfig.ToXml(m), filename);
         }
 
         /// <summary>
@@ -161,7 +160,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHa
             SafetyFileNode node = groupConfig.SafetyFileNode;
             XmlDocument xdoc;
             Version version;
-            if (TryReadFile(node, out xdoc, out version))
+            if (SafetyXmlFile.TryRead(node, GroupConfig.TryLoadCoreSettings, out xdoc, out version))
             {
                 groupConfig.Reload(version, xdoc);
                 GroupConfig newValue = LoadGroupConfig(node);
@@ -224,7 +223,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHa
         {
             XmlDocument xdoc;
             Version version;
-            if (!TryReadFile(node, out xdoc, out version))
+            if (!SafetyXmlFile.TryRead(node, GroupConfig.TryLoadCoreSettings, out xdoc, out version))
             {
                 return null;
             }
@@ -232,44 +231,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHa
             groupConfig.Load(version, xdoc, node);
             groupConfig.Initialize(node, this);
             return groupConfig;
-        }
-
-        private static bool TryReadFile(SafetyFileNode node, out XmlDocument xdoc, out Version version)
-        {
-            version = null;
-            xdoc = new XmlDocument();
-            xdoc.XmlResolver = null;
-            if (!File.Exists(node.Url))
-            {
-                return false;
-            }
-            xdoc.Load(node.Url);
-            return GroupConfig.TryLoadCoreSettings(xdoc, out version);
-        }
-
-        private static void WriteToFile(GroupConfig groupConfig, string filename)
-        {
-            using (MemoryStream memStream = new MemoryStream())
-            {
-                groupConfig.ToXml(memStream);
-                File.WriteAllBytes(filename, memStream.ToArray());
-            }
-        }
-
-        private static IEnumerable<SafetyFileNode> GetGroupConfigFileNodes(HierarchyNode parent)
-        {
-            for (HierarchyNode child = parent.FirstChild; child != null; child = child.NextSibling)
-            {
-                SafetyFileNode fileNode = child as SafetyFileNode;
-                if (fileNode != null && fileNode.Type == SafetyFileType.GroupConfig)
-                {
-                    yield return fileNode;
-                }
-                foreach (SafetyFileNode descendant in GetGroupConfigFileNodes(child))
-                {
-                    yield return descendant;
-                }
-            }
         }
     }
 }

@@ -2,7 +2,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
 {
     using System;
     using System.Collections.Generic;
-    using System.IO;
+    using System.Linq;
     using System.Xml;
     using Microsoft.VisualStudio.Project;
     using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.TypeSystem;
@@ -37,7 +37,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
         /// </summary>
         public void Initialize()
         {
-            SafetyFileNode node = FindFileNode(SafetyProjectNode);
+            SafetyFileNode node = SafetyXmlFile.FileNodes(SafetyProjectNode, SafetyFileType.ProjectDTSConfig).FirstOrDefault();
             ProjectDTSConfigSaved = node == null ? null : LoadProjectDTSConfig(node);
         }
 
@@ -102,7 +102,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
             node.IgnoreItemFileChanges(true);
             try
             {
-                WriteToFile(config, node.Url);
+                SafetyXmlFile.Write(m => config.ToXml(m), node.Url);
             }
             finally
             {
@@ -119,7 +119,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
         /// </summary>
         public void SaveAs(ProjectDTSConfig config, string filename)
         {
-            WriteToFile(config, filename);
+            SafetyXmlFile.Write(m => config.ToXml(m), filename);
         }
 
         public void EndEdit(ProjectDTSConfig config)
@@ -137,7 +137,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
         {
             XmlDocument xdoc;
             Version version;
-            if (TryReadFile(config.SafetyFileNode, out xdoc, out version))
+            if (SafetyXmlFile.TryRead(config.SafetyFileNode, ProjectDTSConfig.TryLoadCoreSettings, out xdoc, out version))
             {
                 config.Reload(version, xdoc);
                 ProjectDTSConfigSaved = LoadProjectDTSConfig(config.SafetyFileNode);
@@ -179,7 +179,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
         {
             XmlDocument xdoc;
             Version version;
-            if (!TryReadFile(node, out xdoc, out version))
+            if (!SafetyXmlFile.TryRead(node, ProjectDTSConfig.TryLoadCoreSettings, out xdoc, out version))
             {
                 return null;
             }
@@ -187,46 +187,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
             config.Load(version, xdoc, node);
             config.Initialize(node, this);
             return config;
-        }
-
-        private static bool TryReadFile(SafetyFileNode node, out XmlDocument xdoc, out Version version)
-        {
-            version = null;
-            xdoc = new XmlDocument();
-            xdoc.XmlResolver = null;
-            if (!File.Exists(node.Url))
-            {
-                return false;
-            }
-            xdoc.Load(node.Url);
-            return ProjectDTSConfig.TryLoadCoreSettings(xdoc, out version);
-        }
-
-        private static void WriteToFile(ProjectDTSConfig config, string filename)
-        {
-            using (MemoryStream memStream = new MemoryStream())
-            {
-                config.ToXml(memStream);
-                File.WriteAllBytes(filename, memStream.ToArray());
-            }
-        }
-
-        private static SafetyFileNode FindFileNode(HierarchyNode parent)
-        {
-            for (HierarchyNode child = parent.FirstChild; child != null; child = child.NextSibling)
-            {
-                SafetyFileNode fileNode = child as SafetyFileNode;
-                if (fileNode != null && fileNode.Type == SafetyFileType.ProjectDTSConfig)
-                {
-                    return fileNode;
-                }
-                fileNode = FindFileNode(child);
-                if (fileNode != null)
-                {
-                    return fileNode;
-                }
-            }
-            return null;
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Xml;
 using Microsoft.VisualStudio.Project;
@@ -37,7 +36,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
         public void Initialize()
         {
             var configs = new List<ProjectLUTSConfig>();
-            foreach (SafetyFileNode node in GetFileNodes(SafetyProjectNode))
+            foreach (SafetyFileNode node in SafetyXmlFile.FileNodes(SafetyProjectNode, SafetyFileType.ProjectLUTSConfig))
             {
                 ProjectLUTSConfig config = LoadProjectLUTSConfig(node);
                 if (config != null)
@@ -100,7 +99,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
             node.IgnoreItemFileChanges(true);
             try
             {
-                WriteToFile(config, node.Url);
+                SafetyXmlFile.Write(m => config.ToXml(m), node.Url);
             }
             finally
             {
@@ -116,7 +115,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
         /// </summary>
         public void SaveAs(ProjectLUTSConfig config, string filename)
         {
-            WriteToFile(config, filename);
+            SafetyXmlFile.Write(m => config.ToXml(m), filename);
         }
 
         public void EndEdit(ProjectLUTSConfig config)
@@ -134,7 +133,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
         {
             XmlDocument xdoc;
             Version version;
-            if (TryReadFile(config.SafetyFileNode, out xdoc, out version))
+            if (SafetyXmlFile.TryRead(config.SafetyFileNode, ProjectLUTSConfig.TryLoadCoreSettings, out xdoc, out version))
             {
                 config.Reload(version, xdoc);
                 ReplaceSaved(config.SafetyFileNode, LoadProjectLUTSConfig(config.SafetyFileNode));
@@ -203,7 +202,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
         {
             XmlDocument xdoc;
             Version version;
-            if (!TryReadFile(node, out xdoc, out version))
+            if (!SafetyXmlFile.TryRead(node, ProjectLUTSConfig.TryLoadCoreSettings, out xdoc, out version))
             {
                 return null;
             }
@@ -211,44 +210,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
             config.Load(version, xdoc, node);
             config.Initialize(node, this);
             return config;
-        }
-
-        private static bool TryReadFile(SafetyFileNode node, out XmlDocument xdoc, out Version version)
-        {
-            version = null;
-            xdoc = new XmlDocument();
-            xdoc.XmlResolver = null;
-            if (!File.Exists(node.Url))
-            {
-                return false;
-            }
-            xdoc.Load(node.Url);
-            return ProjectLUTSConfig.TryLoadCoreSettings(xdoc, out version);
-        }
-
-        private static void WriteToFile(ProjectLUTSConfig config, string filename)
-        {
-            using (MemoryStream memStream = new MemoryStream())
-            {
-                config.ToXml(memStream);
-                File.WriteAllBytes(filename, memStream.ToArray());
-            }
-        }
-
-        private static IEnumerable<SafetyFileNode> GetFileNodes(HierarchyNode parent)
-        {
-            for (HierarchyNode child = parent.FirstChild; child != null; child = child.NextSibling)
-            {
-                SafetyFileNode fileNode = child as SafetyFileNode;
-                if (fileNode != null && fileNode.Type == SafetyFileType.ProjectLUTSConfig)
-                {
-                    yield return fileNode;
-                }
-                foreach (SafetyFileNode descendant in GetFileNodes(child))
-                {
-                    yield return descendant;
-                }
-            }
         }
     }
 }
