@@ -752,10 +752,15 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 			var links = LocalReferenceLink.GetLinksToLocalRefLinkTargetFBPorts(this).Where(l => l.TargetFunctionBlockPort.Id == portId)
 				.Concat(LocalReferenceLink.GetLinksToLocalRefLinkSourceFBPorts(this).Where(l => l.SourceFunctionBlockPort.Id == portId)).ToList<ModelElement>();
 			var references = this.FunctionBlockPortReferences.Where(r => r.PortId == portId).ToList<ModelElement>();
-			var toRemove = links.Concat(references).ToList();
+			return this.DeleteInTransaction(links.Concat(references).ToList(), "Remove reference link");
+		}
+		
+		/// Delete the elements in one transaction (none when there are none); whether there were any
+		private bool DeleteInTransaction(System.Collections.Generic.List<ModelElement> toRemove, String transactionName)
+		{
 			if (toRemove.Count > 0)
 			{
-				using (var transaction = Store.TransactionManager.BeginTransaction("Remove reference link"))
+				using (var transaction = Store.TransactionManager.BeginTransaction(transactionName))
 				{
 					foreach (var element in toRemove)
 					{
@@ -808,19 +813,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		
 		internal bool RemoveGlobalVariableReference(Guid globalVariableId)
 		{
-			var variablestoremove = FbPortGlobalVariableReferences.Where(r => r.VariableId.Equals(globalVariableId)).ToList();
-			if (variablestoremove.Count > 0)
-			{
-				using (var locTransaction = Store.TransactionManager.BeginTransaction("Remove variable"))
-				{
-					foreach (var varreference in variablestoremove)
-					{
-						varreference.Delete();
-					}
-					locTransaction.Commit();
-				}
-			}
-			return variablestoremove.Count > 0;
+			return this.DeleteInTransaction(FbPortGlobalVariableReferences.Where(r => r.VariableId.Equals(globalVariableId)).ToList<ModelElement>(), "Remove variable");
 		}
 		
 		#endregion
