@@ -12,12 +12,22 @@ namespace Tests.Editor013
     [Collection("Sal store")]
     public class CommandLineTests
     {
-        private static CommandLineHandler NewHandler(out SafetyApplication app, out Network network)
+        // An application with network Net1 (where withDiagram is set, with its diagram and the diagram
+        // rules on) and a command line on it with the designer's commands; EditorDocumentTests uses it.
+        internal static CommandLineHandler NewHandler(out SafetyApplication app, out Network network, bool withDiagram = false)
         {
             Store store = SalSerializationTests.NewStore();
+            if (withDiagram)
+            {
+                SafetyApplicationLanguageDomainModel.EnableDiagramRules(store);
+            }
             using (Transaction t = store.TransactionManager.BeginTransaction("build"))
             {
                 app = SafetyApplicationLanguageSerializationHelper.Instance.CreateModelHelper(store.DefaultPartition);
+                if (withDiagram)
+                {
+                    SafetyApplicationLanguageSerializationHelper.Instance.CreateDiagramHelper(store.DefaultPartition, app);
+                }
                 network = new Network(store);
                 network.NetworkName = "Net1";
                 app.Networks.Add(network);

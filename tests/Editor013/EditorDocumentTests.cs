@@ -49,23 +49,12 @@ namespace Tests.Editor013
         private string SaveApplication(out RectangleD bounds, string name)
         {
             string model = Path.Combine(this.dir, name);
-            Store store = SalSerializationTests.NewStore();
-            SafetyApplicationLanguageDomainModel.EnableDiagramRules(store);
             SafetyApplication app;
-            SafetyApplicationLanguageDiagram diagram;
-            using (Transaction t = store.TransactionManager.BeginTransaction("build"))
-            {
-                app = SafetyApplicationLanguageSerializationHelper.Instance.CreateModelHelper(store.DefaultPartition);
-                diagram = SafetyApplicationLanguageSerializationHelper.Instance.CreateDiagramHelper(store.DefaultPartition, app);
-                Network network = new Network(store);
-                network.NetworkName = "Net1";
-                app.Networks.Add(network);
-                t.Commit();
-            }
-            CommandLineHandler handler = new CommandLineHandler(app);
-            handler.AddCommandLine(new AddFunctionBlockCommandLine(handler));
+            Network network;
+            CommandLineHandler handler = CommandLineTests.NewHandler(out app, out network, true);
             Assert.True(handler.Execute("safeAnd And1 Net1"));
-            bounds = PresentationViewsSubject.GetPresentation(app.Networks.Single().FunctionBlocks.Single()).OfType<NodeShape>().Single().AbsoluteBounds;
+            bounds = PresentationViewsSubject.GetPresentation(network.FunctionBlocks.Single()).OfType<NodeShape>().Single().AbsoluteBounds;
+            SafetyApplicationLanguageDiagram diagram = app.Store.ElementDirectory.FindElements<SafetyApplicationLanguageDiagram>().Single();
             SerializationResult saved = new SerializationResult();
             SafetyApplicationLanguageSerializationHelper.Instance.SaveModelAndDiagram(saved, app, model, diagram, model + ".diagram", Encoding.UTF8, false);
             Assert.False(saved.Failed, string.Join("; ", saved.Select(m => m.Message)));

@@ -22,14 +22,8 @@ namespace Tests.Editor013
             InPort alone;
             using (Transaction t = store.TransactionManager.BeginTransaction("build"))
             {
-                SafetyApplication app = SafetyApplicationLanguageSerializationHelper.Instance.CreateModelHelper(store.DefaultPartition);
-                Network network = new Network(store);
-                app.Networks.Add(network);
-                FunctionBlockInitializer initializer = new FunctionBlockInitializer();
-                FBAnd first = (FBAnd)initializer.createBlock(new FBAnd(store));
-                FBAnd second = (FBAnd)initializer.createBlock(new FBAnd(store));
-                network.FunctionBlocks.Add(first);
-                network.FunctionBlocks.Add(second);
+                FBAnd first, second;
+                SalEditTests.NewTwoBlocks(store, out first, out second);
                 writer = first.OutPorts.First();
                 reader = second.InPorts.First(p => p.PortName == "AndIn1");
                 alone = second.InPorts.First(p => p.PortName == "AndIn2");

@@ -19,14 +19,8 @@ namespace Tests.Sal
             OutPort out1;
             using (Transaction t = store.TransactionManager.BeginTransaction("connect"))
             {
-                SafetyApplication app = SafetyApplicationLanguageSerializationHelper.Instance.CreateModelHelper(store.DefaultPartition);
-                Network network = new Network(store);
-                app.Networks.Add(network);
-                FunctionBlockInitializer initializer = new FunctionBlockInitializer();
-                FBAnd first = (FBAnd)initializer.createBlock(new FBAnd(store));
-                FBAnd second = (FBAnd)initializer.createBlock(new FBAnd(store));
-                network.FunctionBlocks.Add(first);
-                network.FunctionBlocks.Add(second);
+                FBAnd first, second;
+                SalEditTests.NewTwoBlocks(store, out first, out second);
                 in1 = second.InPorts.First(p => p.PortName == "AndIn1");
                 out1 = first.OutPorts.First();
                 t.Commit();

@@ -10,20 +10,28 @@ namespace Tests.Sal
     [Collection("Sal store")]
     public class SalEditTests
     {
+        // Two AND blocks with their default ports in a new network of a new application, in the
+        // caller's transaction (SalConnectTests and Editor013's PortConnectionTests use it too).
+        internal static void NewTwoBlocks(Store store, out FBAnd first, out FBAnd second)
+        {
+            SafetyApplication app = SafetyApplicationLanguageSerializationHelper.Instance.CreateModelHelper(store.DefaultPartition);
+            Network network = new Network(store);
+            app.Networks.Add(network);
+            FunctionBlockInitializer initializer = new FunctionBlockInitializer();
+            first = (FBAnd)initializer.createBlock(new FBAnd(store));
+            second = (FBAnd)initializer.createBlock(new FBAnd(store));
+            network.FunctionBlocks.Add(first);
+            network.FunctionBlocks.Add(second);
+        }
+
         [Fact]
         public void CreatedBlocksGetDefaultPortsAndAreWired()
         {
             Store store = SalSerializationTests.NewStore();
             using (Transaction t = store.TransactionManager.BeginTransaction("edit"))
             {
-                SafetyApplication app = SafetyApplicationLanguageSerializationHelper.Instance.CreateModelHelper(store.DefaultPartition);
-                Network network = new Network(store);
-                app.Networks.Add(network);
-                FunctionBlockInitializer initializer = new FunctionBlockInitializer();
-                FBAnd first = (FBAnd)initializer.createBlock(new FBAnd(store));
-                FBAnd second = (FBAnd)initializer.createBlock(new FBAnd(store));
-                network.FunctionBlocks.Add(first);
-                network.FunctionBlocks.Add(second);
+                FBAnd first, second;
+                NewTwoBlocks(store, out first, out second);
 
                 InPort in1 = second.InPorts.First(p => p.PortName == "AndIn1");
                 Assert.Equal((int)in1.PossibleDataTypes[0], in1.PortDataType);
