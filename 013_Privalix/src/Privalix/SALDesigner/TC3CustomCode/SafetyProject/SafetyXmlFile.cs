@@ -47,6 +47,22 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
         }
 
         /// <summary>
+        /// Writes the node's file while the node ignores changes of it.
+        /// </summary>
+        internal static void Save(SafetyFileNode node, Action<MemoryStream> toXml)
+        {
+            node.IgnoreItemFileChanges(true);
+            try
+            {
+                Write(toXml, node.Url);
+            }
+            finally
+            {
+                node.IgnoreItemFileChanges(false);
+            }
+        }
+
+        /// <summary>
         /// The file nodes of the type below parent, in tree order.
         /// </summary>
         internal static IEnumerable<SafetyFileNode> FileNodes(HierarchyNode parent, SafetyFileType type)

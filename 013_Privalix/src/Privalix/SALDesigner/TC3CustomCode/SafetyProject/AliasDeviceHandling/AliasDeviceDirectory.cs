@@ -361,15 +361,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
         public void Save(AliasDevice aliasDevice)
         {
             SafetyFileNode node = aliasDevice.SafetyFileNode;
-            node.IgnoreItemFileChanges(true);
-            try
-            {
-                SafetyXmlFile.Write(m => aliasDevice.ToXml(m), node.Url);
-            }
-            finally
-            {
-                node.IgnoreItemFileChanges(false);
-            }
+            SafetyXmlFile.Save(node, m => aliasDevice.ToXml(m));
             AliasDevice oldValue;
             mAliasDevicesSaved.TryGetValue(node.ID, out oldValue);
             AliasDevice newValue = ReplaceSaved(node);

@@ -94,15 +94,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling
         public void Save(MultiSetting multiSetting, bool raiseChanged)
         {
             SafetyFileNode node = multiSetting.SafetyFileNode;
-            node.IgnoreItemFileChanges(true);
-            try
-            {
-                SafetyXmlFile.Write(m => multiSetting.ToXml(m), node.Url, FileMode.Create);
-            }
-            finally
-            {
-                node.IgnoreItemFileChanges(false);
-            }
+            SafetyXmlFile.Save(node, m => multiSetting.ToXml(m));
 
             MultiSetting oldValue = MultiSettingSaved;
             MultiSettingSaved = LoadMultiSetting(node);

@@ -113,15 +113,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHa
         public void Save(GroupConfig groupConfig)
         {
             SafetyFileNode node = groupConfig.SafetyFileNode;
-            node.IgnoreItemFileChanges(true);
-            try
-            {
-                SafetyXmlFile.Write(m => groupConfig.ToXml(m), node.Url);
-            }
-            finally
-            {
-                node.IgnoreItemFileChanges(false);
-            }
+            SafetyXmlFile.Save(node, m => groupConfig.ToXml(m));
 
             GroupConfig oldValue;
             mGroupConfigsSaved.TryGetValue(node.ID, out oldValue);

@@ -99,15 +99,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
         public void Save(ProjectDTSConfig config)
         {
             SafetyFileNode node = config.SafetyFileNode;
-            node.IgnoreItemFileChanges(true);
-            try
-            {
-                SafetyXmlFile.Write(m => config.ToXml(m), node.Url);
-            }
-            finally
-            {
-                node.IgnoreItemFileChanges(false);
-            }
+            SafetyXmlFile.Save(node, m => config.ToXml(m));
 
             ProjectDTSConfig oldValue = ProjectDTSConfigSaved;
             ProjectDTSConfigSaved = LoadProjectDTSConfig(node);

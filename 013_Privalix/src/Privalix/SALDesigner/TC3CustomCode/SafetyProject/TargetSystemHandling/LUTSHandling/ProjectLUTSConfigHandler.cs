@@ -96,15 +96,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
         public void Save(ProjectLUTSConfig config)
         {
             SafetyFileNode node = config.SafetyFileNode;
-            node.IgnoreItemFileChanges(true);
-            try
-            {
-                SafetyXmlFile.Write(m => config.ToXml(m), node.Url);
-            }
-            finally
-            {
-                node.IgnoreItemFileChanges(false);
-            }
+            SafetyXmlFile.Save(node, m => config.ToXml(m));
 
             ProjectLUTSConfig oldValue = ReplaceSaved(node, LoadProjectLUTSConfig(node));
             OnProjectLUTSConfigHandlerChanged(new ProjectLUTSConfigHandlerChangedEventArgs(ProjectLUTSConfigHandlerChangedType.ProjectLUTSConfigChanged, oldValue, GetSaved(node)));
