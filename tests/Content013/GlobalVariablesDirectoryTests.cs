@@ -17,10 +17,37 @@ namespace Tests.Content013
     // written to a temp file, the directory's next free name, the project's AddItem), opened
     // when the project is opened again, a variable renamed on the edit copy and saved. (The command
     // adds with OPENFILE and its item name, which the project stand-in names after the source, so
-    // the list comes in as the add-item dialog's templates do; nothing hands a file node added to
-    // an open project to the directory, so the test opens the project again.)
+    // the list comes in as the add-item dialog's templates do.) A list added to the open project
+    // joins the project's own directory as it is added.
     public class GlobalVariablesDirectoryTests
     {
+        [Fact]
+        public void AGvlAddedToTheOpenProjectJoinsItsDirectory()
+        {
+            string file = SafetyProjects.Write("1.8.0.0", "Group1");
+            try
+            {
+                SafetyProjectNode project = SafetyProjects.Load(file);
+                var group = (SafetyFolderNode)project.FirstChild;
+                string source = Path.GetTempFileName();
+                var list = new GlobalVariableList { QueryCanChangeCallback = () => true };
+                list.Add(new GlobalVariable("Start"));
+                FileModelSerializingHelper.Save(list, source);
+                GlobalVariablesDirectory directory = project.GlobalVariablesDirectory;
+                Assert.Empty(directory.GlobalVariableLists);
+
+                var result = new VSADDRESULT[1];
+                project.AddItem(group.ID, VSADDITEMOPERATION.VSADDITEMOP_CLONEFILE, directory.CreateUniqueNewFilename(group), 1, new[] { source }, IntPtr.Zero, result);
+                Assert.Equal("Start", directory.GlobalVariableLists.Single().Single().Name);
+                Assert.Equal(Path.Combine("Group1", "GVL1.sgvl"), directory.GlobalVariableLists.Single().VariableContainerName);
+                Assert.Equal("GVL2.sgvl", directory.CreateUniqueNewFilename(group));
+            }
+            finally
+            {
+                Directory.Delete(Path.GetDirectoryName(file), true);
+            }
+        }
+
         [Fact]
         public void AGvlOfTheProjectIsOpenedThroughTheDirectoryAndAVariableRenamed()
         {
@@ -41,7 +68,7 @@ namespace Tests.Content013
                 Assert.Equal(VSADDRESULT.ADDRESULT_Success, result[0]);
                 project.Save(file, 1, 0);
 
-                // the project opened again: its directory holds the list of the GVL's file node
+                // the project opened again: its directory opens the list of the GVL's file node
                 project = SafetyProjects.Load(file);
                 group = (SafetyFolderNode)project.FirstChild;
                 var directory = new GlobalVariablesDirectory(project);

@@ -8,13 +8,15 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
     /// <summary>
     /// Watches the running document table for the documents of one safety project: after one of
     /// them is saved, its node is redrawn, since a file node's icon shows whether the file's
-    /// checksum verifies.
+    /// checksum verifies. It also hears the project's hierarchy events and hands added and
+    /// deleted items to the project node, which tells its handlers (ItemAdded, ItemDeleted).
     /// </summary>
-    public class SafetyProjectDocumentsListener : IVsRunningDocTableEvents
+    public class SafetyProjectDocumentsListener : IVsRunningDocTableEvents, IVsHierarchyEvents
     {
         private readonly SafetyProjectNode mSafetyProjectNode;
         private IVsRunningDocumentTable mRunningDocumentTable;
         private uint mCookie;
+        private uint mHierarchyCookie;
 
         public SafetyProjectDocumentsListener(SafetyProjectNode safetyProjectNode)
         {
@@ -31,7 +33,25 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
             {
                 ErrorHandler.ThrowOnFailure(mRunningDocumentTable.AdviseRunningDocTableEvents(this, out mCookie));
             }
+            ErrorHandler.ThrowOnFailure(mSafetyProjectNode.AdviseHierarchyEvents(this, out mHierarchyCookie));
         }
+
+        public int OnItemAdded(uint itemidParent, uint itemidSiblingPrev, uint itemidAdded)
+        {
+            mSafetyProjectNode.OnItemAdded(itemidParent, itemidSiblingPrev, itemidAdded);
+            return VSConstants.S_OK;
+        }
+
+        public int OnItemDeleted(uint itemid)
+        {
+            mSafetyProjectNode.OnItemDeleted(itemid);
+            return VSConstants.S_OK;
+        }
+
+        public int OnItemsAppended(uint itemidParent) => VSConstants.S_OK;
+        public int OnPropertyChanged(uint itemid, int propid, uint flags) => VSConstants.S_OK;
+        public int OnInvalidateItems(uint itemidParent) => VSConstants.S_OK;
+        public int OnInvalidateIcon(IntPtr hicon) => VSConstants.S_OK;
 
         public int OnAfterSave(uint docCookie)
         {

@@ -64,12 +64,25 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.GlobalVariablesHandli
         public GlobalVariablesDirectory(Microsoft.VisualStudio.Project.ProjectNode projectNode)
             : base(projectNode)
         {
-            // Only a SafetyProjectNode raises ItemRenamed; other project nodes get no rename
-            // handling.
+            // Only a SafetyProjectNode raises ItemAdded and ItemRenamed; other project nodes get no
+            // add or rename handling.
             if (ProjectNode is SafetyProjectNode)
             {
+                ((SafetyProjectNode)ProjectNode).ItemAdded += new SafetyProjectNode.OnItemAddedHandler(SafetyProjectNode_ItemAdded);
                 ((SafetyProjectNode)ProjectNode).ItemRenamed += new SafetyProjectNode.OnItemRenamedHandler(SafetyProjectNode_ItemRenamed);
             } 
+        }
+
+        /// <summary>
+        /// A global variable list file added to the open project joins the directory.
+        /// </summary>
+        private void SafetyProjectNode_ItemAdded(object sender, SafetyProjectNode.ItemAddedEventArgs e)
+        {
+            FileNode node = ProjectNode.NodeFromItemId(e.itemidAdded) as FileNode;
+            if (node != null && IsFileModelNode(node))
+            {
+                Add(node);
+            }
         }
 
         /// <summary>
