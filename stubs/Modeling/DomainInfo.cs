@@ -272,8 +272,18 @@ namespace Microsoft.VisualStudio.Modeling
 			this.PropertyValueHandler = handler;
 			this.PropertyInfo = clrProperty;
 			DomainPropertyAttribute a = clrProperty != null ? (DomainPropertyAttribute)Attribute.GetCustomAttribute(clrProperty, typeof(DomainPropertyAttribute)) : null;
-			this.Kind = a != null ? a.Kind : DomainPropertyKind.Normal;
+			this.Kind = a != null ? a.Kind : IsCalculated(handler) ? DomainPropertyKind.Calculated : DomainPropertyKind.Normal;
 			this.IsElementName = clrProperty != null && Attribute.IsDefined(clrProperty, typeof(ElementNameAttribute));
+		}
+
+		/// <summary>A property without a kind attribute is calculated when its handler is a calculated one.</summary>
+		private static bool IsCalculated(DomainPropertyValueHandler handler)
+		{
+			for (Type t = handler != null ? handler.GetType() : null; t != null; t = t.BaseType)
+			{
+				if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(CalculatedPropertyValueHandler<,>)) return true;
+			}
+			return false;
 		}
 
 		public DomainClassInfo DomainClass { get; private set; }

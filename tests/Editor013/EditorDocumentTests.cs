@@ -30,7 +30,7 @@ namespace Tests.Editor013
         public void Dispose() { Directory.Delete(this.dir, true); }
 
         // The shell's part: the menu command service and the current document.
-        private sealed class Shell : IServiceProvider, IMonitorSelectionService
+        internal sealed class Shell : IServiceProvider, IMonitorSelectionService
         {
             public readonly MenuCommandService Menus;
             public ModelingDocData Document;

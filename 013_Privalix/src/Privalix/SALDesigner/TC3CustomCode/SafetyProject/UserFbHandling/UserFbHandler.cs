@@ -100,7 +100,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.UserFbHandling
             mSafetyProjectNode = spn;
 
             if (loadModels)
+            {
                 LoadModels();
+                // The project's own handler hears of user FB files added to the open project.
+                spn.ItemAdded += (sender, e) => OnUserFbHandlerChanged(UserFbChangedType.UserFbAdded, spn.NodeFromItemId(e.itemidAdded)?.Url);
+            }
 
             // The handler subscribes to its own event, so every OnUserFbHandlerChanged call
             // updates this cache.
