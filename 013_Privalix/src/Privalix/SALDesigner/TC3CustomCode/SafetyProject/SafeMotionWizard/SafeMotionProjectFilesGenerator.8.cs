@@ -108,7 +108,30 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
 
                     switch (channel.ProjectGenerationFlavour)
                     {
-                        // The flavour constants (ProjectGenerationFlavours) exist nowhere in the tree, so every flavour takes the default.
+                        // The flavours by the module idents the generator's other switches name.
+                        case 1581785:
+                        case 1581786:
+                        case 6815856:
+                        case 6815857:
+                        case 6815858:
+                        case 6815859:
+                        case 6881392:
+                        case 6881393:
+                        case 6881394:
+                        case 6881395:
+                        case 6946928:
+                        case 6946929:
+                            velocityFeedbackDevice = GetLocalAliasDeviceIO(IoDirection.In, channel.ChannelIndex, EsiProfileDefinedMeaningFlag.eTcSpPd_Lreal);
+                            break;
+
+                        case 6750320:
+                        case 6750321:
+                            // These flavours select the feedback IO by offset rather than by
+                            // data-type flag. For example, channel 1 gives 1 * 84 * 8 + 656 =
+                            // 1328.
+                            velocityFeedbackDevice = GetLocalAliasDeviceIO(IoDirection.In, channel.ChannelIndex * 84 * 8 + 656);
+                            break;
+
                         default:
                             // Throwing here leaves the transaction uncommitted, so none of the
                             // blocks added above are kept. The group model and the
