@@ -1,0 +1,78 @@
+using System;
+using System.IO;
+using System.Reflection;
+using Host;
+using Microsoft.VisualStudio.Shell.Interop;
+using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
+using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
+using TCatSysManagerLib;
+using Tests.Project013;
+using Xunit;
+
+namespace Tests.Alias013
+{
+    // J28 in a loaded project: the package's prototype directory (made as its Initialize makes it,
+    // over the ESI folder setting) offers the ESI device and writes its item template; the
+    // template added to a group becomes a device file with the next SdsId, which the project's
+    // AliasDeviceDirectory takes as it is added; the device is linked to the FSoE module of a
+    // terminal of the host's I/O tree only when the slot's module ident and vendor match.
+    public class AliasDeviceInProjectTests : IDisposable
+    {
+        private readonly string mFolder = Path.Combine(Path.GetTempPath(), "aliasproject-" + Guid.NewGuid().ToString("N"));
+
+        public AliasDeviceInProjectTests() { Directory.CreateDirectory(mFolder); }
+
+        public void Dispose() { Directory.Delete(mFolder, true); }
+
+        private static TreeItem Module(SystemManager sysMan, string name, string moduleIdent)
+        {
+            var ioDevices = (TreeItem)sysMan.LookupTreeItem("TIID");
+            var device = new TreeItem(sysMan, ioDevices, "Device 1 (EtherCAT)", TREEITEMTYPES.TREEITEMTYPE_DEVICE, 111);
+            ioDevices.AddChild(device);
+            var box = new TreeItem(sysMan, device, name, TREEITEMTYPES.TREEITEMTYPE_BOX, 9099);
+            device.AddChild(box);
+            box.ConsumeXml("<TreeItem><EtherCAT><Slave><Info><VendorId>#x00000002</VendorId></Info><Slot><Module><ModuleIdent>" + moduleIdent + "</ModuleIdent></Module></Slot></Slave></EtherCAT></TreeItem>");
+            var module = new TreeItem(sysMan, box, "Module 1", (TREEITEMTYPES)60, 190);
+            box.AddChild(module);
+            module.ConsumeXml("<TreeItem><EtherCAT><Module><SlotNo>0</SlotNo></Module></EtherCAT></TreeItem>");
+            return module;
+        }
+
+        [Fact]
+        public void EsiDeviceFromItsTemplateJoinsTheProjectAndLinksToItsModuleOnly()
+        {
+            AliasDeviceFromEsiTests.EsiFile(mFolder);
+            Environment.SetEnvironmentVariable("TC_ETHERCAT_INFO_DIR", mFolder);
+            var sysMan = new SystemManager();
+            TreeItem matching = Module(sysMan, "Term 2 (EL1904)", "#x00001904");
+            TreeItem other = Module(sysMan, "Term 3 (EL2904)", "#x00002904");
+            string file = SafetyProjects.Write("1.8.0.0", "Group1");
+            try
+            {
+                SafetyProjectNode project = SafetyProjects.Load(file, sysMan);
+                var prototypes = new AliasDevicePrototypeDirectory(Path.Combine(mFolder, "Templates"));
+                prototypes.Initialize();
+                prototypes.UpdateTemplates();
+                project.Package.GetType().GetField("mAliasDevicePrototypeDirectory", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(project.Package, prototypes);
+                string template = prototypes.GetTemplateFilename(new AliasDeviceType(AliasDeviceTypeEnum.Esi, 0x1904, 2));
+                Assert.True(File.Exists(template));
+
+                var group = (SafetyFolderNode)project.FirstChild;
+                var result = new VSADDRESULT[1];
+                project.AddItem(group.ID, VSADDITEMOPERATION.VSADDITEMOP_CLONEFILE, "Door.sds", 1, new[] { template }, IntPtr.Zero, result);
+                Assert.Equal(VSADDRESULT.ADDRESULT_Success, result[0]);
+                var node = (SafetyFileNode)project.FindChild(Path.Combine(Path.GetDirectoryName(file), "Group1", "Door.sds"));
+                var device = Assert.IsType<EsiFsoeAliasDevice>(project.AliasDeviceDirectory.GetAliasDevice(node));
+                Assert.Equal(1, device.SdsId);
+
+                Assert.False(device.CreateMappingTo(other.ProduceXml(false)));
+                Assert.True(device.CreateMappingTo(matching.ProduceXml(false)));
+                Assert.Equal(matching.TreeItemId, device.ObjectId);
+            }
+            finally
+            {
+                Directory.Delete(Path.GetDirectoryName(file), true);
+            }
+        }
+    }
+}
