@@ -82,6 +82,36 @@ namespace Tests.Automation
             Assert.NotNull(groupDoc.SelectSingleNode("TreeItem/SafetyGroupDef"));
         }
 
+        // The project's Export command, made active with a file and the TC3 format, hands the
+        // loaded project to the TC3 exporter, which refuses a project that does not verify: its
+        // message is the error of the command.
+        [Fact]
+        public void ActiveExportCommand_HandsTheLoadedProjectToTheExporter()
+        {
+            string file = Tests.Io013.ProjectImportTests.WriteProject();
+            string projectDir = Path.GetDirectoryName(file);
+            try
+            {
+                var host = new SystemManager();
+                Tests.Project013.SafetyProjects.Load(file, host);
+                ITcSmTreeItem item = host.LookupTreeItem("TISC^Safety");
+                XmlDocument doc = Xml(item);
+                XmlNode export = doc.SelectSingleNode("TreeItem/SafetyProjectDef/Commands/Export");
+                export.SelectSingleNode("Active").InnerText = "true";
+                export.SelectSingleNode("File").InnerText = Path.Combine(projectDir, "Export.xml");
+                export.SelectSingleNode("Format").InnerText = Tests.Io013.ProjectImportTests.Tc3;
+
+                var ex = Assert.Throws<XmlAutomationException>(() => item.ConsumeXml(doc.OuterXml));
+                Assert.Equal("TreeItem/SafetyProjectDef/Commands/Export", ex.XPath);
+                Assert.Contains("Tc 3 xml exporter export cannot export not valid", ex.InnerException.Message);
+                Assert.False(File.Exists(Path.Combine(projectDir, "Export.xml")));
+            }
+            finally
+            {
+                Directory.Delete(projectDir, true);
+            }
+        }
+
         [Fact]
         public void ExportOfAnUnknownFormat_GroupsCustomXml_AndNewChildren_AreRefused()
         {
