@@ -598,9 +598,12 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 			return this.FbPortGlobalVariableReferences.Any(r => r.IsConnectedToOtherGroupPort(variableResolver));
 		}
 		
+		// Alias device I/O is also reached through the port's local variables (their I/O usages),
+		// as GetConnectedIAliasDeviceIOs takes them.
 		public bool IsConnectedToIAliasDeviceIO(IGlobalVariableReferenceResolver variableResolver)
 		{
-			return this.FbPortGlobalVariableReferences.Any(r => r.IsConnectedToIAliasDeviceIO(variableResolver));
+			return this.FbPortUsages.Any(u => u.GetCounterParts<AliasDeviceIoUsage>().Any()) ||
+			       this.FbPortGlobalVariableReferences.Any(r => r.IsConnectedToIAliasDeviceIO(variableResolver));
 		}
 		
 		/// <summary>

@@ -82,33 +82,31 @@ namespace Tests.Automation
             Assert.NotNull(groupDoc.SelectSingleNode("TreeItem/SafetyGroupDef"));
         }
 
-        // The project's Export command, made active with a file and the TC3 format, hands the
-        // loaded project to the TC3 exporter, which refuses a project that does not verify: its
-        // message is the error of the command.
+        // The project's Export command, made active with a file and the TC3 format, exports the
+        // loaded project (J33 over J20); the project factory opens the file with the same networks.
         [Fact]
-        public void ActiveExportCommand_HandsTheLoadedProjectToTheExporter()
+        public void ActiveExportCommand_ExportsTheLoadedProject()
         {
-            string file = Tests.Io013.ProjectImportTests.WriteProject();
-            string projectDir = Path.GetDirectoryName(file);
+            string host = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "j33-" + Guid.NewGuid().ToString("N"))).FullName;
+            var hostSysMan = new SystemManager { ProjectFile = Path.Combine(host, "Plant.tsproj") };
+            SafetyProjectNode loaded = Tests.Io013.ProjectImportTests.LoadVerifiedProject(hostSysMan);
             try
             {
-                var host = new SystemManager();
-                Tests.Project013.SafetyProjects.Load(file, host);
-                ITcSmTreeItem item = host.LookupTreeItem("TISC^Safety");
+                ITcSmTreeItem item = hostSysMan.LookupTreeItem("TISC^Safety");
                 XmlDocument doc = Xml(item);
                 XmlNode export = doc.SelectSingleNode("TreeItem/SafetyProjectDef/Commands/Export");
                 export.SelectSingleNode("Active").InnerText = "true";
-                export.SelectSingleNode("File").InnerText = Path.Combine(projectDir, "Export.xml");
+                export.SelectSingleNode("File").InnerText = Path.Combine(host, "Export.xml");
                 export.SelectSingleNode("Format").InnerText = Tests.Io013.ProjectImportTests.Tc3;
+                item.ConsumeXml(doc.OuterXml);
 
-                var ex = Assert.Throws<XmlAutomationException>(() => item.ConsumeXml(doc.OuterXml));
-                Assert.Equal("TreeItem/SafetyProjectDef/Commands/Export", ex.XPath);
-                Assert.Contains("Tc 3 xml exporter export cannot export not valid", ex.InnerException.Message);
-                Assert.False(File.Exists(Path.Combine(projectDir, "Export.xml")));
+                SafetyProjectNode imported = Tests.Io013.ProjectImportTests.Import(loaded, hostSysMan, Path.Combine(host, "Export.xml"));
+                Assert.Equal(Tests.Io013.ProjectImportTests.Describe(loaded), Tests.Io013.ProjectImportTests.Describe(imported));
             }
             finally
             {
-                Directory.Delete(projectDir, true);
+                Directory.Delete(loaded.ProjectFolder, true);
+                Directory.Delete(host, true);
             }
         }
 

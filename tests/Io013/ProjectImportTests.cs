@@ -1,47 +1,116 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text;
+using System.Reflection;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
+using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.CommandLine;
+using FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Commands;
+using Host;
+using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Modeling;
+using Microsoft.VisualStudio.Shell.Interop;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
+using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling;
+using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
 using Tests.Project013;
 using Xunit;
 
 namespace Tests.Io013
 {
-    // J20: a loaded project handed to its own exporters (SafetyProjectNode.Export with the
-    // format's automation identifier); the project factory hands an XML file to the importer, and
-    // a file whose root names neither export format gives no project.
+    // J20: a loaded project exported by its own exporters (SafetyProjectNode.Export with the
+    // format's automation identifier) and the TC3 XML opened back by the project factory, which
+    // hands the file to the importer; the binary export read back as the target configurations
+    // read a project image; a project that does not verify is refused; a file whose root names
+    // neither export format gives no project.
     [Collection("Sal store")]
     public class ProjectImportTests
     {
         internal const string Tc3 = "TwinCAT 3 Xml Export Format";
 
-        // A project on an EL6910 whose group holds two networks of two wired AND blocks and a variable.
-        internal static string WriteProject()
+        // A project on an EL6910 that verifies, made as a user makes it: the group's network of two
+        // AND blocks wired to each other, their first inputs on the variable Door, the second's output
+        // on Lamp, the group's error acknowledge on Ack (the editor's command line); standard alias
+        // devices added to the group from the item templates of the package's prototypes, each I/O
+        // on its variable; the target's version number and its terminal in the host's I/O tree,
+        // whose device description lets the group's run input go unconnected.
+        internal static SafetyProjectNode LoadVerifiedProject(SystemManager sysMan)
         {
             string file = SafetyProjects.Write("1.8.0.0", "Group1");
-            SafetyApplication app = PrintDocumentTests.BuildGroup(out Store store);
-            using (Transaction t = store.TransactionManager.BeginTransaction("variable"))
+            string dir = Path.GetDirectoryName(file);
+            Store store = Tests.Sal.SalSerializationTests.NewStore();
+            SafetyApplication app;
+            using (Transaction t = store.TransactionManager.BeginTransaction("build"))
             {
-                app.Variables.Add(new Variable(store) { Name = "DoorClosed" });
+                app = SafetyApplicationLanguageSerializationHelper.Instance.CreateModelHelper(store.DefaultPartition);
+                app.Networks.Add(new Network(store) { NetworkName = "Net1" });
+                app.Variables.Add(new Variable(store) { Name = "Ack" });
                 t.Commit();
             }
-            string group = Path.Combine(Path.GetDirectoryName(file), "Group1", "Group1.sal");
-            SafetyApplicationLanguageSerializationHelper.Instance.SaveModelAndDiagram(new SerializationResult(), app, group,
-                store.ElementDirectory.FindElements<SafetyApplicationLanguageDiagram>().Single(), group + ".diagram", Encoding.UTF8, false);
+            var lines = new CommandLineHandler(app);
+            lines.AddCommandLine(new AddFunctionBlockCommandLine(lines));
+            lines.AddCommandLine(new AddWiredLinkCommandLine(lines));
+            lines.AddCommandLine(new AddVariableMappingCommandLine(lines));
+            Assert.True(lines.Execute("safeAnd And1 Net1; safeAnd And2 Net1"));
+            Assert.True(lines.Execute("And1->AndOut = And2->AndIn2; And2->AndOut = And1->AndIn2; And1->AndIn1 = Door; And2->AndIn1 = Door; And2->AndOut = Lamp"));
+            Assert.True(app.Variables.Single(v => v.Name == "Ack").AddUsage(TwinSAFEGroupAliasPortType.ErrAck));
+            SafetyApplicationLanguageSerializationHelper.Instance.SaveModel(new SerializationResult(), app, Path.Combine(dir, "Group1", "Group1.sal"));
             store.Dispose();
-            return file;
+
+            // The host's part: the safety logic's terminal (feature flag bit 3 of its description:
+            // run input optional) and the x86 hash server the alias device I/Os get their ids from.
+            var terminal = (TreeItem)sysMan.LookupTreeItem("TIID").CreateChild("Term 1 (EL6910)");
+            terminal.ConsumeXml("<TreeItem><EtherCAT><Slave><TwinSAFELogic><FeatureFlags>8</FeatureFlags></TwinSAFELogic></Slave></EtherCAT></TreeItem>");
+            var server = new X86HashCodeServer();
+            typeof(FunctionIdCalculationHelper).GetField("mOutOfProcessX86Type", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(FunctionIdCalculationHelper.Instance, server.GetType());
+            typeof(FunctionIdCalculationHelper).GetField("mOutOfProcessX86Object", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(FunctionIdCalculationHelper.Instance, server);
+
+            SafetyProjectNode project = SafetyProjects.Load(file, sysMan);
+            // The prototypes and their item templates, as the package's Initialize makes them.
+            var prototypes = new AliasDevicePrototypeDirectory(Directory.CreateDirectory(Path.Combine(dir, "Templates")).FullName);
+            prototypes.Initialize();
+            prototypes.UpdateTemplates();
+            project.Package.GetType().GetField("mAliasDevicePrototypeDirectory", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(project.Package, prototypes);
+            var group = (SafetyFolderNode)project.FirstChild;
+            SafetyApplication model = ((SafetyDsl)project.ApplicationLanguageHandler.ApplicationLanguage).GetModelByGroupName("Group1");
+            foreach (var device in new[] { Tuple.Create("Door", StandardAliasDevice.StandardAliasDeviceSubType.In_1),
+                Tuple.Create("Ack", StandardAliasDevice.StandardAliasDeviceSubType.In_1), Tuple.Create("Lamp", StandardAliasDevice.StandardAliasDeviceSubType.Out_1) })
+            {
+                string template = prototypes.GetTemplateFilename(new AliasDeviceType(AliasDeviceTypeEnum.Standard, (int)device.Item2, 0));
+                Assert.Equal(VSConstants.S_OK, project.AddItem(group.ID, VSADDITEMOPERATION.VSADDITEMOP_CLONEFILE, device.Item1 + ".sds", 1, new[] { template }, IntPtr.Zero, new VSADDRESULT[1]));
+                AliasDevice added = project.AliasDeviceDirectory.GetAliasDevice(project.FindChild(Path.Combine(dir, "Group1", device.Item1 + ".sds")));
+                using (Transaction t = model.Store.TransactionManager.BeginTransaction("map"))
+                {
+                    Assert.True(model.Variables.Single(v => v.Name == device.Item1).AddUsage(new AliasDeviceIOSpecifierWrapper(added.IOs.Single())));
+                    t.Commit();
+                }
+            }
+            var config = (TargetSystemConfigHSafetyPLC)project.TargetSystemHandler.ActiveTargetSystemConfig;
+            config.VersionNumber = 1;
+            config.TargetSystemObjectId = (int)terminal.TreeItemId;
+            config.CalculateOfflineProjectCrc();
+            Assert.True(config.CanSaveBinFile);
+            return project;
         }
 
-        // The group's networks with their blocks, its variables and its wired links.
+        // An exported project opened by the package's project factory (one package holds every
+        // project), nested at a new item under SAFETY named after the file.
+        internal static SafetyProjectNode Import(SafetyProjectNode project, SystemManager sysMan, string file)
+        {
+            var slot = (TreeItem)sysMan.LookupTreeItem("TISC").CreateChild(Path.GetFileNameWithoutExtension(file));
+            SafetyProjectNode imported = new SafetyProjectFactory(project.Package).CreateProject(sysMan, (int)slot.TreeItemId, file);
+            slot.NestedProject = imported;
+            return imported;
+        }
+
+        // The group's networks with their blocks (type and instance name, the name the export
+        // carries), its variables and its wired links.
         internal static string[] Describe(SafetyProjectNode project)
         {
             SafetyApplication app = ((SafetyDsl)project.ApplicationLanguageHandler.ApplicationLanguage).GetModelByGroupName("Group1");
-            var blocks = app.Networks.SelectMany(n => n.FunctionBlocks.Select(b => Tuple.Create(n.NetworkName + "." + b.Name, b))).ToList();
-            return app.Networks.Select(n => "network " + n.NetworkName + ": " + string.Join(", ", n.FunctionBlocks.Select(b => b.GetType().Name + " " + b.Name)))
+            var blocks = app.Networks.SelectMany(n => n.FunctionBlocks.Select(b => Tuple.Create(n.NetworkName + "." + b.InstanceName, b))).ToList();
+            return app.Networks.Select(n => "network " + n.NetworkName + ": " + string.Join(", ", n.FunctionBlocks.Select(b => b.GetType().Name + " " + b.InstanceName)))
                 .Concat(app.Variables.Select(v => "variable " + v.Name))
                 .Concat(app.Store.ElementDirectory.FindElements<WiredLink>().Where(l => blocks.Any(b => b.Item2.OutPorts.Contains(l.OutPort))).Select(l =>
                     blocks.First(b => b.Item2.OutPorts.Contains(l.OutPort)).Item1 + "." + l.OutPort.PortName + " -> " +
@@ -49,20 +118,59 @@ namespace Tests.Io013
                 .ToArray();
         }
 
-        // The exporters the project offers refuse this EL6910 project, which does not verify (no
-        // version number, no standard input, group ports and AND inputs unconnected); the TC2
-        // exporter takes EL6900/EL6930 projects only. The message comes back from the export and
-        // no file is written.
+        [Fact]
+        public void Tc3XmlExportImportsBack_BinaryExportIsReadBackAsTheTargetReadsIt_Tc2IsRefusedForEL6910()
+        {
+            string host = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "j20-" + Guid.NewGuid().ToString("N"))).FullName;
+            var sysMan = new SystemManager { ProjectFile = Path.Combine(host, "Plant.tsproj") };
+            SafetyProjectNode project = LoadVerifiedProject(sysMan);
+            try
+            {
+                string[] before = Describe(project);
+                Assert.Equal(new[] { "network Net1: FBAnd And1, FBAnd And2", "variable Ack", "variable Door", "variable Lamp",
+                    "Net1.And1.AndOut -> Net1.And2.AndIn2", "Net1.And2.AndOut -> Net1.And1.AndIn2" }, before);
+
+                string export = Path.Combine(host, "Exported.xml");
+                Assert.True(project.Export(export, Tc3));
+                Assert.Equal(before, Describe(Import(project, sysMan, export)));
+
+                // The image holds the data sets the configuration built, in the records the
+                // target configurations read (BinFileImporter: the logic and mappings they download).
+                string bin = Path.Combine(host, "Safety.bin");
+                Assert.True(project.Export(bin, "Target System Binary File"));
+                Type reader = typeof(TargetSystemConfigEL6910).GetNestedType("BinFileImporter", BindingFlags.NonPublic);
+                object image = Activator.CreateInstance(reader, File.ReadAllBytes(bin));
+                object config = project.TargetSystemHandler.ActiveTargetSystemConfig;
+                foreach (var sets in new[] { Tuple.Create("LogicDataSets", "mSafeLogicDataSets"), Tuple.Create("InputMappingDataSets", "mInputMappingDataSets"),
+                    Tuple.Create("OutputMappingDataSets", "mOutputMappingDataSets") })
+                {
+                    var built = (List<byte[]>)typeof(TargetSystemConfigEL6910).GetField(sets.Item2, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(config);
+                    Assert.NotEmpty(built);
+                    Assert.Equal(built, (List<byte[]>)reader.GetProperty(sets.Item1).GetValue(image));
+                }
+
+                Exception tc2 = Assert.ThrowsAny<Exception>(() => project.Export(Path.Combine(host, "Tc2.xml"), "TwinCAT 2 Xml Export Format"));
+                Assert.Contains("Tc 2 xml exporter export not supported target types", tc2.Message);
+            }
+            finally
+            {
+                Directory.Delete(project.ProjectFolder, true);
+                Directory.Delete(host, true);
+            }
+        }
+
+        // The exporters refuse the project of the new-project template (no version number, no
+        // standard input, the group's acknowledge input unconnected), which does not verify; the
+        // TC2 exporter takes EL6900/EL6930 projects only. The message comes back from the export
+        // and no file is written.
         [Fact]
         public void ExportersRefuseAProjectThatDoesNotVerify()
         {
-            string file = WriteProject();
+            string file = SafetyProjects.Write("1.8.0.0", "Group1");
             string dir = Path.GetDirectoryName(file);
             try
             {
                 SafetyProjectNode project = SafetyProjects.Load(file);
-                Assert.Equal(new[] { "network DoorGuard: FBAnd FBAnd1, FBAnd FBAnd2", "network EStop: FBAnd FBAnd1, FBAnd FBAnd2", "variable DoorClosed",
-                    "DoorGuard.FBAnd1.AndOut -> DoorGuard.FBAnd2.AndIn1", "EStop.FBAnd1.AndOut -> EStop.FBAnd2.AndIn1" }, Describe(project));
                 Assert.False(project.TargetSystemHandler.ActiveTargetSystemConfig.CanSaveBinFile);
                 Assert.Equal(new[] { "Target System Binary File", "TwinCAT 2 Xml Export Format", Tc3 }, project.GetSupportedExportFormats());
 

@@ -110,9 +110,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
         && (aliasDeviceIo.AliasDevice != null))
       {
         // Check that bit size matches
-        var groupPortDataType = TwinSAFEFBPortDataType.INT;
-        // The group port is always taken as INT here, so the comparison is the I/O bit size
-        // against the bit size of INT.
+        var groupPortDataType = TwinSAFEFBPortDataType.BOOL;
+        // A group port is a one-bit BOOL signal, as the group port checks against function block
+        // ports and other group ports take it.
         var groupPortBitSize = (int)groupPortDataType.GetBitSize();
         if (groupPortBitSize != aliasDeviceIo.BitSize)
         {
