@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Xml;
 using Microsoft.VisualStudio.Project;
@@ -25,7 +24,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHa
         public GroupConfigHandler(SafetyProjectNode spn)
         {
             SafetyProjectNode = spn;
-            foreach (SafetyFileNode node in GetGroupConfigFileNodes(spn))
+            foreach (SafetyFileNode node in SafetyXmlFile.FileNodes(spn, SafetyFileType.GroupConfig))
             {
                 GroupConfig groupConfig = LoadGroupConfig(node);
                 if (groupConfig != null)
@@ -114,15 +113,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHa
         public void Save(GroupConfig groupConfig)
         {
             SafetyFileNode node = groupConfig.SafetyFileNode;
-            node.IgnoreItemFileChanges(true);
-            try
-            {
-                WriteToFile(groupConfig, node.Url);
-            }
-            finally
-            {
-                node.IgnoreItemFileChanges(false);
-            }
+            SafetyXmlFile.Save(node, m => groupConfig.ToXml(m));
 
             GroupConfig oldValue;
             mGroupConfigsSaved.TryGetValue(node.ID, out oldValue);
@@ -136,7 +127,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHa
         /// </summary>
         public void SaveAs(GroupConfig groupConfig, string filename)
         {
-            WriteToFile(groupConfig, filename);
+            SafetyXmlFile.Write(m => groupConfig.ToXml(m), filename);
         }
 
         /// <summary>
@@ -161,7 +152,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHa
             SafetyFileNode node = groupConfig.SafetyFileNode;
             XmlDocument xdoc;
             Version version;
-            if (TryReadFile(node, out xdoc, out version))
+            if (SafetyXmlFile.TryRead(node, GroupConfig.TryLoadCoreSettings, out xdoc, out version))
             {
                 groupConfig.Reload(version, xdoc);
                 GroupConfig newValue = LoadGroupConfig(node);
@@ -224,7 +215,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHa
         {
             XmlDocument xdoc;
             Version version;
-            if (!TryReadFile(node, out xdoc, out version))
+            if (!SafetyXmlFile.TryRead(node, GroupConfig.TryLoadCoreSettings, out xdoc, out version))
             {
                 return null;
             }
@@ -232,44 +223,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHa
             groupConfig.Load(version, xdoc, node);
             groupConfig.Initialize(node, this);
             return groupConfig;
-        }
-
-        private static bool TryReadFile(SafetyFileNode node, out XmlDocument xdoc, out Version version)
-        {
-            version = null;
-            xdoc = new XmlDocument();
-            xdoc.XmlResolver = null;
-            if (!File.Exists(node.Url))
-            {
-                return false;
-            }
-            xdoc.Load(node.Url);
-            return GroupConfig.TryLoadCoreSettings(xdoc, out version);
-        }
-
-        private static void WriteToFile(GroupConfig groupConfig, string filename)
-        {
-            using (MemoryStream memStream = new MemoryStream())
-            {
-                groupConfig.ToXml(memStream);
-                File.WriteAllBytes(filename, memStream.ToArray());
-            }
-        }
-
-        private static IEnumerable<SafetyFileNode> GetGroupConfigFileNodes(HierarchyNode parent)
-        {
-            for (HierarchyNode child = parent.FirstChild; child != null; child = child.NextSibling)
-            {
-                SafetyFileNode fileNode = child as SafetyFileNode;
-                if (fileNode != null && fileNode.Type == SafetyFileType.GroupConfig)
-                {
-                    yield return fileNode;
-                }
-                foreach (SafetyFileNode descendant in GetGroupConfigFileNodes(child))
-                {
-                    yield return descendant;
-                }
-            }
         }
     }
 }
