@@ -82,6 +82,34 @@ namespace Tests.Automation
             Assert.NotNull(groupDoc.SelectSingleNode("TreeItem/SafetyGroupDef"));
         }
 
+        // The project's Export command, made active with a file and the TC3 format, exports the
+        // loaded project (J33 over J20); the project factory opens the file with the same networks.
+        [Fact]
+        public void ActiveExportCommand_ExportsTheLoadedProject()
+        {
+            string host = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "j33-" + Guid.NewGuid().ToString("N"))).FullName;
+            var hostSysMan = new SystemManager { ProjectFile = Path.Combine(host, "Plant.tsproj") };
+            SafetyProjectNode loaded = Tests.Io013.ProjectImportTests.LoadVerifiedProject(hostSysMan);
+            try
+            {
+                ITcSmTreeItem item = hostSysMan.LookupTreeItem("TISC^Safety");
+                XmlDocument doc = Xml(item);
+                XmlNode export = doc.SelectSingleNode("TreeItem/SafetyProjectDef/Commands/Export");
+                export.SelectSingleNode("Active").InnerText = "true";
+                export.SelectSingleNode("File").InnerText = Path.Combine(host, "Export.xml");
+                export.SelectSingleNode("Format").InnerText = Tests.Io013.ProjectImportTests.Tc3;
+                item.ConsumeXml(doc.OuterXml);
+
+                SafetyProjectNode imported = Tests.Io013.ProjectImportTests.Import(loaded, hostSysMan, Path.Combine(host, "Export.xml"));
+                Assert.Equal(Tests.Io013.ProjectImportTests.Describe(loaded), Tests.Io013.ProjectImportTests.Describe(imported));
+            }
+            finally
+            {
+                Directory.Delete(loaded.ProjectFolder, true);
+                Directory.Delete(host, true);
+            }
+        }
+
         [Fact]
         public void ExportOfAnUnknownFormat_GroupsCustomXml_AndNewChildren_AreRefused()
         {
