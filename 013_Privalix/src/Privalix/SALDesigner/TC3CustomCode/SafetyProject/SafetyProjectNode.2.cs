@@ -826,8 +826,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
             this.SetProperty((int)__VSHPROPID.VSHPROPID_ParentHierarchy, sysmanHierachy);
             this.SetProperty((int)__VSHPROPID.VSHPROPID_ParentHierarchyItemid, idNestedNode);
             this.mErrorListHandler = new Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.ErrorListHandling.ErrorListHandler();
-            uint hierarchyEventsCookie;
-            this.AdviseHierarchyEvents(new HierarchyEventsSink(this), out hierarchyEventsCookie);
         }
 
         public override int SetSite(Microsoft.VisualStudio.OLE.Interop.IServiceProvider site)
