@@ -931,9 +931,9 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		public static readonly global::System.Guid LoadedDslVersionDomainPropertyId = new global::System.Guid(0xf99da983, 0xfd5a, 0x4e9c, 0xbd, 0x28, 0xaa, 0x90, 0x92, 0xcc, 0x1e, 0x5e);
 		
 		/// <summary>
-		/// Starts as an empty string, not null.
+		/// Starts as 1.0.0.0, the version of a file without a dslVersion attribute.
 		/// </summary>
-		private string loadedDslVersionPropertyStorage = string.Empty;
+		private string loadedDslVersionPropertyStorage = "1.0.0.0";
 		
 		[global::Microsoft.VisualStudio.Modeling.Design.DisplayNameResourceAttribute("FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplication/LoadedDslVersion.DisplayName", typeof(global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel), "FenteFen.SALDesigner.SafetyApplicationLanguage.GeneratedCode.DomainModelResx")]
 		[global::Microsoft.VisualStudio.Modeling.Design.DescriptionResourceAttribute("FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplication/LoadedDslVersion.Description", typeof(global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel), "FenteFen.SALDesigner.SafetyApplicationLanguage.GeneratedCode.DomainModelResx")]

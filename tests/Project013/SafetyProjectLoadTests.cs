@@ -39,9 +39,43 @@ namespace Tests.Project013
             package.GetType().GetField("mProjects", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(package, Activator.CreateInstance(
                 package.GetType().GetField("mProjects", BindingFlags.NonPublic | BindingFlags.Instance).FieldType));
 
+            // Visual Studio's global service provider (Package.GetGlobalService) answers the shell's
+            // services; here they are the ones the package holds.
+            GlobalServices.Package = package;
+            Microsoft.VisualStudio.Shell.ServiceProvider.CreateFromSetSite(new GlobalServices());
+
             SafetyProjectNode project = new SafetyProjectFactory(package).CreateProject(sysMan, (int)nested.TreeItemId, projectFile);
             nested.NestedProject = project;
             return project;
+        }
+
+        /// <summary>
+        /// Visual Studio's global service provider, set once as the shell sets it: the last loaded
+        /// project's package answers, the shell's activity log (which the VS Shell library writes to
+        /// when it is set) writes to the trace.
+        /// </summary>
+        private class GlobalServices : Microsoft.VisualStudio.OLE.Interop.IServiceProvider, IVsActivityLog
+        {
+            public static Microsoft.VisualStudio.Shell.Package Package;
+
+            public int QueryService(ref Guid guidService, ref Guid riid, out IntPtr ppvObject)
+            {
+                if (guidService != typeof(SVsActivityLog).GUID)
+                    return ((Microsoft.VisualStudio.OLE.Interop.IServiceProvider)Package).QueryService(ref guidService, ref riid, out ppvObject);
+                IntPtr unknown = System.Runtime.InteropServices.Marshal.GetIUnknownForObject(this);
+                int hr = System.Runtime.InteropServices.Marshal.QueryInterface(unknown, ref riid, out ppvObject);
+                System.Runtime.InteropServices.Marshal.Release(unknown);
+                return hr;
+            }
+
+            public int LogEntry(uint actType, string pszSource, string pszDescription) { System.Diagnostics.Trace.WriteLine(pszSource + ": " + pszDescription); return VSConstants.S_OK; }
+            public int LogEntryGuid(uint actType, string pszSource, string pszDescription, Guid guid) { return LogEntry(actType, pszSource, pszDescription); }
+            public int LogEntryHr(uint actType, string pszSource, string pszDescription, int hr) { return LogEntry(actType, pszSource, pszDescription); }
+            public int LogEntryGuidHr(uint actType, string pszSource, string pszDescription, Guid guid, int hr) { return LogEntry(actType, pszSource, pszDescription); }
+            public int LogEntryPath(uint actType, string pszSource, string pszDescription, string pszPath) { return LogEntry(actType, pszSource, pszDescription); }
+            public int LogEntryGuidPath(uint actType, string pszSource, string pszDescription, Guid guid, string pszPath) { return LogEntry(actType, pszSource, pszDescription); }
+            public int LogEntryHrPath(uint actType, string pszSource, string pszDescription, int hr, string pszPath) { return LogEntry(actType, pszSource, pszDescription); }
+            public int LogEntryGuidHrPath(uint actType, string pszSource, string pszDescription, Guid guid, int hr, string pszPath) { return LogEntry(actType, pszSource, pszDescription); }
         }
 
         /// <summary>A project folder with a project file of the new-project template's form (014) and its group.</summary>
@@ -52,7 +86,7 @@ namespace Tests.Project013
             foreach (string group in groups)
             {
                 Directory.CreateDirectory(Path.Combine(dir, group));
-                File.WriteAllText(Path.Combine(dir, group, group + ".sal"), File.ReadAllText(Template014).Replace("<safetyApplication ", "<safetyApplication dslVersion=\"1.0.0.0\" "));
+                File.Copy(Template014, Path.Combine(dir, group, group + ".sal"));
                 items += string.Format("    <Folder Include=\"{0}\" />\n    <None Include=\"{0}\\{0}.sal\" />\n", group);
             }
             string file = Path.Combine(dir, "Safety.splcproj");
@@ -121,6 +155,95 @@ namespace Tests.Project013
                 Assert.Contains(@"<None Include=""Group1\Second.sal"" />", saved);
                 Assert.DoesNotContain("Group1.sal", saved);
                 Assert.Contains("<SPlcProjVersion>1.8.0.0</SPlcProjVersion>", saved);
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        // J21: a project of an older version is upgraded silently: backed up by copy, its group
+        // file written in the current format (with its CRC), the project file in 1.8.0.0 form.
+        [Fact]
+        public void OlderProjectIsUpgradedTo180()
+        {
+            string file = SafetyProjects.Write("1.7.0.0", "Group1");
+            string dir = Path.GetDirectoryName(file);
+            string before = File.ReadAllText(file);
+            try
+            {
+                SafetyProjectNode project = SafetyProjects.Load(file);
+                Assert.Equal(VSConstants.S_OK, project.UpgradeProject((uint)__VSUPGRADEPROJFLAGS.UPF_SILENTMIGRATE));
+                Assert.Contains("<SPlcProjVersion>1.8.0.0</SPlcProjVersion>", File.ReadAllText(file));
+                string sal = File.ReadAllText(Path.Combine(dir, "Group1", "Group1.sal"));
+                Assert.Contains("dslVersion=\"1.5.0.0\"", sal);
+                Assert.Contains("Crc=", sal);
+
+                string backup = Assert.Single(Directory.GetDirectories(Path.GetDirectoryName(dir), Path.GetFileName(dir) + "_old*"));
+                Assert.Equal(before, File.ReadAllText(Path.Combine(backup, "Safety.splcproj")));
+                Assert.Equal(File.ReadAllText(SafetyProjects.Template014), File.ReadAllText(Path.Combine(backup, "Group1", "Group1.sal")));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+                foreach (string backup in Directory.GetDirectories(Path.GetDirectoryName(dir), Path.GetFileName(dir) + "_old*"))
+                    Directory.Delete(backup, true);
+            }
+        }
+
+        // J21: a group file renamed as the shell renames it (the edit label of its node): the file
+        // moves, the node and the saved project file take the new name.
+        [Fact]
+        public void GroupFileIsRenamedThroughItsEditLabel()
+        {
+            string file = SafetyProjects.Write("1.8.0.0", "Group1");
+            string dir = Path.GetDirectoryName(file);
+            try
+            {
+                SafetyProjectNode project = SafetyProjects.Load(file);
+                var sal = (SafetyFileNode)project.FirstChild.FirstChild;
+                Assert.Equal(VSConstants.S_OK, ((IVsHierarchy)project).SetProperty(sal.ID, (int)__VSHPROPID.VSHPROPID_EditLabel, "Renamed.sal"));
+                string renamed = Path.Combine(dir, "Group1", "Renamed.sal");
+                Assert.Equal(File.ReadAllText(SafetyProjects.Template014), File.ReadAllText(renamed));
+                Assert.False(File.Exists(Path.Combine(dir, "Group1", "Group1.sal")));
+                Assert.Equal(renamed, sal.Url);
+
+                Assert.Equal(VSConstants.S_OK, project.Save(file, 1, 0));
+                Assert.Contains(@"<None Include=""Group1\Renamed.sal"" />", File.ReadAllText(file));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        // J21, J03: a group added as the shell adds a wizard item: the project runs the .vsz file
+        // through Visual Studio's extensibility service, which runs the add-group wizard (015).
+        [Fact]
+        public void GroupIsAddedThroughTheGroupWizard()
+        {
+            string file = SafetyProjects.Write("1.8.0.0", "Group1");
+            string dir = Path.GetDirectoryName(file);
+            try
+            {
+                SafetyProjectNode project = SafetyProjects.Load(file);
+                var extensibility = new Microsoft.VisualStudio.Project.StandIn.Extensibility();
+                extensibility.Register(typeof(TcTwinSafeGroupWizard.TcTwinSafeGroupWizardClass));
+                var shell = new Microsoft.VisualStudio.Project.StandIn.Shell();
+                shell.SetProperty((int)__VSSPROPID.VSSPROPID_InstallDirectory, dir);
+                ((IServiceContainer)project.Package).AddService(typeof(EnvDTE.IVsExtensibility), extensibility);
+                ((IServiceContainer)project.Package).AddService(typeof(IVsShell), shell);
+                string vsz = Path.Combine(dir, "Group.vsz");
+                File.WriteAllText(vsz, "VSWIZARD 7.0\nWizard=TcTwinSafeGroupWizard.TcTwinSafeGroupWizardClass\nParam=HSafetyPLC\nParam=GraphicalEditor\nParam=" +
+                    Path.GetFullPath("TcTwinSafeGroupWizard/GraphicalEditor.xml") + "\n");
+
+                var result = new VSADDRESULT[1];
+                Assert.Equal(VSConstants.S_OK, project.AddItem(VSConstants.VSITEMID_ROOT, VSADDITEMOPERATION.VSADDITEMOP_RUNWIZARD, "Group2", 1, new[] { vsz }, IntPtr.Zero, result));
+                Assert.Equal(VSADDRESULT.ADDRESULT_Success, result[0]);
+                string sal = Path.Combine(dir, "Group2.sal");
+                Assert.Contains("notes=\"Group2 of Safety", File.ReadAllText(sal));
+                Assert.IsType<SafetyFileNode>(project.FindChild(sal));
+                Assert.Contains(@"<None Include=""Group2.sal"" />", File.ReadAllText(file));
             }
             finally
             {

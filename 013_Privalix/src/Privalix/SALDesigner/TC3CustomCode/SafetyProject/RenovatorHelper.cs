@@ -44,7 +44,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
                     var backupPath = GetCopyBackupPath(projectPath, version);
 
                     // Get relative path
-                    var relativePath = fileName.Remove(0, projectPath.Length).TrimStart(new[] { '\\' });
+                    var relativePath = fileName.Remove(0, projectPath.Length).TrimStart(new[] { '\\', Path.DirectorySeparatorChar });
 
                     // Get the folder of the file
                     backupPath = Path.Combine(backupPath, Path.GetDirectoryName(relativePath));
