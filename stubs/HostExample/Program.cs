@@ -222,7 +222,27 @@ namespace HostExample
         public void SetComponentVersion(string bstrComponent, string bstrVersion) { versions[bstrComponent] = bstrVersion; }
     }
 
-    /// <summary>The DTE: answers Version and GetObject (the host's named objects); other members are not called at the start.</summary>
+    /// <summary>The DTE's open documents at the start: none (an empty collection).</summary>
+    internal class NoDocuments : RealProxy
+    {
+        public NoDocuments() : base(typeof(Documents)) { }
+
+        public override IMessage Invoke(IMessage msg)
+        {
+            var call = (IMethodCallMessage)msg;
+            switch (call.MethodName)
+            {
+                case "get_Count":
+                    return new ReturnMessage(0, null, 0, call.LogicalCallContext, call);
+                case "GetEnumerator":
+                    return new ReturnMessage(new Document[0].GetEnumerator(), null, 0, call.LogicalCallContext, call);
+                default:
+                    return new ReturnMessage(new NotSupportedException("DTE.Documents." + call.MethodName + " is not part of the start"), call);
+            }
+        }
+    }
+
+    /// <summary>The DTE: answers Version, Documents and GetObject (the host's named objects); other members are not called at the start.</summary>
     internal class Dte : RealProxy
     {
         private readonly string version;
@@ -246,6 +266,8 @@ namespace HostExample
             {
                 case "get_Version":
                     return new ReturnMessage(version, null, 0, call.LogicalCallContext, call);
+                case "get_Documents":
+                    return new ReturnMessage(new NoDocuments().GetTransparentProxy(), null, 0, call.LogicalCallContext, call);
                 case "GetObject":
                     object named = (string)call.InArgs[0] == "TcRemoteManager" ? remoteManager : null;
                     return new ReturnMessage(named, null, 0, call.LogicalCallContext, call);
