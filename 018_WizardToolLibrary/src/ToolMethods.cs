@@ -166,7 +166,7 @@ namespace WizardToolLibrary
             // Rooted paths are made relative by removing the project directory text. Matching is
             // case-sensitive, and every occurrence in the string is removed.
             if (Path.IsPathRooted(path)) path = path.Replace(basedir, "");
-            string[] folders = path.Split(new char[] { '\\' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] folders = path.Split(new char[] { '\\', Path.DirectorySeparatorChar }, StringSplitOptions.RemoveEmptyEntries);
             ProjectItems items = project.ProjectItems;
             ProjectItem parentItem = null;
 

@@ -240,10 +240,10 @@ namespace Tests.Project013
                 var result = new VSADDRESULT[1];
                 Assert.Equal(VSConstants.S_OK, project.AddItem(VSConstants.VSITEMID_ROOT, VSADDITEMOPERATION.VSADDITEMOP_RUNWIZARD, "Group2", 1, new[] { vsz }, IntPtr.Zero, result));
                 Assert.Equal(VSADDRESULT.ADDRESULT_Success, result[0]);
-                string sal = Path.Combine(dir, "Group2.sal");
+                string sal = Path.Combine(dir, "Group2", "Group2.sal");
                 Assert.Contains("notes=\"Group2 of Safety", File.ReadAllText(sal));
-                Assert.IsType<SafetyFileNode>(project.FindChild(sal));
-                Assert.Contains(@"<None Include=""Group2.sal"" />", File.ReadAllText(file));
+                Assert.Equal(FolderType.TwinSafeGroup, Assert.IsType<SafetyFolderNode>(Assert.IsType<SafetyFileNode>(project.FindChild(sal)).Parent).Type);
+                Assert.Contains(@"<None Include=""Group2\Group2.sal"" />", File.ReadAllText(file));
             }
             finally
             {

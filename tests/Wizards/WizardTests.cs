@@ -76,11 +76,11 @@ namespace Tests.Wizards
             new TcTwinSafeGroupWizardClass().Execute(null, IntPtr.Zero, ref context, ref custom, ref result);
 
             Assert.Equal(wizardResult.wizardResultSuccess, result);
-            var sal = File.ReadAllText(Path.Combine(projectDir, "GroupA.sal"));
+            var sal = File.ReadAllText(Path.Combine(projectDir, "GroupA", "GroupA.sal"));
             Assert.Contains("notes=\"GroupA of Plant, " + DateTime.Now.ToString("yyyy-MM-dd") + ", " + Environment.UserName + "\"", sal);
-            Assert.Equal(new[] { "GroupA.sal" }, project.Items.Names);
+            Assert.Equal(new[] { "GroupA" }, project.Items.Names);
             Assert.Equal(1, project.Saves);
-            Assert.False(File.Exists(Path.Combine(projectDir, "GroupA.cpp")));
+            Assert.False(File.Exists(Path.Combine(projectDir, "GroupA", "GroupA.cpp")));
         }
 
         // The evaluator: conditions pick branches by defined symbols; an unknown symbol in an
