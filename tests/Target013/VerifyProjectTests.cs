@@ -1,0 +1,201 @@
+using System;
+using System.ComponentModel.Design;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Xml;
+using FenteFen.SALDesigner.SafetyApplicationLanguage;
+using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.CommandLine;
+using Host;
+using Microsoft.VisualStudio.Modeling;
+using Microsoft.VisualStudio.Shell.Interop;
+using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
+using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
+using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
+using TCatSysManagerLib;
+using Tests.Project013;
+using Tests.Sal;
+using Xunit;
+
+namespace Tests.Target013
+{
+    // J23: a loaded EL6910 project verified as the Verify command does it (the active target
+    // configuration's Verify at CompleteLogic level): the verifier and the variable constraint checks
+    // it sets up for each group put their messages in the project's error list.
+    [Collection("Sal store")]
+    public class VerifyProjectTests
+    {
+        /// <summary>
+        /// Writes a group's .sal as the editor's command line builds it (blocks on network Net1, then
+        /// variable mappings, then the change given); the group ports named are connected to variable Run, then deleted.
+        /// </summary>
+        internal static void WriteGroup(string salFile, string blocks, string mappings, Action<SafetyApplication> change, params TwinSAFEGroupAliasPortType[] deletedRunPorts)
+        {
+            Store store = SalSerializationTests.NewStore();
+            SafetyApplication app;
+            using (Transaction t = store.TransactionManager.BeginTransaction("build"))
+            {
+                app = SafetyApplicationLanguageSerializationHelper.Instance.CreateModelHelper(store.DefaultPartition);
+                app.Networks.Add(new Network(store) { NetworkName = "Net1" });
+                t.Commit();
+            }
+            var lines = new CommandLineHandler(app);
+            lines.AddCommandLine(new AddFunctionBlockCommandLine(lines));
+            lines.AddCommandLine(new AddVariableMappingCommandLine(lines));
+            Assert.True(lines.Execute(blocks));
+            Assert.True(lines.Execute(mappings));
+            using (Transaction t = store.TransactionManager.BeginTransaction("change"))
+            {
+                change?.Invoke(app);
+                t.Commit();
+            }
+            foreach (TwinSAFEGroupAliasPortType port in deletedRunPorts)
+            {
+                Assert.True(app.Variables.Single(v => v.Name == "Run").AddUsage(port));
+                using (Transaction t = store.TransactionManager.BeginTransaction("delete group port"))
+                {
+                    app.TwinSAFEGroupAliasPorts.Single(p => p.Type == port).Delete();
+                    t.Commit();
+                }
+            }
+            SafetyApplicationLanguageSerializationHelper.Instance.SaveModel(new SerializationResult(), app, salFile);
+            store.Dispose();
+        }
+
+        /// <summary>Visual Studio's status bar and task list, which the verification and its error list use.</summary>
+        internal static SafetyProjectNode WithShellServices(SafetyProjectNode project)
+        {
+            ((IServiceContainer)project.Package).AddService(typeof(SVsStatusbar), new StatusBar());
+            ((IServiceContainer)project.Package).AddService(typeof(SVsTaskList), new TaskList());
+            return project;
+        }
+
+        internal static string[] ErrorList(SafetyProjectNode project)
+        {
+            return project.ErrorListHandler.OfType<IVsTaskItem>().Select(t => { string text; t.get_Text(out text); return text; }).ToArray();
+        }
+
+        [Fact]
+        public void VerifyReportsAWronglyMappedVariableAVanishedAndAnUnusedGroupPort()
+        {
+            string file = SafetyProjects.Write("1.8.0.0", "Group1");
+            try
+            {
+                // Wide: a 16 bit sum read by a 1 bit input; Run: an AND output driving the group's
+                // Run/Stop input, which is then deleted; the error acknowledge input stays unused.
+                WriteGroup(Path.Combine(Path.GetDirectoryName(file), "Group1", "Group1.sal"), "safeAdd Add1 Net1; safeAnd And1 Net1; safeOr Or1 Net1",
+                    "Add1->AnalogOut = Wide; And1->AndIn1 = Wide; And1->AndOut = Run; Or1->OrOut = Ok; And1->AndIn2 = Ok", null, TwinSAFEGroupAliasPortType.RunStop);
+                SafetyProjectNode project = WithShellServices(SafetyProjects.Load(file));
+
+                Assert.Equal(VerificationResult.Invalid, project.TargetSystemHandler.ActiveTargetSystemConfig.Verify(VerificationLevel.CompleteLogic, true));
+
+                string[] messages = ErrorList(project);
+                Assert.Contains(messages, m => m.Contains("The port 'AndIn1' of function block 'And1' of TwinSAFE group 'Group1' has the 1 bit data type 'BOOL'") &&
+                    m.EndsWith("connected to the 16 bit 'UINT' port 'AnalogOut' of function block 'Add1' in TwinSAFE group 'Group1' by variable 'Wide' of TwinSAFE group 'Group1'."));
+                Assert.Contains(messages, m => m.EndsWith("Variable 'Run' of TwinSAFE group 'Group1' is connected to a group port, which does not exist anymore."));
+                Assert.Contains(string.Format(ErrorLists.TargetSystemConfigHSafetyPLC_VerifySingleTwinSAFEGroup_ErrAckGroupPortIsConnected, "Group1",
+                    TwinSAFEGroupAliasPortTypeToStringConverter.Convert(TwinSAFEGroupAliasPortType.ErrAck, CultureInfo.CurrentUICulture)), messages);
+                Assert.DoesNotContain(messages, m => m.Contains("'Ok'"));
+            }
+            finally
+            {
+                Directory.Delete(Path.GetDirectoryName(file), true);
+            }
+        }
+        // J23: the offline project CRC follows the group's logic. The program calculates it only
+        // after a valid verification (CalculateOfflineProjectCrc marks it invalid otherwise), and a
+        // valid EL6910 project needs alias devices and the terminal's logic description; so the
+        // CRC is calculated here as it then would be, from the data sets built of the loaded
+        // groups, before and after the .sal changed on disk and its item was reloaded.
+        [Fact]
+        public void OfflineProjectCrcChangesWithTheGroupLogic()
+        {
+            string file = SafetyProjects.Write("1.8.0.0", "Group1");
+            string sal = Path.Combine(Path.GetDirectoryName(file), "Group1", "Group1.sal");
+            try
+            {
+                WriteGroup(sal, "safeAnd And1 Net1; safeOr Or1 Net1", "Or1->OrOut = Ok; And1->AndIn2 = Ok", null);
+                SafetyProjectNode project = WithShellServices(SafetyProjects.Load(file));
+                var tsc = (TargetSystemConfigEL6910)project.TargetSystemHandler.StoredTargetSystemConfig;
+                tsc.CalculateOfflineProjectCrc();
+                Assert.Equal(-40000, tsc.OfflineProjectCRC);
+
+                int before = OfflineProjectCrc(tsc);
+                Assert.Equal(before, OfflineProjectCrc(tsc));
+                WriteGroup(sal, "safeAnd And1 Net1; safeOr Or1 Net1; safeOr Or2 Net1", "Or1->OrOut = Ok; And1->AndIn2 = Ok", null);
+                ((SafetyFileNode)project.FirstChild.FirstChild).ReloadItem(0);
+                Assert.NotEqual(before, OfflineProjectCrc(tsc));
+            }
+            finally
+            {
+                Directory.Delete(Path.GetDirectoryName(file), true);
+            }
+        }
+
+        private static int OfflineProjectCrc(TargetSystemConfigEL6910 tsc)
+        {
+            var publisher = (TargetSystemConfigEL6910.PublisherEL6910)tsc.Publisher;
+            Assert.Equal(0, publisher.BuildLogicDataSets() + publisher.BuildInputMappingDataSets() + publisher.BuildOutputMappingDataSets() + publisher.BuildSafeParameterDataSets());
+            publisher.BuildCfgDataSets();
+            object calculator = typeof(TargetSystemConfigEL6910).GetProperty("CalcProjectCrc", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tsc);
+            calculator.GetType().GetMethod("CalculateOfflineProjectCrcs").Invoke(calculator, null);
+            return tsc.OfflineProjectCRC;
+        }
+
+        // J35: the process image of a loaded project on its EL6910 terminal, computed when the target
+        // system page saves the terminal chosen (TargetSystemHandler's edit clone saved): the
+        // module instance imported into the host's terminal holds the group and block info data
+        // of the group and block that map their state, and the project CRC the device info maps.
+        [Fact]
+        public void ProcessImageOnTheChosenTerminalHoldsTheMappedGroupAndBlockInfoData()
+        {
+            string file = SafetyProjects.Write("1.8.0.0", "Group1");
+            try
+            {
+                WriteGroup(Path.Combine(Path.GetDirectoryName(file), "Group1", "Group1.sal"), "safeAnd And1 Net1; safeOr Or1 Net1",
+                    "Or1->OrOut = Ok; And1->AndIn2 = Ok", app =>
+                    {
+                        app.MapState = true;
+                        app.Networks.Single().FunctionBlocks.Single(b => b.InstanceName == "And1").MapState = true;
+                    });
+                // The target system configuration is an item of the project, as a generated project lists it.
+                File.WriteAllText(file, File.ReadAllText(file).Replace("  </ItemGroup>", "    <None Include=\"TargetSystemConfig.xml\" />\n  </ItemGroup>"));
+                // An EL6910 terminal in the host's I/O tree, and the device ids the installed target
+                // system settings give for the EL6910.
+                var sysMan = new SystemManager();
+                var devices = (TreeItem)sysMan.LookupTreeItem("TIID");
+                var device = new TreeItem(sysMan, devices, "Device 1 (EtherCAT)", TREEITEMTYPES.TREEITEMTYPE_DEVICE);
+                devices.AddChild(device);
+                var terminal = new TreeItem(sysMan, device, "Term 1 (EL6910)", TREEITEMTYPES.TREEITEMTYPE_BOX);
+                device.AddChild(terminal);
+                terminal.ConsumeXml("<TreeItem><EtherCAT><Slave><Info><VendorId>2</VendorId><ProductCode>#x1b0e3052</ProductCode></Info></Slave></EtherCAT></TreeItem>");
+                SafetyProjectNode project = WithShellServices(SafetyProjects.Load(file, sysMan));
+                var settings = (TargetSystemTemplateSettings)project.Package.GetType().GetProperty("TargetSystemTemplateSettings", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(project.Package);
+                settings.GetHSafetyPLCTargetSystemSubTypes().Single(t => t.Type == "EL6910").Devices = new TargetSystemTemplateSettings.Devices
+                    { DeviceList = { new TargetSystemTemplateSettings.Device { VendorId = 2, ProductCode = 0x1b0e3052 } } };
+
+                TargetSystemHandler handler = project.TargetSystemHandler;
+                var edit = (TargetSystemConfigHSafetyPLC)handler.CloneOfStoredTargetSystemConfigForEdit;
+                edit.TargetSystemObjectId = (int)terminal.TreeItemId;
+                edit.TargetSystemObjectName = terminal.Name;
+                edit.MapProjectCrc = true;
+                handler.SaveTscEditAndRefreshTscStoredObject();
+
+                var image = new XmlDocument();
+                image.LoadXml(terminal.ModuleInstanceXml);
+                Assert.Equal("Term 1 (EL6910)", image.SelectSingleNode("/TcModuleInstance/Module/Name").InnerText);
+                Func<string, string[]> symbols = area => image.SelectNodes("/TcModuleInstance/Module/DataAreas/DataArea[Name='" + area + "']/Symbol/Name")
+                    .Cast<XmlNode>().Select(n => n.InnerText).ToArray();
+                Assert.Equal(new[] { "Group1 Info Data" }, symbols("TwinSAFE Group Info Data"));
+                Assert.Equal(new[] { "Group1.Net1.And1 Info Data" }, symbols("Function Block Info Data"));
+                Assert.Single(symbols("Device Info Data"));
+                Assert.Equal(3, image.SelectNodes("/TcModuleInstance/Module/DataAreas/DataArea").Count);
+            }
+            finally
+            {
+                Directory.Delete(Path.GetDirectoryName(file), true);
+            }
+        }
+    }
+}
