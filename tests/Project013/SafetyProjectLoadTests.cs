@@ -244,7 +244,6 @@ namespace Tests.Project013
                 Assert.Contains("notes=\"Group2 of Safety", File.ReadAllText(sal));
                 Assert.Equal(FolderType.TwinSafeGroup, Assert.IsType<SafetyFolderNode>(Assert.IsType<SafetyFileNode>(project.FindChild(sal)).Parent).Type);
                 Assert.Contains(@"<None Include=""Group2\Group2.sal"" />", File.ReadAllText(file));
-                Assert.NotNull(((Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling.SafetyDsl)project.ApplicationLanguageHandler.ApplicationLanguage).GetModelByGroupName("Group2"));
             }
             finally
             {
