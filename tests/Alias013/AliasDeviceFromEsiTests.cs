@@ -48,7 +48,8 @@ namespace Tests.Alias013
         }
 
         // one FSoE slave module: Cmd, two safe inputs, CRC and ConnID in its TxPdo; parameters
-        private string EsiFile()
+        // (PublishTests makes its project's terminal from it)
+        internal static string EsiFile(string folder)
         {
             string module = @"<Module><Type ModuleIdent=""#x00001904"">Safe inputs</Type><Name>Safe input module</Name>
   <RxPdo Fixed=""1"" SafetyPdoType=""FSoESlave""><Index>#x1600</Index><Name>FSoE Outputs</Name>" + Entry("#x7000", 1, 1, "Output 1", "BOOL") + @"</RxPdo>
@@ -64,7 +65,7 @@ namespace Tests.Alias013
     </DataTypes><Objects>" + Obj("#x6000", "Inputs", "DT6000", 2, "") + Obj("#x7000", "Outputs", "DT7000", 1, "")
       + Obj("#x8000", "FSoE comm", "DT8000", 48, Value("Length of comm", "0") + Value("Watchdog", "100") + Value("Length of appl", "0"))
       + Obj("#x8001", "Appl", "DT8001", 24, Value("Filter", "5") + Value("Mode", "2")) + @"</Objects></Dictionary></Profile></Module>";
-            string file = Path.Combine(mFolder, "terminal.xml");
+            string file = Path.Combine(folder, "terminal.xml");
             File.WriteAllText(file, @"<?xml version=""1.0"" encoding=""utf-8""?><EtherCATInfo><Vendor><Id>#x00000002</Id><Name>Test vendor</Name></Vendor>
 <Descriptions><Devices><Device><Type ProductCode=""#x07703052"" RevisionNo=""#x00110000"">Safe terminal</Type><Info><VendorSpecific /></Info>
 <Slots><Slot MinInstances=""1"" MaxInstances=""1""><ModuleIdent Default=""1"">#x00001904</ModuleIdent></Slot></Slots></Device></Devices>
@@ -82,7 +83,7 @@ namespace Tests.Alias013
         [Fact]
         public void EsiDeviceHasTheModulesIOsAndParametersAndKeepsThemInItsFile()
         {
-            string file = EsiFile();
+            string file = EsiFile(mFolder);
             Environment.SetEnvironmentVariable("TC_ETHERCAT_INFO_DIR", mFolder);
             var loader = new EsiFsoeAliasDevicePrototypeLoader();
             Assert.Equal(new[] { mFolder }, loader.PrototypeFileSearchFolders);

@@ -19,13 +19,14 @@ namespace Tests.Project013
     /// query edit/save services, and the project created by the package's SafetyProjectFactory
     /// (node nested under the host's node, given the package, sited on it, InitializeForOuter:
     /// loaded from its file, its handlers made). The package is not sited (the VS Shell library
-    /// needs WPF), so its Initialize's target system settings are set as Initialize sets them.
+    /// needs WPF), so its Initialize's target system settings (and, where asked, its alias device
+    /// prototype directory) are set as Initialize sets them.
     /// </summary>
     internal static class SafetyProjects
     {
         public const string Template014 = "TcSafePlcWizard/Group.sal";
 
-        public static SafetyProjectNode Load(string projectFile, SystemManager sysMan = null)
+        public static SafetyProjectNode Load(string projectFile, SystemManager sysMan = null, bool aliasDevicePrototypes = false)
         {
             sysMan = sysMan ?? new SystemManager();
             var nested = (TreeItem)sysMan.LookupTreeItem("TISC").CreateChild(Path.GetFileNameWithoutExtension(projectFile));
@@ -38,6 +39,10 @@ namespace Tests.Project013
             package.GetType().GetField("mTargetSystemTemplateSettings", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(package, new TargetSystemTemplateSettings(package));
             package.GetType().GetField("mProjects", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(package, Activator.CreateInstance(
                 package.GetType().GetField("mProjects", BindingFlags.NonPublic | BindingFlags.Instance).FieldType));
+            if (aliasDevicePrototypes)
+            {
+                package.GetType().GetMethod("InitializeAliasDevicePrototypeDirectory", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(package, null);
+            }
 
             SafetyProjectNode project = new SafetyProjectFactory(package).CreateProject(sysMan, (int)nested.TreeItemId, projectFile);
             nested.NestedProject = project;

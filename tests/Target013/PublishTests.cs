@@ -3,8 +3,22 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel.Design;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Text;
+using FenteFen.SALDesigner.SafetyApplicationLanguage;
+using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.CommandLine;
+using FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Commands;
+using Microsoft.VisualStudio.Modeling;
+using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
+using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.FileModel;
+using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables;
+using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL;
+using TCatSysManagerLib;
+using Tests.Alias013;
+using Tests.Sal;
 using System.Windows.Controls;
+using Ads.StandIn;
 using Host;
 using Microsoft.VisualStudio.Shell.Interop;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
@@ -19,36 +33,128 @@ using AccessRights = Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSyst
 
 namespace Tests.Target013
 {
-    // J24, J26 through a loaded EL6910 project, its terminal given relative to the host's target
-    // (setting HOST_TARGET_NETID) as the target system page enters it, the device read as the
-    // handler reads it (UpdateProjectValues). The download runs as the multi-download wizard's
-    // download step runs it (DelegateDownload: login, logic, mapping, parameter, info, logout),
-    // the online compare as the result page makes it (calculated against online logic CRC), the
-    // deletion as the delete wizard's data page runs it; the wizards' views are WPF, so their
-    // page view models are given as the views would hand them on. Activation (the clearing data
-    // set, the project CRC) is followed: it carries the first input/output mapping data set, and
-    // a project without alias devices has none (its verification says so).
+    // J24, J26 through a loaded EL6910 project the complete verification accepts (an FSoE
+    // terminal from an ESI file and a standard input wired to a block and the group's inputs),
+    // its terminal given relative to the host's target (setting HOST_TARGET_NETID) and linked in
+    // the host's I/O tree as the target system page enters it, the device read as the handler
+    // reads it (UpdateProjectValues). The multi-download's steps run as its wizard runs them:
+    // the complete verification (DelegateVerifySelection), the download (DelegateDownload: login,
+    // logic, mapping, parameter, info, logout) and the activation (the clearing data set that
+    // carries the project CRC); the deletion as the delete wizard's data page runs it. The
+    // wizards' views are WPF, so their page view models are given as the views would hand them on.
     public class PublishTests : IDisposable
     {
         private const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Instance;
         private readonly El6910OnHost mEl6910 = new El6910OnHost();
         private readonly TaskList mErrorList = new TaskList();
-        private readonly string mFile = SafetyProjects.Write("1.8.0.0", "Group1");
+        private readonly string mEsiFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "esi-" + Guid.NewGuid().ToString("N"))).FullName;
+        private readonly string mFile;
+
+        public PublishTests()
+        {
+            mFile = WriteVerifiableProject(mEsiFolder);
+        }
 
         public void Dispose()
         {
             mEl6910.Dispose();
             Directory.Delete(Path.GetDirectoryName(mFile), true);
+            Directory.Delete(mEsiFolder, true);
+        }
+
+        /// <summary>
+        /// A project the complete verification accepts, written as the editor writes one: group
+        /// Group1 with block And1 (command line) whose inputs read the safe inputs of an FSoE
+        /// terminal made from an ESI file and whose output drives the terminal's safe output; a
+        /// standard input drives the group's error acknowledge and run inputs. All through global
+        /// variables of the group's GVL, bound as the editor binds them (usage on the variable,
+        /// reference on the port).
+        /// </summary>
+        internal static string WriteVerifiableProject(string esiFolder)
+        {
+            string file = SafetyProjects.Write("1.8.0.0", "Group1");
+            string group = Path.Combine(Path.GetDirectoryName(file), "Group1");
+            // the alias device IOs' function ids come from the host's x86 hash server
+            var server = new X86HashCodeServer();
+            typeof(FunctionIdCalculationHelper).GetField("mOutOfProcessX86Type", Hidden).SetValue(FunctionIdCalculationHelper.Instance, server.GetType());
+            typeof(FunctionIdCalculationHelper).GetField("mOutOfProcessX86Object", Hidden).SetValue(FunctionIdCalculationHelper.Instance, server);
+
+            Environment.SetEnvironmentVariable("TC_ETHERCAT_INFO_DIR", esiFolder);
+            var terminal = (EsiFsoeAliasDevice)new EsiFsoeAliasDevicePrototypeLoader().LoadPrototype(AliasDeviceFromEsiTests.EsiFile(esiFolder), 0x1904);
+            terminal.SetSdsId(1);
+            terminal.SafeAddress = 0x10;
+            var button = new StandardAliasDevice((int)StandardAliasDevice.StandardAliasDeviceSubType.In_1);
+            button.SetSdsId(2);
+            SafetyXmlFile.Write(m => terminal.ToXml(m), Path.Combine(group, "Terminal.sds"));
+            SafetyXmlFile.Write(m => button.ToXml(m), Path.Combine(group, "Button.sds"));
+            Func<string, IAliasDeviceIoSpecifier> io = name => new AliasDeviceIOSpecifierWrapper(terminal.IOs.Concat(button.IOs).First(i => i.Name == name));
+
+            Store store = SalSerializationTests.NewStore();
+            SafetyApplication app;
+            using (Transaction t = store.TransactionManager.BeginTransaction("build"))
+            {
+                app = SafetyApplicationLanguageSerializationHelper.Instance.CreateModelHelper(store.DefaultPartition);
+                app.Networks.Add(new Network(store) { NetworkName = "Net1" });
+                foreach (TwinSAFEGroupAliasPortType type in new[] { TwinSAFEGroupAliasPortType.ErrAck, TwinSAFEGroupAliasPortType.RunStop })
+                {
+                    app.TwinSAFEGroupAliasPorts.Add(new TwinSAFEGroupAliasPort(store.DefaultPartition, new PropertyAssignment(TwinSAFEGroupAliasPortBase.TypeDomainPropertyId, type),
+                        new PropertyAssignment(NamedElement.NameDomainPropertyId, type.ToString())));
+                }
+                t.Commit();
+            }
+            var lines = new CommandLineHandler(app);
+            lines.AddCommandLine(new AddFunctionBlockCommandLine(lines));
+            Assert.True(lines.Execute("safeAnd And1 Net1"));
+            FunctionBlockBase and1 = app.Networks.Single().FunctionBlocks.Single();
+
+            var gvl = new GlobalVariableList { QueryCanChangeCallback = () => true };
+            foreach (var binding in new[] { Tuple.Create("Door", io("Input 1"), new object[] { and1.InPorts[0] }), Tuple.Create("Guard", io("Input 2"), new object[] { and1.InPorts[1] }),
+                                            Tuple.Create("Lock", io("Output 1"), new object[] { and1.OutPorts[0] }), Tuple.Create("Run", io(button.IOs[0].Name), app.TwinSAFEGroupAliasPorts.ToArray<object>()) })
+            {
+                var variable = new GlobalVariable(binding.Item1);
+                gvl.Add(variable);
+                Assert.True(variable.AddUsage(binding.Item2));
+                using (Transaction t = store.TransactionManager.BeginTransaction("reference"))
+                {
+                    foreach (object port in binding.Item3)
+                    {
+                        var fbPort = port as FunctionBlockPort;
+                        Assert.True(fbPort != null ? variable.AddUsage(fbPort) : variable.AddUsage((IGroupPortSpecifier)port));
+                        Assert.True(fbPort != null ? fbPort.AddGlobalVariableReference(variable.Id, "GVL1." + variable.Name)
+                                                   : ((TwinSAFEGroupAliasPort)port).AddGlobalVariableReference(variable.Id, "GVL1." + variable.Name));
+                    }
+                    t.Commit();
+                }
+            }
+            FileModelSerializingHelper.Save(gvl, Path.Combine(group, "GVL1.sgvl"));
+            var saved = new SerializationResult();
+            SafetyApplicationLanguageSerializationHelper.Instance.SaveModel(saved, app, Path.Combine(group, "Group1.sal"), Encoding.UTF8, false);
+            Assert.False(saved.Failed);
+            File.WriteAllText(file, File.ReadAllText(file).Replace("  </ItemGroup>",
+                "    <None Include=\"TargetSystemConfig.xml\" />\n    <None Include=\"Group1\\Terminal.sds\" />\n    <None Include=\"Group1\\Button.sds\" />\n    <None Include=\"Group1\\GVL1.sgvl\" />\n  </ItemGroup>"));
+            return file;
         }
 
         private TargetSystemConfigEL6910 LoadOnTerminal()
         {
-            SafetyProjectNode project = SafetyProjects.Load(mFile, mEl6910.Host);
+            SafetyProjectNode project = SafetyProjects.Load(mFile, mEl6910.Host, true);
             ((IServiceContainer)project.Package).AddService(typeof(SVsTaskList), mErrorList);
             var tsc = (TargetSystemConfigEL6910)project.TargetSystemHandler.ActiveTargetSystemConfig;
             byte[] netId = mEl6910.NetId.ToBytes();
             tsc.AmsNetId = new AmsNetId(new byte[] { 0, 0, 0, 0, netId[4], netId[5] });
             tsc.AmsPort = El6910OnHost.PhysAddr;
+            var devices = (TreeItem)mEl6910.Host.LookupTreeItem("TIID");
+            var device = new TreeItem(mEl6910.Host, devices, "Device 1 (EtherCAT)", TREEITEMTYPES.TREEITEMTYPE_DEVICE);
+            devices.AddChild(device);
+            var terminal = new TreeItem(mEl6910.Host, device, "Term 1 (EL6910)", TREEITEMTYPES.TREEITEMTYPE_BOX);
+            device.AddChild(terminal);
+            terminal.ConsumeXml("<TreeItem><EtherCAT><AmsAddress><AmsNetId>" + tsc.AmsNetId + "</AmsNetId><AmsPort>" + tsc.AmsPort + "</AmsPort></AmsAddress><Slave><ProcessData>" +
+                "<Sm2><StartAddress>4096</StartAddress></Sm2><Sm3><StartAddress>6144</StartAddress></Sm3><Sm4><StartAddress>8192</StartAddress></Sm4><Sm5><StartAddress>10240</StartAddress></Sm5>" +
+                "</ProcessData></Slave></EtherCAT></TreeItem>");
+            tsc.TargetSystemObjectId = (int)terminal.TreeItemId;
+            tsc.TargetSystemObjectName = terminal.Name;
+            tsc.VersionNumber = 1;
+            tsc.SoftwareVersion = "01";
             tsc.UpdateProjectValues();
 
             var page = new DownloadPageViewModel { CfgDownloadCollection = new ObservableCollection<DownloadInfo>() };
@@ -73,27 +179,35 @@ namespace Tests.Target013
         }
 
         [Fact]
-        public void PublishedLogicMatchesTheProjectUntilDeletedOnTarget()
+        public void ActivatedProjectCrcMatchesTheProjectUntilDeletedOnTarget()
         {
             TargetSystemConfigEL6910 tsc = LoadOnTerminal();
             Assert.Equal((int)El6910OnHost.Serial, tsc.SerialNumber);
             Assert.Equal(0, tsc.OnlineProjectCRC);
+            Assert.False(tsc.AreProjectCRCsEqual);
 
-            // Behind the verification page: a template group holds no blocks, so the complete
-            // verification stops before its last step, which builds the data sets from the groups.
-            var publisher = (TargetSystemConfigEL6910.PublisherEL6910)tsc.Publisher;
-            Assert.Equal(0, publisher.BuildLogicDataSets() + publisher.BuildInputMappingDataSets() + publisher.BuildOutputMappingDataSets() + publisher.BuildSafeParameterDataSets());
+            bool firmwareError;
+            Assert.True(tsc.VerifyComplete(out firmwareError), string.Join("\n", mErrorList.Items));
+            Assert.False(firmwareError);
             Assert.False(LogicCrcs(tsc).DownloadResult);
 
             Assert.True(Download(tsc));
             DownloadInfo logic = LogicCrcs(tsc);
             Assert.True(logic.DownloadResult, logic.CalculatedCRC + " " + logic.OnlineCRC);
             Assert.Null(mEl6910.Logic.LoggedInUser);
+            Assert.False(tsc.AreProjectCRCsEqual);
+
+            Assert.True(tsc.ActivateDownloadedProject_MultiDownload(), string.Join("\n", mErrorList.Items));
+            Assert.NotEqual(0, tsc.OfflineProjectCRC);
+            Assert.Equal(tsc.OfflineProjectCRC, (int)BitConverter.ToUInt32(mEl6910.Logic.GetObject(SafetyLogic.SerialNumberIndex, SafetyLogic.ProjectCrcSubIndex), 0));
+            Assert.True(tsc.AreProjectCRCsEqual, tsc.OnlineProjectCRC + " " + tsc.ProjectCrc + " " + tsc.OfflineProjectCRC);
 
             var dataPage = new AccessRightsPageViewModel { SelectedCfgDataItem = new ComboBoxItemWithImage { AccessRight = AccessRights.Logic | AccessRights.Mapping | AccessRights.Parameter } };
             typeof(TargetSystemConfigEL6910).GetField("mAccessRightsPageViewModel", Hidden).SetValue(tsc, dataPage);
             Assert.True(tsc.PublishDeletionDataSet());
             Assert.False(LogicCrcs(tsc).DownloadResult);
+            tsc.UpdateProjectCRC();
+            Assert.False(tsc.AreProjectCRCsEqual);
         }
     }
 }

@@ -21,6 +21,7 @@ namespace Tests.Target013
     {
         public const ushort PhysAddr = 1004;
         public const uint Serial = 4711;
+        public const ushort SafeAddress = 1;
         public const string AdminPassword = "TwinSAFE";
         public readonly SystemManager Host = new SystemManager();
         public readonly AmsNetId NetId;
@@ -32,7 +33,7 @@ namespace Tests.Target013
             byte[] target = new AmsNetId(Host.GetTargetNetId()).ToBytes();
             target[4] = 2;
             NetId = new AmsNetId(target);
-            Logic = new EtherCATMaster(NetId).AddSlave(new SafetyLogic(PhysAddr, Serial));
+            Logic = new EtherCATMaster(NetId).AddSlave(new SafetyLogic(PhysAddr, Serial, SafeAddress));
             Logic.RequestState(EtherCATSlave.StateOp);
             // As delivered: no user besides the Administrator.
             byte[] users = new byte[0x800];

@@ -165,6 +165,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
 
                 case DataTypeConversionTarget.HardwareInputT:
                 case DataTypeConversionTarget.HardwareOutputT:
+                case DataTypeConversionTarget.ByteSizeReadData:
+                case DataTypeConversionTarget.ByteSizeWriteData:
                 case DataTypeConversionTarget.InSafeIOs:
                 case DataTypeConversionTarget.OutSafeIOs:
                 case DataTypeConversionTarget.InSafeIOsCConform:
@@ -238,6 +240,15 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                                                .Where(io => io.Direction == direction)
                                                .Sum(io => io.BitSize);
                     }
+
+                // The message sizes of the connection: the message read from the device (its
+                // inputs) and the one written to it (its outputs).
+                case DataTypeConversionTarget.ByteSizeReadData:
+                    return GetBitSize(DataTypeConversionTarget.HardwareInputT);
+
+                case DataTypeConversionTarget.ByteSizeWriteData:
+                    return GetBitSize(DataTypeConversionTarget.HardwareOutputT);
+
                 default:
                     return base.GetBitSize(target);
             }

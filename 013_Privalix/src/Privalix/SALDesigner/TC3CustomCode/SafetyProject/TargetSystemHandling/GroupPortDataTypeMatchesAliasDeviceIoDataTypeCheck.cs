@@ -110,9 +110,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
         && (aliasDeviceIo.AliasDevice != null))
       {
         // Check that bit size matches
-        var groupPortDataType = TwinSAFEFBPortDataType.INT;
-        // The group port is always taken as INT here, so the comparison is the I/O bit size
-        // against the bit size of INT.
+        var groupPortDataType = TwinSAFEFBPortDataType.BOOL;
+        // A group port is one bit (BOOL), as in the function block port check, so the
+        // comparison is the I/O bit size against one bit.
         var groupPortBitSize = (int)groupPortDataType.GetBitSize();
         if (groupPortBitSize != aliasDeviceIo.BitSize)
         {

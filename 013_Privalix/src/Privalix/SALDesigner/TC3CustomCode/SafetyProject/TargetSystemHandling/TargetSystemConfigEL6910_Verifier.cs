@@ -269,9 +269,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                 // SafeTimer constraints
                 variableChecker.AddConstraint(new SafeTimerOutputIsAssignedCheck());
-
-                // run input constraint
-                variableChecker.AddConstraint(new GroupPortSupportedCheck(TwinSAFEGroupAliasPortType.RunStop, isAllowed: false));
                 #endregion
 
                 #region Build var usage constraints (multiple vars)
