@@ -207,6 +207,7 @@ namespace Tests.Target013
             Assert.True(tsc.PublishDeletionDataSet());
             Assert.False(LogicCrcs(tsc).DownloadResult);
             tsc.UpdateProjectCRC();
+            Assert.Equal(0, tsc.OnlineProjectCRC);
             Assert.False(tsc.AreProjectCRCsEqual);
         }
     }
