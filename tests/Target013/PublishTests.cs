@@ -42,6 +42,7 @@ namespace Tests.Target013
     // logic, mapping, parameter, info, logout) and the activation (the clearing data set that
     // carries the project CRC); the deletion as the delete wizard's data page runs it. The
     // wizards' views are WPF, so their page view models are given as the views would hand them on.
+    [Collection("ESI folder")]
     public class PublishTests : IDisposable
     {
         private const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Instance;
