@@ -40,7 +40,8 @@ namespace Tests.Target013
     // reads it (UpdateProjectValues). The multi-download's steps run as its wizard runs them:
     // the complete verification (DelegateVerifySelection), the download (DelegateDownload: login,
     // logic, mapping, parameter, info, logout) and the activation (the clearing data set that
-    // carries the project CRC); the deletion as the delete wizard's data page runs it. The
+    // carries the project CRC); then a change of the group's logic, and the deletion as the
+    // delete wizard's data page runs it. The
     // wizards' views are WPF, so their page view models are given as the views would hand them on.
     [Collection("ESI folder")]
     public class PublishTests : IDisposable
@@ -136,9 +137,9 @@ namespace Tests.Target013
             return file;
         }
 
-        private TargetSystemConfigEL6910 LoadOnTerminal()
+        private TargetSystemConfigEL6910 LoadOnTerminal(out SafetyProjectNode project)
         {
-            SafetyProjectNode project = SafetyProjects.Load(mFile, mEl6910.Host, true);
+            project = SafetyProjects.Load(mFile, mEl6910.Host, true);
             ((IServiceContainer)project.Package).AddService(typeof(SVsTaskList), mErrorList);
             var tsc = (TargetSystemConfigEL6910)project.TargetSystemHandler.ActiveTargetSystemConfig;
             byte[] netId = mEl6910.NetId.ToBytes();
@@ -182,7 +183,8 @@ namespace Tests.Target013
         [Fact]
         public void ActivatedProjectCrcMatchesTheProjectUntilDeletedOnTarget()
         {
-            TargetSystemConfigEL6910 tsc = LoadOnTerminal();
+            SafetyProjectNode project;
+            TargetSystemConfigEL6910 tsc = LoadOnTerminal(out project);
             Assert.Equal((int)El6910OnHost.Serial, tsc.SerialNumber);
             Assert.Equal(0, tsc.OnlineProjectCRC);
             Assert.False(tsc.AreProjectCRCsEqual);
@@ -202,6 +204,17 @@ namespace Tests.Target013
             Assert.NotEqual(0, tsc.OfflineProjectCRC);
             Assert.Equal(tsc.OfflineProjectCRC, (int)BitConverter.ToUInt32(mEl6910.Logic.GetObject(SafetyLogic.SerialNumberIndex, SafetyLogic.ProjectCrcSubIndex), 0));
             Assert.True(tsc.AreProjectCRCsEqual, tsc.OnlineProjectCRC + " " + tsc.ProjectCrc + " " + tsc.OfflineProjectCRC);
+
+            // the group's logic changed on disk (another block) and its item reloaded as the editor
+            // reloads a changed file: the program's offline calculation no longer gives the CRC the
+            // device runs
+            int activated = tsc.OfflineProjectCRC;
+            string sal = Path.Combine(Path.GetDirectoryName(mFile), "Group1", "Group1.sal");
+            VerifyProjectTests.WriteGroup(sal, "safeAnd And1 Net1; safeOr Or1 Net1", "Or1->OrOut = Ok; And1->AndIn2 = Ok", null);
+            ((SafetyFileNode)project.FindChild(sal)).ReloadItem(0);
+            tsc.CalculateOfflineProjectCrc();
+            Assert.NotEqual(activated, tsc.OfflineProjectCRC);
+            Assert.False(tsc.AreProjectCRCsEqual);
 
             var dataPage = new AccessRightsPageViewModel { SelectedCfgDataItem = new ComboBoxItemWithImage { AccessRight = AccessRights.Logic | AccessRights.Mapping | AccessRights.Parameter } };
             typeof(TargetSystemConfigEL6910).GetField("mAccessRightsPageViewModel", Hidden).SetValue(tsc, dataPage);
