@@ -22,33 +22,6 @@ namespace Tests.Content013
     public class GlobalVariablesDirectoryTests
     {
         [Fact]
-        public void AGvlAddedToTheOpenProjectJoinsItsDirectory()
-        {
-            string file = SafetyProjects.Write("1.8.0.0", "Group1");
-            try
-            {
-                SafetyProjectNode project = SafetyProjects.Load(file);
-                var group = (SafetyFolderNode)project.FirstChild;
-                string source = Path.GetTempFileName();
-                var list = new GlobalVariableList { QueryCanChangeCallback = () => true };
-                list.Add(new GlobalVariable("Start"));
-                FileModelSerializingHelper.Save(list, source);
-                GlobalVariablesDirectory directory = project.GlobalVariablesDirectory;
-                Assert.Empty(directory.GlobalVariableLists);
-
-                var result = new VSADDRESULT[1];
-                project.AddItem(group.ID, VSADDITEMOPERATION.VSADDITEMOP_CLONEFILE, directory.CreateUniqueNewFilename(group), 1, new[] { source }, IntPtr.Zero, result);
-                Assert.Equal("Start", directory.GlobalVariableLists.Single().Single().Name);
-                Assert.Equal(Path.Combine("Group1", "GVL1.sgvl"), directory.GlobalVariableLists.Single().VariableContainerName);
-                Assert.Equal("GVL2.sgvl", directory.CreateUniqueNewFilename(group));
-            }
-            finally
-            {
-                Directory.Delete(Path.GetDirectoryName(file), true);
-            }
-        }
-
-        [Fact]
         public void AGvlOfTheProjectIsOpenedThroughTheDirectoryAndAVariableRenamed()
         {
             string file = SafetyProjects.Write("1.8.0.0", "Group1");
@@ -61,11 +34,15 @@ namespace Tests.Content013
                 var list = new GlobalVariableList { QueryCanChangeCallback = () => true };
                 list.Add(new GlobalVariable("Start"));
                 FileModelSerializingHelper.Save(list, source);
-                string name = new GlobalVariablesDirectory(project).CreateUniqueNewFilename(group);
+                Assert.Empty(project.GlobalVariablesDirectory.GlobalVariableLists);
+                string name = project.GlobalVariablesDirectory.CreateUniqueNewFilename(group);
                 Assert.Equal("GVL1.sgvl", name);
                 var result = new VSADDRESULT[1];
                 project.AddItem(group.ID, VSADDITEMOPERATION.VSADDITEMOP_CLONEFILE, name, 1, new[] { source }, IntPtr.Zero, result);
                 Assert.Equal(VSADDRESULT.ADDRESULT_Success, result[0]);
+                // the open project's own directory took the added list
+                Assert.Equal("Start", project.GlobalVariablesDirectory.GlobalVariableLists.Single().Single().Name);
+                Assert.Equal("GVL2.sgvl", project.GlobalVariablesDirectory.CreateUniqueNewFilename(group));
                 project.Save(file, 1, 0);
 
                 // the project opened again: its directory opens the list of the GVL's file node
