@@ -148,7 +148,9 @@ namespace Tests.Project013
                     new[] { Path.GetFullPath(SafetyProjects.Template014) }, IntPtr.Zero, result));
                 Assert.Equal(VSADDRESULT.ADDRESULT_Success, result[0]);
                 string second = Path.Combine(dir, "Group1", "Second.sal");
-                Assert.Equal(File.ReadAllText(SafetyProjects.Template014), File.ReadAllText(second));
+                // The added application is loaded, given the next group order id and saved.
+                Assert.Contains("notes=\"[!output GROUP_NAME]", File.ReadAllText(second));
+                Assert.Equal(1, ((Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling.SafetyDsl)project.ApplicationLanguageHandler.ApplicationLanguage).GetModel(second).GroupOrderId);
                 Assert.IsType<SafetyFileNode>(project.FindChild(second));
 
                 Assert.Equal(VSConstants.S_OK, project.DeleteItem((uint)__VSDELETEITEMOPERATION.DELITEMOP_DeleteFromStorage, sal.ID));
@@ -249,6 +251,7 @@ namespace Tests.Project013
                 Assert.Contains("notes=\"Group2 of Safety", File.ReadAllText(sal));
                 Assert.Equal(FolderType.TwinSafeGroup, Assert.IsType<SafetyFolderNode>(Assert.IsType<SafetyFileNode>(project.FindChild(sal)).Parent).Type);
                 Assert.Contains(@"<None Include=""Group2\Group2.sal"" />", File.ReadAllText(file));
+                Assert.NotNull(((Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling.SafetyDsl)project.ApplicationLanguageHandler.ApplicationLanguage).GetModelByGroupName("Group2"));
             }
             finally
             {

@@ -36,6 +36,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHa
             // The handler subscribes to its own event first, so the language is updated before
             // any other listener sees the change.
             ApplicationLanguageHandlerChanged += ApplicationLanguageHandler_ApplicationLanguageHandlerChanged;
+            // Files added to the open project (a group's application) reach the language.
+            spn.ItemAdded += (sender, e) => { if (spn.NodeFromItemId(e.itemidAdded) is SafetyFileNode node) OnApplicationLanguageHandlerChanged(ApplicationLanguageChangedType.AppLangAdded, node.Url); };
         }
 
         public ApplicationLanguage ApplicationLanguage { get; private set; }
