@@ -31,10 +31,9 @@ namespace Tests.Io013
 
         // A project on an EL6910 that verifies, made as a user makes it: the group's network of two
         // AND blocks wired to each other, their first inputs on the variable Door, the second's output
-        // on Lamp, the group's error acknowledge on Ack (the editor's command line); standard alias
+        // on Lamp, the group's error acknowledge and run inputs on Ack (the editor's command line); standard alias
         // devices added to the group from the item templates of the package's prototypes, each I/O
-        // on its variable; the target's version number and its terminal in the host's I/O tree,
-        // whose device description lets the group's run input go unconnected.
+        // on its variable; the target's version number and its terminal in the host's I/O tree.
         internal static SafetyProjectNode LoadVerifiedProject(SystemManager sysMan)
         {
             string file = SafetyProjects.Write("1.8.0.0", "Group1");
@@ -55,13 +54,13 @@ namespace Tests.Io013
             Assert.True(lines.Execute("safeAnd And1 Net1; safeAnd And2 Net1"));
             Assert.True(lines.Execute("And1->AndOut = And2->AndIn2; And2->AndOut = And1->AndIn2; And1->AndIn1 = Door; And2->AndIn1 = Door; And2->AndOut = Lamp"));
             Assert.True(app.Variables.Single(v => v.Name == "Ack").AddUsage(TwinSAFEGroupAliasPortType.ErrAck));
+            Assert.True(app.Variables.Single(v => v.Name == "Ack").AddUsage(TwinSAFEGroupAliasPortType.RunStop));
             SafetyApplicationLanguageSerializationHelper.Instance.SaveModel(new SerializationResult(), app, Path.Combine(dir, "Group1", "Group1.sal"));
             store.Dispose();
 
-            // The host's part: the safety logic's terminal (feature flag bit 3 of its description:
-            // run input optional) and the x86 hash server the alias device I/Os get their ids from.
+            // The host's part: the safety logic's terminal and the x86 hash server the alias device
+            // I/Os get their ids from.
             var terminal = (TreeItem)sysMan.LookupTreeItem("TIID").CreateChild("Term 1 (EL6910)");
-            terminal.ConsumeXml("<TreeItem><EtherCAT><Slave><TwinSAFELogic><FeatureFlags>8</FeatureFlags></TwinSAFELogic></Slave></EtherCAT></TreeItem>");
             var server = new X86HashCodeServer();
             typeof(FunctionIdCalculationHelper).GetField("mOutOfProcessX86Type", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(FunctionIdCalculationHelper.Instance, server.GetType());
             typeof(FunctionIdCalculationHelper).GetField("mOutOfProcessX86Object", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(FunctionIdCalculationHelper.Instance, server);
