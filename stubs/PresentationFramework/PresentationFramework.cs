@@ -6,7 +6,12 @@ using System.Globalization;
 namespace System.Windows
 {
     public partial class FrameworkElement : UIElement { }
-    public partial class Window : Controls.ContentControl { }
+    public partial class Window : Controls.ContentControl
+    {
+        // Nothing is shown: closing has nothing to do, a dialog result is what was set.
+        public void Close() { }
+        public bool? DialogResult { get; set; }
+    }
     public partial class Application : Threading.DispatcherObject { public static Application Current { get; private set; } }
     public abstract partial class FrameworkTemplate { }
     public partial class DataTemplate : FrameworkTemplate { }

@@ -36,6 +36,9 @@ namespace Tests.Project013
             ((IServiceContainer)package).AddService(typeof(SVsFileChangeEx), new FileChangeService());
             ((IServiceContainer)package).AddService(typeof(SVsQueryEditQuerySave), new QueryEditQuerySave());
             ((IServiceContainer)package).AddService(typeof(Microsoft.VisualStudio.OLE.Interop.IServiceProvider), package);
+            // Visual Studio's status bar and task list, which the verification and the error list use.
+            ((IServiceContainer)package).AddService(typeof(SVsStatusbar), new StatusBar());
+            ((IServiceContainer)package).AddService(typeof(SVsTaskList), new TaskList());
             package.GetType().GetField("mTargetSystemTemplateSettings", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(package, new TargetSystemTemplateSettings(package));
             package.GetType().GetField("mProjects", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(package, Activator.CreateInstance(
                 package.GetType().GetField("mProjects", BindingFlags.NonPublic | BindingFlags.Instance).FieldType));

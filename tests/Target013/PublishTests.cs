@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.ComponentModel.Design;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -48,7 +47,6 @@ namespace Tests.Target013
     {
         private const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Instance;
         private readonly El6910OnHost mEl6910 = new El6910OnHost();
-        private readonly TaskList mErrorList = new TaskList();
         private readonly string mEsiFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "esi-" + Guid.NewGuid().ToString("N"))).FullName;
         private readonly string mFile;
 
@@ -140,7 +138,6 @@ namespace Tests.Target013
         private TargetSystemConfigEL6910 LoadOnTerminal(out SafetyProjectNode project)
         {
             project = SafetyProjects.Load(mFile, mEl6910.Host, true);
-            ((IServiceContainer)project.Package).AddService(typeof(SVsTaskList), mErrorList);
             var tsc = (TargetSystemConfigEL6910)project.TargetSystemHandler.ActiveTargetSystemConfig;
             byte[] netId = mEl6910.NetId.ToBytes();
             tsc.AmsNetId = new AmsNetId(new byte[] { 0, 0, 0, 0, netId[4], netId[5] });
@@ -190,7 +187,7 @@ namespace Tests.Target013
             Assert.False(tsc.AreProjectCRCsEqual);
 
             bool firmwareError;
-            Assert.True(tsc.VerifyComplete(out firmwareError), string.Join("\n", mErrorList.Items));
+            Assert.True(tsc.VerifyComplete(out firmwareError), string.Join("\n", VerifyProjectTests.ErrorList(project)));
             Assert.False(firmwareError);
             Assert.False(LogicCrcs(tsc).DownloadResult);
 
@@ -200,7 +197,7 @@ namespace Tests.Target013
             Assert.Null(mEl6910.Logic.LoggedInUser);
             Assert.False(tsc.AreProjectCRCsEqual);
 
-            Assert.True(tsc.ActivateDownloadedProject_MultiDownload(), string.Join("\n", mErrorList.Items));
+            Assert.True(tsc.ActivateDownloadedProject_MultiDownload(), string.Join("\n", VerifyProjectTests.ErrorList(project)));
             Assert.NotEqual(0, tsc.OfflineProjectCRC);
             Assert.Equal(tsc.OfflineProjectCRC, (int)BitConverter.ToUInt32(mEl6910.Logic.GetObject(SafetyLogic.SerialNumberIndex, SafetyLogic.ProjectCrcSubIndex), 0));
             Assert.True(tsc.AreProjectCRCsEqual, tsc.OnlineProjectCRC + " " + tsc.ProjectCrc + " " + tsc.OfflineProjectCRC);

@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel.Design;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -63,14 +62,6 @@ namespace Tests.Target013
             store.Dispose();
         }
 
-        /// <summary>Visual Studio's status bar and task list, which the verification and its error list use.</summary>
-        internal static SafetyProjectNode WithShellServices(SafetyProjectNode project)
-        {
-            ((IServiceContainer)project.Package).AddService(typeof(SVsStatusbar), new StatusBar());
-            ((IServiceContainer)project.Package).AddService(typeof(SVsTaskList), new TaskList());
-            return project;
-        }
-
         internal static string[] ErrorList(SafetyProjectNode project)
         {
             return project.ErrorListHandler.OfType<IVsTaskItem>().Select(t => { string text; t.get_Text(out text); return text; }).ToArray();
@@ -86,7 +77,7 @@ namespace Tests.Target013
                 // Run/Stop input, which is then deleted; the error acknowledge input stays unused.
                 WriteGroup(Path.Combine(Path.GetDirectoryName(file), "Group1", "Group1.sal"), "safeAdd Add1 Net1; safeAnd And1 Net1; safeOr Or1 Net1",
                     "Add1->AnalogOut = Wide; And1->AndIn1 = Wide; And1->AndOut = Run; Or1->OrOut = Ok; And1->AndIn2 = Ok", null, TwinSAFEGroupAliasPortType.RunStop);
-                SafetyProjectNode project = WithShellServices(SafetyProjects.Load(file));
+                SafetyProjectNode project = SafetyProjects.Load(file);
 
                 Assert.Equal(VerificationResult.Invalid, project.TargetSystemHandler.ActiveTargetSystemConfig.Verify(VerificationLevel.CompleteLogic, true));
 
@@ -116,7 +107,7 @@ namespace Tests.Target013
             try
             {
                 WriteGroup(sal, "safeAnd And1 Net1; safeOr Or1 Net1", "Or1->OrOut = Ok; And1->AndIn2 = Ok", null);
-                SafetyProjectNode project = WithShellServices(SafetyProjects.Load(file));
+                SafetyProjectNode project = SafetyProjects.Load(file);
                 var tsc = (TargetSystemConfigEL6910)project.TargetSystemHandler.StoredTargetSystemConfig;
                 tsc.CalculateOfflineProjectCrc();
                 Assert.Equal(-40000, tsc.OfflineProjectCRC);
@@ -170,7 +161,7 @@ namespace Tests.Target013
                 var terminal = new TreeItem(sysMan, device, "Term 1 (EL6910)", TREEITEMTYPES.TREEITEMTYPE_BOX);
                 device.AddChild(terminal);
                 terminal.ConsumeXml("<TreeItem><EtherCAT><Slave><Info><VendorId>2</VendorId><ProductCode>#x1b0e3052</ProductCode></Info></Slave></EtherCAT></TreeItem>");
-                SafetyProjectNode project = WithShellServices(SafetyProjects.Load(file, sysMan));
+                SafetyProjectNode project = SafetyProjects.Load(file, sysMan);
                 var settings = (TargetSystemTemplateSettings)project.Package.GetType().GetProperty("TargetSystemTemplateSettings", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(project.Package);
                 settings.GetHSafetyPLCTargetSystemSubTypes().Single(t => t.Type == "EL6910").Devices = new TargetSystemTemplateSettings.Devices
                     { DeviceList = { new TargetSystemTemplateSettings.Device { VendorId = 2, ProductCode = 0x1b0e3052 } } };
