@@ -65,12 +65,25 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.CustomCode.U
         }
 
         /// <summary>
-        /// Links the block to its definition (and library).
+        /// Links the block to its definition (and library) and gives it the definition's CRC, which
+        /// the verifier and the update command compare: the library's model CRC, else the CRC of
+        /// the project's .ufb file when the file holds one (as a created block gets it).
         /// </summary>
         protected void RetrieveSchematic()
         {
             mUserFunctionBlock.SchematicGuid = mUfb.UserFbId;
             mUserFunctionBlock.LibraryGuid = mUfbLib != null ? mUfbLib.Id : Guid.Empty;
+            if (mUfbLib != null)
+            {
+                mUserFunctionBlock.UfbDefCrc = mSafetyProjectNode.UserFbLibraryHandler.GetModelCrc(mUfbLib.Id, mUfb.UserFbId);
+                return;
+            }
+
+            var ufbNode = mSafetyProjectNode.UserFbHandler.GetSafetyFileNodeByGuid(mUfb.UserFbId);
+            if (ufbNode != null && mSafetyProjectNode.UserFbHandler.IsCrcCheckNeeded(ufbNode.Url, out var onlyOnLocalChange, out var crc) && onlyOnLocalChange)
+            {
+                mUserFunctionBlock.UfbDefCrc = crc;
+            }
         }
 
         /// <summary>
