@@ -122,7 +122,7 @@ namespace Tests.Project013
                 "  <PropertyGroup>\n    <ProjectGuid>{6A1D6B3C-0F43-4C55-9D2A-1B7E8C3D4F50}</ProjectGuid>\n" +
                 "    <TargetSystem>EL6910</TargetSystem>\n    <ProgrammingLanguage>Graphical Editor</ProgrammingLanguage>\n" +
                 "    <SPlcProjVersion>" + version + "</SPlcProjVersion>\n  </PropertyGroup>\n" +
-                "  <ItemGroup>\n" + items + "  </ItemGroup>\n</Project>\n");
+                "  <ItemGroup>\n" + items + "    <None Include=\"TargetSystemConfig.xml\">\n      <Visible>false</Visible>\n    </None>\n  </ItemGroup>\n</Project>\n");
             return file;
         }
     }

@@ -131,7 +131,7 @@ namespace Tests.Target013
             SafetyApplicationLanguageSerializationHelper.Instance.SaveModel(saved, app, Path.Combine(group, "Group1.sal"), Encoding.UTF8, false);
             Assert.False(saved.Failed);
             File.WriteAllText(file, File.ReadAllText(file).Replace("  </ItemGroup>",
-                "    <None Include=\"TargetSystemConfig.xml\" />\n    <None Include=\"Group1\\Terminal.sds\" />\n    <None Include=\"Group1\\Button.sds\" />\n    <None Include=\"Group1\\GVL1.sgvl\" />\n  </ItemGroup>"));
+                "    <None Include=\"Group1\\Terminal.sds\" />\n    <None Include=\"Group1\\Button.sds\" />\n    <None Include=\"Group1\\GVL1.sgvl\" />\n  </ItemGroup>"));
             return file;
         }
 
