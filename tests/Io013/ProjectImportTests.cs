@@ -33,8 +33,10 @@ namespace Tests.Io013
         // AND blocks wired to each other, their first inputs on the variable Door, the second's output
         // on Lamp, the group's error acknowledge and run inputs on Ack (the editor's command line); standard alias
         // devices added to the group from the item templates of the package's prototypes, each I/O
-        // on its variable; the target's version number and its terminal in the host's I/O tree.
-        internal static SafetyProjectNode LoadVerifiedProject(SystemManager sysMan)
+        // on its variable (given an ESI folder, Door and Lamp are the first input and output of an
+        // FSoE terminal from an ESI file there, added from its template); the target's version
+        // number and its terminal in the host's I/O tree.
+        internal static SafetyProjectNode LoadVerifiedProject(SystemManager sysMan, string esiFolder = null)
         {
             string file = SafetyProjects.Write("1.8.0.0", "Group1");
             string dir = Path.GetDirectoryName(file);
@@ -66,6 +68,11 @@ namespace Tests.Io013
             typeof(FunctionIdCalculationHelper).GetField("mOutOfProcessX86Object", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(FunctionIdCalculationHelper.Instance, server);
 
             SafetyProjectNode project = SafetyProjects.Load(file, sysMan);
+            if (esiFolder != null)
+            {
+                Tests.Alias013.AliasDeviceFromEsiTests.EsiFile(esiFolder);
+                Environment.SetEnvironmentVariable("TC_ETHERCAT_INFO_DIR", esiFolder);
+            }
             // The prototypes and their item templates, as the package's Initialize makes them.
             var prototypes = new AliasDevicePrototypeDirectory(Directory.CreateDirectory(Path.Combine(dir, "Templates")).FullName);
             prototypes.Initialize();
@@ -73,15 +80,21 @@ namespace Tests.Io013
             project.Package.GetType().GetField("mAliasDevicePrototypeDirectory", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(project.Package, prototypes);
             var group = (SafetyFolderNode)project.FirstChild;
             SafetyApplication model = ((SafetyDsl)project.ApplicationLanguageHandler.ApplicationLanguage).GetModelByGroupName("Group1");
-            foreach (var device in new[] { Tuple.Create("Door", StandardAliasDevice.StandardAliasDeviceSubType.In_1),
-                Tuple.Create("Ack", StandardAliasDevice.StandardAliasDeviceSubType.In_1), Tuple.Create("Lamp", StandardAliasDevice.StandardAliasDeviceSubType.Out_1) })
+            Func<string, AliasDeviceType, AliasDevice> add = (name, type) =>
             {
-                string template = prototypes.GetTemplateFilename(new AliasDeviceType(AliasDeviceTypeEnum.Standard, (int)device.Item2, 0));
-                Assert.Equal(VSConstants.S_OK, project.AddItem(group.ID, VSADDITEMOPERATION.VSADDITEMOP_CLONEFILE, device.Item1 + ".sds", 1, new[] { template }, IntPtr.Zero, new VSADDRESULT[1]));
-                AliasDevice added = project.AliasDeviceDirectory.GetAliasDevice(project.FindChild(Path.Combine(dir, "Group1", device.Item1 + ".sds")));
+                Assert.Equal(VSConstants.S_OK, project.AddItem(group.ID, VSADDITEMOPERATION.VSADDITEMOP_CLONEFILE, name + ".sds", 1, new[] { prototypes.GetTemplateFilename(type) }, IntPtr.Zero, new VSADDRESULT[1]));
+                return project.AliasDeviceDirectory.GetAliasDevice(project.FindChild(Path.Combine(dir, "Group1", name + ".sds")));
+            };
+            var terminalDevice = esiFolder == null ? null : (SafetyAliasDevice)add("Terminal", new AliasDeviceType(AliasDeviceTypeEnum.Esi, 0x1904, 2));
+            if (terminalDevice != null) terminalDevice.SafeAddress = 0x10;
+            foreach (var device in new[] { Tuple.Create("Door", StandardAliasDevice.StandardAliasDeviceSubType.In_1, "Input 1"),
+                Tuple.Create("Ack", StandardAliasDevice.StandardAliasDeviceSubType.In_1, (string)null), Tuple.Create("Lamp", StandardAliasDevice.StandardAliasDeviceSubType.Out_1, "Output 1") })
+            {
+                var io = terminalDevice != null && device.Item3 != null ? terminalDevice.IOs.First(i => i.Name == device.Item3)
+                                                                        : add(device.Item1, new AliasDeviceType(AliasDeviceTypeEnum.Standard, (int)device.Item2, 0)).IOs.Single();
                 using (Transaction t = model.Store.TransactionManager.BeginTransaction("map"))
                 {
-                    Assert.True(model.Variables.Single(v => v.Name == device.Item1).AddUsage(new AliasDeviceIOSpecifierWrapper(added.IOs.Single())));
+                    Assert.True(model.Variables.Single(v => v.Name == device.Item1).AddUsage(new AliasDeviceIOSpecifierWrapper(io)));
                     t.Commit();
                 }
             }

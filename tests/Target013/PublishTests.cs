@@ -2,142 +2,52 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
-using System.Linq;
 using System.Reflection;
-using System.Text;
-using FenteFen.SALDesigner.SafetyApplicationLanguage;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.CommandLine;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Commands;
-using Microsoft.VisualStudio.Modeling;
-using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.FileModel;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables;
-using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL;
 using TCatSysManagerLib;
-using Tests.Alias013;
-using Tests.Sal;
 using System.Windows.Controls;
 using Ads.StandIn;
 using Host;
-using Microsoft.VisualStudio.Shell.Interop;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.UserAdministration;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Wizards;
-using Tests.Project013;
+using Tests.Io013;
 using TwinCAT.Ads;
 using Xunit;
 using AccessRights = Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.TargetSystemConfigEL6910.AccessRights;
 
 namespace Tests.Target013
 {
-    // J24, J26 through a loaded EL6910 project the complete verification accepts (an FSoE
-    // terminal from an ESI file and a standard input wired to a block and the group's inputs),
-    // its terminal given relative to the host's target (setting HOST_TARGET_NETID) and linked in
-    // the host's I/O tree as the target system page enters it, the device read as the handler
-    // reads it (UpdateProjectValues). The multi-download's steps run as its wizard runs them:
-    // the complete verification (DelegateVerifySelection), the download (DelegateDownload: login,
-    // logic, mapping, parameter, info, logout) and the activation (the clearing data set that
-    // carries the project CRC); then a change of the group's logic, and the deletion as the
-    // delete wizard's data page runs it. The
-    // wizards' views are WPF, so their page view models are given as the views would hand them on.
+    // J24, J26 through a loaded EL6910 project the complete verification accepts (the export's
+    // project, ProjectImportTests.LoadVerifiedProject, with Door and Lamp on an FSoE terminal from
+    // an ESI file), its terminal given relative to the host's target (setting HOST_TARGET_NETID)
+    // and linked in the host's I/O tree as the target system page enters it, the device read as
+    // the handler reads it (UpdateProjectValues). The multi-download's steps run as its wizard
+    // runs them: the complete verification (DelegateVerifySelection), the download
+    // (DelegateDownload: login, logic, mapping, parameter, info, logout) and the activation (the
+    // clearing data set that carries the project CRC); then a change of the group's logic, and
+    // the deletion as the delete wizard's data page runs it. The wizards' views are WPF, so their
+    // page view models are given as the views would hand them on.
     [Collection("ESI folder")]
     public class PublishTests : IDisposable
     {
         private const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Instance;
         private readonly El6910OnHost mEl6910 = new El6910OnHost();
         private readonly string mEsiFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "esi-" + Guid.NewGuid().ToString("N"))).FullName;
-        private readonly string mFile;
-
-        public PublishTests()
-        {
-            mFile = WriteVerifiableProject(mEsiFolder);
-        }
+        private string mFolder;
 
         public void Dispose()
         {
             mEl6910.Dispose();
-            Directory.Delete(Path.GetDirectoryName(mFile), true);
+            if (mFolder != null) Directory.Delete(mFolder, true);
             Directory.Delete(mEsiFolder, true);
-        }
-
-        /// <summary>
-        /// A project the complete verification accepts, written as the editor writes one: group
-        /// Group1 with block And1 (command line) whose inputs read the safe inputs of an FSoE
-        /// terminal made from an ESI file and whose output drives the terminal's safe output; a
-        /// standard input drives the group's error acknowledge and run inputs. All through global
-        /// variables of the group's GVL, bound as the editor binds them (usage on the variable,
-        /// reference on the port).
-        /// </summary>
-        internal static string WriteVerifiableProject(string esiFolder)
-        {
-            string file = SafetyProjects.Write("1.8.0.0", "Group1");
-            string group = Path.Combine(Path.GetDirectoryName(file), "Group1");
-            // the alias device IOs' function ids come from the host's x86 hash server
-            var server = new X86HashCodeServer();
-            typeof(FunctionIdCalculationHelper).GetField("mOutOfProcessX86Type", Hidden).SetValue(FunctionIdCalculationHelper.Instance, server.GetType());
-            typeof(FunctionIdCalculationHelper).GetField("mOutOfProcessX86Object", Hidden).SetValue(FunctionIdCalculationHelper.Instance, server);
-
-            Environment.SetEnvironmentVariable("TC_ETHERCAT_INFO_DIR", esiFolder);
-            var terminal = (EsiFsoeAliasDevice)new EsiFsoeAliasDevicePrototypeLoader().LoadPrototype(AliasDeviceFromEsiTests.EsiFile(esiFolder), 0x1904);
-            terminal.SetSdsId(1);
-            terminal.SafeAddress = 0x10;
-            var button = new StandardAliasDevice((int)StandardAliasDevice.StandardAliasDeviceSubType.In_1);
-            button.SetSdsId(2);
-            SafetyXmlFile.Write(m => terminal.ToXml(m), Path.Combine(group, "Terminal.sds"));
-            SafetyXmlFile.Write(m => button.ToXml(m), Path.Combine(group, "Button.sds"));
-            Func<string, IAliasDeviceIoSpecifier> io = name => new AliasDeviceIOSpecifierWrapper(terminal.IOs.Concat(button.IOs).First(i => i.Name == name));
-
-            Store store = SalSerializationTests.NewStore();
-            SafetyApplication app;
-            using (Transaction t = store.TransactionManager.BeginTransaction("build"))
-            {
-                app = SafetyApplicationLanguageSerializationHelper.Instance.CreateModelHelper(store.DefaultPartition);
-                app.Networks.Add(new Network(store) { NetworkName = "Net1" });
-                foreach (TwinSAFEGroupAliasPortType type in new[] { TwinSAFEGroupAliasPortType.ErrAck, TwinSAFEGroupAliasPortType.RunStop })
-                {
-                    app.TwinSAFEGroupAliasPorts.Add(new TwinSAFEGroupAliasPort(store.DefaultPartition, new PropertyAssignment(TwinSAFEGroupAliasPortBase.TypeDomainPropertyId, type),
-                        new PropertyAssignment(NamedElement.NameDomainPropertyId, type.ToString())));
-                }
-                t.Commit();
-            }
-            var lines = new CommandLineHandler(app);
-            lines.AddCommandLine(new AddFunctionBlockCommandLine(lines));
-            Assert.True(lines.Execute("safeAnd And1 Net1"));
-            FunctionBlockBase and1 = app.Networks.Single().FunctionBlocks.Single();
-
-            var gvl = new GlobalVariableList { QueryCanChangeCallback = () => true };
-            foreach (var binding in new[] { Tuple.Create("Door", io("Input 1"), new object[] { and1.InPorts[0] }), Tuple.Create("Guard", io("Input 2"), new object[] { and1.InPorts[1] }),
-                                            Tuple.Create("Lock", io("Output 1"), new object[] { and1.OutPorts[0] }), Tuple.Create("Run", io(button.IOs[0].Name), app.TwinSAFEGroupAliasPorts.ToArray<object>()) })
-            {
-                var variable = new GlobalVariable(binding.Item1);
-                gvl.Add(variable);
-                Assert.True(variable.AddUsage(binding.Item2));
-                using (Transaction t = store.TransactionManager.BeginTransaction("reference"))
-                {
-                    foreach (object port in binding.Item3)
-                    {
-                        var fbPort = port as FunctionBlockPort;
-                        Assert.True(fbPort != null ? variable.AddUsage(fbPort) : variable.AddUsage((IGroupPortSpecifier)port));
-                        Assert.True(fbPort != null ? fbPort.AddGlobalVariableReference(variable.Id, "GVL1." + variable.Name)
-                                                   : ((TwinSAFEGroupAliasPort)port).AddGlobalVariableReference(variable.Id, "GVL1." + variable.Name));
-                    }
-                    t.Commit();
-                }
-            }
-            FileModelSerializingHelper.Save(gvl, Path.Combine(group, "GVL1.sgvl"));
-            var saved = new SerializationResult();
-            SafetyApplicationLanguageSerializationHelper.Instance.SaveModel(saved, app, Path.Combine(group, "Group1.sal"), Encoding.UTF8, false);
-            Assert.False(saved.Failed);
-            File.WriteAllText(file, File.ReadAllText(file).Replace("  </ItemGroup>",
-                "    <None Include=\"Group1\\Terminal.sds\" />\n    <None Include=\"Group1\\Button.sds\" />\n    <None Include=\"Group1\\GVL1.sgvl\" />\n  </ItemGroup>"));
-            return file;
         }
 
         private TargetSystemConfigEL6910 LoadOnTerminal(out SafetyProjectNode project)
         {
-            project = SafetyProjects.Load(mFile, mEl6910.Host, true);
+            project = ProjectImportTests.LoadVerifiedProject(mEl6910.Host, mEsiFolder);
+            mFolder = project.ProjectFolder;
             var tsc = (TargetSystemConfigEL6910)project.TargetSystemHandler.ActiveTargetSystemConfig;
             byte[] netId = mEl6910.NetId.ToBytes();
             tsc.AmsNetId = new AmsNetId(new byte[] { 0, 0, 0, 0, netId[4], netId[5] });
@@ -152,7 +62,6 @@ namespace Tests.Target013
                 "</ProcessData></Slave></EtherCAT></TreeItem>");
             tsc.TargetSystemObjectId = (int)terminal.TreeItemId;
             tsc.TargetSystemObjectName = terminal.Name;
-            tsc.VersionNumber = 1;
             tsc.SoftwareVersion = "01";
             tsc.UpdateProjectValues();
 
@@ -206,7 +115,7 @@ namespace Tests.Target013
             // reloads a changed file: the program's offline calculation no longer gives the CRC the
             // device runs
             int activated = tsc.OfflineProjectCRC;
-            string sal = Path.Combine(Path.GetDirectoryName(mFile), "Group1", "Group1.sal");
+            string sal = Path.Combine(mFolder, "Group1", "Group1.sal");
             VerifyProjectTests.WriteGroup(sal, "safeAnd And1 Net1; safeOr Or1 Net1", "Or1->OrOut = Ok; And1->AndIn2 = Ok", null);
             ((SafetyFileNode)project.FindChild(sal)).ReloadItem(0);
             tsc.CalculateOfflineProjectCrc();
