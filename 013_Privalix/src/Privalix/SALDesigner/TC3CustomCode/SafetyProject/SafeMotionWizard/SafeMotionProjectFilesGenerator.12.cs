@@ -550,10 +550,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard {
                 {
                     // SS1 input 0 is bound to an existing command variable, not a new one.
                     InPort inPortSs1Error = fbMonSS1.InPorts.FirstOrDefault(p => p.ObjectIndex == 0);
-                    // Picks the output at bit 16*channel+7, so channel 1 gives bit 23. The
+                    // Picks the input at bit 16*channel+7, so channel 1 gives bit 23. The
                     // "_<channel>" part of its name becomes "_CMD". Both the IO and a GVL variable
                     // of that name must already exist, because both results are dereferenced.
-                    IAliasDeviceIO outputAliasDevice = safetyFunction.IOs.FirstOrDefault(io => IoDirection.Out == io.Direction && io.BitOffsData == channel.ChannelIndex * 2 * 8 + 7);
+                    IAliasDeviceIO outputAliasDevice = safetyFunction.IOs.FirstOrDefault(io => IoDirection.In == io.Direction && io.BitOffsData == channel.ChannelIndex * 2 * 8 + 7);
                     // Replace changes every occurrence of "_<channel>" in the name, not only a
                     // trailing one.
                     string outputVariableName = outputAliasDevice.Name.Replace("_" + channel.Name, "_CMD");
@@ -568,7 +568,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard {
                     InPort inPortStoError = fbMonSS1.InPorts.FirstOrDefault(p => p.ObjectIndex == 8);
                     // Uses bit 16*channel+1, so channel 1 gives bit 17. The same "_CMD" renaming
                     // rule and the requirement that the variable exists apply.
-                    IAliasDeviceIO ss1ErrorOutputAliasDevice = safetyFunction.IOs.FirstOrDefault(io => IoDirection.Out == io.Direction && io.BitOffsData == channel.ChannelIndex * 2 * 8 + 1);
+                    IAliasDeviceIO ss1ErrorOutputAliasDevice = safetyFunction.IOs.FirstOrDefault(io => IoDirection.In == io.Direction && io.BitOffsData == channel.ChannelIndex * 2 * 8 + 1);
                     string ss1ErrorOutputVariableName = ss1ErrorOutputAliasDevice.Name.Replace("_" + channel.Name, "_CMD");
                     Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.IVariable fbInputVariable = this.mGvls[channel.ChannelIndex].Variables.FirstOrDefault(v => v.Name == ss1ErrorOutputVariableName);
                     fbInputVariable.AddUsage(inPortStoError);
@@ -624,9 +624,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard {
                     // STO input 8 is bound to the command variable from bit 16*channel.
                     InPort inPortMonSTO_feedback = fbMonSTO.InPorts.FirstOrDefault(p => p.ObjectIndex == 8);
 
-                    // Uses bit 16*channel, so channel 1 gives bit 16. The same IO is reused below
-                    // for the STATE output, with a different renaming rule.
-                    IAliasDeviceIO activeAliasDevice = safetyFunction.IOs.FirstOrDefault(io => IoDirection.Out == io.Direction && io.BitOffsData == channel.ChannelIndex * 2 * 8);
+                    // Uses the input at bit 16*channel, so channel 1 gives bit 16. The output at the
+                    // same bit gives the STATE variable below, with a different renaming rule.
+                    IAliasDeviceIO activeAliasDevice = safetyFunction.IOs.FirstOrDefault(io => IoDirection.In == io.Direction && io.BitOffsData == channel.ChannelIndex * 2 * 8);
                     string activeVariableName = activeAliasDevice.Name.Replace("_" + channel.Name, "_CMD");
                     Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.IVariable fbInputVariable = this.mGvls[channel.ChannelIndex].Variables.FirstOrDefault(v => v.Name == activeVariableName);
                     fbInputVariable.AddUsage(inPortMonSTO_feedback);
@@ -693,7 +693,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard {
 
                 {
                     FenteFen.SALDesigner.SafetyApplicationLanguage.OutPort outPortSs1Error = fbOrInvertStoState.OutPorts.FirstOrDefault();
-                    // Same IO as the STO input binding above, but "_active_<channel>" is replaced
+                    // The output at the bit of the STO input binding above, but "_active_<channel>" is replaced
                     // by "_STATE". The name must contain that part, or no matching variable is
                     // found.
                     IAliasDeviceIO ss1ErrorAliasDevice = safetyFunction.IOs.FirstOrDefault(io => IoDirection.Out == io.Direction && io.BitOffsData == channel.ChannelIndex * 2 * 8);
@@ -705,7 +705,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard {
 
                 {
                     FenteFen.SALDesigner.SafetyApplicationLanguage.OutPort outPortStoError = fbOrInvertErrorState.OutPorts.FirstOrDefault();
-                    // Same IO as the SS1 input 0 binding, at bit 16*channel+7, but renamed with
+                    // The output at the bit of the SS1 input 0 binding, 16*channel+7, renamed with
                     // "_STATE" instead of "_CMD".
                     IAliasDeviceIO stoErrorAliasDevice = safetyFunction.IOs.FirstOrDefault(io => IoDirection.Out == io.Direction && io.BitOffsData == channel.ChannelIndex * 2 * 8 + 7);
                     string stoErrorVariableName = stoErrorAliasDevice.Name.Replace("_" + channel.Name, "_STATE");

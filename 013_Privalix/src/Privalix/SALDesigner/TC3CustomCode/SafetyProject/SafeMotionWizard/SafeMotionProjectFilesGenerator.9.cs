@@ -200,7 +200,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
                 {
                     SafetyApplicationLanguage.InPort port = fbMonSs2.InPorts.FirstOrDefault(x => x.ObjectIndex == 8);
                     Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.IAliasDeviceIO aliasDeviceIo
-                        = safetyFunction.IOs.FirstOrDefault(io => io.Direction == Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.IoDirection.Out && io.BitOffsData == (channel.ChannelIndex * 2 * 8 + 2));
+                        = safetyFunction.IOs.FirstOrDefault(io => io.Direction == Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.IoDirection.In && io.BitOffsData == (channel.ChannelIndex * 2 * 8 + 2));
                     // The channel name suffix of the alias is swapped for "_CMD". For channel
                     // "M1", an alias "SS2_M1" becomes "SS2_CMD". String.Replace swaps every
                     // occurrence, not only the last one.
@@ -217,7 +217,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
                 {
                     SafetyApplicationLanguage.InPort port = fbOrNegationSs2StoDemand.InPorts.FirstOrDefault(x => x.ObjectIndex == 9);
                     Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.IAliasDeviceIO aliasDeviceIo
-                        = safetyFunction.IOs.FirstOrDefault(io => io.Direction == Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.IoDirection.Out && io.BitOffsData == (channel.ChannelIndex * 2 * 8 + 3));
+                        = safetyFunction.IOs.FirstOrDefault(io => io.Direction == Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.IoDirection.In && io.BitOffsData == (channel.ChannelIndex * 2 * 8 + 3));
                     string iTag = aliasDeviceIo.Name.Replace("_" + channel.Name, "_CMD");
                     Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.IVariable gv = mGvls[channel.ChannelIndex].Variables.FirstOrDefault(v => v.Name == iTag);
                     gv.AddUsage(port);
@@ -231,7 +231,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
                 {
                     SafetyApplicationLanguage.InPort port = fbAndSs1StoControl.InPorts.FirstOrDefault(x => x.ObjectIndex == 9);
                     Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.IAliasDeviceIO aliasDeviceIo
-                        = safetyFunction.IOs.FirstOrDefault(io => io.Direction == Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.IoDirection.Out && io.BitOffsData == (channel.ChannelIndex * 2 * 8 + 3));
+                        = safetyFunction.IOs.FirstOrDefault(io => io.Direction == Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.IoDirection.In && io.BitOffsData == (channel.ChannelIndex * 2 * 8 + 3));
                     string iTag = aliasDeviceIo.Name.Replace("_" + channel.Name, "_CMD");
                     Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.IVariable gv = mGvls[channel.ChannelIndex].Variables.FirstOrDefault(v => v.Name == iTag);
                     gv.AddUsage(port);
@@ -252,7 +252,29 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
                     // offset.
                     switch (channel.ProjectGenerationFlavour)
                     {
-                        // The flavour constants (SafetyModuleFlavour) exist nowhere in the tree, so every flavour takes the default.
+                        // The flavours by the module idents the generator's encoder fault switch names (14 by meaning flag, 2 by offset).
+                        case 1057497:
+                        case 1057498:
+                        case 1581785:
+                        case 1581786:
+                        case 6815856:
+                        case 6815857:
+                        case 6815858:
+                        case 6815859:
+                        case 6881392:
+                        case 6881393:
+                        case 6881394:
+                        case 6881395:
+                        case 6946928:
+                        case 6946929:
+                            positionAliasDeviceIo = GetLocalAliasDeviceIO(Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.IoDirection.In, channel.ChannelIndex, (EsiProfileDefinedMeaningFlag)805);
+                            break;
+                        case 6750320:
+                        case 6750321:
+                            // Each channel takes 84 bytes (672 bits) after a base of 528 bits, so
+                            // channel 0 reads offset 528 and channel 1 reads 1200.
+                            positionAliasDeviceIo = GetLocalAliasDeviceIO(Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.IoDirection.In, channel.ChannelIndex * 84 * 8 + 528);
+                            break;
                         default:
                             // Any flavour not listed stops generation, and the open transaction
                             // discards the group.
