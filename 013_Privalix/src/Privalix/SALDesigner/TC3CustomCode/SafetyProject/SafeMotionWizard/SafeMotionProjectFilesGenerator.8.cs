@@ -108,25 +108,24 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
 
                     switch (channel.ProjectGenerationFlavour)
                     {
-                        // The flavours by the module idents the generator's other switches name.
-                        case 1581785:
-                        case 1581786:
-                        case 6815856:
-                        case 6815857:
-                        case 6815858:
-                        case 6815859:
-                        case 6881392:
-                        case 6881393:
-                        case 6881394:
-                        case 6881395:
-                        case 6946928:
-                        case 6946929:
+                        case ProjectGenerationFlavours.ELxxxxTerminals:
+                        case ProjectGenerationFlavours.ELxxxxTerminalsV2:
+                        case ProjectGenerationFlavours.DriveTypeA1:
+                        case ProjectGenerationFlavours.DriveTypeA2:
+                        case ProjectGenerationFlavours.DriveTypeA3:
+                        case ProjectGenerationFlavours.DriveTypeA4:
+                        case ProjectGenerationFlavours.DriveTypeB1:
+                        case ProjectGenerationFlavours.DriveTypeB2:
+                        case ProjectGenerationFlavours.DriveTypeB3:
+                        case ProjectGenerationFlavours.DriveTypeB4:
+                        case ProjectGenerationFlavours.DriveTypeC1:
+                        case ProjectGenerationFlavours.DriveTypeC2:
                             velocityFeedbackDevice = GetLocalAliasDeviceIO(IoDirection.In, channel.ChannelIndex, EsiProfileDefinedMeaningFlag.eTcSpPd_Lreal);
                             break;
 
-                        case 6750320:
-                        case 6750321:
-                            // These flavours select the feedback IO by offset rather than by
+                        case ProjectGenerationFlavours.DriveTypeD1:
+                        case ProjectGenerationFlavours.DriveTypeD2:
+                            // The D-type flavours select the feedback IO by offset rather than by
                             // data-type flag. For example, channel 1 gives 1 * 84 * 8 + 656 =
                             // 1328.
                             velocityFeedbackDevice = GetLocalAliasDeviceIO(IoDirection.In, channel.ChannelIndex * 84 * 8 + 656);

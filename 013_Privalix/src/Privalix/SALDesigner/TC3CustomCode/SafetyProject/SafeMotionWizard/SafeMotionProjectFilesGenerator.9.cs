@@ -252,25 +252,24 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
                     // offset.
                     switch (channel.ProjectGenerationFlavour)
                     {
-                        // The flavours by the module idents the generator's encoder fault switch names (14 by meaning flag, 2 by offset).
-                        case 1057497:
-                        case 1057498:
-                        case 1581785:
-                        case 1581786:
-                        case 6815856:
-                        case 6815857:
-                        case 6815858:
-                        case 6815859:
-                        case 6881392:
-                        case 6881393:
-                        case 6881394:
-                        case 6881395:
-                        case 6946928:
-                        case 6946929:
+                        case SafetyModuleFlavour.TcEntryLightBipolarPlus1_SafeSingleTurn:
+                        case SafetyModuleFlavour.TcEntryLightBipolarPlus1_SafeSingleTurn_SFoEv22:
+                        case SafetyModuleFlavour.TcEntryFast1_SafeSingleTurn:
+                        case SafetyModuleFlavour.TcEntryFast1_SafeSingleTurn_SFoEv22:
+                        case SafetyModuleFlavour.TcEntryLightBipolarPlus2_SafeSingleTurn:
+                        case SafetyModuleFlavour.TcEntryLightBipolarPlus2_SafeSingleTurn_SFoEv22:
+                        case SafetyModuleFlavour.TcEntryLightBipolarPlus3_SafeSingleTurn:
+                        case SafetyModuleFlavour.TcEntryLightBipolarPlus3_SafeSingleTurn_SFoEv22:
+                        case SafetyModuleFlavour.TcEntryLight_SsiBipolarPlus1_1SafeSingleTurn:
+                        case SafetyModuleFlavour.TcEntryLight_SsiBipolarPlus1_1SafeSingleTurn_SFoEv22:
+                        case SafetyModuleFlavour.TcEntryLight_SsiBipolarPlus2_1SafeSingleTurn:
+                        case SafetyModuleFlavour.TcEntryLight_SsiBipolarPlus2_1SafeSingleTurn_SFoEv22:
+                        case SafetyModuleFlavour.TcEntryHighEndPlus1_Verify1h_SafeSingleTurn:
+                        case SafetyModuleFlavour.TcEntryHighEndPlus1_Verify1h_SafeSingleTurn_SFoEv22:
                             positionAliasDeviceIo = GetLocalAliasDeviceIO(Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.IoDirection.In, channel.ChannelIndex, (EsiProfileDefinedMeaningFlag)805);
                             break;
-                        case 6750320:
-                        case 6750321:
+                        case SafetyModuleFlavour.PrivalixEncoder:
+                        case SafetyModuleFlavour.PrivalixEncoder_SFoEv22:
                             // Each channel takes 84 bytes (672 bits) after a base of 528 bits, so
                             // channel 0 reads offset 528 and channel 1 reads 1200.
                             positionAliasDeviceIo = GetLocalAliasDeviceIO(Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.IoDirection.In, channel.ChannelIndex * 84 * 8 + 528);
