@@ -17,7 +17,7 @@ namespace Tests.FwUpdater
     // found through the update list in the Firmwares resources (here a resource file the test
     // writes, as the build would embed it), then login, serial number, backup, update by FoE,
     // restore and download history run against the device, logged to a text file.
-    public class FwUpdaterTests : IDisposable
+    public partial class FwUpdaterTests : IDisposable
     {
         private const ushort PhysAddr = 1003;
         private const uint SerialNo = 0x00C0FFEE;

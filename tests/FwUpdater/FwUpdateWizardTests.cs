@@ -1,0 +1,234 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Security;
+using System.Threading;
+using System.Windows.Controls;
+using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.TC3CustomCode.SafetyProject.TargetSystemHandling.IndependentDeleteProcess;
+using Host;
+using Privalix.SALDesigner.TC3CustomCode.SafetyProject.FwUpdateWizard;
+using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
+using Privalix.TwinCAT.XAE.Vsx.TwinSafe.FwUpdater;
+using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Wizards;
+using TCatSysManagerLib;
+using Tests.Project013;
+using Xunit;
+using GeneralResources = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources;
+using WizardResources = Privalix.SALDesigner.TC3CustomCode.SafetyProject.FwUpdateWizard.Resources;
+
+namespace Tests.FwUpdater
+{
+    // J08, the wizard: the firmware update wizard command hands the solution's system managers to
+    // FwUpdateWizard (without Alt+Ctrl+Shift no hidden-update keys). Its Run builds the pages and
+    // shows them in a WPF dialog: the test starts behind ShowModal with the page view models Run
+    // makes and the page actions it hands to the wizard host, and runs them on a UI thread of its
+    // own (the background workers report back to it): the scan finds the logic in the host's tree,
+    // the user picks it, logs in (a wrong password first), and the download page updates it through
+    // 005 against the ADS device stand-in.
+    public partial class FwUpdaterTests
+    {
+        private const string HostProject = "TwinCAT Project1";
+
+        /// <summary>The thread the views would run on: what the workers post back runs in RunUntil.</summary>
+        private sealed class UiThread : SynchronizationContext
+        {
+            private readonly BlockingCollection<Action> mPosted = new BlockingCollection<Action>();
+
+            public override void Post(SendOrPostCallback d, object state) { mPosted.Add(() => d(state)); }
+
+            public override SynchronizationContext CreateCopy() { return this; }
+
+            public void RunUntil(Func<bool> done)
+            {
+                DateTime end = DateTime.Now.AddMinutes(2);
+                Action posted;
+                while (!done() && DateTime.Now < end)
+                {
+                    if (mPosted.TryTake(out posted, 50))
+                        posted();
+                }
+            }
+        }
+
+        /// <summary>
+        /// The logic as the host lists it (a TwinSAFE logic box at its EtherCAT address) in the
+        /// loaded project's host, the package knowing its device ids, and the wizard the command makes.
+        /// </summary>
+        private FwUpdateWizard NewWizard(int productCode, out string projectDir)
+        {
+            var sysMan = new SystemManager();
+            var devices = (TreeItem)sysMan.LookupTreeItem("TIID");
+            var device = new TreeItem(sysMan, devices, "Device 1 (EtherCAT)", TREEITEMTYPES.TREEITEMTYPE_DEVICE);
+            devices.AddChild(device);
+            var box = new TreeItem(sysMan, device, "Term 3 (EL6910)", TREEITEMTYPES.TREEITEMTYPE_BOX);
+            device.AddChild(box);
+            box.Categories.Add("TwinSAFELogic");
+            box.ConsumeXml("<TreeItem><EtherCAT><AmsAddress><AmsNetId>" + NetId + "</AmsNetId><AmsPort>" + PhysAddr + "</AmsPort></AmsAddress>" +
+                "<Slave><Info><PhysAddr>" + PhysAddr + "</PhysAddr><AutoIncAddr>65535</AutoIncAddr><VendorId>2</VendorId><ProductCode>#x" +
+                productCode.ToString("x") + "</ProductCode></Info></Slave></EtherCAT></TreeItem>");
+
+            string file = SafetyProjects.Write("1.8.0.0", "Group1");
+            projectDir = Path.GetDirectoryName(file);
+            // The package's type is named the same in 012 and 013: reached by reflection.
+            var package = SafetyProjects.Load(file, sysMan).Package;
+            var settings = (TargetSystemTemplateSettings)package.GetType().GetProperty("TargetSystemTemplateSettings", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(package);
+            settings.GetHSafetyPLCTargetSystemSubTypes().Single(t => t.Type == "EL6910").Devices =
+                new TargetSystemTemplateSettings.Devices { DeviceList = { new TargetSystemTemplateSettings.Device { VendorId = 2, ProductCode = productCode } } };
+            return (FwUpdateWizard)Activator.CreateInstance(typeof(FwUpdateWizard), BindingFlags.NonPublic | BindingFlags.Instance, null,
+                new object[] { package, new Dictionary<string, ITcSysManager4> { { HostProject, sysMan } } }, null);
+        }
+
+        private static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
+        }
+
+        private static T PageAction<T>(FwUpdateWizard wizard, string method) where T : class
+        {
+            return (T)(object)Delegate.CreateDelegate(typeof(T), wizard, typeof(FwUpdateWizard).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance));
+        }
+
+        /// <summary>What the user types on the login page, validated as WPF validates the bound fields.</summary>
+        private static void Login(DeleteProjectDataViewModel login, string user, string password)
+        {
+            var secure = new SecureString();
+            foreach (char c in password)
+                secure.AppendChar(c);
+            login.UserNameTextbox = user;
+            login.Password = password;
+            login.SecurePassword = secure;
+            Assert.Equal(string.Empty, login["UserNameTextbox"]);
+            Assert.Equal(string.Empty, login["SecurePassword"]);
+        }
+
+        [Fact]
+        public void WizardUpdatesTheChosenLogicAfterTheLoginIsTested()
+        {
+            SynchronizationContext before = SynchronizationContext.Current;
+            var ui = new UiThread();
+            SynchronizationContext.SetSynchronizationContext(ui);
+            string projectDir;
+            FwUpdateWizard wizard = NewWizard(0x1B36, out projectDir);
+            try
+            {
+                // Run's pages, without their views; the login page's model as its view makes it.
+                var selection = new DeviceSelectionViewModel(wizard, null);
+                var login = new DeleteProjectDataViewModel { DisplayName = GeneralResources.GeneralStrings_Login };
+                var testing = new TestingLoginsViewModel { DisplayName = WizardResources.FwUpdateWizard_StatusMessage_LoginInProgress };
+                var download = new DownloadViewModel(wizard);
+                var pages = new Dictionary<HostWizardPageViewModelBase, Tuple<UserControl, MoveNextAction, MoveBackAction>>
+                {
+                    { selection, Tuple.Create<UserControl, MoveNextAction, MoveBackAction>(null, PageAction<MoveNextAction>(wizard, "OnDevicesSelected"), null) },
+                    { login, Tuple.Create<UserControl, MoveNextAction, MoveBackAction>(null, PageAction<MoveNextAction>(wizard, "OnLoginEntered"), null) },
+                    { testing, Tuple.Create<UserControl, MoveNextAction, MoveBackAction>(null, PageAction<MoveNextAction>(wizard, "OnLoginsTested"), PageAction<MoveBackAction>(wizard, "OnLoginsTestingLeft")) },
+                    { download, Tuple.Create<UserControl, MoveNextAction, MoveBackAction>(null, () => true, () => false) },
+                };
+                var host = new HostWizardViewModel(pages);
+                Set(wizard, "mLoginViewModel", login);
+                Set(wizard, "mTestingLoginsViewModel", testing);
+                Set(wizard, "mHostWizardViewModel", host);
+
+                ui.RunUntil(() => !selection.IsLoading);
+                var found = Assert.IsType<DeviceViewModel>(Assert.Single(selection.Devices.Cast<object>()));
+                Assert.Equal(HostProject, found.SystemManagerProject);
+                Assert.Equal("Term 3 (EL6910)", found.Name);
+                Assert.Equal("11", found.FromFwVersion);
+                Assert.Equal("12", found.ToFwVersion);
+                Assert.Equal(SerialNo, found.SerialNumber);
+                Assert.False(selection.IsValid);
+                found.IsSelected = true;
+                host.MoveNextCommand.Execute(null);
+
+                Assert.Same(login, host.CurrentPage);
+                TargetModel target = Assert.Single(login.TargetCollection);
+                Assert.IsType<TargetSystemConfigEL6910>(target.TargetSystemConfig);
+                Assert.Equal((int)SerialNo, target.TargetSystemConfig.SerialNumber);
+                Login(login, "Administrator", "wrong-pw");
+                Assert.False(login.IsValid);
+                target.CheckSerialNumber = true;
+                host.MoveNextCommand.Execute(null);
+                ui.RunUntil(() => host.StatusMessage.Length > 0);
+                Assert.Equal(GeneralResources.GeneralStrings_LoginFailed, host.StatusMessage);
+                Assert.Equal(100, testing.ProgressPercentage);
+                Assert.False(testing.IsValid);
+
+                host.MovePreviousCommand.Execute(null);
+                Assert.Same(login, host.CurrentPage);
+                Login(login, "Administrator", DefaultPassword);
+                host.MoveNextCommand.Execute(null);
+                ui.RunUntil(() => testing.IsValid);
+
+                // The page's and the devices' log lists hand items over to the WPF dispatcher, which
+                // Mono's WindowsBase cannot do from the workers (Dispatcher.BeginInvoke(Delegate,
+                // object[]) is not implemented there): they are taken off the device's logger once
+                // filled, before the updates start; the wizard's log file collects on.
+                download.PropertyChanged += (s, e) =>
+                {
+                    if (e.PropertyName == "LogFile")
+                        foreach (DownloadDeviceViewModel d in download.Devices)
+                            ((HashSet<IFwUpdateLogCollector>)typeof(FwUpdateLogger).GetField("mCollectors", BindingFlags.NonPublic | BindingFlags.Instance)
+                                .GetValue(d.Device.Logger)).RemoveWhere(c => c is BindableLogCollector);
+                };
+                host.MoveNextCommand.Execute(null);
+                Assert.Same(download, host.CurrentPage);
+                ui.RunUntil(() => download.IsValid);
+
+                DownloadDeviceViewModel run = Assert.Single(download.Devices);
+                Assert.Equal(State.Succeeded, run.ExternalState);
+                Assert.Equal(100, download.ProgressPercentage);
+                Assert.Equal(WizardResources.FwUpdateWizard_SuccessMessage_OverallFinished, download.Message);
+                Assert.Contains(run.LogItems, i => i.Message.Contains(SerialNo.ToString()));
+                Assert.Equal(Firmware, mLogic.Files["FW"]);
+                Assert.Equal(12, mLogic.GetEepromWord(0x20));
+
+                DeviceModel device = run.Device;
+                string log = File.ReadAllText(wizard.LogPath);
+                Assert.Contains(WizardResources.FwUpdateWizard_FwUpdateSucceeded, log);
+                Assert.Contains(WizardResources.FwUpdateWizard_FinalStepsSucceeded, log);
+                // The logic's download history (none yet: its column labels) and the backup beside the log.
+                Assert.EndsWith(WizardResources.FwUpdateWizard_HistoryLogProjectCrcLabel + Environment.NewLine, File.ReadAllText(device.HistoryPath));
+                Assert.Equal(device.DataBackup.Data, File.ReadAllBytes(device.DataBackupFile));
+                foreach (string written in new[] { wizard.LogPath, device.HistoryPath, device.DataBackupFile })
+                    File.Delete(written);
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(before);
+                Directory.Delete(projectDir, true);
+            }
+        }
+
+        // The hidden-key gate: a logic that only a hidden update fits is not offered, with no key
+        // (as the command starts the wizard) or with keys typed that are none.
+        [Fact]
+        public void WizardOffersNoLogicThatOnlyAHiddenUpdateFits()
+        {
+            mLogic.SetObject(0x1018, 2, new byte[] { 0x37, 0x1B, 0x00, 0x00 }, Ads.StandIn.EtherCATSlave.AccessRead);
+            SynchronizationContext before = SynchronizationContext.Current;
+            var ui = new UiThread();
+            SynchronizationContext.SetSynchronizationContext(ui);
+            string projectDir;
+            FwUpdateWizard wizard = NewWizard(0x1B37, out projectDir);
+            try
+            {
+                foreach (string[] keys in new[] { null, new[] { "TwinSAFE", "12" } })
+                {
+                    var selection = new DeviceSelectionViewModel(wizard, keys);
+                    ui.RunUntil(() => !selection.IsLoading);
+                    Assert.Empty(selection.Devices.Cast<object>());
+                    Assert.Empty(wizard.Devices);
+                    Assert.Equal(100, selection.LoadingPercentage);
+                    Assert.False(selection.IsValid);
+                }
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(before);
+                Directory.Delete(projectDir, true);
+            }
+        }
+    }
+}
