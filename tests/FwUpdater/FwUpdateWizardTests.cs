@@ -21,13 +21,15 @@ using WizardResources = Privalix.SALDesigner.TC3CustomCode.SafetyProject.FwUpdat
 
 namespace Tests.FwUpdater
 {
-    // J08, the wizard: the firmware update wizard command hands the solution's system managers to
-    // FwUpdateWizard (without Alt+Ctrl+Shift no hidden-update keys). Its Run builds the pages and
+    // J08, the wizard: the firmware update wizard command hands the solution's system managers (by
+    // project name; the command finds them through COM, Marshal.GetTypedObjectForIUnknown, which
+    // crashes Mono for a managed object: here given as it hands them) to FwUpdateWizard (without
+    // Alt+Ctrl+Shift no hidden-update keys). Its Run builds the pages and
     // shows them in a WPF dialog: the test starts behind ShowModal with the page view models Run
     // makes and the page actions it hands to the wizard host, and runs them on a UI thread of its
     // own (the background workers report back to it): the scan finds the logic in the host's tree,
     // the user picks it, logs in (a wrong password first), and the download page updates it through
-    // 005 against the ADS device stand-in.
+    // 005 against the ADS device stand-in; a refused firmware download; the hidden-key gate.
     public partial class FwUpdaterTests
     {
         private const string HostProject = "TwinCAT Project1";
@@ -55,9 +57,10 @@ namespace Tests.FwUpdater
 
         /// <summary>
         /// The logic as the host lists it (a TwinSAFE logic box at its EtherCAT address) in the
-        /// loaded project's host, the package knowing its device ids, and the wizard the command makes.
+        /// loaded project's host, the package knowing its device ids, and the wizard the command
+        /// makes, run by the test on its UI thread.
         /// </summary>
-        private FwUpdateWizard NewWizard(int productCode, out string projectDir)
+        private void RunWizard(int productCode, Action<FwUpdateWizard, UiThread> run)
         {
             var sysMan = new SystemManager();
             var devices = (TreeItem)sysMan.LookupTreeItem("TIID");
@@ -71,14 +74,24 @@ namespace Tests.FwUpdater
                 productCode.ToString("x") + "</ProductCode></Info></Slave></EtherCAT></TreeItem>");
 
             string file = SafetyProjects.Write("1.8.0.0", "Group1");
-            projectDir = Path.GetDirectoryName(file);
-            // The package's type is named the same in 012 and 013: reached by reflection.
-            var package = SafetyProjects.Load(file, sysMan).Package;
-            var settings = (TargetSystemTemplateSettings)package.GetType().GetProperty("TargetSystemTemplateSettings", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(package);
-            settings.GetHSafetyPLCTargetSystemSubTypes().Single(t => t.Type == "EL6910").Devices =
-                new TargetSystemTemplateSettings.Devices { DeviceList = { new TargetSystemTemplateSettings.Device { VendorId = 2, ProductCode = productCode } } };
-            return (FwUpdateWizard)Activator.CreateInstance(typeof(FwUpdateWizard), BindingFlags.NonPublic | BindingFlags.Instance, null,
-                new object[] { package, new Dictionary<string, ITcSysManager4> { { HostProject, sysMan } } }, null);
+            SynchronizationContext before = SynchronizationContext.Current;
+            var ui = new UiThread();
+            SynchronizationContext.SetSynchronizationContext(ui);
+            try
+            {
+                // The package's type is named the same in 012 and 013: reached by reflection.
+                var package = SafetyProjects.Load(file, sysMan).Package;
+                var settings = (TargetSystemTemplateSettings)package.GetType().GetProperty("TargetSystemTemplateSettings", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(package);
+                settings.GetHSafetyPLCTargetSystemSubTypes().Single(t => t.Type == "EL6910").Devices =
+                    new TargetSystemTemplateSettings.Devices { DeviceList = { new TargetSystemTemplateSettings.Device { VendorId = 2, ProductCode = productCode } } };
+                run((FwUpdateWizard)Activator.CreateInstance(typeof(FwUpdateWizard), BindingFlags.NonPublic | BindingFlags.Instance, null,
+                    new object[] { package, new Dictionary<string, ITcSysManager4> { { HostProject, sysMan } } }, null), ui);
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(before);
+                Directory.Delete(Path.GetDirectoryName(file), true);
+            }
         }
 
         private static void Set(object target, string field, object value)
@@ -91,91 +104,112 @@ namespace Tests.FwUpdater
             return (T)(object)Delegate.CreateDelegate(typeof(T), wizard, typeof(FwUpdateWizard).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance));
         }
 
-        /// <summary>What the user types on the login page, validated as WPF validates the bound fields.</summary>
-        private static void Login(DeleteProjectDataViewModel login, string user, string password)
+        /// <summary>
+        /// Run's pages in its order (without their views; the login page's model as its view makes
+        /// it) in the wizard host, with the actions Run hands it: the scan starts.
+        /// </summary>
+        private static HostWizardViewModel Pages(FwUpdateWizard wizard)
         {
+            var login = new DeleteProjectDataViewModel { DisplayName = GeneralResources.GeneralStrings_Login };
+            var testing = new TestingLoginsViewModel { DisplayName = WizardResources.FwUpdateWizard_StatusMessage_LoginInProgress };
+            var host = new HostWizardViewModel(new Dictionary<HostWizardPageViewModelBase, Tuple<UserControl, MoveNextAction, MoveBackAction>>
+            {
+                { new DeviceSelectionViewModel(wizard, null), Tuple.Create<UserControl, MoveNextAction, MoveBackAction>(null, PageAction<MoveNextAction>(wizard, "OnDevicesSelected"), null) },
+                { login, Tuple.Create<UserControl, MoveNextAction, MoveBackAction>(null, PageAction<MoveNextAction>(wizard, "OnLoginEntered"), null) },
+                { testing, Tuple.Create<UserControl, MoveNextAction, MoveBackAction>(null, PageAction<MoveNextAction>(wizard, "OnLoginsTested"), PageAction<MoveBackAction>(wizard, "OnLoginsTestingLeft")) },
+                { new DownloadViewModel(wizard), Tuple.Create<UserControl, MoveNextAction, MoveBackAction>(null, () => true, () => false) },
+            });
+            Set(wizard, "mLoginViewModel", login);
+            Set(wizard, "mTestingLoginsViewModel", testing);
+            Set(wizard, "mHostWizardViewModel", host);
+            return host;
+        }
+
+        /// <summary>The user picks the logic the scan found and goes on to the login page.</summary>
+        private static DeviceViewModel ChooseLogic(HostWizardViewModel host, UiThread ui)
+        {
+            var selection = (DeviceSelectionViewModel)host.CurrentPage;
+            ui.RunUntil(() => !selection.IsLoading);
+            var found = Assert.IsType<DeviceViewModel>(Assert.Single(selection.Devices.Cast<object>()));
+            Assert.False(selection.IsValid);
+            found.IsSelected = true;
+            host.MoveNextCommand.Execute(null);
+            Assert.IsType<DeleteProjectDataViewModel>(host.CurrentPage);
+            return found;
+        }
+
+        /// <summary>
+        /// What the user types on the login page, validated as WPF validates the bound fields; the
+        /// serial numbers confirmed; then Next: the logins are tested.
+        /// </summary>
+        private static void LogIn(HostWizardViewModel host, string password)
+        {
+            var login = (DeleteProjectDataViewModel)host.CurrentPage;
             var secure = new SecureString();
             foreach (char c in password)
                 secure.AppendChar(c);
-            login.UserNameTextbox = user;
+            login.UserNameTextbox = "Administrator";
             login.Password = password;
             login.SecurePassword = secure;
             Assert.Equal(string.Empty, login["UserNameTextbox"]);
             Assert.Equal(string.Empty, login["SecurePassword"]);
+            foreach (TargetModel target in login.TargetCollection)
+                target.CheckSerialNumber = true;
+            host.MoveNextCommand.Execute(null);
+            Assert.IsType<TestingLoginsViewModel>(host.CurrentPage);
+        }
+
+        /// <summary>Next on the tested logins: the download page runs the updates to their end.</summary>
+        private static DownloadViewModel Update(HostWizardViewModel host, UiThread ui)
+        {
+            var testing = (TestingLoginsViewModel)host.CurrentPage;
+            ui.RunUntil(() => testing.IsValid);
+            var download = (DownloadViewModel)host.Pages.Last();
+            // The page's and the devices' log lists hand items over to the WPF dispatcher, which
+            // Mono's WindowsBase cannot do from the workers (Dispatcher.BeginInvoke(Delegate,
+            // object[]) is not implemented there): they are taken off the device's logger once
+            // filled, before the updates start; the wizard's log file collects on.
+            download.PropertyChanged += (s, e) =>
+            {
+                if (e.PropertyName == "LogFile")
+                    foreach (DownloadDeviceViewModel d in download.Devices)
+                        ((HashSet<IFwUpdateLogCollector>)typeof(FwUpdateLogger).GetField("mCollectors", BindingFlags.NonPublic | BindingFlags.Instance)
+                            .GetValue(d.Device.Logger)).RemoveWhere(c => c is BindableLogCollector);
+            };
+            host.MoveNextCommand.Execute(null);
+            Assert.Same(download, host.CurrentPage);
+            ui.RunUntil(() => download.IsValid);
+            return download;
         }
 
         [Fact]
         public void WizardUpdatesTheChosenLogicAfterTheLoginIsTested()
         {
-            SynchronizationContext before = SynchronizationContext.Current;
-            var ui = new UiThread();
-            SynchronizationContext.SetSynchronizationContext(ui);
-            string projectDir;
-            FwUpdateWizard wizard = NewWizard(0x1B36, out projectDir);
-            try
+            RunWizard(0x1B36, (wizard, ui) =>
             {
-                // Run's pages, without their views; the login page's model as its view makes it.
-                var selection = new DeviceSelectionViewModel(wizard, null);
-                var login = new DeleteProjectDataViewModel { DisplayName = GeneralResources.GeneralStrings_Login };
-                var testing = new TestingLoginsViewModel { DisplayName = WizardResources.FwUpdateWizard_StatusMessage_LoginInProgress };
-                var download = new DownloadViewModel(wizard);
-                var pages = new Dictionary<HostWizardPageViewModelBase, Tuple<UserControl, MoveNextAction, MoveBackAction>>
-                {
-                    { selection, Tuple.Create<UserControl, MoveNextAction, MoveBackAction>(null, PageAction<MoveNextAction>(wizard, "OnDevicesSelected"), null) },
-                    { login, Tuple.Create<UserControl, MoveNextAction, MoveBackAction>(null, PageAction<MoveNextAction>(wizard, "OnLoginEntered"), null) },
-                    { testing, Tuple.Create<UserControl, MoveNextAction, MoveBackAction>(null, PageAction<MoveNextAction>(wizard, "OnLoginsTested"), PageAction<MoveBackAction>(wizard, "OnLoginsTestingLeft")) },
-                    { download, Tuple.Create<UserControl, MoveNextAction, MoveBackAction>(null, () => true, () => false) },
-                };
-                var host = new HostWizardViewModel(pages);
-                Set(wizard, "mLoginViewModel", login);
-                Set(wizard, "mTestingLoginsViewModel", testing);
-                Set(wizard, "mHostWizardViewModel", host);
-
-                ui.RunUntil(() => !selection.IsLoading);
-                var found = Assert.IsType<DeviceViewModel>(Assert.Single(selection.Devices.Cast<object>()));
+                HostWizardViewModel host = Pages(wizard);
+                DeviceViewModel found = ChooseLogic(host, ui);
                 Assert.Equal(HostProject, found.SystemManagerProject);
                 Assert.Equal("Term 3 (EL6910)", found.Name);
                 Assert.Equal("11", found.FromFwVersion);
                 Assert.Equal("12", found.ToFwVersion);
                 Assert.Equal(SerialNo, found.SerialNumber);
-                Assert.False(selection.IsValid);
-                found.IsSelected = true;
-                host.MoveNextCommand.Execute(null);
-
-                Assert.Same(login, host.CurrentPage);
+                var login = (DeleteProjectDataViewModel)host.CurrentPage;
                 TargetModel target = Assert.Single(login.TargetCollection);
                 Assert.IsType<TargetSystemConfigEL6910>(target.TargetSystemConfig);
                 Assert.Equal((int)SerialNo, target.TargetSystemConfig.SerialNumber);
-                Login(login, "Administrator", "wrong-pw");
-                Assert.False(login.IsValid);
-                target.CheckSerialNumber = true;
-                host.MoveNextCommand.Execute(null);
+
+                // A refused login keeps the wizard on the testing page; back to the login page.
+                LogIn(host, "wrong-pw");
                 ui.RunUntil(() => host.StatusMessage.Length > 0);
                 Assert.Equal(GeneralResources.GeneralStrings_LoginFailed, host.StatusMessage);
-                Assert.Equal(100, testing.ProgressPercentage);
-                Assert.False(testing.IsValid);
-
+                Assert.Equal(100, ((TestingLoginsViewModel)host.CurrentPage).ProgressPercentage);
+                Assert.False(host.CurrentPage.IsValid);
                 host.MovePreviousCommand.Execute(null);
                 Assert.Same(login, host.CurrentPage);
-                Login(login, "Administrator", DefaultPassword);
-                host.MoveNextCommand.Execute(null);
-                ui.RunUntil(() => testing.IsValid);
 
-                // The page's and the devices' log lists hand items over to the WPF dispatcher, which
-                // Mono's WindowsBase cannot do from the workers (Dispatcher.BeginInvoke(Delegate,
-                // object[]) is not implemented there): they are taken off the device's logger once
-                // filled, before the updates start; the wizard's log file collects on.
-                download.PropertyChanged += (s, e) =>
-                {
-                    if (e.PropertyName == "LogFile")
-                        foreach (DownloadDeviceViewModel d in download.Devices)
-                            ((HashSet<IFwUpdateLogCollector>)typeof(FwUpdateLogger).GetField("mCollectors", BindingFlags.NonPublic | BindingFlags.Instance)
-                                .GetValue(d.Device.Logger)).RemoveWhere(c => c is BindableLogCollector);
-                };
-                host.MoveNextCommand.Execute(null);
-                Assert.Same(download, host.CurrentPage);
-                ui.RunUntil(() => download.IsValid);
-
+                LogIn(host, DefaultPassword);
+                DownloadViewModel download = Update(host, ui);
                 DownloadDeviceViewModel run = Assert.Single(download.Devices);
                 Assert.Equal(State.Succeeded, run.ExternalState);
                 Assert.Equal(100, download.ProgressPercentage);
@@ -193,12 +227,31 @@ namespace Tests.FwUpdater
                 Assert.Equal(device.DataBackup.Data, File.ReadAllBytes(device.DataBackupFile));
                 foreach (string written in new[] { wizard.LogPath, device.HistoryPath, device.DataBackupFile })
                     File.Delete(written);
-            }
-            finally
+            });
+        }
+
+        // A firmware download the logic refuses (another FoE password) ends that device's run in the
+        // failed update: no restore follows, the page shows the failure.
+        [Fact]
+        public void WizardShowsTheFailedUpdate()
+        {
+            mLogic.FoePassword = 0x5AFE;
+            RunWizard(0x1B36, (wizard, ui) =>
             {
-                SynchronizationContext.SetSynchronizationContext(before);
-                Directory.Delete(projectDir, true);
-            }
+                HostWizardViewModel host = Pages(wizard);
+                ChooseLogic(host, ui);
+                LogIn(host, DefaultPassword);
+                DownloadViewModel download = Update(host, ui);
+                DownloadDeviceViewModel run = Assert.Single(download.Devices);
+                Assert.Equal(State.DownloadingFwUpdateFailed, run.ExternalState);
+                Assert.Equal(WizardResources.FwUpdateWizard_SuccessMessage_FwUpdateFailed, run.ExternalState.ToText());
+                Assert.False(mLogic.Files.ContainsKey("FW"));
+                string log = File.ReadAllText(wizard.LogPath);
+                Assert.Contains(WizardResources.FwUpdateWizard_FwUpdateFailed, log);
+                Assert.DoesNotContain("Restore started", log);
+                foreach (string written in new[] { wizard.LogPath, run.Device.HistoryPath, run.Device.DataBackupFile })
+                    File.Delete(written);
+            });
         }
 
         // The hidden-key gate: a logic that only a hidden update fits is not offered, with no key
@@ -207,12 +260,7 @@ namespace Tests.FwUpdater
         public void WizardOffersNoLogicThatOnlyAHiddenUpdateFits()
         {
             mLogic.SetObject(0x1018, 2, new byte[] { 0x37, 0x1B, 0x00, 0x00 }, Ads.StandIn.EtherCATSlave.AccessRead);
-            SynchronizationContext before = SynchronizationContext.Current;
-            var ui = new UiThread();
-            SynchronizationContext.SetSynchronizationContext(ui);
-            string projectDir;
-            FwUpdateWizard wizard = NewWizard(0x1B37, out projectDir);
-            try
+            RunWizard(0x1B37, (wizard, ui) =>
             {
                 foreach (string[] keys in new[] { null, new[] { "TwinSAFE", "12" } })
                 {
@@ -223,12 +271,7 @@ namespace Tests.FwUpdater
                     Assert.Equal(100, selection.LoadingPercentage);
                     Assert.False(selection.IsValid);
                 }
-            }
-            finally
-            {
-                SynchronizationContext.SetSynchronizationContext(before);
-                Directory.Delete(projectDir, true);
-            }
+            });
         }
     }
 }
