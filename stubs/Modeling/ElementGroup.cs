@@ -291,8 +291,9 @@ namespace Microsoft.VisualStudio.Modeling
 
 		public bool CanMerge(ModelElement targetElement, ElementGroupPrototype prototype)
 		{
-			if (targetElement == null || prototype == null) return false;
-			return prototype.RootProtoElements.All(r => targetElement.CallCanMerge(r, prototype));
+			ModelElement target = targetElement == null ? null : this.MergeTarget(targetElement);
+			if (target == null || prototype == null) return false;
+			return prototype.RootProtoElements.All(r => target.CallCanMerge(r, prototype));
 		}
 
 		public virtual void Merge(ModelElement targetElement, IDataObject data)
@@ -309,7 +310,7 @@ namespace Microsoft.VisualStudio.Modeling
 		/// <summary>Creates the prototype's elements, relates its roots to the target and tells OnMerged.</summary>
 		public virtual void MergeElementGroupPrototype(ModelElement targetElement, ElementGroupPrototype elementGroupPrototype)
 		{
-			ModelElement target = targetElement;
+			ModelElement target = this.MergeTarget(targetElement);
 			using (Transaction t = target.Store.TransactionManager.BeginTransaction("Merge"))
 			{
 				ElementGroup group = elementGroupPrototype.Instantiate(target.Partition, new Dictionary<Guid, ModelElement>());
@@ -345,5 +346,8 @@ namespace Microsoft.VisualStudio.Modeling
 		}
 
 		protected virtual void OnMerged(MergeElementGroupEventArgs e) { }
+
+		/// <summary>The element a merge onto <paramref name="targetElement"/> relates the merged roots to.</summary>
+		protected virtual ModelElement MergeTarget(ModelElement targetElement) { return targetElement; }
 	}
 }

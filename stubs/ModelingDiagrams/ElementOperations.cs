@@ -1,5 +1,6 @@
 // Stand-in for the DSL Tools modeling framework (not served by any registry): copy, paste and
-// merge on a diagram, done by the model's element operations in the diagram's partition.
+// merge on a diagram, done by the model's element operations in the diagram's partition; a merge
+// onto a shape goes into the shape's subject.
 using System;
 
 namespace Microsoft.VisualStudio.Modeling.Diagrams
@@ -13,5 +14,12 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		}
 
 		public Diagram Diagram { get; private set; }
+
+		/// <summary>A paste onto a shape (the selected lane, the diagram) goes into the shape's subject.</summary>
+		protected override ModelElement MergeTarget(ModelElement targetElement)
+		{
+			PresentationElement shape = targetElement as PresentationElement;
+			return shape != null && shape.ModelElement != null ? shape.ModelElement : targetElement;
+		}
 	}
 }
