@@ -149,7 +149,7 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 		}
 	}
 
-	/// <summary>Cut, copy and paste of model elements through the clipboard and the diagram's element operations.</summary>
+	/// <summary>Cut, copy and paste of model elements through the clipboard and the diagram's element operations; a paste goes into the selected element.</summary>
 	public abstract class ClipboardCommandSet : CommandSet
 	{
 		protected ClipboardCommandSet(IServiceProvider serviceProvider) : base(serviceProvider)
@@ -209,7 +209,7 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 		{
 			Diagram diagram = this.CurrentDiagram;
 			command.Visible = true;
-			command.Enabled = diagram != null && diagram.ModelElement != null && diagram.ElementOperations.CanMerge(diagram.ModelElement, Clipboard.GetDataObject());
+			command.Enabled = diagram != null && this.TargetElement != null && diagram.ElementOperations.CanMerge(this.TargetElement, Clipboard.GetDataObject());
 		}
 
 		protected virtual void ProcessOnMenuCopyCommand()
@@ -246,13 +246,13 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 		protected virtual void ProcessOnMenuPasteCommand()
 		{
 			Diagram diagram = this.CurrentDiagram;
-			if (diagram == null || diagram.ModelElement == null)
+			if (diagram == null || this.TargetElement == null)
 			{
 				return;
 			}
 			using (Transaction transaction = diagram.Store.TransactionManager.BeginTransaction("Paste"))
 			{
-				diagram.ElementOperations.Merge(diagram.ModelElement, Clipboard.GetDataObject());
+				diagram.ElementOperations.Merge(this.TargetElement, Clipboard.GetDataObject());
 				transaction.Commit();
 			}
 		}
