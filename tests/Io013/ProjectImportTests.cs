@@ -14,6 +14,8 @@ using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
+using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.FileModel;
+using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL;
 using Tests.Project013;
 using Xunit;
 
@@ -34,8 +36,8 @@ namespace Tests.Io013
         // on Lamp, the group's error acknowledge and run inputs on Ack (the editor's command line); standard alias
         // devices added to the group from the item templates of the package's prototypes, each I/O
         // on its variable (given an ESI folder, Door and Lamp are the first input and output of an
-        // FSoE terminal from an ESI file there, added from its template); the target's version
-        // number and its terminal in the host's I/O tree.
+        // FSoE terminal from an ESI file there, added from its template, and Lamp a variable of the
+        // group's GVL); the target's version number and its terminal in the host's I/O tree.
         internal static SafetyProjectNode LoadVerifiedProject(SystemManager sysMan, string esiFolder = null)
         {
             string file = SafetyProjects.Write("1.8.0.0", "Group1");
@@ -54,7 +56,7 @@ namespace Tests.Io013
             lines.AddCommandLine(new AddWiredLinkCommandLine(lines));
             lines.AddCommandLine(new AddVariableMappingCommandLine(lines));
             Assert.True(lines.Execute("safeAnd And1 Net1; safeAnd And2 Net1"));
-            Assert.True(lines.Execute("And1->AndOut = And2->AndIn2; And2->AndOut = And1->AndIn2; And1->AndIn1 = Door; And2->AndIn1 = Door; And2->AndOut = Lamp"));
+            Assert.True(lines.Execute("And1->AndOut = And2->AndIn2; And2->AndOut = And1->AndIn2; And1->AndIn1 = Door; And2->AndIn1 = Door" + (esiFolder == null ? "; And2->AndOut = Lamp" : "")));
             Assert.True(app.Variables.Single(v => v.Name == "Ack").AddUsage(TwinSAFEGroupAliasPortType.ErrAck));
             Assert.True(app.Variables.Single(v => v.Name == "Ack").AddUsage(TwinSAFEGroupAliasPortType.RunStop));
             SafetyApplicationLanguageSerializationHelper.Instance.SaveModel(new SerializationResult(), app, Path.Combine(dir, "Group1", "Group1.sal"));
@@ -88,7 +90,7 @@ namespace Tests.Io013
             var terminalDevice = esiFolder == null ? null : (SafetyAliasDevice)add("Terminal", new AliasDeviceType(AliasDeviceTypeEnum.Esi, 0x1904, 2));
             if (terminalDevice != null) terminalDevice.SafeAddress = 0x10;
             foreach (var device in new[] { Tuple.Create("Door", StandardAliasDevice.StandardAliasDeviceSubType.In_1, "Input 1"),
-                Tuple.Create("Ack", StandardAliasDevice.StandardAliasDeviceSubType.In_1, (string)null), Tuple.Create("Lamp", StandardAliasDevice.StandardAliasDeviceSubType.Out_1, "Output 1") })
+                Tuple.Create("Ack", StandardAliasDevice.StandardAliasDeviceSubType.In_1, (string)null), Tuple.Create("Lamp", StandardAliasDevice.StandardAliasDeviceSubType.Out_1, "Output 1") }.Take(terminalDevice == null ? 3 : 2))
             {
                 var io = terminalDevice != null && device.Item3 != null ? terminalDevice.IOs.First(i => i.Name == device.Item3)
                                                                         : add(device.Item1, new AliasDeviceType(AliasDeviceTypeEnum.Standard, (int)device.Item2, 0)).IOs.Single();
@@ -97,6 +99,21 @@ namespace Tests.Io013
                     Assert.True(model.Variables.Single(v => v.Name == device.Item1).AddUsage(new AliasDeviceIOSpecifierWrapper(io)));
                     t.Commit();
                 }
+            }
+            if (terminalDevice != null)
+            {
+                // Lamp is a global variable, bound as the editor binds one (usages on the variable,
+                // reference on the port), in a GVL the group takes as the add-GVL command adds one.
+                OutPort and2Out = model.Networks.Single().FunctionBlocks.Single(b => b.InstanceName == "And2").OutPorts[0];
+                var lamp = new GlobalVariable("Lamp");
+                var gvl = new GlobalVariableList { QueryCanChangeCallback = () => true };
+                gvl.Add(lamp);
+                Assert.True(lamp.AddUsage(new AliasDeviceIOSpecifierWrapper(terminalDevice.IOs.First(i => i.Name == "Output 1"))) && lamp.AddUsage(and2Out));
+                string source = Path.GetTempFileName();
+                FileModelSerializingHelper.Save(gvl, source);
+                Assert.Equal(VSConstants.S_OK, project.AddItem(group.ID, VSADDITEMOPERATION.VSADDITEMOP_CLONEFILE, "GVL1.sgvl", 1, new[] { source }, IntPtr.Zero, new VSADDRESULT[1]));
+                Assert.True(and2Out.AddGlobalVariableReference(lamp.Id, new GlobalVariableReferenceResolver(project)));
+                File.Delete(source);
             }
             var config = (TargetSystemConfigHSafetyPLC)project.TargetSystemHandler.ActiveTargetSystemConfig;
             config.VersionNumber = 1;

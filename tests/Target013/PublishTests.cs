@@ -21,9 +21,9 @@ namespace Tests.Target013
 {
     // J24, J26 through a loaded EL6910 project the complete verification accepts (the export's
     // project, ProjectImportTests.LoadVerifiedProject, with Door and Lamp on an FSoE terminal from
-    // an ESI file), its terminal given relative to the host's target (setting HOST_TARGET_NETID)
-    // and linked in the host's I/O tree as the target system page enters it, the device read as
-    // the handler reads it (UpdateProjectValues). The multi-download's steps run as its wizard
+    // an ESI file, Lamp through the group's GVL), its terminal given relative to the host's target
+    // (setting HOST_TARGET_NETID) and linked in the host's I/O tree as the target system page
+    // enters it, the device read as the handler reads it (UpdateProjectValues). The multi-download's steps run as its wizard
     // runs them: the complete verification (DelegateVerifySelection), the download
     // (DelegateDownload: login, logic, mapping, parameter, info, logout) and the activation (the
     // clearing data set that carries the project CRC); then a change of the group's logic, and
