@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Xml;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.CommandLine;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Commands;
@@ -14,6 +15,7 @@ using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
+using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.UInt32BasedSerialization;
 using Tests.Project013;
 using Xunit;
 
@@ -34,10 +36,24 @@ namespace Tests.Io013
         // on Lamp, the group's error acknowledge and run inputs on Ack (the editor's command line); standard alias
         // devices added to the group from the item templates of the package's prototypes, each I/O
         // on its variable; the target's version number and its terminal in the host's I/O tree.
-        internal static SafetyProjectNode LoadVerifiedProject(SystemManager sysMan)
+        // Another target (sub type) is written into the project as its target system page saves
+        // it: the configuration file with its CRC, the project's TargetSystem property.
+        internal static SafetyProjectNode LoadVerifiedProject(SystemManager sysMan, string target = "EL6910")
         {
             string file = SafetyProjects.Write("1.8.0.0", "Group1");
             string dir = Path.GetDirectoryName(file);
+            if (target != "EL6910")
+            {
+                var xml = new XmlDocument();
+                xml.Load(Path.Combine(dir, "TargetSystemConfig.xml"));
+                xml.DocumentElement.RemoveAttribute("Crc");
+                xml.DocumentElement["TargetSystemSubType"].InnerText = target;
+                var saved = new MemoryStream();
+                using (var writer = new TargetSystemConfigXmlCrcWriter(saved))
+                    xml.DocumentElement.WriteTo(writer);
+                File.WriteAllBytes(Path.Combine(dir, "TargetSystemConfig.xml"), saved.ToArray());
+                File.WriteAllText(file, File.ReadAllText(file).Replace("EL6910", target));
+            }
             Store store = Tests.Sal.SalSerializationTests.NewStore();
             SafetyApplication app;
             using (Transaction t = store.TransactionManager.BeginTransaction("build"))
@@ -60,7 +76,7 @@ namespace Tests.Io013
 
             // The host's part: the safety logic's terminal and the x86 hash server the alias device
             // I/Os get their ids from.
-            var terminal = (TreeItem)sysMan.LookupTreeItem("TIID").CreateChild("Term 1 (EL6910)");
+            var terminal = (TreeItem)sysMan.LookupTreeItem("TIID").CreateChild("Term 1 (" + target + ")");
             var server = new X86HashCodeServer();
             typeof(FunctionIdCalculationHelper).GetField("mOutOfProcessX86Type", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(FunctionIdCalculationHelper.Instance, server.GetType());
             typeof(FunctionIdCalculationHelper).GetField("mOutOfProcessX86Object", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(FunctionIdCalculationHelper.Instance, server);
@@ -73,15 +89,23 @@ namespace Tests.Io013
             project.Package.GetType().GetField("mAliasDevicePrototypeDirectory", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(project.Package, prototypes);
             var group = (SafetyFolderNode)project.FirstChild;
             SafetyApplication model = ((SafetyDsl)project.ApplicationLanguageHandler.ApplicationLanguage).GetModelByGroupName("Group1");
-            foreach (var device in new[] { Tuple.Create("Door", StandardAliasDevice.StandardAliasDeviceSubType.In_1),
-                Tuple.Create("Ack", StandardAliasDevice.StandardAliasDeviceSubType.In_1), Tuple.Create("Lamp", StandardAliasDevice.StandardAliasDeviceSubType.Out_1) })
+            // On another target Door and Lamp are safe terminals (KL1904 input, KL2904 output, their
+            // safe addresses set as the safe address check sets them; channel 1 on the variable).
+            bool standard = target == "EL6910";
+            foreach (var device in new[] { Tuple.Create("Door", standard ? new AliasDeviceType(AliasDeviceTypeEnum.Standard, (int)StandardAliasDevice.StandardAliasDeviceSubType.In_1, 0)
+                    : new AliasDeviceType(AliasDeviceTypeEnum.LegacyKL, (int)LegacyKlFsoeAliasDevice.LegacyKlFsoeAliasDeviceSubType.KL1904, 0)),
+                Tuple.Create("Ack", new AliasDeviceType(AliasDeviceTypeEnum.Standard, (int)StandardAliasDevice.StandardAliasDeviceSubType.In_1, 0)),
+                Tuple.Create("Lamp", standard ? new AliasDeviceType(AliasDeviceTypeEnum.Standard, (int)StandardAliasDevice.StandardAliasDeviceSubType.Out_1, 0)
+                    : new AliasDeviceType(AliasDeviceTypeEnum.LegacyKL, (int)LegacyKlFsoeAliasDevice.LegacyKlFsoeAliasDeviceSubType.KL2904, 0)) })
             {
-                string template = prototypes.GetTemplateFilename(new AliasDeviceType(AliasDeviceTypeEnum.Standard, (int)device.Item2, 0));
+                string template = prototypes.GetTemplateFilename(device.Item2);
                 Assert.Equal(VSConstants.S_OK, project.AddItem(group.ID, VSADDITEMOPERATION.VSADDITEMOP_CLONEFILE, device.Item1 + ".sds", 1, new[] { template }, IntPtr.Zero, new VSADDRESULT[1]));
                 AliasDevice added = project.AliasDeviceDirectory.GetAliasDevice(project.FindChild(Path.Combine(dir, "Group1", device.Item1 + ".sds")));
+                if (added is SafetyAliasDevice)
+                    Assert.True(project.AliasDeviceDirectory.SetSafeAddresses(new List<int> { added.SdsId }, new List<uint> { (uint)added.SdsId + 10 }));
                 using (Transaction t = model.Store.TransactionManager.BeginTransaction("map"))
                 {
-                    Assert.True(model.Variables.Single(v => v.Name == device.Item1).AddUsage(new AliasDeviceIOSpecifierWrapper(added.IOs.Single())));
+                    Assert.True(model.Variables.Single(v => v.Name == device.Item1).AddUsage(new AliasDeviceIOSpecifierWrapper(added.IOs.First(io => io.BitSize == 1))));
                     t.Commit();
                 }
             }

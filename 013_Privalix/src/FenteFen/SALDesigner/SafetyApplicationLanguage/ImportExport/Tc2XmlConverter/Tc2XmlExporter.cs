@@ -1526,17 +1526,18 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
                                 // "In" link on the standard side.
                                 string direction = p.IsInput ? "Out" : "In";
                                 string standardDirection = p.IsInput ? "In" : "Out";
-                                int varId = 0;
-                                // The owner var ids 1 to 5 belong to group alias port types the
-                                // model does not hold, so each port is reported and skipped.
-                                switch (p.Type)
+                                // The owner var ids 1 to 5 are the group's vars of the port's
+                                // name (TwinSAFEGroupAliasVar RunStop to OutErr, written by the
+                                // group step); any other port type is reported and skipped.
+                                TwinSAFEGroupAliasVar groupVar;
+                                if (!Enum.TryParse(p.Type.ToString(), out groupVar))
                                 {
-                                    default:
-                                        //Error
-                                        string modelName = this.mExportInfos.SafetyDsl.GetModelName(safety);
-                                        ExportMessages.UnsupportedGroupPort(messages, p.Type, modelName);
-                                        continue;
+                                    //Error
+                                    string modelName = this.mExportInfos.SafetyDsl.GetModelName(safety);
+                                    ExportMessages.UnsupportedGroupPort(messages, p.Type, modelName);
+                                    continue;
                                 }
+                                int varId = (int)groupVar + 1;
                                 AliasDevice ad = ioi.AliasDevice;
                                 if (ad != null)
                                 {

@@ -215,9 +215,15 @@ private sealed class GroupPortImportInfo : ImportInfo<Var, List<TwinSAFEGroupAli
     {
         get
         {
-            // The source Ids 1 to 5 belong to group alias port types the model does not hold, so
-            // every Id throws when the property is read, not when the info object is built.
-            throw new NotImplementedException(string.Format(ErrorLists.Tc2XmlImporter_GroupPortImportInfo, this.DeserializedElement.Id));
+            // The source Ids 1 to 5 are the group's vars (TwinSAFEGroupAliasVar RunStop to OutErr),
+            // each the port type of its name; any other Id throws when the property is read, not
+            // when the info object is built.
+            TwinSAFEGroupAliasPortType type;
+            if (this.DeserializedElement.Id < 1 || this.DeserializedElement.Id > 5 || !Enum.TryParse(((TwinSAFEGroupAliasVar)(this.DeserializedElement.Id - 1)).ToString(), out type))
+            {
+                throw new NotImplementedException(string.Format(ErrorLists.Tc2XmlImporter_GroupPortImportInfo, this.DeserializedElement.Id));
+            }
+            return type;
         }
 
     }

@@ -198,6 +198,19 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
             if (CollectedMessages.Failed)
                 return false;
 
+            // The configuration of the EL6900 the project file names, from the header as the
+            // exporter writes it (flags: bit 2 map project CRC, bit 3 map serial number, the
+            // second byte the backup/restore need).
+            var targetSystemConfig = mImportInfos.GetTargetSystemConfiguration();
+            targetSystemConfig.TargetSystemSubType = SubTypeEnum.EL6900.ToString();
+            if (mExported.SAddressSpecified)
+                targetSystemConfig.FsoeAddress = mExported.SAddress;
+            if (mExported.VersionNumberSpecified)
+                targetSystemConfig.VersionNumber = mExported.VersionNumber;
+            targetSystemConfig.MapProjectCrc = (mExported.Flags & 4) != 0;
+            targetSystemConfig.MapSerialNumber = (mExported.Flags & 8) != 0;
+            targetSystemConfig.Needed = mExported.Flags >> 8;
+
             CollectedMessages.AddMessages(WriteFiles(mExported));
             return !CollectedMessages.Failed;
         }
@@ -275,11 +288,12 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
         {
             var messages = new ConversionMessages();
 
-            // A device outside the I/O of the logic is a custom FSoE connection; the others are
-            // found by vendor and module ident among the ESI devices.
+            // A device outside the I/O of the logic is a custom FSoE connection; a legacy KL
+            // terminal has vendor 0 and its sub type as module ident (as the exporter writes it);
+            // the others are found by vendor and module ident among the ESI devices.
             AliasDeviceType adType = connection.ExternalDevice
                 ? new AliasDeviceType(AliasDeviceTypeEnum.CustomFSoE, 0, 0)
-                : new AliasDeviceType(AliasDeviceTypeEnum.Esi, connection.ModuleIdent, (uint)connection.VendorId);
+                : new AliasDeviceType(connection.VendorId == 0 ? AliasDeviceTypeEnum.LegacyKL : AliasDeviceTypeEnum.Esi, connection.ModuleIdent, (uint)connection.VendorId);
             if (!mPackage.AliasDevicePrototypeDirectory.IsSupported(adType))
                 ImportMessages.SafetyAliasDeviceNotSupported(messages, adType);
             if (messages.Failed)

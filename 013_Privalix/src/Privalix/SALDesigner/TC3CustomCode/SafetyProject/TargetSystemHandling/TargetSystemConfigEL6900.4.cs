@@ -145,12 +145,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
 				var safeOutputFound = false;
 
-				// The project needs at least one global variable that is written from an external
-				// safe input and also drives an output of a safety alias device. Scanning stops at
-				// the first match.
+				// The project needs at least one variable that is written by the logic (a function
+				// block or group output, not an alias device input) and drives an output of a safety
+				// alias device: an output mapping. Scanning stops at the first match.
 				foreach (var modelVariable in allSApps.SelectMany((sapp) => sapp.Variables))
 				{
-					if (null != modelVariable.SourceUsages && null != modelVariable.SourceUsages.Usages && modelVariable.SourceUsages.Usages.Any((usage) => usage is AliasDeviceIoUsage)) //contains global variable an assigned InputMapping?
+					if (null != modelVariable.SourceUsages && null != modelVariable.SourceUsages.Usages && modelVariable.SourceUsages.Usages.Any((usage) => !(usage is AliasDeviceIoUsage)))
 					{
 						if (null != modelVariable.TargetUsages && null != modelVariable.TargetUsages.Usages) // has input mapped to a F-output?
 						{
