@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Xml;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print;
@@ -16,16 +17,21 @@ using PdfSharp.Pdf.IO;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.UInt32BasedSerialization;
+using TCatSysManagerLib;
 using Tests.Project013;
+using TwinCAT.XAE.Automation;
 using Xunit;
 
 namespace Tests.Io013
 {
     // J19: the documentation of a loaded safety project printed to PDF as the documentation command
-    // (SafetyProjectNode.OnGenerateDocumentation, which nothing calls yet) makes it: the document
-    // built by its own constructor over the project's active target configuration, its chapters
-    // (title, contents, target system, variables, function blocks with group, network, block and
-    // reference pages), linked and saved, read back with PDFsharp.
+    // (SafetyProjectNode.OnGenerateDocumentation) makes it: the document built by its own
+    // constructor over the project's active target configuration, its chapters (title, contents,
+    // target system, variables, function blocks with group, network, block and reference pages),
+    // linked and saved, read back with PDFsharp. The command itself comes through the project's
+    // automation XML (GenerateDocumentation under Commands, SafetyTreeItemProjectAdapter); its
+    // chapters set the WinForms wait cursor, which needs an X display under Mono, so through the
+    // XML the test follows the command as far as its settings.
     [Collection("Sal store")]
     public class GenerateDocumentationTests
     {
@@ -116,6 +122,19 @@ namespace Tests.Io013
                 Assert.Contains("(FBAnd4)", pages[6]);
                 Assert.Contains("(FBAnd1.AndOut)", pages[17]);
                 Assert.Contains("(FBAnd2.AndIn1)", pages[17]);
+
+                // The command in the host's XML of the project reaches the handler, which reads its
+                // settings first: a plot date not in the yyyy-MM-dd form is the command's error.
+                ITcSmTreeItem item = sysMan.LookupTreeItem("TISC^Safety");
+                var xml = new XmlDocument();
+                xml.LoadXml(item.ProduceXml(false));
+                XmlNode command = xml.SelectSingleNode("TreeItem/SafetyProjectDef/Commands").AppendChild(xml.CreateElement("GenerateDocumentation"));
+                foreach (string[] e in new[] { new[] { "DocuEditor", "Tester" }, new[] { "PlotDate", "2.1.2026" }, new[] { "CompanyName", "ACME" }, new[] { "File", Path.Combine(dir, "Cmd.pdf") } })
+                    command.AppendChild(xml.CreateElement(e[0])).InnerText = e[1];
+                Exception ex = Assert.ThrowsAny<Exception>(() => item.ConsumeXml(xml.OuterXml));
+                var first = (XmlAutomationException)((ex as XmlAutomationCollectionException)?.Errors[0] ?? ex);
+                Assert.Equal("TreeItem/SafetyProjectDef/Commands/GenerateDocumentation", first.XPath);
+                Assert.IsType<FormatException>(first.InnerException);
             }
             finally
             {

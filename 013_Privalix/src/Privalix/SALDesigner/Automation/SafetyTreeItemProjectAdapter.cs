@@ -24,6 +24,7 @@ namespace Privalix.SALDesigner.Automation
         private const string XML_CMD_ACTIVE = "Active";
         private const string XML_CMD_EXPORT_PARAM_FILE = "File";
         private const string XML_CMD_EXPORT_PARAM_FORMAT = "Format";
+        private const string XML_CMD_GENERATE_DOCUMENTATION = "GenerateDocumentation";
 
         private readonly bool _showCommands;
 
@@ -88,6 +89,13 @@ namespace Privalix.SALDesigner.Automation
                 {
                     // read in commands
                     result |= OnWriteMultiSettingCmd(cmdMultiSetting, errors);
+                }
+
+                // Documentation commands (the project's OnGenerateDocumentation reads their settings
+                // and File) are looked up with the same two layouts, after the others.
+                foreach (XPathNavigator cmd in defElementCursor.Select(string.Format("{1} | {0}/{1}", XML_ROOT_COMMANDS, XML_CMD_GENERATE_DOCUMENTATION)))
+                {
+                    result |= Project.OnGenerateDocumentation(cmd, errors);
                 }
             }
 
