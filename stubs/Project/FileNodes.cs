@@ -131,7 +131,7 @@ namespace Microsoft.VisualStudio.Project
 
         public FolderNode(ProjectNode root, string relativePath, ProjectElement element) : base(root, element)
         {
-            virtualNodeName = relativePath.TrimEnd('\\', '/');
+            virtualNodeName = ProjectElement.ToLocalPath(relativePath).TrimEnd('\\', '/');
         }
 
         public override string Url => Path.Combine(ProjectMgr.ProjectFolder, virtualNodeName) + Path.DirectorySeparatorChar;

@@ -497,16 +497,20 @@ namespace Microsoft.VisualStudio.Project
             }
         }
 
-        /// <summary>Creates (or finds) the folder nodes of a relative path, one per path part.</summary>
+        /// <summary>
+        /// Creates (or finds) the folder nodes of a path below the project folder (relative, or
+        /// absolute below it), one per path part; each part's folder is made from its path relative
+        /// to the project as the project file writes it: '\\'-separated, ending in '\\'.
+        /// </summary>
         public virtual HierarchyNode CreateFolderNodes(string path)
         {
             if (string.IsNullOrEmpty(path)) throw new ArgumentNullException(nameof(path));
-            string[] parts = path.Split(new[] { '\\', '/' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] parts = MakeRelative(path).Split(new[] { '\\', '/' }, StringSplitOptions.RemoveEmptyEntries);
             HierarchyNode current = this;
             string soFar = string.Empty;
             foreach (string part in parts)
             {
-                soFar = soFar.Length == 0 ? part : Path.Combine(soFar, part);
+                soFar += part + "\\";
                 current = VerifySubFolderExists(soFar, current);
             }
             return current;
@@ -514,7 +518,7 @@ namespace Microsoft.VisualStudio.Project
 
         protected virtual FolderNode VerifySubFolderExists(string path, HierarchyNode parent)
         {
-            string full = Path.Combine(ProjectFolder, path);
+            string full = Path.Combine(ProjectFolder, ProjectElement.ToLocalPath(path));
             for (HierarchyNode child = parent.FirstChild; child != null; child = child.NextSibling)
             {
                 if (child is FolderNode folder && NativeMethods.IsSamePath(folder.Url.TrimEnd('\\', '/'), full.TrimEnd('\\', '/')))
