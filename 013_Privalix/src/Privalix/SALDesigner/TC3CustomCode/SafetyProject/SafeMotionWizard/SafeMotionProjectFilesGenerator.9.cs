@@ -200,7 +200,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
                 {
                     SafetyApplicationLanguage.InPort port = fbMonSs2.InPorts.FirstOrDefault(x => x.ObjectIndex == 8);
                     Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.IAliasDeviceIO aliasDeviceIo
-                        = safetyFunction.IOs.FirstOrDefault(io => io.Direction == Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.IoDirection.Out && io.BitOffsData == (channel.ChannelIndex * 2 * 8 + 2));
+                        = safetyFunction.IOs.FirstOrDefault(io => io.Direction == Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.IoDirection.In && io.BitOffsData == (channel.ChannelIndex * 2 * 8 + 2));
                     // The channel name suffix of the alias is swapped for "_CMD". For channel
                     // "M1", an alias "SS2_M1" becomes "SS2_CMD". String.Replace swaps every
                     // occurrence, not only the last one.
@@ -217,7 +217,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
                 {
                     SafetyApplicationLanguage.InPort port = fbOrNegationSs2StoDemand.InPorts.FirstOrDefault(x => x.ObjectIndex == 9);
                     Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.IAliasDeviceIO aliasDeviceIo
-                        = safetyFunction.IOs.FirstOrDefault(io => io.Direction == Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.IoDirection.Out && io.BitOffsData == (channel.ChannelIndex * 2 * 8 + 3));
+                        = safetyFunction.IOs.FirstOrDefault(io => io.Direction == Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.IoDirection.In && io.BitOffsData == (channel.ChannelIndex * 2 * 8 + 3));
                     string iTag = aliasDeviceIo.Name.Replace("_" + channel.Name, "_CMD");
                     Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.IVariable gv = mGvls[channel.ChannelIndex].Variables.FirstOrDefault(v => v.Name == iTag);
                     gv.AddUsage(port);
@@ -231,7 +231,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
                 {
                     SafetyApplicationLanguage.InPort port = fbAndSs1StoControl.InPorts.FirstOrDefault(x => x.ObjectIndex == 9);
                     Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.IAliasDeviceIO aliasDeviceIo
-                        = safetyFunction.IOs.FirstOrDefault(io => io.Direction == Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.IoDirection.Out && io.BitOffsData == (channel.ChannelIndex * 2 * 8 + 3));
+                        = safetyFunction.IOs.FirstOrDefault(io => io.Direction == Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.IoDirection.In && io.BitOffsData == (channel.ChannelIndex * 2 * 8 + 3));
                     string iTag = aliasDeviceIo.Name.Replace("_" + channel.Name, "_CMD");
                     Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.IVariable gv = mGvls[channel.ChannelIndex].Variables.FirstOrDefault(v => v.Name == iTag);
                     gv.AddUsage(port);
@@ -252,7 +252,28 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
                     // offset.
                     switch (channel.ProjectGenerationFlavour)
                     {
-                        // The flavour constants (SafetyModuleFlavour) exist nowhere in the tree, so every flavour takes the default.
+                        case SafetyModuleFlavour.TcEntryLightBipolarPlus1_SafeSingleTurn:
+                        case SafetyModuleFlavour.TcEntryLightBipolarPlus1_SafeSingleTurn_SFoEv22:
+                        case SafetyModuleFlavour.TcEntryFast1_SafeSingleTurn:
+                        case SafetyModuleFlavour.TcEntryFast1_SafeSingleTurn_SFoEv22:
+                        case SafetyModuleFlavour.TcEntryLightBipolarPlus2_SafeSingleTurn:
+                        case SafetyModuleFlavour.TcEntryLightBipolarPlus2_SafeSingleTurn_SFoEv22:
+                        case SafetyModuleFlavour.TcEntryLightBipolarPlus3_SafeSingleTurn:
+                        case SafetyModuleFlavour.TcEntryLightBipolarPlus3_SafeSingleTurn_SFoEv22:
+                        case SafetyModuleFlavour.TcEntryLight_SsiBipolarPlus1_1SafeSingleTurn:
+                        case SafetyModuleFlavour.TcEntryLight_SsiBipolarPlus1_1SafeSingleTurn_SFoEv22:
+                        case SafetyModuleFlavour.TcEntryLight_SsiBipolarPlus2_1SafeSingleTurn:
+                        case SafetyModuleFlavour.TcEntryLight_SsiBipolarPlus2_1SafeSingleTurn_SFoEv22:
+                        case SafetyModuleFlavour.TcEntryHighEndPlus1_Verify1h_SafeSingleTurn:
+                        case SafetyModuleFlavour.TcEntryHighEndPlus1_Verify1h_SafeSingleTurn_SFoEv22:
+                            positionAliasDeviceIo = GetLocalAliasDeviceIO(Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.IoDirection.In, channel.ChannelIndex, (EsiProfileDefinedMeaningFlag)805);
+                            break;
+                        case SafetyModuleFlavour.PrivalixEncoder:
+                        case SafetyModuleFlavour.PrivalixEncoder_SFoEv22:
+                            // Each channel takes 84 bytes (672 bits) after a base of 528 bits, so
+                            // channel 0 reads offset 528 and channel 1 reads 1200.
+                            positionAliasDeviceIo = GetLocalAliasDeviceIO(Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.IoDirection.In, channel.ChannelIndex * 84 * 8 + 528);
+                            break;
                         default:
                             // Any flavour not listed stops generation, and the open transaction
                             // discards the group.
