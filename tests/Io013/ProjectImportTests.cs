@@ -35,10 +35,12 @@ namespace Tests.Io013
         // AND blocks wired to each other, their first inputs on the variable Door, the second's output
         // on Lamp, the group's error acknowledge and run inputs on Ack (the editor's command line); standard alias
         // devices added to the group from the item templates of the package's prototypes, each I/O
-        // on its variable; the target's version number and its terminal in the host's I/O tree.
-        // Another target (sub type) is written into the project as its target system page saves
-        // it: the configuration file with its CRC, the project's TargetSystem property.
-        internal static SafetyProjectNode LoadVerifiedProject(SystemManager sysMan, string target = "EL6910")
+        // on its variable (given an ESI folder, Door and Lamp are the first input and output of an
+        // FSoE terminal from an ESI file there, added from its template); the target's version
+        // number and its terminal in the host's I/O tree. Another target (sub type) is written
+        // into the project as its target system page saves it: the configuration file with its
+        // CRC, the project's TargetSystem property.
+        internal static SafetyProjectNode LoadVerifiedProject(SystemManager sysMan, string esiFolder = null, string target = "EL6910")
         {
             string file = SafetyProjects.Write("1.8.0.0", "Group1");
             string dir = Path.GetDirectoryName(file);
@@ -82,6 +84,11 @@ namespace Tests.Io013
             typeof(FunctionIdCalculationHelper).GetField("mOutOfProcessX86Object", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(FunctionIdCalculationHelper.Instance, server);
 
             SafetyProjectNode project = SafetyProjects.Load(file, sysMan);
+            if (esiFolder != null)
+            {
+                Tests.Alias013.AliasDeviceFromEsiTests.EsiFile(esiFolder);
+                Environment.SetEnvironmentVariable("TC_ETHERCAT_INFO_DIR", esiFolder);
+            }
             // The prototypes and their item templates, as the package's Initialize makes them.
             var prototypes = new AliasDevicePrototypeDirectory(Directory.CreateDirectory(Path.Combine(dir, "Templates")).FullName);
             prototypes.Initialize();
@@ -89,23 +96,28 @@ namespace Tests.Io013
             project.Package.GetType().GetField("mAliasDevicePrototypeDirectory", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(project.Package, prototypes);
             var group = (SafetyFolderNode)project.FirstChild;
             SafetyApplication model = ((SafetyDsl)project.ApplicationLanguageHandler.ApplicationLanguage).GetModelByGroupName("Group1");
-            // On another target Door and Lamp are safe terminals (KL1904 input, KL2904 output, their
-            // safe addresses set as the safe address check sets them; channel 1 on the variable).
-            bool standard = target == "EL6910";
-            foreach (var device in new[] { Tuple.Create("Door", standard ? new AliasDeviceType(AliasDeviceTypeEnum.Standard, (int)StandardAliasDevice.StandardAliasDeviceSubType.In_1, 0)
-                    : new AliasDeviceType(AliasDeviceTypeEnum.LegacyKL, (int)LegacyKlFsoeAliasDevice.LegacyKlFsoeAliasDeviceSubType.KL1904, 0)),
-                Tuple.Create("Ack", new AliasDeviceType(AliasDeviceTypeEnum.Standard, (int)StandardAliasDevice.StandardAliasDeviceSubType.In_1, 0)),
-                Tuple.Create("Lamp", standard ? new AliasDeviceType(AliasDeviceTypeEnum.Standard, (int)StandardAliasDevice.StandardAliasDeviceSubType.Out_1, 0)
-                    : new AliasDeviceType(AliasDeviceTypeEnum.LegacyKL, (int)LegacyKlFsoeAliasDevice.LegacyKlFsoeAliasDeviceSubType.KL2904, 0)) })
+            Func<string, AliasDeviceType, AliasDevice> add = (name, type) =>
             {
-                string template = prototypes.GetTemplateFilename(device.Item2);
-                Assert.Equal(VSConstants.S_OK, project.AddItem(group.ID, VSADDITEMOPERATION.VSADDITEMOP_CLONEFILE, device.Item1 + ".sds", 1, new[] { template }, IntPtr.Zero, new VSADDRESULT[1]));
-                AliasDevice added = project.AliasDeviceDirectory.GetAliasDevice(project.FindChild(Path.Combine(dir, "Group1", device.Item1 + ".sds")));
-                if (added is SafetyAliasDevice)
+                Assert.Equal(VSConstants.S_OK, project.AddItem(group.ID, VSADDITEMOPERATION.VSADDITEMOP_CLONEFILE, name + ".sds", 1, new[] { prototypes.GetTemplateFilename(type) }, IntPtr.Zero, new VSADDRESULT[1]));
+                return project.AliasDeviceDirectory.GetAliasDevice(project.FindChild(Path.Combine(dir, "Group1", name + ".sds")));
+            };
+            var terminalDevice = esiFolder == null ? null : (SafetyAliasDevice)add("Terminal", new AliasDeviceType(AliasDeviceTypeEnum.Esi, 0x1904, 2));
+            if (terminalDevice != null) terminalDevice.SafeAddress = 0x10;
+            // On another target without an ESI terminal, Door and Lamp are safe terminals (KL1904
+            // input, KL2904 output, their safe addresses set as the safe address check sets them;
+            // channel 1 on the variable).
+            foreach (var device in new[] { Tuple.Create("Door", StandardAliasDevice.StandardAliasDeviceSubType.In_1, "Input 1"),
+                Tuple.Create("Ack", StandardAliasDevice.StandardAliasDeviceSubType.In_1, (string)null), Tuple.Create("Lamp", StandardAliasDevice.StandardAliasDeviceSubType.Out_1, "Output 1") })
+            {
+                var type = target == "EL6910" || device.Item3 == null ? new AliasDeviceType(AliasDeviceTypeEnum.Standard, (int)device.Item2, 0) : new AliasDeviceType(AliasDeviceTypeEnum.LegacyKL,
+                    (int)(device.Item2 == StandardAliasDevice.StandardAliasDeviceSubType.In_1 ? LegacyKlFsoeAliasDevice.LegacyKlFsoeAliasDeviceSubType.KL1904 : LegacyKlFsoeAliasDevice.LegacyKlFsoeAliasDeviceSubType.KL2904), 0);
+                AliasDevice added = terminalDevice != null && device.Item3 != null ? terminalDevice : add(device.Item1, type);
+                if (added is SafetyAliasDevice && added != terminalDevice)
                     Assert.True(project.AliasDeviceDirectory.SetSafeAddresses(new List<int> { added.SdsId }, new List<uint> { (uint)added.SdsId + 10 }));
+                var io = added == terminalDevice ? terminalDevice.IOs.First(i => i.Name == device.Item3) : added.IOs.First(i => i.BitSize == 1);
                 using (Transaction t = model.Store.TransactionManager.BeginTransaction("map"))
                 {
-                    Assert.True(model.Variables.Single(v => v.Name == device.Item1).AddUsage(new AliasDeviceIOSpecifierWrapper(added.IOs.First(io => io.BitSize == 1))));
+                    Assert.True(model.Variables.Single(v => v.Name == device.Item1).AddUsage(new AliasDeviceIOSpecifierWrapper(io)));
                     t.Commit();
                 }
             }

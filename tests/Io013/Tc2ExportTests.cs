@@ -23,7 +23,7 @@ namespace Tests.Io013
         {
             string host = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "tc2-" + Guid.NewGuid().ToString("N"))).FullName;
             var sysMan = new SystemManager { ProjectFile = Path.Combine(host, "Plant.tsproj") };
-            SafetyProjectNode project = ProjectImportTests.LoadVerifiedProject(sysMan, "EL6900");
+            SafetyProjectNode project = ProjectImportTests.LoadVerifiedProject(sysMan, target: "EL6900");
             try
             {
                 string export = Path.Combine(host, "Tc2.xml");
