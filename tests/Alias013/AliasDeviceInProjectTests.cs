@@ -50,10 +50,7 @@ namespace Tests.Alias013
             try
             {
                 SafetyProjectNode project = SafetyProjects.Load(file, sysMan);
-                var prototypes = new AliasDevicePrototypeDirectory(Path.Combine(mFolder, "Templates"));
-                prototypes.Initialize();
-                prototypes.UpdateTemplates();
-                project.Package.GetType().GetField("mAliasDevicePrototypeDirectory", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(project.Package, prototypes);
+                var prototypes = SafetyProjects.Prototypes(project, Path.Combine(mFolder, "Templates"));
                 string template = prototypes.GetTemplateFilename(new AliasDeviceType(AliasDeviceTypeEnum.Esi, 0x1904, 2));
                 Assert.True(File.Exists(template));
 

@@ -36,10 +36,7 @@ namespace Tests.Alias013
             try
             {
                 SafetyProjectNode project = SafetyProjects.Load(file);
-                var prototypes = new AliasDevicePrototypeDirectory(Directory.CreateDirectory(Path.Combine(dir, "Templates")).FullName);
-                prototypes.Initialize();
-                prototypes.UpdateTemplates();
-                project.Package.GetType().GetField("mAliasDevicePrototypeDirectory", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(project.Package, prototypes);
+                var prototypes = SafetyProjects.Prototypes(project, Path.Combine(dir, "Templates"));
 
                 string devicesPath = Path.Combine("Group1", global::Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources.FOLDER_FSOEDevices);
                 var devices = (SafetyFolderNode)project.CreateFolderNodes(devicesPath);

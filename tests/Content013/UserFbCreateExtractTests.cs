@@ -73,6 +73,14 @@ namespace Tests.Content013
             return SafetyProjects.Load(file);
         }
 
+        // The group's application as the editor opens it: the editor factory's doc data, loaded.
+        private static ModelingDocData Open(SafetyProjectNode project, string sal)
+        {
+            ModelingDocData docData = new SafetyApplicationLanguageEditorFactory(new EditorDocumentTests.Shell()).CreateDocData(sal, project, project.FindChild(sal).ID);
+            Assert.Equal(VSConstants.S_OK, ((IVsPersistDocData)docData).LoadDocData(sal));
+            return docData;
+        }
+
         [Fact]
         public void UserFbOfTheProjectIsPlacedInANetworkAndExtracted()
         {
@@ -86,9 +94,7 @@ namespace Tests.Content013
                 Assert.Equal("And1", definition.Functionblocks.Single().InstanceName);
                 Assert.Equal(project.UserFbsFolder, project.UserFbHandler.GetSafetyFileNodeByGuid(userFbId).Parent);
 
-                var salNode = (SafetyFileNode)project.FindChild(sal);
-                ModelingDocData docData = new SafetyApplicationLanguageEditorFactory(new EditorDocumentTests.Shell()).CreateDocData(sal, project, salNode.ID);
-                Assert.Equal(0, ((IVsPersistDocData)docData).LoadDocData(sal));
+                ModelingDocData docData = Open(project, sal);
                 var app = (SafetyApplication)docData.RootElement;
                 Network net = app.Networks.Single();
 
@@ -122,8 +128,7 @@ namespace Tests.Content013
             SafetyProjectNode project = LoadWithUserFb(out sal, out userFbId);
             try
             {
-                ModelingDocData docData = new SafetyApplicationLanguageEditorFactory(new EditorDocumentTests.Shell()).CreateDocData(sal, project, project.FindChild(sal).ID);
-                Assert.Equal(VSConstants.S_OK, ((IVsPersistDocData)docData).LoadDocData(sal));
+                ModelingDocData docData = Open(project, sal);
                 var app = (SafetyApplication)docData.RootElement;
                 var commandLine = new CommandLineHandler(app);
                 commandLine.AddCommandLine(new AddFunctionBlockCommandLine(commandLine));
@@ -160,8 +165,7 @@ namespace Tests.Content013
                 var documents = new Microsoft.VisualStudio.Project.StandIn.RunningDocumentTable();
                 ((IServiceContainer)project.Package).AddService(typeof(SVsRunningDocumentTable), documents);
                 var salNode = (SafetyFileNode)project.FindChild(sal);
-                ModelingDocData docData = new SafetyApplicationLanguageEditorFactory(new EditorDocumentTests.Shell()).CreateDocData(sal, project, salNode.ID);
-                Assert.Equal(VSConstants.S_OK, ((IVsPersistDocData)docData).LoadDocData(sal));
+                ModelingDocData docData = Open(project, sal);
                 uint cookie;
                 Assert.Equal(VSConstants.S_OK, documents.RegisterAndLockDocument((uint)_VSRDTFLAGS.RDT_EditLock, sal, project, salNode.ID, System.Runtime.InteropServices.Marshal.GetIUnknownForObject(docData), out cookie));
                 SafetyFileNode ufbNode = project.UserFbHandler.GetSafetyFileNodeByGuid(userFbId);

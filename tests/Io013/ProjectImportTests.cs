@@ -73,11 +73,7 @@ namespace Tests.Io013
                 Tests.Alias013.AliasDeviceFromEsiTests.EsiFile(esiFolder);
                 Environment.SetEnvironmentVariable("TC_ETHERCAT_INFO_DIR", esiFolder);
             }
-            // The prototypes and their item templates, as the package's Initialize makes them.
-            var prototypes = new AliasDevicePrototypeDirectory(Directory.CreateDirectory(Path.Combine(dir, "Templates")).FullName);
-            prototypes.Initialize();
-            prototypes.UpdateTemplates();
-            project.Package.GetType().GetField("mAliasDevicePrototypeDirectory", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(project.Package, prototypes);
+            var prototypes = SafetyProjects.Prototypes(project, Path.Combine(dir, "Templates"));
             var group = (SafetyFolderNode)project.FirstChild;
             SafetyApplication model = ((SafetyDsl)project.ApplicationLanguageHandler.ApplicationLanguage).GetModelByGroupName("Group1");
             Func<string, AliasDeviceType, AliasDevice> add = (name, type) =>

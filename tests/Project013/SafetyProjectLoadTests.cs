@@ -7,6 +7,7 @@ using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Project;
 using Microsoft.VisualStudio.Shell.Interop;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
+using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.UInt32BasedSerialization;
 using Xunit;
@@ -55,6 +56,19 @@ namespace Tests.Project013
             SafetyProjectNode project = new SafetyProjectFactory(package).CreateProject(sysMan, (int)nested.TreeItemId, projectFile);
             nested.NestedProject = project;
             return project;
+        }
+
+        /// <summary>
+        /// The alias device prototypes and their item templates in the given folder, as the
+        /// package's Initialize makes them, held by the project's package.
+        /// </summary>
+        public static AliasDevicePrototypeDirectory Prototypes(SafetyProjectNode project, string folder)
+        {
+            var prototypes = new AliasDevicePrototypeDirectory(Directory.CreateDirectory(folder).FullName);
+            prototypes.Initialize();
+            prototypes.UpdateTemplates();
+            project.Package.GetType().GetField("mAliasDevicePrototypeDirectory", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(project.Package, prototypes);
+            return prototypes;
         }
 
         /// <summary>
