@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Xml;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.CommandLine;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Commands;
@@ -14,6 +15,7 @@ using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
+using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.UInt32BasedSerialization;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.FileModel;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL;
 using Tests.Project013;
@@ -38,10 +40,24 @@ namespace Tests.Io013
         // on its variable (given an ESI folder, Door and Lamp are the first input and output of an
         // FSoE terminal from an ESI file there, added from its template, and Lamp a variable of the
         // group's GVL); the target's version number and its terminal in the host's I/O tree.
-        internal static SafetyProjectNode LoadVerifiedProject(SystemManager sysMan, string esiFolder = null)
+        // Another target (sub type) is written into the project as its target system page saves
+        // it: the configuration file with its CRC, the project's TargetSystem property.
+        internal static SafetyProjectNode LoadVerifiedProject(SystemManager sysMan, string esiFolder = null, string target = "EL6910")
         {
             string file = SafetyProjects.Write("1.8.0.0", "Group1");
             string dir = Path.GetDirectoryName(file);
+            if (target != "EL6910")
+            {
+                var xml = new XmlDocument();
+                xml.Load(Path.Combine(dir, "TargetSystemConfig.xml"));
+                xml.DocumentElement.RemoveAttribute("Crc");
+                xml.DocumentElement["TargetSystemSubType"].InnerText = target;
+                var saved = new MemoryStream();
+                using (var writer = new TargetSystemConfigXmlCrcWriter(saved))
+                    xml.DocumentElement.WriteTo(writer);
+                File.WriteAllBytes(Path.Combine(dir, "TargetSystemConfig.xml"), saved.ToArray());
+                File.WriteAllText(file, File.ReadAllText(file).Replace("EL6910", target));
+            }
             Store store = Tests.Sal.SalSerializationTests.NewStore();
             SafetyApplication app;
             using (Transaction t = store.TransactionManager.BeginTransaction("build"))
@@ -64,7 +80,7 @@ namespace Tests.Io013
 
             // The host's part: the safety logic's terminal and the x86 hash server the alias device
             // I/Os get their ids from.
-            var terminal = (TreeItem)sysMan.LookupTreeItem("TIID").CreateChild("Term 1 (EL6910)");
+            var terminal = (TreeItem)sysMan.LookupTreeItem("TIID").CreateChild("Term 1 (" + target + ")");
             var server = new X86HashCodeServer();
             typeof(FunctionIdCalculationHelper).GetField("mOutOfProcessX86Type", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(FunctionIdCalculationHelper.Instance, server.GetType());
             typeof(FunctionIdCalculationHelper).GetField("mOutOfProcessX86Object", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(FunctionIdCalculationHelper.Instance, server);
@@ -75,11 +91,7 @@ namespace Tests.Io013
                 Tests.Alias013.AliasDeviceFromEsiTests.EsiFile(esiFolder);
                 Environment.SetEnvironmentVariable("TC_ETHERCAT_INFO_DIR", esiFolder);
             }
-            // The prototypes and their item templates, as the package's Initialize makes them.
-            var prototypes = new AliasDevicePrototypeDirectory(Directory.CreateDirectory(Path.Combine(dir, "Templates")).FullName);
-            prototypes.Initialize();
-            prototypes.UpdateTemplates();
-            project.Package.GetType().GetField("mAliasDevicePrototypeDirectory", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(project.Package, prototypes);
+            var prototypes = SafetyProjects.Prototypes(project, Path.Combine(dir, "Templates"));
             var group = (SafetyFolderNode)project.FirstChild;
             SafetyApplication model = ((SafetyDsl)project.ApplicationLanguageHandler.ApplicationLanguage).GetModelByGroupName("Group1");
             Func<string, AliasDeviceType, AliasDevice> add = (name, type) =>
@@ -89,11 +101,18 @@ namespace Tests.Io013
             };
             var terminalDevice = esiFolder == null ? null : (SafetyAliasDevice)add("Terminal", new AliasDeviceType(AliasDeviceTypeEnum.Esi, 0x1904, 2));
             if (terminalDevice != null) terminalDevice.SafeAddress = 0x10;
+            // On another target without an ESI terminal, Door and Lamp are safe terminals (KL1904
+            // input, KL2904 output, their safe addresses set as the safe address check sets them;
+            // channel 1 on the variable).
             foreach (var device in new[] { Tuple.Create("Door", StandardAliasDevice.StandardAliasDeviceSubType.In_1, "Input 1"),
                 Tuple.Create("Ack", StandardAliasDevice.StandardAliasDeviceSubType.In_1, (string)null), Tuple.Create("Lamp", StandardAliasDevice.StandardAliasDeviceSubType.Out_1, "Output 1") }.Take(terminalDevice == null ? 3 : 2))
             {
-                var io = terminalDevice != null && device.Item3 != null ? terminalDevice.IOs.First(i => i.Name == device.Item3)
-                                                                        : add(device.Item1, new AliasDeviceType(AliasDeviceTypeEnum.Standard, (int)device.Item2, 0)).IOs.Single();
+                var type = target == "EL6910" || device.Item3 == null ? new AliasDeviceType(AliasDeviceTypeEnum.Standard, (int)device.Item2, 0) : new AliasDeviceType(AliasDeviceTypeEnum.LegacyKL,
+                    (int)(device.Item2 == StandardAliasDevice.StandardAliasDeviceSubType.In_1 ? LegacyKlFsoeAliasDevice.LegacyKlFsoeAliasDeviceSubType.KL1904 : LegacyKlFsoeAliasDevice.LegacyKlFsoeAliasDeviceSubType.KL2904), 0);
+                AliasDevice added = terminalDevice != null && device.Item3 != null ? terminalDevice : add(device.Item1, type);
+                if (added is SafetyAliasDevice && added != terminalDevice)
+                    Assert.True(project.AliasDeviceDirectory.SetSafeAddresses(new List<int> { added.SdsId }, new List<uint> { (uint)added.SdsId + 10 }));
+                var io = added == terminalDevice ? terminalDevice.IOs.First(i => i.Name == device.Item3) : added.IOs.First(i => i.BitSize == 1);
                 using (Transaction t = model.Store.TransactionManager.BeginTransaction("map"))
                 {
                     Assert.True(model.Variables.Single(v => v.Name == device.Item1).AddUsage(new AliasDeviceIOSpecifierWrapper(io)));
