@@ -221,7 +221,20 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
                 }
             }
 
-            return base.SaveDocDataToFile(saveOptions, out fileName, out saveCanceled, uiShell);
+            // A changed user FB in use by blocks: the user chooses (UserFbHandler.CanUpdateUserFbs)
+            // to update only, to overwrite the users after the save, or to save the changes as.
+            int userFbSaveChoice = -1;
+            if (Path.GetExtension(FileName) == ".ufb" && GetHierarchyNode() is SafetyFileNode userFbNode)
+            {
+                userFbSaveChoice = GetCurrentSafetyProjectNode().UserFbHandler.CanUpdateUserFbs(userFbNode, this);
+                if (userFbSaveChoice == 2)
+                    saveOptions = VSSAVEFLAGS.VSSAVE_SaveAs;
+            }
+
+            int result = base.SaveDocDataToFile(saveOptions, out fileName, out saveCanceled, uiShell);
+            if (userFbSaveChoice == 1 && saveCanceled == 0)
+                GetCurrentSafetyProjectNode().UserFbHandler.OverwriteUserFbs(fileName);
+            return result;
         }
         #endregion
 
