@@ -274,6 +274,10 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
             this.mCmdRegistrar = new SafetyCmdsRegistrar(this);
             this.mTargetSystemTemplateSettings = new TargetSystemTemplateSettings(this);
             this.mUserFbLibraryInstallerHandler = new UserFbLibraryInstallerHandler(this);
+            // The solution's events reach each safety project after it opened (process image, online
+            // CRC, toolbox items) and before it closes or unloads (temporary user FB files of libraries).
+            new SolutionListenerForInitialProcessImageUpdate(this).Init();
+            new SolutionListenerForUserFBLibDefinitionClosing(this).Init();
             this.ProjectFactory = new SafetyProjectFactory(this);
             // Offered to the host under the factory's registration Guid: the host creates the nested projects through it.
             ((System.ComponentModel.Design.IServiceContainer)this).AddService(typeof(SafetyProjectFactory), this.ProjectFactory, true);
