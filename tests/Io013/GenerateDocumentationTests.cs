@@ -7,8 +7,6 @@ using System.Reflection;
 using System.Text;
 using System.Xml;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage;
-using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print;
 using Host;
 using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Shell.Interop;
@@ -24,14 +22,13 @@ using Xunit;
 
 namespace Tests.Io013
 {
-    // J19: the documentation of a loaded safety project printed to PDF as the documentation command
-    // (SafetyProjectNode.OnGenerateDocumentation) makes it: the document built by its own
-    // constructor over the project's active target configuration, its chapters (title, contents,
-    // target system, variables, function blocks with group, network, block and reference pages),
-    // linked and saved, read back with PDFsharp. The command itself comes through the project's
-    // automation XML (GenerateDocumentation under Commands, SafetyTreeItemProjectAdapter); its
-    // chapters set the WinForms wait cursor, which needs an X display under Mono, so through the
-    // XML the test follows the command as far as its settings.
+    // J19: the documentation of a loaded safety project printed to PDF by its command: the
+    // project's automation XML (GenerateDocumentation under Commands, SafetyTreeItemProjectAdapter)
+    // hands it to SafetyProjectNode.OnGenerateDocumentation, which builds the document over the
+    // active target configuration, its chapters (title, contents, target system, variables,
+    // function blocks with group, network, block and reference pages), links it and saves it to the
+    // command's File, read back with PDFsharp. The chapters set the WinForms wait cursor, which
+    // needs an X display under Mono (the tests run under xvfb-run).
     [Collection("Sal store")]
     public class GenerateDocumentationTests
     {
@@ -94,24 +91,20 @@ namespace Tests.Io013
                 IntPtr pointer;
                 int canceled;
                 Assert.Equal(0, project.InitializeForOuter(file, dir, "Safety", (uint)__VSCREATEPROJFLAGS.CPF_OPENFILE, ref iid, out pointer, out canceled));
-                // The document as the documentation command makes it for the active target configuration.
-                var setting = new DocumentationSetting { DocuEditor = "Tester", CompanyName = "ACME", PlotDate = new DateTime(2026, 1, 2), FbPerPage = 2 };
-                var document = new SafetyProjectDocument(project, setting, null, (TargetSystemConfigHSafetyPLC)project.TargetSystemHandler.ActiveTargetSystemConfig);
-                // CreateDocument's chapters: title and contents; the target system, variable and
-                // function block chapters set the WinForms wait cursor first, which needs an X
-                // display under Mono, so their page makers run here after the chapter's own set-up.
-                document.PdfChapters.Add(new PdfChapter(document, Chapter.Title));
-                document.PdfChapters.Add(new PdfChapter(document, Chapter.OverviewContent));
-                foreach (var step in new[] { Tuple.Create(Chapter.TargetSystem, "CreateTargetSystemPage"),
-                    Tuple.Create(Chapter.Variables, "CreateVariablePages"), Tuple.Create(Chapter.FunctionBlocks, "CreateFunctionBlockPages") })
-                {
-                    var chapter = new PdfChapter(document, 0) { Chapter = step.Item1 };
-                    typeof(PdfChapter).GetMethod(step.Item2, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(chapter, null);
-                    document.PdfChapters.Add(chapter);
-                }
-                string pdf = Path.Combine(dir, "Doc.pdf");
-                Assert.True(document.LinkDocument());
-                Assert.True(document.SaveDocument(pdf));
+                // The documentation command in the host's XML of the project: the adapter hands it to
+                // OnGenerateDocumentation, which reads its settings, makes the document over the active
+                // target configuration (all chapters), links it and saves it to the command's File.
+                ITcSmTreeItem item = sysMan.LookupTreeItem("TISC^Safety");
+                var xml = new XmlDocument();
+                xml.LoadXml(item.ProduceXml(false));
+                XmlNode command = xml.SelectSingleNode("TreeItem/SafetyProjectDef/Commands").AppendChild(xml.CreateElement("GenerateDocumentation"));
+                string pdf = Path.Combine(dir, "Cmd.pdf");
+                foreach (string[] e in new[] { new[] { "DocuEditor", "Tester" }, new[] { "PlotDate", "2026-01-02" }, new[] { "CompanyName", "ACME" },
+                    new[] { "CompanyLogo", "" }, new[] { "FbPerPage", "4" }, new[] { "AddUserAdministrationPages", "false" },
+                    new[] { "AddProjectVersionHistoryPages", "false" }, new[] { "AddCustomPages", "false" }, new[] { "TextBox", "" },
+                    new[] { "AddMultiSettingDocuments", "false" }, new[] { "AddHashValueTablePages", "false" }, new[] { "File", pdf } })
+                    command.AppendChild(xml.CreateElement(e[0])).InnerText = e[1];
+                item.ConsumeXml(xml.OuterXml);
 
                 PdfDocument read = PdfReader.Open(pdf, PdfDocumentOpenMode.Import);
                 string[] pages = read.Pages.Cast<PdfPage>().Select(PrintDocumentTests.PageText).ToArray();
@@ -123,14 +116,8 @@ namespace Tests.Io013
                 Assert.Contains("(FBAnd1.AndOut)", pages[17]);
                 Assert.Contains("(FBAnd2.AndIn1)", pages[17]);
 
-                // The command in the host's XML of the project reaches the handler, which reads its
-                // settings first: a plot date not in the yyyy-MM-dd form is the command's error.
-                ITcSmTreeItem item = sysMan.LookupTreeItem("TISC^Safety");
-                var xml = new XmlDocument();
-                xml.LoadXml(item.ProduceXml(false));
-                XmlNode command = xml.SelectSingleNode("TreeItem/SafetyProjectDef/Commands").AppendChild(xml.CreateElement("GenerateDocumentation"));
-                foreach (string[] e in new[] { new[] { "DocuEditor", "Tester" }, new[] { "PlotDate", "2.1.2026" }, new[] { "CompanyName", "ACME" }, new[] { "File", Path.Combine(dir, "Cmd.pdf") } })
-                    command.AppendChild(xml.CreateElement(e[0])).InnerText = e[1];
+                // A plot date not in the yyyy-MM-dd form is the command's error.
+                command.SelectSingleNode("PlotDate").InnerText = "2.1.2026";
                 Exception ex = Assert.ThrowsAny<Exception>(() => item.ConsumeXml(xml.OuterXml));
                 var first = (XmlAutomationException)((ex as XmlAutomationCollectionException)?.Errors[0] ?? ex);
                 Assert.Equal("TreeItem/SafetyProjectDef/Commands/GenerateDocumentation", first.XPath);
