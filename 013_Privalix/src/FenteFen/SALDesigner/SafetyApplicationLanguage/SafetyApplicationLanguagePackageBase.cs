@@ -21,6 +21,14 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 
             // The editor factory makes the doc data and views of .sal documents.
             this.RegisterEditorFactory(new SafetyApplicationLanguageEditorFactory(this));
+            // The editor factories of the project's other documents (group configuration, multi-setting,
+            // data types, lookup tables, hash values, global variable lists).
+            this.RegisterEditorFactory(new Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling.GroupConfig.GroupConfigEditorFactory());
+            this.RegisterEditorFactory(new Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling.MultiSettingEditorFactory());
+            this.RegisterEditorFactory(new Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.DataTypeHandling.ProjectDTSConfigEditorFactory());
+            this.RegisterEditorFactory(new Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.LUTSHandling.ProjectLUTSConfigEditorFactory());
+            this.RegisterEditorFactory(new Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation.HashValueEditorFactory((SafetyApplicationLanguagePackage)this));
+            this.RegisterEditorFactory(new Privalix.SALDesigner.TC3CustomCode.SafetyProject.GlobalVariablesHandling.GlobalVariableListEditorFactory((SafetyApplicationLanguagePackage)this));
 
             // The command sets add their commands to this package's menu command service.
             SafetyApplicationLanguageCommandSet commandSet = new SafetyApplicationLanguageCommandSet(this);
