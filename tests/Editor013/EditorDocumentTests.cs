@@ -18,8 +18,7 @@ namespace Tests.Editor013
 {
     // J17: the editor factory's doc data loads a .sal and its diagram from disk as the shell loads
     // it (IVsPersistDocData.LoadDocData). J16: the designer's command set runs a command line on the
-    // application of the current document. The views are WinForms controls (no display under Mono):
-    // followed, so the shell's selection here names the document without a view.
+    // application of the current document. The shell's selection here names the document without a view.
     [Collection("Sal store")]
     public class EditorDocumentTests : IDisposable
     {
@@ -89,6 +88,43 @@ namespace Tests.Editor013
             Assert.Equal(VSConstants.S_OK, docData.IsDirty(out dirty));
             Assert.Equal(0, dirty);
             Assert.True(((SafetyApplicationLanguageDocData)docData).CanEdit);
+        }
+
+        // J17: the factory makes the diagram view over the loaded doc data (as the shell's
+        // CreateEditorInstance does); loaded, it shows the document's diagram in its window.
+        [Fact]
+        public void EditorFactoryMakesViewShowingDiagram()
+        {
+            RectangleD bounds;
+            string model = SaveApplication(out bounds, "View.sal");
+            string caption;
+            ModelingDocView view = new SafetyApplicationLanguageEditorFactory(new Shell()).CreateEditor(model, null, VSConstants.VSITEMID_NIL, null, "Design", out caption);
+
+            Assert.True(view.Load());
+            SafetyApplicationLanguageDocView diagramView = Assert.IsType<SafetyApplicationLanguageDocView>(view);
+            Assert.Same(view.DocData.Store, diagramView.Diagram.Store);
+            FunctionBlockBase block = ((SafetyApplication)view.DocData.RootElement).Networks.Single().FunctionBlocks.Single();
+            Assert.Equal(bounds, PresentationViewsSubject.GetPresentation(block).OfType<NodeShape>().Single(s => s.Diagram == diagramView.Diagram).AbsoluteBounds);
+            Assert.IsType<CustomDocView>(view.Window);
+        }
+
+        // J16: the command line's search ("<type> <name>") selects the block's shape in the open view.
+        [Fact]
+        public void CommandLineSearchSelectsBlockInView()
+        {
+            Shell shell = new Shell();
+            RectangleD bounds;
+            string caption;
+            ModelingDocView view = new SafetyApplicationLanguageEditorFactory(shell).CreateEditor(SaveApplication(out bounds, "Find.sal"), null, VSConstants.VSITEMID_NIL, null, "Design", out caption);
+            Assert.True(view.Load());
+            shell.Document = view.DocData;
+            new SafetyApplicationLanguageCommandSet(shell).Initialize();
+            FunctionBlockBase and1 = ((SafetyApplication)view.DocData.RootElement).Networks.Single().FunctionBlocks.Single();
+            Assert.Empty(view.SelectedElements);
+
+            shell.Menus.FindCommand(FenteFen.SALDesigner.SafetyApplicationLanguage.Constants.CommandLineCmdId).Invoke(and1.FunctionBlock.FunctionName + " And1");
+
+            Assert.Same(and1, view.PrimarySelection);
         }
 
         // A user FB file opened outside a project (from a library) is read-only: edits are refused.
