@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.Design;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -10,6 +11,7 @@ using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.CustomCode.ShowR
 using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Diagrams;
+using Microsoft.VisualStudio.Modeling.Shell;
 using Microsoft.VisualStudio.Shell.Interop;
 using Tests.Io013;
 using Xunit;
@@ -18,8 +20,8 @@ using TwinSafeResources = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties
 namespace Tests.Editor013
 {
     // J18 on a group opened as the editor opens it (the editor factory's doc data over a saved group:
-    // two networks of two wired AND blocks). The commands' dialogs and the diagram view are WPF and
-    // WinForms (followed); the tests start at the classes the commands hand the work to.
+    // two networks of two wired AND blocks). The commands' dialogs are WPF (followed); the tests start
+    // at the classes the commands hand the work to.
     [Collection("Sal store")]
     public class DiagramCommandTests : IDisposable
     {
@@ -42,10 +44,11 @@ namespace Tests.Editor013
             return docData;
         }
 
-        // Copy and the context menu's paste of the clipboard command set: the diagram's element
-        // operations copy two wired blocks whose execution order was changed (as the order dialog
-        // writes it) and merge them into another network's lane in the paste transaction; the
-        // copies keep their wire and run after the network's blocks in their originals' order.
+        // The clipboard command set's copy on the doc view and its context menu's paste: the copy
+        // puts two wired blocks selected in the view (their execution order changed as the order
+        // dialog writes it) on the clipboard, the paste merges them into another network's lane in
+        // the paste transaction; the copies keep their wire and run after the network's blocks in
+        // their originals' order.
         [Fact]
         public void CopiedBlocksArePastedIntoANetworkInTheirExecutionOrder()
         {
@@ -64,8 +67,17 @@ namespace Tests.Editor013
             }
             SafetyApplicationLanguageDiagram diagram = store.ElementDirectory.FindElements<SafetyApplicationLanguageDiagram>().Single();
 
-            var data = new DataObject();
-            diagram.ElementOperations.Copy(data, new List<ModelElement> { first, second }, ClosureType.CopyClosure);
+            // The copy command of the clipboard command set, on the two blocks selected in the view.
+            var services = new ServiceContainer();
+            services.AddService(typeof(IMonitorSelectionService), new MonitorSelectionService(services));
+            var menus = new MenuCommandService(services);
+            services.AddService(typeof(IMenuCommandService), menus);
+            string caption;
+            var view = (DiagramDocView)new SafetyApplicationLanguageEditorFactory(services).CreateEditor(docData.FileName, null, VSConstants.VSITEMID_NIL, docData, "Design", out caption);
+            view.SelectObjects(2, new object[] { first, second }, 0);
+            new SafetyApplicationLanguageClipboardCommandSet(services).Initialize();
+            menus.FindCommand(StandardCommands.Copy).Invoke();
+            IDataObject data = Clipboard.GetDataObject();
             NetworkSwimLane lane = PresentationViewsSubject.GetPresentation(target).OfType<NetworkSwimLane>().Single();
             Assert.True(diagram.ElementOperations.CanMerge(lane, data));
             List<FunctionBlockBase> before = target.FunctionBlockBases.ToList();
