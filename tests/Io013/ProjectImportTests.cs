@@ -105,7 +105,8 @@ namespace Tests.Io013
             // input, KL2904 output, their safe addresses set as the safe address check sets them;
             // channel 1 on the variable).
             foreach (var device in new[] { Tuple.Create("Door", StandardAliasDevice.StandardAliasDeviceSubType.In_1, "Input 1"),
-                Tuple.Create("Ack", StandardAliasDevice.StandardAliasDeviceSubType.In_1, (string)null), Tuple.Create("Lamp", StandardAliasDevice.StandardAliasDeviceSubType.Out_1, "Output 1") }.Take(terminalDevice == null ? 3 : 2))
+                Tuple.Create("Ack", StandardAliasDevice.StandardAliasDeviceSubType.In_1, (string)null), Tuple.Create("Lamp", StandardAliasDevice.StandardAliasDeviceSubType.Out_1, "Output 1") }
+                .Where(d => terminalDevice == null || d.Item1 != "Lamp")) // with the terminal, Lamp goes through the GVL below
             {
                 var type = target == "EL6910" || device.Item3 == null ? new AliasDeviceType(AliasDeviceTypeEnum.Standard, (int)device.Item2, 0) : new AliasDeviceType(AliasDeviceTypeEnum.LegacyKL,
                     (int)(device.Item2 == StandardAliasDevice.StandardAliasDeviceSubType.In_1 ? LegacyKlFsoeAliasDevice.LegacyKlFsoeAliasDeviceSubType.KL1904 : LegacyKlFsoeAliasDevice.LegacyKlFsoeAliasDeviceSubType.KL2904), 0);
