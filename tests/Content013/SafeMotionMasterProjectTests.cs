@@ -165,21 +165,33 @@ namespace Tests.Content013
             var prototypes = new AliasDevicePrototypeDirectory(null);
             prototypes.Initialize();
             object package = Package(prototypes);
-            // the settings file's drive family with the drive's integrated module
-            var settings = (TargetSystemTemplateSettings)Activator.CreateInstance(typeof(TargetSystemTemplateSettings), package);
-            PackageType.GetField("mTargetSystemTemplateSettings", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(package, settings);
-            settings.TargetSystemSettings.SupportedTargetSystemTypes.Single(t => t.Type == TargetSystemTypeEnum.HSafetyPLC).TargetSystemSubTypes.Single(t => t.Type == "AX891x")
-                .IntegratedModules = new TargetSystemTemplateSettings.IntegratedModules { Modules = { new TargetSystemTemplateSettings.Modules { ModuleIdents = { 0x670071 } } } };
+            // the shipped settings file (the drive families' integrated modules, the logics' device ids)
+            PackageType.GetField("mTargetSystemTemplateSettings", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(package, Activator.CreateInstance(typeof(TargetSystemTemplateSettings), package));
 
-            // the wizard offers the drive without a target (one axis), its feedback and safety
-            // function pages give the channel its encoder and SS2/SOS; leaving the functions page
-            // makes the project
+            // the host's tree: two logic terminals (EL6910, EL6900) and a one-axis drive with the
+            // drive's module; the wizard offers the drive and the EL6910 as master logic
             var sysMan = new FolderSystemManager { Folder = folder };
+            var ethercat = (Host.TreeItem)sysMan.LookupTreeItem("TIID").CreateChild("Device 1 (EtherCAT)");
+            var boxes = new[] { ("Term 1 (EL6910)", "EL6910", "<Info><VendorId>2</VendorId><ProductCode>#x1AFE3052</ProductCode></Info>"),
+                ("Term 2 (EL6900)", "EL6900", "<Info><VendorId>2</VendorId><ProductCode>#x1AF43052</ProductCode></Info>"),
+                ("Drive 1", "AX8108", "<Slot><Module><ModuleIdent>#x00670071</ModuleIdent></Module></Slot>") }.Select(b =>
+            {
+                var box = (Host.TreeItem)ethercat.CreateChild(b.Item1, 0, "", b.Item2);
+                box.Categories.Add("TwinSAFELogic");
+                box.ConsumeXml("<TreeItem><EtherCAT><Slave>" + b.Item3 + "</Slave></EtherCAT></TreeItem>");
+                return box;
+            }).ToArray();
             var wizard = (SafeMotionWizard)Activator.CreateInstance(typeof(SafeMotionWizard), BindingFlags.Instance | BindingFlags.NonPublic, null,
                 new object[] { package, new Dictionary<string, ITcSysManager4> { { "Machine", sysMan } } }, null);
             wizard.InitData();
+            Assert.Same(boxes[0], Assert.Single(Assert.Single(wizard.MasterLogicProjects).TargetDevices).TcTreeItemXml.TcTreeItem);
             wizard.SelectedDeviceType = "AX891x";
-            DeviceModel drive = wizard.Devices.Single(d => d.ModuleIdent == 0x670071 && d.Channels.Count == 1);
+            Assert.Equal(1, Assert.Single(wizard.Devices, d => d.TcTreeItemXml?.TcTreeItem == boxes[2]).Channels.Count);
+
+            // the drive without a target (one axis) is chosen, its feedback and safety function
+            // pages give the channel its encoder and SS2/SOS; leaving the functions page makes the project
+            DeviceModel drive = wizard.Devices.Single(d => d.TcTreeItemXml == null && d.ModuleIdent == 0x670071 && d.Channels.Count == 1);
             drive.IsSelected = true;
             Channel channel = drive.Channels.Single();
             new ChannelFeedbackSelectionViewModel(drive, channel, drive.FeedbackChoiceGenerator);

@@ -56,11 +56,11 @@ namespace Tests.FwUpdater
         }
 
         /// <summary>
-        /// The logic as the host lists it (a TwinSAFE logic box at its EtherCAT address) in the
-        /// loaded project's host, the package knowing its device ids, and the wizard the command
-        /// makes, run by the test on its UI thread.
+        /// The logic as the host lists it (a TwinSAFE logic box at its EtherCAT address, with the
+        /// EL6910's device ids of the shipped target system settings) in the loaded project's host,
+        /// and the wizard the command makes, run by the test on its UI thread.
         /// </summary>
-        private void RunWizard(int productCode, Action<FwUpdateWizard, UiThread> run)
+        private void RunWizard(Action<FwUpdateWizard, UiThread> run)
         {
             var sysMan = new SystemManager();
             var devices = (TreeItem)sysMan.LookupTreeItem("TIID");
@@ -70,8 +70,7 @@ namespace Tests.FwUpdater
             device.AddChild(box);
             box.Categories.Add("TwinSAFELogic");
             box.ConsumeXml("<TreeItem><EtherCAT><AmsAddress><AmsNetId>" + NetId + "</AmsNetId><AmsPort>" + PhysAddr + "</AmsPort></AmsAddress>" +
-                "<Slave><Info><PhysAddr>" + PhysAddr + "</PhysAddr><AutoIncAddr>65535</AutoIncAddr><VendorId>2</VendorId><ProductCode>#x" +
-                productCode.ToString("x") + "</ProductCode></Info></Slave></EtherCAT></TreeItem>");
+                "<Slave><Info><PhysAddr>" + PhysAddr + "</PhysAddr><AutoIncAddr>65535</AutoIncAddr><VendorId>2</VendorId><ProductCode>#x1AFE3052</ProductCode></Info></Slave></EtherCAT></TreeItem>");
 
             string file = SafetyProjects.Write("1.8.0.0", "Group1");
             SynchronizationContext before = SynchronizationContext.Current;
@@ -81,9 +80,6 @@ namespace Tests.FwUpdater
             {
                 // The package's type is named the same in 012 and 013: reached by reflection.
                 var package = SafetyProjects.Load(file, sysMan).Package;
-                var settings = (TargetSystemTemplateSettings)package.GetType().GetProperty("TargetSystemTemplateSettings", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(package);
-                settings.GetHSafetyPLCTargetSystemSubTypes().Single(t => t.Type == "EL6910").Devices =
-                    new TargetSystemTemplateSettings.Devices { DeviceList = { new TargetSystemTemplateSettings.Device { VendorId = 2, ProductCode = productCode } } };
                 run((FwUpdateWizard)Activator.CreateInstance(typeof(FwUpdateWizard), BindingFlags.NonPublic | BindingFlags.Instance, null,
                     new object[] { package, new Dictionary<string, ITcSysManager4> { { HostProject, sysMan } } }, null), ui);
             }
@@ -185,7 +181,7 @@ namespace Tests.FwUpdater
         [Fact]
         public void WizardUpdatesTheChosenLogicAfterTheLoginIsTested()
         {
-            RunWizard(0x1B36, (wizard, ui) =>
+            RunWizard((wizard, ui) =>
             {
                 HostWizardViewModel host = Pages(wizard);
                 DeviceViewModel found = ChooseLogic(host, ui);
@@ -236,7 +232,7 @@ namespace Tests.FwUpdater
         public void WizardShowsTheFailedUpdate()
         {
             mLogic.FoePassword = 0x5AFE;
-            RunWizard(0x1B36, (wizard, ui) =>
+            RunWizard((wizard, ui) =>
             {
                 HostWizardViewModel host = Pages(wizard);
                 ChooseLogic(host, ui);
@@ -260,7 +256,7 @@ namespace Tests.FwUpdater
         public void WizardOffersNoLogicThatOnlyAHiddenUpdateFits()
         {
             mLogic.SetObject(0x1018, 2, new byte[] { 0x37, 0x1B, 0x00, 0x00 }, Ads.StandIn.EtherCATSlave.AccessRead);
-            RunWizard(0x1B37, (wizard, ui) =>
+            RunWizard((wizard, ui) =>
             {
                 foreach (string[] keys in new[] { null, new[] { "TwinSAFE", "12" } })
                 {

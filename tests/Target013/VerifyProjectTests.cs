@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -10,6 +11,7 @@ using Host;
 using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Shell.Interop;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
+using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using TCatSysManagerLib;
@@ -134,6 +136,46 @@ namespace Tests.Target013
             return tsc.OfflineProjectCRC;
         }
 
+        // J23/J27: a Custom FSoE master connection whose backup/restore row stores the project CRC
+        // in the slave verifies when its TwinCAT 2 connection type names a logic of the shipped
+        // target system settings (6910: EL6910EJ6910); of no logic type (0) the row is refused.
+        [Fact]
+        public void BackupRestoreRowOfACustomFsoeConnectionIsCheckedByItsLogicType()
+        {
+            string file = SafetyProjects.Write("1.8.0.0", "Group1");
+            string dir = Path.GetDirectoryName(file);
+            try
+            {
+                WriteGroup(Path.Combine(dir, "Group1", "Group1.sal"), "safeAnd And1 Net1; safeOr Or1 Net1", "Or1->OrOut = Ok; And1->AndIn2 = Ok", null);
+                SafetyProjectNode project = SafetyProjects.Load(file);
+                string template = SafetyProjects.Prototypes(project, Path.Combine(dir, "Templates")).GetTemplateFilename(new AliasDeviceType(AliasDeviceTypeEnum.CustomFSoE, 0, 0));
+                var group = (SafetyFolderNode)project.FirstChild;
+                var added = new VSADDRESULT[1];
+                project.AddItem(group.ID, VSADDITEMOPERATION.VSADDITEMOP_CLONEFILE, "Drive.sds", 1, new[] { template }, IntPtr.Zero, added);
+                Assert.Equal(VSADDRESULT.ADDRESULT_Success, added[0]);
+                var device = (CustomFsoeAliasDevice)project.AliasDeviceDirectory.GetAliasDevice((SafetyFileNode)project.FindChild(Path.Combine(dir, "Group1", "Drive.sds")));
+                device.ConnectionTypeAndMode = ConnectionTypeAndModeEnum.FSoE_master;
+                device.Tc2ConnectionType = 6910;
+                var tsc = (TargetSystemConfigHSafetyPLC)project.TargetSystemHandler.ActiveTargetSystemConfig;
+                tsc.Activated = true;
+                tsc.Needed = 1;
+                tsc.SafetyAliasDeviceBackupRestoreObjectList = new List<SafetyAliasDeviceBackupRestoreObject> { new SafetyAliasDeviceBackupRestoreObject(device.SdsId, device.Name, true, false, false, false) };
+                string refused = string.Format(ErrorLists.TargetSystemConfigEL6910_VerifyBackupAndRestore_StoreCRCInSlave, device.Name + " (" + group.Caption + ")");
+
+                // (the project stays invalid for its unlinked device; the backup/restore check passes)
+                tsc.Verify(VerificationLevel.CompleteLogic, true);
+                Assert.DoesNotContain(ErrorList(project), m => m.Contains(device.Name + " (" + group.Caption + ")") || m.Contains("backup and restore"));
+
+                device.Tc2ConnectionType = 0;
+                Assert.Equal(VerificationResult.Invalid, tsc.Verify(VerificationLevel.CompleteLogic, true));
+                Assert.Contains(refused, ErrorList(project));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
         // J35: the process image of a loaded project on its EL6910 terminal, computed when the target
         // system page saves the terminal chosen (TargetSystemHandler's edit clone saved): the
         // module instance imported into the host's terminal holds the group and block info data
@@ -152,19 +194,16 @@ namespace Tests.Target013
                     });
                 // The target system configuration is an item of the project, as a generated project lists it.
                 File.WriteAllText(file, File.ReadAllText(file).Replace("  </ItemGroup>", "    <None Include=\"TargetSystemConfig.xml\" />\n  </ItemGroup>"));
-                // An EL6910 terminal in the host's I/O tree, and the device ids the installed target
-                // system settings give for the EL6910.
+                // An EL6910 terminal in the host's I/O tree, with the EL6910's device ids of the
+                // shipped target system settings.
                 var sysMan = new SystemManager();
                 var devices = (TreeItem)sysMan.LookupTreeItem("TIID");
                 var device = new TreeItem(sysMan, devices, "Device 1 (EtherCAT)", TREEITEMTYPES.TREEITEMTYPE_DEVICE);
                 devices.AddChild(device);
                 var terminal = new TreeItem(sysMan, device, "Term 1 (EL6910)", TREEITEMTYPES.TREEITEMTYPE_BOX);
                 device.AddChild(terminal);
-                terminal.ConsumeXml("<TreeItem><EtherCAT><Slave><Info><VendorId>2</VendorId><ProductCode>#x1b0e3052</ProductCode></Info></Slave></EtherCAT></TreeItem>");
+                terminal.ConsumeXml("<TreeItem><EtherCAT><Slave><Info><VendorId>2</VendorId><ProductCode>#x1AFE3052</ProductCode></Info></Slave></EtherCAT></TreeItem>");
                 SafetyProjectNode project = SafetyProjects.Load(file, sysMan);
-                var settings = (TargetSystemTemplateSettings)project.Package.GetType().GetProperty("TargetSystemTemplateSettings", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(project.Package);
-                settings.GetHSafetyPLCTargetSystemSubTypes().Single(t => t.Type == "EL6910").Devices = new TargetSystemTemplateSettings.Devices
-                    { DeviceList = { new TargetSystemTemplateSettings.Device { VendorId = 2, ProductCode = 0x1b0e3052 } } };
 
                 TargetSystemHandler handler = project.TargetSystemHandler;
                 var edit = (TargetSystemConfigHSafetyPLC)handler.CloneOfStoredTargetSystemConfigForEdit;

@@ -43,20 +43,23 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
         }
 
         /// <summary>
-        /// The logic sub type name of each TwinCAT 2 connection type.
+        /// The logic sub type names of each TwinCAT 2 connection type, joined where sub types share
+        /// one (e.g. "EL6910EJ6910"); 0, a connection to no known logic type, names none.
         /// </summary>
         public Dictionary<int, string> Tc2AndLogicConnectionTypes
         {
             get
             {
-                var ret = new Dictionary<int, string>();
+                var ret = new Dictionary<int, string> { { 0, string.Empty } };
                 if (TargetSystemSettings != null)
                 {
                     foreach (var subType in TargetSystemSettings.SupportedTargetSystemTypes.SelectMany(type => type.TargetSystemSubTypes))
                     {
                         if (subType.Tc2ConnectionType.HasValue)
                         {
-                            ret[subType.Tc2ConnectionType.Value] = subType.Type;
+                            string names;
+                            ret.TryGetValue(subType.Tc2ConnectionType.Value, out names);
+                            ret[subType.Tc2ConnectionType.Value] = names + subType.Type;
                         }
                     }
                 }
