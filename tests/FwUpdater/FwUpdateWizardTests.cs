@@ -8,6 +8,7 @@ using System.Security;
 using System.Threading;
 using System.Windows.Controls;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.TC3CustomCode.SafetyProject.TargetSystemHandling.IndependentDeleteProcess;
+using Ads.StandIn;
 using Host;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.FwUpdateWizard;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
@@ -27,8 +28,8 @@ namespace Tests.FwUpdater
     // Alt+Ctrl+Shift no hidden-update keys). Its Run builds the pages and
     // shows them in a WPF dialog: the test starts behind ShowModal with the page view models Run
     // makes and the page actions it hands to the wizard host, and runs them on a UI thread of its
-    // own (the background workers report back to it): the scan finds the logic in the host's tree,
-    // the user picks it, logs in (a wrong password first), and the download page updates it through
+    // own (the background workers report back to it): the scan finds the logics in the host's tree,
+    // the user picks the EL6910, logs in (a wrong password first), and the download page updates it through
     // 005 against the ADS device stand-in; a refused firmware download; the hidden-key gate.
     public partial class FwUpdaterTests
     {
@@ -56,21 +57,26 @@ namespace Tests.FwUpdater
         }
 
         /// <summary>
-        /// The logic as the host lists it (a TwinSAFE logic box at its EtherCAT address, with the
-        /// EL6910's device ids of the shipped target system settings) in the loaded project's host,
-        /// and the wizard the command makes, run by the test on its UI thread.
+        /// The logics as the host lists them (TwinSAFE logic boxes at their EtherCAT addresses, with
+        /// the EL6910's and the EL6900's device ids of the shipped target system settings; the
+        /// second a logic like the first) in the loaded project's host, and the wizard the command
+        /// makes, run by the test on its UI thread.
         /// </summary>
         private void RunWizard(Action<FwUpdateWizard, UiThread> run)
         {
+            SafetyLogic second = mMaster.AddSlave(new SafetyLogic(PhysAddr + 1, SerialNo + 1));
+            second.RequestState(EtherCATSlave.StateOp);
+            foreach (uint index in new uint[] { 0x1018, 0x100A })
+                second.SetObject(index, index == 0x1018 ? 2u : 0u, mLogic.GetObject(index, index == 0x1018 ? 2u : 0u), EtherCATSlave.AccessRead);
             var sysMan = new SystemManager();
-            var devices = (TreeItem)sysMan.LookupTreeItem("TIID");
-            var device = new TreeItem(sysMan, devices, "Device 1 (EtherCAT)", TREEITEMTYPES.TREEITEMTYPE_DEVICE);
-            devices.AddChild(device);
-            var box = new TreeItem(sysMan, device, "Term 3 (EL6910)", TREEITEMTYPES.TREEITEMTYPE_BOX);
-            device.AddChild(box);
-            box.Categories.Add("TwinSAFELogic");
-            box.ConsumeXml("<TreeItem><EtherCAT><AmsAddress><AmsNetId>" + NetId + "</AmsNetId><AmsPort>" + PhysAddr + "</AmsPort></AmsAddress>" +
-                "<Slave><Info><PhysAddr>" + PhysAddr + "</PhysAddr><AutoIncAddr>65535</AutoIncAddr><VendorId>2</VendorId><ProductCode>#x1AFE3052</ProductCode></Info></Slave></EtherCAT></TreeItem>");
+            var device = (TreeItem)sysMan.LookupTreeItem("TIID").CreateChild("Device 1 (EtherCAT)");
+            foreach (var logic in new[] { Tuple.Create("Term 3 (EL6910)", PhysAddr, "1AFE3052"), Tuple.Create("Term 4 (EL6900)", (ushort)(PhysAddr + 1), "1AF43052") })
+            {
+                var box = (TreeItem)device.CreateChild(logic.Item1);
+                box.Categories.Add("TwinSAFELogic");
+                box.ConsumeXml("<TreeItem><EtherCAT><AmsAddress><AmsNetId>" + NetId + "</AmsNetId><AmsPort>" + logic.Item2 + "</AmsPort></AmsAddress>" +
+                    "<Slave><Info><PhysAddr>" + logic.Item2 + "</PhysAddr><AutoIncAddr>65535</AutoIncAddr><VendorId>2</VendorId><ProductCode>#x" + logic.Item3 + "</ProductCode></Info></Slave></EtherCAT></TreeItem>");
+            }
 
             string file = SafetyProjects.Write("1.8.0.0", "Group1");
             SynchronizationContext before = SynchronizationContext.Current;
@@ -121,12 +127,15 @@ namespace Tests.FwUpdater
             return host;
         }
 
-        /// <summary>The user picks the logic the scan found and goes on to the login page.</summary>
+        /// <summary>The user picks the EL6910 among the logics the scan found and goes on to the login page.</summary>
         private static DeviceViewModel ChooseLogic(HostWizardViewModel host, UiThread ui)
         {
             var selection = (DeviceSelectionViewModel)host.CurrentPage;
             ui.RunUntil(() => !selection.IsLoading);
-            var found = Assert.IsType<DeviceViewModel>(Assert.Single(selection.Devices.Cast<object>()));
+            DeviceViewModel[] logics = selection.Devices.Cast<DeviceViewModel>().ToArray();
+            Assert.Equal(new[] { "Term 3 (EL6910)", "Term 4 (EL6900)" }, logics.Select(d => d.Name));
+            Assert.IsType<TargetSystemConfigEL6900>(logics[1].Device.MultiLoginModel.TargetSystemConfig);
+            DeviceViewModel found = logics[0];
             Assert.False(selection.IsValid);
             found.IsSelected = true;
             host.MoveNextCommand.Execute(null);
