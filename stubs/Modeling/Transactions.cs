@@ -67,6 +67,8 @@ namespace Microsoft.VisualStudio.Modeling
 		public Transaction Parent { get; private set; }
 		public bool IsSerializing { get; private set; }
 		public bool IsActive { get; private set; }
+		/// <summary>Whether the transaction changed the store.</summary>
+		public bool HasPendingChanges { get { return this.Log.Count > 0; } }
 		public TransactionContext Context
 		{
 			get

@@ -11,27 +11,12 @@ using Microsoft.VisualStudio.Modeling.Diagrams;
 
 namespace Microsoft.VisualStudio.Modeling.Shell
 {
-	/// <summary>A menu command whose status is asked for each time the menu shows.</summary>
-	public class DynamicStatusMenuCommand : MenuCommand
+	/// <summary>A menu command whose status is asked for each time the menu shows (before its status is queried).</summary>
+	public class DynamicStatusMenuCommand : Microsoft.VisualStudio.Shell.OleMenuCommand
 	{
-		private readonly EventHandler statusHandler;
-
 		public DynamicStatusMenuCommand(EventHandler statusHandler, EventHandler invokeHandler, CommandID id)
-			: base(invokeHandler, id)
+			: base(invokeHandler, null, statusHandler, id)
 		{
-			this.statusHandler = statusHandler;
-		}
-
-		public override int OleStatus
-		{
-			get
-			{
-				if (this.statusHandler != null)
-				{
-					this.statusHandler(this, EventArgs.Empty);
-				}
-				return base.OleStatus;
-			}
 		}
 	}
 

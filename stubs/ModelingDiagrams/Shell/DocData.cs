@@ -1,8 +1,9 @@
 // Stand-in for the DSL Tools modeling framework (not served by any registry): document data of the
 // modeling editors. Loading runs for real: the store is made from the designer's domain models,
 // the file is read in a serializing transaction by the designer's Load, and the loaded events run.
-// Saving writes through the designer's Save. Shell services (running document table, error list,
-// file change notifications) are asked for through the service provider and skipped when absent.
+// Saving writes through the designer's Save; a change committed to the store makes the document
+// dirty. Shell services (running document table, error list, file change notifications) are asked
+// for through the service provider and skipped when absent.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -406,6 +407,16 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 			this.Store = sharedStore ?? this.CreateStore();
 			this.ModelingDocStore = this.CreateModelingDocStore(this.Store);
 			this.ModelingDocStore.ModelingDocuments.Add(this);
+			this.Store.EventManagerDirectory.TransactionCommitted.Add(this.OnTransactionCommitted);
+		}
+
+		/// <summary>A change committed to the model (not read from the file) makes the document dirty.</summary>
+		private void OnTransactionCommitted(object sender, TransactionCommitEventArgs e)
+		{
+			if (!this.IsLoading && !e.IsSerializing && e.Transaction.HasPendingChanges)
+			{
+				this.SetDocDataDirty(1);
+			}
 		}
 
 		/// <summary>Loads inside a serializing transaction of the document's store, as the designers' Load expects.</summary>

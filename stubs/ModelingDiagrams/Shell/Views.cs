@@ -242,6 +242,12 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 			get { return this.CurrentDiagram; }
 			set { this.CurrentDesigner.Diagram = value; }
 		}
+
+		/// <summary>The view's window: its diagram view.</summary>
+		public override IWin32Window Window
+		{
+			get { return this.CurrentDesigner; }
+		}
 	}
 
 	/// <summary>The diagram view hosted in a document window.</summary>
