@@ -38,8 +38,26 @@ namespace System.Windows.Media
 {
     public abstract partial class ImageSource : Freezable { protected override Freezable CreateInstanceCore() { return null; } }
     public abstract partial class Brush : Freezable { }
-    public sealed partial class SolidColorBrush : Brush { protected override Freezable CreateInstanceCore() { return new SolidColorBrush(); } }
-    public partial struct Color { public byte A, R, G, B; }
+    public sealed partial class SolidColorBrush : Brush
+    {
+        public SolidColorBrush() { }
+        public SolidColorBrush(Color color) { Color = color; }
+        public Color Color { get; set; }
+        protected override Freezable CreateInstanceCore() { return new SolidColorBrush(); }
+    }
+    public partial struct Color
+    {
+        public byte A, R, G, B;
+        public static Color FromRgb(byte r, byte g, byte b) { return FromArgb(255, r, g, b); }
+        public static Color FromArgb(byte a, byte r, byte g, byte b) { return new Color { A = a, R = r, G = g, B = b }; }
+    }
+    // The named colours the parts use.
+    public static partial class Colors
+    {
+        public static Color Blue { get { return Color.FromRgb(0x00, 0x00, 0xFF); } }
+        public static Color Purple { get { return Color.FromRgb(0x80, 0x00, 0x80); } }
+        public static Color SlateGray { get { return Color.FromRgb(0x70, 0x80, 0x90); } }
+    }
 }
 
 namespace System.Windows.Media.Imaging

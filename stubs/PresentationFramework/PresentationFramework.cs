@@ -19,6 +19,18 @@ namespace System.Windows
     [AttributeUsage(AttributeTargets.Assembly)]
     public sealed partial class ThemeInfoAttribute : Attribute { public ThemeInfoAttribute(ResourceDictionaryLocation themeDictionaryLocation, ResourceDictionaryLocation genericDictionaryLocation) { } }
     public enum ResourceDictionaryLocation { None, SourceAssembly, ExternalAssembly }
+    // The system's colours as brushes: the window text colour the system reports.
+    public static partial class SystemColors
+    {
+        public static Media.SolidColorBrush WindowTextBrush
+        {
+            get
+            {
+                System.Drawing.Color c = System.Drawing.SystemColors.WindowText;
+                return new Media.SolidColorBrush(Media.Color.FromArgb(c.A, c.R, c.G, c.B));
+            }
+        }
+    }
 }
 
 namespace System.Windows.Controls
