@@ -1,9 +1,11 @@
 // Stand-in for the DSL Tools modeling framework (not served by any registry): the package base of
-// modeling designers. It keeps the tool windows the designer registers and the element locator;
-// the toolbox set-up does nothing here.
+// modeling designers. It keeps the tool windows the designer registers and the element locator,
+// and puts the designer's toolbox items into the shell's toolbox when the toolbox asks for them.
 using System;
 using System.Collections.Generic;
+using System.Drawing.Design;
 using System.Linq;
+using Microsoft.VisualStudio.Modeling.Design;
 using Microsoft.VisualStudio.Modeling.Diagrams;
 
 namespace Microsoft.VisualStudio.Modeling.Shell
@@ -19,6 +21,9 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 		{
 			base.Initialize();
 			((System.ComponentModel.Design.IServiceContainer)this).AddService(typeof(IMonitorSelectionService), new MonitorSelectionService(this), true);
+			// The toolbox resets the package's items (IVsPackage.ResetDefaults) when it is initialized or upgraded.
+			this.ToolboxInitialized += (sender, e) => this.SetupDynamicToolbox();
+			this.ToolboxUpgraded += (sender, e) => this.SetupDynamicToolbox();
 		}
 
 		/// <summary>Registers a tool window type; it is made on its first request.</summary>
@@ -42,8 +47,26 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 			return window;
 		}
 
+		/// <summary>The designer's toolbox items.</summary>
+		protected abstract IList<ModelingToolboxItem> CreateToolboxItems();
+
+		/// <summary>Puts the designer's toolbox items into the toolbox service, each under its tab, replacing the items of the same ids.</summary>
 		protected virtual void SetupDynamicToolbox()
 		{
+			IToolboxService toolbox = this.GetService(typeof(IToolboxService)) as IToolboxService;
+			if (toolbox == null)
+			{
+				return;
+			}
+			List<ModelingToolboxItem> items = this.CreateToolboxItems().Where(i => i != null).ToList();
+			foreach (ModelingToolboxItem old in toolbox.GetToolboxItems().OfType<ModelingToolboxItem>().Where(o => items.Any(i => i.Id == o.Id)).ToList())
+			{
+				toolbox.RemoveToolboxItem(old);
+			}
+			foreach (ModelingToolboxItem item in items)
+			{
+				toolbox.AddToolboxItem(item, item.TabName);
+			}
 		}
 
 		public ModelElementLocator Locator

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using Microsoft.VisualStudio.Modeling.Design;
 using Microsoft.VisualStudio.Modeling.Shell;
 using Microsoft.VisualStudio.Shell;
 
@@ -7,7 +10,8 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 {
     /// <summary>
     /// Base of the designer's package (the generated half of the package, missing from the tree):
-    /// registers the editor factory of .sal documents and makes the designer's command sets.
+    /// registers the editor factory of .sal documents, makes the designer's command sets and hands
+    /// the toolbox the items its toolbox helper makes.
     /// </summary>
     [PackageRegistration(RegisterUsing = RegistrationMethod.Assembly, UseManagedResourcesOnly = true)]
     [ProvideEditorFactory(typeof(SafetyApplicationLanguageEditorFactory), 103)]
@@ -35,6 +39,25 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
             commandSet.Initialize();
             SafetyApplicationLanguageClipboardCommandSet clipboardCommandSet = new SafetyApplicationLanguageClipboardCommandSet(this);
             clipboardCommandSet.Initialize();
+        }
+
+        private SafetyApplicationLanguageToolboxHelper mToolboxHelper;
+
+        private SafetyApplicationLanguageToolboxHelper ToolboxHelper
+        {
+            get { return mToolboxHelper ??= new SafetyApplicationLanguageToolboxHelper(this); }
+        }
+
+        /// <summary>The toolbox items of the block types, comments, links and networks.</summary>
+        protected override IList<ModelingToolboxItem> CreateToolboxItems()
+        {
+            return ToolboxHelper.CreateToolboxItems();
+        }
+
+        /// <summary>The data of a toolbox item in the format the toolbox asks for.</summary>
+        protected override object GetToolboxItemData(string itemId, DataFormats.Format format)
+        {
+            return ToolboxHelper.GetToolboxItemData(itemId, format);
         }
     }
 }
