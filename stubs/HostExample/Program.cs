@@ -4,7 +4,8 @@
 // project type registrations, the proffer service), creates the package from the install layout
 // beside this program, sites it, gives it the host version (which loads the editor, part 013, by
 // file name and sites it) and opens a safety project through the project factory the editor's
-// package proffers, nested under an item of the host's tree. Each step is printed; where a step
+// package proffers, nested under an item of the host's tree; then the toolbox is initialized (its UI
+// context set) and the package puts its items into it. Each step is printed; where a step
 // fails the program prints where and why it stops.
 using System;
 using System.Collections.Generic;
@@ -44,6 +45,10 @@ namespace HostExample
             services.Add(typeof(Host.SystemManager), sysMan);
             services.Add(typeof(SVsActivityLog), new ActivityLog());
             services.Add(typeof(SVsShellMonitorSelection), new MonitorSelection());
+            var toolbox = new Host.Toolbox();
+            services.Add(typeof(System.Drawing.Design.IToolboxService), toolbox);
+            var uiContexts = new Host.UIContextManager();
+            services.Add(typeof(SVsUIContextManager), uiContexts);
 
             string step = "set the global service provider";
             try
@@ -100,6 +105,11 @@ namespace HostExample
                 object name;
                 ErrorHandler.ThrowOnFailure(((IVsHierarchy)node).GetProperty(VSConstants.VSITEMID_ROOT, (int)__VSHPROPID.VSHPROPID_Name, out name));
                 Console.WriteLine("Host: opened {0} as project '{1}' ({2})", project, name, node.GetType().FullName);
+
+                step = "initialize the toolbox (the editor's package puts its items into it)";
+                uiContexts.SetUIContextState(VSConstants.UICONTEXT.ToolboxInitialized_guid, true);
+                ErrorHandler.ThrowOnFailure(((IVsPackage)package).ResetDefaults((uint)__VSPKGRESETFLAGS.PKGRF_TOOLBOXITEMS));
+                Console.WriteLine("Host: the editor's package gave {0} toolbox items", toolbox.GetToolboxItems().Count);
                 return 0;
             }
             catch (Exception ex)
