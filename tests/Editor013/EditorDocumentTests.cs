@@ -105,7 +105,8 @@ namespace Tests.Editor013
             Assert.Same(view.DocData.Store, diagramView.Diagram.Store);
             FunctionBlockBase block = ((SafetyApplication)view.DocData.RootElement).Networks.Single().FunctionBlocks.Single();
             Assert.Equal(bounds, PresentationViewsSubject.GetPresentation(block).OfType<NodeShape>().Single(s => s.Diagram == diagramView.Diagram).AbsoluteBounds);
-            Assert.IsType<CustomDocView>(view.Window);
+            CustomDocView window = Assert.IsType<CustomDocView>(view.Window);
+            Assert.Contains(diagramView.CurrentDesigner, window.Controls.Cast<System.Windows.Forms.Control>());
         }
 
         // J16: the command line's search ("<type> <name>") selects the block's shape in the open view.
@@ -148,13 +149,22 @@ namespace Tests.Editor013
             Assert.Null(docData.RootElement);
         }
 
+        // The designer's commands answer the shell's status query on the current document only (the
+        // execution order and references commands); an edit through the command line makes the
+        // document dirty.
         [Fact]
         public void CommandSetRunsCommandLineOnCurrentDocument()
         {
             Shell shell = new Shell();
             RectangleD bounds;
-            shell.Document = Open(shell, out bounds);
+            ModelingDocData docData = Open(shell, out bounds);
             new SafetyApplicationLanguageCommandSet(shell).Initialize();
+            const int Enabled = (int)Microsoft.VisualStudio.OLE.Interop.OLECMDF.OLECMDF_ENABLED;
+            MenuCommand[] statusCommands = { shell.Menus.FindCommand(FenteFen.SALDesigner.SafetyApplicationLanguage.Constants.ChangeExecutionOrderFBsCmdId), shell.Menus.FindCommand(FenteFen.SALDesigner.SafetyApplicationLanguage.Constants.ShowReferencesCmdId) };
+            Assert.All(statusCommands, c => Assert.Equal(0, c.OleStatus & Enabled));
+            shell.Document = docData;
+            Assert.All(statusCommands, c => Assert.NotEqual(0, c.OleStatus & Enabled));
+            Assert.All(statusCommands, c => Assert.True(c.Visible));
             MenuCommand commandLine = shell.Menus.FindCommand(FenteFen.SALDesigner.SafetyApplicationLanguage.Constants.CommandLineCmdId);
             Network network = ((SafetyApplication)shell.Document.RootElement).Networks.Single();
             FunctionBlockBase and1 = network.FunctionBlocks.Single();
@@ -164,6 +174,9 @@ namespace Tests.Editor013
             FunctionBlockBase and2 = network.FunctionBlocks.Single(f => f.InstanceName == "And2");
             Assert.True(and2.InPorts.First().IsConnected);
             Assert.NotEmpty(PresentationViewsSubject.GetPresentation(and2).OfType<NodeShape>());
+            int dirty;
+            docData.IsDirty(out dirty);
+            Assert.Equal(1, dirty);
         }
     }
 }
