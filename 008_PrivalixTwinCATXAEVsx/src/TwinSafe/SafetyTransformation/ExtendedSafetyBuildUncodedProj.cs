@@ -4,11 +4,11 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
 
     /// <summary>
     /// MSBuild project of the uncoded side of a group: compiles the group's own source and
-    /// ExtDepend.cpp into $(Configuration)\, where the coded project (ExtendedSafetyBuildCodedProj)
-    /// links their objects.
+    /// ExtDepend.cpp into $(Configuration)\ (x64\$(Configuration)\ for x64), where the coded project
+    /// (ExtendedSafetyBuildCodedProj) links their objects.
     /// </summary>
     public class ExtendedSafetyBuildUncodedProj {
-        // {0}: project platform, {1}: configuration
+        // {0}: project platform, {1}: configuration, {2}: folder of the platform's objects
         private static string mContentTemplate => @"<?xml version=""1.0"" encoding=""utf-8""?>
         <Project DefaultTargets=""Build"" xmlns=""http://schemas.microsoft.com/developer/msbuild/2003"">
           <ItemGroup Label=""ProjectConfigurations"">
@@ -33,7 +33,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
           </PropertyGroup>
           <Import Project=""$(VCTargetsPath)\Microsoft.Cpp.props"" />
           <PropertyGroup>
-            <IntDir>$(Configuration)\</IntDir>
+            <IntDir>{2}$(Configuration)\</IntDir>
             <TargetName>[!output GROUP_NAME]</TargetName>
           </PropertyGroup>
           <ItemDefinitionGroup>
@@ -54,15 +54,17 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
         /// </summary>
         public static string GetContent(string configPlatform, string configName, string toolset) {
             string platform;
+            string objectFolder = string.Empty;
             if (configPlatform.Equals("TwinCAT RT (x86)") || configPlatform.Equals("TwinCAT UM (x86)")) {
                 platform = "Win32";
             } else if (configPlatform.Equals("TwinCAT RT (x64)") || configPlatform.Equals("TwinCAT UM (x64)")) {
                 platform = "x64";
+                objectFolder = @"x64\";
             } else {
                 throw new NotImplementedException();
             }
 
-            return String.Format(mContentTemplate, platform, "Release");
+            return String.Format(mContentTemplate, platform, "Release", objectFolder);
         }
     }
 }
