@@ -6,13 +6,16 @@ using Microsoft.Build.Execution;
 using Microsoft.Build.Framework;
 using Microsoft.VisualStudio.Project;
 using Microsoft.VisualStudio.Shell.Interop;
+using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling;
+using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
 {
     /// <summary>
-    /// Builds a target of the safety project's MSBuild file for one configuration and platform
-    /// in the background, writing the build's messages to the output pane, and reports the
-    /// result when the build has ended.
+    /// Builds a target of the safety project for one configuration and platform in the
+    /// background (a Safety C project through its target system, others through the MSBuild
+    /// file), writing the build's messages to the output pane, and reports the result when the
+    /// build has ended.
     /// </summary>
     internal class SafetyProjectBuilder
     {
@@ -25,6 +28,26 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
 
         public void BuildAsync(IVsOutputWindowPane output, string target, Action<MSBuildResult, string> onCompleted, string configName, string platformName)
         {
+            // A Safety C project is built and cleaned by its target system, which supplements the
+            // project system's build (the project file has no targets of its own).
+            var safetyPlc = mProject.TargetSystemHandler.StoredTargetSystemConfig as TargetSystemConfigTSafetyPLC;
+            if (safetyPlc != null && mProject.ApplicationLanguageHandler.ApplicationLanguage is SafetyC)
+            {
+                Task.Run(() =>
+                {
+                    MSBuildResult result = MSBuildResult.Failed;
+                    try
+                    {
+                        result = target == "Clean" ? safetyPlc.Clean(output, target, configName, platformName) : safetyPlc.Build(output, target, configName, platformName);
+                    }
+                    catch (Exception e)
+                    {
+                        output?.OutputStringThreadSafe(e.Message + "\n");
+                    }
+                    onCompleted(result, target);
+                });
+                return;
+            }
             string projectFile = mProject.BuildProject.FullPath;
             var globalProperties = new Dictionary<string, string>
             {
