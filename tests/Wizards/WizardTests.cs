@@ -49,13 +49,13 @@ namespace Tests.Wizards
             Assert.Contains("<ProgrammingLanguage>SafetyC</ProgrammingLanguage>", project);
             Assert.Contains("<Worker>Tester</Worker>", project);
             Assert.Contains("<IntProjName>PlantInt</IntProjName>", project);
-            Assert.Contains(@"TwinSafeGroup1\TwinSafeGroup1.cpp", project);
+            Assert.Contains(@"TwinSafeGroup1\Source Files\TwinSafeGroup1.cpp", project);
             Assert.DoesNotContain(".sal", project);
             Assert.DoesNotContain("[!", project);
-            var source = File.ReadAllText(Path.Combine(projectDir, "TwinSafeGroup1", "TwinSafeGroup1.cpp"));
+            var source = File.ReadAllText(Path.Combine(projectDir, "TwinSafeGroup1", "Source Files", "TwinSafeGroup1.cpp"));
             Assert.Contains("TwinSafeGroup1.cpp of Plant", source);
             Assert.Contains(DateTime.Now.ToString("yyyy-MM-dd") + " by Tester", source);
-            Assert.True(File.Exists(Path.Combine(projectDir, "TwinSafeGroup1", "TwinSafeGroup1.h")));
+            Assert.True(File.Exists(Path.Combine(projectDir, "TwinSafeGroup1", "Header Files", "TwinSafeGroup1.h")));
             Assert.False(File.Exists(Path.Combine(projectDir, "TwinSafeGroup1", "TwinSafeGroup1.sal")));
         }
 
