@@ -1,11 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Xml.Linq;
 using Microsoft.Build.Evaluation;
 using Microsoft.VisualStudio.Project;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation.IoDataInterface;
+using TcSafePlcWizard;
 using Tests.Trafo;
+using WizardToolLibrary;
 using Xunit;
 
 namespace Tests.BuildFiles
@@ -92,6 +96,69 @@ namespace Tests.BuildFiles
                 Assert.Equal(MSBuildResult.Failed, group.TrafoResult.StepResult);
                 Assert.Contains("T2002 at line 32: not allowed data type 'double'", (List<string>)group.TrafoResult.ReturnCollection);
                 Assert.False(System.IO.File.Exists(Path.Combine(build, "DemoCoded.cpp")));
+            }
+            finally
+            {
+                Directory.Delete(libs, true);
+                Directory.Delete(root, true);
+            }
+        }
+
+        // J02 -> J10: the group of the Safety C project that the new-project wizard writes, handed
+        // to the build process as TargetSystemConfigTSafetyPLC.Build hands it (the project's Build
+        // command reaches that through SafetyProjectBuilder; a Safety C project's load needs the
+        // package's Safety C options page, a VS Shell dialog page that cannot be made under Mono,
+        // so the group is given as the SafetyC handler lists it from the header and source
+        // folders). For x64 the coded project links the objects where the uncoded one puts them.
+        [Fact]
+        public void GroupOfTheWizardsSafetyCProjectBuildsIntoItsBuildFiles()
+        {
+            string toolset = "J10-" + Guid.NewGuid().ToString("N");
+            string libs = BuildFilesTests.MakeToolset(toolset);
+            string root = Path.Combine(Path.GetTempPath(), "buildproc-" + Guid.NewGuid());
+            string projectDir = Path.Combine(root, "Plant");
+            object[] context = { WizardContextParameters.vsWizardNewProject, "Plant", projectDir, "inst", false, "", true };
+            object[] custom = { "TSafetyPLC", "SafetyC", "TSafetyPLC", "SafetyC", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TcSafePlcWizard", "SafetyC.xml") };
+            var customParameters = new TcSafePlcWizardCustomParameters(ref custom);
+            customParameters.SelectedTargetSystem = Resource.TSafetyPLC;
+            customParameters.SelectedProgLanguage = Resource.SafetyC;
+            try
+            {
+                new TcSafePlcProjectGenerator(null, new WizardContextParameters(ref context), customParameters, "TSafetyPLC", "SafetyC", "Tester", "PlantInt").GenerateProject();
+                string groupDir = Path.Combine(projectDir, "TwinSafeGroup1");
+                Assert.True(System.IO.File.Exists(Path.Combine(groupDir, "Header Files", "TwinSafeGroup1IoData.h")));
+                Assert.True(System.IO.File.Exists(Path.Combine(groupDir, "Header Files", "SafeModuleHelper.h")));
+
+                var project = new SafetyProject();
+                var group = new BuildGroupInfoCollection
+                {
+                    FolderNode = new GroupFolder(project, groupDir),
+                    ListOfTransformationBundles = new List<TransformationBundle> { new TransformationBundle
+                    {
+                        HeaderFileTuple = new Tuple<FileNode, uint>(File(project, Path.Combine(groupDir, "Header Files", "TwinSafeGroup1.h")), 1u),
+                        SourceFileTuple = new Tuple<FileNode, uint>(File(project, Path.Combine(groupDir, "Source Files", "TwinSafeGroup1.cpp")), 2u)
+                    } },
+                    ListOfAliasDeviceStandardInExchangeData = new List<IoDeviceExchangeData>(),
+                    ListOfAliasDeviceStandardOutExchangeData = new List<IoDeviceExchangeData>(),
+                    ListOfAliasDeviceSafetyInExchangeData = new List<IoDeviceExchangeData>(),
+                    ListOfAliasDeviceSafetyOutExchangeData = new List<IoDeviceExchangeData>()
+                };
+                var data = new ExtendedSafetyProjectBuildProcessExchangeData
+                {
+                    BuildType = BuildType.SafeBuild,
+                    ConfigName = "Debug",
+                    ConfigPlatForm = "TwinCAT UM (x64)",
+                    BuildGroupInfoCollection = new List<BuildGroupInfoCollection> { group }
+                };
+
+                Assert.Equal(MSBuildResult.Successful, new TSafetyPLCBuildProcess(data, new List<Toolset>(), "Current", toolset, false).Build().BuildResult);
+                string build = Path.Combine(groupDir, "Build");
+                Assert.Contains("VOID CTwinSafeGroup1Coded::CycleUpdateCoded()", System.IO.File.ReadAllText(Path.Combine(build, "TwinSafeGroup1Coded.cpp")));
+                XNamespace ns = "http://schemas.microsoft.com/developer/msbuild/2003";
+                string objects = XDocument.Load(Path.Combine(build, "TwinSafeGroup1.vcxproj")).Descendants(ns + "IntDir").Single().Value;
+                string[] link = XDocument.Load(Path.Combine(build, "TwinSafeGroup1Coded.vcxproj")).Descendants(ns + "AdditionalDependencies").First().Value.Split(';');
+                Assert.Contains(objects + "TwinSafeGroup1.obj", link);
+                Assert.Contains(objects + "ExtDepend.obj", link);
             }
             finally
             {
