@@ -44,6 +44,9 @@ namespace HostExample
             services.Add(typeof(Host.SystemManager), sysMan);
             services.Add(typeof(SVsActivityLog), new ActivityLog());
             services.Add(typeof(SVsShellMonitorSelection), new MonitorSelection());
+            services.Add(typeof(SVsTaskSchedulerService), new Host.TaskSchedulerService());
+            services.Add(typeof(SAsyncServiceProvider), new Host.AsyncServices(services));
+            services.Add(typeof(SVsFileChangeEx), new Host.FileChangeService());
 
             string step = "set the global service provider";
             try
@@ -79,6 +82,14 @@ namespace HostExample
 
                 foreach (object registered in services.Registered<object>())
                     Console.WriteLine("Host: the editor registered {0}", registered.GetType().FullName);
+
+                step = "ask the editor's option pages for their automation objects (as Tools/Options and DTE.Properties do, through the loader)";
+                foreach (string page in new[] { "Default Info Data", "Group Diagram Editor", "Safety C", "Alias Devices", "General", "Target System" })
+                {
+                    object options;
+                    ErrorHandler.ThrowOnFailure(((IVsPackage)package).GetAutomationObject("TwinCAT\\TwinSAFE Environment." + page, out options));
+                    Console.WriteLine("Host: option page '{0}': {1}", page, options.GetType().FullName);
+                }
 
                 step = "ask the editor's command \"verify project\" for its state (as the menus do, through the loader)";
                 var verify = new[] { new OLECMD { cmdID = 769 } };

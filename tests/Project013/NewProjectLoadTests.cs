@@ -50,11 +50,11 @@ namespace Tests.Project013
             }
         }
 
-        // The T safety PLC with Safety C: the wizard's target configuration names the target type and
-        // is read by the T safety PLC's configuration (loading the Safety C project itself needs the
-        // package's Safety C options page, a VS Shell dialog page that cannot run under Mono).
+        // The T safety PLC with Safety C: the project the wizard writes loads through the project
+        // factory (its Safety C handler reads the package's Safety C options page) with its group, and
+        // the wizard's target configuration is read by the T safety PLC's configuration.
         [Fact]
-        public void SafetyCProjectFromTheWizardHasATSafetyPlcConfiguration()
+        public void SafetyCProjectFromTheWizardLoadsWithATSafetyPlcConfiguration()
         {
             string solutionDir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             string projectDir = Path.Combine(solutionDir, "Plant");
@@ -69,6 +69,12 @@ namespace Tests.Project013
             {
                 new TcSafePlcProjectGenerator(null, new WizardContextParameters(ref context), customParameters, "TSafetyPLC", "SafetyC", "Tester", "PlantInt").GenerateProject();
                 Assert.Contains(@"<None Include=""TargetSystemConfig.xml"">", File.ReadAllText(Path.Combine(projectDir, "Plant.splcproj")));
+                SafetyProjectNode project = SafetyProjects.Load(Path.Combine(projectDir, "Plant.splcproj"));
+                // Below the project: the references, then the group with its sources and configuration.
+                var group = Assert.IsType<SafetyFolderNode>(Assert.IsType<SafetyReferenceContainerNode>(project.FirstChild).NextSibling);
+                Assert.Equal("TwinSafeGroup1", group.Caption);
+                Assert.Equal(FolderType.TwinSafeGroup, group.Type);
+                Assert.IsType<TargetSystemConfigTSafetyPLC>(project.TargetSystemHandler.StoredTargetSystemConfig);
 
                 string config = Path.Combine(projectDir, "TargetSystemConfig.xml");
                 var document = new XmlDocument();

@@ -17,7 +17,7 @@ namespace Tests.Project013
     /// <summary>
     /// A safety project for tests, made as the host makes it: the host's system manager with the
     /// nested node under SAFETY, the editor's package holding Visual Studio's file change and
-    /// query edit/save services, and the project created by the package's SafetyProjectFactory
+    /// query edit/save services (and the services its dialog pages need), and the project created by the package's SafetyProjectFactory
     /// (node nested under the host's node, given the package, sited on it, InitializeForOuter:
     /// loaded from its file, its handlers made). The package is not sited (the VS Shell library
     /// needs WPF), so its Initialize's target system settings (and, where asked, its alias device
@@ -40,6 +40,10 @@ namespace Tests.Project013
             // Visual Studio's status bar and task list, which the verification and the error list use.
             ((IServiceContainer)package).AddService(typeof(SVsStatusbar), new StatusBar());
             ((IServiceContainer)package).AddService(typeof(SVsTaskList), new TaskList());
+            // The task scheduler (the joinable task context) and the async service provider, which the
+            // VS Shell library asks for when the package makes a dialog page (the Safety C options).
+            ((IServiceContainer)package).AddService(typeof(SVsTaskSchedulerService), new TaskSchedulerService());
+            ((IServiceContainer)package).AddService(typeof(SAsyncServiceProvider), new AsyncServices(package));
             package.GetType().GetField("mTargetSystemTemplateSettings", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(package, new TargetSystemTemplateSettings(package));
             package.GetType().GetField("mProjects", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(package, Activator.CreateInstance(
                 package.GetType().GetField("mProjects", BindingFlags.NonPublic | BindingFlags.Instance).FieldType));
