@@ -6,7 +6,10 @@ using System.Windows.Threading;
 namespace System.Windows
 {
     public partial class Visual : DependencyObject { }
-    public partial class UIElement : Visual { }
+    public partial class UIElement : Visual
+    {
+        public static readonly DependencyProperty IsEnabledProperty = DependencyProperty.Register("IsEnabled", typeof(bool), typeof(UIElement));
+    }
     public enum Visibility { Visible, Hidden, Collapsed }
     public partial class RoutedEventArgs : EventArgs { }
     public delegate void RoutedEventHandler(object sender, RoutedEventArgs e);

@@ -91,7 +91,8 @@ namespace Microsoft.VisualStudio.Project.StandIn
             ppunkDocData = IntPtr.Zero;
             return VSConstants.E_NOTIMPL;
         }
-        public int NotifyDocumentChanged(uint dwCookie, uint grfDocChanged) => VSConstants.E_NOTIMPL;
+        // No event sinks are advised here: a change of an open document is taken and told to nobody.
+        public int NotifyDocumentChanged(uint dwCookie, uint grfDocChanged) => documents.Any(d => d.Cookie == dwCookie) ? VSConstants.S_OK : VSConstants.E_INVALIDARG;
         public int NotifyOnAfterSave(uint dwCookie) => VSConstants.E_NOTIMPL;
         public int GetRunningDocumentsEnum(out IEnumRunningDocuments ppenum) { ppenum = null; return VSConstants.E_NOTIMPL; }
         public int SaveDocuments(uint grfSaveOpts, IVsHierarchy pHier, uint itemid, uint docCookie) => VSConstants.E_NOTIMPL;
