@@ -141,6 +141,28 @@ namespace Tests.Project013
         }
     }
 
+    /// <summary>
+    /// Visual Studio's UI shell as the project's message boxes use it: ShowMessageBox keeps the
+    /// text it shows and answers OK.
+    /// </summary>
+    internal class MessageBoxes : System.Runtime.Remoting.Proxies.RealProxy
+    {
+        public readonly System.Collections.Generic.List<string> Texts = new System.Collections.Generic.List<string>();
+
+        public MessageBoxes() : base(typeof(IVsUIShell)) { }
+
+        public override System.Runtime.Remoting.Messaging.IMessage Invoke(System.Runtime.Remoting.Messaging.IMessage msg)
+        {
+            var call = (System.Runtime.Remoting.Messaging.IMethodCallMessage)msg;
+            if (call.MethodName != "ShowMessageBox")
+                return new System.Runtime.Remoting.Messaging.ReturnMessage(new NotSupportedException("IVsUIShell." + call.MethodName), call);
+            Texts.Add((string)call.Args[3]);
+            object[] args = call.Args;
+            args[10] = 1;
+            return new System.Runtime.Remoting.Messaging.ReturnMessage(VSConstants.S_OK, args, args.Length, call.LogicalCallContext, call);
+        }
+    }
+
     // J21: the nested safety project loads from its project file (groups as group folders, their
     // .sal files as application files), takes a group file from the new-project template, loses
     // one on delete and writes the project file back on save.
@@ -242,7 +264,8 @@ namespace Tests.Project013
         }
 
         // J21, J03: a group added as the shell adds a wizard item: the project runs the .vsz file
-        // through Visual Studio's extensibility service, which runs the add-group wizard (015).
+        // through Visual Studio's extensibility service, which runs the add-group wizard (015); a
+        // name that is not C compliant is refused first, its message shown by the shell.
         [Fact]
         public void GroupIsAddedThroughTheGroupWizard()
         {
@@ -261,7 +284,27 @@ namespace Tests.Project013
                 File.WriteAllText(vsz, "VSWIZARD 7.0\nWizard=TcTwinSafeGroupWizard.TcTwinSafeGroupWizardClass\nParam=HSafetyPLC\nParam=GraphicalEditor\nParam=" +
                     Path.GetFullPath("TcTwinSafeGroupWizard/GraphicalEditor.xml") + "\n");
 
+                // a name that is not C compliant is refused with its message in a message box (the
+                // VS Shell library shows it on the shell's main thread: this one, for the add)
+                var messages = new MessageBoxes();
+                ((IServiceContainer)project.Package).AddService(typeof(SVsUIShell), messages.GetTransparentProxy());
                 var result = new VSADDRESULT[1];
+                FieldInfo context = typeof(Microsoft.VisualStudio.Shell.ThreadHelper).GetField("_joinableTaskContextCache", BindingFlags.NonPublic | BindingFlags.Static);
+#pragma warning disable VSSDK005 // the shell's own context, which Visual Studio hands to ThreadHelper
+                context.SetValue(null, new Microsoft.VisualStudio.Threading.JoinableTaskContext());
+#pragma warning restore VSSDK005
+                try
+                {
+                    Assert.Equal(VSConstants.E_FAIL, project.AddItem(VSConstants.VSITEMID_ROOT, VSADDITEMOPERATION.VSADDITEMOP_RUNWIZARD, "Group 2", 1, new[] { vsz }, IntPtr.Zero, result));
+                }
+                finally
+                {
+                    context.SetValue(null, null);
+                }
+                Assert.Equal(VSADDRESULT.ADDRESULT_Failure, result[0]);
+                Assert.Equal(string.Format(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources.Error_NotCCompliantFormatted_Message, "Group 2"), Assert.Single(messages.Texts));
+                Assert.False(Directory.Exists(Path.Combine(dir, "Group 2")));
+
                 Assert.Equal(VSConstants.S_OK, project.AddItem(VSConstants.VSITEMID_ROOT, VSADDITEMOPERATION.VSADDITEMOP_RUNWIZARD, "Group2", 1, new[] { vsz }, IntPtr.Zero, result));
                 Assert.Equal(VSADDRESULT.ADDRESULT_Success, result[0]);
                 string sal = Path.Combine(dir, "Group2", "Group2.sal");

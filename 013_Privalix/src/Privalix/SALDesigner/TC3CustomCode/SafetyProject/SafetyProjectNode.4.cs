@@ -56,7 +56,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
                     OLEMSGICON icon = OLEMSGICON.OLEMSGICON_CRITICAL;
                     OLEMSGBUTTON buttons = OLEMSGBUTTON.OLEMSGBUTTON_OK;
                     OLEMSGDEFBUTTON defaultButton = OLEMSGDEFBUTTON.OLEMSGDEFBUTTON_FIRST;
-                    VsShellUtilities.ShowMessageBox(Site, title, message, icon, buttons, defaultButton);
+                    VsShellUtilities.ShowMessageBox(Site, message, title, icon, buttons, defaultButton);
                     return VSADDRESULT.ADDRESULT_Failure;
                 }
                 else
@@ -76,7 +76,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
                     OLEMSGICON icon = OLEMSGICON.OLEMSGICON_CRITICAL;
                     OLEMSGBUTTON buttons = OLEMSGBUTTON.OLEMSGBUTTON_OK;
                     OLEMSGDEFBUTTON defaultButton = OLEMSGDEFBUTTON.OLEMSGDEFBUTTON_FIRST;
-                    VsShellUtilities.ShowMessageBox(Site, title, message, icon, buttons, defaultButton);
+                    VsShellUtilities.ShowMessageBox(Site, message, title, icon, buttons, defaultButton);
                     return VSADDRESULT.ADDRESULT_Failure;
                 }
             }
