@@ -76,12 +76,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
             var customizeProjectsView = new CustomizeProjectsView();
             customizeProjectsView.ViewModel.ProjectCollection = mProjectCollection;
             customizeProjectsView.ViewModel.DisplayName = Resources.GeneralStrings_CustomizeProject;
-            dict.Add(customizeProjectsView.ViewModel, Tuple.Create<UserControl, MoveNextAction, MoveBackAction>(customizeProjectsView, null, null));
+            dict.Add(customizeProjectsView.ViewModel, Tuple.Create<UserControl, MoveNextAction, MoveBackAction>(customizeProjectsView, this.DelegateNextPage, null));
 
             var finalVerificationView = new FinalVerificationView();
             finalVerificationView.ViewModel.ProjectCollection = mProjectCollection;
             finalVerificationView.ViewModel.DisplayName = Resources.TargetSystem_Download_MultiDownloadResult;
-            dict.Add(finalVerificationView.ViewModel, Tuple.Create<UserControl, MoveNextAction, MoveBackAction>(finalVerificationView, null, null));
+            dict.Add(finalVerificationView.ViewModel, Tuple.Create<UserControl, MoveNextAction, MoveBackAction>(finalVerificationView, this.DelegateNextPage, null));
 
             mActivationView = new ActivationView();
             mActivationView.ViewModel.ProjectCollection = mProjectCollection;
@@ -141,6 +141,16 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
                 mVsProgressBar.ProgressBarIncreaseValue();
             }
             return mProjectCollection.Any(p => p.DownloadResultOk);
+        }
+
+        /// <summary>
+        /// The customize and result pages act on their own controls (customizing per project, the
+        /// verification box), so Next only moves on.
+        /// </summary>
+        private bool DelegateNextPage()
+        {
+            mHostWizardViewModel.StatusMessage = string.Empty;
+            return true;
         }
 
         /// <summary>
