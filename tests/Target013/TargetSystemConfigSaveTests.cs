@@ -69,5 +69,44 @@ namespace Tests.Target013
                 Directory.Delete(dir, true);
             }
         }
+
+        // J22 through the target system page as the shell shows it for the project's configuration
+        // (under Xvfb): a safe address typed alone into its text box marks the page dirty, and
+        // Apply saves it to TargetSystemConfig.xml.
+        [Fact]
+        public void ASafeAddressTypedAloneOnThePageIsSavedByApply()
+        {
+            string file = SafetyProjects.Write("1.8.0.0", "Group1");
+            string dir = Path.GetDirectoryName(file);
+            try
+            {
+                SafetyProjectNode project = SafetyProjects.Load(file);
+                // 012 declares a page of the same name: the type is named by reflection.
+                Type type = typeof(SafetyProjectFactory).Assembly.GetType("Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemPropertyPage", true);
+                var page = (Microsoft.VisualStudio.OLE.Interop.IPropertyPage)Activator.CreateInstance(type);
+                page.SetObjects(1, new object[] { new Microsoft.VisualStudio.Project.ProjectConfig(project, "Debug", "AnyCPU") });
+                // Activate as the page does it, up to parenting its panel in the shell's window
+                // (user32, not under Mono): the edit copy of the configuration, the control over it.
+                var hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                type.GetField("mEditTsc", hidden).SetValue(page, project.TargetSystemHandler.CloneOfStoredTargetSystemConfigForEdit);
+                var control = (HSafetyPLCPropertyPageControl)Activator.CreateInstance(typeof(HSafetyPLCPropertyPageControl), page);
+                type.GetField("mHSafetyPLCControl", hidden).SetValue(page, control);
+                control.CreateControl();
+                Assert.Equal(Microsoft.VisualStudio.VSConstants.S_FALSE, page.IsPageDirty());
+
+                var box = (System.Windows.Forms.TextBox)typeof(HSafetyPLCPropertyPageControl).GetField("mFsoeAddTextBox", hidden).GetValue(control);
+                Assert.Equal("1", box.Text);
+                box.Text = "12";
+                Assert.Equal(Microsoft.VisualStudio.VSConstants.S_OK, page.IsPageDirty());
+                Assert.Equal(Microsoft.VisualStudio.VSConstants.S_OK, page.Apply());
+                Assert.Equal("12", Read(Path.Combine(dir, "TargetSystemConfig.xml")).SelectSingleNode("/TargetSystemConfig/FSOEAddress").InnerText);
+                Assert.Equal(12, project.TargetSystemHandler.StoredTargetSystemConfig.FsoeAddress);
+                page.Deactivate();
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
     }
 }

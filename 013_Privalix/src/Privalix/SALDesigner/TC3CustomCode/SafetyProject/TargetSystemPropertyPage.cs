@@ -51,6 +51,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
 
         /// <summary>
         /// The safe address of the edited configuration as text; empty while it is not set (-1).
+        /// A changed address marks the page dirty.
         /// </summary>
         public string FsoeAddress
         {
@@ -67,7 +68,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
                 if (mEditTsc != null)
                 {
                     int address;
-                    mEditTsc.FsoeAddress = int.TryParse(value, out address) ? address : -1;
+                    address = int.TryParse(value, out address) ? address : -1;
+                    if (mEditTsc.FsoeAddress != address)
+                    {
+                        mEditTsc.FsoeAddress = address;
+                        IsDirty = true;
+                    }
                 }
             }
         }
