@@ -2,7 +2,11 @@ using System;
 using System.IO;
 using System.Linq;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation;
+using Microsoft.VisualStudio;
+using Microsoft.VisualStudio.Shell.Interop;
+using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.FileModel;
+using Tests.Project013;
 using Xunit;
 
 namespace Tests.Content013
@@ -103,6 +107,64 @@ namespace Tests.Content013
             Assert.Equal(userHash, storedUser.HashValueOfCompleteDefinition);
         }
     
+        // J29 in a loaded project: a .shv opened as the shell opens it through its editor (the
+        // factory's doc data (HashValueEditorFactory.CreateDocData) loaded, registered with the
+        // project, refreshed as its view refreshes it on open) lists the project's group and its
+        // variables; its baseline written to a file; a variable deleted from the group and the
+        // document refreshed: compared with the baseline the group's hashes differ and the
+        // variable's row is unequal; pruned, the missing variable leaves the document.
+        [Fact]
+        public void TheDocumentListsTheProjectWritesItsBaselineComparesAndPrunes()
+        {
+            string file = SafetyProjects.Write("1.8.0.0", "Group1");
+            string dir = Path.GetDirectoryName(file);
+            try
+            {
+                Tests.Target013.VerifyProjectTests.WriteGroup(Path.Combine(dir, "Group1", "Group1.sal"), "safeAnd And1 Net1", "And1->AndIn1 = Door; And1->AndOut = Lamp", null);
+                SafetyProjectNode project = SafetyProjects.Load(file);
+                string shv = Path.Combine(dir, "Safety" + HashValueEditorFactory.Extension);
+                FileModelSerializingHelper.Save(new HashValueDefinitions(), shv);
+                var doc = new HashValueDocData(project.Package, HashValueEditorFactory.GuidEditorFactory);
+                Assert.Equal(VSConstants.S_OK, ((IVsPersistDocData)doc).LoadDocData(shv));
+                Assert.Equal(VSConstants.S_OK, ((IVsPersistDocData)doc).OnRegisterDocData(1, project, VSConstants.VSITEMID_ROOT));
+                doc.RefreshData(true, false);
+                IListItem group = doc.HashValueList.Single(i => i.Name == "Group1" && i.Parent?.Id == "SW_T");
+                Func<string, IListItem> variable = name => doc.HashValueList.SingleOrDefault(i => i.Name == name && i.Parent?.Name == "Variables" && i.Id.StartsWith(group.Id));
+                Assert.NotNull(variable("Door"));
+                Assert.NotNull(variable("Lamp"));
+
+                string baselineFile = Path.Combine(dir, "Baseline.shv");
+                doc.CreateBaseline(baselineFile);
+                HashValueDefinitions baseline = FileModelSerializingHelper.Load<HashValueDefinitions>(baselineFile);
+                Assert.Equal(doc.HashValueList.Select(i => i.Id), baseline.BasedOnTree.Select(i => i.Id));
+
+                var model = ((Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling.SafetyDsl)project.ApplicationLanguageHandler.ApplicationLanguage).GetModelByGroupName("Group1");
+                using (var t = model.Store.TransactionManager.BeginTransaction("delete"))
+                {
+                    model.Variables.Single(v => v.Name == "Lamp").Delete();
+                    t.Commit();
+                }
+                doc.RefreshData(true, false);
+                Assert.Equal(ListItemExistence.Missing, variable("Lamp").Existence);
+                Assert.True(doc.HasMissingItems());
+
+                doc.HashValueCompareList.Load(doc.HashValueDefinitions, baseline);
+                Func<IListItem, ListItemCompareBase> row = item => doc.HashValueCompareList.Single(r => r.Id == item.Id);
+                Assert.False(row(group).ValuesAreEqual);
+                Assert.False(row(variable("Lamp")).ValuesAreEqual);
+                Assert.True(row(variable("Door")).ValuesAreEqual);
+
+                doc.Prune();
+                Assert.Null(variable("Lamp"));
+                Assert.NotNull(variable("Door"));
+                Assert.False(doc.HasMissingItems());
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
         // HashValueDocData.Prune after a merge: the items gone from the project leave the list and
         // the file (the document's CanEdit answers the definitions' change query).
         [Fact]

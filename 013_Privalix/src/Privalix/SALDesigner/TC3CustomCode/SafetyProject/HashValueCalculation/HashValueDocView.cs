@@ -12,6 +12,25 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation
         internal HashValueDocView(SafetyApplicationLanguagePackage package, DocDataBase docData, out string editorCaption)
             : base(package, docData, out editorCaption)
         {
+            // The items are refreshed when the document opens: at once where the shell has
+            // registered the doc data with its project already, otherwise when it does.
+            if (DocData.SafetyProjectNode != null)
+            {
+                DocData.RefreshData(true, false);
+            }
+            else
+            {
+                DocData.HierarchyChanged += DocData_HierarchyChanged;
+            }
+        }
+
+        private void DocData_HierarchyChanged(object sender, System.EventArgs e)
+        {
+            if (DocData != null && DocData.SafetyProjectNode != null)
+            {
+                DocData.HierarchyChanged -= DocData_HierarchyChanged;
+                DocData.RefreshData(true, false);
+            }
         }
 
         /// <summary>
@@ -35,6 +54,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation
             if (hashValueControl != null)
             {
                 hashValueControl.DataContext = null;
+            }
+            if (DocData != null)
+            {
+                DocData.HierarchyChanged -= DocData_HierarchyChanged;
             }
         }
     }
