@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml;
+using Host;
+using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling.UInt32BasedSerialization;
 using Xunit;
@@ -73,6 +75,48 @@ namespace Tests.Content013
             XmlDocument tampered = Write(DataSet(100));
             tampered.DocumentElement.SelectSingleNode("ProjectData/SafetyAliasDevice/Watchdog").InnerText = "200";
             Assert.False(new MultiSettingXmlCrcVerifier(MultiSetting.VersionWriting).Verify(tampered));
+        }
+
+        // J30 through the automation interface (J33) on a loaded project that verifies: its
+        // multi-setting file with the project's data set and a second one; the XML the host
+        // produces for the project carries the second data set with the project CRC and the CRC
+        // of the project's template, and sent back with a changed safe address it is consumed: the
+        // saved multi-setting holds the same two data sets, the second one changed.
+        [Fact]
+        public void TheHostsMultiSettingXmlIsConsumedBackWithAChange()
+        {
+            string host = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "j30-" + Guid.NewGuid().ToString("N"))).FullName;
+            var sysMan = new SystemManager { ProjectFile = Path.Combine(host, "Plant.tsproj") };
+            SafetyProjectNode project = Tests.Io013.ProjectImportTests.LoadVerifiedProject(sysMan);
+            try
+            {
+                project.TargetSystemHandler.StoredTargetSystemConfig.CalculateOfflineProjectCrc();
+                MultiSettingHandler handler = project.MultiSettingHandler;
+                Assert.NotNull(handler.CreateMultiSettingItem());
+                MultiSetting multiSetting = handler.GetMultiSetting(true);
+                multiSetting.ProjectDataList.Add(new MsProjectData { Id = 1, TargetSystem = new MsTargetSystem { SubType = "EL6910", SafeAddress = 1 } });
+                multiSetting.ProjectDataList.Add(new MsProjectData { Id = 2, Comment = "line 2", TargetSystem = new MsTargetSystem { SubType = "EL6910", SafeAddress = 7 } });
+                handler.Save(multiSetting, true);
+                handler.EndEdit(multiSetting);
+
+                TCatSysManagerLib.ITcSmTreeItem item = sysMan.LookupTreeItem("TISC^Safety");
+                var doc = new XmlDocument();
+                doc.LoadXml(item.ProduceXml(false));
+                XmlElement command = (XmlElement)doc.SelectSingleNode("TreeItem/SafetyProjectDef/Commands/" + MultiSetting.XML_ROOT);
+                Assert.Equal(project.TargetSystemHandler.StoredTargetSystemConfig.OfflineProjectCRC.ToString(), command.GetAttribute(MultiSetting.XML_PROJECTCRC));
+                Assert.NotEmpty(command.GetAttribute(MultiSetting.XML_CRC));
+                command.SelectSingleNode("ProjectData[Id='2']/TargetSystem/SafeAddress").InnerText = "9";
+                item.ConsumeXml(doc.OuterXml);
+
+                Assert.Equal(new[] { 1, 2 }, handler.MultiSettingSaved.ProjectDataList.Select(d => d.Id).ToArray());
+                Assert.Equal(9u, handler.MultiSettingSaved.ProjectDataList.Single(d => d.Id == 2).TargetSystem.SafeAddress);
+                Assert.Equal(1u, handler.MultiSettingSaved.ProjectDataList.Single(d => d.Id == 1).TargetSystem.SafeAddress);
+            }
+            finally
+            {
+                Directory.Delete(project.ProjectFolder, true);
+                Directory.Delete(host, true);
+            }
         }
     }
 }

@@ -240,7 +240,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling
 
         /// <summary>
         /// Writes the multi setting command of the automation interface: the multi setting's
-        /// project data beyond the base project, which a caller may change and send back.
+        /// project data beyond the base project, which a caller may change and send back, with
+        /// the project CRC and the CRC of the project's template that the import checks.
         /// </summary>
         public void WriteMultiSettingCmd(XmlWriter writer)
         {
@@ -251,6 +252,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling
             }
             writer.WriteStartElement(MultiSetting.XML_ROOT);
             writer.WriteAttributeString(MultiSetting.XML_VERSION, MultiSetting.VersionWriting.ToString(2));
+            writer.WriteAttributeString(MultiSetting.XML_PROJECTCRC, SafetyProjectNode.TargetSystemHandler.StoredTargetSystemConfig.OfflineProjectCRC.ToString());
+            var verifier = new UInt32BasedSerialization.MultiSettingXmlCrcVerifier(multiSetting.VersionLoaded);
+            if (verifier.Verify(multiSetting.ToXmlTemplate(new MemoryStream(), true)))
+            {
+                writer.WriteAttributeString(MultiSetting.XML_CRC, verifier.AccCrc.ToString());
+            }
             multiSetting.WriteXmlRootContent(writer, true);
             writer.WriteEndElement();
         }
@@ -269,6 +276,16 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling
             XmlDocument xdoc = new XmlDocument();
             xdoc.XmlResolver = null;
             xdoc.LoadXml(cmd.OuterXml);
+            // The command carries the project's template as a data set without Id for a new one;
+            // left unfilled (no value given), it is not a data set to import.
+            string values = string.Join("|", new[] { MultiSetting.XML_OBJECTID, MultiSetting.XML_SAFEADDRESS, MultiSetting.XML_WATCHDOG, MultiSetting.XML_CUSTOMFSOECONNECTIONGUID, MultiSetting.XML_VALUE }.Select(n => ".//" + n));
+            foreach (XmlNode template in xdoc.DocumentElement.SelectNodes(MultiSetting.XML_PROJECTDATA).Cast<XmlNode>().ToList())
+            {
+                if (template.SelectSingleNode(MultiSetting.XML_ID) == null && template.SelectNodes(values).Cast<XmlNode>().All(v => string.IsNullOrWhiteSpace(v.InnerText)))
+                {
+                    xdoc.DocumentElement.RemoveChild(template);
+                }
+            }
             bool success = multiSetting.Import(xdoc.DocumentElement);
             if (success)
             {
