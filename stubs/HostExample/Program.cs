@@ -44,6 +44,9 @@ namespace HostExample
             services.Add(typeof(Host.SystemManager), sysMan);
             services.Add(typeof(SVsActivityLog), new ActivityLog());
             services.Add(typeof(SVsShellMonitorSelection), new MonitorSelection());
+            // the file change and query edit/save services, which a project's file nodes and documents use
+            services.Add(typeof(SVsFileChangeEx), new Host.FileChangeService());
+            services.Add(typeof(SVsQueryEditQuerySave), new Host.QueryEditQuerySave());
 
             string step = "set the global service provider";
             try
