@@ -52,6 +52,7 @@ namespace HostExample
             services.Add(typeof(SVsTaskSchedulerService), new Host.TaskSchedulerService());
             services.Add(typeof(SAsyncServiceProvider), new Host.AsyncServices(services));
             services.Add(typeof(SVsFileChangeEx), new Host.FileChangeService());
+            services.Add(typeof(SVsQueryEditQuerySave), new Host.QueryEditQuerySave());
 
             string step = "set the global service provider";
             try
