@@ -16,7 +16,7 @@ using IServiceProvider = System.IServiceProvider;
 
 namespace Microsoft.VisualStudio.Project
 {
-    public abstract class ProjectNode : HierarchyNode, IVsProject3
+    public abstract class ProjectNode : HierarchyNode, IVsProject3, IVsHierarchyDeleteHandler, IPersistFileFormat
     {
         /// <summary>Which events the tree raises while it changes.</summary>
         [Flags]
@@ -208,14 +208,32 @@ namespace Microsoft.VisualStudio.Project
         {
             foreach (MSBuild.Project loaded in new List<MSBuild.Project>(buildEngine.GetLoadedProjects(path)))
                 buildEngine.UnloadProject(loaded);
-            if (delGetProjectMemoryStream == null) return new MSBuild.Project(path, null, null, buildEngine);
+            if (delGetProjectMemoryStream == null) return AcceptSlashes(new MSBuild.Project(path, null, null, buildEngine));
             using (MemoryStream stream = delGetProjectMemoryStream(path))
             using (System.Xml.XmlReader reader = System.Xml.XmlReader.Create(stream))
             {
                 ProjectRootElement xml = ProjectRootElement.Create(reader, buildEngine);
                 xml.FullPath = path;
-                return new MSBuild.Project(xml, null, null, buildEngine);
+                return AcceptSlashes(new MSBuild.Project(xml, null, null, buildEngine));
             }
+        }
+
+        /// <summary>
+        /// Relative file and folder includes written with '/' take the form the project has on
+        /// Windows, where either separator is taken: '\\'-separated.
+        /// </summary>
+        private MSBuild.Project AcceptSlashes(MSBuild.Project project)
+        {
+            if (Path.DirectorySeparatorChar == '\\') return project;
+            bool changed = false;
+            foreach (ProjectItemElement item in project.Xml.Items)
+            {
+                if (item.Include.IndexOf('/') < 0 || Path.IsPathRooted(item.Include) || (item.ItemType != ProjectFileConstants.Folder && !IsItemTypeFileType(item.ItemType))) continue;
+                item.Include = item.Include.Replace('/', '\\');
+                changed = true;
+            }
+            if (changed) project.ReevaluateIfNecessary();
+            return project;
         }
 
         /// <summary>Reads the project file again and rebuilds the tree.</summary>
@@ -267,6 +285,34 @@ namespace Microsoft.VisualStudio.Project
             isDirty = IsProjectFileDirty ? 1 : 0;
             return VSConstants.S_OK;
         }
+
+        #region IPersistFileFormat: the shell saves the project file through Save and IsDirty
+        int IPersistFileFormat.GetClassID(out Guid pClassID)
+        {
+            pClassID = ProjectGuid;
+            return VSConstants.S_OK;
+        }
+
+        int IPersist.GetClassID(out Guid pClassID) => ((IPersistFileFormat)this).GetClassID(out pClassID);
+        int IPersistFileFormat.InitNew(uint nFormatIndex) => VSConstants.S_OK;
+        /// <summary>The project is opened through its factory, not loaded again through the shell.</summary>
+        int IPersistFileFormat.Load(string pszFilename, uint grfMode, int fReadOnly) => VSConstants.E_NOTIMPL;
+        int IPersistFileFormat.SaveCompleted(string pszFilename) => VSConstants.S_OK;
+
+        int IPersistFileFormat.GetCurFile(out string ppszFilename, out uint pnFormatIndex)
+        {
+            ppszFilename = filename;
+            pnFormatIndex = 0;
+            return VSConstants.S_OK;
+        }
+
+        int IPersistFileFormat.GetFormatList(out string ppszFormatList)
+        {
+            string ext = Path.GetExtension(filename);
+            ppszFormatList = string.Format("{0} (*{1})\n*{1}\n", Caption, ext);
+            return VSConstants.S_OK;
+        }
+        #endregion
 
         public void SetProjectFileDirty(bool value)
         {
@@ -568,9 +614,9 @@ namespace Microsoft.VisualStudio.Project
         }
 
         /// <summary>
-        /// Adds items under a node: CLONEFILE copies the template files[0] as itemName, OPENFILE adds
-        /// existing files (copied into the folder when they lie outside it), RUNWIZARD runs the
-        /// wizard file files[0] for itemName.
+        /// Adds items under a node: CLONEFILE copies the template files as itemName, OPENFILE adds
+        /// existing files (copied into the folder when they lie outside it; a single one under
+        /// itemName when one is given), RUNWIZARD runs the wizard file files[0] for itemName.
         /// </summary>
         public virtual int AddItem(uint itemIdLoc, VSADDITEMOPERATION op, string itemName, uint filesToOpen, string[] files, IntPtr dlgOwner, VSADDRESULT[] result)
         {
@@ -585,24 +631,15 @@ namespace Microsoft.VisualStudio.Project
             string dir = parent is ProjectNode ? ProjectFolder : Path.GetDirectoryName(parent.GetMkDocument().TrimEnd('\\', '/') + Path.DirectorySeparatorChar);
             if (parent is FolderNode) dir = parent.Url.TrimEnd('\\', '/');
             Directory.CreateDirectory(dir);
-            for (int i = 0; i < filesToOpen; i++)
+            // Every file is added; filesToOpen only counts the ones the shell would open.
+            for (int i = 0; i < files.Length; i++)
             {
-                string target;
+                bool named = !string.IsNullOrEmpty(itemName) && (op == VSADDITEMOPERATION.VSADDITEMOP_CLONEFILE || files.Length == 1);
+                string target = Path.Combine(dir, named ? itemName : Path.GetFileName(files[i]));
                 if (op == VSADDITEMOPERATION.VSADDITEMOP_CLONEFILE)
-                {
-                    target = Path.Combine(dir, itemName ?? Path.GetFileName(files[i]));
                     AddFileFromTemplate(files[i], target);
-                }
-                else
-                {
-                    target = files[i];
-                    if (!NativeMethods.IsSamePath(Path.GetDirectoryName(Path.GetFullPath(target)), dir))
-                    {
-                        string copy = Path.Combine(dir, Path.GetFileName(target));
-                        File.Copy(target, copy, true);
-                        target = copy;
-                    }
-                }
+                else if (!NativeMethods.IsSamePath(Path.GetFullPath(files[i]), target))
+                    File.Copy(files[i], target, true);
                 AddNewFileNodeToHierarchy(parent, target);
             }
             if (result != null && result.Length > 0) result[0] = VSADDRESULT.ADDRESULT_Success;
@@ -688,6 +725,8 @@ namespace Microsoft.VisualStudio.Project
 
         public override object GetProperty(int propId)
         {
+            if (propId == (int)__VSHPROPID2.VSHPROPID_PropertyPagesCLSIDList)
+                return string.Join(";", Array.ConvertAll(GetConfigurationIndependentPropertyPages() ?? new Guid[0], g => g.ToString("B")));
             switch ((__VSHPROPID)propId)
             {
                 case __VSHPROPID.VSHPROPID_ParentHierarchy: return ParentHierarchy;

@@ -1,7 +1,7 @@
 // Stand-in for Visual Studio's running document table (SVsRunningDocumentTable): the open
 // documents by moniker with their hierarchy, item, doc data and locks. A document entered in the
 // table is told its cookie, hierarchy and item (as the shell registers it), and leaves the table
-// with its last lock.
+// with its last lock. Advised sinks hear of attribute changes the documents' owners notify.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,6 +25,8 @@ namespace Microsoft.VisualStudio.Project.StandIn
 
         private readonly List<Document> documents = new List<Document>();
         private uint lastCookie;
+        private readonly Dictionary<uint, IVsRunningDocTableEvents> sinks = new Dictionary<uint, IVsRunningDocTableEvents>();
+        private uint lastSinkCookie;
 
         private Document Find(string moniker) => documents.FirstOrDefault(d => string.Equals(d.Moniker, moniker, StringComparison.OrdinalIgnoreCase));
 
@@ -81,8 +83,14 @@ namespace Microsoft.VisualStudio.Project.StandIn
 
         public int LockDocument(uint grfRDTLockType, uint dwCookie) => VSConstants.E_NOTIMPL;
         public int RenameDocument(string pszMkDocumentOld, string pszMkDocumentNew, IntPtr pHier, uint itemidNew) => VSConstants.E_NOTIMPL;
-        public int AdviseRunningDocTableEvents(IVsRunningDocTableEvents pSink, out uint pdwCookie) { pdwCookie = 0u; return VSConstants.E_NOTIMPL; }
-        public int UnadviseRunningDocTableEvents(uint dwCookie) => VSConstants.E_NOTIMPL;
+        public int AdviseRunningDocTableEvents(IVsRunningDocTableEvents pSink, out uint pdwCookie)
+        {
+            pdwCookie = ++lastSinkCookie;
+            sinks.Add(pdwCookie, pSink);
+            return VSConstants.S_OK;
+        }
+
+        public int UnadviseRunningDocTableEvents(uint dwCookie) => sinks.Remove(dwCookie) ? VSConstants.S_OK : VSConstants.E_INVALIDARG;
         public int GetDocumentInfo(uint docCookie, out uint pgrfRDTFlags, out uint pdwReadLocks, out uint pdwEditLocks, out string pbstrMkDocument, out IVsHierarchy ppHier, out uint pitemid, out IntPtr ppunkDocData)
         {
             pgrfRDTFlags = pdwReadLocks = pdwEditLocks = pitemid = 0u;
@@ -91,7 +99,13 @@ namespace Microsoft.VisualStudio.Project.StandIn
             ppunkDocData = IntPtr.Zero;
             return VSConstants.E_NOTIMPL;
         }
-        public int NotifyDocumentChanged(uint dwCookie, uint grfDocChanged) => VSConstants.E_NOTIMPL;
+        /// <summary>Tells the advised sinks that attributes of an open document changed.</summary>
+        public int NotifyDocumentChanged(uint dwCookie, uint grfDocChanged)
+        {
+            if (!documents.Any(d => d.Cookie == dwCookie)) return VSConstants.E_INVALIDARG;
+            foreach (IVsRunningDocTableEvents sink in sinks.Values.ToList()) sink.OnAfterAttributeChange(dwCookie, grfDocChanged);
+            return VSConstants.S_OK;
+        }
         public int NotifyOnAfterSave(uint dwCookie) => VSConstants.E_NOTIMPL;
         public int GetRunningDocumentsEnum(out IEnumRunningDocuments ppenum) { ppenum = null; return VSConstants.E_NOTIMPL; }
         public int SaveDocuments(uint grfSaveOpts, IVsHierarchy pHier, uint itemid, uint docCookie) => VSConstants.E_NOTIMPL;
