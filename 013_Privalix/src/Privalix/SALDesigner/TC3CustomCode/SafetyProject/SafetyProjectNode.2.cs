@@ -638,6 +638,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
             return new SafetyConfigProvider(this);
         }
 
+        protected override NodeProperties CreatePropertiesObject()
+        {
+            return new SafetyProjectNodeProperties(this);
+        }
+
         /// <summary>
         /// The target system page always comes first and project settings always last. The optional
         /// pages depend on the stored target system configuration and are skipped when none is
