@@ -1,7 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Host;
+using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Shell.Interop;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
@@ -32,10 +34,54 @@ namespace Tests.Alias013
             var box = new TreeItem(sysMan, device, name, TREEITEMTYPES.TREEITEMTYPE_BOX, 9099);
             device.AddChild(box);
             box.ConsumeXml("<TreeItem><EtherCAT><Slave><Info><VendorId>#x00000002</VendorId></Info><Slot><Module><ModuleIdent>" + moduleIdent + "</ModuleIdent></Module></Slot></Slave></EtherCAT></TreeItem>");
-            var module = new TreeItem(sysMan, box, "Module 1", (TREEITEMTYPES)60, 190);
+            var module = new TreeItem(sysMan, box, "Module 1", (TREEITEMTYPES)60, Convert.ToInt32(moduleIdent.Substring(2), 16));
             box.AddChild(module);
             module.ConsumeXml("<TreeItem><EtherCAT><Module><SlotNo>0</SlotNo></Module></EtherCAT></TreeItem>");
             return module;
+        }
+
+        // J28: two terminals chosen in the import dialog (WPF, followed) added as ImportFromIO adds
+        // them: each terminal's item template cloned into the group as "<terminal> - <module>.sds"
+        // (no file opened) and linked to its terminal. One device opened as the shell opens it, with
+        // Visual Studio's running document table among the services from the project's load on.
+        [Fact]
+        public void TerminalsImportedFromTheIoTreeBecomeDevicesThatLoadAsDocuments()
+        {
+            AliasDeviceFromEsiTests.EsiFile(mFolder);
+            Environment.SetEnvironmentVariable("TC_ETHERCAT_INFO_DIR", mFolder);
+            var sysMan = new SystemManager();
+            TreeItem[] terminals = { Module(sysMan, "Term 2 (EL1904)", "#x00001904"), Module(sysMan, "Term 3 (EL1904)", "#x00001904") };
+            string file = SafetyProjects.Write("1.8.0.0", "Group1");
+            var documents = new Microsoft.VisualStudio.Project.StandIn.RunningDocumentTable();
+            try
+            {
+                SafetyProjectNode project = SafetyProjects.Load(file, sysMan, false, documents);
+                var prototypes = SafetyProjects.Prototypes(project, Path.Combine(mFolder, "Templates"));
+                var group = (SafetyFolderNode)project.FirstChild;
+                var nodes = new System.Collections.Generic.List<SafetyFileNode>();
+                foreach (TreeItem terminal in terminals)
+                {
+                    string name = terminal.Parent.Name + " - " + terminal.Name + ".sds";
+                    var result = new VSADDRESULT[1];
+                    project.AddItem(group.ID, VSADDITEMOPERATION.VSADDITEMOP_CLONEFILE, name, 0, new[] { prototypes.GetTemplateFilename(AliasDeviceType.FromITcSmTreeItem(terminal)) }, IntPtr.Zero, result);
+                    Assert.Equal(VSADDRESULT.ADDRESULT_Success, result[0]);
+                    var node = (SafetyFileNode)project.FindChild(Path.Combine(Path.GetDirectoryName(file), "Group1", name));
+                    project.AliasDeviceDirectory.ImportFromIoTree(node, terminal.ProduceXml(true));
+                    Assert.Equal(terminal.TreeItemId, ((SafetyAliasDevice)project.AliasDeviceDirectory.GetAliasDevice(node)).ObjectId);
+                    nodes.Add(node);
+                }
+                Assert.Equal(new[] { 1, 2 }, nodes.Select(n => project.AliasDeviceDirectory.GetAliasDevice(n).SdsId));
+
+                var docData = new AliasDeviceDocData(project.Package, project, nodes[1].ID, Guid.Empty);
+                uint cookie;
+                Assert.Equal(VSConstants.S_OK, documents.RegisterAndLockDocument((uint)_VSRDTFLAGS.RDT_EditLock, nodes[1].Url, project, nodes[1].ID, System.Runtime.InteropServices.Marshal.GetIUnknownForObject(docData), out cookie));
+                Assert.Equal(VSConstants.S_OK, ((IVsPersistDocData)docData).LoadDocData(nodes[1].Url));
+                Assert.Equal(terminals[1].TreeItemId, ((SafetyAliasDevice)docData.AliasDevice).ObjectId);
+            }
+            finally
+            {
+                Directory.Delete(Path.GetDirectoryName(file), true);
+            }
         }
 
         [Fact]

@@ -146,7 +146,7 @@ namespace Tests.Content013
       + Entries(0x6000, (1, "Input 1"), (7, null)) + @"<Entry><Index>#x6700</Index><SubIndex>3</SubIndex><BitLen>16</BitLen><Name>FSoE Crc_0</Name><DataType>UINT</DataType></Entry><Entry><Index>#x6700</Index><SubIndex>2</SubIndex><BitLen>16</BitLen><Name>FSoE ConnId</Name><DataType>UINT</DataType></Entry></TxPdo>
   <SafetyParaMapping><Index>#x1C00</Index><Name>Parameters</Name>" + Entries(0x8000, (16, "Length of comm"), (16, "Watchdog"), (16, "Length of appl")) + @"</SafetyParaMapping>
   <Profile><ProfileNo>402</ProfileNo><AddInfo>2</AddInfo><ChannelCount>1</ChannelCount><Dictionary><DataTypes><DataType><Name>BOOL</Name><BitSize>1</BitSize></DataType><DataType><Name>UINT</Name><BitSize>16</BitSize></DataType></DataTypes><Objects /></Dictionary></Profile>
-  <VendorSpecific><TwinSAFE><TxPdo><Index>#x1A80</Index><Name>Local inputs</Name>" + localIn + "</TxPdo><RxPdo><Index>#x1680</Index><Name>Local outputs</Name>" + localOut
+  <VendorSpecific><TwinSAFELogic><LogicType>2</LogicType></TwinSAFELogic><TwinSAFE><TxPdo><Index>#x1A80</Index><Name>Local inputs</Name>" + localIn + "</TxPdo><RxPdo><Index>#x1680</Index><Name>Local outputs</Name>" + localOut
       + "</RxPdo><SafetyParaMapping><Index>#x1C80</Index><Name>Local parameters</Name>" + localParameters + "</SafetyParaMapping></TwinSAFE></VendorSpecific></Module>";
             File.WriteAllText(Path.Combine(folder, "drive.xml"), @"<?xml version=""1.0"" encoding=""utf-8""?><EtherCATInfo><Vendor><Id>#x00000002</Id><Name>Test vendor</Name></Vendor>
 <Descriptions><Devices><Device><Type ProductCode=""#x1FC13052"" RevisionNo=""#x00010000"">Drive</Type><Info><VendorSpecific /></Info>
@@ -168,8 +168,9 @@ namespace Tests.Content013
             // the settings file's drive family with the drive's integrated module
             var settings = (TargetSystemTemplateSettings)Activator.CreateInstance(typeof(TargetSystemTemplateSettings), package);
             PackageType.GetField("mTargetSystemTemplateSettings", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(package, settings);
-            settings.TargetSystemSettings.SupportedTargetSystemTypes.Single(t => t.Type == TargetSystemTypeEnum.HSafetyPLC).TargetSystemSubTypes.Single(t => t.Type == "AX891x")
+            Action<TargetSystemTemplateSettings> integrated = s => s.TargetSystemSettings.SupportedTargetSystemTypes.Single(t => t.Type == TargetSystemTypeEnum.HSafetyPLC).TargetSystemSubTypes.Single(t => t.Type == "AX891x")
                 .IntegratedModules = new TargetSystemTemplateSettings.IntegratedModules { Modules = { new TargetSystemTemplateSettings.Modules { ModuleIdents = { 0x670071 } } } };
+            integrated(settings);
 
             // the wizard offers the drive without a target (one axis), its feedback and safety
             // function pages give the channel its encoder and SS2/SOS; leaving the functions page
@@ -222,6 +223,11 @@ namespace Tests.Content013
             Assert.Equal("529", position.SelectSingleNode("SourceUsages/AliasDeviceIoUsage/ChannelId").InnerText);
             Assert.Equal("4", position.SelectSingleNode("SourceUsages/AliasDeviceIoUsage/SdsId").InnerText);
             Assert.Matches("<inPort Id=\"" + position.SelectSingleNode("TargetUsages/FbPortUsage/ModelElementId").InnerText + "\" name=\"Position\"[^>]* objectIndex=\"16\"", sos);
+
+            // the drive project opens as the host opens it (its includes written with this machine's separator)
+            var opened = Tests.Project013.SafetyProjects.Load(projectFile, null, true, null, integrated);
+            Assert.Equal(4, opened.ApplicationLanguageHandler.ApplicationLanguage.GetAllApplicationNames().Count());
+            Assert.Equal(5, opened.AliasDeviceDirectory.AliasDevices.Count());
             Directory.Delete(folder, true);
         }
     }

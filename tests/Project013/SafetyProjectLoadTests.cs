@@ -27,7 +27,7 @@ namespace Tests.Project013
     {
         public const string Template014 = "TcSafePlcWizard/Group.sal";
 
-        public static SafetyProjectNode Load(string projectFile, SystemManager sysMan = null, bool aliasDevicePrototypes = false)
+        public static SafetyProjectNode Load(string projectFile, SystemManager sysMan = null, bool aliasDevicePrototypes = false, IVsRunningDocumentTable documents = null, Action<TargetSystemTemplateSettings> settings = null)
         {
             sysMan = sysMan ?? new SystemManager();
             var nested = (TreeItem)sysMan.LookupTreeItem("TISC").CreateChild(Path.GetFileNameWithoutExtension(projectFile));
@@ -40,7 +40,11 @@ namespace Tests.Project013
             // Visual Studio's status bar and task list, which the verification and the error list use.
             ((IServiceContainer)package).AddService(typeof(SVsStatusbar), new StatusBar());
             ((IServiceContainer)package).AddService(typeof(SVsTaskList), new TaskList());
-            package.GetType().GetField("mTargetSystemTemplateSettings", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(package, new TargetSystemTemplateSettings(package));
+            if (documents != null)
+                ((IServiceContainer)package).AddService(typeof(SVsRunningDocumentTable), documents);
+            var templateSettings = new TargetSystemTemplateSettings(package);
+            settings?.Invoke(templateSettings);
+            package.GetType().GetField("mTargetSystemTemplateSettings", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(package, templateSettings);
             package.GetType().GetField("mProjects", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(package, Activator.CreateInstance(
                 package.GetType().GetField("mProjects", BindingFlags.NonPublic | BindingFlags.Instance).FieldType));
             if (aliasDevicePrototypes)
@@ -170,15 +174,58 @@ namespace Tests.Project013
                 Assert.Equal(1, ((Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling.SafetyDsl)project.ApplicationLanguageHandler.ApplicationLanguage).GetModel(second).GroupOrderId);
                 Assert.IsType<SafetyFileNode>(project.FindChild(second));
 
-                Assert.Equal(VSConstants.S_OK, project.DeleteItem((uint)__VSDELETEITEMOPERATION.DELITEMOP_DeleteFromStorage, sal.ID));
+                // deleted and saved as the shell does it, through the project's delete handler and persist file format
+                Assert.Equal(VSConstants.S_OK, ((IVsHierarchyDeleteHandler)project).DeleteItem((uint)__VSDELETEITEMOPERATION.DELITEMOP_DeleteFromStorage, sal.ID));
                 Assert.False(File.Exists(Path.Combine(dir, "Group1", "Group1.sal")));
                 Assert.Null(project.NodeFromItemId(sal.ID));
 
-                Assert.Equal(VSConstants.S_OK, project.Save(file, 1, 0));
+                Assert.Equal(VSConstants.S_OK, ((IPersistFileFormat)project).Save(file, 1, 0));
                 string saved = File.ReadAllText(file);
                 Assert.Contains(@"<None Include=""Group1\Second.sal"" />", saved);
                 Assert.DoesNotContain("Group1.sal", saved);
                 Assert.Contains("<SPlcProjVersion>1.8.0.0</SPlcProjVersion>", saved);
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        // J29, J34: the hash value definitions added as the add-definitions command adds them (its
+        // selection step needs Marshal.GetTypedObjectForIUnknown: followed): the empty definitions
+        // written to a temp file, opened into the project under the command's name; the project's
+        // property pages listed for the shell, the target system page taking the project from the
+        // project's browse object.
+        [Fact]
+        public void HashDefinitionsAreAddedUnderTheirNameAndThePropertyPagesFindTheProject()
+        {
+            string file = SafetyProjects.Write("1.8.0.0", "Group1");
+            string dir = Path.GetDirectoryName(file);
+            try
+            {
+                SafetyProjectNode project = SafetyProjects.Load(file);
+                string temp = Path.GetTempFileName();
+                Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.FileModel.FileModelSerializingHelper.Save(new Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation.HashValueDefinitions(), temp);
+                string name = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources.HashDefinitions_DefaultBaseFileName + ".shv";
+                var result = new VSADDRESULT[1];
+                Assert.Equal(VSConstants.S_OK, project.AddItem(project.ID, VSADDITEMOPERATION.VSADDITEMOP_OPENFILE, name, 1, new[] { temp }, IntPtr.Zero, result));
+                Assert.Equal(VSADDRESULT.ADDRESULT_Success, result[0]);
+                var shv = Assert.IsType<SafetyFileNode>(project.FindChild(Path.Combine(dir, name)));
+                Assert.Equal(File.ReadAllText(temp), File.ReadAllText(shv.Url));
+                Assert.Null(project.FindChild(Path.Combine(dir, Path.GetFileName(temp))));
+
+                object pages, browseObject;
+                Assert.Equal(VSConstants.S_OK, ((IVsHierarchy)project).GetProperty(VSConstants.VSITEMID_ROOT, (int)__VSHPROPID2.VSHPROPID_PropertyPagesCLSIDList, out pages));
+                // (012 holds pages of the same names)
+                Type pageType = typeof(SafetyProjectFactory).Assembly.GetType("Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemPropertyPage", true);
+                string[] guids = ((string)pages).Split(';');
+                Assert.Equal(pageType.GUID, new Guid(guids[0]));
+                Assert.Equal(typeof(SafetyProjectFactory).Assembly.GetType("Privalix.SALDesigner.TC3CustomCode.SafetyProject.ProjectSettingsPropertyPage", true).GUID, new Guid(guids[guids.Length - 1]));
+                Assert.Equal(VSConstants.S_OK, ((IVsHierarchy)project).GetProperty(VSConstants.VSITEMID_ROOT, (int)__VSHPROPID.VSHPROPID_BrowseObject, out browseObject));
+                Assert.Equal("1", Assert.IsType<SafetyProjectNodeProperties>(browseObject).NumberOfGroups);
+                var page = (Microsoft.VisualStudio.OLE.Interop.IPropertyPage)Activator.CreateInstance(pageType);
+                page.SetObjects(1, new[] { browseObject });
+                Assert.Same(project, pageType.GetProperty("ProjectMgr").GetValue(page));
             }
             finally
             {
