@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Xml;
+using Microsoft.VisualStudio;
+using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
 using TcSafePlcWizard;
@@ -10,7 +12,8 @@ using Xunit;
 namespace Tests.Project013
 {
     // J02 -> J21: the project the new-project wizard writes loads in the editor, with the target
-    // system the wizard was given, and its target system configuration saves as a project item.
+    // system the wizard was given and no upgrade needed, and its target system configuration saves
+    // as a project item.
     public class NewProjectLoadTests
     {
         [Fact]
@@ -35,6 +38,11 @@ namespace Tests.Project013
                 Assert.Equal(TargetSystemTypeEnum.HSafetyPLC, handler.StoredTargetSystemConfig.TargetSystemType);
                 Assert.IsType<TargetSystemConfigEL6900>(handler.StoredTargetSystemConfig);
                 Assert.Equal("EL6900", handler.StoredTargetSystemConfig.TargetSystemSubType);
+                // Its files are in the current formats with valid CRCs: the project opens without an upgrade.
+                Assert.False(handler.FileCrcMismatch);
+                Assert.False(Assert.Single(((SafetyDsl)project.ApplicationLanguageHandler.ApplicationLanguage).GetAllModels()).FilesCrcsMismatch);
+                Assert.Equal(VSConstants.S_OK, new SafetyProjectNodeRenovator(project).UpgradeProject_CheckOnly(out int upgradeRequired));
+                Assert.Equal(0, upgradeRequired);
 
                 ((TargetSystemConfigHSafetyPLC)handler.CloneOfStoredTargetSystemConfigForEdit).MapProjectCrc = true;
                 handler.SaveTscEditAndRefreshTscStoredObject();

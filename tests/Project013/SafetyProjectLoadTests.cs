@@ -166,7 +166,7 @@ namespace Tests.Project013
                 Assert.Equal(VSADDRESULT.ADDRESULT_Success, result[0]);
                 string second = Path.Combine(dir, "Group1", "Second.sal");
                 // The added application is loaded, given the next group order id and saved.
-                Assert.Contains("notes=\"[!output GROUP_NAME]", File.ReadAllText(second));
+                Assert.Contains("dslVersion=\"1.5.0.0\"", File.ReadAllText(second));
                 Assert.Equal(1, ((Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling.SafetyDsl)project.ApplicationLanguageHandler.ApplicationLanguage).GetModel(second).GroupOrderId);
                 Assert.IsType<SafetyFileNode>(project.FindChild(second));
 
@@ -187,13 +187,16 @@ namespace Tests.Project013
         }
 
         // J21: a project of an older version is upgraded silently: backed up by copy, its group
-        // file written in the current format (with its CRC), the project file in 1.8.0.0 form.
+        // file (here of the oldest format, with no dslVersion) written in the current format (with
+        // its CRC), the project file in 1.8.0.0 form.
         [Fact]
         public void OlderProjectIsUpgradedTo180()
         {
             string file = SafetyProjects.Write("1.7.0.0", "Group1");
             string dir = Path.GetDirectoryName(file);
             string before = File.ReadAllText(file);
+            const string oldGroup = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<safetyApplication notes=\"old\" />\n";
+            File.WriteAllText(Path.Combine(dir, "Group1", "Group1.sal"), oldGroup);
             try
             {
                 SafetyProjectNode project = SafetyProjects.Load(file);
@@ -205,7 +208,7 @@ namespace Tests.Project013
 
                 string backup = Assert.Single(Directory.GetDirectories(Path.GetDirectoryName(dir), Path.GetFileName(dir) + "_old*"));
                 Assert.Equal(before, File.ReadAllText(Path.Combine(backup, "Safety.splcproj")));
-                Assert.Equal(File.ReadAllText(SafetyProjects.Template014), File.ReadAllText(Path.Combine(backup, "Group1", "Group1.sal")));
+                Assert.Equal(oldGroup, File.ReadAllText(Path.Combine(backup, "Group1", "Group1.sal")));
             }
             finally
             {
