@@ -4,6 +4,7 @@ using System.Resources;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.FwUpdateWizard;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Xunit;
+using Properties = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources;
 
 namespace Tests.Resources
 {
@@ -16,6 +17,21 @@ namespace Tests.Resources
         {
             Assert.Equal("General strings name colon", ToolTipLabels.ItemToolTipNameLabel);
             Assert.Equal("General string no group information", string.Format(ErrorLists.GeneralString_No, "group information"));
+        }
+
+        // 013's SafetyFolderNode types a folder by comparing its name with these values; the
+        // importers, 008's build and module tests and the T safety PLC's trafo headers name the
+        // same folders with these strings.
+        [Fact]
+        public void FolderNamesOfPart004AreTheFolderNamesTheCodeUses()
+        {
+            Assert.Equal("User FBs", Properties.Folder_UserFBs);
+            Assert.Equal("Alias Devices", Properties.FOLDER_FSOEDevices);
+            Assert.Equal("Generated Safety C Files", Properties.FOLDER_GeneratedSafetyCFiles);
+            Assert.Equal("Header Files", Properties.FOLDER_Headerfiles);
+            Assert.Equal("Source Files", Properties.FOLDER_Sourcefiles);
+            Assert.Equal("Test Files", Properties.FOLDER_Testfiles);
+            Assert.Equal("Analysis", Properties.FOLDER_Analysis);
         }
 
         [Fact]
