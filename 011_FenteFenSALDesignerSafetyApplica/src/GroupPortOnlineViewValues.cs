@@ -35,7 +35,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 
             // Every member of TwinSAFEGroupAliasPortType gets an entry here, so the indexer throws
             // only for values outside the enum, such as an integer cast to it.
-            foreach(TwinSAFEGroupAliasPortType portType in Enum.GetValues(typeof(TwinSAFEGroupAliasPortType)).Cast<TwinSAFEGroupAliasPortType>())
+            foreach(TwinSAFEGroupAliasPortType portType in Enum.GetValues(typeof(TwinSAFEGroupAliasPortType)).Cast<TwinSAFEGroupAliasPortType>().Distinct())
             {
                 mOnlineViewValues.Add(portType, defaultOnlineValue);
             }

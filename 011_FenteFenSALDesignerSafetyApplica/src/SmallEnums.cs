@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage
@@ -270,6 +271,19 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 
     public static class TwinSAFEGroupAliasPortTypeExtensions
     {
+        /// <summary>
+        /// The port types every group holds, each once: RunStop to InRun. The other values of the
+        /// enum name ports no group here has, and ModuleFaultInput is ModuleFault.
+        /// </summary>
+        public static IEnumerable<TwinSAFEGroupAliasPortType> GroupPortTypes
+        {
+            get
+            {
+                return Enum.GetValues(typeof(TwinSAFEGroupAliasPortType)).Cast<TwinSAFEGroupAliasPortType>()
+                    .Where(t => t >= TwinSAFEGroupAliasPortType.RunStop && t <= TwinSAFEGroupAliasPortType.InRun).Distinct();
+            }
+        }
+
         /// <summary>
         /// RunStop, ErrAck and ModuleFault are inputs; all other known values are outputs. Unknown
         /// values throw here, and so in IsOutput as well.

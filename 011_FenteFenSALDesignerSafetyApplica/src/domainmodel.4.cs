@@ -278,6 +278,39 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		/// </summary>
 		[Microsoft.VisualStudio.Modeling.Design.DescriptionResource(@"FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType/InRun.Description", typeof(global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel), "FenteFen.SALDesigner.SafetyApplicationLanguage.GeneratedCode.DomainModelResx")]
 		InRun = 11,
+		// ModuleFaultInput is the module fault input under the name the verification rules use.
+		// The values from RunInput on name port kinds of other group and device kinds that code
+		// refers to; the ports a group holds are the ones above (see IsGroupPort).
+		ModuleFaultInput = ModuleFault,
+		RunInput = 12,
+		CycleTimeExpectedInput = 13,
+		AnalogSafe_1_2_or_4_Input = 14,
+		AnalogSafe_2_or_4_Input = 15,
+		AnalogSafe_1_of_2_Input = 16,
+		AnalogSafe_1_2_or_4_Output = 17,
+		AnalogSafe_2_or_4_Output = 18,
+		AnalogSafe_1_of_2_Output = 19,
+		Standard_In = 20,
+		Standard_Out = 21,
+		InputGroup = 22,
+		OutputGroup = 23,
+		GroupOutput16 = 24,
+		GroupOutput32 = 25,
+		GroupOutput64 = 26,
+		GroupOutput08Bit0_2 = 27,
+		GroupOutput08Bit1_2 = 28,
+		GroupOutput08Bit0_4 = 29,
+		GroupOutput08Bit0_1 = 30,
+		EstopBtn1Cu1_1A1_1 = 31,
+		EstopBtn1Cu2_1A1_2 = 32,
+		ResetBtnCu1_1A2_1 = 33,
+		ErrorCu_1K1_1 = 34,
+		ErrorEst_1K2_1 = 35,
+		Active_1CA1_1 = 36,
+		ErrorCuChannel1_1A1_1 = 37,
+		ErrorEstChannel0_1A1_2 = 38,
+		ErrorEstChannel1_1A1_3 = 39,
+		WarnLampCu_1A1_4 = 40,
 	}
 
 	#endregion // Enumerations	

@@ -1409,9 +1409,9 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
                 UndoState previousUndoState = app.Store.UndoManager.UndoState;
                 try
                 {
-                    // The set starts with every value of TwinSAFEGroupAliasPortType and loses each
+                    // The set starts with every group port type and loses each
                     // type already present. What is left is exactly the missing ports.
-                    HashSet<TwinSAFEGroupAliasPortType> predefinedTwinSAFEGroupAliasPortTypes = new HashSet<TwinSAFEGroupAliasPortType>(Enum.GetValues(typeof(TwinSAFEGroupAliasPortType)).Cast<TwinSAFEGroupAliasPortType>());
+                    HashSet<TwinSAFEGroupAliasPortType> predefinedTwinSAFEGroupAliasPortTypes = new HashSet<TwinSAFEGroupAliasPortType>(TwinSAFEGroupAliasPortTypeExtensions.GroupPortTypes);
                     foreach (var twinSAFEGroupAliasPort in app.TwinSAFEGroupAliasPorts)
                     {
                         predefinedTwinSAFEGroupAliasPortTypes.Remove(twinSAFEGroupAliasPort.Type);

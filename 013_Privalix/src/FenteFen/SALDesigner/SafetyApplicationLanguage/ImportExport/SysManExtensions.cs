@@ -8,6 +8,14 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe
     /// </summary>
     public static class SysManExtensions
     {
+        /// <summary>
+        /// Item types of the safety tree: a TwinSAFE connection is an alias device item.
+        /// </summary>
+        public enum TreeItemType
+        {
+            TwinSAFEConnection = TREEITEMTYPES.TREEITEMTYPE_SAF_ALIASDEV,
+        }
+
         public static bool TryLookupTreeItem(this ITcSysManager sysManager, string path, out ITcSmTreeItem treeItem)
         {
             try

@@ -33,11 +33,11 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.MappingDialog
             }
 
             #region Group ports
-            // Group ports are listed only for callback SAL files, with one child for every value
-            // of the port enum. The port constructor throws for any value it does not list.
+            // Group ports are listed only for callback SAL files, with one child for every group
+            // port type. The port constructor throws for any value it does not list.
             if (appl.IsFileExtensionSalCallback())
             {
-                var ports = Enum.GetValues(typeof(TwinSAFEGroupAliasPortType)).Cast<TwinSAFEGroupAliasPortType>();
+                var ports = TwinSAFEGroupAliasPortTypeExtensions.GroupPortTypes;
                 foreach (var port in ports)
                 {
                     var portVM = new GroupPortItemViewModel(this, appl, port, RootViewModel);

@@ -178,7 +178,8 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.UICommands
         }
         #region Helpers
         /// <summary>
-        /// The target system counts as mapped for a TSafetyPLC type. Every other type returns
+        /// The target system counts as mapped for a TSafetyPLC type. For an Unspecific type it also
+        /// needs a valid object id other than -1 and must not be external. Every other type returns
         /// false.
         /// </summary>
         private bool IsTargetSystemMapped()
@@ -190,7 +191,15 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.UICommands
             if (projectNode != null)
             {
                 TargetSystemConfig targetSystemConfig = projectNode.TargetSystemHandler.GetLatestTargetSystemConfig();
-                if (targetSystemConfig.TargetSystemType == TargetSystemTypeEnum.TSafetyPLC)
+                if (targetSystemConfig.TargetSystemType == TargetSystemTypeEnum.Unspecific)
+                {
+                    if (targetSystemConfig.TargetSystemObjectId != -1
+                        && targetSystemConfig.IsExternal == false)
+                    {
+                        value = true;
+                    }
+                }
+                else if (targetSystemConfig.TargetSystemType == TargetSystemTypeEnum.TSafetyPLC)
                 {
                     value = true;
                 }
@@ -267,7 +276,15 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.UICommands
             if (projectNode != null)
             {
                 TargetSystemConfig targetSystemConfig = projectNode.TargetSystemHandler.GetLatestTargetSystemConfig();
-                if (targetSystemConfig.TargetSystemType == TargetSystemTypeEnum.TSafetyPLC)
+                if (targetSystemConfig.TargetSystemType == TargetSystemTypeEnum.Unspecific)
+                {
+                    if (targetSystemConfig.TargetSystemObjectId != -1
+                        && targetSystemConfig.IsExternal == false)
+                    {
+                        value = true;
+                    }
+                }
+                else if (targetSystemConfig.TargetSystemType == TargetSystemTypeEnum.TSafetyPLC)
                 {
                     value = true;
                 }
@@ -425,7 +442,15 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.UICommands
             if (projectNode != null)
             {
                 TargetSystemConfig targetSystemConfig = projectNode.TargetSystemHandler.GetLatestTargetSystemConfig();
-                if (targetSystemConfig.TargetSystemType == TargetSystemTypeEnum.TSafetyPLC)
+                if (targetSystemConfig.TargetSystemType == TargetSystemTypeEnum.Unspecific)
+                {
+                    if (targetSystemConfig.TargetSystemObjectId != -1
+                        && targetSystemConfig.IsExternal == false)
+                    {
+                        value = true;
+                    }
+                }
+                else if (targetSystemConfig.TargetSystemType == TargetSystemTypeEnum.TSafetyPLC)
                 {
                     value = true;
                 }

@@ -603,7 +603,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             GroupInputs groupInputs = new GroupInputs(group);
             GroupOutputs groupOutputs = new GroupOutputs(group);
 
-            foreach (TwinSAFEGroupAliasPortType type in Enum.GetValues(typeof(TwinSAFEGroupAliasPortType)).Cast<TwinSAFEGroupAliasPortType>())
+            foreach (TwinSAFEGroupAliasPortType type in TwinSAFEGroupAliasPortTypeExtensions.GroupPortTypes)
             {
                 GroupPorts groupPorts = null;
                 string groupsPortIdPrefix = string.Empty;
@@ -671,8 +671,8 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                         portId = 0x02080000;
                         break;
                     default:
-                        // Every value of the port enum needs a case here. A value added to the
-                        // enum without a case makes the whole group export fail through the
+                        // Every group port type needs a case here. A group port type added
+                        // without a case makes the whole group export fail through the
                         // caller's catch.
                         throw new NotImplementedException("New group port not implemented for export yet");
                 }

@@ -242,6 +242,31 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
         public virtual bool MapOutputs { get; set; }
 
         /// <summary>
+        /// In for a device whose data type has input bits, Out for one with outputs only.
+        /// </summary>
+        public IoDirection Direction
+        {
+            get
+            {
+                var target = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.HardwareInputT;
+                return DataType.CanGetBitSize(target) && DataType.GetBitSize(target) > 0 ? IoDirection.In : IoDirection.Out;
+            }
+        }
+
+        /// <summary>
+        /// Bits of the device's data in its <see cref="Direction"/>.
+        /// </summary>
+        public uint Size
+        {
+            get
+            {
+                return DataType.GetBitSize(Direction == IoDirection.In
+                    ? Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.HardwareInputT
+                    : Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.HardwareOutputT);
+            }
+        }
+
+        /// <summary>
         /// MapLocalInputsInfo determines if source data info (e.g. language, source code...) should be generated when local input variables are mapped (XTS or XTI can be generated)
         /// and in which IEC61131-3 programming language (ST or FBD).
         /// </summary>

@@ -11,6 +11,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
         {
             WriteFailSafeInputData = 0xF200,
             ReadFailsafeOutputData = 0xF201,
+            /// <summary>
+            /// The device data (0xF980): safe address, serial number, project CRCs.
+            /// </summary>
+            ExtendedFailSafeData = 0xF980,
         }
 
         public static class SubIndex
@@ -18,6 +22,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             public enum WriteFailsafeInputDataSubIndex : uint
             {
                 DebugAddress = 1,
+            }
+
+            public enum ReadFailsafeOutputDataSubIndex : uint
+            {
+                /// <summary>
+                /// The default program CRC (0xF980:04, as DataSetIndex.DefaultProjectCrc).
+                /// </summary>
+                ProgramCRC = 4,
             }
         }
     }

@@ -876,10 +876,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             // which count bytes.
                             foreach (StandardAliasDevice alias in standardAliasDevices.Where(alias => alias.IOs.Count(io => io.Direction == IoDirection.In) > 0))
                             {
-                                // Array devices (In_Array/Out_Array) count dimensions ×
-                                // element bit size. For example, 2 × 3 × 1 × 8 = 48 bits. All other
-                                // devices use the size of their data type.
-                                if ((alias.Type.SubType != (int)StandardAliasDevice.StandardAliasDeviceSubType.In_Array && alias.Type.SubType != (int)StandardAliasDevice.StandardAliasDeviceSubType.Out_Array))
+                                // Generic Profisafe and FSoE master devices count dimensions ×
+                                // element bit size using the regular parameter-definition
+                                // conversion. For example, 2 × 3 × 1 × 8 = 48 bits. All other
+                                // devices use the TcPlc30 size of their data type.
+                                if ((alias.Type.SubType != SafetyAliasDeviceSubType.GenericProfisafe && alias.Type.SubType != SafetyAliasDeviceSubType.GenericFSOEMaster))
                                 {
                                     // Accumulated into an instance field. The matching length
                                     // parameter value reads it later in this method.

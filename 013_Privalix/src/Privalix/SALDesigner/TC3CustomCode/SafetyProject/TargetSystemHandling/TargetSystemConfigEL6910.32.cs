@@ -32,6 +32,43 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 try
                 {
                     int index = 0;
+                    var groupPortTypes = new[] { TwinSAFEGroupAliasPortType.InputGroup, TwinSAFEGroupAliasPortType.OutputGroup };
+                    foreach (var safetyApplication in mTscEL6910.ApplicationLanguage.GetAllModels())
+                    {
+                        foreach (var groupPortType in groupPortTypes)
+                        {
+                            foreach (var port in safetyApplication.TwinSAFEGroupAliasPorts.Where(p => p.Type == groupPortType))
+                            {
+                                // Only the first connected alias-device I/O of a group port is
+                                // mapped. A port with none adds no entry.
+                                var aliasDeviceIo = port.GetConnectedIAliasDeviceIOs(this.mIoUsageResolver, this.mGlobalVariableReferenceResolver).FirstOrDefault();
+                                if (aliasDeviceIo != null)
+                                {
+                                    byte[] source1 = InputMappSrcAddr(aliasDeviceIo);
+                                    addressBytes.AddRange(source1);
+                                    byte[] target = new byte[3];
+                                    switch (port.Type)
+                                    {
+                                        case TwinSAFEGroupAliasPortType.InputGroup:
+                                            target[0] = 0;
+                                            break;
+                                        case TwinSAFEGroupAliasPortType.OutputGroup:
+                                            target[0] = 1;
+                                            break;
+                                    }
+                                    // The index counts safety applications, not ports, and goes up
+                                    // only after both group types are done. Input and output group
+                                    // ports of one application therefore share the same offset;
+                                    // the type byte in target[0] tells them apart. Only the two
+                                    // low bytes of the int are kept, in BitConverter order, so an
+                                    // offset above 65535 wraps.
+                                    Array.Copy(BitConverter.GetBytes(mTscEL6910.mGroupInputsOffset + index).Take(2).ToArray<byte>(), 0, target, 1, 2);
+                                    addressBytes.AddRange(target);
+                                }
+                            }
+                        }
+                        ++index;
+                    }
                     index = 0;
                     foreach (SafetyAliasDevice device in mTscEL6910.SafetyAliasDevices)
                     {

@@ -40,8 +40,76 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 // OutputMappDstAddr.
                 GetAliasOffsetsOutput();
 
+                int i;
+                TwinSAFEGroupAliasPortType[] safetGroupOutputPortTypes = { TwinSAFEGroupAliasPortType.GroupOutput16,
+                    TwinSAFEGroupAliasPortType.GroupOutput32, TwinSAFEGroupAliasPortType.GroupOutput64,
+                    TwinSAFEGroupAliasPortType.GroupOutput08Bit0_2, TwinSAFEGroupAliasPortType.GroupOutput08Bit1_2, TwinSAFEGroupAliasPortType.GroupOutput08Bit0_4,
+                    TwinSAFEGroupAliasPortType.GroupOutput08Bit0_1 };
+
                 try
                 {
+                    // i counts safety applications and is added to mGroupOutputsOffset, so each
+                    // application gets its own group-output address. It is advanced once per
+                    // application, even when that application has no connected ports.
+                    i = 0;
+                    foreach (SafetyApplication sApp in mTscEL6910.ApplicationLanguage.GetAllModels())
+                    {
+                        foreach (TwinSAFEGroupAliasPortType portType in safetGroupOutputPortTypes)
+                        {
+                            // bDstAddr is reset for each port type, so all alias IOs of one port
+                            // type in one application share a single 3-byte destination.
+                            byte[] bDstAddr = null;
+                            foreach (TwinSAFEGroupAliasPort tsAliasPort in sApp.TwinSAFEGroupAliasPorts.Where(p => p.Type == portType))
+                            {
+                                foreach (IAliasDeviceIO aliasDeviceIO in tsAliasPort.GetConnectedIAliasDeviceIOs(mIoUsageResolver, mGlobalVariableReferenceResolver))
+                                {
+                                    if (bDstAddr == null)
+                                    {
+                                        // The destination is 2 bytes of address (the low bytes of
+                                        // the int) followed by 1 byte giving the group output type
+                                        // code.
+                                        bDstAddr = new byte[3];
+                                        Array.Copy(BitConverter.GetBytes(mTscEL6910.mGroupOutputsOffset + i), 0, bDstAddr, 0, 2);
+
+                                        switch (tsAliasPort.Type)
+                                        {
+                                            case TwinSAFEGroupAliasPortType.GroupOutput16:
+                                                bDstAddr[2] = (byte)0x00;
+                                                break;
+                                            case TwinSAFEGroupAliasPortType.GroupOutput32:
+                                                bDstAddr[2] = (byte)0x01;
+                                                break;
+                                            case TwinSAFEGroupAliasPortType.GroupOutput64:
+                                                bDstAddr[2] = (byte)0x02;
+                                                break;
+                                            case TwinSAFEGroupAliasPortType.GroupOutput08Bit0_2:
+                                                bDstAddr[2] = (byte)0x04;
+                                                break;
+                                            case TwinSAFEGroupAliasPortType.GroupOutput08Bit1_2:
+                                                bDstAddr[2] = (byte)0x05;
+                                                break;
+                                            case TwinSAFEGroupAliasPortType.GroupOutput08Bit0_4:
+                                                bDstAddr[2] = (byte)0x06;
+                                                break;
+                                            case TwinSAFEGroupAliasPortType.GroupOutput08Bit0_1:
+                                                bDstAddr[2] = (byte)0x07;
+                                                break;
+                                        }
+                                    }
+
+                                    // incomming connection was searched for - now the outgoing connection will be used as source address
+                                    byte[] bSrcAddr = OutputMappDstAddr(aliasDeviceIO);
+                                    // Group output entries are written destination first, then
+                                    // source. Function block entries below use the reverse order,
+                                    // source first.
+                                    outMappDataBytes.AddRange(bDstAddr);
+                                    outMappDataBytes.AddRange(bSrcAddr);
+                                }
+                            }
+                        }
+                        i++;
+                    }
+
                     // Function Block Ports are excluded for future support of analog values with length > 64 bit
                     List<FunctionBlockWrapper> aFunctionBlocks = mTscEL6910.ApplicationLanguage.AllFunctionBlocks;
                     foreach (FunctionBlockWrapper sApp in aFunctionBlocks)

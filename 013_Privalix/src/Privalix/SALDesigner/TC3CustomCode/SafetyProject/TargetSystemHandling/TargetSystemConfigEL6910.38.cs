@@ -129,6 +129,22 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             protected override GroupPortOnlineViewValues GetGroupPortOnlineViewValues(GroupOnlineData groupOnlineData)
             {
                 var retVal = new GroupPortOnlineViewValues();
+                // BitArray numbers bits from the least significant bit of the first byte upward,
+                // so index 0 is bit 0 of byte 0. Both arrays need at least one byte, or the
+                // indexing throws.
+                var bInputData = new BitArray(groupOnlineData.InputData);
+                retVal[TwinSAFEGroupAliasPortType.EstopBtn1Cu1_1A1_1] = bInputData[0];
+                retVal[TwinSAFEGroupAliasPortType.EstopBtn1Cu2_1A1_2] = bInputData[1];
+                retVal[TwinSAFEGroupAliasPortType.ResetBtnCu1_1A2_1] = bInputData[2];
+                var bOutputData = new BitArray(groupOnlineData.OutputData);  // Bit 3 wird nicht angezeigt
+                // Output bit 3 is not mapped, so bits 4 to 7 go to the channel and lamp ports.
+                retVal[TwinSAFEGroupAliasPortType.ErrorCu_1K1_1] = bOutputData[0];
+                retVal[TwinSAFEGroupAliasPortType.ErrorEst_1K2_1] = bOutputData[1];
+                retVal[TwinSAFEGroupAliasPortType.Active_1CA1_1] = bOutputData[2];
+                retVal[TwinSAFEGroupAliasPortType.ErrorCuChannel1_1A1_1] = bOutputData[4];
+                retVal[TwinSAFEGroupAliasPortType.ErrorEstChannel0_1A1_2] = bOutputData[5];
+                retVal[TwinSAFEGroupAliasPortType.ErrorEstChannel1_1A1_3] = bOutputData[6];
+                retVal[TwinSAFEGroupAliasPortType.WarnLampCu_1A1_4] = bOutputData[7];
                 return retVal;
             }
 

@@ -39,7 +39,18 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             /// All is Mask without VendorData: 0x100FF &amp; ~0x1 = 0x100FE. Granting All therefore
             /// never includes VendorData.
             /// </summary>
-            All = Mask & ~VendorData
+            All = Mask & ~VendorData,
+
+            // Bit numbers (not masks) of the rights in a user's rights word, as
+            // GetAccessRightsAsDictionary gives them: bit 2 is ChangePassword's mask 0x4, bit 16
+            // GroupCustomizing's 0x10000.
+            TakeControl = 2,
+            ManageFirmware = 3,
+            Customize = 4,
+            Commission = 5,
+            FsoReset = 6,
+            FsoReadAndWrite = 7,
+            ManageUsers = 16
         }
 
         /// <summary>
@@ -269,7 +280,22 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             StoreSlaveProjectCrcParameter = 0x0000fe24,
             Online                  = 0xfaa80000,
             GroupStates             = 0xf1920000,
-            GroupStatesShort        = 0x0000f192
+            GroupStatesShort        = 0x0000f192,
+            DeactivateGroups        = 0x0000fe20
+        }
+
+        /// <summary>
+        /// Subindexes of a data set, in the low word of a long index.
+        /// </summary>
+        public static class SubIndex
+        {
+            public enum DeactivateGroupSubIndex : uint
+            {
+                /// <summary>
+                /// The whole customize-groups data set (0xFE20:00).
+                /// </summary>
+                DissolvingDataSet = 0x0000,
+            }
         }
 
         protected partial class EL6910GroupStateToTextConverter : GroupStateToTextConverterBase

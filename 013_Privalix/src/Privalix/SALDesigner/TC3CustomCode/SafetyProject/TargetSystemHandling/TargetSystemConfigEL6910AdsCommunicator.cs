@@ -53,7 +53,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                         // The dataset index goes in the upper 16 bits and the subindex in the
                         // lower 16. The same layout is used by Write, Read and GetDataSetsCRC.
-                        AdsErrorCode err = tcClient.TryRead(mTscEL6910.AdsMasterGroupIndex, (uint)DataSetIndex.CustomizeGroupsLong, stream, out bytesReturned);
+                        AdsErrorCode err = tcClient.TryRead(mTscEL6910.AdsMasterGroupIndex, (uint)DataSetIndex.DeactivateGroups << 16 | (uint)SubIndex.DeactivateGroupSubIndex.DissolvingDataSet, stream, out bytesReturned);
                         if (err == AdsErrorCode.NoError)
                         {
                             byte[] result = ((MemoryStream)stream).ToArray();
@@ -500,37 +500,37 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         // First throws if the dictionary has no name for the flag. The catch below
                         // turns that into a null result, so one missing name discards all rights
                         // for the user.
-                        result.Add(this.mTscEL6910.GetAccessRightsAsDictionary.First(v => v.Value == 2u).Key);
+                        result.Add(this.mTscEL6910.GetAccessRightsAsDictionary.First(v => v.Value == (uint)AccessRights.TakeControl).Key);
                     }
 
                     if (accessRightsBitArray[3])
                     {
-                        result.Add(this.mTscEL6910.GetAccessRightsAsDictionary.First(v => v.Value == 3u).Key);    
+                        result.Add(this.mTscEL6910.GetAccessRightsAsDictionary.First(v => v.Value == (uint)AccessRights.ManageFirmware).Key);    
                     }
 
                     if (accessRightsBitArray[4])
                     {
-                        result.Add(this.mTscEL6910.GetAccessRightsAsDictionary.First(v => v.Value == 4u).Key);
+                        result.Add(this.mTscEL6910.GetAccessRightsAsDictionary.First(v => v.Value == (uint)AccessRights.Customize).Key);
                     }
 
                     if (accessRightsBitArray[5])
                     {
-                        result.Add(this.mTscEL6910.GetAccessRightsAsDictionary.First(v => v.Value == 5u).Key);
+                        result.Add(this.mTscEL6910.GetAccessRightsAsDictionary.First(v => v.Value == (uint)AccessRights.Commission).Key);
                     }
 
                     if (accessRightsBitArray[6])
                     {
-                        result.Add(this.mTscEL6910.GetAccessRightsAsDictionary.First(v => v.Value == 6u).Key);
+                        result.Add(this.mTscEL6910.GetAccessRightsAsDictionary.First(v => v.Value == (uint)AccessRights.FsoReset).Key);
                     }
 
                     if (accessRightsBitArray[7])
                     {
-                        result.Add(this.mTscEL6910.GetAccessRightsAsDictionary.First(v => v.Value == 7u).Key);
+                        result.Add(this.mTscEL6910.GetAccessRightsAsDictionary.First(v => v.Value == (uint)AccessRights.FsoReadAndWrite).Key);
                     }
 
                     if (accessRightsBitArray[16])
                     {
-                        result.Add(this.mTscEL6910.GetAccessRightsAsDictionary.First(v => v.Value == 16u).Key);
+                        result.Add(this.mTscEL6910.GetAccessRightsAsDictionary.First(v => v.Value == (uint)AccessRights.ManageUsers).Key);
                     }
                 }
                 catch
@@ -678,7 +678,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             {
                 // FailSafeDataNotValid is the sentinel returned on every failure path. Callers
                 // must compare against it rather than against 0.
-                int result = CRC_UNAVAILABLE;
+                int result = (int)TargetSystemConfigSafetyContext.FailSafeDataNotValid;
 
                 if (mTscEL6910.AmsPort == -1 || mTscEL6910.AmsNetId == AmsNetId.Empty)
                 {
@@ -706,7 +706,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     {
                         int bytesReturned;
 
-                        AdsErrorCode err = tcClient.TryRead(mTscEL6910.AdsMasterGroupIndex, (uint)DataSetIndex.DefaultProjectCrc, stream, out bytesReturned);
+                        AdsErrorCode err = tcClient.TryRead(mTscEL6910.AdsMasterGroupIndex, (uint)EL6910_F.DataSetIndex.ExtendedFailSafeData << 16 | (uint)EL6910_F.SubIndex.ReadFailsafeOutputDataSubIndex.ProgramCRC, stream, out bytesReturned);
                         if (err == AdsErrorCode.NoError)
                         {
                             // The program CRC is two bytes, converted unsigned, so valid results
@@ -833,7 +833,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
             public override int GetOnlineProjectCRC()
             {
-                int result = CRC_UNAVAILABLE;
+                int result = (int)TargetSystemConfigSafetyContext.FailSafeDataNotValid;
 
                 if (mTscEL6910.AmsPort == -1 || mTscEL6910.AmsNetId == AmsNetId.Empty)
                 {
@@ -884,7 +884,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             /// </summary>
             public override int GetOnlineProjectCRC(AmsNetId amsNetId, int amsPort) 
             {
-                int result = CRC_UNAVAILABLE;
+                int result = (int)TargetSystemConfigSafetyContext.FailSafeDataNotValid;
 
                 using (TcAdsClient tcClient = new TcAdsClient())
                 {

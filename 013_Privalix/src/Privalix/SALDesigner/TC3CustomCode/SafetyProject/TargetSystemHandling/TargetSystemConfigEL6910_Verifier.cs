@@ -77,7 +77,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         else
                         {
                             // bytes needed for the alias devices, rounded up to whole bytes
-                            var TxpdoInExtByteSize = ((int)mTsc.SafetyAliasDevices.Sum(alias => alias.DataType.GetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.HardwareInputT)) + 7) / 8;
+                            var TxpdoInExtByteSize = ((int)mTsc.SafetyAliasDevices.Where(alias => alias.Direction == IoDirection.In).Sum(alias => alias.Size) + 7) / 8;
                             // available Safety Logic bytes on Rx/Tx side
                             int availByteRxSafe = (int)((mTscEL6910.mPROFIsafeReceiveMessagesOffset + (UInt32)1 - mTscEL6910.mReceiveMessagesOffset) & 0xFFFFFFFE/*MODULO 2*/);
                             // If restrictions in the SM are present and available safety bytes are larger than on SM
@@ -269,6 +269,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                 // SafeTimer constraints
                 variableChecker.AddConstraint(new SafeTimerOutputIsAssignedCheck());
+
+                // run input constraint
+                variableChecker.AddConstraint(new GroupPortSupportedCheck(TwinSAFEGroupAliasPortType.RunInput, inpPortOptional: false));
                 #endregion
 
                 #region Build var usage constraints (multiple vars)
@@ -283,20 +286,55 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                 // wiring constraints
 
+                // safe inputs: special inputs -> FB inputs 
+                variableChecker.AddConstraint(new GroupPortConnectedToFbPortCheck(TwinSAFEGroupAliasPortType.CycleTimeExpectedInput))
+                    .AddConstraint(new GroupPortConnectedToFbPortCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_2_or_4_Input))
+                    .AddConstraint(new GroupPortConnectedToFbPortCheck(TwinSAFEGroupAliasPortType.AnalogSafe_2_or_4_Input))
+                    .AddConstraint(new GroupPortConnectedToFbPortCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_of_2_Input));
+
+                // safe outputs: control outputs -> FB outputs 
+                variableChecker.AddConstraint(new GroupPortConnectedToFbPortCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_2_or_4_Output))
+                    .AddConstraint(new GroupPortConnectedToFbPortCheck(TwinSAFEGroupAliasPortType.AnalogSafe_2_or_4_Output))
+                    .AddConstraint(new GroupPortConnectedToFbPortCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_of_2_Output));
+
+                // FbPort (Standard In) -> Groups
+                variableChecker.AddConstraint(new GroupPortConnectedToFbPortCheck(TwinSAFEGroupAliasPortType.Standard_In));
+
+                // FbPort (Standard Out) -> Groups
+                variableChecker.AddConstraint(new GroupPortConnectedToFbPortCheck(TwinSAFEGroupAliasPortType.Standard_Out));
+
                 // GroupPort (ExternalSafe 1bit) -> GroupPort (ExternalSafe 1bit)
                 variableChecker.AddConstraint(new GroupPortConnectedToGroupPortCheck());
 
                 // GroupPort (module fault input) -> Alias device IO (external standard)
-                variableChecker.AddConstraint(new GroupPortConnectedToStandardIoCheck(TwinSAFEGroupAliasPortType.ModuleFault));
+                variableChecker.AddConstraint(new GroupPortConnectedToStandardIoCheck(TwinSAFEGroupAliasPortType.ModuleFaultInput));
 
                 // GroupPort -> GroupPort of other groups
-                variableChecker.AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.ModuleFault, isAllowed: false));
+                variableChecker.AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.ModuleFaultInput, allowedToConnectToTwinSafePlc: false))
+                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.CycleTimeExpectedInput, allowedToConnectToTwinSafePlc: true))
+                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_2_or_4_Input, allowedToConnectToTwinSafePlc: true))
+                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_2_or_4_Input, allowedToConnectToTwinSafePlc: true))
+                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_of_2_Input, allowedToConnectToTwinSafePlc: true))
+                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_2_or_4_Output, allowedToConnectToTwinSafePlc: true))
+                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_2_or_4_Output, allowedToConnectToTwinSafePlc: true))
+                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_of_2_Output, allowedToConnectToTwinSafePlc: true))
+                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.Standard_Out, allowedToConnectToTwinSafePlc: true))
+                    .AddConstraint(new GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.Standard_In, allowedToConnectToTwinSafePlc: true));
 
                 // GroupPort -> GroupPort of same group
-                variableChecker.AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.ModuleFault, isAllowed: false));
+                variableChecker.AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.ModuleFaultInput, allowedToConnectToTwinSafePlc: false))
+                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.CycleTimeExpectedInput, allowedToConnectToTwinSafePlc: true))
+                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_2_or_4_Input, allowedToConnectToTwinSafePlc: true))
+                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_2_or_4_Input, allowedToConnectToTwinSafePlc: true))
+                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_of_2_Input, allowedToConnectToTwinSafePlc: true))
+                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_2_or_4_Output, allowedToConnectToTwinSafePlc: true))
+                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_2_or_4_Output, allowedToConnectToTwinSafePlc: true))
+                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.AnalogSafe_1_of_2_Output, allowedToConnectToTwinSafePlc: true))
+                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.Standard_Out, allowedToConnectToTwinSafePlc: true))
+                    .AddConstraint(new GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType.Standard_In, allowedToConnectToTwinSafePlc: true));
 
                 // GroupPort (module fault input) -> Alias device IO (local input)
-                variableChecker.AddConstraint(new GroupPortConnectedToLogicInternalIoCheck(TwinSAFEGroupAliasPortType.ModuleFault));
+                variableChecker.AddConstraint(new GroupPortConnectedToLogicInternalIoCheck(TwinSAFEGroupAliasPortType.ModuleFaultInput));
 
                 // FbPort (Standard Out) -> GroupPort (Standard In)
                 variableChecker.AddConstraint(new StandardAliasDeviceOutputNotAssignedByAliasDeviceInputCheck());
@@ -307,7 +345,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     // If the device cannot evaluate a module fault input at run time, a connected
                     // ModuleFaultInput group port is rejected, because the port is not optional
                     // here.
-                    variableChecker.AddConstraint(new GroupPortSupportedCheck(TwinSAFEGroupAliasPortType.ModuleFault, isAllowed: false));
+                    variableChecker.AddConstraint(new GroupPortSupportedCheck(TwinSAFEGroupAliasPortType.ModuleFaultInput, inpPortOptional: false));
                 }
                 #endregion
 

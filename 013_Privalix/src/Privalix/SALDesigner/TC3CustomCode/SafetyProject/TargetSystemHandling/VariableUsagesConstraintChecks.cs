@@ -228,13 +228,13 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
   {
     #region Initialization
     /// <summary>
-    /// isAllowed true turns the finding into a warning. False turns it into an error that marks the
-    /// result as not valid.
+    /// allowedToConnectToTwinSafePlc true turns the finding into a warning. False turns it into an
+    /// error that marks the result as not valid.
     /// </summary>
-    public GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType groupPortType, bool isAllowed)
+    public GroupPortConnectedToOtherGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType groupPortType, bool allowedToConnectToTwinSafePlc)
     {
       this.GroupPortType = groupPortType;
-      this.IsAllowed = isAllowed;
+      this.IsAllowed = allowedToConnectToTwinSafePlc;
     }
     #endregion
 
@@ -359,10 +359,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
   internal sealed class GroupPortConnectedToSameGroupsExternalSafeIoCheck : IVariableUsagesConstraintCheck
   {
     #region Initialization
-    public GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType groupPortType, bool isAllowed)
+    public GroupPortConnectedToSameGroupsExternalSafeIoCheck(TwinSAFEGroupAliasPortType groupPortType, bool allowedToConnectToTwinSafePlc)
     {
       this.GroupPortType = groupPortType;
-      this.IsAllowed = isAllowed;
+      this.IsAllowed = allowedToConnectToTwinSafePlc;
     }
     #endregion
 

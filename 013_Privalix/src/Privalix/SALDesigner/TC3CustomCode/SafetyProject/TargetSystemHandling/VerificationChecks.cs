@@ -403,14 +403,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
         /// Initializes a new instance of the <see cref="GroupPortSupportedCheck"/> class.
         /// </summary>
         /// <param name="groupPortType">Type of the <see cref="TwinSAFEGroupAliasPort"/> which shall be verified.</param>
-        /// <param name="isAllowed">Tells of the target system allows <paramref name="groupPortType"/> for this safety linker tool / verification run.</param>
-        public GroupPortSupportedCheck(FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType groupPortType, bool isAllowed) :
+        /// <param name="inpPortOptional">Tells of the target system allows <paramref name="groupPortType"/> for this safety linker tool / verification run.</param>
+        public GroupPortSupportedCheck(FenteFen.SALDesigner.SafetyApplicationLanguage.TwinSAFEGroupAliasPortType groupPortType, bool inpPortOptional) :
             base()
         {
             // Each instance checks exactly one group port type. Several port types need several
             // instances.
             GroupPortType = groupPortType;
-            IsAllowed = isAllowed;
+            IsAllowed = inpPortOptional;
         }
 
 

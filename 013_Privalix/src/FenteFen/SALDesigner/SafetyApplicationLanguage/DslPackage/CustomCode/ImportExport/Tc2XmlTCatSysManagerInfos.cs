@@ -429,8 +429,38 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.CustomCode.I
         {
             try
             {
-                // Connection items were recorded here by an item type the host declares nowhere, so
-                // no item is recorded; insertDict is passed through.
+                // Children are indexed from 1 up to and including ChildCount.
+                for (int childIndex = 1; childIndex <= treeItem.ChildCount; childIndex++)
+                {
+                    ITcSmTreeItem safetyItem = treeItem[childIndex];
+                    // Only connection items whose name is among the wanted names are recorded in
+                    // this pass. insertDict is passed through but not filled here.
+                    if (safetyItem.ItemType == (int)Privalix.TwinCAT.XAE.Vsx.TwinSafe.SysManExtensions.TreeItemType.TwinSAFEConnection
+                            && mVarNames.Contains(safetyItem.Name))
+                    {
+                        if (!mVarNameToTreeItemListTc2XmlInfo.ContainsKey(safetyItem.Name))
+                        {
+                            XmlDocument xmlDocument = GetXmlDocumentByTreeItem(safetyItem);
+                            if (xmlDocument != null)
+                            {
+                                mVarNameToTreeItemListTc2XmlInfo.Add(safetyItem.Name, new List<ITcSmTreeItem> { safetyItem });
+                            }
+                        }
+                        else
+                        {
+                            XmlDocument xmlDocument = GetXmlDocumentByTreeItem(safetyItem);
+                            if (xmlDocument != null)
+                            {
+                                // Unlike the variable pass, this append does not check whether the
+                                // item is already in the list.
+                                mVarNameToTreeItemListTc2XmlInfo[safetyItem.Name].Add(safetyItem);
+                            }
+                        }
+
+                    }
+
+                }
+
                 foreach (ITcSmTreeItem childTreeItem in treeItem)
                 {
                     InitializeSafetyVarNameToTreeItemDict(childTreeItem, ref insertDict);
