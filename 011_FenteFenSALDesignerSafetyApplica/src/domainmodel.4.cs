@@ -311,6 +311,17 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		ErrorEstChannel0_1A1_2 = 38,
 		ErrorEstChannel1_1A1_3 = 39,
 		WarnLampCu_1A1_4 = 40,
+		TsGroupAliasPortTypeFbOutputData = 41,
+		TsGroupAliasPortTypeComStatusMasterSlave = 42,
+		TsGroupAliasPortTypeCyclicData = 43,
+		TsGroupAliasPortTypePollingData = 44,
+		TsGroupAliasPortTypePlcData = 45,
+		TsGroupAliasPortTypeParallelFunct = 46,
+		TsGroupAliasPortTypeSafetyInputs = 47,
+		TsGroupAliasPortTypeSafetyOutputs = 48,
+		TsGroupAliasPortTypeDiagnostics = 49,
+		TsGroupAliasPortTypeInputStatus = 50,
+		TsGroupAliasPortTypeOutputSwitch = 51,
 	}
 
 	#endregion // Enumerations	
