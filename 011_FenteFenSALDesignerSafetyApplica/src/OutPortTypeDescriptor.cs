@@ -89,7 +89,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
                 propertyStateFlagsDict[OutPort.ReplacementValueDomainPropertyId] = new PropertyStateFlags(RestrictWhileInOnlineDataView, true);
                 // Grouping of the replacement value is always locked for boolean ports, even when
                 // editing is otherwise allowed.
-                propertyStateFlagsDict[OutPort.ReplacementValueGroupNotInRunDomainPropertyId] = new PropertyStateFlags(RestrictWhileInOnlineDataView || ((TwinSAFEFBPortDataType)port.PortDataType).IsBoolValue(), true);
+                propertyStateFlagsDict[OutPort.ReplacementValueGroupNotInRunDomainPropertyId] = new PropertyStateFlags(RestrictWhileInOnlineDataView || port.PortDataType.IsBoolValue(), true);
 
                 propertyStateFlagsDict[FunctionBlockPort.NotesDomainPropertyId] = new PropertyStateFlags(RestrictWhileInOnlineDataView, true);
 
@@ -112,7 +112,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
                     propertyStateFlagsDict[FunctionBlockPort.PortDataTypeDomainPropertyId] = new PropertyStateFlags(RestrictWhileInOnlineDataView, true);
 
                     propertyStateFlagsDict[OutPort.ReplacementValueDomainPropertyId] = new PropertyStateFlags(RestrictWhileInOnlineDataView, true);
-                    propertyStateFlagsDict[OutPort.ReplacementValueGroupNotInRunDomainPropertyId] = new PropertyStateFlags(RestrictWhileInOnlineDataView || ((TwinSAFEFBPortDataType)metaPort.PortDataType).IsBoolValue(), true);
+                    propertyStateFlagsDict[OutPort.ReplacementValueGroupNotInRunDomainPropertyId] = new PropertyStateFlags(RestrictWhileInOnlineDataView || metaPort.PortDataType.IsBoolValue(), true);
 
                     propertyStateFlagsDict[FunctionBlockPort.NotesDomainPropertyId] = new PropertyStateFlags(RestrictWhileInOnlineDataView, true);
 

@@ -123,7 +123,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 					{
 						// Analog values are always drawn in the highlight colour; other types only
 						// when the online value asks for highlighting.
-						if (((TwinSAFEFBPortDataType)port.PortDataType).IsAnalogValue() || onlineValue.HasToBeHighlighted)
+						if (port.PortDataType.IsAnalogValue() || onlineValue.HasToBeHighlighted)
 						{
 							br = TrueForegroundBrush;
 						}

@@ -70,6 +70,22 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
             }
         }
 
+        // A port's PortDataType domain property holds its TwinSAFEFBPortDataType as an int.
+        public static int GetBitSize(this int portDataType)
+        {
+            return ((TwinSAFEFBPortDataType)portDataType).GetBitSize();
+        }
+
+        public static bool IsAnalogValue(this int portDataType)
+        {
+            return ((TwinSAFEFBPortDataType)portDataType).IsAnalogValue();
+        }
+
+        public static bool IsBoolValue(this int portDataType)
+        {
+            return ((TwinSAFEFBPortDataType)portDataType).IsBoolValue();
+        }
+
         /// <summary>
         /// Gets the minimum value.
         /// </summary>

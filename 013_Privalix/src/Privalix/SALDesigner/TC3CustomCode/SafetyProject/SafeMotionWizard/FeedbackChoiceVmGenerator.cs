@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.Windows;
+using Properties = Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard;
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
 {
     /// <summary>
@@ -26,15 +27,15 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
 
         #region Resources
 
-        private static string NoSafetyEncoder = Resources.SafeMotionWizard_NoSafetyEncoder;
-        private static string AnySafetyEncoder = Resources.SafeMotionWizard_AnySafetyEncoder;
-        private static string SafetySingleturn = Resources.SafeMotionWizard_SafetySingleturn;
-        private static string SafetyMultiturn = Resources.SafeMotionWizard_SafetyMultiturn;
-        private static string PrivalixOct24Bit = Resources.SafeMotionWizard_PrivalixOct24Bit;
-        private static string EnDat22 = Resources.SafeMotionWizard_EnDat22;
-        private static string EnDat30Oct = Resources.SafeMotionWizard_EnDat30Oct;
-        private static string FeedbackParamaterCrcHeader = Resources.SafeMotionWizard_FeedbackParamaterCrcHeader;
-        private static string FeedbackParameterCrcDescription = Resources.SafeMotionWizard_FeedbackParameterCrcDescription;
+        private static string NoSafetyEncoder = Properties.Resources.SafeMotionWizard_NoSafetyEncoder;
+        private static string AnySafetyEncoder = Properties.Resources.SafeMotionWizard_AnySafetyEncoder;
+        private static string SafetySingleturn = Properties.Resources.SafeMotionWizard_SafetySingleturn;
+        private static string SafetyMultiturn = Properties.Resources.SafeMotionWizard_SafetyMultiturn;
+        private static string PrivalixOct24Bit = Properties.Resources.SafeMotionWizard_PrivalixOct24Bit;
+        private static string EnDat22 = Properties.Resources.SafeMotionWizard_EnDat22;
+        private static string EnDat30Oct = Properties.Resources.SafeMotionWizard_EnDat30Oct;
+        private static string FeedbackParamaterCrcHeader = Properties.Resources.SafeMotionWizard_FeedbackParamaterCrcHeader;
+        private static string FeedbackParameterCrcDescription = Properties.Resources.SafeMotionWizard_FeedbackParameterCrcDescription;
 
         #endregion
 

@@ -1,3 +1,4 @@
+using Properties = Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Wizards;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -31,7 +32,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
         /// </summary>
         public FeedbackSelectionViewModel(SafeMotionWizard wizard)
         {
-            DisplayName = Resources.SafeMotionWizard_SelectFeedbacks;
+            DisplayName = Properties.Resources.SafeMotionWizard_SelectFeedbacks;
 
             Wizard = wizard;
 
@@ -103,7 +104,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
 
         public SafeMotionWizard Wizard { get; private set; }
 
-        public string Description { get { return string.Format(Resources.SafeMotionWizard_SelectAttachedFeedbackPerChannel, ":"); } }
+        public string Description { get { return string.Format(Properties.Resources.SafeMotionWizard_SelectAttachedFeedbackPerChannel, ":"); } }
 
         public ICollectionView Channels
         {

@@ -55,7 +55,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                 // Position and Reset are required in every mode, and each missing one gets its own
                 // error entry.
-                if (!mTscEL6910.mVerifierEL6910.IsPortConnected(positionIp))
+                if (!mTscEL6910.Verifier.IsPortConnected(positionIp))
                 {
                     errorMessage = string.Format(ErrorLists.TargetSystemConfigEL6910_VerifyFbCamMonitor_InPortHasToBeConnected, positionIp.PortName, camMonitorFb.InstanceName);
                     AddFunctionBlockError(errorMessage, safetyFileNode, fbw, positionIp);
@@ -64,7 +64,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 // The meta-port result is combined with &=, so an earlier Invalid stays in place.
                 verificationResult &= VerifyMetaPortConnected(positionIp, fbw);
 
-                if (!mTscEL6910.mVerifierEL6910.IsPortConnected(resetIp))
+                if (!mTscEL6910.Verifier.IsPortConnected(resetIp))
                 {
                     errorMessage = string.Format(ErrorLists.TargetSystemConfigEL6910_VerifyFbCamMonitor_InPortHasToBeConnected, resetIp.PortName, camMonitorFb.InstanceName);
                     AddFunctionBlockError(errorMessage, safetyFileNode, fbw, resetIp);
@@ -78,31 +78,31 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 // is connected anyway is reported against that port.
                 if (camMonitorFbSpecific.PendulumMode)
                 {
-                    if (mTscEL6910.mVerifierEL6910.IsPortConnected(overrunTdcOp, fbw))
+                    if (mTscEL6910.Verifier.IsPortConnected(overrunTdcOp, fbw))
                     {
                         errorMessage = string.Format(ErrorLists.TargetSystemConfigEL6910_VerifyFbCamMonitor_OutPortHasToBeDisconnectedInPendulumMode, overrunTdcOp.PortName, camMonitorFb.InstanceName);
                         AddFunctionBlockError(errorMessage, safetyFileNode, fbw, overrunTdcOp);
                         verificationResult = VerificationResult.Invalid;
                     }
-                    if (mTscEL6910.mVerifierEL6910.IsPortConnected(backwardsMoveIp, fbw))
+                    if (mTscEL6910.Verifier.IsPortConnected(backwardsMoveIp, fbw))
                     {
                         errorMessage = string.Format(ErrorLists.TargetSystemConfigEL6910_VerifyFbCamMonitor_InPortHasToBeDisconnectedInPendulumMode, backwardsMoveIp.PortName, camMonitorFb.InstanceName);
                         AddFunctionBlockError(errorMessage, safetyFileNode, fbw, backwardsMoveIp);
                         verificationResult = VerificationResult.Invalid;
                     }
-                    if (mTscEL6910.mVerifierEL6910.IsPortConnected(overrunCamIp, fbw))
+                    if (mTscEL6910.Verifier.IsPortConnected(overrunCamIp, fbw))
                     {
                         errorMessage = string.Format(ErrorLists.TargetSystemConfigEL6910_VerifyFbCamMonitor_InPortHasToBeDisconnectedInPendulumMode, overrunCamIp.PortName, camMonitorFb.InstanceName);
                         AddFunctionBlockError(errorMessage, safetyFileNode, fbw, overrunCamIp);
                         verificationResult = VerificationResult.Invalid;
                     }
-                    if (mTscEL6910.mVerifierEL6910.IsPortConnected(upwardCamIp, fbw))
+                    if (mTscEL6910.Verifier.IsPortConnected(upwardCamIp, fbw))
                     {
                         errorMessage = string.Format(ErrorLists.TargetSystemConfigEL6910_VerifyFbCamMonitor_InPortHasToBeDisconnectedInPendulumMode, upwardCamIp.PortName, camMonitorFb.InstanceName);
                         AddFunctionBlockError(errorMessage, safetyFileNode, fbw, upwardCamIp);
                         verificationResult = VerificationResult.Invalid;
                     }
-                    if (mTscEL6910.mVerifierEL6910.IsPortConnected(overrunMaxIp, fbw))
+                    if (mTscEL6910.Verifier.IsPortConnected(overrunMaxIp, fbw))
                     {
                         errorMessage = string.Format(ErrorLists.TargetSystemConfigEL6910_VerifyFbCamMonitor_InPortHasToBeDisconnectedInPendulumMode, overrunMaxIp.PortName, camMonitorFb.InstanceName);
                         AddFunctionBlockError(errorMessage, safetyFileNode, fbw, overrunMaxIp);
@@ -110,14 +110,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     }
                     // When SettingMode is wired in pendulum mode, none of the TDC or BDC limit
                     // inputs may be wired. The error is attached to the block, not to a port.
-                    if (mTscEL6910.mVerifierEL6910.IsPortConnected(settingModeIp, fbw))
+                    if (mTscEL6910.Verifier.IsPortConnected(settingModeIp, fbw))
                     {
-                        if (mTscEL6910.mVerifierEL6910.IsPortConnected(tdc1_lowerLimitIp, fbw)
-                            || mTscEL6910.mVerifierEL6910.IsPortConnected(tdc1_upperLimitIp, fbw)
-                            || mTscEL6910.mVerifierEL6910.IsPortConnected(tdc2_lowerLimitIp, fbw)
-                            || mTscEL6910.mVerifierEL6910.IsPortConnected(tdc2_upperLimitIp, fbw)
-                            || mTscEL6910.mVerifierEL6910.IsPortConnected(bdc_lowerLimitIp, fbw)
-                            || mTscEL6910.mVerifierEL6910.IsPortConnected(bdc_upperLimitIp, fbw)
+                        if (mTscEL6910.Verifier.IsPortConnected(tdc1_lowerLimitIp, fbw)
+                            || mTscEL6910.Verifier.IsPortConnected(tdc1_upperLimitIp, fbw)
+                            || mTscEL6910.Verifier.IsPortConnected(tdc2_lowerLimitIp, fbw)
+                            || mTscEL6910.Verifier.IsPortConnected(tdc2_upperLimitIp, fbw)
+                            || mTscEL6910.Verifier.IsPortConnected(bdc_lowerLimitIp, fbw)
+                            || mTscEL6910.Verifier.IsPortConnected(bdc_upperLimitIp, fbw)
                             )
                         {
                             errorMessage = string.Format(ErrorLists.TargetSystemConfigEL6910_VerifyFbCamMonitor_InPortConnectedAssociatedAnalogInPortsPendulumMode, settingModeIp.PortName, camMonitorFb.InstanceName);
@@ -135,13 +135,13 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 // centre window.
                 if (camMonitorFbSpecific.ExcentricMode)
                 {
-                    if (mTscEL6910.mVerifierEL6910.IsPortConnected(tdc2_lowerLimitIp, fbw))
+                    if (mTscEL6910.Verifier.IsPortConnected(tdc2_lowerLimitIp, fbw))
                     {
                         errorMessage = string.Format(ErrorLists.TargetSystemConfigEL6910_VerifyFbCamMonitor_InPortHasToBeDisconnectedInExcentricMode, tdc2_lowerLimitIp.PortName, camMonitorFb.InstanceName);
                         AddFunctionBlockError(errorMessage, safetyFileNode, fbw, tdc2_lowerLimitIp);
                         verificationResult = VerificationResult.Invalid;
                     }
-                    if (mTscEL6910.mVerifierEL6910.IsPortConnected(tdc2_upperLimitIp, fbw))
+                    if (mTscEL6910.Verifier.IsPortConnected(tdc2_upperLimitIp, fbw))
                     {
                         errorMessage = string.Format(ErrorLists.TargetSystemConfigEL6910_VerifyFbCamMonitor_InPortHasToBeDisconnectedInExcentricMode, tdc2_upperLimitIp.PortName, camMonitorFb.InstanceName);
                         AddFunctionBlockError(errorMessage, safetyFileNode, fbw, tdc2_upperLimitIp);
@@ -149,13 +149,13 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     }
                     // When SettingMode is wired in excentric mode, the TDC1, BDC and OverrunMax
                     // inputs must all be unwired.
-                    if (mTscEL6910.mVerifierEL6910.IsPortConnected(settingModeIp, fbw))
+                    if (mTscEL6910.Verifier.IsPortConnected(settingModeIp, fbw))
                     {
-                        if (mTscEL6910.mVerifierEL6910.IsPortConnected(tdc1_lowerLimitIp, fbw)
-                            || mTscEL6910.mVerifierEL6910.IsPortConnected(tdc1_upperLimitIp, fbw)
-                            || mTscEL6910.mVerifierEL6910.IsPortConnected(bdc_lowerLimitIp, fbw)
-                            || mTscEL6910.mVerifierEL6910.IsPortConnected(bdc_upperLimitIp, fbw)
-                            || mTscEL6910.mVerifierEL6910.IsPortConnected(overrunMaxIp, fbw)
+                        if (mTscEL6910.Verifier.IsPortConnected(tdc1_lowerLimitIp, fbw)
+                            || mTscEL6910.Verifier.IsPortConnected(tdc1_upperLimitIp, fbw)
+                            || mTscEL6910.Verifier.IsPortConnected(bdc_lowerLimitIp, fbw)
+                            || mTscEL6910.Verifier.IsPortConnected(bdc_upperLimitIp, fbw)
+                            || mTscEL6910.Verifier.IsPortConnected(overrunMaxIp, fbw)
                             )
                         {
                             errorMessage = string.Format(ErrorLists.TargetSystemConfigEL6910_VerifyFbCamMonitor_InPortConnectedAssociatedAnalogInPortsExcentricMode, settingModeIp.PortName, camMonitorFb.InstanceName);
@@ -169,9 +169,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                 // PressStarted is optional unless OverrunStop is connected, and its meta-port is
                 // checked only while PressStarted itself is unwired.
-                if (!mTscEL6910.mVerifierEL6910.IsPortConnected(pressStartedIp, fbw))
+                if (!mTscEL6910.Verifier.IsPortConnected(pressStartedIp, fbw))
                 {
-                    if (overrunStopOp != null && mTscEL6910.mVerifierEL6910.IsPortConnected(overrunStopOp, fbw))
+                    if (overrunStopOp != null && mTscEL6910.Verifier.IsPortConnected(overrunStopOp, fbw))
                     {
                         errorMessage = string.Format(ErrorLists.TargetSystemConfigEL6910_VerifyFbCamMonitor_InPortHasToConnectedIfOutPortConnected, pressStartedIp.PortName, camMonitorFb.InstanceName, overrunStopOp.Name);
                         AddFunctionBlockError(errorMessage, safetyFileNode, fbw, pressStartedIp);
@@ -185,7 +185,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                 // Every analog in-port must match the data type of Position, apart from the ports
                 // that the current mode requires to be disconnected.
-                foreach (InPort analogueInPort in camMonitorFbSpecific.InPorts.Where(ip => ((TwinSAFEFBPortDataType)ip.PortDataType).IsAnalogValue()))
+                foreach (InPort analogueInPort in camMonitorFbSpecific.InPorts.Where(ip => ip.PortDataType.IsAnalogValue()))
                 {
                     // OverrunMax must stay unwired in pendulum mode, so its data type is not
                     // compared.
@@ -211,7 +211,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                 // Only connected analog out-ports take part in the comparison, so an unwired
                 // output of another type is accepted.
-                foreach (OutPort analogueOutPort in camMonitorFbSpecific.OutPorts.Where(op => ((TwinSAFEFBPortDataType)op.PortDataType).IsAnalogValue() && mTscEL6910.mVerifierEL6910.IsPortConnected(op, fbw)))
+                foreach (OutPort analogueOutPort in camMonitorFbSpecific.OutPorts.Where(op => op.PortDataType.IsAnalogValue() && mTscEL6910.Verifier.IsPortConnected(op, fbw)))
                 {
                     if (analogueOutPort.PortDataType == positionIp.PortDataType)
                     {
@@ -264,7 +264,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 // the default null.
                 foreach (InPort inport in camMonitorFbSpecific.InPorts)
                 {
-                    if (!mTscEL6910.mVerifierEL6910.IsPortConnected(inport, fbw))
+                    if (!mTscEL6910.Verifier.IsPortConnected(inport, fbw))
                     {
                         TwinSAFEFBPortDataType inportDataType = (TwinSAFEFBPortDataType)inport.PortDataType;
                         switch (inport.Name)

@@ -110,7 +110,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     }
                     // The X values are checked against the data type of the first analog input
                     // port; FirstOrDefault returns null when no such port exists.
-                    var analogIp =  fbLS.InPorts.FirstOrDefault((ip) => ((TwinSAFEFBPortDataType)ip.PortDataType).IsAnalogValue());
+                    var analogIp =  fbLS.InPorts.FirstOrDefault((ip) => ip.PortDataType.IsAnalogValue());
                     string name = analogIp.Name;
                     var portDataType = analogIp.PortDataType;
                     // Range checks cover rows up to the count of valid X points, so rows past the

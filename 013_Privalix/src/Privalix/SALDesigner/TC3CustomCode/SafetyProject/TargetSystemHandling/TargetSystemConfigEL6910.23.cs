@@ -174,7 +174,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 if (mTsc.IsMultiSetting && fbw.Network.SafetyApplication.VerifyAnalogFBInputsIfStart)
                 {
                     string warningMessage = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.ErrorLists.TargetSystemConfigEL6910_VerifyFbSpecific_IsMultiSetting;
-                    foreach (InPort inPort in fb.InPorts.Where(i => ((TwinSAFEFBPortDataType)i.PortDataType).IsAnalogValue()))
+                    foreach (InPort inPort in fb.InPorts.Where(i => i.PortDataType.IsAnalogValue()))
                     {
                         // The allowed maximum deviation is 0 to 16383 inclusive. For example,
                         // 16383 passes, while 16384 or -1 is an error.

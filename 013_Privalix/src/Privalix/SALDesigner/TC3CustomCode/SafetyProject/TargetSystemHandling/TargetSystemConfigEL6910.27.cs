@@ -443,7 +443,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     FBCamMonitorBase lFBCamMonitor = lFunctionBlock as FBCamMonitor;
 
                     foreach (InPort lIP in from ip in lFunctionBlock.InPorts
-                                    where ((TwinSAFEFBPortDataType)ip.PortDataType).IsAnalogValue()
+                                    where ip.PortDataType.IsAnalogValue()
                                     where !mTscEL6910.mVerifierEL6910.IsPortConnected(ip, fBW)
                                     select ip
                     )
@@ -452,14 +452,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         {
                             if (!((lIP.PortName == "TDC2_LowerLimit") || (lIP.PortName == "TDC2_UpperLimit")))
                             {
-                                Offset += ((int)((TwinSAFEFBPortDataType)lIP.PortDataType).GetBitSize() >> 3);
+                                Offset += ((int)lIP.PortDataType.GetBitSize() >> 3);
                             }
                         }
                         else
                         {
                             if (lIP.PortName != "OverrunMax")
                             {
-                                Offset += ((int)((TwinSAFEFBPortDataType)lIP.PortDataType).GetBitSize() >> 3);
+                                Offset += ((int)lIP.PortDataType.GetBitSize() >> 3);
                             }
                         }
                     }

@@ -230,11 +230,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 {
                                     TwinSAFEFBPortDataType portDataType = (TwinSAFEFBPortDataType)inPort.PortDataType;
 
-                                    if ((mTscEL6910.mVerifierEL6910.IsPortConnectedToOtherGroup(inPort, fbw) || mTscEL6910.mVerifierEL6910.IsPortConnectedToIAliasDeviceIO(inPort, fbw)) && portDataType.IsAnalogValue())
+                                    if ((mTscEL6910.Verifier.IsPortConnectedToOtherGroup(inPort, fbw) || mTscEL6910.Verifier.IsPortConnectedToIAliasDeviceIO(inPort, fbw)) && portDataType.IsAnalogValue())
                                     {
                                         var bc = inPort.InPortSettings as BreakContactOnlySingleChannelInPortSettings;
 
-                                        if (bc != null && !mTscEL6910.mVerifierEL6910.IsInPortStandaloneActive(inPort))
+                                        if (bc != null && !mTscEL6910.Verifier.IsInPortStandaloneActive(inPort))
                                         {
                                             break;
                                         }

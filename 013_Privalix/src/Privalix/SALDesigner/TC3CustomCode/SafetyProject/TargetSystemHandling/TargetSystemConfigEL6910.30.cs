@@ -100,14 +100,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             /* Band 2 */
                             // EDM 1 connected
                             var edm1 = fb.InPorts.First(p => (p.PortName == "EDM1"));
-                            if (mTscEL6910.mVerifierEL6910.IsPortConnected(edm1, fbWrapper))
+                            if (mTscEL6910.Verifier.IsPortConnected(edm1, fbWrapper))
                             {
                                 fbDataSetArray[3] += 0x02;
                             }
 
                             // EDM 2 connected
                             var edm2 = fb.InPorts.First(p => (p.PortName == "EDM2"));
-                            if (mTscEL6910.mVerifierEL6910.IsPortConnected(edm2, fbWrapper))
+                            if (mTscEL6910.Verifier.IsPortConnected(edm2, fbWrapper))
                             {
                                 fbDataSetArray[3] += 0x04;
                             }
@@ -157,8 +157,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 }
 
                                 // indicate if port is connected
-                                blnPortIsConnectedToFbInPort = mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper);
-                                blnPortIsConnectedToFb = blnPortIsConnectedToFbInPort || mTscEL6910.mVerifierEL6910.IsPortConnected(inport, fbWrapper);
+                                blnPortIsConnectedToFbInPort = mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper);
+                                blnPortIsConnectedToFb = blnPortIsConnectedToFbInPort || mTscEL6910.Verifier.IsPortConnected(inport, fbWrapper);
 
                                 // 1. Addr part
                                 if (intIndex == 0)
@@ -180,11 +180,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                     // partner, the group's second channel is active, and that
                                     // partner is wired. All three conditions must hold before bit
                                     // k is set or a discrepancy time is written.
-                                    var isSlavePortConnected = isSlaveInput && (mTscEL6910.mVerifierEL6910.IsInPortSecondChannelOfGroupActive(inport) && mTscEL6910.mVerifierEL6910.IsPortConnected(siblingIoInPort, fbWrapper));
+                                    var isSlavePortConnected = isSlaveInput && (mTscEL6910.Verifier.IsInPortSecondChannelOfGroupActive(inport) && mTscEL6910.Verifier.IsPortConnected(siblingIoInPort, fbWrapper));
 
                                     // 2.2 Byte 4 - 5: FBs that are to be monitored
                                     if (blnPortIsConnectedToFb 
-                                        && mTscEL6910.mVerifierEL6910.IsInPortFirstChannelOfGroupActive(inport)
+                                        && mTscEL6910.Verifier.IsInPortFirstChannelOfGroupActive(inport)
                                         )
                                     {
                                         // Example: for group 1 the first channel sets bit 0 (value
@@ -240,7 +240,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                         }
 
                                         // Alias Partner triggered JOB
-                                        if (mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(siblingIoInPort, fbWrapper))
+                                        if (mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(siblingIoInPort, fbWrapper))
                                         {
                                             // For the second channel, the address entry uses the
                                             // partner port and the partner's own ObjectIndex, not
@@ -261,7 +261,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             // read fbEstop Out
                             intTemp = 0;
                             var estopOut = fb.OutPorts.First(op => op.Name == "EStopDelOut");
-                            if (mTscEL6910.mVerifierEL6910.IsPortConnected(estopOut, fbWrapper))
+                            if (mTscEL6910.Verifier.IsPortConnected(estopOut, fbWrapper))
                             {
                                 double timing;
                                 // If the timing text does not parse, timing stays 0 and a zero
@@ -328,7 +328,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             var lchLowISO = fb.InPorts.First(p => p.PortName == "Restart");
 
                             // check if lch is conncected and set bit
-                            if (mTscEL6910.mVerifierEL6910.IsPortConnected(lchLowISO, fbWrapper))
+                            if (mTscEL6910.Verifier.IsPortConnected(lchLowISO, fbWrapper))
                             {
                                 // Byte 3 flags of FBMon: 0x01 Restart wired, 0x02 EDM1 wired, 0x04
                                 // EDM2 wired, 0x08 manual function test enabled.
@@ -338,7 +338,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             var icEDM1 = fb.InPorts.First(p => p.PortName == "EDM1");
 
                             // check if edm1 is conncected and set bit
-                            if (mTscEL6910.mVerifierEL6910.IsPortConnected(icEDM1, fbWrapper))
+                            if (mTscEL6910.Verifier.IsPortConnected(icEDM1, fbWrapper))
                             {
                                 intTemp += 0x02;
                             }
@@ -346,7 +346,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             var icEDM2 = fb.InPorts.First(p => p.PortName == "EDM2");
 
                             // check if edm12 is conncected and set bit
-                            if (mTscEL6910.mVerifierEL6910.IsPortConnected(icEDM2, fbWrapper))
+                            if (mTscEL6910.Verifier.IsPortConnected(icEDM2, fbWrapper))
                             {
                                 intTemp += 0x04;
                             }
@@ -395,8 +395,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 }
 
                                 // Indication if port is connected
-                                blnPortIsConnectedToFbInPort = mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper);
-                                blnPortIsConnectedToFb = blnPortIsConnectedToFbInPort || mTscEL6910.mVerifierEL6910.IsPortConnected(inport, fbWrapper);
+                                blnPortIsConnectedToFbInPort = mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper);
+                                blnPortIsConnectedToFb = blnPortIsConnectedToFbInPort || mTscEL6910.Verifier.IsPortConnected(inport, fbWrapper);
 
                                 // 1. Addr part
                                 if (aliasIoIndexKeyId == 0)
@@ -414,11 +414,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                     //  2.1 Relevant information
                                     var siblingIoInPort = inport.GetSlave();
                                     var isSlaveInput = siblingIoInPort != null;
-                                    var isSlavePortConnected = isSlaveInput && (mTscEL6910.mVerifierEL6910.IsInPortSecondChannelOfGroupActive(inport) && mTscEL6910.mVerifierEL6910.IsPortConnected(siblingIoInPort, fbWrapper));
+                                    var isSlavePortConnected = isSlaveInput && (mTscEL6910.Verifier.IsInPortSecondChannelOfGroupActive(inport) && mTscEL6910.Verifier.IsPortConnected(siblingIoInPort, fbWrapper));
 
                                     //  2.2 Bytes 4 - 5
                                     if (blnPortIsConnectedToFb
-                                        && mTscEL6910.mVerifierEL6910.IsInPortFirstChannelOfGroupActive(inport)
+                                        && mTscEL6910.Verifier.IsInPortFirstChannelOfGroupActive(inport)
                                         )
                                     {
                                         // address of fb
@@ -462,7 +462,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                         }
 
                                         // Alias Partner triggered JOB
-                                        if (mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(siblingIoInPort, fbWrapper))
+                                        if (mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(siblingIoInPort, fbWrapper))
                                         {
                                             var sourceAddrBytesInformation = SrcAddrOfLocMapp(siblingIoInPort, fbWrapper);
                                             lstAddr.AddRange(sourceAddrBytesInformation);
@@ -481,7 +481,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             // fbMon Out
                             intTemp = 0;
                             var monitoringDelayOut = fb.OutPorts.First(op => op.Name == "MonDelOut");
-                            if (mTscEL6910.mVerifierEL6910.IsPortConnected(monitoringDelayOut, fbWrapper))
+                            if (mTscEL6910.Verifier.IsPortConnected(monitoringDelayOut, fbWrapper))
                             {
                                 double timing;
                                 double.TryParse(fbWrapper.ParameterPort(fb.ParameterPorts[0]).Timing, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out timing);
@@ -570,17 +570,17 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 if (aliasIoIndexKeyId > 0)
                                 {
                                     // Indication if port is connected
-                                    blnPortIsConnectedToFbInPort = mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper);
-                                    blnPortIsConnectedToFb = blnPortIsConnectedToFbInPort || mTscEL6910.mVerifierEL6910.IsPortConnected(inport, fbWrapper);
+                                    blnPortIsConnectedToFbInPort = mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper);
+                                    blnPortIsConnectedToFb = blnPortIsConnectedToFbInPort || mTscEL6910.Verifier.IsPortConnected(inport, fbWrapper);
 
                                     // 1.1 Relevant information
                                     var siblingIoInPort = inport.GetSlave();
                                     var isSlaveInput = siblingIoInPort != null;
-                                    var isSlavePortConnected = isSlaveInput && (mTscEL6910.mVerifierEL6910.IsInPortSecondChannelOfGroupActive(inport) && mTscEL6910.mVerifierEL6910.IsPortConnected(siblingIoInPort, fbWrapper));
+                                    var isSlavePortConnected = isSlaveInput && (mTscEL6910.Verifier.IsInPortSecondChannelOfGroupActive(inport) && mTscEL6910.Verifier.IsPortConnected(siblingIoInPort, fbWrapper));
 
                                     // 1.2 Bytes 4 - 5
                                     if (blnPortIsConnectedToFb 
-                                        && mTscEL6910.mVerifierEL6910.IsInPortFirstChannelOfGroupActive(inport)
+                                        && mTscEL6910.Verifier.IsInPortFirstChannelOfGroupActive(inport)
                                         )
                                     {
                                         // address of fb
@@ -624,7 +624,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                         }
 
                                         // Alias Partner triggered JOB
-                                        if (mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(siblingIoInPort, fbWrapper))
+                                        if (mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(siblingIoInPort, fbWrapper))
                                         {
                                             var sourceAddrBytesInformation = SrcAddrOfLocMapp(siblingIoInPort, fbWrapper);
                                             lstAddr.AddRange(sourceAddrBytesInformation);
@@ -692,14 +692,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             for (var i = 0; i < flowControlInports.Count; i++)
                             {
                                 var flowControlInport = flowControlInports[i];
-                                var flowControlInportIsConncetedToFbInPort = mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(flowControlInport, fbWrapper);
-                                var flowControlInportIsConncetedToFb = flowControlInportIsConncetedToFbInPort || mTscEL6910.mVerifierEL6910.IsPortConnected(flowControlInport, fbWrapper);
+                                var flowControlInportIsConncetedToFbInPort = mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(flowControlInport, fbWrapper);
+                                var flowControlInportIsConncetedToFb = flowControlInportIsConncetedToFbInPort || mTscEL6910.Verifier.IsPortConnected(flowControlInport, fbWrapper);
 
                                 // The second operand of this OR is already included in the first,
                                 // so the condition amounts to "wired" and "standalone channel
                                 // active".
                                 if ((flowControlInportIsConncetedToFb || flowControlInportIsConncetedToFbInPort) 
-                                    && mTscEL6910.mVerifierEL6910.IsInPortStandaloneActive(flowControlInport)
+                                    && mTscEL6910.Verifier.IsInPortStandaloneActive(flowControlInport)
                                     )
                                 {
                                     // Address of fb
@@ -760,11 +760,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             for (var i = 0; i < flowControlInports.Count; i++)
                             {
                                 var flowControlInport = flowControlInports[i];
-                                var flowControlInportIsConncetedToFbInPort = mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(flowControlInport, fbWrapper);
-                                var flowControlInportIsConncetedToFb = flowControlInportIsConncetedToFbInPort || mTscEL6910.mVerifierEL6910.IsPortConnected(flowControlInport, fbWrapper);
+                                var flowControlInportIsConncetedToFbInPort = mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(flowControlInport, fbWrapper);
+                                var flowControlInportIsConncetedToFb = flowControlInportIsConncetedToFbInPort || mTscEL6910.Verifier.IsPortConnected(flowControlInport, fbWrapper);
 
                                 if ((flowControlInportIsConncetedToFb || flowControlInportIsConncetedToFbInPort) 
-                                    && mTscEL6910.mVerifierEL6910.IsInPortStandaloneActive(flowControlInport))
+                                    && mTscEL6910.Verifier.IsInPortStandaloneActive(flowControlInport))
                                 {
                                     // Address of fb
                                     intStartAddr += (1 << i);
@@ -836,7 +836,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 }
 
                                 // fb addr
-                                if (mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper))
+                                if (mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper))
                                 {
                                     var sourceAddrBytesInformation = SrcAddrOfLocMapp(inport, fbWrapper);
                                     lstAddr.AddRange(sourceAddrBytesInformation);
@@ -888,7 +888,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             }
 
                             // fb addr
-                            if (mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper))
+                            if (mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper))
                             {
                                 var sourceAddrBytesInformation = SrcAddrOfLocMapp(inport, fbWrapper);
                                 lstAddr.AddRange(sourceAddrBytesInformation);
@@ -902,7 +902,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             }
 
                             // fb addr
-                            if (mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper))
+                            if (mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper))
                             {
                                 var sourceAddrBytesInformation = SrcAddrOfLocMapp(inport, fbWrapper);
                                 lstAddr.AddRange(sourceAddrBytesInformation);
@@ -972,7 +972,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             var lstAddr = new List<byte>(fbDataSetArray);
 
                             // fb addr
-                            if (mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper))
+                            if (mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper))
                             {
                                 var sourceAddrBytesInformation = SrcAddrOfLocMapp(inport, fbWrapper);
                                 lstAddr.AddRange(sourceAddrBytesInformation);
@@ -1021,7 +1021,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             var lstAddr = new List<byte>(fbDataSetArray);
 
                             // fb addr
-                            if (mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper))
+                            if (mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper))
                             {
                                 var sourceAddrBytesInformation = SrcAddrOfLocMapp(inport, fbWrapper);
                                 lstAddr.AddRange(sourceAddrBytesInformation);
@@ -1098,7 +1098,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             foreach (var input in fb.InPorts)
                             {
                                 // fb addr
-                                if (mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(input, fbWrapper))
+                                if (mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(input, fbWrapper))
                                 {
                                     var sourceAddrBytesInformation = SrcAddrOfLocMapp(input, fbWrapper);
                                     lstAddr.AddRange(sourceAddrBytesInformation);
@@ -1132,7 +1132,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             fbDataSetArray[2] = 0x25;
 
                             var inport = fb.InPorts.FirstOrDefault();
-                            if (mTscEL6910.mVerifierEL6910.IsPortConnected(inport, fbWrapper))
+                            if (mTscEL6910.Verifier.IsPortConnected(inport, fbWrapper))
                             {
                                 fbDataSetArray[3] = 1;
                             }
@@ -1178,11 +1178,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 // A port fed from an alias device input only sets its mask bit. A
                                 // port fed from another block also sets the bit and additionally
                                 // writes an address entry.
-                                if (mTscEL6910.mVerifierEL6910.IsPortConnectedToIAliasDeviceIO(masterInPort, fbWrapper) && intIndex > 0)
+                                if (mTscEL6910.Verifier.IsPortConnectedToIAliasDeviceIO(masterInPort, fbWrapper) && intIndex > 0)
                                 {
                                     intStartAddr += (1 << (intIndex - 1));
                                 }
-                                else if (mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(masterInPort, fbWrapper))
+                                else if (mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(masterInPort, fbWrapper))
                                 {
                                     // Address of fb
                                     intStartAddr += (1 << (intIndex - 1));
@@ -1273,13 +1273,13 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                         break;
                                 }
 
-                                if (mTscEL6910.mVerifierEL6910.IsPortConnectedToIAliasDeviceIO(inport, fbWrapper))
+                                if (mTscEL6910.Verifier.IsPortConnectedToIAliasDeviceIO(inport, fbWrapper))
                                 {
                                     // DecInN maps to bit N-1, so DecIn8 is 0x80. Only the low byte
                                     // of the sum is stored.
                                     intTemp += (1 << (intIndex - 1));
                                 }
-                                else if (mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper))
+                                else if (mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper))
                                 {
                                     // Address of fb
                                     intTemp += (1 << (intIndex - 1));
@@ -1331,12 +1331,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             /* Band 1 */
                             // AliasDeviceIO
                             var input = fb.InPorts.First(ip => ip.Name == "Deactivate1");
-                            bool portIsConnectedToFbInPort = mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(input, fbWrapper);
+                            bool portIsConnectedToFbInPort = mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(input, fbWrapper);
                             // The first channel counts as connected only when it is wired, whether
                             // to a block output or otherwise, and the group's first channel is
                             // active.
-                            bool portIsConnectedToFb = (portIsConnectedToFbInPort || mTscEL6910.mVerifierEL6910.IsPortConnected(input, fbWrapper))
-                                && mTscEL6910.mVerifierEL6910.IsInPortFirstChannelOfGroupActive(input);
+                            bool portIsConnectedToFb = (portIsConnectedToFbInPort || mTscEL6910.Verifier.IsPortConnected(input, fbWrapper))
+                                && mTscEL6910.Verifier.IsInPortFirstChannelOfGroupActive(input);
 
                             // Indication if port is connected
                             if (portIsConnectedToFb
@@ -1365,8 +1365,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             // port.
                             var inport = input.GetSlave() as InPort;
                             var isSlavePortConnected = inport != null
-                                && mTscEL6910.mVerifierEL6910.IsInPortSecondChannelOfGroupActive(input)
-                                && mTscEL6910.mVerifierEL6910.IsPortConnected(inport, fbWrapper);
+                                && mTscEL6910.Verifier.IsInPortSecondChannelOfGroupActive(input)
+                                && mTscEL6910.Verifier.IsPortConnected(inport, fbWrapper);
 
                             if (isSlavePortConnected)
                             {
@@ -1380,7 +1380,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                                 // Alias Partner triggered JOB
                                 // fb addr
-                                if (mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper))
+                                if (mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper))
                                 {
                                     var sourceAddrBytesInformation = SrcAddrOfLocMapp(inport, fbWrapper);
                                     lstAddr.AddRange(sourceAddrBytesInformation);
@@ -1504,7 +1504,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             // addresses of connected ffb's
                             foreach (var inport in fb.InPorts.OrderBy(p => p.ObjectIndex))
                             {
-                                if (mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper))
+                                if (mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper))
                                 {
                                     var sourceAddrBytesInformation = SrcAddrOfLocMapp(inport, fbWrapper);
                                     fbDataSetArrayListWithAddr.AddRange(sourceAddrBytesInformation);
@@ -1552,14 +1552,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                             // EDM 1 connected
                             var edm1 = fb.InPorts.First(p => p.PortName == "EDM1");
-                            if (mTscEL6910.mVerifierEL6910.IsPortConnected(edm1, fbWrapper))
+                            if (mTscEL6910.Verifier.IsPortConnected(edm1, fbWrapper))
                             {
                                 intTemp += 0x02;
                             }
 
                             // EDM 2 connected
                             var edm2 = fb.InPorts.First(p => p.PortName == "EDM2");
-                            if (mTscEL6910.mVerifierEL6910.IsPortConnected(edm2, fbWrapper))
+                            if (mTscEL6910.Verifier.IsPortConnected(edm2, fbWrapper))
                             {
                                 intTemp += 0x04;
                             }
@@ -1611,8 +1611,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 }
 
                                 // Indication if port is connected
-                                blnPortIsConnectedToFbInPort = mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper);
-                                blnPortIsConnectedToFb = blnPortIsConnectedToFbInPort || mTscEL6910.mVerifierEL6910.IsPortConnected(inport, fbWrapper);
+                                blnPortIsConnectedToFbInPort = mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper);
+                                blnPortIsConnectedToFb = blnPortIsConnectedToFbInPort || mTscEL6910.Verifier.IsPortConnected(inport, fbWrapper);
 
                                 // 1. Non AliasIO part
                                 if (blnPortIsConnectedToFbInPort)
@@ -1637,11 +1637,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                     //  2.1 Relevant information
                                     var siblingIoInPort = inport.GetSlave();
                                     var isSlaveInput = siblingIoInPort != null;
-                                    var isSlavePortConnected = isSlaveInput && (mTscEL6910.mVerifierEL6910.IsInPortSecondChannelOfGroupActive(inport) && mTscEL6910.mVerifierEL6910.IsPortConnected(siblingIoInPort, fbWrapper));
+                                    var isSlavePortConnected = isSlaveInput && (mTscEL6910.Verifier.IsInPortSecondChannelOfGroupActive(inport) && mTscEL6910.Verifier.IsPortConnected(siblingIoInPort, fbWrapper));
 
                                     //  2.2 Bytes 4 - 5: FBs that are to be started / stopped
                                     if (blnPortIsConnectedToFb  
-                                        && mTscEL6910.mVerifierEL6910.IsInPortFirstChannelOfGroupActive(inport)
+                                        && mTscEL6910.Verifier.IsInPortFirstChannelOfGroupActive(inport)
                                         )
                                     {
                                         // fb addr
@@ -1681,7 +1681,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                         }
 
                                         // fb addr
-                                        if (mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(siblingIoInPort, fbWrapper))
+                                        if (mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(siblingIoInPort, fbWrapper))
                                         {
                                             var sourceAddrBytesInformation = SrcAddrOfLocMapp(siblingIoInPort, fbWrapper);
                                             lstAddr.AddRange(sourceAddrBytesInformation);
@@ -1782,9 +1782,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 // before port 8+n.
                                 if (inport.ObjectIndex < 8)
                                 {
-                                    var flowControlInportIsConncetedToFbInPort = mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper);
-                                    var flowControlInportIsConncetedToFb = flowControlInportIsConncetedToFbInPort || mTscEL6910.mVerifierEL6910.IsPortConnected(inport, fbWrapper);
-                                    var inport1_2_ON = mTscEL6910.mVerifierEL6910.IsInPortFirstChannelOfGroupActive(inport) && mTscEL6910.mVerifierEL6910.IsInPortSecondChannelOfGroupActive(inport);
+                                    var flowControlInportIsConncetedToFbInPort = mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper);
+                                    var flowControlInportIsConncetedToFb = flowControlInportIsConncetedToFbInPort || mTscEL6910.Verifier.IsPortConnected(inport, fbWrapper);
+                                    var inport1_2_ON = mTscEL6910.Verifier.IsInPortFirstChannelOfGroupActive(inport) && mTscEL6910.Verifier.IsInPortSecondChannelOfGroupActive(inport);
 
                                     if (flowControlInportIsConncetedToFb && inport1_2_ON)
                                     {
@@ -1803,7 +1803,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 {
                                     if ((intTemp & (1 << ((int)inport.ObjectIndex - 8))) == (1 << ((int)inport.ObjectIndex - 8))
                                         && inport != null
-                                        && mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper))
+                                        && mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper))
                                     {
                                         var sourceAddrBytesInformation = SrcAddrOfLocMapp(inport, fbWrapper);
                                         lstAddr.AddRange(sourceAddrBytesInformation);
@@ -1847,7 +1847,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                             // Restart
                             var RestartInput = fb.InPorts.First(p => p.PortName == "Restart");
-                            if (mTscEL6910.mVerifierEL6910.IsPortConnected(RestartInput, fbWrapper))
+                            if (mTscEL6910.Verifier.IsPortConnected(RestartInput, fbWrapper))
                             {
                                 intFbAdvPosMon += 0x01;
                             }
@@ -1863,7 +1863,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                             foreach (var inport in fb.InPorts.OrderBy(p => p.ObjectIndex))
                             {
-                                if (mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper))
+                                if (mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper))
                                 {
                                     var sourceAddrBytesInformation = SrcAddrOfLocMapp(inport, fbWrapper);
                                     lstAddr.AddRange(sourceAddrBytesInformation);
@@ -1927,8 +1927,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             foreach (var inport in fb.InPorts.OrderBy(p => p.ObjectIndex))
                             {
                                 // indication if port is connected
-                                var portIsConnectedToFbInPort = mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper);
-                                var portIsConnectedToFb = portIsConnectedToFbInPort || mTscEL6910.mVerifierEL6910.IsPortConnected(inport, fbWrapper);
+                                var portIsConnectedToFbInPort = mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper);
+                                var portIsConnectedToFb = portIsConnectedToFbInPort || mTscEL6910.Verifier.IsPortConnected(inport, fbWrapper);
 
                                 if (portIsConnectedToFb)
                                 {
@@ -2039,11 +2039,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             foreach (var inport in fb.InPorts.OrderBy(p => p.ObjectIndex))
                             {
 
-                                if (mTscEL6910.mVerifierEL6910.IsInPortStandaloneActive(inport))
+                                if (mTscEL6910.Verifier.IsInPortStandaloneActive(inport))
                                 {
                                     // indication if port is connected
-                                    var portIsConnectedToFbInPort = mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper);
-                                    var portIsConnectedToFb = portIsConnectedToFbInPort || mTscEL6910.mVerifierEL6910.IsPortConnected(inport, fbWrapper);
+                                    var portIsConnectedToFbInPort = mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper);
+                                    var portIsConnectedToFb = portIsConnectedToFbInPort || mTscEL6910.Verifier.IsPortConnected(inport, fbWrapper);
 
                                     if ( portIsConnectedToFb)
                                     {
@@ -2184,8 +2184,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             {
 
                                 // indication if port is connected
-                                var portIsConnectedToFbInPort = mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper);
-                                var portIsConnectedToFb = portIsConnectedToFbInPort || mTscEL6910.mVerifierEL6910.IsPortConnected(inport, fbWrapper);
+                                var portIsConnectedToFbInPort = mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper);
+                                var portIsConnectedToFb = portIsConnectedToFbInPort || mTscEL6910.Verifier.IsPortConnected(inport, fbWrapper);
 
                                 if ( portIsConnectedToFb)
                                 {
@@ -2299,8 +2299,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                             foreach (var inport in fb.InPorts.OrderBy(p => p.ObjectIndex))
                             {
-                                var portIsConnectedToFbInPort = mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper);
-                                var portIsConnectedToFb = portIsConnectedToFbInPort || mTscEL6910.mVerifierEL6910.IsPortConnected(inport, fbWrapper);
+                                var portIsConnectedToFbInPort = mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper);
+                                var portIsConnectedToFb = portIsConnectedToFbInPort || mTscEL6910.Verifier.IsPortConnected(inport, fbWrapper);
 
                                 // indication if port is connected
                                 if ( portIsConnectedToFb)
@@ -2483,11 +2483,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                             // indication if port is connected
                             var flowControlInport = fb.InPorts.First() as InPort;
-                            var isPortConnectedToFbInPort = mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(flowControlInport, fbWrapper);
-                            var isPortConnectedToFb = isPortConnectedToFbInPort || mTscEL6910.mVerifierEL6910.IsPortConnected(flowControlInport, fbWrapper);
+                            var isPortConnectedToFbInPort = mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(flowControlInport, fbWrapper);
+                            var isPortConnectedToFb = isPortConnectedToFbInPort || mTscEL6910.Verifier.IsPortConnected(flowControlInport, fbWrapper);
 
                             if (isPortConnectedToFb
-                                && mTscEL6910.mVerifierEL6910.IsInPortStandaloneActive(flowControlInport)
+                                && mTscEL6910.Verifier.IsInPortStandaloneActive(flowControlInport)
                                 )
                             {
                                 var typeOfTheSrcFB = (TwinSAFEFBPortDataType)flowControlInport.PortDataType;
@@ -2640,8 +2640,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             foreach (var inport in fb.InPorts.OrderBy(p => p.ObjectIndex))
                             {
                                 // indication if port is connected
-                                var portIsConnectedToFbInPort = mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper);
-                                var portIsConnectedToFb = portIsConnectedToFbInPort || mTscEL6910.mVerifierEL6910.IsPortConnected(inport, fbWrapper);
+                                var portIsConnectedToFbInPort = mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper);
+                                var portIsConnectedToFb = portIsConnectedToFbInPort || mTscEL6910.Verifier.IsPortConnected(inport, fbWrapper);
 
                                 if (portIsConnectedToFb)
                                 {
@@ -2735,8 +2735,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             foreach (var inport in fb.InPorts.OrderBy(p => p.ObjectIndex))
                             {
                                 // indication if port is connected
-                                var portIsConnectedToFbInPort = mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper);
-                                var portIsConnectedToFb = portIsConnectedToFbInPort || mTscEL6910.mVerifierEL6910.IsPortConnected(inport, fbWrapper);
+                                var portIsConnectedToFbInPort = mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper);
+                                var portIsConnectedToFb = portIsConnectedToFbInPort || mTscEL6910.Verifier.IsPortConnected(inport, fbWrapper);
 
                                 if (portIsConnectedToFb)
                                 {
@@ -2829,8 +2829,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             foreach (var inport in fb.InPorts.OrderBy(p => p.ObjectIndex))
                             {
                                 // indication if port is connected
-                                var portIsConnectedToFbInPort = mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper);
-                                var portIsConnectedToFb = portIsConnectedToFbInPort || mTscEL6910.mVerifierEL6910.IsPortConnected(inport, fbWrapper);
+                                var portIsConnectedToFbInPort = mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper);
+                                var portIsConnectedToFb = portIsConnectedToFbInPort || mTscEL6910.Verifier.IsPortConnected(inport, fbWrapper);
 
                                 if (portIsConnectedToFb)
                                 {
@@ -2924,8 +2924,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             foreach (var inport in fb.InPorts.OrderBy(p => p.ObjectIndex))
                             {
                                 // indication if port is connected
-                                var portIsConnectedToFbInPort = mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper);
-                                var portIsConnectedToFb = portIsConnectedToFbInPort || mTscEL6910.mVerifierEL6910.IsPortConnected(inport, fbWrapper);
+                                var portIsConnectedToFbInPort = mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper);
+                                var portIsConnectedToFb = portIsConnectedToFbInPort || mTscEL6910.Verifier.IsPortConnected(inport, fbWrapper);
 
                                 if (portIsConnectedToFb)
                                 {
@@ -3047,8 +3047,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 if (isAllowebInport)
                                 {
                                     // indication if EventDetected is connected
-                                    var portIsConnectedToFbInPort = mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper);
-                                    var portIsConnectedToFb = portIsConnectedToFbInPort || mTscEL6910.mVerifierEL6910.IsPortConnected(inport, fbWrapper);
+                                    var portIsConnectedToFbInPort = mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper);
+                                    var portIsConnectedToFb = portIsConnectedToFbInPort || mTscEL6910.Verifier.IsPortConnected(inport, fbWrapper);
 
                                     if (portIsConnectedToFb)
                                     {
@@ -3168,7 +3168,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             foreach (var inport in fbLoadSensing.InPorts.Where(ip => ((TwinSAFEFBPortDataType)ip.PortDataType).IsAnalogValue()))
                             {
                                 // indication if port is connected
-                                if (mTscEL6910.mVerifierEL6910.IsPortConnected(inport, fbWrapper))
+                                if (mTscEL6910.Verifier.IsPortConnected(inport, fbWrapper))
                                 {
 
                                     var typeOfTheSrcFB = (TwinSAFEFBPortDataType)inport.PortDataType;
@@ -3194,7 +3194,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                             // hold low status
 
-                            if (mTscEL6910.mVerifierEL6910.IsPortConnected(fbLoadSensing.InPorts.First(), fbWrapper))
+                            if (mTscEL6910.Verifier.IsPortConnected(fbLoadSensing.InPorts.First(), fbWrapper))
                             {
                                 intTemp += 0x40;
                             }
@@ -3325,7 +3325,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             foreach (var input in fbLoadSensing.InPorts)
                             {
                                 // fb addr
-                                if (mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(input, fbWrapper))
+                                if (mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(input, fbWrapper))
                                 {
                                     var sourceAddrBytesInformation = SrcAddrOfLocMapp(input, fbWrapper);
                                     fbDataSetArrayListWithAddr.AddRange(sourceAddrBytesInformation);
@@ -3391,7 +3391,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             foreach (var inport in fb.InPorts.OrderBy(p => p.ObjectIndex))
                             {
                                 // fb addr
-                                if (mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper))
+                                if (mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper))
                                 {
                                     var sourceAddrBytesInformation = SrcAddrOfLocMapp(inport, fbWrapper);
                                     connectedFbInport.AddRange(sourceAddrBytesInformation);
@@ -3519,7 +3519,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             foreach (var port in fb.InPorts.OrderBy(p => p.ObjectIndex))
                             {
                                 // fb addr
-                                if (mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(port, fbWrapper))
+                                if (mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(port, fbWrapper))
                                 {
                                     var sourceAddrBytesInformation = SrcAddrOfLocMapp(port, fbWrapper);
                                     fbDataSetArrayListWithAddr.AddRange(sourceAddrBytesInformation);
@@ -3575,8 +3575,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             // A lower limit counts as wired when the single-turn limit is wired
                             // and either the multi-turn limit is wired or operation mode 1 is
                             // selected. Upper limits use the same rule with 0x20.
-                            if (mTscEL6910.mVerifierEL6910.IsPortConnected(singleTurnPosLL, fbWrapper)
-                                && (mTscEL6910.mVerifierEL6910.IsPortConnected(multiTurnPosLL, fbWrapper) || fbsSLP.OperationMode == 1)
+                            if (mTscEL6910.Verifier.IsPortConnected(singleTurnPosLL, fbWrapper)
+                                && (mTscEL6910.Verifier.IsPortConnected(multiTurnPosLL, fbWrapper) || fbsSLP.OperationMode == 1)
                                 )
                             {
                                 fbDataSetArray[3] += 0x10;
@@ -3586,8 +3586,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             // Band 3
                             var singleTurnPosUL = fb.InPorts.First(p => p.PortName == "SingleturnPosUL");
                             var multiTurnPosUL = fb.InPorts.First(p => p.PortName == "MultiturnPosUL");
-                            if (mTscEL6910.mVerifierEL6910.IsPortConnected(singleTurnPosUL, fbWrapper)
-                                && (mTscEL6910.mVerifierEL6910.IsPortConnected(multiTurnPosUL, fbWrapper) || fbsSLP.OperationMode == 1)
+                            if (mTscEL6910.Verifier.IsPortConnected(singleTurnPosUL, fbWrapper)
+                                && (mTscEL6910.Verifier.IsPortConnected(multiTurnPosUL, fbWrapper) || fbsSLP.OperationMode == 1)
                                 )
                             {
                                 fbDataSetArray[3] += 0x20;
@@ -3627,8 +3627,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             foreach (var port in fb.InPorts.OrderBy(p => p.ObjectIndex))
                             {
                                 // fb addr
-                                if (mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(port, fbWrapper)
-                                    && ((port.ObjectIndex != 17) || mTscEL6910.mVerifierEL6910.IsInPortStandaloneActive(port))
+                                if (mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(port, fbWrapper)
+                                    && ((port.ObjectIndex != 17) || mTscEL6910.Verifier.IsInPortStandaloneActive(port))
                                     )
                                 {
                                     var sourceAddrBytesInformation = SrcAddrOfLocMapp(port, fbWrapper);
@@ -3678,7 +3678,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             // Band 2
 
                             var MinCurrentIq = fb.InPorts.First(p => p.PortName == "MinCurrentIq");
-                            if (mTscEL6910.mVerifierEL6910.IsPortConnected(MinCurrentIq, fbWrapper))
+                            if (mTscEL6910.Verifier.IsPortConnected(MinCurrentIq, fbWrapper))
                             {
                                 fbDataSetArray[3] += 0x80;
                             }
@@ -3717,7 +3717,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             foreach (var port in fb.InPorts.OrderBy(p => p.ObjectIndex))
                             {
                                 // fb addr
-                                if (mTscEL6910.mVerifierEL6910.IsPortConnectedToAnyGroupFbPorts(port, fbWrapper))
+                                if (mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(port, fbWrapper))
                                 {
                                     var sourceAddrBytesInformation = SrcAddrOfLocMapp(port, fbWrapper);
                                     lstBytes.AddRange(sourceAddrBytesInformation);

@@ -103,13 +103,13 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 // Ports with an object index below 3 are treated as single inputs.
                                 // From there on, even-indexed ports start a channel pair, and the
                                 // second channel is reached through GetSlave.
-                                if (inPort.ObjectIndex < 3 && mTscEL6910.mVerifierEL6910.IsPortConnectedToIAliasDeviceIO(inPort, fb))
+                                if (inPort.ObjectIndex < 3 && mTscEL6910.Verifier.IsPortConnectedToIAliasDeviceIO(inPort, fb))
                                 {
                                     addressBytes.AddRange(InputMappingAddr(inPort, fb));
                                 }
                                 else if (inPort.ObjectIndex % 2 == 0)
                                 {
-                                    if (mTscEL6910.mVerifierEL6910.IsInPortFirstChannelOfGroupActive(inPort) && mTscEL6910.mVerifierEL6910.IsPortConnectedToIAliasDeviceIO(inPort, fb))
+                                    if (mTscEL6910.Verifier.IsInPortFirstChannelOfGroupActive(inPort) && mTscEL6910.Verifier.IsPortConnectedToIAliasDeviceIO(inPort, fb))
                                     {
                                         addressBytes.AddRange(InputMappingAddr(inPort, fb));
                                     }
@@ -117,7 +117,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                     // The second channel is mapped only if the pair's second
                                     // channel is active and the slave itself is connected to an
                                     // alias-device I/O.
-                                    if (slave != null && mTscEL6910.mVerifierEL6910.IsInPortSecondChannelOfGroupActive(inPort) && mTscEL6910.mVerifierEL6910.IsPortConnectedToIAliasDeviceIO(slave, fb))
+                                    if (slave != null && mTscEL6910.Verifier.IsInPortSecondChannelOfGroupActive(inPort) && mTscEL6910.Verifier.IsPortConnectedToIAliasDeviceIO(slave, fb))
                                     {
                                         addressBytes.AddRange(InputMappingAddr(slave, fb));
                                     }
@@ -130,12 +130,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             {
                                 if (inPort.ObjectIndex % 2 == 0)
                                 {
-                                    if (mTscEL6910.mVerifierEL6910.IsInPortFirstChannelOfGroupActive(inPort) && mTscEL6910.mVerifierEL6910.IsPortConnectedToIAliasDeviceIO(inPort, fb))
+                                    if (mTscEL6910.Verifier.IsInPortFirstChannelOfGroupActive(inPort) && mTscEL6910.Verifier.IsPortConnectedToIAliasDeviceIO(inPort, fb))
                                     {
                                         addressBytes.AddRange(InputMappingAddr(inPort, fb));
                                     }
                                     InPort slave = inPort.GetSlave();
-                                    if (slave != null && mTscEL6910.mVerifierEL6910.IsInPortSecondChannelOfGroupActive(inPort) && mTscEL6910.mVerifierEL6910.IsPortConnectedToIAliasDeviceIO(slave, fb))
+                                    if (slave != null && mTscEL6910.Verifier.IsInPortSecondChannelOfGroupActive(inPort) && mTscEL6910.Verifier.IsPortConnectedToIAliasDeviceIO(slave, fb))
                                     {
                                         addressBytes.AddRange(InputMappingAddr(slave, fb));
                                     }
@@ -146,7 +146,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         {
                             foreach (InPort inPort in fb2.InPorts)
                             {
-                                if (mTscEL6910.mVerifierEL6910.IsInPortStandaloneActive(inPort) && mTscEL6910.mVerifierEL6910.IsPortConnectedToIAliasDeviceIO(inPort, fb))
+                                if (mTscEL6910.Verifier.IsInPortStandaloneActive(inPort) && mTscEL6910.Verifier.IsPortConnectedToIAliasDeviceIO(inPort, fb))
                                 {
                                     addressBytes.AddRange(InputMappingAddr(inPort, fb));
                                 }
@@ -156,7 +156,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         {
                             foreach (InPort inPort in fb2.InPorts)
                             {
-                                if (mTscEL6910.mVerifierEL6910.IsPortConnectedToIAliasDeviceIO(inPort, fb))
+                                if (mTscEL6910.Verifier.IsPortConnectedToIAliasDeviceIO(inPort, fb))
                                 {
                                     addressBytes.AddRange(InputMappingAddr(inPort, fb));
                                 }
@@ -168,14 +168,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             {
                                 // For XOR blocks, the first and second channels must both be
                                 // active before either port of the pair is mapped.
-                                if (inPort.ObjectIndex <= 7 && mTscEL6910.mVerifierEL6910.IsInPortFirstChannelOfGroupActive(inPort) && mTscEL6910.mVerifierEL6910.IsInPortSecondChannelOfGroupActive(inPort))
+                                if (inPort.ObjectIndex <= 7 && mTscEL6910.Verifier.IsInPortFirstChannelOfGroupActive(inPort) && mTscEL6910.Verifier.IsInPortSecondChannelOfGroupActive(inPort))
                                 {
-                                    if (mTscEL6910.mVerifierEL6910.IsPortConnectedToIAliasDeviceIO(inPort, fb))
+                                    if (mTscEL6910.Verifier.IsPortConnectedToIAliasDeviceIO(inPort, fb))
                                     {
                                         addressBytes.AddRange(InputMappingAddr(inPort, fb));
                                     }
                                     InPort slave = inPort.GetSlave();
-                                    if (slave != null && mTscEL6910.mVerifierEL6910.IsPortConnectedToIAliasDeviceIO(slave, fb))
+                                    if (slave != null && mTscEL6910.Verifier.IsPortConnectedToIAliasDeviceIO(slave, fb))
                                     {
                                         addressBytes.AddRange(InputMappingAddr(slave, fb));
                                     }
@@ -187,9 +187,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             // This first pass maps only the digital inputs of these blocks. Their
                             // analog inputs are added in the later analog pass, so digital entries
                             // always come before analog ones in the byte stream.
-                            foreach (InPort inPort in fb2.InPorts.Where(p => !((TwinSAFEFBPortDataType)p.PortDataType).IsAnalogValue()))
+                            foreach (InPort inPort in fb2.InPorts.Where(p => !p.PortDataType.IsAnalogValue()))
                             {
-                                if (mTscEL6910.mVerifierEL6910.IsPortConnectedToIAliasDeviceIO(inPort, fb))
+                                if (mTscEL6910.Verifier.IsPortConnectedToIAliasDeviceIO(inPort, fb))
                                 {
                                     addressBytes.AddRange(InputMappingAddr(inPort, fb));
                                 }
@@ -199,14 +199,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         {
                             foreach (InPort inPort in fb2.InPorts)
                             {
-                                if (mTscEL6910.mVerifierEL6910.IsPortConnectedToIAliasDeviceIO(inPort, fb))
+                                if (mTscEL6910.Verifier.IsPortConnectedToIAliasDeviceIO(inPort, fb))
                                 {
                                     // A break-contact single-channel input also needs standalone
                                     // activation. Every other setting is mapped as soon as it is
                                     // connected.
                                     if (inPort.InPortSettings is BreakContactOnlySingleChannelInPortSettings)
                                     {
-                                        if (mTscEL6910.mVerifierEL6910.IsInPortStandaloneActive(inPort))
+                                        if (mTscEL6910.Verifier.IsInPortStandaloneActive(inPort))
                                         {
                                             addressBytes.AddRange(InputMappingAddr(inPort, fb));
                                         }
@@ -227,13 +227,13 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         Guid id2 = fb2.GetDomainClass().Id;
                         if (id2 == FBCompareBase.DomainClassId || id2 == FBLimitBase.DomainClassId || id2 == FBSpeedBase.DomainClassId || id2 == FBAddBase.DomainClassId || id2 == FBSubBase.DomainClassId || id2 == FBMulBase.DomainClassId || id2 == FBDivBase.DomainClassId || id2 == FBScalingBase.DomainClassId || id2 == FBLoadSensingBase.DomainClassId || id2 == FBCamMonitorBase.DomainClassId || id2 == FBViolationCNTBase.DomainClassId || id2 == FBSLIBase.DomainClassId || id2 == FBSLI2Base.DomainClassId || id2 == FBEnvelopeBase.DomainClassId || id2 == FBSLPBase.DomainClassId || id2 == FBSBTBase.DomainClassId)
                         {
-                            foreach (InPort inPort in fb2.InPorts.Where(p => ((TwinSAFEFBPortDataType)p.PortDataType).IsAnalogValue()))
+                            foreach (InPort inPort in fb2.InPorts.Where(p => p.PortDataType.IsAnalogValue()))
                             {
-                                if (mTscEL6910.mVerifierEL6910.IsPortConnectedToIAliasDeviceIO(inPort, fb))
+                                if (mTscEL6910.Verifier.IsPortConnectedToIAliasDeviceIO(inPort, fb))
                                 {
                                     if (inPort.InPortSettings is BreakContactOnlySingleChannelInPortSettings)
                                     {
-                                        if (mTscEL6910.mVerifierEL6910.IsInPortStandaloneActive(inPort))
+                                        if (mTscEL6910.Verifier.IsInPortStandaloneActive(inPort))
                                         {
                                             addressBytes.AddRange(InputMappingAddr(inPort, fb));
                                         }

@@ -118,7 +118,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             // Null bytes clear the displayed value instead of keeping a stale one.
                             // The analog flag always comes from the inner port's data type, even
                             // when the value is written to a user function block port.
-                            funcPort.OnlineValue = (onlinedata == null) ? null : new OnlineValue(funcPort, onlinedata, ((TwinSAFEFBPortDataType)port.PortDataType).IsAnalogValue());
+                            funcPort.OnlineValue = (onlinedata == null) ? null : new OnlineValue(funcPort, onlinedata, port.PortDataType.IsAnalogValue());
                         }
                     }
                 }

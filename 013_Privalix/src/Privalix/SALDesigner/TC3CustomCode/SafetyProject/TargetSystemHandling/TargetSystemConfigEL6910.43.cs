@@ -248,6 +248,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
         public enum CfgDataIndex : uint
         {
             None = 0x0000,
+            NONE = None,
             ParamCfgData = 0x0001,
             MappingCfgData = 0x0002,
             MappingParamCfgData = 0x0003,

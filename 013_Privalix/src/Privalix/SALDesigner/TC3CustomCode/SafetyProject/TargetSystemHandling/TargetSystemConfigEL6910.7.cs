@@ -1,6 +1,7 @@
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.UserAdministration;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
+using Properties = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Wizards;
 using FenteFen.SALDesigner;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
@@ -132,7 +133,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // message instead of an empty page.
             if (mCustomzeGroupsOnlineCollection.Count == 0)
             {
-                mHostWizardViewModel.StatusMessage = ErrorLists.TargetSystemConfigEL6910_SetCustomizeSettings_ProjectNotConfigureForCustomizationSetting;
+                mHostWizardViewModel.StatusMessage = Properties.ErrorLists.TargetSystemConfigEL6910_SetCustomizeSettings_ProjectNotConfigureForCustomizationSetting;
                 return false;
             }
             return true;
@@ -187,7 +188,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // after logic.
             if (receivedCrc == 0)
             {
-                mHostWizardViewModel.StatusMessage = ErrorLists.TargetSystemConfigEL6910_VerifyMappingDownload_SafeLogicDataHasToBeDownloaded;
+                mHostWizardViewModel.StatusMessage = Properties.ErrorLists.TargetSystemConfigEL6910_VerifyMappingDownload_SafeLogicDataHasToBeDownloaded;
                 return false;
             }
             return true;
@@ -204,7 +205,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // non-zero; either one missing blocks the parameter and info download.
             if (projectCRC == null || BitConverter.ToInt16(projectCRC, 0) == 0)
             {
-                mHostWizardViewModel.StatusMessage = ErrorLists.TargetSystemConfigEL6910_VerifyParameterInfoDownload_MappingDataHasToBeDownloaded;
+                mHostWizardViewModel.StatusMessage = Properties.ErrorLists.TargetSystemConfigEL6910_VerifyParameterInfoDownload_MappingDataHasToBeDownloaded;
                 return false;
             }
 
@@ -213,7 +214,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                                                                        ConfigDataSetLength, 1);
             if (projectCRC == null || BitConverter.ToInt16(projectCRC, 0) == 0)
             {
-                mHostWizardViewModel.StatusMessage = ErrorLists.TargetSystemConfigEL6910_VerifyParameterInfoDownload_MappingDataHasToBeDownloaded;
+                mHostWizardViewModel.StatusMessage = Properties.ErrorLists.TargetSystemConfigEL6910_VerifyParameterInfoDownload_MappingDataHasToBeDownloaded;
                 return false;
             }
             return true;
@@ -239,7 +240,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 return false;
             }
 
-            if (deletionSelection != CfgDataIndex.None)
+            if (deletionSelection != CfgDataIndex.NONE)
             {
                 mSelectedCfgDataIndex = deletionSelection;
                 int result = Publisher.PublishDeletionDataSet();

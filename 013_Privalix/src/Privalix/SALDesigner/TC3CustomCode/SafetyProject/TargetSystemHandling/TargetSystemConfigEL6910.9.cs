@@ -359,7 +359,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     byte[] lb;
 
                     // filter analog inports that are updated in 32 bit fieldbus data
-                    foreach (var inPort in fb.InPorts.Where(inp => ((TwinSAFEFBPortDataType)inp.PortDataType).IsAnalogValue()))
+                    foreach (var inPort in fb.InPorts.Where(inp => inp.PortDataType.IsAnalogValue()))
                     {
 
                         bool isUsed = false;
@@ -380,7 +380,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         {
                             // Only 2 and 4 byte analog ports are read; other sizes take no bytes
                             // and do not move the analog input offset.
-                            int inPortByteCount = ((TwinSAFEFBPortDataType)inPort.PortDataType).GetBitSize() >> 3;
+                            int inPortByteCount = inPort.PortDataType.GetBitSize() >> 3;
                             switch (inPortByteCount)
                             {
                                 case 2:
@@ -414,13 +414,13 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     fbd.InputData = updateInPorts.ToArray();
 
                     foreach (var outPort in fb.OutPorts.Where(
-                        outp => ((TwinSAFEFBPortDataType)outp.PortDataType).IsAnalogValue()))
+                        outp => outp.PortDataType.IsAnalogValue()))
                     {
                         // Same rule as AnalogFbOutputOffset and GroupAnalogFbOutputOffset, so the
                         // analog output area is read in step with how it is laid out.
                         if (UseOutPortSpaceInAnalogFbOutputArea(outPort, fbw))
                         {
-                            int outPortByteCount = ((TwinSAFEFBPortDataType)outPort.PortDataType).GetBitSize() >> 3;
+                            int outPortByteCount = outPort.PortDataType.GetBitSize() >> 3;
                             switch (outPortByteCount)
                             {
                                 case 2:
@@ -532,7 +532,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         }
                     }
 
-                    int analogBits = ((TwinSAFEFBPortDataType)inPort.PortDataType).GetBitSize();
+                    int analogBits = inPort.PortDataType.GetBitSize();
                     // One-bit ports take no space in the analog area; the size added is bits / 8,
                     // so 32 bits adds 4.
                     if (analogBits > 1)
@@ -590,7 +590,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     // mixed ot analog outports only
                     if (UseOutPortSpaceInAnalogFbOutputArea(outPort, fbw))
                     {
-                        int analogBits = ((TwinSAFEFBPortDataType)outPort.PortDataType).GetBitSize();
+                        int analogBits = outPort.PortDataType.GetBitSize();
                         analogFbOutputOffset += (analogBits >> 3);
                     }
                 }
@@ -609,7 +609,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             bool used = true;
 
             // not an analog outport
-            if (!((TwinSAFEFBPortDataType)outPort.PortDataType).IsAnalogValue())
+            if (!outPort.PortDataType.IsAnalogValue())
             {
                 used = false;
             }
@@ -671,7 +671,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 {
                     if (UseOutPortSpaceInAnalogFbOutputArea(outPort, fbw))
                     {
-                        int analogBits = ((TwinSAFEFBPortDataType)outPort.PortDataType).GetBitSize();
+                        int analogBits = outPort.PortDataType.GetBitSize();
                         analogFbOutputOffset += (analogBits >> 3);
                     }
                 }

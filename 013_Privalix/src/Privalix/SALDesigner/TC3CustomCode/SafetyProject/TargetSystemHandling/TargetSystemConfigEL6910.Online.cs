@@ -128,7 +128,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                             ports.Add(pin);
 
                                         foreach (var variable in ports)
-                                            variable.OnlineValue = val != null ? new OnlineValue(variable, val, ((TwinSAFEFBPortDataType)port.PortDataType).IsAnalogValue()) : null;
+                                            variable.OnlineValue = val != null ? new OnlineValue(variable, val, port.PortDataType.IsAnalogValue()) : null;
                                     }
                                     //update Parameter ports for UFBs
                                     UpdateFbParameterPortOnlineData(ufb, fb, fbw);
