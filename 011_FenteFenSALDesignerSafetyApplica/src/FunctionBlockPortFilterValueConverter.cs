@@ -86,7 +86,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
     /// </summary>
     public static class FunctionBlockPortFilterValueConverter
     {
-        public static FunctionBlockPortConnectableFilter LegacyToCurrentValue(int value)
+        public static FunctionBlockPortConnectableFilter LegacyToCurrentValue(this int value)
         {
             return FunctionBlockPortFilterValueConverter.LegacyToCurrentValue((FunctionBlockPortConnectableFilter)value);
         }

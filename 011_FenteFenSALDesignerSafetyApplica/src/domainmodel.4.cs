@@ -190,7 +190,11 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		ConnectableTo_UINT = 1 << 18, // 262144
 		ConnectableTo_DINT = 1 << 19, // 524288
 		ConnectableTo_UDINT = 1 << 20, // 1048576
-		ConnectableToTC3_NC = 1 << 21 // 2097152
+		ConnectableToTC3_NC = 1 << 21, // 2097152
+		/// <summary>
+		/// Marks the master (first channel) port of a port pair; no filter the model gives sets it.
+		/// </summary>
+		IsMasterPort = 1 << 22 // 4194304
 	}
 
     #endregion // port connection enumeration

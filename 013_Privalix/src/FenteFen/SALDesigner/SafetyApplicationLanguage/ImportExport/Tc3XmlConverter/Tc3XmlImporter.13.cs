@@ -90,12 +90,17 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                     }
                     slaveImported.PortDataType = (int)specifiedDataType;
                 }
-                // Max deviation is taken over for every port (the filter holds no master port flag).
-                if (masterImportInfo!=null && (masterImportInfo.DeserializedElement.MaxDeviationSpecified))
+                // Max deviation is taken over only for ports that are not master ports.
+                bool masterIsNoMasterPort = !masterImported.Filter.LegacyToCurrentValue().HasFlag(
+                        FunctionBlockPortConnectableFilter.IsMasterPort);
+                bool slaveIsNoMasterPort = !slaveImported.Filter.LegacyToCurrentValue().HasFlag(
+                        FunctionBlockPortConnectableFilter.IsMasterPort);
+                
+                if (masterImportInfo!=null && masterIsNoMasterPort && (masterImportInfo.DeserializedElement.MaxDeviationSpecified))
                 {
                     masterImported.MaxDeviation = masterImportInfo.DeserializedElement.MaxDeviation;
                 }
-                if (slaveImportInfo != null && (slaveImportInfo.DeserializedElement.MaxDeviationSpecified))
+                if (slaveImportInfo != null && slaveIsNoMasterPort && (slaveImportInfo.DeserializedElement.MaxDeviationSpecified))
                 {
                     slaveImported.MaxDeviation = slaveImportInfo.DeserializedElement.MaxDeviation;
                 }
@@ -189,6 +194,8 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                     }
                     inPortImported.PortDataType = (int)specifiedDataType;
                 }
+                if (!inPortImported.Filter.LegacyToCurrentValue().HasFlag(
+                        FunctionBlockPortConnectableFilter.IsMasterPort))
                 {
                     if (inPortImportInfo != null && inPortImportInfo.DeserializedElement.MaxDeviationSpecified)
                     {
@@ -298,12 +305,14 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                     }
                     outPortImported.PortDataType = (int)specifiedDataType;
                 }
-                // The substitute value and the group-not-in-run substitute value apply to every
-                // output port (the filter holds no master port flag).
+                // The substitute value applies to every output port, while the group-not-in-run
+                // substitute value is set only on ports without the master port flag.
                 if (outPortImportInfo.DeserializedElement.SubstituteValueSpecified)
                 {
                     outPortImported.ReplacementValue = outPortImportInfo.DeserializedElement.SubstituteValue;
                 }
+                if (!outPortImported.Filter.LegacyToCurrentValue().HasFlag(
+                        FunctionBlockPortConnectableFilter.IsMasterPort))
                 {
                     if (outPortImportInfo.DeserializedElement.SubstituteValueGroupNotInRunSpecified)
                     {
