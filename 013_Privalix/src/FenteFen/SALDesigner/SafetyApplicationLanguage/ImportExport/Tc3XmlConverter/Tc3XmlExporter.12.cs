@@ -568,9 +568,9 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             var typeName = string.Empty;
             if (pdo is TargetSystemProcessImageTxPdo)
             {
-                if (sad.DataType.CanGetBitSize(DataTypeHandling.DataTypeConversionTarget.InSafeIOsCConform))
+                if (sad.DataType.CanGetBitSize(DataTypeHandling.DataTypeConversionTarget.OutputFromSafetyPlc))
                 {
-                    bitSize = (int)sad.DataType.GetBitSize(DataTypeHandling.DataTypeConversionTarget.InSafeIOsCConform);
+                    bitSize = (int)sad.DataType.GetBitSize(DataTypeHandling.DataTypeConversionTarget.OutputFromSafetyPlc);
                 }
                 // Only the first configured PDO of the device is used for sub-items.
                 if (safAd.TxPdosSpecified)
@@ -578,20 +578,20 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                     dPdo = safAd.TxPdos.ElementAt(0);
                 }
                 pdoName += " TxPDO";
-                typeName = ((DataTypeHandling.DataType)sad.DataType).GetXmlName(DataTypeHandling.DataTypeConversionTarget.InSafeIOsCConform, new DataTypeHandling.TcTypeDictionary(sad.AliasDeviceDirectory.SafetyProjectNode.GetSysManagerHierarchy()));
+                typeName = ((DataTypeHandling.DataType)sad.DataType).GetXmlName(DataTypeHandling.DataTypeConversionTarget.OutputFromSafetyPlc, new DataTypeHandling.TcTypeDictionary(sad.AliasDeviceDirectory.SafetyProjectNode.GetSysManagerHierarchy()));
             }
             else if (pdo is TargetSystemProcessImageRxPdo)
             {
-                if (sad.DataType.CanGetBitSize(DataTypeHandling.DataTypeConversionTarget.InSafeIOs))
+                if (sad.DataType.CanGetBitSize(DataTypeHandling.DataTypeConversionTarget.InputToSafetyPlc))
                 {
-                    bitSize = (int)sad.DataType.GetBitSize(DataTypeHandling.DataTypeConversionTarget.InSafeIOs);
+                    bitSize = (int)sad.DataType.GetBitSize(DataTypeHandling.DataTypeConversionTarget.InputToSafetyPlc);
                 }
                 if (safAd.RxPdosSpecified)
                 {
                     dPdo = safAd.RxPdos.ElementAt(0);
                 }
                 pdoName += " RxPDO";
-                typeName = ((DataTypeHandling.DataType)sad.DataType).GetXmlName(DataTypeHandling.DataTypeConversionTarget.InSafeIOs, new DataTypeHandling.TcTypeDictionary(sad.AliasDeviceDirectory.SafetyProjectNode.GetSysManagerHierarchy()));
+                typeName = ((DataTypeHandling.DataType)sad.DataType).GetXmlName(DataTypeHandling.DataTypeConversionTarget.InputToSafetyPlc, new DataTypeHandling.TcTypeDictionary(sad.AliasDeviceDirectory.SafetyProjectNode.GetSysManagerHierarchy()));
             }
 
             var subElement = new TargetSystemProcessImagePdoItem(pdo)
@@ -688,27 +688,27 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             var typeName = string.Empty;
             if (pdo is TargetSystemProcessImageTxPdo)
             {
-                if (sad.DataType.CanGetBitSize(DataTypeHandling.DataTypeConversionTarget.InSafeIOsCConform))
+                if (sad.DataType.CanGetBitSize(DataTypeHandling.DataTypeConversionTarget.OutputFromSafetyPlc))
                 {
-                    bitSize = (int)sad.DataType.GetBitSize(DataTypeHandling.DataTypeConversionTarget.InSafeIOsCConform);
+                    bitSize = (int)sad.DataType.GetBitSize(DataTypeHandling.DataTypeConversionTarget.OutputFromSafetyPlc);
                 }
                 if (safAd.TxPdosSpecified)
                 {
                     dPdo = safAd.TxPdos.ElementAt(0);
                 }
-                typeName = ((DataTypeHandling.DataType)sad.DataType).GetXmlName(DataTypeHandling.DataTypeConversionTarget.InSafeIOsCConform, new DataTypeHandling.TcTypeDictionary(sad.AliasDeviceDirectory.SafetyProjectNode.GetSysManagerHierarchy()));
+                typeName = ((DataTypeHandling.DataType)sad.DataType).GetXmlName(DataTypeHandling.DataTypeConversionTarget.OutputFromSafetyPlc, new DataTypeHandling.TcTypeDictionary(sad.AliasDeviceDirectory.SafetyProjectNode.GetSysManagerHierarchy()));
             }
             else if (pdo is TargetSystemProcessImageRxPdo)
             {
-                if (sad.DataType.CanGetBitSize(DataTypeHandling.DataTypeConversionTarget.InSafeIOs))
+                if (sad.DataType.CanGetBitSize(DataTypeHandling.DataTypeConversionTarget.InputToSafetyPlc))
                 {
-                    bitSize = (int)sad.DataType.GetBitSize(DataTypeHandling.DataTypeConversionTarget.InSafeIOs);
+                    bitSize = (int)sad.DataType.GetBitSize(DataTypeHandling.DataTypeConversionTarget.InputToSafetyPlc);
                 }
                 if (safAd.RxPdosSpecified)
                 {
                     dPdo = safAd.RxPdos.ElementAt(0);
                 }
-                typeName = ((DataTypeHandling.DataType)sad.DataType).GetXmlName(DataTypeHandling.DataTypeConversionTarget.InSafeIOs, new DataTypeHandling.TcTypeDictionary(sad.AliasDeviceDirectory.SafetyProjectNode.GetSysManagerHierarchy()));
+                typeName = ((DataTypeHandling.DataType)sad.DataType).GetXmlName(DataTypeHandling.DataTypeConversionTarget.InputToSafetyPlc, new DataTypeHandling.TcTypeDictionary(sad.AliasDeviceDirectory.SafetyProjectNode.GetSysManagerHierarchy()));
             }
 
             var subElement = new TargetSystemProcessImagePdoItem(pdo)
@@ -781,7 +781,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             var pdoName = stdAliasDevice.AliasDeviceDirectory.SafetyProjectNode.TargetSystemHandler.ActiveTargetSystemConfig.TargetSystemProcessImage.ProcessImageAliasDeviceName(stdAliasDevice);
             if (pdo is TargetSystemProcessImageTxPdo)
             {
-                bitSize = (int)stdAliasDevice.DataType.GetBitSize(DataTypeHandling.DataTypeConversionTarget.OUT_STD);
+                bitSize = (int)stdAliasDevice.DataType.GetBitSize(DataTypeHandling.DataTypeConversionTarget.StandardOutputFromSafetyPlc);
                 if (std.TxPdosSpecified)
                 {
                     std.TxPdos.ElementAt(0);
@@ -789,7 +789,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             }
             else if (pdo is TargetSystemProcessImageRxPdo)
             {
-                bitSize = (int)stdAliasDevice.DataType.GetBitSize(DataTypeHandling.DataTypeConversionTarget.IN_STD);
+                bitSize = (int)stdAliasDevice.DataType.GetBitSize(DataTypeHandling.DataTypeConversionTarget.StandardInputToSafetyPlc);
                 if (std.RxPdosSpecified)
                 {
                     std.RxPdos.ElementAt(0);

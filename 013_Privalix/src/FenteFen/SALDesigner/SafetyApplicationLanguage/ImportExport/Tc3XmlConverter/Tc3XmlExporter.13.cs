@@ -94,7 +94,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                     // not by the sum of the listed IOs. Example: 13 bits gives (13+7)/8 = 2 bytes,
                     // so 16 bits. This keeps the output data aligned after the full input block
                     // even when some IOs are skipped.
-                    localBitSize += (int)((sad.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOs) + 7) / 8) * 8; // input connection length
+                    localBitSize += (int)((sad.DataType.GetBitSize(DataTypeConversionTarget.SafetyInput) + 7) / 8) * 8; // input connection length
                 }
 
                 // Output Data
@@ -118,7 +118,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
 
                     // As with inputs, the output block takes its full byte-rounded length,
                     // whatever subitems were emitted.
-                    localBitSize += (int)((sad.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOsCConform) + 7) / 8) * 8; // output connection length
+                    localBitSize += (int)((sad.DataType.GetBitSize(DataTypeConversionTarget.SafetyOutput) + 7) / 8) * 8; // output connection length
                 }
             }
             else
@@ -127,7 +127,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                 if (sad.MapInputs && safetyAliasDevice.RxPdosSpecified) {
                     // The legacy layout shows the connection as one subitem per byte, with no
                     // per-IO names. The byte count is rounded up, so 9 bits gives 2 bytes.
-                    int lengthIn = (int)((sad.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOs) + 7) / 8);
+                    int lengthIn = (int)((sad.DataType.GetBitSize(DataTypeConversionTarget.SafetyInput) + 7) / 8);
 
                     for (int i = 0; i < lengthIn; i++)
                     {
@@ -143,7 +143,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
 
                 // Output Data
                 if (sad.MapOutputs && safetyAliasDevice.TxPdosSpecified) {
-                    int lengthOut = (int)((sad.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOsCConform) + 7) / 8);
+                    int lengthOut = (int)((sad.DataType.GetBitSize(DataTypeConversionTarget.SafetyOutput) + 7) / 8);
 
                     for (int i = 0; i < lengthOut; i++)
                     {
@@ -291,7 +291,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                     // Input Data
                     if (localSafetyAliasDevice.MapInputs)
                     {
-                        int length = (int)((localSafetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOs) + 7) / 8);
+                        int length = (int)((localSafetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.SafetyInput) + 7) / 8);
                         for (int i = 0; i < length; ++i)
                         {
                             TargetSystemProcessImagePdoItem item = new TargetSystemProcessImagePdoItem(pdo);
@@ -309,7 +309,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                     // Output Data
                     if (localSafetyAliasDevice.MapOutputs)
                     {
-                        int length = (int)((localSafetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOsCConform) + 7) / 8);
+                        int length = (int)((localSafetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.SafetyOutput) + 7) / 8);
                         for (int i = 0; i < length; ++i)
                         {
                             TargetSystemProcessImagePdoItem item = new TargetSystemProcessImagePdoItem(pdo);

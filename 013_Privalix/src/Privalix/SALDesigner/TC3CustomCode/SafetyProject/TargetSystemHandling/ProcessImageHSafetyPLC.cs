@@ -1164,8 +1164,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
             // The same flag selects the old or new type for both connection info and device info,
             // so the two are always switched together.
-            DataTypeConversionTarget connectionInfoDataDataTypeConversionTarget = mTscHSafetyPLC.ConnectionInfoDataConfigOld ? DataTypeConversionTarget.InfoDataWithOldConfiguration : DataTypeConversionTarget.InfoData;
-            DataTypeConversionTarget deviceInfoDataDataTypeConversionTarget = mTscHSafetyPLC.ConnectionInfoDataConfigOld ? DataTypeConversionTarget.LocalIoInfoDataWithOldConfiguration : DataTypeConversionTarget.LocalIoInfoData;
+            DataTypeConversionTarget connectionInfoDataDataTypeConversionTarget = mTscHSafetyPLC.ConnectionInfoDataConfigOld ? DataTypeConversionTarget.ConnectionInfoDataTypeOld : DataTypeConversionTarget.ConnectionInfoDataType;
+            DataTypeConversionTarget deviceInfoDataDataTypeConversionTarget = mTscHSafetyPLC.ConnectionInfoDataConfigOld ? DataTypeConversionTarget.DeviceInfoDataTypeOld : DataTypeConversionTarget.DeviceInfoDataType;
 
             using (XmlWriter tmiWriter = XmlWriter.Create(strBuilder, xmlWriterSettings))
             {
@@ -1217,7 +1217,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                     tmiWriter.WriteElementString("Name", ProcessImageAliasDeviceName(stad));
                                     try
                                     {
-                                        DataTypeConversionTarget dtct = DataTypeConversionTarget.IN_STD;
+                                        DataTypeConversionTarget dtct = DataTypeConversionTarget.StandardInputType;
                                         if (stad.DataType.CanGetXmlName(dtct))
                                         {
                                             Guid typeGuid = Guid.Empty;
@@ -1296,7 +1296,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                     tmiWriter.WriteElementString("Name", ProcessImageAliasDeviceName(stad));
                                     try
                                     {
-                                        DataTypeConversionTarget dtct = DataTypeConversionTarget.OUT_STD;
+                                        DataTypeConversionTarget dtct = DataTypeConversionTarget.StandardOutputType;
                                         if (stad.DataType.CanGetXmlName(dtct))
                                         {
                                             Guid typeGuid = Guid.Empty;

@@ -86,7 +86,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         // The bit size is divided by 8 with truncation, so a type whose size is
                         // not a whole number of bytes loses its remaining bits here, unlike the
                         // rounded-up safety areas below.
-                        iCteInputSize += cTA.DataType.GetBitSize(DataTypeConversionTarget.IN_STD) / 8;
+                        iCteInputSize += cTA.DataType.GetBitSize(DataTypeConversionTarget.CteInput) / 8;
                     }
                 }
 
@@ -100,7 +100,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 {
                     foreach (var cteA in cteOutputDataSources)
                     {
-                        iCteOutputSize += cteA.DataType.GetBitSize(DataTypeConversionTarget.OUT_STD) / 8;
+                        iCteOutputSize += cteA.DataType.GetBitSize(DataTypeConversionTarget.CteOutput) / 8;
                     }
                 }
 
@@ -123,11 +123,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     // Safety Memory Source
                     foreach (var solutorA in solutorInputDataSources)
                     {
-                        if(solutorA.DataType.CanGetBitSize(DataTypeConversionTarget.InSafeIOs))
+                        if(solutorA.DataType.CanGetBitSize(DataTypeConversionTarget.ST_InputDataProvider))
                         {
                             // Rounded up to whole bytes: for example 10 bits give (10 + 7) / 8 = 2
                             // bytes. Types whose size cannot be determined add nothing.
-                            iMultiInputTestsSize += (solutorA.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOs) + 7) / 8;
+                            iMultiInputTestsSize += (solutorA.DataType.GetBitSize(DataTypeConversionTarget.ST_InputDataProvider) + 7) / 8;
                         }
                     }
                 }
@@ -152,9 +152,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     // Safety Memory Output Destination
                     foreach (var solutorA in solutorOutputDataSources)
                     {
-                        if(solutorA.DataType.CanGetBitSize(DataTypeConversionTarget.InSafeIOsCConform))
+                        if(solutorA.DataType.CanGetBitSize(DataTypeConversionTarget.ST_OutputDataDestination))
                         {
-                            iMultiOutputTestsSize += (solutorA.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOsCConform) + 7) / 8;
+                            iMultiOutputTestsSize += (solutorA.DataType.GetBitSize(DataTypeConversionTarget.ST_OutputDataDestination) + 7) / 8;
                         }
                     }
                 }

@@ -941,15 +941,15 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         {
                             // If the type can't give a TMI name, the Symbol is left without a
                             // BaseType.
-                            if (safetyAliasDevice.DataType.CanGetXmlName(DataTypeConversionTarget.HardwareInputT))
+                            if (safetyAliasDevice.DataType.CanGetXmlName(DataTypeConversionTarget.TcSaveFormatTmi))
                             {
                                 Guid typeGuid = Guid.Empty;
-                                strType = ((DataType)safetyAliasDevice.DataType).GetXmlName(DataTypeConversionTarget.HardwareInputT, mTcTypeDictionary);
+                                strType = ((DataType)safetyAliasDevice.DataType).GetXmlName(DataTypeConversionTarget.TcSaveFormatTmi, mTcTypeDictionary);
 
-                                if (safetyAliasDevice.DataType.CanGetXmlDecl(DataTypeConversionTarget.HardwareInputT))
+                                if (safetyAliasDevice.DataType.CanGetXmlDecl(DataTypeConversionTarget.TcSaveFormatTmi))
                                 {
                                     XmlDocumentFragment xmlFragDataType = xmlDocumentFragment.CreateDocumentFragment();
-                                    xmlFragDataType.InnerXml = ((DataType)safetyAliasDevice.DataType).GetXmlDecl(DataTypeConversionTarget.HardwareInputT, mTcTypeDictionary);
+                                    xmlFragDataType.InnerXml = ((DataType)safetyAliasDevice.DataType).GetXmlDecl(DataTypeConversionTarget.TcSaveFormatTmi, mTcTypeDictionary);
 
                                     // Only the first declaration for a type name is appended;
                                     // later ones are dropped. This avoids duplicate entries in
@@ -997,15 +997,15 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         {
                             // Outputs use the hardware output size, inputs above the hardware
                             // input size.
-                            if (safetyAliasDevice.DataType.CanGetXmlName(DataTypeConversionTarget.HardwareOutputT))
+                            if (safetyAliasDevice.DataType.CanGetXmlName(DataTypeConversionTarget.TcRuntimeFormat))
                             {
                                 Guid typeGuid = Guid.Empty;
-                                strType = ((DataType)safetyAliasDevice.DataType).GetXmlName(DataTypeConversionTarget.HardwareOutputT, mTcTypeDictionary);
+                                strType = ((DataType)safetyAliasDevice.DataType).GetXmlName(DataTypeConversionTarget.TcRuntimeFormat, mTcTypeDictionary);
 
-                                if (safetyAliasDevice.DataType.CanGetXmlDecl(DataTypeConversionTarget.HardwareOutputT))
+                                if (safetyAliasDevice.DataType.CanGetXmlDecl(DataTypeConversionTarget.TcRuntimeFormat))
                                 {
                                     XmlDocumentFragment xmlFragDataType = xmlDocumentFragment.CreateDocumentFragment();
-                                    xmlFragDataType.InnerXml = ((DataType)safetyAliasDevice.DataType).GetXmlDecl(DataTypeConversionTarget.HardwareOutputT, mTcTypeDictionary);
+                                    xmlFragDataType.InnerXml = ((DataType)safetyAliasDevice.DataType).GetXmlDecl(DataTypeConversionTarget.TcRuntimeFormat, mTcTypeDictionary);
 
                                     if (!addedDataTypesOfAliasDevice.Contains(strType))
                                     {
@@ -1033,7 +1033,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 xmlWriter.WriteEndElement();
 
                 // Connection info data outputs
-                if (safetyAliasDevice.DataType.CanGetXmlName(DataTypeConversionTarget.InfoData) &&
+                if (safetyAliasDevice.DataType.CanGetXmlName(DataTypeConversionTarget.TcRuntimeFormatConnectionInfo) &&
                     mTscSafetyPLC.ConnectionInfoDataSupported)
                 {
                     xmlWriter.WriteStartElement("DataArea");
@@ -1049,12 +1049,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             try
                             {
                                 Guid typeGuid = Guid.Empty;
-                                strType = ((DataType)safetyAliasDevice.DataType).GetXmlName(DataTypeConversionTarget.InfoData, mTcTypeDictionary);
+                                strType = ((DataType)safetyAliasDevice.DataType).GetXmlName(DataTypeConversionTarget.TcRuntimeFormatConnectionInfo, mTcTypeDictionary);
 
-                                if (safetyAliasDevice.DataType.CanGetXmlDecl(DataTypeConversionTarget.InfoData))
+                                if (safetyAliasDevice.DataType.CanGetXmlDecl(DataTypeConversionTarget.TcRuntimeFormatConnectionInfo))
                                 {
                                     XmlDocumentFragment xmlFragDataType = xmlDocumentFragment.CreateDocumentFragment();
-                                    xmlFragDataType.InnerXml = ((DataType)safetyAliasDevice.DataType).GetXmlDecl(DataTypeConversionTarget.InfoData, mTcTypeDictionary);
+                                    xmlFragDataType.InnerXml = ((DataType)safetyAliasDevice.DataType).GetXmlDecl(DataTypeConversionTarget.TcRuntimeFormatConnectionInfo, mTcTypeDictionary);
 
                                     if (!addedDataTypesOfAliasDevice.Contains(strType))
                                     {
@@ -1094,7 +1094,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 {
                     xmlWriter.WriteStartElement("DataPointer");
                         xmlWriter.WriteElementString("Name", "SafetyInputs");
-                        xmlWriter.WriteElementString("Type", ((DataType)safetyAliasDevice.DataType).GetXmlName(DataTypeConversionTarget.InSafeIOs, mTcTypeDictionary));
+                        xmlWriter.WriteElementString("Type", ((DataType)safetyAliasDevice.DataType).GetXmlName(DataTypeConversionTarget.DataElementSafeInput, mTcTypeDictionary));
                         xmlWriter.WriteElementString("PTCID", "#x00000001");
                     xmlWriter.WriteEndElement();
                 }
@@ -1103,7 +1103,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 {
                     xmlWriter.WriteStartElement("DataPointer");
                         xmlWriter.WriteElementString("Name", "SafetyOutputs");
-                        xmlWriter.WriteElementString("Type", ((DataType)safetyAliasDevice.DataType).GetXmlName(DataTypeConversionTarget.InSafeIOsCConform, mTcTypeDictionary));
+                        xmlWriter.WriteElementString("Type", ((DataType)safetyAliasDevice.DataType).GetXmlName(DataTypeConversionTarget.DataElementSafeOutput, mTcTypeDictionary));
                         xmlWriter.WriteElementString("PTCID", "#x00000002");
                     xmlWriter.WriteEndElement();
                 }
@@ -1114,7 +1114,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         xmlWriter.WriteElementString("Name", "InternalInputs");
                         // Internal pointers take their type from the coded extension rather than
                         // from the device data type.
-                        xmlWriter.WriteElementString("Type", safeAliasDeviceDataTypeExt.GetXmlName(DataTypeConversionTarget.SafeInput, mTcTypeDictionary));
+                        xmlWriter.WriteElementString("Type", safeAliasDeviceDataTypeExt.GetXmlName(DataTypeConversionTarget.DataElementSafeInputCoded, mTcTypeDictionary));
                         xmlWriter.WriteElementString("PTCID", "#x00000003");
                     xmlWriter.WriteEndElement();
                 }
@@ -1123,7 +1123,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 {
                     xmlWriter.WriteStartElement("DataPointer");
                         xmlWriter.WriteElementString("Name", "InternalOutputs");
-                        xmlWriter.WriteElementString("Type", safeAliasDeviceDataTypeExt.GetXmlName(DataTypeConversionTarget.SafeOutput, mTcTypeDictionary));
+                        xmlWriter.WriteElementString("Type", safeAliasDeviceDataTypeExt.GetXmlName(DataTypeConversionTarget.DataElementSafeOutputCoded, mTcTypeDictionary));
                         xmlWriter.WriteElementString("PTCID", "#x00000004");
                     xmlWriter.WriteEndElement();
                 }
@@ -1150,12 +1150,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     xmlWriter.WriteStartElement("Value");
                         symbolName = "ConnectionInputsLength";
                         xmlWriter.WriteElementString("Name", symbolName);
-                        if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareInputT))
+                        if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.TcSaveFormatTmi))
                         {
                             // This is a bit size rounded up to whole bytes, for example 17 bits
                             // become (17 + 7) / 8 = 3 bytes and 16 bits become 2. When no bit size
                             // is available the length is 0.
-                            lengthValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareInputT) + 7) / 8;
+                            lengthValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.TcSaveFormatTmi) + 7) / 8;
                         }
                         else
                         {
@@ -1167,9 +1167,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     xmlWriter.WriteStartElement("Value");
                         symbolName = "ConnectionOutputsLength";
                         xmlWriter.WriteElementString("Name", symbolName);
-                        if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareOutputT))
+                        if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.TcRuntimeFormat))
                         {
-                            lengthValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareOutputT) + 7) / 8;
+                            lengthValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.TcRuntimeFormat) + 7) / 8;
                         }
                         else
                         {
@@ -1183,9 +1183,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         xmlWriter.WriteElementString("Name", symbolName);
                         // The info length is 0 whenever the data type can't give a connection-info
                         // bit size. The info data area is omitted under the same condition.
-                        if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.InfoData))
+                        if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.TcRuntimeFormatConnectionInfo))
                         {
-                            lengthValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InfoData) + 7) / 8;
+                            lengthValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.TcRuntimeFormatConnectionInfo) + 7) / 8;
                         }
                         else
                         {
@@ -1347,11 +1347,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     xmlWriter.WriteStartElement("Value");
                         symbolName = "SafetyInputsUncodedLength";
                         xmlWriter.WriteElementString("Name", symbolName);
-                        if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.InSafeIOs))
+                        if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.DataElementSafeInput))
                         {
                             // Uncoded safety input length in bytes uses the same rounding, for
                             // example 9 bits become 2 bytes.
-                            lengthValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOs) + 7) / 8; // Byte size
+                            lengthValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.DataElementSafeInput) + 7) / 8; // Byte size
                         }
                         else
                         {
@@ -1363,9 +1363,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     xmlWriter.WriteStartElement("Value");
                         symbolName = "SafetyOutputsUncodedLength";
                         xmlWriter.WriteElementString("Name", symbolName);
-                        if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.InSafeIOsCConform))
+                        if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.DataElementSafeOutput))
                         {
-                            lengthValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOsCConform) + 7) / 8; // Byte size
+                            lengthValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.DataElementSafeOutput) + 7) / 8; // Byte size
                         }
                         else
                         {
@@ -1377,11 +1377,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     xmlWriter.WriteStartElement("Value");
                         symbolName = "SafetyInputsCodedLength";
                         xmlWriter.WriteElementString("Name", symbolName);
-                        if (safeAliasDeviceDataTypeExt.CanGetBitSize(DataTypeConversionTarget.SafeInput))
+                        if (safeAliasDeviceDataTypeExt.CanGetBitSize(DataTypeConversionTarget.DataElementSafeInputCoded))
                         {
                             // Coded lengths are taken from the debug or release extension chosen
                             // at the top. The two can therefore differ between build modes.
-                            lengthValue = (safeAliasDeviceDataTypeExt.GetBitSize(DataTypeConversionTarget.SafeInput) + 7) / 8; // Byte size
+                            lengthValue = (safeAliasDeviceDataTypeExt.GetBitSize(DataTypeConversionTarget.DataElementSafeInputCoded) + 7) / 8; // Byte size
                         }
                         else
                         {
@@ -1393,9 +1393,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     xmlWriter.WriteStartElement("Value");
                         symbolName = "SafetyOutputsCodedLength";
                         xmlWriter.WriteElementString("Name", symbolName);
-                        if (safeAliasDeviceDataTypeExt.CanGetBitSize(DataTypeConversionTarget.SafeOutput))
+                        if (safeAliasDeviceDataTypeExt.CanGetBitSize(DataTypeConversionTarget.DataElementSafeOutputCoded))
                         {
-                            lengthValue = (safeAliasDeviceDataTypeExt.GetBitSize(DataTypeConversionTarget.SafeOutput) + 7) / 8; // Byte size
+                            lengthValue = (safeAliasDeviceDataTypeExt.GetBitSize(DataTypeConversionTarget.DataElementSafeOutputCoded) + 7) / 8; // Byte size
                         }
                         else
                         {
@@ -1467,11 +1467,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     xmlWriter.WriteStartElement("Value");
                         symbolName = "SafetyParameters.SizeOfInputMessage";
                         xmlWriter.WriteElementString("Name", symbolName);
-                        if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareInputT))
+                        if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.TcSaveFormatTmi))
                         {
                             // SizeOfInputMessage is computed like ConnectionInputsLength from the
                             // hardware input size. The two values are the same for one device.
-                            lengthValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareInputT) + 7) / 8; // Byte size
+                            lengthValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.TcSaveFormatTmi) + 7) / 8; // Byte size
                         }
                         else
                         {
@@ -1483,11 +1483,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     xmlWriter.WriteStartElement("Value");
                         symbolName = "SafetyParameters.SizeOfOutputMessage";
                         xmlWriter.WriteElementString("Name", symbolName);
-                        if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareOutputT))
+                        if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.TcRuntimeFormat))
                         {
                             // SizeOfOutputMessage uses the hardware output size, matching
                             // ConnectionOutputsLength.
-                            lengthValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareOutputT) + 7) / 8; // Byte size
+                            lengthValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.TcRuntimeFormat) + 7) / 8; // Byte size
                         }
                         else
                         {
@@ -1735,7 +1735,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         // declared pointer without a value, breaks the pairing.
                         if (safetyAliasDevice.IOs.Where((io) => { return io.Direction == IoDirection.In; }).Where((io) => { return (io.SafetyType & IoSafetyType.SafetyAny) != 0; }).Where((io) => { return !String.IsNullOrWhiteSpace(io.DataType); }).Count() > 0)
                         {
-                            dataSizeByte = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOs) + 7) / 8;
+                            dataSizeByte = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.DataElementSafeInput) + 7) / 8;
 
                             xmlWriter.WriteStartElement("Value");
                                 xmlWriter.WriteElementString("Name", "SafetyInputs");
@@ -1755,7 +1755,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                         if (safetyAliasDevice.IOs.Where((io) => { return io.Direction == IoDirection.Out; }).Where((io) => { return (io.SafetyType & IoSafetyType.SafetyAny) != 0; }).Where((io) => { return !String.IsNullOrWhiteSpace(io.DataType); }).Count() > 0)
                         {
-                            dataSizeByte = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOsCConform) + 7) / 8;
+                            dataSizeByte = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.DataElementSafeOutput) + 7) / 8;
 
                             xmlWriter.WriteStartElement("Value");
                                 xmlWriter.WriteElementString("Name", "SafetyOutputs");
@@ -1771,7 +1771,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                         if (safetyAliasDevice.IOs.Where((io) => { return io.Direction == IoDirection.In; }).Where((io) => { return (io.SafetyType & IoSafetyType.SafetyAny) != 0; }).Where((io) => { return !String.IsNullOrWhiteSpace(io.DataType); }).Count() > 0)
                         {
-                            dataSizeByte = (safeAliasDeviceDataTypeExt.GetBitSize(DataTypeConversionTarget.SafeInput) + 7) / 8;
+                            dataSizeByte = (safeAliasDeviceDataTypeExt.GetBitSize(DataTypeConversionTarget.DataElementSafeInputCoded) + 7) / 8;
 
                             xmlWriter.WriteStartElement("Value");
                                 xmlWriter.WriteElementString("Name", "InternalInputs");
@@ -1788,7 +1788,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                         if (safetyAliasDevice.IOs.Where((io) => { return io.Direction == IoDirection.Out; }).Where((io) => { return (io.SafetyType & IoSafetyType.SafetyAny) != 0; }).Where((io) => { return !String.IsNullOrWhiteSpace(io.DataType); }).Count() > 0)
                         {
-                            dataSizeByte = (safeAliasDeviceDataTypeExt.GetBitSize(DataTypeConversionTarget.SafeOutput) + 7) / 8;
+                            dataSizeByte = (safeAliasDeviceDataTypeExt.GetBitSize(DataTypeConversionTarget.DataElementSafeOutputCoded) + 7) / 8;
 
                             xmlWriter.WriteStartElement("Value");
                                 xmlWriter.WriteElementString("Name", "InternalOutputs");

@@ -748,18 +748,18 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     {
                         // If the data type has no process-image input name, the Symbol is written
                         // without a BaseType.
-                        if (safetyAliasDevice.DataType.CanGetXmlName(DataTypeConversionTarget.HardwareInputT))
+                        if (safetyAliasDevice.DataType.CanGetXmlName(DataTypeConversionTarget.ProcessImageInput))
                         {
                             Guid guidConnectionInputs = Guid.Empty;
-                            string connectionInputsDataTypeName = safetyAliasDevice.DataType.GetXmlName(DataTypeConversionTarget.HardwareInputT, this.mTcTypeDictionary);
+                            string connectionInputsDataTypeName = safetyAliasDevice.DataType.GetXmlName(DataTypeConversionTarget.ProcessImageInput, this.mTcTypeDictionary);
 
-                            if (safetyAliasDevice.DataType.CanGetXmlDecl(DataTypeConversionTarget.HardwareInputT))
+                            if (safetyAliasDevice.DataType.CanGetXmlDecl(DataTypeConversionTarget.ProcessImageInput))
                             {
                                 // The fragment is always parsed, but it is appended only the first
                                 // time its type name appears. A repeated name therefore adds no
                                 // duplicate declaration.
                                 XmlDocumentFragment xmldocFragmentConnectionInputsDataTypeDefinition = xmlDocument.CreateDocumentFragment();
-                                xmldocFragmentConnectionInputsDataTypeDefinition.InnerXml = safetyAliasDevice.DataType.GetXmlDecl(DataTypeConversionTarget.HardwareInputT, this.mTcTypeDictionary);
+                                xmldocFragmentConnectionInputsDataTypeDefinition.InnerXml = safetyAliasDevice.DataType.GetXmlDecl(DataTypeConversionTarget.ProcessImageInput, this.mTcTypeDictionary);
 
                                 if (!sortedSetUsedTypeNames.Contains(connectionInputsDataTypeName))
                                 {
@@ -798,15 +798,15 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                     try
                     {
-                        if (safetyAliasDevice.DataType.CanGetXmlName(DataTypeConversionTarget.HardwareOutputT))
+                        if (safetyAliasDevice.DataType.CanGetXmlName(DataTypeConversionTarget.ProcessImageOutput))
                         {
                             Guid guidConnectionOutputs = Guid.Empty;
-                            string connectionOutputsDataTypeName = safetyAliasDevice.DataType.GetXmlName(DataTypeConversionTarget.HardwareOutputT, this.mTcTypeDictionary);
+                            string connectionOutputsDataTypeName = safetyAliasDevice.DataType.GetXmlName(DataTypeConversionTarget.ProcessImageOutput, this.mTcTypeDictionary);
 
-                            if (safetyAliasDevice.DataType.CanGetXmlDecl(DataTypeConversionTarget.HardwareOutputT))
+                            if (safetyAliasDevice.DataType.CanGetXmlDecl(DataTypeConversionTarget.ProcessImageOutput))
                             {
                                 XmlDocumentFragment xmldocFragmentConnectionOutputsDataTypeDefinition = xmlDocument.CreateDocumentFragment();
-                                xmldocFragmentConnectionOutputsDataTypeDefinition.InnerXml = safetyAliasDevice.DataType.GetXmlDecl(DataTypeConversionTarget.HardwareOutputT, this.mTcTypeDictionary);
+                                xmldocFragmentConnectionOutputsDataTypeDefinition.InnerXml = safetyAliasDevice.DataType.GetXmlDecl(DataTypeConversionTarget.ProcessImageOutput, this.mTcTypeDictionary);
 
                                 if (!sortedSetUsedTypeNames.Contains(connectionOutputsDataTypeName))
                                 {
@@ -833,7 +833,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                     // The info data area is emitted only when the data type has a TSCDataInfo name
                     // and the controller supports connection info data.
-                    if (safetyAliasDevice.DataType.CanGetXmlName(DataTypeConversionTarget.InfoData)
+                    if (safetyAliasDevice.DataType.CanGetXmlName(DataTypeConversionTarget.TSCDataInfo)
                         && mTscSafetyPLC.ConnectionInfoDataSupported
                         )
                     {
@@ -850,12 +850,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         try
                         {
                             Guid guidConnectionInfoData = Guid.Empty;
-                            string connectionInfoDataDataTypeName = safetyAliasDevice.DataType.GetXmlName(DataTypeConversionTarget.InfoData, this.mTcTypeDictionary);
+                            string connectionInfoDataDataTypeName = safetyAliasDevice.DataType.GetXmlName(DataTypeConversionTarget.TSCDataInfo, this.mTcTypeDictionary);
 
-                            if (safetyAliasDevice.DataType.CanGetXmlDecl(DataTypeConversionTarget.InfoData))
+                            if (safetyAliasDevice.DataType.CanGetXmlDecl(DataTypeConversionTarget.TSCDataInfo))
                             {
                                 XmlDocumentFragment xmldocFragmentConnectionInfoDataTypeDefinition = xmlDocument.CreateDocumentFragment();
-                                xmldocFragmentConnectionInfoDataTypeDefinition.InnerXml = safetyAliasDevice.DataType.GetXmlDecl(DataTypeConversionTarget.InfoData, this.mTcTypeDictionary);
+                                xmldocFragmentConnectionInfoDataTypeDefinition.InnerXml = safetyAliasDevice.DataType.GetXmlDecl(DataTypeConversionTarget.TSCDataInfo, this.mTcTypeDictionary);
 
                                 if (!sortedSetUsedTypeNames.Contains(connectionInfoDataDataTypeName))
                                 {
@@ -889,7 +889,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     {
                         tmi.WriteStartElement("DataPointer");
                         tmi.WriteElementString("Name", "SafetyInputs");
-                        tmi.WriteElementString("Type", safetyAliasDevice.DataType.GetXmlName(DataTypeConversionTarget.InSafeIOs, this.mTcTypeDictionary));
+                        tmi.WriteElementString("Type", safetyAliasDevice.DataType.GetXmlName(DataTypeConversionTarget.SafetyProcessImageInput, this.mTcTypeDictionary));
                         tmi.WriteElementString("PTCID", "#x00000001");
                         tmi.WriteEndElement();
                     }
@@ -897,7 +897,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     {
                         tmi.WriteStartElement("DataPointer");
                         tmi.WriteElementString("Name", "SafetyOutputs");
-                        tmi.WriteElementString("Type", safetyAliasDevice.DataType.GetXmlName(DataTypeConversionTarget.InSafeIOsCConform, this.mTcTypeDictionary));
+                        tmi.WriteElementString("Type", safetyAliasDevice.DataType.GetXmlName(DataTypeConversionTarget.SafetyProcessImageOutput, this.mTcTypeDictionary));
                         tmi.WriteElementString("PTCID", "#x00000002");
                         tmi.WriteEndElement();
                     }
@@ -905,7 +905,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     {
                         tmi.WriteStartElement("DataPointer");
                         tmi.WriteElementString("Name", "InternalInputs");
-                        tmi.WriteElementString("Type", safetyAliasDeviceDataTypeExt.GetXmlName(DataTypeConversionTarget.SafeInput, this.mTcTypeDictionary));
+                        tmi.WriteElementString("Type", safetyAliasDeviceDataTypeExt.GetXmlName(DataTypeConversionTarget.SafetyPlcDataIo, this.mTcTypeDictionary));
                         tmi.WriteElementString("PTCID", "#x00000003");
                         tmi.WriteEndElement();
                     }
@@ -913,7 +913,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     {
                         tmi.WriteStartElement("DataPointer");
                         tmi.WriteElementString("Name", "InternalOutputs");
-                        tmi.WriteElementString("Type", safetyAliasDeviceDataTypeExt.GetXmlName(DataTypeConversionTarget.SafeOutput, this.mTcTypeDictionary));
+                        tmi.WriteElementString("Type", safetyAliasDeviceDataTypeExt.GetXmlName(DataTypeConversionTarget.SafetyPlcDataOut, this.mTcTypeDictionary));
                         tmi.WriteElementString("PTCID", "#x00000004");
                         tmi.WriteEndElement();
                     }
@@ -936,11 +936,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     tmi.WriteStartElement("Value");
                     parameterName = "ConnectionInputsLength";
                     tmi.WriteElementString("Name", parameterName);
-                    if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareInputT))
+                    if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.ProcessImageInput))
                     {
                         // Bits are rounded up to whole bytes, for example 9 bits gives (9 + 7) / 8
                         // = 2 bytes and 0 bits gives 0 bytes.
-                        value = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareInputT) + 7) / 8;
+                        value = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.ProcessImageInput) + 7) / 8;
                     }
                     else
                     {
@@ -952,9 +952,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     tmi.WriteStartElement("Value");
                     parameterName = "ConnectionOutputsLength";
                     tmi.WriteElementString("Name", parameterName);
-                    if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareOutputT))
+                    if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.ProcessImageOutput))
                     {
-                        value = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareOutputT) + 7) / 8;
+                        value = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.ProcessImageOutput) + 7) / 8;
                     }
                     else
                     {
@@ -966,9 +966,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     tmi.WriteStartElement("Value");
                     parameterName = "ConnectionInfoLength";
                     tmi.WriteElementString("Name", parameterName);
-                    if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.InfoData))
+                    if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.TSCDataInfo))
                     {
-                        value = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InfoData) + 7) / 8;
+                        value = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.TSCDataInfo) + 7) / 8;
                     }
                     else
                     {
@@ -1110,9 +1110,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     tmi.WriteStartElement("Value");
                     parameterName = "SafetyInputsUncodedLength";
                     tmi.WriteElementString("Name", parameterName);
-                    if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.InSafeIOs))
+                    if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.SafetyProcessImageInput))
                     {
-                        value = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOs) + 7) / 8;
+                        value = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.SafetyProcessImageInput) + 7) / 8;
                     }
                     else
                     {
@@ -1124,9 +1124,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     tmi.WriteStartElement("Value");
                     parameterName = "SafetyOutputsUncodedLength";
                     tmi.WriteElementString("Name", parameterName);
-                    if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.InSafeIOsCConform))
+                    if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.SafetyProcessImageOutput))
                     {
-                        value = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOsCConform) + 7) / 8;
+                        value = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.SafetyProcessImageOutput) + 7) / 8;
                     }
                     else
                     {
@@ -1138,9 +1138,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     tmi.WriteStartElement("Value");
                     parameterName = "SafetyInputsCodedLength";
                     tmi.WriteElementString("Name", parameterName);
-                    if (safetyAliasDeviceDataTypeExt.CanGetBitSize(DataTypeConversionTarget.SafeInput))
+                    if (safetyAliasDeviceDataTypeExt.CanGetBitSize(DataTypeConversionTarget.SafetyPlcDataIo))
                     {
-                        value = (safetyAliasDeviceDataTypeExt.GetBitSize(DataTypeConversionTarget.SafeInput) + 7) / 8;
+                        value = (safetyAliasDeviceDataTypeExt.GetBitSize(DataTypeConversionTarget.SafetyPlcDataIo) + 7) / 8;
                     }
                     else
                     {
@@ -1152,9 +1152,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     tmi.WriteStartElement("Value");
                     parameterName = "SafetyOutputsCodedLength";
                     tmi.WriteElementString("Name", parameterName);
-                    if (safetyAliasDeviceDataTypeExt.CanGetBitSize(DataTypeConversionTarget.SafeOutput))
+                    if (safetyAliasDeviceDataTypeExt.CanGetBitSize(DataTypeConversionTarget.SafetyPlcDataOut))
                     {
-                        value = (safetyAliasDeviceDataTypeExt.GetBitSize(DataTypeConversionTarget.SafeOutput) + 7) / 8;
+                        value = (safetyAliasDeviceDataTypeExt.GetBitSize(DataTypeConversionTarget.SafetyPlcDataOut) + 7) / 8;
                     }
                     else
                     {
@@ -1224,9 +1224,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     tmi.WriteStartElement("Value");
                     parameterName = "SafetyParameters.SizeOfInputMessage";
                     tmi.WriteElementString("Name", parameterName);
-                    if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareInputT))
+                    if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.ProcessImageInput))
                     {
-                        value = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareInputT) + 7) / 8;
+                        value = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.ProcessImageInput) + 7) / 8;
                     }
                     else
                     {
@@ -1238,9 +1238,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     tmi.WriteStartElement("Value");
                     parameterName = "SafetyParameters.SizeOfOutputMessage";
                     tmi.WriteElementString("Name", parameterName);
-                    if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareOutputT))
+                    if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.ProcessImageOutput))
                     {
-                        value = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareOutputT) + 7) / 8;
+                        value = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.ProcessImageOutput) + 7) / 8;
                     }
                     else
                     {
@@ -1452,7 +1452,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     // 6.
                     if (safetyAliasDevice.IOs.Where(io => io.Direction == IoDirection.In).Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != 0).Where(io => !string.IsNullOrWhiteSpace(io.DataType)).Count() > 0)
                     {
-                        byteOffsetSafetyInputs = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOs) + 7) / 8;
+                        byteOffsetSafetyInputs = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.SafetyProcessImageInput) + 7) / 8;
                         tmi.WriteStartElement("Value");
                         tmi.WriteElementString("Name", "SafetyInputs");
                         tmi.WriteElementString("OTCID", groupObjectId.ToString());
@@ -1468,7 +1468,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     uint byteOffsetSafetyOutputs = 0;
                     if (safetyAliasDevice.IOs.Where(io => io.Direction == IoDirection.Out).Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != 0).Where(io => !string.IsNullOrWhiteSpace(io.DataType)).Count() > 0)
                     {
-                        byteOffsetSafetyOutputs = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOsCConform) + 7) / 8;
+                        byteOffsetSafetyOutputs = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.SafetyProcessImageOutput) + 7) / 8;
                         tmi.WriteStartElement("Value");
                         tmi.WriteElementString("Name", "SafetyOutputs");
                         tmi.WriteElementString("OTCID", groupObjectId.ToString());
@@ -1483,7 +1483,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     {
                         // The coded (internal) sizes come from the debug or release extended type
                         // chosen at the start.
-                        byteOffsetSafetyInputCoded = (safetyAliasDeviceDataTypeExt.GetBitSize(DataTypeConversionTarget.SafeInput) + 7) / 8;
+                        byteOffsetSafetyInputCoded = (safetyAliasDeviceDataTypeExt.GetBitSize(DataTypeConversionTarget.SafetyPlcDataIo) + 7) / 8;
                         tmi.WriteStartElement("Value");
                         tmi.WriteElementString("Name", "InternalInputs");
                         tmi.WriteElementString("OTCID", groupObjectId.ToString());
@@ -1496,7 +1496,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     uint byteOffsetSafetyOutputCoded = 0;
                     if (safetyAliasDevice.IOs.Where(io => io.Direction == IoDirection.Out).Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != 0).Where(io => !string.IsNullOrWhiteSpace(io.DataType)).Count() > 0)
                     {
-                        byteOffsetSafetyOutputCoded = (safetyAliasDeviceDataTypeExt.GetBitSize(DataTypeConversionTarget.SafeOutput) + 7) / 8;
+                        byteOffsetSafetyOutputCoded = (safetyAliasDeviceDataTypeExt.GetBitSize(DataTypeConversionTarget.SafetyPlcDataOut) + 7) / 8;
                         tmi.WriteStartElement("Value");
                         tmi.WriteElementString("Name", "InternalOutputs");
                         tmi.WriteElementString("OTCID", groupObjectId.ToString());

@@ -387,7 +387,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     uint lastOffsetOutput = 0;
                     foreach (var device in tsSdList.Where(alias => alias.IOs.Where(io => io.Direction == IoDirection.Out).Count() > 0))
                     {
-                        lastOffsetOutput = device.DataType.GetBitSize(DataTypeConversionTarget.OUT_STD);
+                        lastOffsetOutput = device.DataType.GetBitSize(DataTypeConversionTarget.TargetSystemExtended);
                         aliasDevicesTargetSystemOutputs.Add(tmpBitOffsetOutput / 8, device);
                         switch (lastOffsetOutput)
                         {

@@ -52,11 +52,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             byteSize = 4;
             connectionParameterCrc.SetIndexAndDataTypeByteLength(key, index, byteSize);
 
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareInputT))
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.ProcessImageInBits))
             {
                 // Bits are rounded up to whole bytes, so 9 bits give (9 + 7) / 8 = 2 bytes and 0
                 // bits give 0. A data type whose size cannot be computed also counts as 0 bytes.
-                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareInputT) + 7) / 8;
+                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.ProcessImageInBits) + 7) / 8;
             }
             else
             {
@@ -69,9 +69,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             byteSize = 4;
             connectionParameterCrc.SetIndexAndDataTypeByteLength(key, index, byteSize);
 
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareOutputT))
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.ProcessImageOutBits))
             {
-                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareOutputT) + 7) / 8;
+                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.ProcessImageOutBits) + 7) / 8;
             }
             else
             {
@@ -84,9 +84,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             byteSize = 4;
             connectionParameterCrc.SetIndexAndDataTypeByteLength(key, index, byteSize);
 
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.InfoData))
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.ProcessImageInfoBits))
             {
-                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InfoData) + 7) / 8;
+                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.ProcessImageInfoBits) + 7) / 8;
             }
             else
             {
@@ -229,9 +229,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             index = 20;
             byteSize = 4;
             connectionParameterCrc.SetIndexAndDataTypeByteLength(key, index, byteSize);
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.InSafeIOs))
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.ProcessImageSafetyInBits))
             {
-                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOs) + 7) / 8;
+                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.ProcessImageSafetyInBits) + 7) / 8;
             }
             else
             {
@@ -243,9 +243,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             index = 21;
             byteSize = 4;
             connectionParameterCrc.SetIndexAndDataTypeByteLength(key, index, byteSize);
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.InSafeIOsCConform))
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.ProcessImageSafetyOutBits))
             {
-                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOsCConform) + 7) / 8;
+                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.ProcessImageSafetyOutBits) + 7) / 8;
             }
             else
             {
@@ -259,9 +259,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             connectionParameterCrc.SetIndexAndDataTypeByteLength(key, index, byteSize);
             // The coded lengths use the debug or release extension instead of DataType, because
             // coding changes the bit count.
-            if (safeInputDataTypeExt.CanGetBitSize(DataTypeConversionTarget.SafeInput))
+            if (safeInputDataTypeExt.CanGetBitSize(DataTypeConversionTarget.ProcessImageSafetyInCodedBits))
             {
-                uncodedValue = (safeInputDataTypeExt.GetBitSize(DataTypeConversionTarget.SafeInput) + 7) / 8;
+                uncodedValue = (safeInputDataTypeExt.GetBitSize(DataTypeConversionTarget.ProcessImageSafetyInCodedBits) + 7) / 8;
             }
             else
             {
@@ -273,9 +273,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             index = 23;
             byteSize = 4;
             connectionParameterCrc.SetIndexAndDataTypeByteLength(key, index, byteSize);
-            if (safeInputDataTypeExt.CanGetBitSize(DataTypeConversionTarget.SafeOutput))
+            if (safeInputDataTypeExt.CanGetBitSize(DataTypeConversionTarget.ProcessImageSafetyOutCodedBits))
             {
-                uncodedValue = (safeInputDataTypeExt.GetBitSize(DataTypeConversionTarget.SafeOutput) + 7) / 8;
+                uncodedValue = (safeInputDataTypeExt.GetBitSize(DataTypeConversionTarget.ProcessImageSafetyOutCodedBits) + 7) / 8;
             }
             else
             {
@@ -341,9 +341,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             connectionParameterCrc.SetIndexAndDataTypeByteLength(key, index, 4);
             // The input and output message sizes repeat the ConnectionInputsLength and
             // ConnectionOutputsLength rounding, so each pair always matches.
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareInputT))
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.ProcessImageInBits))
             {
-                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareInputT) + 7) / 8;
+                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.ProcessImageInBits) + 7) / 8;
             }
             else
             {
@@ -353,9 +353,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
             key = "SafetyParameters.SizeOfOutputMessage";
             connectionParameterCrc.SetIndexAndDataTypeByteLength(key, index, 4);
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareOutputT))
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.ProcessImageOutBits))
             {
-                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareOutputT) + 7) / 8;
+                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.ProcessImageOutBits) + 7) / 8;
             }
             else
             {

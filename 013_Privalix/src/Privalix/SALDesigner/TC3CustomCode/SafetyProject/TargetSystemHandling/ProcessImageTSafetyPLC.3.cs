@@ -48,24 +48,24 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             checksumParameterUncoded.SetIndexAndDataTypeByteLength(name, numericId, 4);
             // The bit size is rounded up to whole bytes: 8 bits gives 1, 9 bits gives 2, and 0
             // bits gives 0. If the size cannot be determined, the length is 0.
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareInputT))
-                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareInputT) + 7) / 8;
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.inp))
+                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.inp) + 7) / 8;
             else
                 uncodedValue = 0L;
             checksumParameterUncoded.SetUncodedValue(name, uncodedValue);
             name = "ConnectionOutputsLength";
             numericId = 18;
             checksumParameterUncoded.SetIndexAndDataTypeByteLength(name, numericId, 4);
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareOutputT))
-                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareOutputT) + 7) / 8;
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.outp))
+                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.outp) + 7) / 8;
             else
                 uncodedValue = 0L;
             checksumParameterUncoded.SetUncodedValue(name, uncodedValue);
             name = "ConnectionInfoLength";
             numericId = 19;
             checksumParameterUncoded.SetIndexAndDataTypeByteLength(name, numericId, 4);
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.InfoData))
-                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InfoData) + 7) / 8;
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.ext))
+                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.ext) + 7) / 8;
             else
                 uncodedValue = 0L;
             checksumParameterUncoded.SetUncodedValue(name, uncodedValue);
@@ -221,32 +221,32 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             name = "SafetyInputsUncodedLength";
             numericId = 20;
             checksumParameterUncoded.SetIndexAndDataTypeByteLength(name, numericId, 4);
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.InSafeIOs))
-                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOs) + 7) / 8;
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.inpUnCodedSf))
+                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.inpUnCodedSf) + 7) / 8;
             else
                 uncodedValue = 0L;
             checksumParameterUncoded.SetUncodedValue(name, uncodedValue);
             name = "SafetyOutputsUncodedLength";
             numericId = 21;
             checksumParameterUncoded.SetIndexAndDataTypeByteLength(name, numericId, 4);
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.InSafeIOsCConform))
-                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOsCConform) + 7) / 8;
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.outpUnCodedSf))
+                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.outpUnCodedSf) + 7) / 8;
             else
                 uncodedValue = 0L;
             checksumParameterUncoded.SetUncodedValue(name, uncodedValue);
             name = "SafetyInputsCodedLength";
             numericId = 22;
             checksumParameterUncoded.SetIndexAndDataTypeByteLength(name, numericId, 4);
-            if (safetyAliasDeviceDataTypesExt.CanGetBitSize(DataTypeConversionTarget.SafeInput))
-                uncodedValue = (safetyAliasDeviceDataTypesExt.GetBitSize(DataTypeConversionTarget.SafeInput) + 7) / 8;
+            if (safetyAliasDeviceDataTypesExt.CanGetBitSize(DataTypeConversionTarget.inpCoded))
+                uncodedValue = (safetyAliasDeviceDataTypesExt.GetBitSize(DataTypeConversionTarget.inpCoded) + 7) / 8;
             else
                 uncodedValue = 0L;
             checksumParameterUncoded.SetUncodedValue(name, uncodedValue);
             name = "SafetyOutputsCodedLength";
             numericId = 23;
             checksumParameterUncoded.SetIndexAndDataTypeByteLength(name, numericId, 4);
-            if (safetyAliasDeviceDataTypesExt.CanGetBitSize(DataTypeConversionTarget.SafeOutput))
-                uncodedValue = (safetyAliasDeviceDataTypesExt.GetBitSize(DataTypeConversionTarget.SafeOutput) + 7) / 8;
+            if (safetyAliasDeviceDataTypesExt.CanGetBitSize(DataTypeConversionTarget.outpCoded))
+                uncodedValue = (safetyAliasDeviceDataTypesExt.GetBitSize(DataTypeConversionTarget.outpCoded) + 7) / 8;
             else
                 uncodedValue = 0L;
             checksumParameterUncoded.SetUncodedValue(name, uncodedValue);
@@ -291,15 +291,15 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             checksumParameterUncoded.SetUncodedValue(name, uncodedValue);
             name = "SafetyParameters.SizeOfInputMessage";
             checksumParameterUncoded.SetIndexAndDataTypeByteLength(name, numericId, 4);
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareInputT))
-                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareInputT) + 7) / 8;
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.inp))
+                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.inp) + 7) / 8;
             else
                 uncodedValue = 0L;
             checksumParameterUncoded.SetUncodedValue(name, uncodedValue);
             name = "SafetyParameters.SizeOfOutputMessage";
             checksumParameterUncoded.SetIndexAndDataTypeByteLength(name, numericId, 4);
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareOutputT))
-                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareOutputT) + 7) / 8;
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.outp))
+                uncodedValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.outp) + 7) / 8;
             else
                 uncodedValue = 0L;
             checksumParameterUncoded.SetUncodedValue(name, uncodedValue);

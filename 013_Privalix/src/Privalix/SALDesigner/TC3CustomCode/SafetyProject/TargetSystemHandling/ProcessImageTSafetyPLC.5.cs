@@ -134,7 +134,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             standardAliasDevice.Type.SubType != (int)StandardAliasDevice.StandardAliasDeviceSubType.Out_Array)
                         {
                             mBitSize_StandardOutput_Group += ((StandardAliasDeviceDataType)standardAliasDevice.DataType).GetBitSize(
-                                DataTypeConversionTarget.OUT_STD);
+                                DataTypeConversionTarget.ADS_IG_F201);
                         }
                         else
                         {
@@ -171,10 +171,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                                                         .Where(io => string.IsNullOrWhiteSpace(io.DataType) == false)
                                                                         .Count() > 0))
                     {
-                        if (groupSafetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.InSafeIOs) == true)
+                        if (groupSafetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.TC3_SAFETY_UF_UINDYNQUEUE) == true)
                         {
                             mByteSize_SafetyInputsUncoded_Group += (groupSafetyAliasDevice.DataType.GetBitSize(
-                                DataTypeConversionTarget.InSafeIOs) + 7) / 8;
+                                DataTypeConversionTarget.TC3_SAFETY_UF_UINDYNQUEUE) + 7) / 8;
                         }
                     }
                 }
@@ -188,10 +188,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                                                         .Where(io => string.IsNullOrWhiteSpace(io.DataType) == false)
                                                                         .Count() > 0))
                     {
-                        if (groupSafetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.InSafeIOsCConform) == true)
+                        if (groupSafetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.TC3_SAFETY_UF_UOUTDYNQUEUE) == true)
                         {
                             mByteSize_SafetyOutputsUncoded_Group += (groupSafetyAliasDevice.DataType.GetBitSize(
-                                DataTypeConversionTarget.InSafeIOsCConform) + 7) / 8;
+                                DataTypeConversionTarget.TC3_SAFETY_UF_UOUTDYNQUEUE) + 7) / 8;
                         }
                     }
                 }
@@ -214,9 +214,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         {
                             devDataType = new SafetyAliasDeviceDataTypeExtRelease(groupSafetyAliasDevice, this.mTscSafetyPLC);
                         }
-                        if (devDataType.CanGetBitSize(DataTypeConversionTarget.SafeInput) == true)
+                        if (devDataType.CanGetBitSize(DataTypeConversionTarget.TC3_SAFETY_X_IO_CODED) == true)
                         {
-                            mByteSize_SafetyInputsCoded_Group += (devDataType.GetBitSize(DataTypeConversionTarget.SafeInput) + 7) / 8;
+                            mByteSize_SafetyInputsCoded_Group += (devDataType.GetBitSize(DataTypeConversionTarget.TC3_SAFETY_X_IO_CODED) + 7) / 8;
                         }
                     }
                 }
@@ -239,9 +239,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         {
                             devDataType = new SafetyAliasDeviceDataTypeExtRelease(groupSafetyAliasDevice, this.mTscSafetyPLC);
                         }
-                        if (devDataType.CanGetBitSize(DataTypeConversionTarget.SafeOutput) == true)
+                        if (devDataType.CanGetBitSize(DataTypeConversionTarget.TC3_SAFETY_X_OUT_CODED) == true)
                         {
-                            mByteSize_SafetyOutputsCoded_Group += (devDataType.GetBitSize(DataTypeConversionTarget.SafeOutput) + 7) / 8;
+                            mByteSize_SafetyOutputsCoded_Group += (devDataType.GetBitSize(DataTypeConversionTarget.TC3_SAFETY_X_OUT_CODED) + 7) / 8;
                         }
                     }
                 }
@@ -706,9 +706,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
             var GroupInfo = new GroupInfoTargetSystemDependent(groupConfig.GroupGeneralConfig, mTscSafetyPLC);
 
-            if (GroupInfo.CanGetBitSize(DataTypeConversionTarget.FSoE))
+            if (GroupInfo.CanGetBitSize(DataTypeConversionTarget.TC3_SAFETY_INFO_TypeSafetyGroup))
             {
-                parameterValue = (GroupInfo.GetBitSize(DataTypeConversionTarget.FSoE) + 7) / 8;
+                parameterValue = (GroupInfo.GetBitSize(DataTypeConversionTarget.TC3_SAFETY_INFO_TypeSafetyGroup) + 7) / 8;
             }
             else
             {

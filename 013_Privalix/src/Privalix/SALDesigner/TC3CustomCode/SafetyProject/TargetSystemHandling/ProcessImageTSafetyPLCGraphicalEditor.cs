@@ -884,14 +884,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 {
                                     // Accumulated into an instance field. The matching length
                                     // parameter value reads it later in this method.
-                                    mBitSize_StandardInput_Group += (alias.DataType as StandardAliasDeviceDataType).GetBitSize(DataTypeConversionTarget.IN_STD);
+                                    mBitSize_StandardInput_Group += (alias.DataType as StandardAliasDeviceDataType).GetBitSize(DataTypeConversionTarget.TcPlc30);
                                 }
                                 else
                                 {
                                     UInt32 aliasDevSize = alias.NumberOfElementsDim1 *
                                                             alias.NumberOfElementsDim2 *
                                                             alias.NumberOfElementsDim3 *
-                                                            (alias.DataType as StandardAliasDeviceDataType).GetBitSize(DataTypeConversionTarget.IN_STD);
+                                                            (alias.DataType as StandardAliasDeviceDataType).GetBitSize(DataTypeConversionTarget.TcPlcTwinSafeParameterDefinitionRegular);
 
                                     mBitSize_StandardInput_Group += aliasDevSize;
                                 }
@@ -901,18 +901,18 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                                 try
                                 {
-                                    if (alias.DataType.CanGetXmlName(DataTypeConversionTarget.IN_STD))
+                                    if (alias.DataType.CanGetXmlName(DataTypeConversionTarget.TcPlc30))
                                     {
                                         Guid localDataTypeGuid = Guid.Empty;
-                                        String localDataType = alias.DataType.GetXmlName(DataTypeConversionTarget.IN_STD, mTcTypeDictionary);
+                                        String localDataType = alias.DataType.GetXmlName(DataTypeConversionTarget.TcPlc30, mTcTypeDictionary);
 
-                                        if (alias.DataType.CanGetXmlDecl(DataTypeConversionTarget.IN_STD))
+                                        if (alias.DataType.CanGetXmlDecl(DataTypeConversionTarget.TcPlc30))
                                         {
                                             var dataTypeFragment = sTS_DataTypes.CreateDocumentFragment();
                                             // Assigning InnerXml parses the declaration, so
                                             // malformed XML throws here. The throw is caught below
                                             // and reported with the alias SdsId.
-                                            dataTypeFragment.InnerXml = alias.DataType.GetXmlDecl(DataTypeConversionTarget.IN_STD, mTcTypeDictionary);
+                                            dataTypeFragment.InnerXml = alias.DataType.GetXmlDecl(DataTypeConversionTarget.TcPlc30, mTcTypeDictionary);
                                             if (!sTS_DataTypeSet.Contains(localDataType))
                                             {
                                                 sTS_DataTypeSet.Add(localDataType);
@@ -929,7 +929,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                             xw.WriteEndElement();
                                         }
 
-                                        bitSize = alias.DataType.GetBitSize(DataTypeConversionTarget.IN_STD);
+                                        bitSize = alias.DataType.GetBitSize(DataTypeConversionTarget.TcPlc30);
                                         // The map is keyed by the bit offset before alignment. Two
                                         // alias devices reaching the same offset make Add throw,
                                         // and that is reported through the catch below.
@@ -993,22 +993,22 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             {
                                 // Output size always uses the OUT_STD conversion. Unlike
                                 // inputs, the array subtypes get no dimension product.
-                                mBitSize_StandardOutput_Group += (alias.DataType as StandardAliasDeviceDataType).GetBitSize(DataTypeConversionTarget.OUT_STD);
+                                mBitSize_StandardOutput_Group += (alias.DataType as StandardAliasDeviceDataType).GetBitSize(DataTypeConversionTarget.TcPlc30Output);
 
                                 xw.WriteStartElement("Symbol");
                                 xw.WriteElementString("Name", "Standard Out Var " + alias.SdsId);
 
                                 try
                                 {
-                                    if (alias.DataType.CanGetXmlName(DataTypeConversionTarget.OUT_STD))
+                                    if (alias.DataType.CanGetXmlName(DataTypeConversionTarget.TcPlc30Output))
                                     {
                                         Guid localDataTypeGuid = Guid.Empty;
-                                        String localDataType = alias.DataType.GetXmlName(DataTypeConversionTarget.OUT_STD, mTcTypeDictionary);
+                                        String localDataType = alias.DataType.GetXmlName(DataTypeConversionTarget.TcPlc30Output, mTcTypeDictionary);
 
-                                        if (alias.DataType.CanGetXmlDecl(DataTypeConversionTarget.OUT_STD))
+                                        if (alias.DataType.CanGetXmlDecl(DataTypeConversionTarget.TcPlc30Output))
                                         {
                                             var dataTypeFragment = sTS_DataTypes.CreateDocumentFragment();
-                                            dataTypeFragment.InnerXml = alias.DataType.GetXmlDecl(DataTypeConversionTarget.OUT_STD, mTcTypeDictionary);
+                                            dataTypeFragment.InnerXml = alias.DataType.GetXmlDecl(DataTypeConversionTarget.TcPlc30Output, mTcTypeDictionary);
                                             if (!sTS_DataTypeSet.Contains(localDataType))
                                             {
                                                 sTS_DataTypeSet.Add(localDataType);
@@ -1025,7 +1025,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                             xw.WriteEndElement();
                                         }
 
-                                        bitSize = alias.DataType.GetBitSize(DataTypeConversionTarget.OUT_STD);
+                                        bitSize = alias.DataType.GetBitSize(DataTypeConversionTarget.TcPlc30Output);
                                         uncodedStandardOutputMap.Add(stOutputOffs, alias);
 
                                         switch (bitSize)
@@ -1177,15 +1177,15 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 // is written with only its name and no BaseType.
                                 var fBlockInfo = new FbInfoTargetSystemDependent(fb.FunctionBlock, mTscSafetyPLC);
                                 
-                                if (fBlockInfo.CanGetXmlName(DataTypeConversionTarget.FSoE))
+                                if (fBlockInfo.CanGetXmlName(DataTypeConversionTarget.TcPlcTwinSafeInfoVar))
                                 {
                                     Guid localDataTypeGuid = Guid.Empty;
-                                    String localDataType = fBlockInfo.GetXmlName(DataTypeConversionTarget.FSoE, mTcTypeDictionary);
+                                    String localDataType = fBlockInfo.GetXmlName(DataTypeConversionTarget.TcPlcTwinSafeInfoVar, mTcTypeDictionary);
 
-                                    if (fBlockInfo.CanGetXmlDecl(DataTypeConversionTarget.FSoE))
+                                    if (fBlockInfo.CanGetXmlDecl(DataTypeConversionTarget.TcPlcTwinSafeInfoVar))
                                     {
                                         var dataTypeFragment = sTS_DataTypes.CreateDocumentFragment();
-                                        dataTypeFragment.InnerXml = fBlockInfo.GetXmlDecl(DataTypeConversionTarget.FSoE, mTcTypeDictionary);
+                                        dataTypeFragment.InnerXml = fBlockInfo.GetXmlDecl(DataTypeConversionTarget.TcPlcTwinSafeInfoVar, mTcTypeDictionary);
                                         if (!sTS_DataTypeSet.Contains(localDataType))
                                         {
                                             sTS_DataTypeSet.Add(localDataType);
@@ -1253,11 +1253,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             {
                                 var dt = alias.DataType;
 
-                                if (dt.CanGetBitSize(DataTypeConversionTarget.InSafeIOs))
+                                if (dt.CanGetBitSize(DataTypeConversionTarget.TcPlc30Defs_SfString))
                                 {
                                     // Rounded per device. For example, 12 bits adds 2 bytes, so
                                     // the total can exceed the rounded sum of all bits.
-                                    mByteSize_SafetyInputsUncoded_Group += (dt.GetBitSize(DataTypeConversionTarget.InSafeIOs) + 7) / 8;
+                                    mByteSize_SafetyInputsUncoded_Group += (dt.GetBitSize(DataTypeConversionTarget.TcPlc30Defs_SfString) + 7) / 8;
                                 }
 
                                 xw.WriteStartElement("Symbol");
@@ -1265,15 +1265,15 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                                 try
                                 {
-                                    if (dt.CanGetXmlName(DataTypeConversionTarget.InSafeIOs))
+                                    if (dt.CanGetXmlName(DataTypeConversionTarget.TcPlc30Defs_SfString))
                                     {
                                         Guid localDataTypeGuid = Guid.Empty;
-                                        String localDataType = dt.GetXmlName(DataTypeConversionTarget.InSafeIOs, mTcTypeDictionary);
+                                        String localDataType = dt.GetXmlName(DataTypeConversionTarget.TcPlc30Defs_SfString, mTcTypeDictionary);
 
-                                        if (dt.CanGetXmlDecl(DataTypeConversionTarget.InSafeIOs))
+                                        if (dt.CanGetXmlDecl(DataTypeConversionTarget.TcPlc30Defs_SfString))
                                         {
                                             var dataTypeFragment = sTS_DataTypes.CreateDocumentFragment();
-                                            dataTypeFragment.InnerXml = dt.GetXmlDecl(DataTypeConversionTarget.InSafeIOs, mTcTypeDictionary);
+                                            dataTypeFragment.InnerXml = dt.GetXmlDecl(DataTypeConversionTarget.TcPlc30Defs_SfString, mTcTypeDictionary);
                                             if (!sTS_DataTypeSet.Contains(localDataType))
                                             {
                                                 sTS_DataTypeSet.Add(localDataType);
@@ -1295,7 +1295,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                         UInt32 bitOffset = siInputOffs * 8;
                                         xw.WriteElementString("BitOffs", bitOffset.ToString());
 
-                                        bitSize = dt.GetBitSize(DataTypeConversionTarget.InSafeIOs);
+                                        bitSize = dt.GetBitSize(DataTypeConversionTarget.TcPlc30Defs_SfString);
                                         // The map is keyed by byte offset, which is why the group
                                         // port offsets multiply the key by 8.
                                         uncodedSafePhysInputsMap.Add(siInputOffs, alias);
@@ -1366,9 +1366,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                                 // Safe outputs use the SbString conversion, while inputs use
                                 // SfString.
-                                if (dt.CanGetBitSize(DataTypeConversionTarget.InSafeIOsCConform))
+                                if (dt.CanGetBitSize(DataTypeConversionTarget.TcPlc30Defs_SbString))
                                 {
-                                    mByteSize_SafetyOutputsUncoded_Group += (dt.GetBitSize(DataTypeConversionTarget.InSafeIOsCConform) + 7) / 8;
+                                    mByteSize_SafetyOutputsUncoded_Group += (dt.GetBitSize(DataTypeConversionTarget.TcPlc30Defs_SbString) + 7) / 8;
                                 }
 
                                 xw.WriteStartElement("Symbol");
@@ -1376,15 +1376,15 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                                 try
                                 {
-                                    if (dt.CanGetXmlName(DataTypeConversionTarget.InSafeIOsCConform))
+                                    if (dt.CanGetXmlName(DataTypeConversionTarget.TcPlc30Defs_SbString))
                                     {
                                         Guid localDataTypeGuid = Guid.Empty;
-                                        String localDataType = dt.GetXmlName(DataTypeConversionTarget.InSafeIOsCConform, mTcTypeDictionary);
+                                        String localDataType = dt.GetXmlName(DataTypeConversionTarget.TcPlc30Defs_SbString, mTcTypeDictionary);
 
-                                        if (dt.CanGetXmlDecl(DataTypeConversionTarget.InSafeIOsCConform))
+                                        if (dt.CanGetXmlDecl(DataTypeConversionTarget.TcPlc30Defs_SbString))
                                         {
                                             var dataTypeFragment = sTS_DataTypes.CreateDocumentFragment();
-                                            dataTypeFragment.InnerXml = dt.GetXmlDecl(DataTypeConversionTarget.InSafeIOsCConform, mTcTypeDictionary);
+                                            dataTypeFragment.InnerXml = dt.GetXmlDecl(DataTypeConversionTarget.TcPlc30Defs_SbString, mTcTypeDictionary);
                                             if (!sTS_DataTypeSet.Contains(localDataType))
                                             {
                                                 sTS_DataTypeSet.Add(localDataType);
@@ -1404,7 +1404,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                         UInt32 bitOffset = soOutputOffs * 8;
                                         xw.WriteElementString("BitOffs", bitOffset.ToString());
 
-                                        bitSize = dt.GetBitSize(DataTypeConversionTarget.InSafeIOsCConform);
+                                        bitSize = dt.GetBitSize(DataTypeConversionTarget.TcPlc30Defs_SbString);
                                         // Byte-offset key, as for inputs. Output port offsets
                                         // multiply it by 8.
                                         uncodedSafePhysOutputsMap.Add(soOutputOffs, alias);
@@ -1479,11 +1479,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                     dt = new SafetyAliasDeviceDataTypeExtRelease(alias, mTscSafetyPLC);
                                 }
 
-                                if (dt.CanGetBitSize(DataTypeConversionTarget.SafeInput))
+                                if (dt.CanGetBitSize(DataTypeConversionTarget.TcPlc30Defs_SfMisc))
                                 {
                                     // Per-device byte rounding of the Misc size, summed into the
                                     // coded input length.
-                                    mByteSize_SafetyInputsCoded_Group += (dt.GetBitSize(DataTypeConversionTarget.SafeInput) + 7) / 8;
+                                    mByteSize_SafetyInputsCoded_Group += (dt.GetBitSize(DataTypeConversionTarget.TcPlc30Defs_SfMisc) + 7) / 8;
                                 }
 
                                 xw.WriteStartElement("Symbol");
@@ -1493,15 +1493,15 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                                 try
                                 {
-                                    if (dt.CanGetXmlName(DataTypeConversionTarget.SafeInput))
+                                    if (dt.CanGetXmlName(DataTypeConversionTarget.TcPlc30Defs_SfMisc))
                                     {
                                         Guid localDataTypeGuid = Guid.Empty;
-                                        String localDataType = dt.GetXmlName(DataTypeConversionTarget.SafeInput, mTcTypeDictionary);
+                                        String localDataType = dt.GetXmlName(DataTypeConversionTarget.TcPlc30Defs_SfMisc, mTcTypeDictionary);
 
-                                        if (dt.CanGetXmlDecl(DataTypeConversionTarget.SafeInput))
+                                        if (dt.CanGetXmlDecl(DataTypeConversionTarget.TcPlc30Defs_SfMisc))
                                         {
                                             var dataTypeFragment = sTS_DataTypes.CreateDocumentFragment();
-                                            dataTypeFragment.InnerXml = dt.GetXmlDecl(DataTypeConversionTarget.SafeInput, mTcTypeDictionary);
+                                            dataTypeFragment.InnerXml = dt.GetXmlDecl(DataTypeConversionTarget.TcPlc30Defs_SfMisc, mTcTypeDictionary);
                                             if (!sTS_DataTypeSet.Contains(localDataType))
                                             {
                                                 sTS_DataTypeSet.Add(localDataType);
@@ -1568,10 +1568,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                     dt = new SafetyAliasDeviceDataTypeExtRelease(alias, mTscSafetyPLC);
                                 }
 
-                                if (dt.CanGetBitSize(DataTypeConversionTarget.SafeOutput))
+                                if (dt.CanGetBitSize(DataTypeConversionTarget.TcPlc30Defs_SbMisc))
                                 {
                                     // Per-device byte rounding of the Misc output size.
-                                    mByteSize_SafetyOutputsCoded_Group += (dt.GetBitSize(DataTypeConversionTarget.SafeOutput) + 7) / 8;
+                                    mByteSize_SafetyOutputsCoded_Group += (dt.GetBitSize(DataTypeConversionTarget.TcPlc30Defs_SbMisc) + 7) / 8;
                                 }
 
                                 xw.WriteStartElement("Symbol");
@@ -1579,15 +1579,15 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                                 try
                                 {
-                                    if (dt.CanGetXmlName(DataTypeConversionTarget.SafeOutput))
+                                    if (dt.CanGetXmlName(DataTypeConversionTarget.TcPlc30Defs_SbMisc))
                                     {
                                         Guid localDataTypeGuid = Guid.Empty;
-                                        String localDataType = dt.GetXmlName(DataTypeConversionTarget.SafeOutput, mTcTypeDictionary);
+                                        String localDataType = dt.GetXmlName(DataTypeConversionTarget.TcPlc30Defs_SbMisc, mTcTypeDictionary);
 
-                                        if (dt.CanGetXmlDecl(DataTypeConversionTarget.SafeOutput))
+                                        if (dt.CanGetXmlDecl(DataTypeConversionTarget.TcPlc30Defs_SbMisc))
                                         {
                                             var dataTypeFragment = sTS_DataTypes.CreateDocumentFragment();
-                                            dataTypeFragment.InnerXml = dt.GetXmlDecl(DataTypeConversionTarget.SafeOutput, mTcTypeDictionary);
+                                            dataTypeFragment.InnerXml = dt.GetXmlDecl(DataTypeConversionTarget.TcPlc30Defs_SbMisc, mTcTypeDictionary);
                                             if (!sTS_DataTypeSet.Contains(localDataType))
                                             {
                                                 sTS_DataTypeSet.Add(localDataType);
@@ -2033,12 +2033,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     xw.WriteElementString("Name", localParameterName);
                     {
                         GroupInfoTargetSystemDependent groupInfo = new GroupInfoTargetSystemDependent(safetyApplication, mTscSafetyPLC);
-                        if (groupInfo.CanGetBitSize(DataTypeConversionTarget.FSoE))
+                        if (groupInfo.CanGetBitSize(DataTypeConversionTarget.TcPlcTwinSafeInfoStruct))
                         {
                             // Rounds bits up to whole bytes. For example, 17 bits gives (17 + 7) /
                             // 8 = 3. When the size is not available for this target, the length is
                             // 0.
-                            uncodedValue = (groupInfo.GetBitSize(DataTypeConversionTarget.FSoE) + 7) / 8;
+                            uncodedValue = (groupInfo.GetBitSize(DataTypeConversionTarget.TcPlcTwinSafeInfoStruct) + 7) / 8;
                         }
                         else
                         {
@@ -2073,7 +2073,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     // rounded to bytes once. For example, three blocks of 12 bits give 36 bits,
                     // which becomes 5 bytes, not 3 × 2 = 6. Blocks whose size is unavailable add
                     // nothing.
-                    uncodedValue = (UInt32)fblocks.Where(fb => mSafetyDsl.GetModelName(fb.Network.SafetyApplication) == groupFolder.GetRelationalName()).Where(fb => new FbInfoTargetSystemDependent(fb.FunctionBlock, mTscSafetyPLC).CanGetBitSize(DataTypeConversionTarget.FSoE)).Sum(fb => new FbInfoTargetSystemDependent(fb.FunctionBlock, mTscSafetyPLC).GetBitSize(DataTypeConversionTarget.FSoE));
+                    uncodedValue = (UInt32)fblocks.Where(fb => mSafetyDsl.GetModelName(fb.Network.SafetyApplication) == groupFolder.GetRelationalName()).Where(fb => new FbInfoTargetSystemDependent(fb.FunctionBlock, mTscSafetyPLC).CanGetBitSize(DataTypeConversionTarget.TcPlcTwinSafeInfoVar)).Sum(fb => new FbInfoTargetSystemDependent(fb.FunctionBlock, mTscSafetyPLC).GetBitSize(DataTypeConversionTarget.TcPlcTwinSafeInfoVar));
                     uncodedValue = (uncodedValue + 7) / 8;
                     xw.WriteElementString("Name", localParameterName);
                     xw.WriteElementString("Value", uncodedValue.ToString());

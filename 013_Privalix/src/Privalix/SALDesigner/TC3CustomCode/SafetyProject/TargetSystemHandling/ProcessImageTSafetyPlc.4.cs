@@ -54,12 +54,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // Note hexadecimal!
             symbolicSubIndex = "ConnectionInputsLength"; index = 0X11;
             connectionParameter.SetIndexAndDataTypeByteLength(symbolicSubIndex, index, UCV_DataType.DWORD_Length);
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareInputT))
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.SysImage))
             {
                 // Bits are rounded up to whole bytes: 12 bits gives (12 + 7) / 8 = 2, 16 bits
                 // gives 2, and 0 bits gives 0. A data type whose size cannot be determined also
                 // yields 0.
-                portValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareInputT) + 7) / 8;
+                portValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.SysImage) + 7) / 8;
             }
             else
             {
@@ -70,10 +70,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // Note hexadecimal!
             symbolicSubIndex = "ConnectionOutputsLength"; index = 0X12;
             connectionParameter.SetIndexAndDataTypeByteLength(symbolicSubIndex, index, UCV_DataType.DWORD_Length);
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareOutputT))
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.SafetyProc))
             {
                 // Same rounding up to whole bytes, here for the hardware output size.
-                portValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareOutputT) + 7) / 8;
+                portValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.SafetyProc) + 7) / 8;
             }
             else
             {
@@ -84,10 +84,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // Note hexadecimal!
             symbolicSubIndex = "ConnectionInfoLength"; index = 0X13;
             connectionParameter.SetIndexAndDataTypeByteLength(symbolicSubIndex, index, UCV_DataType.DWORD_Length);
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.InfoData))
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.SafetyDiag))
             {
                 // Same rounding up to whole bytes, here for the info data size.
-                portValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InfoData) + 7) / 8;
+                portValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.SafetyDiag) + 7) / 8;
             }
             else
             {
@@ -241,10 +241,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // Note hexadecimal!
             symbolicSubIndex = "SafetyInputsUncodedLength"; index = 0X14;
             connectionParameter.SetIndexAndDataTypeByteLength(symbolicSubIndex, index, UCV_DataType.DWORD_Length);
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.InSafeIOs))
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.UserSafetyInpUncoded))
             {
                 // Uncoded input length in whole bytes, rounded up as above.
-                portValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOs) + 7) / 8;
+                portValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.UserSafetyInpUncoded) + 7) / 8;
             }
             else
             {
@@ -255,9 +255,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // Note hexadecimal!
             symbolicSubIndex = "SafetyOutputsUncodedLength"; index = 0X15;
             connectionParameter.SetIndexAndDataTypeByteLength(symbolicSubIndex, index, UCV_DataType.DWORD_Length);
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.InSafeIOsCConform))
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.UserSafetyOutUncoded))
             {
-                portValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOsCConform) + 7) / 8;
+                portValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.UserSafetyOutUncoded) + 7) / 8;
             }
             else
             {
@@ -268,11 +268,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // Note hexadecimal!
             symbolicSubIndex = "SafetyInputsCodedLength"; index = 0X16;
             connectionParameter.SetIndexAndDataTypeByteLength(symbolicSubIndex, index, UCV_DataType.DWORD_Length);
-            if (dataTypeExtensionDebug.CanGetBitSize(DataTypeConversionTarget.SafeInput))
+            if (dataTypeExtensionDebug.CanGetBitSize(DataTypeConversionTarget.UserSafetyInpCoded))
             {
                 // Coded lengths come from the debug or release data type extension chosen at the
                 // start, not from the device data type.
-                portValue = (dataTypeExtensionDebug.GetBitSize(DataTypeConversionTarget.SafeInput) + 7) / 8;
+                portValue = (dataTypeExtensionDebug.GetBitSize(DataTypeConversionTarget.UserSafetyInpCoded) + 7) / 8;
             }
             else
             {
@@ -283,9 +283,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // Note hexadecimal!
             symbolicSubIndex = "SafetyOutputsCodedLength"; index = 0X17;
             connectionParameter.SetIndexAndDataTypeByteLength(symbolicSubIndex, index, UCV_DataType.DWORD_Length);
-            if (dataTypeExtensionDebug.CanGetBitSize(DataTypeConversionTarget.SafeOutput))
+            if (dataTypeExtensionDebug.CanGetBitSize(DataTypeConversionTarget.UserSafetyOutCoded))
             {
-                portValue = (dataTypeExtensionDebug.GetBitSize(DataTypeConversionTarget.SafeOutput) + 7) / 8;
+                portValue = (dataTypeExtensionDebug.GetBitSize(DataTypeConversionTarget.UserSafetyOutCoded) + 7) / 8;
             }
             else
             {
@@ -343,11 +343,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             connectionParameter.SetUncodedValue(symbolicSubIndex, portValue);
             symbolicSubIndex = "SafetyParameters.SizeOfInputMessage";
             connectionParameter.SetIndexAndDataTypeByteLength(symbolicSubIndex, index, UCV_DataType.DWORD_Length);
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareInputT))
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.SysImage))
             {
                 // This repeats the ConnectionInputsLength computation, so both entries always hold
                 // the same byte count.
-                portValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareInputT) + 7) / 8;
+                portValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.SysImage) + 7) / 8;
             }
             else
             {
@@ -356,11 +356,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             connectionParameter.SetUncodedValue(symbolicSubIndex, portValue);
             symbolicSubIndex = "SafetyParameters.SizeOfOutputMessage";
             connectionParameter.SetIndexAndDataTypeByteLength(symbolicSubIndex, index, UCV_DataType.DWORD_Length);
-            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareOutputT))
+            if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.SafetyProc))
             {
                 // This repeats the ConnectionOutputsLength computation, so both entries always
                 // hold the same byte count.
-                portValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareOutputT) + 7) / 8;
+                portValue = (safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.SafetyProc) + 7) / 8;
             }
             else
             {

@@ -331,13 +331,13 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 // Each device is rounded to whole bytes on its own, unlike the summed areas above.
                 // Since + binds tighter than >>, this is (bits + 7) / 8. Example: 9 bits take 2
                 // bytes.
-                mSafeInputsSize += (int)safetyAD.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOs) +7 >> 3;
+                mSafeInputsSize += (int)safetyAD.DataType.GetBitSize(DataTypeConversionTarget.Parameter) +7 >> 3;
             }
             mSafeOutputsOffset = mSafeInputsOffset + mSafeInputsSize;
             var mSafeOutputsSize = 0;
             foreach (var safetyAD in allSafetyAliasDevices.Where(def => HasIo(def, IoDirection.Out)))
             {
-                mSafeOutputsSize += (int)safetyAD.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOsCConform) + 7 >> 3;
+                mSafeOutputsSize += (int)safetyAD.DataType.GetBitSize(DataTypeConversionTarget.HmiData) + 7 >> 3;
             }
             // This total is what gets compared with Max_ByteSizeOfInternalProcessImage.
             TotalByteSizeProcessImage = mSafeOutputsOffset + mSafeOutputsSize;

@@ -30,23 +30,23 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
         List<SafetyAliasDevice> localSafetyAliasDevices = mTsc.LocalSafetyAliasDevices;
         foreach (SafetyAliasDevice safetyAliasDevice in safetyAliasDevices.Where(a => true))
         {
-          if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareInputT))
+          if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.ToEtherCATIOType))
           {
-            rxpdoSize += (int)safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareInputT);
+            rxpdoSize += (int)safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.ToEtherCATIOType);
           }
-          if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.HardwareOutputT))
+          if (safetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.FromEtherCATIOType))
           {
-            txpdoSize += (int)safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareOutputT);
+            txpdoSize += (int)safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.FromEtherCATIOType);
           }
         }
         foreach (StandardAliasDevice standardAliasDevice in mSafetyProjectNode.AliasDeviceDirectory.StandardAliasDevices)
         {
-          if (standardAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.IN_STD))
+          if (standardAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.ToEtherCATTwinSAFEParameterType))
           {
             // Standard alias devices with no IOs add nothing, even when their type has a size.
             if (standardAliasDevice.IOs.Count(p => true) > 0)
             {
-              safetyAliasDevicesIoBitSize = (int)standardAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.IN_STD);
+              safetyAliasDevicesIoBitSize = (int)standardAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.ToEtherCATTwinSAFEParameterType);
 
               // Byte-aligned types start on a byte boundary. For example, rxpdoSize 13 gets 3 fill
               // bits and becomes 16 before a 16-bit type is added. Types whose size is not a
@@ -60,11 +60,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
               rxpdoSize = (rxpdoSize + safetyAliasDevicesIoBitSize);
             }
           }
-          if (standardAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.OUT_STD))
+          if (standardAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.FromEtherCATTwinSAFEParameterStatusType))
           {
             if (standardAliasDevice.IOs.Count(p => true) > 0)
             {
-              safetyAliasDevicesIoBitSize = (int)standardAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.OUT_STD);
+              safetyAliasDevicesIoBitSize = (int)standardAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.FromEtherCATTwinSAFEParameterStatusType);
 
               if (0 == ((safetyAliasDevicesIoBitSize) & 7) && 0 < ((txpdoSize) & 7))
               {
@@ -84,25 +84,25 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
         foreach (FunctionBlockWrapper groupFb in groupFbs)
         {
           FbInfoTargetSystemDependent fbInfoTargetSystemDependent = new FbInfoTargetSystemDependent(groupFb.FunctionBlock, mTscEL6910);
-          txpdoSize += (int)fbInfoTargetSystemDependent.GetBitSize(DataTypeConversionTarget.FSoE);
+          txpdoSize += (int)fbInfoTargetSystemDependent.GetBitSize(DataTypeConversionTarget.TcInternalToEtherCATInstanceName);
         }
 
-        Func<SafetyAliasDevice, bool> funcEtherCATIOType = (p) => p.DataType.CanGetBitSize(DataTypeConversionTarget.InfoData);
+        Func<SafetyAliasDevice, bool> funcEtherCATIOType = (p) => p.DataType.CanGetBitSize(DataTypeConversionTarget.TcInternalToEtherCATConnectionInfo);
         foreach (SafetyAliasDevice instanceName in safetyAliasDevices.Where(funcEtherCATIOType))
         {
-          txpdoSize += (int)instanceName.DataType.GetBitSize(DataTypeConversionTarget.InfoData);
+          txpdoSize += (int)instanceName.DataType.GetBitSize(DataTypeConversionTarget.TcInternalToEtherCATConnectionInfo);
         }
 
-        Func<SafetyAliasDevice, bool> funcEtherCATParameterStatusType = (p) => p.DataType.CanGetBitSize(DataTypeConversionTarget.LocalIoInfoData);
+        Func<SafetyAliasDevice, bool> funcEtherCATParameterStatusType = (p) => p.DataType.CanGetBitSize(DataTypeConversionTarget.TcInternalToEtherCATLocalConnectionInfo);
         foreach (SafetyAliasDevice instanceName in localSafetyAliasDevices.Where(funcEtherCATParameterStatusType))
         {
-          txpdoSize += (int)instanceName.DataType.GetBitSize(DataTypeConversionTarget.LocalIoInfoData);
+          txpdoSize += (int)instanceName.DataType.GetBitSize(DataTypeConversionTarget.TcInternalToEtherCATLocalConnectionInfo);
         }
 
         foreach (SafetyApplication group in mTscEL6910.ApplicationLanguage.GetAllModels().ToList())
         {
           GroupInfoTargetSystemDependent groupInfo = new GroupInfoTargetSystemDependent(group, mTscEL6910);
-          txpdoSize += (int)groupInfo.GetBitSize(DataTypeConversionTarget.FSoE);
+          txpdoSize += (int)groupInfo.GetBitSize(DataTypeConversionTarget.TcInternalToEtherCATGroupInfo);
         }
 
         if (mTscEL6910.MapProjectCrc)

@@ -143,7 +143,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     // Both directions are checked against the full message size, rounded down to
                     // whole bytes by the integer division. The reported limit is 4 bytes less, the
                     // user data left after command and CRC32.
-                    if (sad.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOsCConform) / 8 > mTscEL6910.Max_ProfisafeMessageSize
+                    if (sad.DataType.GetBitSize(DataTypeConversionTarget.DstDataType) / 8 > mTscEL6910.Max_ProfisafeMessageSize
                         || sad.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOs) / 8 > mTscEL6910.Max_ProfisafeMessageSize)
                     {
                         //4 Byte for command and crc32 need to be substracted!
@@ -208,9 +208,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 // and dword values start on a byte boundary, while any other size, such as single
                 // bits, packs right after the previous value. Example: 3 bits then 16 bits pads to
                 // bit 8 and ends at bit 24.
-                foreach (var item in standardAliasDevices.Where(sad => sad.DataType.CanGetBitSize(DataTypeConversionTarget.IN_STD)))
+                foreach (var item in standardAliasDevices.Where(sad => sad.DataType.CanGetBitSize(DataTypeConversionTarget.MasterDataType)))
                 {
-                    var bitSize = (int)item.DataType.GetBitSize(DataTypeConversionTarget.IN_STD);
+                    var bitSize = (int)item.DataType.GetBitSize(DataTypeConversionTarget.MasterDataType);
 
                     switch (bitSize)
                     {
@@ -245,9 +245,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 //for Std Outputs
                 int stdOutBitsQueue = 0;
                 // Same packing as the inputs, but using the slave-side data type size.
-                foreach (var item in standardAliasDevices.Where(sad => sad.DataType.CanGetBitSize(DataTypeConversionTarget.OUT_STD)))
+                foreach (var item in standardAliasDevices.Where(sad => sad.DataType.CanGetBitSize(DataTypeConversionTarget.SlaveDataType)))
                 {
-                    var bitSize = (int)item.DataType.GetBitSize(DataTypeConversionTarget.OUT_STD);
+                    var bitSize = (int)item.DataType.GetBitSize(DataTypeConversionTarget.SlaveDataType);
 
                     switch (bitSize)
                     {

@@ -234,8 +234,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     {
                         var maxByteSizes = new[] 
                         {
-                            new {DataTypeConversionTarget = DataTypeConversionTarget.LocalInIoInfoData, MaxByteSize = (UInt32)31, ErrorMsgFormat = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources.Verification_LocalInfoInputDataBytes},
-                            new {DataTypeConversionTarget = DataTypeConversionTarget.LocalOutIoInfoData, MaxByteSize = (UInt32)31, ErrorMsgFormat = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources.Verification_LocalInfoOutputDataBytes},
+                            new {DataTypeConversionTarget = DataTypeConversionTarget.ProcessImageInDataType, MaxByteSize = (UInt32)31, ErrorMsgFormat = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources.Verification_LocalInfoInputDataBytes},
+                            new {DataTypeConversionTarget = DataTypeConversionTarget.ProcessImageOutDataType, MaxByteSize = (UInt32)31, ErrorMsgFormat = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources.Verification_LocalInfoOutputDataBytes},
                         };
                         foreach (var mbs in maxByteSizes)
                         {

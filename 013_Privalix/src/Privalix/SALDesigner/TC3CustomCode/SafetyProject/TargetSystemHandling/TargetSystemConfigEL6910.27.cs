@@ -123,7 +123,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                                     where standardAliasDevice.DataType != null
                                                     select standardAliasDevice)
                             {
-                                int bitSize = (int)standardAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.IN_STD);
+                                int bitSize = (int)standardAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.Standard);
                                 // Byte, word and dword values start on a byte boundary, so the bit
                                 // total is rounded up to the next multiple of 8 before they are
                                 // added. Bit-sized values are packed without padding. For example,
@@ -148,7 +148,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                                     where standardAliasDevice.DataType != null
                                                     select standardAliasDevice)
                             {
-                                int bitSize = (int)standardAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.OUT_STD);
+                                int bitSize = (int)standardAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.XTS);
                                 if (bitSize == 8 || bitSize == 16 || bitSize == 32)
                                 {
                                     if ((lValue & 7) > 0)

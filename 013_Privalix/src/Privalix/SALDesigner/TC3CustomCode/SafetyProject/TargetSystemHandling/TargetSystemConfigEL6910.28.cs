@@ -484,8 +484,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                     // length of the process data write and read data [byte] B5:B6
 
-                    connData[4] = (byte)((sad.DataType.GetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.HardwareOutputT) + 7) / 8);
-                    connData[5] = (byte)((sad.DataType.GetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.HardwareInputT) + 7) / 8);
+                    connData[4] = (byte)((sad.DataType.GetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.Target) + 7) / 8);
+                    connData[5] = (byte)((sad.DataType.GetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.Source) + 7) / 8);
 
                     // connection identifier at master B7:B8
                     connInfo = sad.ConnectionId;
@@ -580,8 +580,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     // TwinSAFE SC CRC is determinable in custom safety project only
 
                     // length of the process data write and read data [byte] B5:B6
-                    connData[4] = (byte)((sad.DataType.GetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.HardwareOutputT) + 7) / 8);
-                    connData[5] = (byte)((sad.DataType.GetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.HardwareInputT) + 7) / 8);
+                    connData[4] = (byte)((sad.DataType.GetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.Target) + 7) / 8);
+                    connData[5] = (byte)((sad.DataType.GetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.Source) + 7) / 8);
 
                     // connection identifier at master B7:B8
                     connInfo = sad.ConnectionId;

@@ -69,10 +69,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     fsoeSlaveDataSet[3] = BitConverter.GetBytes(tempInt).First();
 
                     // DataType 
-                    fsoeSlaveDataSet[4] = (byte)((sad.DataType.GetBitSize(DataTypeConversionTarget.HardwareOutputT) + 7) / 8);
+                    fsoeSlaveDataSet[4] = (byte)((sad.DataType.GetBitSize(DataTypeConversionTarget.VariableListUnsigned) + 7) / 8);
                     // Byte sizes round up. For example, 17 bits gives (17+7)/8 = 3 bytes, and 0
                     // bits gives 0.
-                    fsoeSlaveDataSet[5] = (byte)((sad.DataType.GetBitSize(DataTypeConversionTarget.HardwareInputT) + 7) / 8);
+                    fsoeSlaveDataSet[5] = (byte)((sad.DataType.GetBitSize(DataTypeConversionTarget.VariableListNative) + 7) / 8);
 
                     // When the dynamic portion is not fed from the master, bytes 6 and 7 stay
                     // zero.
@@ -168,8 +168,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     fsoeSlaveDataSet[3] = BitConverter.GetBytes(tempInt).First();
 
                     // DataType 
-                    fsoeSlaveDataSet[4] = (byte)((sad.DataType.GetBitSize(DataTypeConversionTarget.HardwareOutputT) + 7) / 8);
-                    fsoeSlaveDataSet[5] = (byte)((sad.DataType.GetBitSize(DataTypeConversionTarget.HardwareInputT) + 7) / 8);
+                    fsoeSlaveDataSet[4] = (byte)((sad.DataType.GetBitSize(DataTypeConversionTarget.VariableListUnsigned) + 7) / 8);
+                    fsoeSlaveDataSet[5] = (byte)((sad.DataType.GetBitSize(DataTypeConversionTarget.VariableListNative) + 7) / 8);
 
                     // Fsoe-address (from GUI)
                     tempInt = (int)sad.SafeAddress;
@@ -236,8 +236,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     fsoeSlaveDataSet[3] = BitConverter.GetBytes(tempInt).First();
 
                     // DataType 
-                    fsoeSlaveDataSet[4] = (byte)((sad.DataType.GetBitSize(DataTypeConversionTarget.HardwareOutputT) + 7) / 8);
-                    fsoeSlaveDataSet[5] = (byte)((sad.DataType.GetBitSize(DataTypeConversionTarget.HardwareInputT) + 7) / 8);
+                    fsoeSlaveDataSet[4] = (byte)((sad.DataType.GetBitSize(DataTypeConversionTarget.VariableListUnsigned) + 7) / 8);
+                    fsoeSlaveDataSet[5] = (byte)((sad.DataType.GetBitSize(DataTypeConversionTarget.VariableListNative) + 7) / 8);
 
                     // F-parameters
                     Array.Copy((sad as ProfiSafeAliasDevice).GetFParameterBytes(), 0, fsoeSlaveDataSet, 6, 14);

@@ -34,7 +34,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // Safety communication
             int i16BitAliasDevices = (int)safetyAliasDevices
                 .Where(x => !AliasDeviceConstants.BITONLY_POINTER_DATA_TYPES_REQUIRING_PADDING.Contains(x.DataType))
-                .Sum(safetyAliasDevice => safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareInputT));
+                .Sum(safetyAliasDevice => safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.Source));
 
             // Safety alias devices not in the padded bit-only list are summed in bits, rounded up
             // to whole bytes, then rounded up to an even byte count so the send messages start on
@@ -46,7 +46,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // can start on an odd byte.
             int i8BitAliasDevices = (int)safetyAliasDevices
                 .Where(x => AliasDeviceConstants.BITONLY_POINTER_DATA_TYPES_REQUIRING_PADDING.Contains(x.DataType))
-                .Sum(safetyAliasDevice => safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareInputT));
+                .Sum(safetyAliasDevice => safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.Source));
 
             mStandardOutputOffset = mSendMessagesOffset + (i8BitAliasDevices + 7 >> 3);
 
@@ -82,7 +82,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             bitsToAllocate = 0;
             foreach (StandardAliasDevice standardAliasDevice in standardAliasDevices.Where(x => !x.IOs.Any(io => io.Direction == IoDirection.Out)))
             {
-                int tmpSize = (int)standardAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.IN_STD);
+                int tmpSize = (int)standardAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.Code);
                 switch (tmpSize)
                 {
                     case 32:
@@ -113,13 +113,13 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
             bitsToAllocate = 0;
             foreach (SafetyAliasDevice safetyAliasDevice in safetyAliasDevices.Where(x => x.IOs.Any(io => io.Direction == IoDirection.Out)))
-                bitsToAllocate += (int)safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOsCConform) + 7 >> 3;
+                bitsToAllocate += (int)safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.SplitBoolOutputType) + 7 >> 3;
 
             mSafeOutputsOffset = mSafeInputsOffset + bitsToAllocate;
 
             bitsToAllocate = 0;
             foreach (SafetyAliasDevice safetyAliasDevice in safetyAliasDevices.Where(x => !x.IOs.Any(io => io.Direction == IoDirection.Out)))
-                bitsToAllocate += (int)safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOs) + 7 >> 3;
+                bitsToAllocate += (int)safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.SplitBoolInputType) + 7 >> 3;
 
             mConnectionInputsOffset = mSafeOutputsOffset + bitsToAllocate;
 
@@ -160,13 +160,13 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // and outputs above.
             bitsToAllocate = (int)safetyAliasDevices
                 .Where(x => x.IOs.Any(io => io.Direction == IoDirection.Out))
-                .Sum(safetyAliasDevice => safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOsCConform)) + 7 >> 3;
+                .Sum(safetyAliasDevice => safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.PROFISafeOutputType)) + 7 >> 3;
 
             mPROFIsafeReceiveMessagesOffset = mReceiveMessagesOffset + bitsToAllocate;
 
             bitsToAllocate = (int)safetyAliasDevices
                 .Where(x => !x.IOs.Any(io => io.Direction == IoDirection.Out))
-                .Sum(safetyAliasDevice => safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOs)) + 7 >> 3;
+                .Sum(safetyAliasDevice => safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.PROFISafeInputType)) + 7 >> 3;
 
              
             mWordAlignOffset = mPROFIsafeReceiveMessagesOffset + bitsToAllocate;

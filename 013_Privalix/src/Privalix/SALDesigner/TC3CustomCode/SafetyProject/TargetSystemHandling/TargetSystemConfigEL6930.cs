@@ -159,8 +159,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     // Bit sizes are turned into whole bytes by shifting right by 3, so any
                     // leftover bits are dropped. For example, 20 bits gives 2 bytes. Both
                     // directions must come to exactly 1, 2 or 4 bytes, and 0 bytes is rejected.
-                    int inputDataSize = (int)sad.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOs) >> 3;
-                    int outputDataSize = (int)sad.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOsCConform) >> 3;
+                    int inputDataSize = (int)sad.DataType.GetBitSize(DataTypeConversionTarget.PROFIsafe_InputData) >> 3;
+                    int outputDataSize = (int)sad.DataType.GetBitSize(DataTypeConversionTarget.PROFIsafe_OutputData) >> 3;
                     if (inputDataSize != 1 && inputDataSize != 2 && inputDataSize != 4)
                     {
                         String message = "For the selected target system the size of the PROFIsafe slave input Safe Data can be only 1, 2 or 4 byte";
