@@ -328,11 +328,11 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
 
             // A PDO is built for a direction only when that direction has a positive bit size; a
             // size of 0 means the direction is absent.
-            if (sad.DataType.CanGetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.HardwareInputT) && (sad.DataType.GetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.HardwareInputT) > 0))
+            if (sad.DataType.CanGetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.PcReceives) && (sad.DataType.GetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.PcReceives) > 0))
             {
                 this.InitializeAliasDeviceIOs(safetyAliasDevice, sad, true);
             }
-            if (sad.DataType.CanGetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.HardwareOutputT) && (sad.DataType.GetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.HardwareOutputT) > 0))
+            if (sad.DataType.CanGetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.PcSends) && (sad.DataType.GetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.PcSends) > 0))
             {
                 this.InitializeAliasDeviceIOs(safetyAliasDevice, sad, false);
             }
@@ -385,24 +385,24 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             if (ad is TcSafetyDesigner.StandardAliasDevice)
             {
                 // If the bit size cannot be determined, the PDO keeps its default BitSize.
-                if (inInputDirection && ad.DataType.CanGetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.IN_STD))
+                if (inInputDirection && ad.DataType.CanGetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.StandardInput))
                 {
-                    pdo.BitSize = (int)ad.DataType.GetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.IN_STD);
+                    pdo.BitSize = (int)ad.DataType.GetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.StandardInput);
                 }
-                else if (!inInputDirection && ad.DataType.CanGetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.OUT_STD))
+                else if (!inInputDirection && ad.DataType.CanGetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.StandardOutput))
                 {
-                    pdo.BitSize = (int)ad.DataType.GetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.OUT_STD);
+                    pdo.BitSize = (int)ad.DataType.GetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.StandardOutput);
                 }
             }
             else if (ad is TcSafetyDesigner.SafetyAliasDevice)
             {
-                if (inInputDirection && ad.DataType.CanGetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.HardwareInputT))
+                if (inInputDirection && ad.DataType.CanGetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.PcReceives))
                 {
-                    pdo.BitSize = (int)ad.DataType.GetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.HardwareInputT);
+                    pdo.BitSize = (int)ad.DataType.GetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.PcReceives);
                 }
-                else if (!inInputDirection && ad.DataType.CanGetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.HardwareOutputT))
+                else if (!inInputDirection && ad.DataType.CanGetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.PcSends))
                 {
-                    pdo.BitSize = (int)ad.DataType.GetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.HardwareOutputT);
+                    pdo.BitSize = (int)ad.DataType.GetBitSize(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling.DataTypeConversionTarget.PcSends);
                 }
             }
 

@@ -355,8 +355,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     // different order gives different offsets.
                     foreach (var device in tsSdList.Where(alias => alias.IOs.Where(io => io.Direction == IoDirection.In).Count() > 0))
                     {
-                        // Input sizes use the IN_STD bit size. Outputs below use OUT_STD.
-                        lastOffsetInput = device.DataType.GetBitSize(DataTypeConversionTarget.IN_STD);
+                        // Input sizes use the TargetSystem bit size. Outputs below use
+                        // TargetSystemExtended.
+                        lastOffsetInput = device.DataType.GetBitSize(DataTypeConversionTarget.TargetSystem);
                         // The key is the byte index of the running bit offset before any padding
                         // for this device.
                         aliasDevicesTargetSystemInputs.Add(tmpBitOffsetInput / 8, device);

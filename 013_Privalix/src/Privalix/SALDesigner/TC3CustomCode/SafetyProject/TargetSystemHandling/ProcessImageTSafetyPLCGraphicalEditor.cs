@@ -991,8 +991,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                             foreach (StandardAliasDevice alias in standardAliasDevices.Where(alias => alias.IOs.Count(io => io.Direction == IoDirection.Out) > 0))
                             {
-                                // Output size always uses the OUT_STD conversion. Unlike
-                                // inputs, the array subtypes get no dimension product.
+                                // Output size always uses the TcPlc30Output conversion. Unlike
+                                // inputs, the generic subtypes get no dimension product.
                                 mBitSize_StandardOutput_Group += (alias.DataType as StandardAliasDeviceDataType).GetBitSize(DataTypeConversionTarget.TcPlc30Output);
 
                                 xw.WriteStartElement("Symbol");
