@@ -41,6 +41,19 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
         public abstract System.Collections.Generic.List<IAliasDeviceChannel> InternalChannels { get; }
         public abstract bool CanHaveInternalIOs { get; }
 
+        /// <summary>
+        /// True when the device has an input IO (IsOutput: an output IO).
+        /// </summary>
+        public bool IsInput
+        {
+            get { return System.Linq.Enumerable.Any(IOs, io => io.Direction == IoDirection.In); }
+        }
+
+        public bool IsOutput
+        {
+            get { return System.Linq.Enumerable.Any(IOs, io => io.Direction == IoDirection.Out); }
+        }
+
         public abstract AliasDeviceDataType DataType { get; }
         public abstract IoSafetyType SafetyType { get; }
         public abstract LinkingModeEnum LinkingMode { get; set; }

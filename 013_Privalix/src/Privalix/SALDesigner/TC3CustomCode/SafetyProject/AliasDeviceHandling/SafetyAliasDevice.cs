@@ -241,6 +241,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
         public virtual bool MapInputs { get; set; }
         public virtual bool MapOutputs { get; set; }
 
+        public SafetyExchangeModes ExchangeMode
+        {
+            get { return IsOutput ? SafetyExchangeModes.Send : SafetyExchangeModes.Receive; }
+        }
+
         /// <summary>
         /// In for a device whose data type has input bits, Out for one with outputs only.
         /// </summary>

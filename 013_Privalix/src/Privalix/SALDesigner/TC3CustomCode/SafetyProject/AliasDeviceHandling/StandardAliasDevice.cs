@@ -30,6 +30,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             Out_Array = 12,
         }
         private const string XML_ROOT = "StandardAliasDevice";
+
+        public StandardExchangeModes ExchangeMode
+        {
+            get { return IsOutput ? StandardExchangeModes.Send : StandardExchangeModes.Receive; }
+        }
+
         private const string XML_ROOT_ARRAY = "ArrayDefinition";
         private const string XML_LINKINGMODE = "LinkingMode";
         private const string XML_NUMBERELEMENTS_DIM1 = "NumberOfElementsDim1";

@@ -308,14 +308,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // Offsets are in bytes. Standard inputs are one bit each, rounded up to whole bytes.
             // Example: 10 standard inputs give (10 + 7) / 8 = 2, so safety input messages start at
             // byte 2.
-            mSafetyInputMessageOffset = (allStundardAliasDevices.Count(asd => HasIo(asd, IoDirection.In)) + 7) / 8;
+            mSafetyInputMessageOffset = (allStundardAliasDevices.Count(asd => asd.IsInput) + 7) / 8;
             // Safety input sizes are summed in bits first and rounded once, so several small
             // inputs share bytes. Example: offset 2 plus 20 bits gives 2 + 27 / 8 = 5.
-            mStandardOutputOffset = mSafetyInputMessageOffset + ((int)allSafetyAliasDevices.Where(asd => HasIo(asd, IoDirection.In)).Sum(asd => asd.DataType.GetBitSize(DataTypeConversionTarget.HardwareInputT)) + 7) / 8;
-            mSafetyOutputMessageOffset = mStandardOutputOffset + (allStundardAliasDevices.Count(asd => HasIo(asd, IoDirection.Out)) + 7) / 8;
+            mStandardOutputOffset = mSafetyInputMessageOffset + ((int)allSafetyAliasDevices.Where(asd => asd.IsInput).Sum(asd => asd.DataType.GetBitSize(DataTypeConversionTarget.Bit8)) + 7) / 8;
+            mSafetyOutputMessageOffset = mStandardOutputOffset + (allStundardAliasDevices.Count(asd => asd.IsOutput) + 7) / 8;
             // Safety outputs are sized with the Bit16 conversion, while safety inputs use Bit8, so
             // the same data type can take a different size in each area.
-            mGroupOutputsOffset = mSafetyOutputMessageOffset + ((int)allSafetyAliasDevices.Where(asd => HasIo(asd, IoDirection.Out)).Sum(asd => asd.DataType.GetBitSize(DataTypeConversionTarget.HardwareOutputT)) + 7) / 8;
+            mGroupOutputsOffset = mSafetyOutputMessageOffset + ((int)allSafetyAliasDevices.Where(asd => asd.IsOutput).Sum(asd => asd.DataType.GetBitSize(DataTypeConversionTarget.Bit16)) + 7) / 8;
             // One byte is reserved for each safety file node and model.
             mFunctionBlockOutputOffset = mGroupOutputsOffset + ApplicationLanguage.GetAllSafetyFileNodesAndModels().Count;
             // Each function block takes two bytes, matching the two diagnostic bytes that

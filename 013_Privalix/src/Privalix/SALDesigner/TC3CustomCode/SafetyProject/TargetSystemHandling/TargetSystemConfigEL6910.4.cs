@@ -52,7 +52,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
             // Standard communication
             bitsToAllocate = 0;
-            foreach (StandardAliasDevice standardAliasDevice in standardAliasDevices.Where(x => x.IOs.Any(io => io.Direction == IoDirection.Out)))
+            foreach (StandardAliasDevice standardAliasDevice in standardAliasDevices.Where(x => x.ExchangeMode == StandardExchangeModes.Send))
             {
                 // Sizes of send devices are measured for the PlcOpen target, while receive devices
                 // below use the Code target. The two directions may count a data type with
@@ -80,7 +80,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             mStandardInputOffset = mStandardOutputOffset + (bitsToAllocate + 7 >> 3);
 
             bitsToAllocate = 0;
-            foreach (StandardAliasDevice standardAliasDevice in standardAliasDevices.Where(x => !x.IOs.Any(io => io.Direction == IoDirection.Out)))
+            foreach (StandardAliasDevice standardAliasDevice in standardAliasDevices.Where(x => x.ExchangeMode == StandardExchangeModes.Receive))
             {
                 int tmpSize = (int)standardAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.Code);
                 switch (tmpSize)
@@ -112,13 +112,13 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             mSafeInputsOffset = mFbOutputsOffset + bitsToAllocate;
 
             bitsToAllocate = 0;
-            foreach (SafetyAliasDevice safetyAliasDevice in safetyAliasDevices.Where(x => x.IOs.Any(io => io.Direction == IoDirection.Out)))
+            foreach (SafetyAliasDevice safetyAliasDevice in safetyAliasDevices.Where(x => x.ExchangeMode == SafetyExchangeModes.Send))
                 bitsToAllocate += (int)safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.SplitBoolOutputType) + 7 >> 3;
 
             mSafeOutputsOffset = mSafeInputsOffset + bitsToAllocate;
 
             bitsToAllocate = 0;
-            foreach (SafetyAliasDevice safetyAliasDevice in safetyAliasDevices.Where(x => !x.IOs.Any(io => io.Direction == IoDirection.Out)))
+            foreach (SafetyAliasDevice safetyAliasDevice in safetyAliasDevices.Where(x => x.ExchangeMode == SafetyExchangeModes.Receive))
                 bitsToAllocate += (int)safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.SplitBoolInputType) + 7 >> 3;
 
             mConnectionInputsOffset = mSafeOutputsOffset + bitsToAllocate;
@@ -159,13 +159,13 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // the whole direction. This differs from the per-device rounding of the safe inputs
             // and outputs above.
             bitsToAllocate = (int)safetyAliasDevices
-                .Where(x => x.IOs.Any(io => io.Direction == IoDirection.Out))
+                .Where(x => x.ExchangeMode == SafetyExchangeModes.Send)
                 .Sum(safetyAliasDevice => safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.PROFISafeOutputType)) + 7 >> 3;
 
             mPROFIsafeReceiveMessagesOffset = mReceiveMessagesOffset + bitsToAllocate;
 
             bitsToAllocate = (int)safetyAliasDevices
-                .Where(x => !x.IOs.Any(io => io.Direction == IoDirection.Out))
+                .Where(x => x.ExchangeMode == SafetyExchangeModes.Receive)
                 .Sum(safetyAliasDevice => safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.PROFISafeInputType)) + 7 >> 3;
 
              
