@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace FenteFen.SALDesigner.SafetyApplicationLanguage
@@ -67,6 +68,22 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
                 case TwinSAFEFBPortDataType.DINT: return false;
                 default: throw new System.NotImplementedException(value.ToString());
             }
+        }
+
+        // A port's PortDataType domain property holds its TwinSAFEFBPortDataType as an int.
+        public static int GetBitSize(this int portDataType)
+        {
+            return ((TwinSAFEFBPortDataType)portDataType).GetBitSize();
+        }
+
+        public static bool IsAnalogValue(this int portDataType)
+        {
+            return ((TwinSAFEFBPortDataType)portDataType).IsAnalogValue();
+        }
+
+        public static bool IsBoolValue(this int portDataType)
+        {
+            return ((TwinSAFEFBPortDataType)portDataType).IsBoolValue();
         }
 
         /// <summary>
@@ -270,6 +287,19 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 
     public static class TwinSAFEGroupAliasPortTypeExtensions
     {
+        /// <summary>
+        /// The port types every group holds, each once: RunStop to InRun. The other values of the
+        /// enum name ports no group here has, and ModuleFaultInput is ModuleFault.
+        /// </summary>
+        public static IEnumerable<TwinSAFEGroupAliasPortType> GroupPortTypes
+        {
+            get
+            {
+                return Enum.GetValues(typeof(TwinSAFEGroupAliasPortType)).Cast<TwinSAFEGroupAliasPortType>()
+                    .Where(t => t >= TwinSAFEGroupAliasPortType.RunStop && t <= TwinSAFEGroupAliasPortType.InRun).Distinct();
+            }
+        }
+
         /// <summary>
         /// RunStop, ErrAck and ModuleFault are inputs; all other known values are outputs. Unknown
         /// values throw here, and so in IsOutput as well.

@@ -34,7 +34,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // Safety communication
             int i16BitAliasDevices = (int)safetyAliasDevices
                 .Where(x => !AliasDeviceConstants.BITONLY_POINTER_DATA_TYPES_REQUIRING_PADDING.Contains(x.DataType))
-                .Sum(safetyAliasDevice => safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareInputT));
+                .Sum(safetyAliasDevice => safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.Source));
 
             // Safety alias devices not in the padded bit-only list are summed in bits, rounded up
             // to whole bytes, then rounded up to an even byte count so the send messages start on
@@ -46,13 +46,13 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // can start on an odd byte.
             int i8BitAliasDevices = (int)safetyAliasDevices
                 .Where(x => AliasDeviceConstants.BITONLY_POINTER_DATA_TYPES_REQUIRING_PADDING.Contains(x.DataType))
-                .Sum(safetyAliasDevice => safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.HardwareInputT));
+                .Sum(safetyAliasDevice => safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.Source));
 
             mStandardOutputOffset = mSendMessagesOffset + (i8BitAliasDevices + 7 >> 3);
 
             // Standard communication
             bitsToAllocate = 0;
-            foreach (StandardAliasDevice standardAliasDevice in standardAliasDevices.Where(x => x.IOs.Any(io => io.Direction == IoDirection.Out)))
+            foreach (StandardAliasDevice standardAliasDevice in standardAliasDevices.Where(x => x.ExchangeMode == StandardExchangeModes.Send))
             {
                 // Sizes of send devices are measured for the PlcOpen target, while receive devices
                 // below use the Code target. The two directions may count a data type with
@@ -80,9 +80,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             mStandardInputOffset = mStandardOutputOffset + (bitsToAllocate + 7 >> 3);
 
             bitsToAllocate = 0;
-            foreach (StandardAliasDevice standardAliasDevice in standardAliasDevices.Where(x => !x.IOs.Any(io => io.Direction == IoDirection.Out)))
+            foreach (StandardAliasDevice standardAliasDevice in standardAliasDevices.Where(x => x.ExchangeMode == StandardExchangeModes.Receive))
             {
-                int tmpSize = (int)standardAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.IN_STD);
+                int tmpSize = (int)standardAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.Code);
                 switch (tmpSize)
                 {
                     case 32:
@@ -112,14 +112,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             mSafeInputsOffset = mFbOutputsOffset + bitsToAllocate;
 
             bitsToAllocate = 0;
-            foreach (SafetyAliasDevice safetyAliasDevice in safetyAliasDevices.Where(x => x.IOs.Any(io => io.Direction == IoDirection.Out)))
-                bitsToAllocate += (int)safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOsCConform) + 7 >> 3;
+            foreach (SafetyAliasDevice safetyAliasDevice in safetyAliasDevices.Where(x => x.ExchangeMode == SafetyExchangeModes.Send))
+                bitsToAllocate += (int)safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.SplitBoolOutputType) + 7 >> 3;
 
             mSafeOutputsOffset = mSafeInputsOffset + bitsToAllocate;
 
             bitsToAllocate = 0;
-            foreach (SafetyAliasDevice safetyAliasDevice in safetyAliasDevices.Where(x => !x.IOs.Any(io => io.Direction == IoDirection.Out)))
-                bitsToAllocate += (int)safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOs) + 7 >> 3;
+            foreach (SafetyAliasDevice safetyAliasDevice in safetyAliasDevices.Where(x => x.ExchangeMode == SafetyExchangeModes.Receive))
+                bitsToAllocate += (int)safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.SplitBoolInputType) + 7 >> 3;
 
             mConnectionInputsOffset = mSafeOutputsOffset + bitsToAllocate;
 
@@ -159,14 +159,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // the whole direction. This differs from the per-device rounding of the safe inputs
             // and outputs above.
             bitsToAllocate = (int)safetyAliasDevices
-                .Where(x => x.IOs.Any(io => io.Direction == IoDirection.Out))
-                .Sum(safetyAliasDevice => safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOsCConform)) + 7 >> 3;
+                .Where(x => x.ExchangeMode == SafetyExchangeModes.Send)
+                .Sum(safetyAliasDevice => safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.PROFISafeOutputType)) + 7 >> 3;
 
             mPROFIsafeReceiveMessagesOffset = mReceiveMessagesOffset + bitsToAllocate;
 
             bitsToAllocate = (int)safetyAliasDevices
-                .Where(x => !x.IOs.Any(io => io.Direction == IoDirection.Out))
-                .Sum(safetyAliasDevice => safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.InSafeIOs)) + 7 >> 3;
+                .Where(x => x.ExchangeMode == SafetyExchangeModes.Receive)
+                .Sum(safetyAliasDevice => safetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.PROFISafeInputType)) + 7 >> 3;
 
              
             mWordAlignOffset = mPROFIsafeReceiveMessagesOffset + bitsToAllocate;
