@@ -1,7 +1,7 @@
 // Stand-in for two Visual Studio services that a project's Add Item runs through when the item is
 // a wizard (.vsz): the shell (IVsShell: its properties, e.g. the install directory) and the
-// extensibility service (EnvDTE.IVsExtensibility, used as IVsExtensibility3: the automation depth,
-// RunWizardFileEx). RunWizardFileEx runs a .vsz file as Visual Studio does: the line
+// extensibility service (registered as EnvDTE.IVsExtensibility and used as that or as
+// IVsExtensibility3: the automation depth, RunWizardFileEx). RunWizardFileEx runs a .vsz file as Visual Studio does: the line
 // "Wizard=<ProgID>" names the wizard (a type registered here, as COM registration registers it),
 // its "Param=<value>" lines are the wizard's custom parameters, followed by the caller's; the
 // wizard's IDTWizard.Execute gets the context parameters and gives the result.
@@ -45,7 +45,7 @@ namespace Microsoft.VisualStudio.Project.StandIn
     }
 
     /// <summary>The extensibility service: automation depth and .vsz wizards; its other members are not called.</summary>
-    public class Extensibility : IVsExtensibility3
+    public class Extensibility : IVsExtensibility3, EnvDTE.IVsExtensibility
     {
         private readonly Dictionary<string, Type> wizards = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
         private int automation;
@@ -117,5 +117,31 @@ namespace Microsoft.VisualStudio.Project.StandIn
         public int FireProjectItemsEvent_ItemRenamed(object ProjectItem, string OldName) { return VSConstants.E_NOTIMPL; }
         public int IsFireCodeModelEventNeeded(ref bool vbNeeded) { return VSConstants.E_NOTIMPL; }
         public int FireCodeModelEvent3(int dispid, object pParent, object pElement, int changeKind) { return VSConstants.E_NOTIMPL; }
+
+        // The same service as EnvDTE.IVsExtensibility: automation depth and .vsz wizards.
+        void EnvDTE.IVsExtensibility.EnterAutomationFunction() { EnterAutomationFunction(); }
+        void EnvDTE.IVsExtensibility.ExitAutomationFunction() { ExitAutomationFunction(); }
+        int EnvDTE.IVsExtensibility.IsInAutomationFunction() { return automation > 0 ? 1 : 0; }
+        wizardResult EnvDTE.IVsExtensibility.RunWizardFile(string bstrWizFilename, IntPtr hwndOwner, ref object[] vContextParams)
+        {
+            Array context = vContextParams;
+            ErrorHandler.ThrowOnFailure(RunWizardFile(bstrWizFilename, hwndOwner, ref context, out int result));
+            return (wizardResult)result;
+        }
+        void EnvDTE.IVsExtensibility.FireMacroReset() { throw new NotImplementedException(); }
+        void EnvDTE.IVsExtensibility.get_Properties(ISupportVSProperties pParent, object pdispPropObj, out Properties ppProperties) { throw new NotImplementedException(); }
+        TextBuffer EnvDTE.IVsExtensibility.Get_TextBuffer(object pVsTextStream, IExtensibleObjectSite pParent) { throw new NotImplementedException(); }
+        ConfigurationManager EnvDTE.IVsExtensibility.GetConfigMgr(object pIVsProject, uint itemid) { throw new NotImplementedException(); }
+        Document EnvDTE.IVsExtensibility.GetDocumentFromDocCookie(int lDocCookie) { throw new NotImplementedException(); }
+        Globals EnvDTE.IVsExtensibility.GetGlobalsObject(object ExtractFrom) { throw new NotImplementedException(); }
+        int EnvDTE.IVsExtensibility.GetLockCount() { throw new NotImplementedException(); }
+        void EnvDTE.IVsExtensibility.GetSuppressUI(ref bool pOut) { throw new NotImplementedException(); }
+        void EnvDTE.IVsExtensibility.GetUserControl(out bool fUserControl) { throw new NotImplementedException(); }
+        void EnvDTE.IVsExtensibility.IsMethodDisabled(ref Guid pGUID, int dispid) { throw new NotImplementedException(); }
+        void EnvDTE.IVsExtensibility.LockServer(bool __MIDL_0010) { throw new NotImplementedException(); }
+        void EnvDTE.IVsExtensibility.SetSuppressUI(bool In) { throw new NotImplementedException(); }
+        void EnvDTE.IVsExtensibility.SetUserControl(bool fUserControl) { throw new NotImplementedException(); }
+        void EnvDTE.IVsExtensibility.SetUserControlUnlatched(bool fUserControl) { throw new NotImplementedException(); }
+        bool EnvDTE.IVsExtensibility.TestForShutdown() { throw new NotImplementedException(); }
     }
 }

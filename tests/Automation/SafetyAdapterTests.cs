@@ -17,9 +17,14 @@ namespace Tests.Automation
     // out the adapter that TcTreeItemSafetyAdapterFactory picks for its tree item type.
     public class SafetyAdapterTests : IDisposable
     {
-        private sealed class NoShell : IServiceProvider
+        // Visual Studio's shell and extensibility service; the adapter's calls run in automation through the latter.
+        private sealed class VsServices : IServiceProvider
         {
-            public object GetService(Type serviceType) => null;
+            private readonly object shell = new Microsoft.VisualStudio.Project.StandIn.Shell();
+            private readonly object extensibility = new Microsoft.VisualStudio.Project.StandIn.Extensibility();
+
+            public object GetService(Type serviceType) =>
+                serviceType == typeof(SVsShell) ? shell : serviceType == typeof(EnvDTE.IVsExtensibility) ? extensibility : null;
         }
 
         private readonly string dir = Path.Combine(Path.GetTempPath(), "j33-" + Guid.NewGuid().ToString("N"));
@@ -28,7 +33,7 @@ namespace Tests.Automation
 
         // The host's part: an item under SAFETY, the project created at it as SafetyProjectFactory
         // does (the package it sites the project on needs the VS Shell, so the project is sited on
-        // a provider without a shell, as under automation) and loaded from its project file.
+        // Visual Studio's shell and extensibility services) and loaded from its project file.
         public SafetyAdapterTests()
         {
             Directory.CreateDirectory(dir);
@@ -38,7 +43,7 @@ namespace Tests.Automation
                 "<ItemGroup><Folder Include=\"Group1\\\" /></ItemGroup></Project>");
             var slot = (TreeItem)sysMan.LookupTreeItem("TISC").CreateChild("Safety1");
             project = new SafetyProjectNode(sysMan, (int)slot.TreeItemId);
-            project.SetSite(new NoShell());
+            project.SetSite(new VsServices());
             Guid iid = typeof(IVsHierarchy).GUID;
             project.Load(file, dir, "Safety1", (uint)__VSCREATEPROJFLAGS.CPF_OPENFILE, ref iid, out int canceled);
             slot.NestedProject = project;
