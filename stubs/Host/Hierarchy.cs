@@ -1,8 +1,10 @@
 // Stand-in for the hierarchy side of the automation host's system manager: the host's tree as
 // Visual Studio sees it (IVsHierarchy), in which a safety project is nested under a tree item. The
 // nested project asks it for the name of the item it sits under and for that item's parent; item
-// ids are the tree item ids. Sites, events and canonical names are not kept.
+// ids are the tree item ids; the root answers the host project's folder. Sites, events and
+// canonical names are not kept.
 using System;
+using System.IO;
 using System.Linq;
 using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Shell.Interop;
@@ -29,6 +31,10 @@ namespace Host
                     case __VSHPROPID.VSHPROPID_Caption: pvar = "System Manager"; return VSConstants.S_OK;
                     case __VSHPROPID.VSHPROPID_Parent: pvar = unchecked((int)VSConstants.VSITEMID_NIL); return VSConstants.S_OK;
                     case __VSHPROPID.VSHPROPID_FirstChild: pvar = (int)IdOf(roots.First()); return VSConstants.S_OK;
+                    case __VSHPROPID.VSHPROPID_ProjectDir:
+                        if (ProjectFile == null) break;
+                        pvar = Path.GetDirectoryName(Path.GetFullPath(ProjectFile)) + Path.DirectorySeparatorChar;
+                        return VSConstants.S_OK;
                 }
                 return VSConstants.DISP_E_MEMBERNOTFOUND;
             }
@@ -45,11 +51,11 @@ namespace Host
                     pvar = item.Parent == null ? unchecked((int)VSConstants.VSITEMID_ROOT) : (int)IdOf(item.Parent);
                     return VSConstants.S_OK;
                 case __VSHPROPID.VSHPROPID_FirstChild:
-                    ITcSmTreeItem first = item.OfType<ITcSmTreeItem>().FirstOrDefault();
+                    ITcSmTreeItem first = ((item as TreeItem)?.ChildrenAndVariables() ?? item.OfType<ITcSmTreeItem>()).FirstOrDefault();
                     pvar = first == null ? unchecked((int)VSConstants.VSITEMID_NIL) : (int)IdOf(first);
                     return VSConstants.S_OK;
                 case __VSHPROPID.VSHPROPID_NextSibling:
-                    var siblings = item.Parent == null ? roots.Cast<ITcSmTreeItem>().ToList() : item.Parent.OfType<ITcSmTreeItem>().ToList();
+                    var siblings = item.Parent == null ? roots.Cast<ITcSmTreeItem>().ToList() : ((item.Parent as TreeItem)?.ChildrenAndVariables() ?? item.Parent.OfType<ITcSmTreeItem>()).ToList();
                     int index = siblings.IndexOf(item);
                     pvar = index + 1 < siblings.Count ? (int)IdOf(siblings[index + 1]) : unchecked((int)VSConstants.VSITEMID_NIL);
                     return VSConstants.S_OK;

@@ -1,6 +1,7 @@
 // Stand-in for the automation host's project as Visual Studio sees it (IVsProject): the system
 // manager names the host's project file (ProjectFile) as the document of its root item. The host
-// keeps no other items as documents.
+// keeps no other items as documents. A project created below SAFETY from a project file is made by
+// the safety project factory given to the host (NestedProjectFactory) and nested at the new item.
 using System;
 using Microsoft.VisualStudio;
 using IServiceProvider = Microsoft.VisualStudio.OLE.Interop.IServiceProvider;
@@ -12,6 +13,12 @@ namespace Host
     {
         /// <summary>The host's project file (e.g. a .tsproj), if one is set.</summary>
         public string ProjectFile { get; set; }
+
+        /// <summary>
+        /// Creates the project nested at the tree item of the given id from a project file (the
+        /// factory the editor's package registered); null: items below SAFETY nest no project.
+        /// </summary>
+        public Func<int, string, TwinCAT.XAE.Automation.ITcHierarchyNode> NestedProjectFactory { get; set; }
 
         public int GetMkDocument(uint itemid, out string pbstrMkDocument)
         {

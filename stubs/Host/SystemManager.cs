@@ -50,7 +50,7 @@ namespace Host
                 own.RemoveLink(item as TreeItem);
         }
 
-        /// <summary>Every item of the tree, depth first.</summary>
+        /// <summary>Every item of the host's tree, depth first (not the items of nested projects).</summary>
         public IEnumerable<ITcSmTreeItem> All()
         {
             var stack = new Stack<ITcSmTreeItem>(roots.AsEnumerable().Reverse());
@@ -58,7 +58,7 @@ namespace Host
             {
                 ITcSmTreeItem item = stack.Pop();
                 yield return item;
-                foreach (ITcSmTreeItem child in item.OfType<ITcSmTreeItem>().Reverse())
+                foreach (ITcSmTreeItem child in ((item as TreeItem)?.ChildrenAndVariables() ?? item.OfType<ITcSmTreeItem>()).Reverse())
                     stack.Push(child);
             }
         }

@@ -90,9 +90,14 @@ namespace Host
         public int ChildCount { get { return children.Count + vars[Inputs].Count + vars[Outputs].Count; } }
 
         // The order the host counts and indexes an item's children in: child items, then input and output variables.
-        private IEnumerable<ITcSmTreeItem> ChildrenAndVariables() { return children.Concat(vars[Inputs]).Concat(vars[Outputs]); }
+        internal IEnumerable<ITcSmTreeItem> ChildrenAndVariables() { return children.Concat(vars[Inputs]).Concat(vars[Outputs]); }
 
-        public IEnumerator GetEnumerator() { return ChildrenAndVariables().ToList().GetEnumerator(); }
+        /// <summary>The items below this one: the nested project's own item first (the host lists the project below the item it made), then the children and variables.</summary>
+        public IEnumerator GetEnumerator()
+        {
+            var nested = NestedProject == null ? Enumerable.Empty<ITcSmTreeItem>() : new ITcSmTreeItem[] { NestedProject.SysManTreeItem };
+            return nested.Concat(ChildrenAndVariables()).ToList().GetEnumerator();
+        }
 
         public ITcSmTreeItem this[int n] { get { return ChildrenAndVariables().ElementAt(n - 1); } }
 
@@ -135,8 +140,12 @@ namespace Host
                 throw new ArgumentException("A child needs a name");
             if (FindChild(bstrName) != null)
                 throw new ArgumentException(string.Format("'{0}' already has a child '{1}'", PathName, bstrName));
-            var child = new TreeItem(SystemManager, this, bstrName, ChildTypeOf((TREEITEMTYPES)ItemType), nSubType, vInfo as string);
+            // Below SAFETY the info names the project file of the safety project the host nests there.
+            bool nest = ItemType == (int)TREEITEMTYPES.TREEITEMTYPE_PROJECTDEF && SystemManager.NestedProjectFactory != null && vInfo is string;
+            var child = new TreeItem(SystemManager, this, bstrName, ChildTypeOf((TREEITEMTYPES)ItemType), nSubType, nest ? null : vInfo as string);
             AddChild(child, bstrBefore);
+            if (nest)
+                child.NestedProject = SystemManager.NestedProjectFactory((int)child.TreeItemId, (string)vInfo);
             return child;
         }
 
