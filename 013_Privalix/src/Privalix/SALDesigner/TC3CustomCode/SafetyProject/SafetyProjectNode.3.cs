@@ -323,7 +323,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
                     var icon = OLEMSGICON.OLEMSGICON_CRITICAL;
                     var buttons = OLEMSGBUTTON.OLEMSGBUTTON_OK;
                     var defaultButton = OLEMSGDEFBUTTON.OLEMSGDEFBUTTON_FIRST;
-                    Microsoft.VisualStudio.Shell.VsShellUtilities.ShowMessageBox(Site, title, message, icon, buttons, defaultButton);
+                    Microsoft.VisualStudio.Shell.VsShellUtilities.ShowMessageBox(Site, message, title, icon, buttons, defaultButton);
                 }
                 else
                 {
