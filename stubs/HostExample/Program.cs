@@ -1,11 +1,15 @@
 // Stands in for Visual Studio (with the automation host) at the start of the editor (J01): it
-// answers the services the loader package of part 012 and the VS Shell library ask for (SDTE with a
-// Version string, the host's remote manager with the base version, the activity log, the editor and
-// project type registrations, the proffer service), creates the package from the install layout
-// beside this program, sites it, gives it the host version (which loads the editor, part 013, by
-// file name and sites it) and opens a safety project through the project factory the editor's
-// package proffers, nested under an item of the host's tree. Each step is printed; where a step
-// fails the program prints where and why it stops.
+// answers the services Visual Studio offers every package (SDTE with a Version string, the host's
+// remote manager with the base version, the activity log, the editor and project type
+// registrations, the proffer service, file change, query edit/save, task list, status bar, the
+// extensibility service, the UI shell with the Solution Explorer and printed message boxes, the
+// task scheduler, the local registry), lays out what the package reads from Visual Studio's registry (the alias device
+// item template folder), creates the package from the install layout beside this program, sites it,
+// gives it the host version (which loads the editor, part 013, by file name and sites it) and opens
+// a safety project below SAFETY of the host's tree, which nests it through the project factory the
+// editor's package proffers. It prints what loaded (groups with their blocks and wired links,
+// devices, offline CRC) and what a caller of the automation interface gets for a refused export.
+// Each step is printed; where a step fails the program prints where and why it stops.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -20,6 +24,8 @@ using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.Shell.Interop;
 using TCatSysManagerLib;
 using Microsoft.VisualStudio.OLE.Interop;
+using Microsoft.Win32;
+using TwinCAT.XAE.Automation;
 using IOleServiceProvider = Microsoft.VisualStudio.OLE.Interop.IServiceProvider;
 
 namespace HostExample
@@ -34,6 +40,11 @@ namespace HostExample
         private const string LoaderType = "FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguagePackage";
         /// <summary>The registration Guid of the safety project factory, which the editor's package proffers.</summary>
         private static readonly Guid ProjectFactoryGuid = new Guid("7341AC35-8B6F-4394-9326-9DD801D2AD8F");
+        /// <summary>
+        /// The key below Visual Studio's configuration where the package's registration names the
+        /// item template folder of the alias devices (the FSoE device project type, the package).
+        /// </summary>
+        private const string AliasDeviceTemplateKey = @"Projects\{6a974e40-4af7-4d63-9a6b-32894bc485f2}\AddItemTemplates\TemplateDirs\{9d1c2038-1880-43d6-b49f-db604855f2a9}\1";
 
         private static int Main(string[] args)
         {
@@ -44,6 +55,16 @@ namespace HostExample
             services.Add(typeof(Host.SystemManager), sysMan);
             services.Add(typeof(SVsActivityLog), new ActivityLog());
             services.Add(typeof(SVsShellMonitorSelection), new MonitorSelection());
+            services.Add(typeof(SVsFileChangeEx), new Host.FileChangeService());
+            services.Add(typeof(SVsQueryEditQuerySave), new Host.QueryEditQuerySave());
+            services.Add(typeof(SVsTaskList), new Host.TaskList());
+            services.Add(typeof(SVsStatusbar), new Host.StatusBar());
+            services.Add(typeof(EnvDTE.IVsExtensibility), new Microsoft.VisualStudio.Project.StandIn.Extensibility());
+            var uiShell = new UIShell();
+            services.Add(typeof(SVsUIShell), uiShell);
+            services.Add(typeof(SVsTaskSchedulerService), new TaskSchedulerService());
+            var registry = new LocalRegistry(@"Software\Microsoft\VisualStudio\" + VsVersion);
+            services.Add(typeof(SLocalRegistry), registry);
 
             string step = "set the global service provider";
             try
@@ -60,6 +81,15 @@ namespace HostExample
                 {
                     Console.WriteLine("Host: the VS Shell library could not set the global service provider ({0})", ex.Message);
                 }
+
+                step = "lay out Visual Studio's registry";
+                string templates = Directory.CreateDirectory(Path.Combine(safetyFolder, "ItemTemplates")).FullName;
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey(registry.RootOf(__VsLocalRegistryType.RegType_Configuration) + @"\" + AliasDeviceTemplateKey))
+                    key.SetValue("TemplatesDir", templates);
+                Console.WriteLine("Host: the alias device item templates go to {0}", templates);
+                // The host's install holds the ESI files of its EtherCAT devices (the setting TC_ETHERCAT_INFO_DIR).
+                if (Environment.GetEnvironmentVariable("TC_ETHERCAT_INFO_DIR") == null)
+                    Environment.SetEnvironmentVariable("TC_ETHERCAT_INFO_DIR", Path.Combine(safetyFolder, "EtherCAT"));
 
                 step = "load the loader package from " + Path.Combine(safetyFolder, "v170", LoaderFile);
                 Assembly loader = Assembly.LoadFrom(Path.Combine(safetyFolder, "v170", LoaderFile));
@@ -86,20 +116,55 @@ namespace HostExample
                 int hr = ((IOleCommandTarget)package).QueryStatus(ref commandSet, 1, verify, IntPtr.Zero);
                 Console.WriteLine("Host: command 769 of the editor's command set: hr 0x{0:X8}, state {1}", hr, (OLECMDF)verify[0].cmdf);
 
-                step = "open a safety project through the project factory the editor's package proffers";
+                step = "open a safety project below SAFETY, nested through the project factory the editor's package proffers";
                 string project = args.Length > 0 ? args[0] : Path.Combine(safetyFolder, "Example", "Example.splcproj");
                 object factory = services.Proffered(ProjectFactoryGuid);
                 if (factory == null)
                     throw new InvalidOperationException("the editor proffered no project factory");
-                // The project is nested under a new item below SAFETY of the host's tree.
-                var nested = (Host.TreeItem)sysMan.LookupTreeItem("TISC").CreateChild(Path.GetFileNameWithoutExtension(project));
-                object node = factory.GetType().GetMethod("CreateProject").Invoke(factory, new object[] { sysMan, (int)nested.TreeItemId, project });
+                Console.WriteLine("Host: the editor wrote {0} alias device item templates", Directory.GetFiles(templates, "*.sds", SearchOption.AllDirectories).Length);
+                // The host's project lies beside the safety project's folder; its I/O tree holds the
+                // safety logic's terminal, which the example project's target system names.
+                sysMan.ProjectFile = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(project)), "Plant.tsproj");
+                var terminal = (Host.TreeItem)sysMan.LookupTreeItem("TIID").CreateChild("Term 1 (EL6910)");
+                object projectDir;
+                ErrorHandler.ThrowOnFailure(sysMan.GetProperty(VSConstants.VSITEMID_ROOT, (int)__VSHPROPID.VSHPROPID_ProjectDir, out projectDir));
+                Console.WriteLine("Host: host project folder {0}, terminal {1} (id {2})", projectDir, terminal.Name, terminal.TreeItemId);
+                // The x86 hash server the alias device I/Os take their ids from is a COM server its
+                // installer registers; COM activation does not exist here, so it is handed to the helper.
+                Type helper = factory.GetType().Assembly.GetType("Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.FunctionIdCalculationHelper", true);
+                object hashes = helper.GetProperty("Instance", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                helper.GetField("mOutOfProcessX86Type", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(hashes, typeof(Host.X86HashCodeServer));
+                helper.GetField("mOutOfProcessX86Object", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(hashes, new Host.X86HashCodeServer());
+                sysMan.NestedProjectFactory = (itemId, file) => (ITcHierarchyNode)factory.GetType().GetMethod("CreateProject").Invoke(factory, new object[] { sysMan, itemId, file });
+                var nested = (Host.TreeItem)sysMan.LookupTreeItem("TISC").CreateChild(Path.GetFileNameWithoutExtension(project), 0, null, project);
+                object node = nested.NestedProject;
                 if (node == null)
                     throw new InvalidOperationException("the project factory made no project of " + project);
-                nested.NestedProject = (TwinCAT.XAE.Automation.ITcHierarchyNode)node;
                 object name;
                 ErrorHandler.ThrowOnFailure(((IVsHierarchy)node).GetProperty(VSConstants.VSITEMID_ROOT, (int)__VSHPROPID.VSHPROPID_Name, out name));
                 Console.WriteLine("Host: opened {0} as project '{1}' ({2})", project, name, node.GetType().FullName);
+                uiShell.SolutionExplorer.AddUIHierarchy((IVsUIHierarchy)node, 0);
+
+                step = "read what the project loaded";
+                Loaded.Print(node);
+
+                step = "export the project in an unknown format through the automation interface";
+                ITcSmTreeItem item = sysMan.LookupTreeItem("TISC^" + name);
+                var xml = new System.Xml.XmlDocument();
+                xml.LoadXml(item.ProduceXml(false));
+                System.Xml.XmlNode export = xml.SelectSingleNode("TreeItem/SafetyProjectDef/Commands/Export");
+                export["Active"].InnerText = "true";
+                export["File"].InnerText = Path.Combine(Path.GetTempPath(), "Example.export");
+                export["Format"].InnerText = "NoSuchFormat";
+                try
+                {
+                    item.ConsumeXml(xml.OuterXml);
+                    Console.WriteLine("Automation: the export of an unknown format was taken");
+                }
+                catch (XmlAutomationException ex)
+                {
+                    Console.WriteLine("Automation: refused at {0}: {1}", ex.XPath, ex.InnerException != null ? ex.InnerException.Message : ex.Message);
+                }
                 return 0;
             }
             catch (Exception ex)

@@ -1,7 +1,10 @@
 // Stands in for the Visual Studio services that the VS Shell library and the packages ask for at
 // the start (J01), each a small working implementation: the activity log writes its entries to
 // the console; the selection monitor keeps the current selection (none until the host sets one)
-// and the UI contexts.
+// and the UI contexts; the UI shell prints its message boxes (the user takes the default button)
+// and holds the Solution Explorer window, which keeps the items expanded or selected in it; the
+// local registry names the root of Visual Studio's configuration in the registry; the task
+// scheduler hands out the joinable task context of the main thread (this program's thread).
 using System;
 using System.Collections.Generic;
 using Microsoft.VisualStudio;
@@ -116,5 +119,194 @@ namespace HostExample
                 sinks[(int)dwCookie - 1] = null;
             return VSConstants.S_OK;
         }
+    }
+
+    /// <summary>Visual Studio's UI shell (SVsUIShell): message boxes printed, the Solution Explorer tool window; other windows and dialogs are not shown.</summary>
+    internal class UIShell : IVsUIShell
+    {
+        // The buttons of each OLEMSGBUTTON in their order, as dialog results (IDOK 1, IDCANCEL 2, IDABORT 3, IDRETRY 4, IDIGNORE 5, IDYES 6, IDNO 7).
+        private static readonly int[][] Buttons = { new[] { 1 }, new[] { 1, 2 }, new[] { 3, 4, 5 }, new[] { 6, 7, 2 }, new[] { 6, 7 }, new[] { 4, 2 }, new[] { 6, 6, 7, 2 } };
+        private readonly ToolWindow solutionExplorer = new ToolWindow(new SolutionExplorer());
+
+        public SolutionExplorer SolutionExplorer { get { return (SolutionExplorer)solutionExplorer.View; } }
+
+        public int ShowMessageBox(uint dwCompRole, ref Guid rclsidComp, string pszTitle, string pszText, string pszHelpFile, uint dwHelpContextID, OLEMSGBUTTON msgbtn, OLEMSGDEFBUTTON msgdefbtn, OLEMSGICON msgicon, int fSysAlert, out int pnResult)
+        {
+            int[] buttons = Buttons[(int)msgbtn];
+            pnResult = buttons[Math.Min((int)msgdefbtn, buttons.Length - 1)];
+            Console.WriteLine("Message box ({0}) {1}: {2} -> {3}", msgicon, pszTitle, pszText, pnResult);
+            return VSConstants.S_OK;
+        }
+
+        public int FindToolWindow(uint grfFTW, ref Guid rguidPersistenceSlot, out IVsWindowFrame ppWindowFrame)
+        {
+            ppWindowFrame = rguidPersistenceSlot == VSConstants.StandardToolWindows.SolutionExplorer ? solutionExplorer : null;
+            return ppWindowFrame != null ? VSConstants.S_OK : VSConstants.E_FAIL;
+        }
+
+        public int FindToolWindowEx(uint grfFTW, ref Guid rguidPersistenceSlot, uint dwToolWinId, out IVsWindowFrame ppWindowFrame) { return FindToolWindow(grfFTW, ref rguidPersistenceSlot, out ppWindowFrame); }
+        public int SetWaitCursor() { return VSConstants.S_OK; }
+        public int GetAppName(out string pbstrAppName) { pbstrAppName = "Visual Studio"; return VSConstants.S_OK; }
+        public int GetDialogOwnerHwnd(out IntPtr phwnd) { phwnd = IntPtr.Zero; return VSConstants.S_OK; }
+        public int EnableModeless(int fEnable) { return VSConstants.S_OK; }
+        public int UpdateCommandUI(int fImmediateUpdate) { return VSConstants.S_OK; }
+        public int RefreshPropertyBrowser(int dispid) { return VSConstants.S_OK; }
+
+        public int AddNewBFNavigationItem(IVsWindowFrame pWindowFrame, string bstrData, object punk, int fReplaceCurrent) { return VSConstants.E_NOTIMPL; }
+        public int CenterDialogOnWindow(IntPtr hwndDialog, IntPtr hwndParent) { return VSConstants.E_NOTIMPL; }
+        public int CreateDocumentWindow(uint grfCDW, string pszMkDocument, IVsUIHierarchy pUIH, uint itemid, IntPtr punkDocView, IntPtr punkDocData, ref Guid rguidEditorType, string pszPhysicalView, ref Guid rguidCmdUI, Microsoft.VisualStudio.OLE.Interop.IServiceProvider psp, string pszOwnerCaption, string pszEditorCaption, int[] pfDefaultPosition, out IVsWindowFrame ppWindowFrame) { ppWindowFrame = null; return VSConstants.E_NOTIMPL; }
+        public int CreateToolWindow(uint grfCTW, uint dwToolWindowId, object punkTool, ref Guid rclsidTool, ref Guid rguidPersistenceSlot, ref Guid rguidAutoActivate, Microsoft.VisualStudio.OLE.Interop.IServiceProvider psp, string pszCaption, int[] pfDefaultPosition, out IVsWindowFrame ppWindowFrame) { ppWindowFrame = null; return VSConstants.E_NOTIMPL; }
+        public int GetCurrentBFNavigationItem(out IVsWindowFrame ppWindowFrame, out string pbstrData, out object ppunk) { ppWindowFrame = null; pbstrData = null; ppunk = null; return VSConstants.E_NOTIMPL; }
+        public int GetDirectoryViaBrowseDlg(VSBROWSEINFOW[] pBrowse) { return VSConstants.E_NOTIMPL; }
+        public int GetDocumentWindowEnum(out IEnumWindowFrames ppenum) { ppenum = null; return VSConstants.E_NOTIMPL; }
+        public int GetErrorInfo(out string pbstrErrText) { pbstrErrText = null; return VSConstants.E_NOTIMPL; }
+        public int GetNextBFNavigationItem(out IVsWindowFrame ppWindowFrame, out string pbstrData, out object ppunk) { ppWindowFrame = null; pbstrData = null; ppunk = null; return VSConstants.E_NOTIMPL; }
+        public int GetOpenFileNameViaDlg(VSOPENFILENAMEW[] pOpenFileName) { return VSConstants.E_NOTIMPL; }
+        public int GetPreviousBFNavigationItem(out IVsWindowFrame ppWindowFrame, out string pbstrData, out object ppunk) { ppWindowFrame = null; pbstrData = null; ppunk = null; return VSConstants.E_NOTIMPL; }
+        public int GetSaveFileNameViaDlg(VSSAVEFILENAMEW[] pSaveFileName) { return VSConstants.E_NOTIMPL; }
+        public int GetToolWindowEnum(out IEnumWindowFrames ppenum) { ppenum = null; return VSConstants.E_NOTIMPL; }
+        public int GetURLViaDlg(string pszDlgTitle, string pszStaticLabel, string pszHelpTopic, out string pbstrURL) { pbstrURL = null; return VSConstants.E_NOTIMPL; }
+        public int GetVSSysColor(VSSYSCOLOR dwSysColIndex, out uint pdwRGBval) { pdwRGBval = 0; return VSConstants.E_NOTIMPL; }
+        public int OnModeChange(DBGMODE dbgmodeNew) { return VSConstants.E_NOTIMPL; }
+        public int PostExecCommand(ref Guid pguidCmdGroup, uint nCmdID, uint nCmdexecopt, ref object pvaIn) { return VSConstants.E_NOTIMPL; }
+        public int PostSetFocusMenuCommand(ref Guid pguidCmdGroup, uint nCmdID) { return VSConstants.E_NOTIMPL; }
+        public int RemoveAdjacentBFNavigationItem(RemoveBFDirection rdDir) { return VSConstants.E_NOTIMPL; }
+        public int RemoveCurrentNavigationDupes(RemoveBFDirection rdDir) { return VSConstants.E_NOTIMPL; }
+        public int ReportErrorInfo(int hr) { return VSConstants.E_NOTIMPL; }
+        public int SaveDocDataToFile(VSSAVEFLAGS grfSave, object pPersistFile, string pszUntitledPath, out string pbstrDocumentNew, out int pfCanceled) { pbstrDocumentNew = null; pfCanceled = 0; return VSConstants.E_NOTIMPL; }
+        public int SetErrorInfo(int hr, string pszDescription, uint dwReserved, string pszHelpKeyword, string pszSource) { return VSConstants.E_NOTIMPL; }
+        public int SetForegroundWindow() { return VSConstants.E_NOTIMPL; }
+        public int SetMRUComboText(ref Guid pguidCmdGroup, uint dwCmdID, string lpszText, int fAddToList) { return VSConstants.E_NOTIMPL; }
+        public int SetMRUComboTextW(Guid[] pguidCmdGroup, uint dwCmdID, string pwszText, int fAddToList) { return VSConstants.E_NOTIMPL; }
+        public int SetToolbarVisibleInFullScreen(Guid[] pguidCmdGroup, uint dwToolbarId, int fVisibleInFullScreen) { return VSConstants.E_NOTIMPL; }
+        public int SetupToolbar(IntPtr hwnd, IVsToolWindowToolbar ptwt, out IVsToolWindowToolbarHost pptwth) { pptwth = null; return VSConstants.E_NOTIMPL; }
+        public int ShowContextMenu(uint dwCompRole, ref Guid rclsidActive, int nMenuId, POINTS[] pos, Microsoft.VisualStudio.OLE.Interop.IOleCommandTarget pCmdTrgtActive) { return VSConstants.E_NOTIMPL; }
+        public int TranslateAcceleratorAsACmd(Microsoft.VisualStudio.OLE.Interop.MSG[] pMsg) { return VSConstants.E_NOTIMPL; }
+        public int UpdateDocDataIsDirtyFeedback(uint docCookie, int fDirty) { return VSConstants.E_NOTIMPL; }
+    }
+
+    /// <summary>A tool window's frame: its view (VSFPROPID_DocView) and whether it is shown.</summary>
+    internal class ToolWindow : IVsWindowFrame
+    {
+        private bool shown;
+
+        public ToolWindow(object view) { View = view; }
+
+        public object View { get; }
+
+        public int GetProperty(int propid, out object pvar)
+        {
+            pvar = propid == (int)__VSFPROPID.VSFPROPID_DocView ? View : null;
+            return pvar != null ? VSConstants.S_OK : VSConstants.E_INVALIDARG;
+        }
+
+        public int Show() { shown = true; return VSConstants.S_OK; }
+        public int ShowNoActivate() { shown = true; return VSConstants.S_OK; }
+        public int Hide() { shown = false; return VSConstants.S_OK; }
+        public int IsVisible() { return shown ? VSConstants.S_OK : VSConstants.S_FALSE; }
+        public int IsOnScreen(out int pfOnScreen) { pfOnScreen = shown ? 1 : 0; return VSConstants.S_OK; }
+        public int CloseFrame(uint grfSaveOptions) { shown = false; return VSConstants.S_OK; }
+        public int QueryViewInterface(ref Guid riid, out IntPtr ppv) { ppv = IntPtr.Zero; return VSConstants.E_NOINTERFACE; }
+        public int GetFramePos(VSSETFRAMEPOS[] pdwSFP, out Guid pguidRelativeTo, out int px, out int py, out int pcx, out int pcy) { pguidRelativeTo = Guid.Empty; px = py = pcx = pcy = 0; return VSConstants.E_NOTIMPL; }
+        public int SetFramePos(VSSETFRAMEPOS dwSFP, ref Guid rguidRelativeTo, int x, int y, int cx, int cy) { return VSConstants.E_NOTIMPL; }
+        public int GetGuidProperty(int propid, out Guid pguid) { pguid = Guid.Empty; return VSConstants.E_NOTIMPL; }
+        public int SetGuidProperty(int propid, ref Guid rguid) { return VSConstants.E_NOTIMPL; }
+        public int SetProperty(int propid, object var) { return VSConstants.E_NOTIMPL; }
+    }
+
+    /// <summary>The Solution Explorer: the hierarchies shown, the item last selected and the items expanded.</summary>
+    internal class SolutionExplorer : IVsUIHierarchyWindow
+    {
+        private readonly List<IVsUIHierarchy> hierarchies = new List<IVsUIHierarchy>();
+        private readonly HashSet<Tuple<IVsUIHierarchy, uint>> expanded = new HashSet<Tuple<IVsUIHierarchy, uint>>();
+
+        public IVsUIHierarchy SelectedHierarchy { get; private set; }
+        public uint SelectedItem { get; private set; } = VSConstants.VSITEMID_NIL;
+
+        public int AddUIHierarchy(IVsUIHierarchy pUIH, uint grfAddOptions) { hierarchies.Add(pUIH); return VSConstants.S_OK; }
+        public int RemoveUIHierarchy(IVsUIHierarchy pUIH) { hierarchies.Remove(pUIH); return VSConstants.S_OK; }
+
+        public int ExpandItem(IVsUIHierarchy pUIH, uint itemid, EXPANDFLAGS expf)
+        {
+            var item = Tuple.Create(pUIH, itemid);
+            if ((expf & EXPANDFLAGS.EXPF_SelectItem) != 0)
+            {
+                SelectedHierarchy = pUIH;
+                SelectedItem = itemid;
+            }
+            if ((expf & EXPANDFLAGS.EXPF_ExpandFolder) != 0 || (expf & EXPANDFLAGS.EXPF_ExpandParentsToShowItem) != 0)
+                expanded.Add(item);
+            if ((expf & EXPANDFLAGS.EXPF_CollapseFolder) != 0)
+                expanded.Remove(item);
+            return VSConstants.S_OK;
+        }
+
+        public int GetItemState(IVsUIHierarchy pHier, uint itemid, uint dwStateMask, out uint pdwState)
+        {
+            uint state = (expanded.Contains(Tuple.Create(pHier, itemid)) ? (uint)__VSHIERARCHYITEMSTATE.HIS_Expanded : 0)
+                | (pHier == SelectedHierarchy && itemid == SelectedItem ? (uint)__VSHIERARCHYITEMSTATE.HIS_Selected : 0);
+            pdwState = state & dwStateMask;
+            return VSConstants.S_OK;
+        }
+
+        public int GetCurrentSelection(out IntPtr ppHier, out uint pitemid, out IVsMultiItemSelect ppMIS)
+        {
+            ppHier = SelectedHierarchy == null ? IntPtr.Zero : System.Runtime.InteropServices.Marshal.GetComInterfaceForObject(SelectedHierarchy, typeof(IVsHierarchy));
+            pitemid = SelectedItem;
+            ppMIS = null;
+            return VSConstants.S_OK;
+        }
+
+        public int FindCommonSelectedHierarchy(uint grfOpt, out IVsUIHierarchy lppCommonUIH) { lppCommonUIH = SelectedHierarchy; return VSConstants.S_OK; }
+        public int Init(IVsUIHierarchy pUIH, uint grfUIHWF, out object ppunkOut) { ppunkOut = null; return AddUIHierarchy(pUIH, 0); }
+        public int SetCursor(IntPtr hNewCursor, out IntPtr phOldCursor) { phOldCursor = IntPtr.Zero; return VSConstants.E_NOTIMPL; }
+        public int SetWindowHelpTopic(string lpszHelpFile, uint dwContext) { return VSConstants.E_NOTIMPL; }
+    }
+
+    /// <summary>Visual Studio's local registry (SLocalRegistry): the root of its configuration and user settings in the current user's registry.</summary>
+    internal class LocalRegistry : ILocalRegistry4
+    {
+        private readonly string root;
+
+        public LocalRegistry(string root) { this.root = root; }
+
+        /// <summary>The key of the configuration (RegType_Configuration) or of the user settings.</summary>
+        public string RootOf(__VsLocalRegistryType type)
+        {
+            return type == __VsLocalRegistryType.RegType_Configuration ? root + "_Config" : root;
+        }
+
+        public int GetLocalRegistryRootEx(uint dwRegType, out uint pdwRegRootHandle, out string pbstrRoot)
+        {
+            pdwRegRootHandle = unchecked((uint)__VsLocalRegistryRootHandle.RegHandle_CurrentUser);
+            pbstrRoot = RootOf((__VsLocalRegistryType)dwRegType);
+            return VSConstants.S_OK;
+        }
+
+        public int RegisterClassObject(ref Guid rclsid, out uint pdwCookie) { pdwCookie = 0; return VSConstants.E_NOTIMPL; }
+        public int RegisterInterface(ref Guid riid) { return VSConstants.E_NOTIMPL; }
+        public int RevokeClassObject(uint dwCookie) { return VSConstants.E_NOTIMPL; }
+    }
+
+    /// <summary>
+    /// Visual Studio's task scheduler service (SVsTaskSchedulerService): the joinable task context of
+    /// the main thread, the thread that made it, in which the VS Shell library runs its main-thread work
+    /// (e.g. its message boxes); tasks of Visual Studio's own task library are not made.
+    /// </summary>
+    internal class TaskSchedulerService : IVsTaskSchedulerService, IVsTaskSchedulerService2
+    {
+#pragma warning disable VSSDK005 // this is where Visual Studio makes the context that ThreadHelper hands out
+        private readonly Microsoft.VisualStudio.Threading.JoinableTaskContext context = new Microsoft.VisualStudio.Threading.JoinableTaskContext();
+#pragma warning restore VSSDK005
+
+        public object GetAsyncTaskContext() { return context; }
+        public object GetTaskScheduler(uint context) { return System.Threading.Tasks.TaskScheduler.Default; }
+
+        public IVsTask ContinueWhenAllCompleted(uint context, uint dwTasks, IVsTask[] pDependentTasks, IVsTaskBody pTaskBody) { throw new NotImplementedException(); }
+        public IVsTask ContinueWhenAllCompletedEx(uint context, uint dwTasks, IVsTask[] pDependentTasks, uint options, IVsTaskBody pTaskBody, object pAsyncState) { throw new NotImplementedException(); }
+        public IVsTask CreateTask(uint context, IVsTaskBody pTaskBody) { throw new NotImplementedException(); }
+        public IVsTaskCompletionSource CreateTaskCompletionSource() { throw new NotImplementedException(); }
+        public IVsTaskCompletionSource CreateTaskCompletionSourceEx(uint options, object AsyncState) { throw new NotImplementedException(); }
+        public IVsTask CreateTaskEx(uint context, uint options, IVsTaskBody pTaskBody, object pAsyncState) { throw new NotImplementedException(); }
     }
 }

@@ -1,0 +1,67 @@
+// Part of the host example (Visual Studio's part at the start): prints what the opened safety
+// project loaded, read from the project node as the editor's windows read it (its group folders,
+// each group's networks with their blocks and wired links, the GVLs, the alias devices and the
+// offline CRC of the target system). The example loads the editor by file name, as Visual Studio
+// does, so it reads the editor's objects by member name.
+using System;
+using System.Collections;
+using System.Linq;
+using System.Reflection;
+
+namespace HostExample
+{
+    internal static class Loaded
+    {
+        private const BindingFlags Members = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+        private static object Get(object target, string member, params object[] args)
+        {
+            PropertyInfo property = args.Length == 0 ? target.GetType().GetProperties(Members).FirstOrDefault(p => p.Name == member) : null;
+            MethodInfo method = property == null ? target.GetType().GetMethod(member, Members) : null;
+            return property != null ? property.GetValue(target) : method != null ? method.Invoke(target, args) : null;
+        }
+
+        private static string Names(object items, Func<object, string> name)
+        {
+            return string.Join(", ", ((IEnumerable)items).Cast<object>().Select(name));
+        }
+
+        public static void Print(object project)
+        {
+            object language = Get(Get(project, "ApplicationLanguageHandler"), "ApplicationLanguage");
+            for (object node = Get(project, "FirstChild"); node != null; node = Get(node, "NextSibling"))
+            {
+                if (Convert.ToString(Get(node, "Type")) != "TwinSafeGroup")
+                    continue;
+                string group = (string)Get(node, "Caption");
+                object model = Get(language, "GetModelByGroupName", group);
+                Console.WriteLine("Project: group {0}, variables {1}", group, Names(Get(model, "Variables"), v => (string)Get(v, "Name")));
+                foreach (object network in (IEnumerable)Get(model, "Networks"))
+                {
+                    IEnumerable blocks = (IEnumerable)Get(network, "FunctionBlocks");
+                    Console.WriteLine("Project:   network {0}: {1}", Get(network, "NetworkName"), Names(blocks, b => b.GetType().Name + " " + Get(b, "InstanceName")));
+                    foreach (object block in blocks)
+                    {
+                        foreach (object port in (IEnumerable)Get(block, "OutPorts"))
+                        {
+                            // The wired links of the domain model, found from their source port.
+                            Type wiredLink = port.GetType().Assembly.GetType("FenteFen.SALDesigner.SafetyApplicationLanguage.WiredLink", true);
+                            foreach (object link in (IEnumerable)wiredLink.GetMethod("GetLinksToTargetFunctionBlockPorts").Invoke(null, new[] { port }))
+                            {
+                                object target = Get(link, "TargetFunctionBlockPort");
+                                Console.WriteLine("Project:     wired {0}.{1} -> {2}.{3}", Get(block, "InstanceName"), Get(port, "PortName"),
+                                    Get(Get(target, "FunctionBlockBase"), "InstanceName"), Get(target, "PortName"));
+                            }
+                        }
+                    }
+                }
+            }
+            object gvls = Get(project, "GlobalVariablesDirectory");
+            Console.WriteLine("Project: GVLs {0}", Names(Get(gvls, "GlobalVariableLists"), l => "(" + Names(l, v => (string)Get(v, "Name")) + ")"));
+            Console.WriteLine("Project: alias devices {0}", Names(Get(Get(project, "AliasDeviceDirectory"), "AliasDevices"),
+                d => string.Format("{0} (SdsId {1}, {2})", Get(d, "Name"), Get(d, "SdsId"), Get(Get(d, "Type"), "Type"))));
+            object config = Get(Get(project, "TargetSystemHandler"), "ActiveTargetSystemConfig");
+            Console.WriteLine("Project: target system {0}, offline CRC {1}", config.GetType().Name, Get(config, "OfflineProjectCRC"));
+        }
+    }
+}
