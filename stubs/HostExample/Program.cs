@@ -51,6 +51,10 @@ namespace HostExample
             services.Add(typeof(SVsUIContextManager), uiContexts);
             services.Add(typeof(SVsTaskSchedulerService), new Host.TaskSchedulerService());
             services.Add(typeof(SAsyncServiceProvider), new Host.AsyncServices(services));
+            // The settings store the option pages read and write, the profile data manager and the options dialog they ask first.
+            services.Add(typeof(Microsoft.Internal.VisualStudio.Shell.Interop.SVsSettingsPersistenceManager), new Host.SettingsStore());
+            services.Add(typeof(SVsProfileDataManager), new Host.ProfileDataManager());
+            services.Add(typeof(SVsToolsOptions), new Host.ToolsOptions());
             services.Add(typeof(SVsFileChangeEx), new Host.FileChangeService());
             services.Add(typeof(SVsQueryEditQuerySave), new Host.QueryEditQuerySave());
 

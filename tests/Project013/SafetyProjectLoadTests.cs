@@ -17,7 +17,7 @@ namespace Tests.Project013
     /// <summary>
     /// A safety project for tests, made as the host makes it: the host's system manager with the
     /// nested node under SAFETY, the editor's package holding Visual Studio's file change and
-    /// query edit/save services (and the services its dialog pages need), and the project created by the package's SafetyProjectFactory
+    /// query edit/save services (and the services its dialog pages need, their settings store), and the project created by the package's SafetyProjectFactory
     /// (node nested under the host's node, given the package, sited on it, InitializeForOuter:
     /// loaded from its file, its handlers made). The package is not sited (the VS Shell library
     /// needs WPF), so its Initialize's target system settings (and, where asked, its alias device
@@ -44,6 +44,11 @@ namespace Tests.Project013
             // VS Shell library asks for when the package makes a dialog page (the Safety C options).
             ((IServiceContainer)package).AddService(typeof(SVsTaskSchedulerService), new TaskSchedulerService());
             ((IServiceContainer)package).AddService(typeof(SAsyncServiceProvider), new AsyncServices(package));
+            // The settings store the dialog pages load from and save to, the profile data manager and
+            // the options dialog they ask before loading.
+            ((IServiceContainer)package).AddService(typeof(Microsoft.Internal.VisualStudio.Shell.Interop.SVsSettingsPersistenceManager), new SettingsStore());
+            ((IServiceContainer)package).AddService(typeof(SVsProfileDataManager), new ProfileDataManager());
+            ((IServiceContainer)package).AddService(typeof(SVsToolsOptions), new ToolsOptions());
             if (documents != null)
                 ((IServiceContainer)package).AddService(typeof(SVsRunningDocumentTable), documents);
             package.GetType().GetField("mTargetSystemTemplateSettings", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(package, new TargetSystemTemplateSettings(package));
