@@ -1,4 +1,4 @@
-// Stand-in for two of Visual Studio's services that the VS Shell library's DialogPage asks for when
+// Stand-in for three of Visual Studio's services that the VS Shell library's DialogPage asks for when
 // it loads and saves a page's settings: the settings persistence manager (SVsSettingsPersistenceManager,
 // the settings store that a page's properties are read from and written to, each under its
 // "<store path>.<property>" name; here the store is kept in memory for the host's run: what is written
