@@ -12,7 +12,13 @@ namespace System.Windows
         public void Close() { }
         public bool? DialogResult { get; set; }
     }
-    public partial class Application : Threading.DispatcherObject { public static Application Current { get; private set; } }
+    public partial class Application : Threading.DispatcherObject
+    {
+        public static Application Current { get; private set; }
+        // A view's compiled markup is not read (no renderer): none of its elements is made, so the
+        // elements it names stay unset; what the view's constructor makes after it stands.
+        public static void LoadComponent(object component, Uri resourceLocator) { }
+    }
     public abstract partial class FrameworkTemplate { }
     public partial class DataTemplate : FrameworkTemplate { }
     public partial class Style { }
