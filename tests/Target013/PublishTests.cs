@@ -2,13 +2,18 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
+using System.Security;
+using System.Windows;
 using TCatSysManagerLib;
 using System.Windows.Controls;
 using Ads.StandIn;
 using Host;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
+using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.MultiDownload;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.UserAdministration;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Wizards;
@@ -35,27 +40,47 @@ namespace Tests.Target013
         private const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Instance;
         private readonly El6910OnHost mEl6910 = new El6910OnHost();
         private readonly string mEsiFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "esi-" + Guid.NewGuid().ToString("N"))).FullName;
-        private string mFolder;
+        private readonly List<string> mFolders = new List<string>();
+        private AmsNetId mSecondNetId;
 
         public void Dispose()
         {
             mEl6910.Dispose();
-            if (mFolder != null) Directory.Delete(mFolder, true);
+            if (mSecondNetId != null) AdsRouter.Unregister(mSecondNetId);
+            mFolders.ForEach(f => Directory.Delete(f, true));
             Directory.Delete(mEsiFolder, true);
         }
 
         private TargetSystemConfigEL6910 LoadOnTerminal(out SafetyProjectNode project)
         {
-            project = ProjectImportTests.LoadVerifiedProject(mEl6910.Host, mEsiFolder);
-            mFolder = project.ProjectFolder;
+            TargetSystemConfigEL6910 tsc = OnTerminal(project = Load(mEl6910.Host), mEl6910.NetId, 1);
+            var page = new DownloadPageViewModel { CfgDownloadCollection = new ObservableCollection<DownloadInfo>() };
+            typeof(TargetSystemConfigHSafetyPLC).GetField("mDownloadPageViewModel", Hidden).SetValue(tsc, page);
+            tsc.SetWizardAndVsProgressBar_MultiDownload(new HostWizardViewModel(new Dictionary<HostWizardPageViewModelBase, Tuple<UserControl, MoveNextAction, MoveBackAction>>
+                { { page, Tuple.Create<UserControl, MoveNextAction, MoveBackAction>(null, null, null) } }), null, new VisualStudioProgressBar(null));
+            tsc.SetLogincredentialsForComplete_MultiDwonload("Administrator", El6910OnHost.AdminPassword, tsc.SerialNumber.ToString());
+            return tsc;
+        }
+
+        private SafetyProjectNode Load(SystemManager host)
+        {
+            SafetyProjectNode project = ProjectImportTests.LoadVerifiedProject(host, mEsiFolder);
+            mFolders.Add(project.ProjectFolder);
+            return project;
+        }
+
+        /// <summary>The project's EL6910 as the n-th EtherCAT device's terminal in its host, on the logic of that device's net id.</summary>
+        private TargetSystemConfigEL6910 OnTerminal(SafetyProjectNode project, AmsNetId logicNetId, int n)
+        {
+            var host = (SystemManager)project.GetSysManagerHierarchy();
             var tsc = (TargetSystemConfigEL6910)project.TargetSystemHandler.ActiveTargetSystemConfig;
-            byte[] netId = mEl6910.NetId.ToBytes();
+            byte[] netId = logicNetId.ToBytes();
             tsc.AmsNetId = new AmsNetId(new byte[] { 0, 0, 0, 0, netId[4], netId[5] });
             tsc.AmsPort = El6910OnHost.PhysAddr;
-            var devices = (TreeItem)mEl6910.Host.LookupTreeItem("TIID");
-            var device = new TreeItem(mEl6910.Host, devices, "Device 1 (EtherCAT)", TREEITEMTYPES.TREEITEMTYPE_DEVICE);
+            var devices = (TreeItem)host.LookupTreeItem("TIID");
+            var device = new TreeItem(host, devices, "Device " + n + " (EtherCAT)", TREEITEMTYPES.TREEITEMTYPE_DEVICE);
             devices.AddChild(device);
-            var terminal = new TreeItem(mEl6910.Host, device, "Term 1 (EL6910)", TREEITEMTYPES.TREEITEMTYPE_BOX);
+            var terminal = new TreeItem(host, device, "Term " + n + " (EL6910)", TREEITEMTYPES.TREEITEMTYPE_BOX);
             device.AddChild(terminal);
             terminal.ConsumeXml("<TreeItem><EtherCAT><AmsAddress><AmsNetId>" + tsc.AmsNetId + "</AmsNetId><AmsPort>" + tsc.AmsPort + "</AmsPort></AmsAddress><Slave><ProcessData>" +
                 "<Sm2><StartAddress>4096</StartAddress></Sm2><Sm3><StartAddress>6144</StartAddress></Sm3><Sm4><StartAddress>8192</StartAddress></Sm4><Sm5><StartAddress>10240</StartAddress></Sm5>" +
@@ -64,12 +89,6 @@ namespace Tests.Target013
             tsc.TargetSystemObjectName = terminal.Name;
             tsc.SoftwareVersion = "01";
             tsc.UpdateProjectValues();
-
-            var page = new DownloadPageViewModel { CfgDownloadCollection = new ObservableCollection<DownloadInfo>() };
-            typeof(TargetSystemConfigHSafetyPLC).GetField("mDownloadPageViewModel", Hidden).SetValue(tsc, page);
-            tsc.SetWizardAndVsProgressBar_MultiDownload(new HostWizardViewModel(new Dictionary<HostWizardPageViewModelBase, Tuple<UserControl, MoveNextAction, MoveBackAction>>
-                { { page, Tuple.Create<UserControl, MoveNextAction, MoveBackAction>(null, null, null) } }), null, new VisualStudioProgressBar(null));
-            tsc.SetLogincredentialsForComplete_MultiDwonload("Administrator", El6910OnHost.AdminPassword, tsc.SerialNumber.ToString());
             return tsc;
         }
 
@@ -115,7 +134,7 @@ namespace Tests.Target013
             // reloads a changed file: the program's offline calculation no longer gives the CRC the
             // device runs
             int activated = tsc.OfflineProjectCRC;
-            string sal = Path.Combine(mFolder, "Group1", "Group1.sal");
+            string sal = Path.Combine(project.ProjectFolder, "Group1", "Group1.sal");
             VerifyProjectTests.WriteGroup(sal, "safeAnd And1 Net1; safeOr Or1 Net1", "Or1->OrOut = Ok; And1->AndIn2 = Ok", null);
             ((SafetyFileNode)project.FindChild(sal)).ReloadItem(0);
             tsc.CalculateOfflineProjectCrc();
@@ -129,6 +148,112 @@ namespace Tests.Target013
             tsc.UpdateProjectCRC();
             Assert.Equal(0, tsc.OnlineProjectCRC);
             Assert.False(tsc.AreProjectCRCsEqual);
+        }
+
+        private static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, Hidden).SetValue(target, value);
+        }
+
+        private static SecureString Secure(string password)
+        {
+            var secure = new SecureString();
+            foreach (char c in password)
+                secure.AppendChar(c);
+            return secure;
+        }
+
+        // J24, the multi-download of two projects on two logics (the second on another EtherCAT
+        // device, net id, of the same target): the multi-download command saves the projects and hands them to
+        // MultiDownload, whose MultiDownloadProjects builds its pages (WPF views whose constructors
+        // make the page models) and shows them in the VS Shell's modal window. The test starts at
+        // the MultiDownload the command makes, behind the views and the window: the page models,
+        // filled as MultiDownloadProjects fills them, with its next actions, in the wizard host, the
+        // two views its actions read holding their models. Next through the pages as the user
+        // goes: both projects are downloaded and activated.
+        [Fact]
+        public void MultiDownloadOfTwoProjectsReachesActivation()
+        {
+            byte[] id = mEl6910.NetId.ToBytes();
+            id[4]++;
+            SafetyLogic secondLogic = El6910OnHost.AddLogic(mSecondNetId = new AmsNetId(id), El6910OnHost.Serial + 1);
+            // the second project in an automation project of its own (the wizard resolves each
+            // project's relative net id in the project it is nested in)
+            SafetyProjectNode first = Load(mEl6910.Host), second = Load(new SystemManager());
+            var configs = new[] { OnTerminal(first, mEl6910.NetId, 1), OnTerminal(second, mSecondNetId, 2) };
+            var md = (MultiDownload)Activator.CreateInstance(typeof(MultiDownload), Hidden, null, new object[] { first.Package, new List<SafetyProjectNode> { first, second } }, null);
+
+            var projects = new ObservableCollection<ProjectModel>();
+            foreach (SafetyProjectNode project in new[] { first, second })
+            {
+                var pm = new ProjectModel(project, project.GetSysManagerHierarchy());
+                pm.Download = pm.Activate = pm.Valid;
+                projects.Add(pm);
+            }
+            var select = new SelectProjectsViewModel { ProjectCollection = projects };
+            var settings = new GeneralSettingsViewModel { ProjectCollection = projects, CompleteDownloadVisibility = Visibility.Visible };
+            var result = new FinalVerificationViewModel { ProjectCollection = projects };
+            var activation = new ActivationViewModel { ProjectCollection = projects };
+            Func<string, MoveNextAction> next = name => (MoveNextAction)Delegate.CreateDelegate(typeof(MoveNextAction), md, typeof(MultiDownload).GetMethod(name, Hidden));
+            var host = new HostWizardViewModel(new Dictionary<HostWizardPageViewModelBase, Tuple<UserControl, MoveNextAction, MoveBackAction>>
+            {
+                { select, Tuple.Create<UserControl, MoveNextAction, MoveBackAction>(null, next("DelegateVerifySelection"), null) },
+                { settings, Tuple.Create<UserControl, MoveNextAction, MoveBackAction>(null, next("DelegateDownload"), null) },
+                { new CustomizeProjectsViewModel { ProjectCollection = projects }, Tuple.Create<UserControl, MoveNextAction, MoveBackAction>(null, next("DelegateNextPage"), null) },
+                { result, Tuple.Create<UserControl, MoveNextAction, MoveBackAction>(null, next("DelegateNextPage"), null) },
+                { activation, Tuple.Create<UserControl, MoveNextAction, MoveBackAction>(null, next("DelegateActivate"), null) },
+            });
+            Set(md, "mProjectCollection", projects);
+            Set(md, "mHostWizardViewModel", host);
+            object settingsView = FormatterServices.GetUninitializedObject(typeof(GeneralSettingsView)), activationView = FormatterServices.GetUninitializedObject(typeof(ActivationView));
+            Set(settingsView, "mViewModel", settings);
+            Set(activationView, "mViewModel", activation);
+            Set(md, "mGeneralSettingsView", settingsView);
+            Set(md, "mActivationView", activationView);
+            ((VisualStudioProgressBar)typeof(MultiDownload).GetField("mVsProgressBar", Hidden).GetValue(md)).ProgressBarInit(MultiDownload.WizardTitle, 4);
+
+            // Both projects on one logic are refused; on their own logics they pass the complete
+            // verification.
+            AmsNetId own = configs[1].AmsNetId;
+            configs[1].AmsNetId = configs[0].AmsNetId;
+            Assert.False(select.IsValid);
+            configs[1].AmsNetId = own;
+            host.MoveNextCommand.Execute(null);
+            Assert.Same(settings, host.CurrentPage);
+
+            // The credentials typed, validated as the bound fields validate them, each device's
+            // serial number confirmed: both projects are downloaded.
+            settings.UserNameTextbox = "Administrator";
+            settings.Password = El6910OnHost.AdminPassword;
+            settings.SecurePassword = Secure(El6910OnHost.AdminPassword);
+            Assert.Equal(string.Empty, settings["UserNameTextbox"] + settings["SecurePassword"]);
+            Assert.False(settings.IsValid);
+            foreach (ProjectModel pm in projects)
+                pm.CheckSerialNumber = true;
+            host.MoveNextCommand.Execute(null);
+            Assert.True(projects.All(p => p.DownloadResultOk), host.StatusMessage);
+            host.MoveNextCommand.Execute(null);
+            Assert.Same(result, host.CurrentPage);
+            result.ManualCheck = true;
+            host.MoveNextCommand.Execute(null);
+            Assert.Same(activation, host.CurrentPage);
+
+            activation.UserNameTextbox = "Administrator";
+            activation.Password = El6910OnHost.AdminPassword;
+            activation.SecurePasswordActivation = Secure(El6910OnHost.AdminPassword);
+            Assert.Equal(string.Empty, activation["SecurePasswordActivation"]);
+            bool closed = false;
+            host.RequestClose += (s, e) => closed = true;
+            host.MoveNextCommand.Execute(null);
+            Assert.True(closed, host.StatusMessage);
+            Assert.Equal(HostWizardViewModel.ButtonText.Finish, host.LastButtonActivation);
+            SafetyLogic[] logics = { mEl6910.Logic, secondLogic };
+            for (int i = 0; i < 2; i++)
+            {
+                Assert.NotEqual(0, configs[i].OfflineProjectCRC);
+                Assert.Equal(configs[i].OfflineProjectCRC, (int)BitConverter.ToUInt32(logics[i].GetObject(SafetyLogic.SerialNumberIndex, SafetyLogic.ProjectCrcSubIndex), 0));
+                Assert.True(configs[i].AreProjectCRCsEqual, configs[i].OnlineProjectCRC + " " + configs[i].OfflineProjectCRC);
+            }
         }
     }
 }

@@ -33,18 +33,24 @@ namespace Tests.Target013
             byte[] target = new AmsNetId(Host.GetTargetNetId()).ToBytes();
             target[4] = 2;
             NetId = new AmsNetId(target);
-            Logic = new EtherCATMaster(NetId).AddSlave(new SafetyLogic(PhysAddr, Serial, SafeAddress));
-            Logic.RequestState(EtherCATSlave.StateOp);
-            // As delivered: no user besides the Administrator.
-            byte[] users = new byte[0x800];
-            Hash(AdminPassword).CopyTo(users, 16);
-            Logic.SetObject(SafetyLogic.UserIndex, 0, users);
+            Logic = AddLogic(NetId, Serial);
 
             Tsc = (TargetSystemConfigEL6910)new TargetSystemHandler().CreateTargetSystemConfigIndepedentFromFile(TargetSystemTypeEnum.HSafetyPLC, "EL6910");
             Tsc.AmsNetId = NetId;
             Tsc.AmsPort = PhysAddr;
             Tsc.SerialNumber = (int)Serial;
             Tsc.AdsCommunicator.SysManager = Host;
+        }
+
+        /// <summary>An EL6910 as delivered (no user besides the Administrator) on the EtherCAT device of the net id.</summary>
+        public static SafetyLogic AddLogic(AmsNetId netId, uint serial)
+        {
+            SafetyLogic logic = new EtherCATMaster(netId).AddSlave(new SafetyLogic(PhysAddr, serial, SafeAddress));
+            logic.RequestState(EtherCATSlave.StateOp);
+            byte[] users = new byte[0x800];
+            Hash(AdminPassword).CopyTo(users, 16);
+            logic.SetObject(SafetyLogic.UserIndex, 0, users);
+            return logic;
         }
 
         public static byte[] Hash(string password)
