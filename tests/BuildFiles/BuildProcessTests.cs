@@ -4,7 +4,9 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using Microsoft.Build.Evaluation;
+using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Project;
+using Microsoft.VisualStudio.Shell.Interop;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation.IoDataInterface;
 using TcSafePlcWizard;
@@ -104,17 +106,17 @@ namespace Tests.BuildFiles
             }
         }
 
-        // J02 -> J10: the group of the Safety C project that the new-project wizard writes, handed
-        // to the build process as TargetSystemConfigTSafetyPLC.Build hands it (the project's Build
-        // command reaches that through SafetyProjectBuilder; a Safety C project's load needs the
-        // package's Safety C options page, a VS Shell dialog page that cannot be made under Mono,
-        // so the group is given as the SafetyC handler lists it from the header and source
-        // folders). For x64 the coded project links the objects where the uncoded one puts them.
+        // J02 -> J10: the Safety C project that the new-project wizard writes, loaded through the
+        // factory and built as the shell builds it: the buildable configuration of Debug|TwinCAT UM
+        // (x64), StartBuild with an output pane and a build status callback, until BuildEnd. Its
+        // target system builds the group into the build files (the MSBuild of the generated
+        // projects needs MSVC), the x64 coded project linking the objects where the uncoded one
+        // puts them; StartClean removes them.
         [Fact]
-        public void GroupOfTheWizardsSafetyCProjectBuildsIntoItsBuildFiles()
+        public void WizardsSafetyCProjectBuildsAndCleansFromTheBuildCommand()
         {
-            string toolset = "J10-" + Guid.NewGuid().ToString("N");
-            string libs = BuildFilesTests.MakeToolset(toolset);
+            // the libraries of the options page's default toolset, as the installation holds them
+            string libs = BuildFilesTests.MakeToolset("v140");
             string root = Path.Combine(Path.GetTempPath(), "buildproc-" + Guid.NewGuid());
             string projectDir = Path.Combine(root, "Plant");
             object[] context = { WizardContextParameters.vsWizardNewProject, "Plant", projectDir, "inst", false, "", true };
@@ -125,46 +127,60 @@ namespace Tests.BuildFiles
             try
             {
                 new TcSafePlcProjectGenerator(null, new WizardContextParameters(ref context), customParameters, "TSafetyPLC", "SafetyC", "Tester", "PlantInt").GenerateProject();
-                string groupDir = Path.Combine(projectDir, "TwinSafeGroup1");
-                Assert.True(System.IO.File.Exists(Path.Combine(groupDir, "Header Files", "TwinSafeGroup1IoData.h")));
-                Assert.True(System.IO.File.Exists(Path.Combine(groupDir, "Header Files", "SafeModuleHelper.h")));
+                var project = Tests.Project013.SafetyProjects.Load(Path.Combine(projectDir, "Plant.splcproj"));
+                ErrorHandler.ThrowOnFailure(project.GetCfgProvider(out IVsCfgProvider provider));
+                ErrorHandler.ThrowOnFailure(((IVsCfgProvider2)provider).GetCfgOfName("Debug", "TwinCAT UM (x64)", out IVsCfg cfg));
+                ErrorHandler.ThrowOnFailure(((IVsProjectCfg)cfg).get_BuildableProjectCfg(out IVsBuildableProjectCfg buildable));
+                var shell = new Shell();
+                ErrorHandler.ThrowOnFailure(buildable.AdviseBuildStatusCallback(shell, out uint cookie));
 
-                var project = new SafetyProject();
-                var group = new BuildGroupInfoCollection
-                {
-                    FolderNode = new GroupFolder(project, groupDir),
-                    ListOfTransformationBundles = new List<TransformationBundle> { new TransformationBundle
-                    {
-                        HeaderFileTuple = new Tuple<FileNode, uint>(File(project, Path.Combine(groupDir, "Header Files", "TwinSafeGroup1.h")), 1u),
-                        SourceFileTuple = new Tuple<FileNode, uint>(File(project, Path.Combine(groupDir, "Source Files", "TwinSafeGroup1.cpp")), 2u)
-                    } },
-                    ListOfAliasDeviceStandardInExchangeData = new List<IoDeviceExchangeData>(),
-                    ListOfAliasDeviceStandardOutExchangeData = new List<IoDeviceExchangeData>(),
-                    ListOfAliasDeviceSafetyInExchangeData = new List<IoDeviceExchangeData>(),
-                    ListOfAliasDeviceSafetyOutExchangeData = new List<IoDeviceExchangeData>()
-                };
-                var data = new ExtendedSafetyProjectBuildProcessExchangeData
-                {
-                    BuildType = BuildType.SafeBuild,
-                    ConfigName = "Debug",
-                    ConfigPlatForm = "TwinCAT UM (x64)",
-                    BuildGroupInfoCollection = new List<BuildGroupInfoCollection> { group }
-                };
-
-                Assert.Equal(MSBuildResult.Successful, new TSafetyPLCBuildProcess(data, new List<Toolset>(), "Current", toolset, false).Build().BuildResult);
-                string build = Path.Combine(groupDir, "Build");
+                Assert.Equal(1, shell.Run(() => buildable.StartBuild(shell, 0)));
+                string build = Path.Combine(projectDir, "TwinSafeGroup1", "Build");
                 Assert.Contains("VOID CTwinSafeGroup1Coded::CycleUpdateCoded()", System.IO.File.ReadAllText(Path.Combine(build, "TwinSafeGroup1Coded.cpp")));
                 XNamespace ns = "http://schemas.microsoft.com/developer/msbuild/2003";
                 string objects = XDocument.Load(Path.Combine(build, "TwinSafeGroup1.vcxproj")).Descendants(ns + "IntDir").Single().Value;
                 string[] link = XDocument.Load(Path.Combine(build, "TwinSafeGroup1Coded.vcxproj")).Descendants(ns + "AdditionalDependencies").First().Value.Split(';');
                 Assert.Contains(objects + "TwinSafeGroup1.obj", link);
                 Assert.Contains(objects + "ExtDepend.obj", link);
+
+                Assert.Equal(1, shell.Run(() => buildable.StartClean(shell, 0)));
+                Assert.False(System.IO.File.Exists(Path.Combine(build, "TwinSafeGroup1Coded.cpp")));
+                Assert.False(System.IO.File.Exists(Path.Combine(build, "TwinSafeGroup1.vcxproj")));
             }
             finally
             {
                 Directory.Delete(libs, true);
                 Directory.Delete(root, true);
             }
+        }
+
+        /// <summary>The shell's output pane and build status callback: logs what it is told, tells when the build has ended.</summary>
+        private sealed class Shell : IVsOutputWindowPane, IVsBuildStatusCallback
+        {
+            private readonly System.Threading.ManualResetEventSlim mEnded = new System.Threading.ManualResetEventSlim();
+            private int mSuccess;
+
+            public int Run(Func<int> start)
+            {
+                mEnded.Reset();
+                ErrorHandler.ThrowOnFailure(start());
+                Assert.True(mEnded.Wait(TimeSpan.FromMinutes(2)), "no BuildEnd");
+                return mSuccess;
+            }
+
+            public int BuildBegin(ref int pfContinue) { Console.WriteLine("BuildBegin"); return VSConstants.S_OK; }
+            public int BuildEnd(int fSuccess) { Console.WriteLine("BuildEnd " + fSuccess); mSuccess = fSuccess; mEnded.Set(); return VSConstants.S_OK; }
+            public int Tick(ref int pfContinue) => VSConstants.S_OK;
+            public int OutputString(string pszOutputString) { Console.Write(pszOutputString); return VSConstants.S_OK; }
+            public int OutputStringThreadSafe(string pszOutputString) => OutputString(pszOutputString);
+            public int OutputTaskItemString(string pszOutputString, VSTASKPRIORITY nPriority, VSTASKCATEGORY nCategory, string pszSubcategory, int nBitmap, string pszFilename, uint nLineNum, string pszTaskItemText) => OutputString(pszOutputString);
+            public int OutputTaskItemStringEx(string pszOutputString, VSTASKPRIORITY nPriority, VSTASKCATEGORY nCategory, string pszSubcategory, int nBitmap, string pszFilename, uint nLineNum, string pszTaskItemText, string pszLookupKwd) => OutputString(pszOutputString);
+            public int FlushToTaskList() => VSConstants.S_OK;
+            public int Activate() => VSConstants.S_OK;
+            public int Hide() => VSConstants.S_OK;
+            public int Clear() => VSConstants.S_OK;
+            public int GetName(ref string pbstrPaneName) { pbstrPaneName = "Build"; return VSConstants.S_OK; }
+            public int SetName(string pszPaneName) => VSConstants.S_OK;
         }
     }
 }
