@@ -14,6 +14,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Runtime.Remoting.Messaging;
@@ -188,6 +189,22 @@ namespace HostExample
                 uiContexts.SetUIContextState(VSConstants.UICONTEXT.ToolboxInitialized_guid, true);
                 ErrorHandler.ThrowOnFailure(((IVsPackage)package).ResetDefaults((uint)__VSPKGRESETFLAGS.PKGRF_TOOLBOXITEMS));
                 Console.WriteLine("Host: the editor's package gave {0} toolbox items", toolbox.GetToolboxItems().Count);
+
+                step = "open the group's .sal through the editor factory the package registered (a double-click) and activate its view";
+                string sal = Path.Combine(Path.GetDirectoryName(project), "Group1", "Group1.sal");
+                IntPtr docView, docData;
+                string caption;
+                Guid cmdUI;
+                int flags, found;
+                uint salId;
+                VSDOCUMENTPRIORITY[] priority = new VSDOCUMENTPRIORITY[1];
+                ErrorHandler.ThrowOnFailure(((IVsProject)node).IsDocumentInProject(sal, out found, priority, out salId));
+                ErrorHandler.ThrowOnFailure(services.Registered<IVsEditorFactory>().First().CreateEditorInstance((uint)__VSCREATEEDITORFLAGS.CEF_OPENFILE, sal, "Design", (IVsHierarchy)node, salId, IntPtr.Zero, out docView, out docData, out caption, out cmdUI, out flags));
+                object view = Marshal.GetObjectForIUnknown(docView);
+                object window = view.GetType().GetProperty("Window").GetValue(view);
+                object designer = ((System.Collections.IEnumerable)window.GetType().GetProperty("Controls").GetValue(window)).Cast<object>().First(c => c.GetType().GetProperty("Diagram") != null);
+                object diagram = designer.GetType().GetProperty("Diagram").GetValue(designer);
+                Console.WriteLine("Host: opened {0} in the editor ({1}): diagram with {2} shapes", Path.GetFileName(sal), window.GetType().Name, ((System.Collections.ICollection)diagram.GetType().GetProperty("NestedChildShapes").GetValue(diagram)).Count);
                 return 0;
             }
             catch (Exception ex)
