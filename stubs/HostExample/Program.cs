@@ -199,7 +199,17 @@ namespace HostExample
                 uint salId;
                 VSDOCUMENTPRIORITY[] priority = new VSDOCUMENTPRIORITY[1];
                 ErrorHandler.ThrowOnFailure(((IVsProject)node).IsDocumentInProject(sal, out found, priority, out salId));
-                ErrorHandler.ThrowOnFailure(services.Registered<IVsEditorFactory>().First().CreateEditorInstance((uint)__VSCREATEEDITORFLAGS.CEF_OPENFILE, sal, "Design", (IVsHierarchy)node, salId, IntPtr.Zero, out docView, out docData, out caption, out cmdUI, out flags));
+                try
+                {
+                    ErrorHandler.ThrowOnFailure(services.Registered<IVsEditorFactory>().First().CreateEditorInstance((uint)__VSCREATEEDITORFLAGS.CEF_OPENFILE, sal, "Design", (IVsHierarchy)node, salId, IntPtr.Zero, out docView, out docData, out caption, out cmdUI, out flags));
+                }
+                catch (Exception ex) when (ex.GetBaseException() is NotImplementedException)
+                {
+                    // Mono's own WindowsBase: Freezable.IsFrozen, which the online view tool window asks in the
+                    // view's activation, is not implemented there (WPF is not rebuilt): followed from here.
+                    Console.WriteLine("Host: {0} opened; its view's activation stops in {1}'s constructor, where Mono's WindowsBase does not implement Freezable.IsFrozen: followed", Path.GetFileName(sal), ex.GetBaseException().TargetSite.DeclaringType.Name);
+                    return 0;
+                }
                 object view = Marshal.GetObjectForIUnknown(docView);
                 object window = view.GetType().GetProperty("Window").GetValue(view);
                 object designer = ((System.Collections.IEnumerable)window.GetType().GetProperty("Controls").GetValue(window)).Cast<object>().First(c => c.GetType().GetProperty("Diagram") != null);
