@@ -207,7 +207,7 @@ namespace HostExample
                 {
                     // Mono's own WindowsBase: Freezable.IsFrozen, which the online view tool window asks in the
                     // view's activation, is not implemented there (WPF is not rebuilt): followed from here.
-                    Console.WriteLine("Host: {0} opened; its view's activation stops in {1}'s constructor, where Mono's WindowsBase does not implement Freezable.IsFrozen: followed", Path.GetFileName(sal), ex.GetBaseException().TargetSite.DeclaringType.Name);
+                    Console.WriteLine("Host: {0} through the editor factory: the view's activation stops in {1}'s constructor, where Mono's WindowsBase does not implement Freezable.IsFrozen: followed", Path.GetFileName(sal), ex.GetBaseException().TargetSite.DeclaringType.Name);
                     return 0;
                 }
                 object view = Marshal.GetObjectForIUnknown(docView);
