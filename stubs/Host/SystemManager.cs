@@ -1,7 +1,7 @@
 // Stand-in for the automation host's system manager: implements part 002's ITcSysManager
 // interfaces over an in-memory tree (I/O devices with terminals and their variables, tasks, the
 // nested safety projects), with lookups by path and by id, variable links, queries, module
-// selection and a small data-type system. The target's AMS net id is a setting
+// selection and a small data-type system holding the host's base types. The target's AMS net id is a setting
 // (HOST_TARGET_NETID, default: this machine's local route "127.0.0.1.1.1").
 using System;
 using System.Collections;
@@ -156,6 +156,17 @@ namespace Host
     public partial class TypeSystem : ITcTypeSystem
     {
         private readonly List<TypeInstance> types = new List<TypeInstance>();
+
+        /// <summary>
+        /// The host's base data types the safety project asks for by GUID (the data type and
+        /// lookup table files' principal types), with their bit sizes.
+        /// </summary>
+        public TypeSystem()
+        {
+            foreach (var type in new[] { Tuple.Create("10", "BOOL", 8), Tuple.Create("02", "USINT", 8), Tuple.Create("03", "SINT", 8),
+                Tuple.Create("05", "UINT", 16), Tuple.Create("06", "INT", 16), Tuple.Create("08", "UDINT", 32), Tuple.Create("09", "DINT", 32), Tuple.Create("0d", "REAL", 32) })
+                CreateType(string.Format("<DataType><Name GUID=\"{{18071995-0000-0000-0000-0000000000{0}}}\">{1}</Name><BitSize>{2}</BitSize></DataType>", type.Item1, type.Item2, type.Item3));
+        }
 
         public int TypeCount { get { return types.Count; } }
         public ITcTypeInstance this[int n] { get { return types[n - 1]; } }

@@ -9,6 +9,8 @@
 // a safety project below SAFETY of the host's tree, which nests it through the project factory the
 // editor's package proffers. It prints what loaded (groups with their blocks and wired links,
 // devices, offline CRC) and what a caller of the automation interface gets for a refused export.
+// The project's group config, data type and lookup table files are opened through the editor
+// factories the package registered for their extensions, and what their doc data hold is printed.
 // Then the toolbox is initialized (its UI context set) and the package puts its items into it.
 // Each step is printed; where a step fails the program prints where and why it stops.
 using System;
@@ -70,6 +72,7 @@ namespace HostExample
             services.Add(typeof(SVsQueryEditQuerySave), new Host.QueryEditQuerySave());
             services.Add(typeof(SVsTaskList), new Host.TaskList());
             services.Add(typeof(SVsStatusbar), new Host.StatusBar());
+            services.Add(typeof(SVsRunningDocumentTable), new Microsoft.VisualStudio.Project.StandIn.RunningDocumentTable());
             services.Add(typeof(EnvDTE.IVsExtensibility), new Microsoft.VisualStudio.Project.StandIn.Extensibility());
             var uiShell = new UIShell();
             services.Add(typeof(SVsUIShell), uiShell);
@@ -165,6 +168,9 @@ namespace HostExample
 
                 step = "read what the project loaded";
                 Loaded.Print(node);
+
+                step = "open the project's group config, data type and lookup table files through the editor factories registered for their extensions";
+                Loaded.OpenDocuments(node, services.Registered<IVsEditorFactory>(), services, (IVsRunningDocumentTable)services.GetService(typeof(SVsRunningDocumentTable)));
 
                 step = "export the project in an unknown format through the automation interface";
                 ITcSmTreeItem item = sysMan.LookupTreeItem("TISC^" + name);

@@ -1,7 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
 using System.Xml;
 using Microsoft.VisualStudio;
+using Microsoft.VisualStudio.Shell.Interop;
+using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling.GroupConfig;
+using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.DataTypeHandling;
+using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.LUTSHandling;
+using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.LUTHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
@@ -100,6 +108,78 @@ namespace Tests.Project013
                     Directory.Delete(solutionDir, true);
                 }
             }
+        }
+
+        // J35: the software PLC's files of the wizard's Safety C project open as the shell opens
+        // them, through the editor factories the package registers (CreateEditorInstance, then the
+        // doc data's LoadDocData, with Visual Studio's running document table): the data type file
+        // the project node writes (over the host's base types), a lookup table file written by
+        // ProjectLUTSConfig, the group's configuration; a lookup table file whose CRC no longer
+        // matches loads marked.
+        [Fact]
+        public void SoftwarePlcFilesOpenThroughTheirEditorFactories()
+        {
+            string solutionDir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            string projectDir = Path.Combine(solutionDir, "Plant");
+            object[] context = { WizardContextParameters.vsWizardNewProject, "Plant", projectDir, "inst", false, "", true };
+            object[] custom = { "TSafetyPLC", "SafetyC",
+                "TSafetyPLC", "SafetyC", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TcSafePlcWizard", "SafetyC.xml") };
+            var customParameters = new TcSafePlcWizardCustomParameters(ref custom);
+            customParameters.SelectedTargetSystem = Resource.TSafetyPLC;
+            customParameters.SelectedProgLanguage = Resource.SafetyC;
+            try
+            {
+                new TcSafePlcProjectGenerator(null, new WizardContextParameters(ref context), customParameters, "TSafetyPLC", "SafetyC", "Tester", "PlantInt").GenerateProject();
+                var documents = new Microsoft.VisualStudio.Project.StandIn.RunningDocumentTable();
+                SafetyProjectNode project = SafetyProjects.Load(Path.Combine(projectDir, "Plant.splcproj"), documents: documents);
+                Assert.Equal(VSConstants.S_OK, project.EnsureProjectDTSConfigurationExists());
+                Assert.Equal(VSConstants.S_OK, project.EnsureProjectLUTSConfigurationExists());
+                string luts;
+                var real = new Guid("18071995-0000-0000-0000-00000000000d");
+                new ProjectLUTSConfig { ProjectLUTS = new List<ProjectLUTConfig> { new ProjectLUTConfig { Name = "Ramp", Comment = string.Empty, LUTID = 1, NumberOfElemsDim1 = 3, DataTypeGuid = real, DataElements = new List<object> { 0f, 2.5f, 5f } } } }.CreateTemplate(projectDir, out luts);
+                project.ProjectLUTSConfigHandler.Initialize();
+
+                var types = (ProjectDTSConfigDocData)Open(documents, new ProjectDTSConfigEditorFactory(), project, Path.Combine(projectDir, "DataTypes.pdts"));
+                Assert.Equal(new[] { "BOOL", "USINT", "SINT", "UINT", "INT", "UDINT", "DINT", "REAL" }, types.ProjectDTSConfig.ProjectBaseDTSList.Select(t => t.Name));
+                Assert.Empty(types.ProjectDTSConfig.ProjectDTSList);
+                var tables = (ProjectLUTSConfigDocData)Open(documents, new ProjectLUTSConfigEditorFactory(), project, luts);
+                Assert.False(tables.ProjectLUTSConfig.FileCrcMismatch);
+                Assert.Equal(real, Assert.Single(tables.ProjectLUTSConfig.ProjectLUTS).DataTypeGuid);
+                var group = (GroupConfigDocData)Open(documents, new GroupConfigEditorFactory(), project, Path.Combine(projectDir, "TwinSafeGroup1", "TwinSafeGroup1Config.grp"));
+                Assert.Equal(5, group.GroupConfig.GroupPortsConfig.Count);
+                Assert.False(group.GroupConfig.FileCrcMismatch);
+
+                var doc = new XmlDocument();
+                doc.Load(luts);
+                doc.SelectNodes("/ProjectLUTSConfig/ProjectLUT/Data/Elem")[1].InnerText = "3";
+                doc.Save(luts);
+                // Changed on disk, the open document is reloaded (as the shell does on the file change).
+                Assert.Equal(VSConstants.S_OK, ((IVsPersistDocData)tables).ReloadDocData(0));
+                Assert.True(tables.ProjectLUTSConfig.FileCrcMismatch);
+            }
+            finally
+            {
+                if (Directory.Exists(solutionDir))
+                {
+                    Directory.Delete(solutionDir, true);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The file's doc data as the shell opens a project item: made by the factory (sited by the
+        /// package), registered in the running document table, then loaded.
+        /// </summary>
+        private static object Open(IVsRunningDocumentTable documents, IVsEditorFactory factory, SafetyProjectNode project, string file)
+        {
+            Assert.Equal(VSConstants.S_OK, factory.SetSite((Microsoft.VisualStudio.OLE.Interop.IServiceProvider)project.Package));
+            IntPtr view, data;
+            uint itemId = project.FindChild(file).ID;
+            Assert.Equal(VSConstants.S_OK, factory.CreateEditorInstance(VSConstants.CEF_OPENFILE, file, null, project, itemId, IntPtr.Zero, out view, out data, out string caption, out Guid commandUi, out int flags));
+            Assert.Equal(VSConstants.S_OK, documents.RegisterAndLockDocument((uint)_VSRDTFLAGS.RDT_EditLock, file, project, itemId, data, out uint cookie));
+            object docData = Marshal.GetObjectForIUnknown(data);
+            Assert.Equal(VSConstants.S_OK, ((IVsPersistDocData)docData).LoadDocData(file));
+            return docData;
         }
     }
 }

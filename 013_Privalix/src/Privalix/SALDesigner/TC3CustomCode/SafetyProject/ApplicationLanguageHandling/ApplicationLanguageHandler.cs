@@ -36,8 +36,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHa
             // The handler subscribes to its own event first, so the language is updated before
             // any other listener sees the change.
             ApplicationLanguageHandlerChanged += ApplicationLanguageHandler_ApplicationLanguageHandlerChanged;
-            // Files added to the open project (a group's application) reach the language.
-            spn.ItemAdded += (sender, e) => { if (spn.NodeFromItemId(e.itemidAdded) is SafetyFileNode node) OnApplicationLanguageHandlerChanged(ApplicationLanguageChangedType.AppLangAdded, node.Url); };
+            // Files added to a group of the open project (the group's application) reach the
+            // language; project files (data types, lookup tables) belong to no group.
+            spn.ItemAdded += (sender, e) => { if (spn.NodeFromItemId(e.itemidAdded) is SafetyFileNode node && node.GroupNode != null) OnApplicationLanguageHandlerChanged(ApplicationLanguageChangedType.AppLangAdded, node.Url); };
         }
 
         public ApplicationLanguage ApplicationLanguage { get; private set; }
