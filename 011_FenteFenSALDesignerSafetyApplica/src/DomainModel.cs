@@ -172,6 +172,19 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 	public abstract class FBScalingBase : global::FenteFen.SALDesigner.SafetyApplicationLanguage.AnalogFunctionBlock
 	{
 		/// <summary>
+		/// The parameter port ids the print layout moves ports by. The ids are in no file, so the
+		/// values stand apart from the port numbers the block's ports hold and move no port.
+		/// </summary>
+		public static class enumFBScaling
+		{
+			public enum FSV_PortID
+			{
+				FSV_P_sensor = 1000,
+				FSV_P_proofTest = 1001,
+			}
+		}
+
+		/// <summary>
 		/// Gets the output value of the out port with index 16.
 		/// </summary>
 		public bool GetOutValueValue()

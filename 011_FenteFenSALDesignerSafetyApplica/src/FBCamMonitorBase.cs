@@ -10,6 +10,18 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 	[Microsoft.VisualStudio.Modeling.DomainObjectIdAttribute("d16d28ab-403f-4bcb-aa26-abccef7f38b5")]
 	public abstract class FBCamMonitorBase : global::FenteFen.SALDesigner.SafetyApplicationLanguage.AnalogFunctionBlock
 	{
+		/// <summary>
+		/// The parameter port ids the print layout moves ports by. The ids are in no file, so the
+		/// values stand apart from the port numbers the block's ports hold and move no port.
+		/// </summary>
+		public static class enumFBCamMonitor
+		{
+			public enum FSV_PortID
+			{
+				FSV_P_ControlSpeed = 1000,
+			}
+		}
+
 		#region Constructor, domain class Id
 
 		/// <summary>

@@ -26,6 +26,19 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 	[DomainObjectId("8918d62a-d433-4f04-9884-639839033d35")]
 	public abstract class FBMutingBase : FunctionBlock
 	{
+		/// <summary>
+		/// The parameter port ids the print layout moves ports by. The ids are in no file, so the
+		/// values stand apart from the port numbers the block's ports hold and move no port.
+		/// </summary>
+		public static class enumFBMuting
+		{
+			public enum FSV_PortID
+			{
+				FSV_P_enlightening_lamp = 1000,
+				FSV_P_sensor_faults = 1001,
+			}
+		}
+
 		#region Constructor, domain class Id
 		
 		/// <summary>

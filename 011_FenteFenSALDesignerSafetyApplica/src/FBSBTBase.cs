@@ -25,6 +25,18 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 		abstract 
 	class FBSBTBase : global::FenteFen.SALDesigner.SafetyApplicationLanguage.AnalogFunctionBlock
 	{
+		/// <summary>
+		/// The parameter port ids the print layout moves ports by. The ids are in no file, so the
+		/// values stand apart from the port numbers the block's ports hold and move no port.
+		/// </summary>
+		public static class enumFBSBT
+		{
+			public enum FSV_PortID
+			{
+				FSV_P_speedRelationMode = 1000,
+			}
+		}
+
 		#region Constructor, domain class Id
 
 		/// <summary>

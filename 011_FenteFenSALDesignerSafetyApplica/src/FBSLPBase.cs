@@ -20,6 +20,24 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 	
 	public abstract class FBSLPBase : FenteFen.SALDesigner.SafetyApplicationLanguage.AnalogFunctionBlock
 	{
+		/// <summary>
+		/// The parameter port ids the print layout moves ports by. The ids are in no file, so the
+		/// values stand apart from the port numbers the block's ports hold and move no port.
+		/// </summary>
+		public static class enumFBSLP
+		{
+			public enum FSV_PortID
+			{
+				FSV_P_inputSelect_minus = 1000,
+				FSV_P_inputSelect_plus = 1001,
+				FSV_P_slpCondition_feedback = 1002,
+				FSV_P_slpCondition_input = 1003,
+				FSV_P_settings_minus = 1004,
+				FSV_P_settings_plus = 1005,
+				FSV_P_ventilation = 1006,
+			}
+		}
+
 
 		#region Constructor, domain class Id
 

@@ -185,7 +185,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 						// blocked.
 						if (element.GetDomainClass().Id == Network.DomainClassId)
 						{
-							element.SetLocks(global::Microsoft.VisualStudio.Modeling.Immutability.Locks.Property);
+							element.SetLocks(global::Microsoft.VisualStudio.Modeling.Immutability.Locks.Properties);
 						}
 					}
 				}

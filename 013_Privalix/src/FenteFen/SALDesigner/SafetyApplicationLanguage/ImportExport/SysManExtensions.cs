@@ -14,6 +14,24 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe
         public enum TreeItemType
         {
             TwinSAFEConnection = TREEITEMTYPES.TREEITEMTYPE_SAF_ALIASDEV,
+            Device = TREEITEMTYPES.TREEITEMTYPE_DEVICE,
+        }
+
+        /// <summary>
+        /// The item type LookupTreeItemById takes; None looks an item up by its id alone.
+        /// </summary>
+        public enum TreeItemID
+        {
+            None = 0,
+        }
+
+        /// <summary>
+        /// Device sub types the exporter reads the EtherCAT slave data of. No file names the drive
+        /// device's value; it stands apart from the sub types the host gives its devices.
+        /// </summary>
+        public enum TreeItemSubType
+        {
+            DevicePrivalixEtherCATDrive = 1000,
         }
 
         public static bool TryLookupTreeItem(this ITcSysManager sysManager, string path, out ITcSmTreeItem treeItem)

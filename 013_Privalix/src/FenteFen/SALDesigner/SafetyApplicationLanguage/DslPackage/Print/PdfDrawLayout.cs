@@ -394,10 +394,73 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
             IList<string> s = this.mSafetyProjectDocument.PdfStringInfos.SplitVariableByLength(fontPort, this.Gfx, ((FunctionBlockPort)pdfParamp.ParameterPort).PortName, _portNameWidth);
 
             Guid pdfParampFb = ((FunctionBlockPort)pdfParamp.ParameterPort).FbBase.GetDomainClass().Id;
-            // The blocks whose parameter ports were moved by port number (scaling, cam monitor, SBT,
-            // SLP, muting) name port ids that exist nowhere in the model, so only the two-hand block's
-            // shift is kept.
-            if(pdfParampFb == FBTwohandBase.DomainClassId)
+            // Blocks are told apart by domain class id; the port numbers compared here are the
+            // enum values of each block's port ids.
+            if (pdfParampFb == FBScalingBase.DomainClassId)
+            {
+                if (((FunctionBlockPort)pdfParamp.ParameterPort).PortNum == (int)FBScalingBase.enumFBScaling.FSV_PortID.FSV_P_sensor)
+                {
+                    // Add delimiter
+                    this.mGfx.DrawString(mResources.GetString("PDF_FBScaling_Delimiter"), fontPort, XBrushes.Black,
+                        new XPoint(xParameterPort, yParameterPort + 12), formatPort);
+                    // The sensor port draws a delimiter 12 units below and moves its own name 5
+                    // down to clear it.
+                    yParameterPort += 5;
+                }
+                else if (((FunctionBlockPort)pdfParamp.ParameterPort).PortNum == (int)FBScalingBase.enumFBScaling.FSV_PortID.FSV_P_proofTest)
+                {
+                    xParameterPort -= 35;
+                    yParameterPort -= 2;
+                }
+            }
+            else if(pdfParampFb == FBCamMonitorBase.DomainClassId)
+            {
+                // Every port from ControlSpeed upward is raised, so the comparison relies on the
+                // enum order.
+                if(((FunctionBlockPort)pdfParamp.ParameterPort).PortNum >= (int)FBCamMonitorBase.enumFBCamMonitor.FSV_PortID.FSV_P_ControlSpeed)
+                {
+                    yParameterPort -= 7;
+                }
+            }
+            else if(pdfParampFb == FBSBTBase.DomainClassId)
+            {
+                if (((FunctionBlockPort)pdfParamp.ParameterPort).PortNum == (int)FBSBTBase.enumFBSBT.FSV_PortID.FSV_P_speedRelationMode)
+                {
+                    yParameterPort -= 6;
+                }
+            }
+            else if (pdfParampFb == FBSLPBase.DomainClassId)
+            {
+                // Only this branch checks for a name before moving the port; the others move it
+                // regardless.
+                if (s.Count > 0)
+                {
+                    if (((FunctionBlockPort)pdfParamp.ParameterPort).PortNum == (int)FBSLPBase.enumFBSLP.FSV_PortID.FSV_P_inputSelect_minus
+                        || ((FunctionBlockPort)pdfParamp.ParameterPort).PortNum == (int)FBSLPBase.enumFBSLP.FSV_PortID.FSV_P_inputSelect_plus
+                        || ((FunctionBlockPort)pdfParamp.ParameterPort).PortNum == (int)FBSLPBase.enumFBSLP.FSV_PortID.FSV_P_slpCondition_feedback
+                        || ((FunctionBlockPort)pdfParamp.ParameterPort).PortNum == (int)FBSLPBase.enumFBSLP.FSV_PortID.FSV_P_slpCondition_input)
+                    {
+                        yParameterPort -= 7;
+                    }
+                    else if (((FunctionBlockPort)pdfParamp.ParameterPort).PortNum == (int)FBSLPBase.enumFBSLP.FSV_PortID.FSV_P_settings_minus
+                        || ((FunctionBlockPort)pdfParamp.ParameterPort).PortNum == (int)FBSLPBase.enumFBSLP.FSV_PortID.FSV_P_settings_plus
+                        || ((FunctionBlockPort)pdfParamp.ParameterPort).PortNum == (int)FBSLPBase.enumFBSLP.FSV_PortID.FSV_P_ventilation)
+                    {
+                        xParameterPort -= 20;
+                    }
+                }
+            }
+            else if(pdfParampFb == FBMutingBase.DomainClassId)
+            {
+                if (((FunctionBlockPort)pdfParamp.ParameterPort).PortNum == (int)FBMutingBase.enumFBMuting.FSV_PortID.FSV_P_enlightening_lamp
+                    || ((FunctionBlockPort)pdfParamp.ParameterPort).PortNum == (int)FBMutingBase.enumFBMuting.FSV_PortID.FSV_P_sensor_faults)
+                {
+                    // The lamp and sensor fault parameters are moved 110 units down, well below
+                    // the other ports.
+                    yParameterPort += 110;
+                }
+            }
+            else if(pdfParampFb == FBTwohandBase.DomainClassId)
             {
                 // Every parameter port of a two-hand block is shifted, not only selected ones.
                 xParameterPort += 15;

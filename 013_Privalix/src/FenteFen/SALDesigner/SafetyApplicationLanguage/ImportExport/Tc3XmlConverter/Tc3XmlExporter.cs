@@ -11,6 +11,7 @@ using Privalix.SALDesigner.TC3CustomCode.SafetyProject.UserFbLibraryHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using TCatSysManagerLib;
 using System.Xml;
+using static Privalix.TwinCAT.XAE.Vsx.TwinSafe.SysManExtensions;
 using Microsoft.VisualStudio.Project;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.TypeSystem;
@@ -412,10 +413,25 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             try
             {
                 // Look for safetyPLC in Hardware
-                // Product code and revision were only read from an EtherCAT drive device, a sub
-                // type the host declares nowhere, so the IoPath, ProductCode and RevisionNo keep
-                // their defaults.
-                iTcSysManager.LookupTreeItemById(0, tscHSafetyPLC.TargetSystemObjectId);
+                ITcSmTreeItem iTcSmTreeItem = iTcSysManager.LookupTreeItemById((int)TreeItemID.None, tscHSafetyPLC.TargetSystemObjectId);
+                // Product code and revision are only read when the tree item is that specific
+                // EtherCAT drive device. For any other item, the IoPath, ProductCode and
+                // RevisionNo keep their defaults.
+                if (iTcSmTreeItem.ItemType == (int)TreeItemType.Device && iTcSmTreeItem.ItemSubType == (int)TreeItemSubType.DevicePrivalixEtherCATDrive)
+                {
+                    iopath = iTcSmTreeItem.PathName;
+
+                    XmlDocument xmlTreeItem = new XmlDocument();
+                    xmlTreeItem.LoadXml(iTcSmTreeItem.ProduceXml(true));
+
+                    XmlText xmlText_ProductCode = xmlTreeItem.SelectSingleNode("/TreeItem/EtherCAT/Slave/Info/ProductCode/text()") as XmlText;
+                    XmlText xmlText_RevisionNo = xmlTreeItem.SelectSingleNode("/TreeItem/EtherCAT/Slave/Info/RevisionNo/text()") as XmlText;
+
+                    // The parsed results are ignored. If parsing fails, the value stays 0, and
+                    // that value is treated as "not found" below.
+                    StringParsing.TryParseHexDecValue(xmlText_ProductCode.Value, out i_productCode);
+                    StringParsing.TryParseHexDecValue(xmlText_RevisionNo.Value, out i_revisionNo);
+                }
             }
             catch
             {
