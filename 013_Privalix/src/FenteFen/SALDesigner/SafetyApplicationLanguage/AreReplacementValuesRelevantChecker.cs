@@ -66,6 +66,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
             {
               case LinkingModeEnum.Local:
                 return true;
+              case LinkingModeEnum.Global:
               default:
                 // A globally linked safety device matters only when its group differs from the
                 // output's folder. Without a group, or when the folder cannot be found, it does

@@ -665,27 +665,27 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
             {
                 case FolderType.UserFBs:
                     if (open)
-                        return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.UserFbFolderOpen);
+                        return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.FolderUserFB);
                     else
-                        return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.UserFbFolderClosed);
+                        return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.FolderClosedUserFB);
 
                 case FolderType.TwinSafeGroup:
                     if (open)
-                        return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.GroupFolderOpen);
+                        return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.FolderGroup);
                     else
-                        return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.GroupFolderClosed);
+                        return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.FolderClosedGroup);
 
                 case FolderType.FSOEDevices:
                 case FolderType.FSOEDevicesSubFolder:
                     if (open)
-                        return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.AliasFolderOpen);
+                        return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.FolderFSoEDevices);
                     else
-                        return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.AliasFolderClosed);
+                        return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)SafetyProjectNode.SafetyProjectIcons.FolderClosedFSoEDevices);
 
                 case FolderType.GlobalVariableLists:
                     var safetyprojectIcon = open ?
-                        SafetyProjectNode.SafetyProjectIcons.GvlFolderOpen :
-                        SafetyProjectNode.SafetyProjectIcons.GvlFolderClosed;
+                        SafetyProjectNode.SafetyProjectIcons.FolderGlobalVariableLists :
+                        SafetyProjectNode.SafetyProjectIcons.FolderClosedGlobalVariableLists;
 
                     return projectMgr.SafetyProjectImageHandler.GetIconHandle((int)safetyprojectIcon);
 

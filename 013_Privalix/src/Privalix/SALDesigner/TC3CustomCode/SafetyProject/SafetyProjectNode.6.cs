@@ -192,6 +192,16 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
             /// Add new icons at the end to keep existing indices stable.
             /// </summary>
             TS_SE_HashValuesDefsFile_16x16,
+
+            // The names the folder node uses for the folder icons (same indices).
+            FolderUserFB = UserFbFolderOpen,
+            FolderClosedUserFB = UserFbFolderClosed,
+            FolderGroup = GroupFolderOpen,
+            FolderClosedGroup = GroupFolderClosed,
+            FolderFSoEDevices = AliasFolderOpen,
+            FolderClosedFSoEDevices = AliasFolderClosed,
+            FolderGlobalVariableLists = GvlFolderOpen,
+            FolderClosedGlobalVariableLists = GvlFolderClosed,
         }
 
         /// <summary>

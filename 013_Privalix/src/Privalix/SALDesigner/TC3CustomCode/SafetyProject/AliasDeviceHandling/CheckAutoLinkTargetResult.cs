@@ -7,6 +7,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
         InvalidLinkingMode = 2,
         InvalidObjectId = 3,
         UnsetObjectId = 4,
+        // The names the legacy alias device's auto link check uses (same values).
+        Ok = Valid,
+        NoAutoLinkTarget = InvalidTarget,
         /// <summary>
         /// Error codes sit at int.MinValue and up, so every error is negative and every check
         /// outcome is zero or above.

@@ -16,6 +16,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
     public enum IoSafetyType
     {
         Unknown = 0x00000000,
+        // The names the communication error acknowledge and the data type use for no safety type
+        // (same value).
+        Unset = Unknown,
+        None = Unknown,
         Standard = 0x00000001,
         SafetySil1 = 0x00000002,
         SafetySil2 = 0x00000004,

@@ -602,7 +602,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             var subType = (LegacyKlFsoeAliasDeviceSubType)Type.SubType;
 
             // Command Output
-            newIO = new LegacyKlFsoeAliasDeviceIO(this, direction, isProtocolData: true, "USINT", 8, 0, -1, "FSoE Cmd");
+            newIO = new LegacyKlFsoeAliasDeviceIO(this, direction, keepOldNameIfCompatible: true, "USINT", 8, 0, -1, "FSoE Cmd");
             mIOs.Add(newIO);
 
             int numCh = 0;
@@ -627,7 +627,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             {
                 string name = string.Format("Channel {0}", i + 1);
                 // Channel Output
-                newIO = new LegacyKlFsoeAliasDeviceIO(this, direction, isProtocolData: false, "BIT", 1, 8 + i, i, name);
+                newIO = new LegacyKlFsoeAliasDeviceIO(this, direction, keepOldNameIfCompatible: false, "BIT", 1, 8 + i, i, name);
                 mIOs.Add(newIO);
 
                 // A channel keeps a user-given name from the previous IO of the same bit size,
@@ -651,11 +651,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             }
 
             // CRC_0 Output
-            newIO = new LegacyKlFsoeAliasDeviceIO(this, direction, isProtocolData: true, "UINT", 16, 16, -1, "FSoE CRC_0");
+            newIO = new LegacyKlFsoeAliasDeviceIO(this, direction, keepOldNameIfCompatible: true, "UINT", 16, 16, -1, "FSoE CRC_0");
             mIOs.Add(newIO);
 
             // ConnID Output
-            newIO = new LegacyKlFsoeAliasDeviceIO(this, direction, isProtocolData: true, "UINT", 16, 32, -1, "FSoE ConnID");
+            newIO = new LegacyKlFsoeAliasDeviceIO(this, direction, keepOldNameIfCompatible: true, "UINT", 16, 32, -1, "FSoE ConnID");
             mIOs.Add(newIO);
         }
 
@@ -891,7 +891,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                 txt = xnode.SelectSingleNode(xPath) as XmlText;
                 if (txt != null)
                 {
-                    LinkingMode = StringParsing.ParseBool(txt.Value) ? LinkingModeEnum.Manual : LinkingModeEnum.Automatic;
+                    LinkingMode = StringParsing.ParseBool(txt.Value) ? LinkingModeEnum.External : LinkingModeEnum.Automatic;
                 }
 
                 xPath = string.Format(xPath_ParamValue, "FSOEAdd");
@@ -1496,7 +1496,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                 }
 
                 // A target counts as valid only if it has item type 6 and the sub type of this
-                // terminal. Other items give InvalidTarget.
+                // terminal. Other items give NoAutoLinkTarget.
                 bool isValidAutoLinkTarget = item.ItemType == 6 && GetTreeItemSubType() == item.ItemSubType;
                 if (isValidAutoLinkTarget && createAutoLinkInfos)
                 {
@@ -1508,7 +1508,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                         rxPdoAutoLinkInfos = null;
                     }
                 }
-                return isValidAutoLinkTarget ? CheckAutoLinkTargetResult.Valid : CheckAutoLinkTargetResult.InvalidTarget;
+                return isValidAutoLinkTarget ? CheckAutoLinkTargetResult.Ok : CheckAutoLinkTargetResult.NoAutoLinkTarget;
             }
             catch (Exception)
             {

@@ -59,8 +59,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             BitOffsData = bitOffsData;
         }
 
-        public LegacyKlFsoeAliasDeviceIO(LegacyKlFsoeAliasDevice aliasDevice, IoDirection direction, bool isProtocolData, string dataType, int bitSize, int bitOffsMessage, int bitOffsData, string name)
-            : this(aliasDevice, direction, isProtocolData, dataType, bitSize, bitOffsMessage, bitOffsData)
+        public LegacyKlFsoeAliasDeviceIO(LegacyKlFsoeAliasDevice aliasDevice, IoDirection direction, bool keepOldNameIfCompatible, string dataType, int bitSize, int bitOffsMessage, int bitOffsData, string name)
+            : this(aliasDevice, direction, keepOldNameIfCompatible, dataType, bitSize, bitOffsMessage, bitOffsData)
         {
             mBaseName = name;
         }

@@ -5,5 +5,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
         Automatic = 0,
         Manual = 1,
         Local = 2,
+        Hybrid = 3,
+        External = 4,
+        Global = 5,
     }
 }

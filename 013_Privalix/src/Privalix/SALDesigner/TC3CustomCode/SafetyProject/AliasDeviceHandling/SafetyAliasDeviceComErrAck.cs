@@ -546,7 +546,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
         // function ID.
         List<IAliasDeviceIO> ios = aliasDevice.IOs.Where(item =>
             ((item.Direction == IoDirection.In) &&
-            ((item.SafetyType & (IoSafetyType.Standard | IoSafetyType.SafetySil1 | IoSafetyType.SafetySil2 | IoSafetyType.SafetySil3 | IoSafetyType.SafetyCustom)) != IoSafetyType.Unknown) &&
+            ((item.SafetyType & (IoSafetyType.Standard | IoSafetyType.SafetySil1 | IoSafetyType.SafetySil2 | IoSafetyType.SafetySil3 | IoSafetyType.SafetyCustom)) != IoSafetyType.Unset) &&
             (item.BitOffsData == chnId - 1))).ToList();
         if (ios.Count == 1)
           functionId = ios[0].FunctionId;

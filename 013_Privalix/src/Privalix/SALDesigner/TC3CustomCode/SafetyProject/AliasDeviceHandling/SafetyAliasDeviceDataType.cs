@@ -75,7 +75,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                 {
                     if (this.AliasDevice.IOs
                         .Where(io => io.Direction == IoDirection.In)
-                        .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
+                        .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
                         .Where(io => 0 < io.BitSize)
                         .Any())
                         return true;
@@ -85,7 +85,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                 {
                     if (this.AliasDevice.IOs
                         .Where(io => io.Direction == IoDirection.Out)
-                        .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
+                        .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
                         .Where(io => 0 < io.BitSize)
                         .Any())
                         return true;
@@ -111,7 +111,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                         this.SafetyAliasDevice.InternalIOs
                             .OfType<ISelectableMapInfoDataAliasDeviceIO>()
                             .Where(io => io.Direction == IoDirection.In)
-                            .Where(io => (io.SafetyType & IoSafetyType.ProtocolData) == IoSafetyType.Unknown)
+                            .Where(io => (io.SafetyType & IoSafetyType.ProtocolData) == IoSafetyType.None)
                             .Where(io => io.MapInfoData)
                             .Where(io => 0 < io.BitSize)
                             .Any())
@@ -121,7 +121,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                         this.SafetyAliasDevice.InternalIOs
                             .OfType<ISelectableMapInfoDataAliasDeviceIO>()
                             .Where(io => IoDirection.Out == io.Direction)
-                            .Where(io => (io.SafetyType & IoSafetyType.ProtocolData) == IoSafetyType.Unknown)
+                            .Where(io => (io.SafetyType & IoSafetyType.ProtocolData) == IoSafetyType.None)
                             .Where(io => io.MapInfoData)
                             .Where(io => 0 < io.BitSize)
                             .Any())
@@ -208,7 +208,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                         // This filter drops items without a data type, matching the decl and name
                         // paths for these targets.
                         var safeIos = this.AliasDevice.IOs.Where(io => io.Direction == direction)
-                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
+                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
                                                           .Where(io => !String.IsNullOrWhiteSpace(io.DataType))
                                                           .ToList();
                         return (UInt32)this.CalculateCompleteBitSizeWordAlignedCConform(safeIos);
@@ -223,7 +223,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                             ? IoDirection.In
                             : IoDirection.Out;
                         var safeIos = this.AliasDevice.IOs.Where(io => io.Direction == direction)
-                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
+                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
                                                           .ToList();
                         return (UInt32)this.CalculateCompleteBitSizeWordAligned(safeIos);
                     }
@@ -273,7 +273,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                             ? IoDirection.In
                             : IoDirection.Out;
                         var safeIos = this.AliasDevice.IOs.Where(io => io.Direction == direction)
-                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
+                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
                                                           .ToList();
                         return this.CanGetSafeIoXmlNameOrDecl(safeIos);
                     }
@@ -285,7 +285,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                             ? IoDirection.In
                             : IoDirection.Out;
                         var safeIos = this.AliasDevice.IOs.Where(io => io.Direction == direction)
-                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
+                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
                                                           .Where(io => !String.IsNullOrWhiteSpace(io.DataType))
                                                           .ToList();
                         return this.CanGetSafeIoXmlNameOrDecl(safeIos);
@@ -319,7 +319,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                             ? IoDirection.In
                             : IoDirection.Out;
                         var safeIos = this.AliasDevice.IOs.Where(io => io.Direction == direction)
-                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
+                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
                                                           .ToList();
                         return this.GetSafeIoXmlName(safeIos, direction, tcTypeDictionary);
                     }
@@ -331,7 +331,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                             ? IoDirection.In
                             : IoDirection.Out;
                         var safeIos = this.AliasDevice.IOs.Where(io => io.Direction == direction)
-                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
+                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
                                                           .Where(io => !String.IsNullOrWhiteSpace(io.DataType))
                                                           .ToList();
                         return this.GetSafeIoXmlName(safeIos, direction, tcTypeDictionary);
@@ -361,7 +361,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                             ? IoDirection.In
                             : IoDirection.Out;
                         var safeIos = this.AliasDevice.IOs.Where(io => io.Direction == direction)
-                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
+                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
                                                           .ToList();
                         return this.CanGetSafeIoXmlNameOrDecl(safeIos);
                     }
@@ -373,7 +373,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                             ? IoDirection.In
                             : IoDirection.Out;
                         var safeIos = this.AliasDevice.IOs.Where(io => io.Direction == direction)
-                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
+                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
                                                           .Where(io => !String.IsNullOrWhiteSpace(io.DataType))
                                                           .ToList();
                         return this.CanGetSafeIoXmlNameOrDecl(safeIos);
@@ -408,7 +408,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                             ? IoDirection.In
                             : IoDirection.Out;
                         var safeIos = this.AliasDevice.IOs.Where(io => io.Direction == direction)
-                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
+                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
                                                           .ToList();
                         // The name is always computed from the non-C-conform declaration, even
                         // when the C-conform declaration is emitted.
@@ -423,7 +423,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                             ? IoDirection.In
                             : IoDirection.Out;
                         var safeIos = this.AliasDevice.IOs.Where(io => io.Direction == direction)
-                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
+                                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
                                                           .Where(io => !String.IsNullOrWhiteSpace(io.DataType))
                                                           .ToList();
                         var name = this.GetSafeIoXmlName(safeIos, direction, tcTypeDictionary);
@@ -461,7 +461,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                 // that is 16 bits.
                 safeInputsByteSize = (this.AliasDevice.IOs
                                                       .Where(io => IoDirection.In == io.Direction)
-                                                      .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
+                                                      .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
                                                       .Sum(io => io.BitSize) + 7) >> 3;
             }
             Int32 safeInputsBitSize = safeInputsByteSize * 8;
@@ -472,7 +472,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             {
                 safeOutputsByteSize = (this.AliasDevice.IOs
                                                        .Where(io => IoDirection.Out == io.Direction)
-                                                       .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
+                                                       .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
                                                        .Sum(io => io.BitSize) + 7) >> 3;
             }
             Int32 safeOutputsBitSize = safeOutputsByteSize * 8;
@@ -516,7 +516,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             {
                 var internalDirIos = this.SafetyAliasDevice.InternalIOs
                                          .Where(io => direction == io.Direction)
-                                         .Where(io => (io.SafetyType & IoSafetyType.ProtocolData) == IoSafetyType.Unknown);
+                                         .Where(io => (io.SafetyType & IoSafetyType.ProtocolData) == IoSafetyType.None);
                 var internalDirSelectableMapIos = internalDirIos.OfType<ISelectableMapInfoDataAliasDeviceIO>()
                                                                 .Where(io => io.MapInfoData)
                                                                 .Where(io => 0 < io.BitSize);
@@ -598,7 +598,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             {
                 inByteLength = (this.AliasDevice.IOs
                                                 .Where(io => IoDirection.In == io.Direction)
-                                                .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
+                                                .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
                                                 .Sum(io => io.BitSize) + 7) >> 3;
             }
 
@@ -606,7 +606,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             {
                 outByteLength = (this.AliasDevice.IOs
                                                  .Where(io => IoDirection.Out == io.Direction)
-                                                 .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
+                                                 .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
                                                  .Sum(io => io.BitSize) + 7) >> 3;
             }
 
@@ -667,7 +667,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             {
                 inputs = this.AliasDevice.IOs
                                          .Where(io => IoDirection.In == io.Direction)
-                                         .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown);
+                                         .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None);
                 safeInputsBitSize = inputs.Sum(io => io.BitSize);
             }
 
@@ -678,7 +678,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             {
                 outputs = this.AliasDevice.IOs
                                           .Where(io => IoDirection.Out == io.Direction)
-                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown);
+                                          .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None);
                 safeOutputsBitSize = outputs.Sum(io => io.BitSize);
             }
 
@@ -774,7 +774,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             {
                 safeInputsByteLength = (this.AliasDevice.IOs
                                                         .Where(io => IoDirection.In == io.Direction)
-                                                        .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
+                                                        .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
                                                         .Sum(io => io.BitSize) + 7) >> 3;
             }
             Int32 safeInputsBitSize = safeInputsByteLength * 8;
@@ -785,7 +785,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             {
                 safeOutputsByteLength = (this.AliasDevice.IOs
                                                          .Where(io => IoDirection.Out == io.Direction)
-                                                         .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.Unknown)
+                                                         .Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != IoSafetyType.None)
                                                          .Sum(io => io.BitSize) + 7) >> 3;
             }
             Int32 safeOutputsBitSize = safeOutputsByteLength * 8;
@@ -865,7 +865,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                 {
                     var internalInIos = this.SafetyAliasDevice.InternalIOs
                                             .Where(io => io.Direction == IoDirection.In)
-                                            .Where(io => (io.SafetyType & IoSafetyType.ProtocolData) == IoSafetyType.Unknown);
+                                            .Where(io => (io.SafetyType & IoSafetyType.ProtocolData) == IoSafetyType.None);
 
                     foreach (var io in internalInIos)
                     {
@@ -903,7 +903,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                 {
                     var internalOutIos = this.SafetyAliasDevice.InternalIOs
                                               .Where(io => IoDirection.Out == io.Direction)
-                                              .Where(io => (io.SafetyType & IoSafetyType.ProtocolData) == IoSafetyType.Unknown);
+                                              .Where(io => (io.SafetyType & IoSafetyType.ProtocolData) == IoSafetyType.None);
 
                     foreach (var io in internalOutIos)
                     {

@@ -379,7 +379,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation
 
         private void AppendSafetyAliasDeviceParameters(IListItem parent, SafetyAliasDevice safetyAliasDevice, SafetyApplication safetyApplication, bool local = false)
         {
-            ListItemLeaf listItemSafetyAliasParameterRoot = new ListItemLeaf(parent, "_P", "Parameters", false, null, "Safety Parameters of the Safety Alias Device", local ? NavigateToType.AliasDeviceSafetyParameterLocal : NavigateToType.AliasDeviceSafetyParameter, safetyAliasDevice);
+            ListItemLeaf listItemSafetyAliasParameterRoot = new ListItemLeaf(parent, "_P", "Parameters", false, null, "Safety Parameters of the Safety Alias Device", local ? NavigateToType.LocalPlcAliasSafetyParameter : NavigateToType.AliasDeviceSafetyParameter, safetyAliasDevice);
             Add(listItemSafetyAliasParameterRoot);
             // The local check must come first. Otherwise every EsiFsoeAliasDevice would take the
             // second branch and local devices would list SafetyUserParameters instead of the
@@ -418,7 +418,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation
                     int counter = 0;
                     foreach (Tuple<string, string, object, IEnumerable<object>> param in paramList)
                     {
-                        ListItemLeaf listItemSafetyAliasParameter = new ListItemLeaf(listItemSafetyAliasParameterRoot, "_" + counter.ToString(), param.Item2, true, param.Item3, "Safety Parameter of the Safety Alias Device", local ? NavigateToType.AliasDeviceSafetyParameterLocal : NavigateToType.AliasDeviceSafetyParameter, safetyAliasDevice);
+                        ListItemLeaf listItemSafetyAliasParameter = new ListItemLeaf(listItemSafetyAliasParameterRoot, "_" + counter.ToString(), param.Item2, true, param.Item3, "Safety Parameter of the Safety Alias Device", local ? NavigateToType.LocalPlcAliasSafetyParameter : NavigateToType.AliasDeviceSafetyParameter, safetyAliasDevice);
                         Add(listItemSafetyAliasParameter);
                         counter += 1;
                     }

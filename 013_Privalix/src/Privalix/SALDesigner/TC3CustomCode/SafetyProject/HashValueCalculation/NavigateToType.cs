@@ -25,5 +25,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation
         AliasDeviceProcessImageLocal,
         ExportedTSGDefinition,
         AliasDeviceGenerateToolTab,
+        // The name the hash value list uses for a local alias device's safety parameters (same value).
+        LocalPlcAliasSafetyParameter = AliasDeviceSafetyParameterLocal,
     }
 }

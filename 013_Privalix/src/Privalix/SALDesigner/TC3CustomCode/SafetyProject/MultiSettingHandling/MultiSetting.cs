@@ -1189,6 +1189,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling
                 xmlWriter.WriteElementString(XML_SDSID, sad.SdsId.ToString());
                 if (sad.LinkingMode != LinkingModeEnum.Local)
                 {
+                    if (sad.LinkingMode == LinkingModeEnum.Hybrid)
+                    {
+                        xmlWriter.WriteStartElement(XML_OBJECTID);
+                        xmlWriter.WriteEndElement();
+                    }
+
                     xmlWriter.WriteStartElement(XML_SAFEADDRESS);
                     xmlWriter.WriteEndElement();
 

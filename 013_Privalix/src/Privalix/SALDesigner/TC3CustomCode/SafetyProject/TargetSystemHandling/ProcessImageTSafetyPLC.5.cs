@@ -98,8 +98,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 {
                     foreach (StandardAliasDevice standardAliasDevice in standardAliasDevices.Where(alias => alias.IOs.Where(io => io.Direction == IoDirection.In).Count() > 0))
                     {
-                        if (standardAliasDevice.Type.SubType != (int)StandardAliasDevice.StandardAliasDeviceSubType.In_Array &&
-                            standardAliasDevice.Type.SubType != (int)StandardAliasDevice.StandardAliasDeviceSubType.Out_Array)
+                        if (standardAliasDevice.Type.SubType != MfcComponentDeviceType_SubType.MEMORY &&
+                            standardAliasDevice.Type.SubType != MfcComponentDeviceType_SubType.DUT)
                         {
                             mBitSize_StandardInput_Group += ((StandardAliasDeviceDataType)standardAliasDevice.DataType).GetBitSize(
                                 DataTypeConversionTarget.IN_STD);
@@ -130,8 +130,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 {
                     foreach (StandardAliasDevice standardAliasDevice in standardAliasDevices.Where(alias => alias.IOs.Where(io => io.Direction == IoDirection.Out).Count() > 0))
                     {
-                        if (standardAliasDevice.Type.SubType != (int)StandardAliasDevice.StandardAliasDeviceSubType.In_Array &&
-                            standardAliasDevice.Type.SubType != (int)StandardAliasDevice.StandardAliasDeviceSubType.Out_Array)
+                        if (standardAliasDevice.Type.SubType != MfcComponentDeviceType_SubType.MEMORY &&
+                            standardAliasDevice.Type.SubType != MfcComponentDeviceType_SubType.DUT)
                         {
                             mBitSize_StandardOutput_Group += ((StandardAliasDeviceDataType)standardAliasDevice.DataType).GetBitSize(
                                 DataTypeConversionTarget.ADS_IG_F201);

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using System.Xml;
 
+using Privalix.SALDesigner.TC3CustomCode.BaseDataTypeHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling.GroupConfig;
@@ -1091,12 +1092,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         foreach (StandardAliasDevice alias in standardAliasDevices
                             .Where(alias => alias.IOs.Count(io => io.Direction == IoDirection.In) > 0))
                         {
-                            // For non-array types the group bit size adds one element's size.
-                            // Array aliases (In_Array/Out_Array) are multiplied by their non-zero
-                            // dimensions. Example: an array of 4 x 2 with 32 bits per element adds
-                            // 256 bits.
-                            if (alias.Type.SubType != (int)StandardAliasDevice.StandardAliasDeviceSubType.In_Array &&
-                                alias.Type.SubType != (int)StandardAliasDevice.StandardAliasDeviceSubType.Out_Array)
+                            // For non-Time and non-Enumeration types the group bit size adds one
+                            // element's size. Time and enumeration aliases are multiplied by their
+                            // non-zero dimensions. Example: a Time array of 4 x 2 with 32 bits per
+                            // element adds 256 bits.
+                            if (alias.Type.SubType != (int)STSubTypes.Time &&
+                                alias.Type.SubType != (int)STSubTypes.Enumeration)
                             {
                                 // Check for BIT
                                 mBitSize_StandardInput_Group += alias.DataType.GetBitSize(DataTypeConversionTarget.IN_STD);
@@ -1258,8 +1259,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         foreach (StandardAliasDevice alias in standardAliasDevices
                             .Where(alias => alias.IOs.Count(io => io.Direction == IoDirection.Out) > 0))
                         {
-                            if (alias.Type.SubType != (int)StandardAliasDevice.StandardAliasDeviceSubType.In_Array &&
-                                alias.Type.SubType != (int)StandardAliasDevice.StandardAliasDeviceSubType.Out_Array)
+                            if (alias.Type.SubType != (int)STSubTypes.Time &&
+                                alias.Type.SubType != (int)STSubTypes.Enumeration)
                             {
                                 // Check for BIT
                                 mBitSize_StandardOutput_Group += alias.DataType.GetBitSize(DataTypeConversionTarget.OUT_STD);

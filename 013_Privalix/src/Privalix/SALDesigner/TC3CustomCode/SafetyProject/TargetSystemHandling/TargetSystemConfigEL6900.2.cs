@@ -20,6 +20,7 @@ using Microsoft.VisualStudio.Shell.Interop;
 using TwinCAT.Ads;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using XmlNode = System.Xml.XmlNode;
+using Resources = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources;
 
 namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 {
@@ -124,13 +125,13 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
             mFinalProjectVerificationPageView = new FinalProjectVerificationView();
             mFinalProjectVerificationPageViewModel = mFinalProjectVerificationPageView.ViewModel;
-            mFinalProjectVerificationPageViewModel.DisplayName = Resources.Control_FinalVerification_Title;
+            mFinalProjectVerificationPageViewModel.DisplayName = Resources.Properties.Resources.Control_FinalVerification_Title;
 
             mActivationPageView = new LoginPageView();
             mActivationPageViewModel = mActivationPageView.ViewModel;
             mActivationPageViewModel.IsUserNameTextboxEnabled = false;
             mActivationPageViewModel.IsSerialNumberTextboxEnabled = false;
-            mActivationPageViewModel.DisplayName = Resources.TargetSystem_Activation;
+            mActivationPageViewModel.DisplayName = Resources.Properties.Resources.TargetSystem_Activation;
 
             dict.Add(mLoginPageViewModel,
                 Tuple.Create<UserControl, MoveNextAction, MoveBackAction>(mLoginPageView, DelegateLoginDownloadProject,
@@ -201,7 +202,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             retVal = Publisher.PublishLoginDataSet();
             if (retVal != 0)
             {
-                mHostWizardViewModel.StatusMessage = Resources.GeneralStrings_LoginFailed;
+                mHostWizardViewModel.StatusMessage = Resources.Properties.Resources.GeneralStrings_LoginFailed;
                 mVsProgressBar.ProgressBarDecreaseValue();
                 return false;
             }
@@ -427,7 +428,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             retVal = Publisher.PublishLoginDataSet();
             if (retVal != 0)
             {
-                mHostWizardViewModel.StatusMessage = Resources.GeneralStrings_LoginFailed;
+                mHostWizardViewModel.StatusMessage = Resources.Properties.Resources.GeneralStrings_LoginFailed;
                 return false;
             }
             mVsProgressBar.ProgressBarIncreaseValue();
@@ -456,7 +457,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             if (retVal != 0)
             {
                 mVsProgressBar.ProgressBarAbort();
-                mHostWizardViewModel.StatusMessage = Resources.GeneralStrings_LoginFailed;
+                mHostWizardViewModel.StatusMessage = Resources.Properties.Resources.GeneralStrings_LoginFailed;
                 return false;
             }
             mVsProgressBar.ProgressBarIncreaseValue();
