@@ -363,7 +363,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                 if (txt == null)
                     return false;
 
-                if (!StringParsing.TryParseHexDecValue(txt.Value, out int objId))
+                if (!TryParseHexDecValue(txt.Value, out int objId))
                     return false;
 
                 ObjectId = (uint)objId;
@@ -891,7 +891,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                 txt = xnode.SelectSingleNode(xPath) as XmlText;
                 if (txt != null)
                 {
-                    LinkingMode = StringParsing.ParseBool(txt.Value) ? LinkingModeEnum.External : LinkingModeEnum.Automatic;
+                    LinkingMode = ParseBool(txt.Value) ? LinkingModeEnum.External : LinkingModeEnum.Automatic;
                 }
 
                 xPath = string.Format(xPath_ParamValue, "FSOEAdd");
@@ -912,35 +912,35 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                 txt = xnode.SelectSingleNode(xPath) as XmlText;
                 if (txt != null)
                 {
-                    MapDiag = StringParsing.ParseBool(txt.Value);
+                    MapDiag = ParseBool(txt.Value);
                 }
 
                 xPath = string.Format(xPath_ParamValue, "MapInputs");
                 txt = xnode.SelectSingleNode(xPath) as XmlText;
                 if (txt != null)
                 {
-                    MapInputs = StringParsing.ParseBool(txt.Value);
+                    MapInputs = ParseBool(txt.Value);
                 }
 
                 xPath = string.Format(xPath_ParamValue, "MapOutputs");
                 txt = xnode.SelectSingleNode(xPath) as XmlText;
                 if (txt != null)
                 {
-                    MapOutputs = StringParsing.ParseBool(txt.Value);
+                    MapOutputs = ParseBool(txt.Value);
                 }
 
                 xPath = string.Format(xPath_ParamValue, "MapState");
                 txt = xnode.SelectSingleNode(xPath) as XmlText;
                 if (txt != null)
                 {
-                    MapState = StringParsing.ParseBool(txt.Value);
+                    MapState = ParseBool(txt.Value);
                 }
 
                 xPath = string.Format(xPath_ParamValue, "ModuleFault");
                 txt = xnode.SelectSingleNode(xPath) as XmlText;
                 if (txt != null)
                 {
-                    ModuleFaultIsComErr = StringParsing.ParseBool(txt.Value);
+                    ModuleFaultIsComErr = ParseBool(txt.Value);
                 }
 
                 // The stored parameter name is upper-cased for the letters a-f before comparing,
@@ -967,7 +967,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                 if (txt != null)
                 {
                     // Accepts the item ID in hex or decimal notation.
-                    ObjectId = (uint)StringParsing.ParseHexDecValue(txt.Value);
+                    ObjectId = (uint)ParseHexDecValue(txt.Value);
                 }
             }
             catch (Exception ex)
@@ -998,7 +998,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                         if (uint.TryParse(xIndex.Value, out index) &&
                             index != 0 &&
                             uint.TryParse(xSubIndex.Value, out subIndex) &&
-                            StringParsing.TryParseHexBinary(xChild.InnerText, out Byte[] data))
+                            TryParseHexBinary(xChild.InnerText, out Byte[] data))
                         {
                             SafeParameters.Find(p => p.Index == index && p.SubIndex == subIndex).Data = data;
                         }
@@ -1131,6 +1131,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
         #endregion FromXml / ToXml
 
         #region Helper
+
+        // The parsers the XML reading calls by their plain names.
+        private static bool TryParseHexDecValue(string str, out int val) => StringParsing.TryParseHexDecValue(str, out val);
+        private static int ParseHexDecValue(string str) => StringParsing.ParseHexDecValue(str);
+        private static bool ParseBool(string str) => StringParsing.ParseBool(str);
+        private static bool TryParseHexBinary(string str, out byte[] val) => StringParsing.TryParseHexBinary(str, out val);
 
         /// <summary>
         /// Connects to port 10000 on the target. Any failure, including a missing net ID or
