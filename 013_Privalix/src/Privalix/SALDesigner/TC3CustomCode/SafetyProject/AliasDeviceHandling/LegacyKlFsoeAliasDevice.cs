@@ -363,7 +363,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                 if (txt == null)
                     return false;
 
-                if (!StringParsing.TryParseHexDecValue(txt.Value, out int objId))
+                if (!TryParseHexDecValue(txt.Value, out int objId))
                     return false;
 
                 ObjectId = (uint)objId;
@@ -602,7 +602,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             var subType = (LegacyKlFsoeAliasDeviceSubType)Type.SubType;
 
             // Command Output
-            newIO = new LegacyKlFsoeAliasDeviceIO(this, direction, isProtocolData: true, "USINT", 8, 0, -1, "FSoE Cmd");
+            newIO = new LegacyKlFsoeAliasDeviceIO(this, direction, keepOldNameIfCompatible: true, "USINT", 8, 0, -1, "FSoE Cmd");
             mIOs.Add(newIO);
 
             int numCh = 0;
@@ -627,7 +627,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             {
                 string name = string.Format("Channel {0}", i + 1);
                 // Channel Output
-                newIO = new LegacyKlFsoeAliasDeviceIO(this, direction, isProtocolData: false, "BIT", 1, 8 + i, i, name);
+                newIO = new LegacyKlFsoeAliasDeviceIO(this, direction, keepOldNameIfCompatible: false, "BIT", 1, 8 + i, i, name);
                 mIOs.Add(newIO);
 
                 // A channel keeps a user-given name from the previous IO of the same bit size,
@@ -651,11 +651,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             }
 
             // CRC_0 Output
-            newIO = new LegacyKlFsoeAliasDeviceIO(this, direction, isProtocolData: true, "UINT", 16, 16, -1, "FSoE CRC_0");
+            newIO = new LegacyKlFsoeAliasDeviceIO(this, direction, keepOldNameIfCompatible: true, "UINT", 16, 16, -1, "FSoE CRC_0");
             mIOs.Add(newIO);
 
             // ConnID Output
-            newIO = new LegacyKlFsoeAliasDeviceIO(this, direction, isProtocolData: true, "UINT", 16, 32, -1, "FSoE ConnID");
+            newIO = new LegacyKlFsoeAliasDeviceIO(this, direction, keepOldNameIfCompatible: true, "UINT", 16, 32, -1, "FSoE ConnID");
             mIOs.Add(newIO);
         }
 
@@ -891,7 +891,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                 txt = xnode.SelectSingleNode(xPath) as XmlText;
                 if (txt != null)
                 {
-                    LinkingMode = StringParsing.ParseBool(txt.Value) ? LinkingModeEnum.Manual : LinkingModeEnum.Automatic;
+                    LinkingMode = ParseBool(txt.Value) ? LinkingModeEnum.External : LinkingModeEnum.Automatic;
                 }
 
                 xPath = string.Format(xPath_ParamValue, "FSOEAdd");
@@ -912,35 +912,35 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                 txt = xnode.SelectSingleNode(xPath) as XmlText;
                 if (txt != null)
                 {
-                    MapDiag = StringParsing.ParseBool(txt.Value);
+                    MapDiag = ParseBool(txt.Value);
                 }
 
                 xPath = string.Format(xPath_ParamValue, "MapInputs");
                 txt = xnode.SelectSingleNode(xPath) as XmlText;
                 if (txt != null)
                 {
-                    MapInputs = StringParsing.ParseBool(txt.Value);
+                    MapInputs = ParseBool(txt.Value);
                 }
 
                 xPath = string.Format(xPath_ParamValue, "MapOutputs");
                 txt = xnode.SelectSingleNode(xPath) as XmlText;
                 if (txt != null)
                 {
-                    MapOutputs = StringParsing.ParseBool(txt.Value);
+                    MapOutputs = ParseBool(txt.Value);
                 }
 
                 xPath = string.Format(xPath_ParamValue, "MapState");
                 txt = xnode.SelectSingleNode(xPath) as XmlText;
                 if (txt != null)
                 {
-                    MapState = StringParsing.ParseBool(txt.Value);
+                    MapState = ParseBool(txt.Value);
                 }
 
                 xPath = string.Format(xPath_ParamValue, "ModuleFault");
                 txt = xnode.SelectSingleNode(xPath) as XmlText;
                 if (txt != null)
                 {
-                    ModuleFaultIsComErr = StringParsing.ParseBool(txt.Value);
+                    ModuleFaultIsComErr = ParseBool(txt.Value);
                 }
 
                 // The stored parameter name is upper-cased for the letters a-f before comparing,
@@ -967,7 +967,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                 if (txt != null)
                 {
                     // Accepts the item ID in hex or decimal notation.
-                    ObjectId = (uint)StringParsing.ParseHexDecValue(txt.Value);
+                    ObjectId = (uint)ParseHexDecValue(txt.Value);
                 }
             }
             catch (Exception ex)
@@ -998,7 +998,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                         if (uint.TryParse(xIndex.Value, out index) &&
                             index != 0 &&
                             uint.TryParse(xSubIndex.Value, out subIndex) &&
-                            StringParsing.TryParseHexBinary(xChild.InnerText, out Byte[] data))
+                            TryParseHexBinary(xChild.InnerText, out Byte[] data))
                         {
                             SafeParameters.Find(p => p.Index == index && p.SubIndex == subIndex).Data = data;
                         }
@@ -1131,6 +1131,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
         #endregion FromXml / ToXml
 
         #region Helper
+
+        // The parsers the XML reading calls by their plain names.
+        private static bool TryParseHexDecValue(string str, out int val) => StringParsing.TryParseHexDecValue(str, out val);
+        private static int ParseHexDecValue(string str) => StringParsing.ParseHexDecValue(str);
+        private static bool ParseBool(string str) => StringParsing.ParseBool(str);
+        private static bool TryParseHexBinary(string str, out byte[] val) => StringParsing.TryParseHexBinary(str, out val);
 
         /// <summary>
         /// Connects to port 10000 on the target. Any failure, including a missing net ID or
@@ -1496,7 +1502,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                 }
 
                 // A target counts as valid only if it has item type 6 and the sub type of this
-                // terminal. Other items give InvalidTarget.
+                // terminal. Other items give NoAutoLinkTarget.
                 bool isValidAutoLinkTarget = item.ItemType == 6 && GetTreeItemSubType() == item.ItemSubType;
                 if (isValidAutoLinkTarget && createAutoLinkInfos)
                 {
@@ -1508,7 +1514,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                         rxPdoAutoLinkInfos = null;
                     }
                 }
-                return isValidAutoLinkTarget ? CheckAutoLinkTargetResult.Valid : CheckAutoLinkTargetResult.InvalidTarget;
+                return isValidAutoLinkTarget ? CheckAutoLinkTargetResult.Ok : CheckAutoLinkTargetResult.NoAutoLinkTarget;
             }
             catch (Exception)
             {
