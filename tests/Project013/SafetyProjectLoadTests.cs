@@ -19,8 +19,8 @@ namespace Tests.Project013
     /// nested node under SAFETY, the editor's package holding Visual Studio's file change and
     /// query edit/save services (and the services its dialog pages need, their settings store), and the project created by the package's SafetyProjectFactory
     /// (node nested under the host's node, given the package, sited on it, InitializeForOuter:
-    /// loaded from its file, its handlers made). The package is not sited (the VS Shell library
-    /// needs WPF), so its Initialize's target system settings (and, where asked, its alias device
+    /// loaded from its file, its handlers made). The package is not sited (the host example sites it;
+    /// a test starts behind that), so its Initialize's target system settings (and, where asked, its alias device
     /// prototype directory) are set as Initialize sets them.
     /// </summary>
     internal static class SafetyProjects
