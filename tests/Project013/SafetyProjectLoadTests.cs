@@ -346,18 +346,7 @@ namespace Tests.Project013
                 var messages = new MessageBoxes();
                 ((IServiceContainer)project.Package).AddService(typeof(SVsUIShell), messages.GetTransparentProxy());
                 var result = new VSADDRESULT[1];
-                FieldInfo context = typeof(Microsoft.VisualStudio.Shell.ThreadHelper).GetField("_joinableTaskContextCache", BindingFlags.NonPublic | BindingFlags.Static);
-#pragma warning disable VSSDK005 // the shell's own context, which Visual Studio hands to ThreadHelper
-                context.SetValue(null, new Microsoft.VisualStudio.Threading.JoinableTaskContext());
-#pragma warning restore VSSDK005
-                try
-                {
-                    Assert.Equal(VSConstants.E_FAIL, project.AddItem(VSConstants.VSITEMID_ROOT, VSADDITEMOPERATION.VSADDITEMOP_RUNWIZARD, "Group 2", 1, new[] { vsz }, IntPtr.Zero, result));
-                }
-                finally
-                {
-                    context.SetValue(null, null);
-                }
+                Assert.Equal(VSConstants.E_FAIL, project.AddItem(VSConstants.VSITEMID_ROOT, VSADDITEMOPERATION.VSADDITEMOP_RUNWIZARD, "Group 2", 1, new[] { vsz }, IntPtr.Zero, result));
                 Assert.Equal(VSADDRESULT.ADDRESULT_Failure, result[0]);
                 Assert.Equal(string.Format(Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources.Error_NotCCompliantFormatted_Message, "Group 2"), Assert.Single(messages.Texts));
                 Assert.False(Directory.Exists(Path.Combine(dir, "Group 2")));
