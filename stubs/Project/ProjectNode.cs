@@ -632,9 +632,9 @@ namespace Microsoft.VisualStudio.Project
             if (parent is FolderNode) dir = parent.Url.TrimEnd('\\', '/');
             Directory.CreateDirectory(dir);
             // Every file is added; filesToOpen only counts the ones the shell would open.
+            bool named = !string.IsNullOrEmpty(itemName) && (op == VSADDITEMOPERATION.VSADDITEMOP_CLONEFILE || files.Length == 1);
             for (int i = 0; i < files.Length; i++)
             {
-                bool named = !string.IsNullOrEmpty(itemName) && (op == VSADDITEMOPERATION.VSADDITEMOP_CLONEFILE || files.Length == 1);
                 string target = Path.Combine(dir, named ? itemName : Path.GetFileName(files[i]));
                 if (op == VSADDITEMOPERATION.VSADDITEMOP_CLONEFILE)
                     AddFileFromTemplate(files[i], target);
