@@ -105,14 +105,26 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
         }
 
         /// <summary>
-        /// Writes the item template of every supported type to the user template folder.
+        /// Gives every supported type its item template in the user template folder: a template
+        /// that an earlier start wrote (an .sds of the type there, the first by name, so "Dev.sds"
+        /// before "Dev_2.sds") is kept; a type without one gets it written.
         /// </summary>
         public void UpdateTemplates()
         {
             mTemplates.Clear();
             if (string.IsNullOrWhiteSpace(mUserTemplateDir))
                 return;
-            foreach (AliasDeviceType type in mSources.Keys.ToList())
+            if (Directory.Exists(mUserTemplateDir))
+            {
+                foreach (string file in Directory.GetFiles(mUserTemplateDir, "*.sds", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
+                {
+                    System.Version version;
+                    AliasDeviceType type;
+                    if (AliasDevice.TryLoadCoreSettings(file, out version, out type) && IsSupported(type) && !mTemplates.ContainsKey(type))
+                        mTemplates.Add(type, file);
+                }
+            }
+            foreach (AliasDeviceType type in mSources.Keys.Where(t => !mTemplates.ContainsKey(t)).ToList())
             {
                 try
                 {
