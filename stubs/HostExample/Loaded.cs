@@ -21,7 +21,7 @@ namespace HostExample
     {
         private const BindingFlags Members = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
 
-        private static object Get(object target, string member, params object[] args)
+        internal static object Get(object target, string member, params object[] args)
         {
             PropertyInfo property = args.Length == 0 ? target.GetType().GetProperties(Members).FirstOrDefault(p => p.Name == member) : null;
             MethodInfo method = property == null ? target.GetType().GetMethod(member, Members) : null;

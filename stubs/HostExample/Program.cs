@@ -170,6 +170,9 @@ namespace HostExample
                 step = "read what the project loaded";
                 Loaded.Print(node);
 
+                step = "add alias devices to the group from the package's item templates (new standard variables, Add New Item, import from the I/O tree)";
+                AliasDevices.AddFromTemplates(node, sysMan, templates);
+
                 step = "open the project's group config, data type and lookup table files through the editor factories registered for their extensions";
                 Loaded.OpenDocuments(node, services.Registered<IVsEditorFactory>(), services, (IVsRunningDocumentTable)services.GetService(typeof(SVsRunningDocumentTable)));
 
