@@ -11,7 +11,8 @@
 // devices, offline CRC) and what a caller of the automation interface gets for a refused export.
 // The project's group config, data type and lookup table files are opened through the editor
 // factories the package registered for their extensions, and what their doc data hold is printed.
-// Then the toolbox is initialized (its UI context set) and the package puts its items into it.
+// Then the toolbox is initialized (its UI context set) and the package puts its items into it
+// (printed by tab, with the first items' names).
 // Each step is printed; where a step fails the program prints where and why it stops.
 using System;
 using System.Collections.Generic;
@@ -195,6 +196,11 @@ namespace HostExample
                 uiContexts.SetUIContextState(VSConstants.UICONTEXT.ToolboxInitialized_guid, true);
                 ErrorHandler.ThrowOnFailure(((IVsPackage)package).ResetDefaults((uint)__VSPKGRESETFLAGS.PKGRF_TOOLBOXITEMS));
                 Console.WriteLine("Host: the editor's package gave {0} toolbox items", toolbox.GetToolboxItems().Count);
+                foreach (string tab in toolbox.CategoryNames)
+                {
+                    System.Drawing.Design.ToolboxItemCollection onTab = toolbox.GetToolboxItems(tab);
+                    Console.WriteLine("  tab \"{0}\" ({1}): {2}", tab, onTab.Count, string.Join(", ", onTab.Cast<System.Drawing.Design.ToolboxItem>().Take(3).Select(i => "\"" + i.DisplayName + "\"")));
+                }
 
                 step = "open the group's .sal through the editor factory the package registered (a double-click) and activate its view";
                 string sal = Path.Combine(Path.GetDirectoryName(project), "Group1", "Group1.sal");
