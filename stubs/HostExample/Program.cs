@@ -55,10 +55,12 @@ namespace HostExample
             string safetyFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Safety");
             var services = new Services();
             var sysMan = new Host.SystemManager();
-            services.Add(typeof(SDTE), Dte.Create(VsVersion, new RemoteManager(BaseVersion)));
+            var log = new ActivityLog();
+            var selection = new Host.MonitorSelection(log);
+            services.Add(typeof(SDTE), Dte.Create(VsVersion, new RemoteManager(BaseVersion), selection));
             services.Add(typeof(Host.SystemManager), sysMan);
-            services.Add(typeof(SVsActivityLog), new ActivityLog());
-            services.Add(typeof(SVsShellMonitorSelection), new MonitorSelection());
+            services.Add(typeof(SVsActivityLog), log);
+            services.Add(typeof(SVsShellMonitorSelection), selection);
             var toolbox = new Host.Toolbox();
             services.Add(typeof(System.Drawing.Design.IToolboxService), toolbox);
             var uiContexts = new Host.UIContextManager();
@@ -196,31 +198,8 @@ namespace HostExample
                 ErrorHandler.ThrowOnFailure(((IVsPackage)package).ResetDefaults((uint)__VSPKGRESETFLAGS.PKGRF_TOOLBOXITEMS));
                 Console.WriteLine("Host: the editor's package gave {0} toolbox items", toolbox.GetToolboxItems().Count);
 
-                step = "open the group's .sal through the editor factory the package registered (a double-click) and activate its view";
-                string sal = Path.Combine(Path.GetDirectoryName(project), "Group1", "Group1.sal");
-                IntPtr docView, docData;
-                string caption;
-                Guid cmdUI;
-                int flags, found;
-                uint salId;
-                VSDOCUMENTPRIORITY[] priority = new VSDOCUMENTPRIORITY[1];
-                ErrorHandler.ThrowOnFailure(((IVsProject)node).IsDocumentInProject(sal, out found, priority, out salId));
-                try
-                {
-                    ErrorHandler.ThrowOnFailure(services.Registered<IVsEditorFactory>().First().CreateEditorInstance((uint)__VSCREATEEDITORFLAGS.CEF_OPENFILE, sal, "Design", (IVsHierarchy)node, salId, IntPtr.Zero, out docView, out docData, out caption, out cmdUI, out flags));
-                }
-                catch (Exception ex) when (ex.GetBaseException() is NotImplementedException)
-                {
-                    // Mono's own WindowsBase: Freezable.IsFrozen, which the online view tool window asks in the
-                    // view's activation, is not implemented there (WPF is not rebuilt): followed from here.
-                    Console.WriteLine("Host: {0} through the editor factory: the view's activation stops in {1}'s constructor, where Mono's WindowsBase does not implement Freezable.IsFrozen: followed", Path.GetFileName(sal), ex.GetBaseException().TargetSite.DeclaringType.Name);
-                    return 0;
-                }
-                object view = Marshal.GetObjectForIUnknown(docView);
-                object window = view.GetType().GetProperty("Window").GetValue(view);
-                object designer = ((System.Collections.IEnumerable)window.GetType().GetProperty("Controls").GetValue(window)).Cast<object>().First(c => c.GetType().GetProperty("Diagram") != null);
-                object diagram = designer.GetType().GetProperty("Diagram").GetValue(designer);
-                Console.WriteLine("Host: opened {0} in the editor ({1}): diagram with {2} shapes", Path.GetFileName(sal), window.GetType().Name, ((System.Collections.ICollection)diagram.GetType().GetProperty("NestedChildShapes").GetValue(diagram)).Count);
+                step = "open the group's .sal through the editor factory the package registered (a double-click), show its window and run the designer's commands";
+                Designer.Open(services, package, (IVsHierarchy)node, Path.Combine(Path.GetDirectoryName(project), "Group1", "Group1.sal"), selection);
                 return 0;
             }
             catch (Exception ex)
@@ -363,21 +342,23 @@ namespace HostExample
         }
     }
 
-    /// <summary>The DTE: answers Version, Documents and GetObject (the host's named objects); other members are not called at the start.</summary>
+    /// <summary>The DTE: answers Version, Documents, ActiveDocument (the shown document) and GetObject (the host's named objects); other members are not called at the start.</summary>
     internal class Dte : RealProxy
     {
         private readonly string version;
         private readonly ITcRemoteManager remoteManager;
+        private readonly IVsMonitorSelection selection;
 
-        private Dte(string version, ITcRemoteManager remoteManager) : base(typeof(DTE2))
+        private Dte(string version, ITcRemoteManager remoteManager, IVsMonitorSelection selection) : base(typeof(DTE2))
         {
             this.version = version;
             this.remoteManager = remoteManager;
+            this.selection = selection;
         }
 
-        public static DTE2 Create(string version, ITcRemoteManager remoteManager)
+        public static DTE2 Create(string version, ITcRemoteManager remoteManager, IVsMonitorSelection selection)
         {
-            return (DTE2)new Dte(version, remoteManager).GetTransparentProxy();
+            return (DTE2)new Dte(version, remoteManager, selection).GetTransparentProxy();
         }
 
         public override IMessage Invoke(IMessage msg)
@@ -389,6 +370,8 @@ namespace HostExample
                     return new ReturnMessage(version, null, 0, call.LogicalCallContext, call);
                 case "get_Documents":
                     return new ReturnMessage(new NoDocuments().GetTransparentProxy(), null, 0, call.LogicalCallContext, call);
+                case "get_ActiveDocument":
+                    return new ReturnMessage(ShownDocument.Active(selection), null, 0, call.LogicalCallContext, call);
                 case "GetObject":
                     object named = (string)call.InArgs[0] == "TcRemoteManager" ? remoteManager : null;
                     return new ReturnMessage(named, null, 0, call.LogicalCallContext, call);

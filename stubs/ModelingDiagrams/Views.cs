@@ -36,6 +36,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 		/// <summary>The item of the shape's parent; null at the top.</summary>
 		public DiagramItem Parent { get { return this.Shape != null && this.Shape.ParentShape != null ? new DiagramItem(this.Shape.ParentShape) : null; } }
 
+		/// <summary>What the item stands for in a selection: its shape (the designer's commands take a shape's subject from it).</summary>
 		public IEnumerable<ModelElement> RepresentedElements
 		{
 			get
@@ -44,7 +45,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 				{
 					yield break;
 				}
-				yield return this.Shape.ModelElement ?? this.Shape;
+				yield return this.Shape;
 			}
 		}
 

@@ -67,13 +67,16 @@ namespace Tests.Editor013
             }
             SafetyApplicationLanguageDiagram diagram = store.ElementDirectory.FindElements<SafetyApplicationLanguageDiagram>().Single();
 
-            // The copy command of the clipboard command set, on the two blocks selected in the view.
+            // The copy command of the clipboard command set, on the two blocks selected in the view (its window shown).
             var services = new ServiceContainer();
+            var shell = new Host.MonitorSelection();
+            services.AddService(typeof(SVsShellMonitorSelection), shell);
             services.AddService(typeof(IMonitorSelectionService), new MonitorSelectionService(services));
             var menus = new MenuCommandService(services);
             services.AddService(typeof(IMenuCommandService), menus);
             string caption;
             var view = (DiagramDocView)new SafetyApplicationLanguageEditorFactory(services).CreateEditor(docData.FileName, null, VSConstants.VSITEMID_NIL, docData, "Design", out caption);
+            new Host.DocumentWindowFrame(shell, view, docData, docData.FileName, caption).Show();
             view.SelectObjects(2, new object[] { first, second }, 0);
             new SafetyApplicationLanguageClipboardCommandSet(services).Initialize();
             menus.FindCommand(StandardCommands.Copy).Invoke();

@@ -3,6 +3,7 @@ using System.Collections;
 using System.ComponentModel.Design;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Text;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.CommandLine;
@@ -10,6 +11,7 @@ using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Diagrams;
 using Microsoft.VisualStudio.Modeling.Shell;
+using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.Shell.Interop;
 using Tests.Sal;
 using Xunit;
@@ -109,6 +111,46 @@ namespace Tests.Editor013
             Assert.Contains(diagramView.CurrentDesigner, window.Controls.Cast<System.Windows.Forms.Control>());
         }
 
+        // J17: the shell opens a .sal through the editor factory (CreateEditorInstance): the view over
+        // the loaded doc data; the view becomes the current one when the shell shows its window frame,
+        // and then the designer's execution-order and references commands are enabled.
+        [Fact]
+        public void EditorFactoryOpensViewThatItsShownWindowActivates()
+        {
+            RectangleD bounds;
+            string model = SaveApplication(out bounds, "Open.sal");
+            var services = new ServiceContainer();
+            var shell = new Host.MonitorSelection();
+            services.AddService(typeof(SVsShellMonitorSelection), shell);
+            var monitor = new MonitorSelectionService(services);
+            services.AddService(typeof(IMonitorSelectionService), monitor);
+            var menus = new MenuCommandService(services);
+            services.AddService(typeof(IMenuCommandService), menus);
+            new SafetyApplicationLanguageCommandSet(services).Initialize();
+            IntPtr view, data;
+            string caption;
+            Guid commandUi;
+            int flags;
+
+            Assert.Equal(VSConstants.S_OK, ((IVsEditorFactory)new SafetyApplicationLanguageEditorFactory(services)).CreateEditorInstance(VSConstants.CEF_OPENFILE, model, "Design", null, VSConstants.VSITEMID_NIL, IntPtr.Zero, out view, out data, out caption, out commandUi, out flags));
+            var docView = Assert.IsType<SafetyApplicationLanguageDocView>(Marshal.GetObjectForIUnknown(view));
+            var docData = Assert.IsType<SafetyApplicationLanguageDocData>(Marshal.GetObjectForIUnknown(data));
+            Assert.Same(docData, docView.DocData);
+            Assert.Equal("And1", ((SafetyApplication)docData.RootElement).Networks.Single().FunctionBlocks.Single().InstanceName);
+            Assert.Same(docData.Store, docView.Diagram.Store);
+            var order = (OleMenuCommand)menus.FindCommand(FenteFen.SALDesigner.SafetyApplicationLanguage.Constants.ChangeExecutionOrderFBsCmdId);
+            var references = (OleMenuCommand)menus.FindCommand(FenteFen.SALDesigner.SafetyApplicationLanguage.Constants.ShowReferencesCmdId);
+            Assert.Equal(0, order.OleStatus & (int)Microsoft.VisualStudio.OLE.Interop.OLECMDF.OLECMDF_ENABLED);
+            Assert.Null(monitor.CurrentDocumentView);
+
+            new Host.DocumentWindowFrame(shell, docView, docData, model, caption).Show();
+
+            Assert.Same(docView, monitor.CurrentDocumentView);
+            Assert.Same(docData, monitor.CurrentDocument);
+            Assert.NotEqual(0, order.OleStatus & (int)Microsoft.VisualStudio.OLE.Interop.OLECMDF.OLECMDF_ENABLED);
+            Assert.NotEqual(0, references.OleStatus & (int)Microsoft.VisualStudio.OLE.Interop.OLECMDF.OLECMDF_ENABLED);
+        }
+
         // J16: the command line's search ("<type> <name>") selects the block's shape in the open view.
         [Fact]
         public void CommandLineSearchSelectsBlockInView()
@@ -125,7 +167,7 @@ namespace Tests.Editor013
 
             shell.Menus.FindCommand(FenteFen.SALDesigner.SafetyApplicationLanguage.Constants.CommandLineCmdId).Invoke(and1.FunctionBlock.FunctionName + " And1");
 
-            Assert.Same(and1, view.PrimarySelection);
+            Assert.Same(and1, ((ShapeElement)view.PrimarySelection).ModelElement);
         }
 
         // A user FB file opened outside a project (from a library) is read-only: edits are refused.

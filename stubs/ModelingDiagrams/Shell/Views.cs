@@ -1,6 +1,7 @@
 // Stand-in for the DSL Tools modeling framework (not served by any registry): the editor factory,
 // document views, diagram views, tool windows and the selection monitor of modeling designers.
-// The factory creates document data and views for real; the views show nothing here.
+// The factory creates document data and views for real; the views show nothing here. The selection
+// monitor follows the frames the shell activates.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -38,7 +39,7 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 			return string.Empty;
 		}
 
-		/// <summary>Makes (or reuses) the document data of <paramref name="fileName"/>, loads it when new, and makes its view.</summary>
+		/// <summary>Makes (or reuses) the document data of <paramref name="fileName"/>, loads it when new, and makes and loads its view; the shell activates the view when it shows the view's window frame.</summary>
 		public ModelingDocView CreateEditor(string fileName, IVsHierarchy hierarchy, uint itemId, ModelingDocData existingDocData, string physicalView, out string editorCaption)
 		{
 			ModelingDocData docData = existingDocData;
@@ -53,11 +54,7 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 			if (view != null)
 			{
 				docData.DocViews.Add(view);
-				MonitorSelectionService monitor = this.ServiceProvider == null ? null : this.ServiceProvider.GetService(typeof(IMonitorSelectionService)) as MonitorSelectionService;
-				if (monitor != null && view.Load())
-				{
-					monitor.Activate(view);
-				}
+				view.Load();
 			}
 			return view;
 		}
@@ -337,8 +334,12 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 		public object NewValue { get; private set; }
 	}
 
-	/// <summary>The current window, document and selection as the package's editors report them.</summary>
-	public class MonitorSelectionService : IMonitorSelectionService
+	/// <summary>
+	/// The current window, document and selection as the shell reports them: it listens to the shell's
+	/// selection monitor (SVsShellMonitorSelection), whose active window frame and document frame give
+	/// the current window and document view (the frame's doc view), and raises its events on their changes.
+	/// </summary>
+	public class MonitorSelectionService : IMonitorSelectionService, IVsSelectionEvents
 	{
 		private object currentWindow;
 		private object currentDocumentView;
@@ -346,6 +347,12 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 		public MonitorSelectionService(IServiceProvider serviceProvider)
 		{
 			this.ServiceProvider = serviceProvider;
+			IVsMonitorSelection shell = serviceProvider == null ? null : serviceProvider.GetService(typeof(SVsShellMonitorSelection)) as IVsMonitorSelection;
+			uint cookie;
+			if (shell != null)
+			{
+				shell.AdviseSelectionEvents(this, out cookie);
+			}
 		}
 
 		public IServiceProvider ServiceProvider { get; private set; }
@@ -374,25 +381,54 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 		public event EventHandler<MonitorSelectionEventArgs> WindowChanged;
 		public event EventHandler<MonitorSelectionEventArgs> SelectionChanged;
 
-		/// <summary>Makes <paramref name="view"/> the active document window (as the shell does when it shows one).</summary>
-		internal void Activate(ModelingDocView view)
+		/// <summary>The view a window frame shows (its VSFPROPID_DocView).</summary>
+		private static object ViewOf(object frame)
 		{
-			object oldWindow = this.currentWindow;
-			object oldView = this.currentDocumentView;
-			this.currentWindow = view;
-			this.currentDocumentView = view;
-			if (oldWindow != view && this.WindowChanged != null)
+			object view = null;
+			IVsWindowFrame windowFrame = frame as IVsWindowFrame;
+			if (windowFrame != null)
 			{
-				this.WindowChanged(this, new MonitorSelectionEventArgs(oldWindow, view));
+				windowFrame.GetProperty((int)__VSFPROPID.VSFPROPID_DocView, out view);
 			}
-			if (oldView != view && this.DocumentWindowChanged != null)
+			return view;
+		}
+
+		int IVsSelectionEvents.OnElementValueChanged(uint elementid, object varValueOld, object varValueNew)
+		{
+			object old;
+			if (elementid == (uint)VSConstants.VSSELELEMID.SEID_WindowFrame)
 			{
-				this.DocumentWindowChanged(this, new MonitorSelectionEventArgs(oldView, view));
+				old = this.currentWindow;
+				this.currentWindow = ViewOf(varValueNew);
+				if (old != this.currentWindow && this.WindowChanged != null)
+				{
+					this.WindowChanged(this, new MonitorSelectionEventArgs(old, this.currentWindow));
+				}
 			}
+			else if (elementid == (uint)VSConstants.VSSELELEMID.SEID_DocumentFrame)
+			{
+				old = this.currentDocumentView;
+				this.currentDocumentView = ViewOf(varValueNew);
+				if (old != this.currentDocumentView && this.DocumentWindowChanged != null)
+				{
+					this.DocumentWindowChanged(this, new MonitorSelectionEventArgs(old, this.currentDocumentView));
+				}
+			}
+			return VSConstants.S_OK;
+		}
+
+		int IVsSelectionEvents.OnSelectionChanged(IVsHierarchy pHierOld, uint itemidOld, IVsMultiItemSelect pMISOld, ISelectionContainer pSCOld, IVsHierarchy pHierNew, uint itemidNew, IVsMultiItemSelect pMISNew, ISelectionContainer pSCNew)
+		{
 			if (this.SelectionChanged != null)
 			{
-				this.SelectionChanged(this, new MonitorSelectionEventArgs(oldWindow, view));
+				this.SelectionChanged(this, new MonitorSelectionEventArgs(pSCOld, pSCNew));
 			}
+			return VSConstants.S_OK;
+		}
+
+		int IVsSelectionEvents.OnCmdUIContextChanged(uint dwCmdUICookie, int fActive)
+		{
+			return VSConstants.S_OK;
 		}
 	}
 
