@@ -42,6 +42,8 @@ namespace Tests.Project013
                 SafetyProjectNode project = SafetyProjects.Load(Path.Combine(projectDir, "Plant.splcproj"));
                 var group = Assert.IsType<SafetyFolderNode>(project.FirstChild);
                 Assert.Equal("TwinSafeGroup1", group.Caption);
+                // A hardware logic's new project gets no data type file (nor lookup table file).
+                Assert.Empty(Directory.GetFiles(projectDir, "*.pdts"));
                 TargetSystemHandler handler = project.TargetSystemHandler;
                 Assert.Equal(TargetSystemTypeEnum.HSafetyPLC, handler.StoredTargetSystemConfig.TargetSystemType);
                 Assert.IsType<TargetSystemConfigEL6900>(handler.StoredTargetSystemConfig);
@@ -86,8 +88,9 @@ namespace Tests.Project013
                 new TcSafePlcProjectGenerator(null, new WizardContextParameters(ref context), customParameters, "TSafetyPLC", "SafetyC", "Tester", "PlantInt").GenerateProject();
                 Assert.Contains(@"<None Include=""TargetSystemConfig.xml"">", File.ReadAllText(Path.Combine(projectDir, "Plant.splcproj")));
                 SafetyProjectNode project = SafetyProjects.Load(Path.Combine(projectDir, "Plant.splcproj"));
-                // Below the project: the references, then the group with its sources and configuration.
-                var group = Assert.IsType<SafetyFolderNode>(Assert.IsType<SafetyReferenceContainerNode>(project.FirstChild).NextSibling);
+                // Below the project: the references first, and the group with its sources and configuration.
+                Assert.IsType<SafetyReferenceContainerNode>(project.FirstChild);
+                var group = Assert.Single(new Microsoft.VisualStudio.Project.HierarchyNodeChildIterator(project).OfType<SafetyFolderNode>());
                 Assert.Equal("TwinSafeGroup1", group.Caption);
                 Assert.Equal(FolderType.TwinSafeGroup, group.Type);
                 Assert.IsType<TargetSystemConfigTSafetyPLC>(project.TargetSystemHandler.StoredTargetSystemConfig);
@@ -110,12 +113,13 @@ namespace Tests.Project013
             }
         }
 
-        // J35: the software PLC's files of the wizard's Safety C project open as the shell opens
-        // them, through the editor factories the package registers (CreateEditorInstance, then the
-        // doc data's LoadDocData, with Visual Studio's running document table): the data type file
-        // the project node writes (over the host's base types), a lookup table file written by
-        // ProjectLUTSConfig, the group's configuration; a lookup table file whose CRC no longer
-        // matches loads marked.
+        // J35: the wizard's Safety C project gets its data type and lookup table files on its
+        // first open through the factory (as a new project, not upgraded), listed in the saved
+        // project file; they open as the shell opens them, through the editor factories the package
+        // registers (CreateEditorInstance, then the doc data's LoadDocData, with Visual Studio's
+        // running document table): the data type file (over the host's base types), a lookup table
+        // file written by ProjectLUTSConfig, the group's configuration; a lookup table file whose
+        // CRC no longer matches loads marked.
         [Fact]
         public void SoftwarePlcFilesOpenThroughTheirEditorFactories()
         {
@@ -132,8 +136,9 @@ namespace Tests.Project013
                 new TcSafePlcProjectGenerator(null, new WizardContextParameters(ref context), customParameters, "TSafetyPLC", "SafetyC", "Tester", "PlantInt").GenerateProject();
                 var documents = new Microsoft.VisualStudio.Project.StandIn.RunningDocumentTable();
                 SafetyProjectNode project = SafetyProjects.Load(Path.Combine(projectDir, "Plant.splcproj"), documents: documents);
-                Assert.Equal(VSConstants.S_OK, project.EnsureProjectDTSConfigurationExists());
-                Assert.Equal(VSConstants.S_OK, project.EnsureProjectLUTSConfigurationExists());
+                string saved = File.ReadAllText(Path.Combine(projectDir, "Plant.splcproj"));
+                Assert.Contains(@"<None Include=""DataTypes.pdts"" />", saved);
+                Assert.Contains(@"<None Include=""LookUpTables.pluts"" />", saved);
                 string luts;
                 var real = new Guid("18071995-0000-0000-0000-00000000000d");
                 new ProjectLUTSConfig { ProjectLUTS = new List<ProjectLUTConfig> { new ProjectLUTConfig { Name = "Ramp", Comment = string.Empty, LUTID = 1, NumberOfElemsDim1 = 3, DataTypeGuid = real, DataElements = new List<object> { 0f, 2.5f, 5f } } } }.CreateTemplate(projectDir, out luts);

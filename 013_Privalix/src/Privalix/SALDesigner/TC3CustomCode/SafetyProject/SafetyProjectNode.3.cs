@@ -228,10 +228,13 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
 
                 // A missing or unparsable IsNewCreated property counts as not new. The flag is
                 // cleared and saved first, so the one-time setup below does not repeat on the next
-                // load.
+                // load; the saved project already lists the data type and lookup table files that
+                // an upgrade would add (none for an HSafetyPLC target).
                 if (StringParsing.TryParseBool(isNewCreated, out isNewCreatFlag) && isNewCreatFlag)
                 {
                     SetProjectProperty("IsNewCreated", XmlConvert.ToString(false));
+                    this.EnsureProjectDTSConfigurationExists();
+                    this.EnsureProjectLUTSConfigurationExists();
                     this.Save(this.Url, 1, 0);
                     // Breadth-first walk over every hierarchy node. Nodes that implement
                     // IVsFileUpgrade are upgraded only when the check-only call succeeds and
