@@ -11,6 +11,8 @@
 // devices, offline CRC) and what a caller of the automation interface gets for a refused export.
 // The project's group config, data type and lookup table files are opened through the editor
 // factories the package registered for their extensions, and what their doc data hold is printed.
+// Given --new-safety-c, the new-project wizard's generator first writes a Safety C project
+// (Wizard.cs), which is opened instead of the example project.
 // Then the toolbox is initialized (its UI context set) and the package puts its items into it.
 // Each step is printed; where a step fails the program prints where and why it stops.
 using System;
@@ -140,6 +142,8 @@ namespace HostExample
 
                 step = "open a safety project below SAFETY, nested through the project factory the editor's package proffers";
                 string project = args.Length > 0 ? args[0] : Path.Combine(safetyFolder, "Example", "Example.splcproj");
+                if (project == Wizard.NewSafetyCArgument)
+                    project = Wizard.NewSafetyCProject(safetyFolder, "SafetyCProject");
                 object factory = services.Proffered(ProjectFactoryGuid);
                 if (factory == null)
                     throw new InvalidOperationException("the editor proffered no project factory");
@@ -196,6 +200,11 @@ namespace HostExample
                 ErrorHandler.ThrowOnFailure(((IVsPackage)package).ResetDefaults((uint)__VSPKGRESETFLAGS.PKGRF_TOOLBOXITEMS));
                 Console.WriteLine("Host: the editor's package gave {0} toolbox items", toolbox.GetToolboxItems().Count);
 
+                if (!File.Exists(Path.Combine(Path.GetDirectoryName(project), "Group1", "Group1.sal")))
+                {
+                    Console.WriteLine("Host: {0} has no Group1.sal to open (a Safety C group holds C sources): done", Path.GetFileName(project));
+                    return 0;
+                }
                 step = "open the group's .sal through the editor factory the package registered (a double-click) and activate its view";
                 string sal = Path.Combine(Path.GetDirectoryName(project), "Group1", "Group1.sal");
                 IntPtr docView, docData;
