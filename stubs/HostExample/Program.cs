@@ -11,6 +11,8 @@
 // devices, offline CRC) and what a caller of the automation interface gets for a refused export.
 // The project's group config, data type and lookup table files are opened through the editor
 // factories the package registered for their extensions, and what their doc data hold is printed.
+// Given --new-safety-c, the new-project wizard's generator first writes a Safety C project
+// (Wizard.cs), which is opened instead of the example project.
 // Then the toolbox is initialized (its UI context set) and the package puts its items into it
 // (printed by tab, with the first items' names).
 // Each step is printed; where a step fails the program prints where and why it stops.
@@ -143,6 +145,8 @@ namespace HostExample
 
                 step = "open a safety project below SAFETY, nested through the project factory the editor's package proffers";
                 string project = args.Length > 0 ? args[0] : Path.Combine(safetyFolder, "Example", "Example.splcproj");
+                if (project == Wizard.NewSafetyCArgument)
+                    project = Wizard.NewSafetyCProject(safetyFolder, "SafetyCProject");
                 object factory = services.Proffered(ProjectFactoryGuid);
                 if (factory == null)
                     throw new InvalidOperationException("the editor proffered no project factory");
@@ -207,7 +211,12 @@ namespace HostExample
                     Console.WriteLine("  tab \"{0}\" ({1}): {2}", tab, onTab.Count, string.Join(", ", onTab.Cast<System.Drawing.Design.ToolboxItem>().Take(3).Select(i => "\"" + i.DisplayName + "\"")));
                 }
 
-                step = "open the group's .sal through the editor factory the package registered (a double-click), show its window and run the designer's commands";
+                if (!File.Exists(Path.Combine(Path.GetDirectoryName(project), "Group1", "Group1.sal")))
+                {
+                    Console.WriteLine("Host: {0} has no Group1.sal to open (a Safety C group holds C sources): done", Path.GetFileName(project));
+                    return 0;
+                }
+                                step = "open the group's .sal through the editor factory the package registered (a double-click), show its window and run the designer's commands";
                 Designer.Open(services, package, (IVsHierarchy)node, Path.Combine(Path.GetDirectoryName(project), "Group1", "Group1.sal"), selection);
                 return 0;
             }
