@@ -1,7 +1,9 @@
 // Stand-in for the automation host's project as Visual Studio sees it (IVsProject): the system
 // manager names the host's project file (ProjectFile) as the document of its root item. The host
 // keeps no other items as documents. A project created below SAFETY from a project file is made by
-// the safety project factory given to the host (NestedProjectFactory) and nested at the new item.
+// the safety project factory given to the host (NestedProjectFactory) and nested at the new item;
+// the host adds it to Visual Studio's solution (Solution) as its virtual project, and removes it
+// from there when the item is deleted.
 using System;
 using Microsoft.VisualStudio;
 using IServiceProvider = Microsoft.VisualStudio.OLE.Interop.IServiceProvider;
@@ -19,6 +21,9 @@ namespace Host
         /// factory the editor's package registered); null: items below SAFETY nest no project.
         /// </summary>
         public Func<int, string, TwinCAT.XAE.Automation.ITcHierarchyNode> NestedProjectFactory { get; set; }
+
+        /// <summary>Visual Studio's solution, which the host adds its nested projects to (null: none).</summary>
+        public IVsSolution Solution { get; set; }
 
         public int GetMkDocument(uint itemid, out string pbstrMkDocument)
         {

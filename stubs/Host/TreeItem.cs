@@ -8,6 +8,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml;
+using Microsoft.VisualStudio;
+using Microsoft.VisualStudio.Shell.Interop;
 using TCatSysManagerLib;
 
 namespace Host
@@ -145,7 +147,11 @@ namespace Host
             var child = new TreeItem(SystemManager, this, bstrName, ChildTypeOf((TREEITEMTYPES)ItemType), nSubType, nest ? null : vInfo as string);
             AddChild(child, bstrBefore);
             if (nest)
+            {
                 child.NestedProject = SystemManager.NestedProjectFactory((int)child.TreeItemId, (string)vInfo);
+                if (child.NestedProject is IVsHierarchy project)
+                    SystemManager.Solution?.AddVirtualProject(project, (uint)__VSADDVPFLAGS.ADDVP_AddToProjectWindow);
+            }
             return child;
         }
 
@@ -167,6 +173,8 @@ namespace Host
             ITcSmTreeItem child = FindChild(bstrName);
             if (child == null)
                 throw new ArgumentException(string.Format("Child '{0}' not found in '{1}'", bstrName, PathName));
+            if ((child as TreeItem)?.NestedProject is IVsHierarchy project && SystemManager.Solution != null)
+                ErrorHandler.ThrowOnFailure(SystemManager.Solution.RemoveVirtualProject(project, (uint)__VSREMOVEVPFLAGS.REMOVEVP_DontSaveHierarchy));
             SystemManager.Forget(child);
             if (!children.Remove(child))
                 foreach (var group in vars.Skip(1))
