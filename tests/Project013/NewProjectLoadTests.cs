@@ -114,8 +114,10 @@ namespace Tests.Project013
         // them, through the editor factories the package registers (CreateEditorInstance, then the
         // doc data's LoadDocData, with Visual Studio's running document table): the data type file
         // the project node writes (over the host's base types), a lookup table file written by
-        // ProjectLUTSConfig, the group's configuration; a lookup table file whose CRC no longer
-        // matches loads marked.
+        // ProjectLUTSConfig, the group's configuration; the lookup table document edited and saved
+        // through SaveDocData (the shell saves it through its IPersistFileFormat) reads back from
+        // its file; changed on disk while open (the file change service tells the running document
+        // table), it reloads marked: its CRC no longer matches.
         [Fact]
         public void SoftwarePlcFilesOpenThroughTheirEditorFactories()
         {
@@ -130,7 +132,8 @@ namespace Tests.Project013
             try
             {
                 new TcSafePlcProjectGenerator(null, new WizardContextParameters(ref context), customParameters, "TSafetyPLC", "SafetyC", "Tester", "PlantInt").GenerateProject();
-                var documents = new Microsoft.VisualStudio.Project.StandIn.RunningDocumentTable();
+                var fileChange = new Host.FileChangeService();
+                var documents = new Microsoft.VisualStudio.Project.StandIn.RunningDocumentTable(fileChange);
                 SafetyProjectNode project = SafetyProjects.Load(Path.Combine(projectDir, "Plant.splcproj"), documents: documents);
                 Assert.Equal(VSConstants.S_OK, project.EnsureProjectDTSConfigurationExists());
                 Assert.Equal(VSConstants.S_OK, project.EnsureProjectLUTSConfigurationExists());
@@ -149,12 +152,24 @@ namespace Tests.Project013
                 Assert.Equal(5, group.GroupConfig.GroupPortsConfig.Count);
                 Assert.False(group.GroupConfig.FileCrcMismatch);
 
+                ((System.ComponentModel.Design.IServiceContainer)project.Package).AddService(typeof(SVsUIShell), new Tests.Project013.MessageBoxes(documents).GetTransparentProxy());
+                tables.ProjectLUTSConfig.ProjectLUTS[0].DataElements[1] = "3";
+                tables.OnChanged();
+                Assert.Equal(VSConstants.S_OK, ((IVsPersistDocData)tables).SaveDocData(VSSAVEFLAGS.VSSAVE_Save, out string saved, out int canceled));
+                Assert.Equal(luts, saved);
+                Assert.False(tables.IsDirty);
                 var doc = new XmlDocument();
                 doc.Load(luts);
-                doc.SelectNodes("/ProjectLUTSConfig/ProjectLUT/Data/Elem")[1].InnerText = "3";
+                Assert.True(ProjectLUTSConfig.TryLoadCoreSettings(doc, out Version version));
+                var read = new ProjectLUTSConfig();
+                read.Load(version, doc, null);
+                Assert.False(read.FileCrcMismatch);
+                Assert.Equal(new object[] { "0", "3", "5" }, read.ProjectLUTS[0].DataElements);
+
+                doc.SelectNodes("/ProjectLUTSConfig/ProjectLUT/Data/Elem")[1].InnerText = "4";
                 doc.Save(luts);
-                // Changed on disk, the open document is reloaded (as the shell does on the file change).
-                Assert.Equal(VSConstants.S_OK, ((IVsPersistDocData)tables).ReloadDocData(0));
+                File.SetLastWriteTimeUtc(luts, File.GetLastWriteTimeUtc(luts).AddSeconds(2)); // a later edit, on any file system's clock
+                fileChange.CheckFiles();
                 Assert.True(tables.ProjectLUTSConfig.FileCrcMismatch);
             }
             finally

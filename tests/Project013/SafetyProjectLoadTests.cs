@@ -112,7 +112,10 @@ namespace Tests.Project013
         }
 
         /// <summary>A project folder with a project file of the new-project template's form (014) and its group.</summary>
-        public static string Write(string version, params string[] groups)
+        public static string Write(string version, params string[] groups) => WriteOnTarget(version, "", "", groups);
+
+        /// <summary>As <see cref="Write"/>, its target system configuration naming the host's tree item of its safety logic.</summary>
+        public static string WriteOnTarget(string version, string targetObjectId, string targetObjectName, params string[] groups)
         {
             string dir = Path.Combine(Path.GetTempPath(), "safetyproject-" + Guid.NewGuid().ToString("N"));
             string items = string.Empty;
@@ -129,7 +132,7 @@ namespace Tests.Project013
                 writer.WriteStartElement("TargetSystemConfig");
                 writer.WriteAttributeString("Version", "1.5");
                 foreach (string[] element in new[] { new[] { "TargetSystemType", "HSafetyPLC" }, new[] { "TargetSystemSubType", "EL6910" },
-                    new[] { "IsExternalDevice", "false" }, new[] { "TargetSystemObjectId", "" }, new[] { "TargetSystemObjectName", "" },
+                    new[] { "IsExternalDevice", "false" }, new[] { "TargetSystemObjectId", targetObjectId }, new[] { "TargetSystemObjectName", targetObjectName },
                     new[] { "SoftwareVersion", "" }, new[] { "SerialNumber", "" }, new[] { "ProjectCRC", "" }, new[] { "MapProjectCRC", "false" }, new[] { "MapSerialNumber", "false" },
                     new[] { "VersionNumber", "" }, new[] { "FSOEAddress", "1" }, new[] { "DipSwitch", "" }, new[] { "AmsNetID", "" }, new[] { "AmsPort", "" } })
                 {
@@ -154,17 +157,29 @@ namespace Tests.Project013
 
     /// <summary>
     /// Visual Studio's UI shell as the project's message boxes use it: ShowMessageBox keeps the
-    /// text it shows and answers OK.
+    /// text it shows and answers OK; given the running document table, it sets the wait cursor and
+    /// saves a doc data to its file as the shell does (the table's SaveDocDataToFile).
     /// </summary>
     internal class MessageBoxes : System.Runtime.Remoting.Proxies.RealProxy
     {
         public readonly System.Collections.Generic.List<string> Texts = new System.Collections.Generic.List<string>();
+        private readonly Microsoft.VisualStudio.Project.StandIn.RunningDocumentTable documents;
 
-        public MessageBoxes() : base(typeof(IVsUIShell)) { }
+        public MessageBoxes(Microsoft.VisualStudio.Project.StandIn.RunningDocumentTable documents = null) : base(typeof(IVsUIShell)) { this.documents = documents; }
 
         public override System.Runtime.Remoting.Messaging.IMessage Invoke(System.Runtime.Remoting.Messaging.IMessage msg)
         {
             var call = (System.Runtime.Remoting.Messaging.IMethodCallMessage)msg;
+            if (documents != null && call.MethodName == "SetWaitCursor")
+                return new System.Runtime.Remoting.Messaging.ReturnMessage(VSConstants.S_OK, null, 0, call.LogicalCallContext, call);
+            if (documents != null && call.MethodName == "SaveDocDataToFile")
+            {
+                object[] save = call.Args;
+                int hr = documents.SaveDocDataToFile((VSSAVEFLAGS)save[0], save[1], (string)save[2], out string saved, out int canceled);
+                save[3] = saved;
+                save[4] = canceled;
+                return new System.Runtime.Remoting.Messaging.ReturnMessage(hr, save, save.Length, call.LogicalCallContext, call);
+            }
             if (call.MethodName != "ShowMessageBox")
                 return new System.Runtime.Remoting.Messaging.ReturnMessage(new NotSupportedException("IVsUIShell." + call.MethodName), call);
             Texts.Add((string)call.Args[3]);

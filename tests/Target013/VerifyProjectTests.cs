@@ -227,5 +227,41 @@ namespace Tests.Target013
                 Directory.Delete(Path.GetDirectoryName(file), true);
             }
         }
+
+        // J35, J21: the host adds the project it nested to Visual Studio's solution; the package's
+        // solution listener (started by its Initialize) hears it open and runs the initial process
+        // image update on the EL6910 terminal the project's target system names.
+        [Fact]
+        public void ProjectOpenedInTheSolutionUpdatesTheProcessImageOfItsTerminal()
+        {
+            var sysMan = new SystemManager();
+            var devices = (TreeItem)sysMan.LookupTreeItem("TIID");
+            var device = new TreeItem(sysMan, devices, "Device 1 (EtherCAT)", TREEITEMTYPES.TREEITEMTYPE_DEVICE);
+            devices.AddChild(device);
+            var terminal = new TreeItem(sysMan, device, "Term 1 (EL6910)", TREEITEMTYPES.TREEITEMTYPE_BOX);
+            device.AddChild(terminal);
+            terminal.ConsumeXml("<TreeItem><EtherCAT><Slave><Info><VendorId>2</VendorId><ProductCode>#x1AFE3052</ProductCode></Info></Slave></EtherCAT></TreeItem>");
+            string file = SafetyProjects.WriteOnTarget("1.8.0.0", terminal.TreeItemId.ToString(CultureInfo.InvariantCulture), terminal.Name, "Group1");
+            try
+            {
+                WriteGroup(Path.Combine(Path.GetDirectoryName(file), "Group1", "Group1.sal"), "safeAnd And1 Net1", "And1->AndIn2 = Ok", app => app.MapState = true);
+                SafetyProjectNode project = SafetyProjects.Load(file, sysMan);
+                Assert.Null(terminal.ModuleInstanceXml);
+
+                var solution = new Solution();
+                ((System.ComponentModel.Design.IServiceContainer)project.Package).AddService(typeof(SVsSolution), solution);
+                new SolutionListenerForInitialProcessImageUpdate(project.Package).Init();
+                Assert.Equal(0, solution.AddVirtualProject(project, (uint)__VSADDVPFLAGS.ADDVP_AddToProjectWindow));
+
+                Assert.Empty(solution.SinkFailures);
+                var image = new XmlDocument();
+                image.LoadXml(terminal.ModuleInstanceXml);
+                Assert.Equal("Group1 Info Data", image.SelectSingleNode("/TcModuleInstance/Module/DataAreas/DataArea[Name='TwinSAFE Group Info Data']/Symbol/Name").InnerText);
+            }
+            finally
+            {
+                Directory.Delete(Path.GetDirectoryName(file), true);
+            }
+        }
     }
 }
