@@ -69,13 +69,23 @@ namespace HostExample
             services.Add(typeof(Microsoft.Internal.VisualStudio.Shell.Interop.SVsSettingsPersistenceManager), new Host.SettingsStore());
             services.Add(typeof(SVsProfileDataManager), new Host.ProfileDataManager());
             services.Add(typeof(SVsToolsOptions), new Host.ToolsOptions());
-            services.Add(typeof(SVsFileChangeEx), new Host.FileChangeService());
+            var fileChange = new Host.FileChangeService();
+            services.Add(typeof(SVsFileChangeEx), fileChange);
             services.Add(typeof(SVsQueryEditQuerySave), new Host.QueryEditQuerySave());
             services.Add(typeof(SVsTaskList), new Host.TaskList());
             services.Add(typeof(SVsStatusbar), new Host.StatusBar());
-            services.Add(typeof(SVsRunningDocumentTable), new Microsoft.VisualStudio.Project.StandIn.RunningDocumentTable());
-            services.Add(typeof(EnvDTE.IVsExtensibility), new Microsoft.VisualStudio.Project.StandIn.Extensibility());
-            var uiShell = new UIShell();
+            var documents = new Microsoft.VisualStudio.Project.StandIn.RunningDocumentTable(fileChange);
+            services.Add(typeof(SVsRunningDocumentTable), documents);
+            var extensibility = new Microsoft.VisualStudio.Project.StandIn.Extensibility();
+            services.Add(typeof(EnvDTE.IVsExtensibility), extensibility);
+            // Visual Studio's shell (its install folder: this program's) and solution, which the host adds its nested projects to.
+            var shell = new Microsoft.VisualStudio.Project.StandIn.Shell();
+            shell.SetProperty((int)__VSSPROPID.VSSPROPID_InstallDirectory, AppDomain.CurrentDomain.BaseDirectory);
+            services.Add(typeof(SVsShell), shell);
+            var solution = new Host.Solution(documents);
+            services.Add(typeof(SVsSolution), solution);
+            sysMan.Solution = solution;
+            var uiShell = new UIShell { Documents = documents };
             services.Add(typeof(SVsUIShell), uiShell);
             var registry = new LocalRegistry(@"Software\Microsoft\VisualStudio\" + VsVersion);
             services.Add(typeof(SLocalRegistry), registry);
@@ -148,6 +158,9 @@ namespace HostExample
                 // safety logic's terminal, which the example project's target system names.
                 sysMan.ProjectFile = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(project)), "Plant.tsproj");
                 var terminal = (Host.TreeItem)sysMan.LookupTreeItem("TIID").CreateChild("Term 1 (EL6910)");
+                // Its EtherCAT data, as the host reads it from the device: its address (the target's net id, port 1001) and the EL6910's vendor and product code.
+                terminal.ConsumeXml("<TreeItem><EtherCAT><AmsAddress><AmsNetId>" + sysMan.TargetNetId + "</AmsNetId><AmsPort>1001</AmsPort></AmsAddress>" +
+                    "<Slave><Info><VendorId>2</VendorId><ProductCode>#x1AFE3052</ProductCode></Info></Slave></EtherCAT></TreeItem>");
                 object projectDir;
                 ErrorHandler.ThrowOnFailure(sysMan.GetProperty(VSConstants.VSITEMID_ROOT, (int)__VSHPROPID.VSHPROPID_ProjectDir, out projectDir));
                 Console.WriteLine("Host: host project folder {0}, terminal {1} (id {2})", projectDir, terminal.Name, terminal.TreeItemId);
@@ -166,12 +179,19 @@ namespace HostExample
                 ErrorHandler.ThrowOnFailure(((IVsHierarchy)node).GetProperty(VSConstants.VSITEMID_ROOT, (int)__VSHPROPID.VSHPROPID_Name, out name));
                 Console.WriteLine("Host: opened {0} as project '{1}' ({2})", project, name, node.GetType().FullName);
                 uiShell.SolutionExplorer.AddUIHierarchy((IVsUIHierarchy)node, 0);
+                ShellSteps.Opened(solution, node, terminal);
 
                 step = "read what the project loaded";
                 Loaded.Print(node);
 
                 step = "open the project's group config, data type and lookup table files through the editor factories registered for their extensions";
                 Loaded.OpenDocuments(node, services.Registered<IVsEditorFactory>(), services, (IVsRunningDocumentTable)services.GetService(typeof(SVsRunningDocumentTable)));
+
+                step = "add a group through the project's AddItem with the add-group .vsz";
+                ShellSteps.AddGroup(node, extensibility, safetyFolder);
+
+                step = "nest the software-PLC project, save its lookup table document and change it on disk, then remove the project";
+                ShellSteps.SoftwarePlc(sysMan, solution, services, fileChange, safetyFolder);
 
                 step = "export the project in an unknown format through the automation interface";
                 ITcSmTreeItem item = sysMan.LookupTreeItem("TISC^" + name);

@@ -172,7 +172,10 @@ namespace HostExample
         public int RemoveAdjacentBFNavigationItem(RemoveBFDirection rdDir) { return VSConstants.E_NOTIMPL; }
         public int RemoveCurrentNavigationDupes(RemoveBFDirection rdDir) { return VSConstants.E_NOTIMPL; }
         public int ReportErrorInfo(int hr) { return VSConstants.E_NOTIMPL; }
-        public int SaveDocDataToFile(VSSAVEFLAGS grfSave, object pPersistFile, string pszUntitledPath, out string pbstrDocumentNew, out int pfCanceled) { pbstrDocumentNew = null; pfCanceled = 0; return VSConstants.E_NOTIMPL; }
+        /// <summary>The running document table, which saves a doc data through its IPersistFileFormat as the shell does.</summary>
+        public Microsoft.VisualStudio.Project.StandIn.RunningDocumentTable Documents { get; set; }
+
+        public int SaveDocDataToFile(VSSAVEFLAGS grfSave, object pPersistFile, string pszUntitledPath, out string pbstrDocumentNew, out int pfCanceled) { return Documents.SaveDocDataToFile(grfSave, pPersistFile, pszUntitledPath, out pbstrDocumentNew, out pfCanceled); }
         public int SetErrorInfo(int hr, string pszDescription, uint dwReserved, string pszHelpKeyword, string pszSource) { return VSConstants.E_NOTIMPL; }
         public int SetForegroundWindow() { return VSConstants.E_NOTIMPL; }
         public int SetMRUComboText(ref Guid pguidCmdGroup, uint dwCmdID, string lpszText, int fAddToList) { return VSConstants.E_NOTIMPL; }

@@ -1,0 +1,13 @@
+////////////////////////////////////////////////////////////////////////////////
+//! \file       ProjectDTS.h
+//! \brief      Header file containing definitions of project-level data types
+//! \authors    TwinCAT 3 Safety Editor
+//! \version    V1.2
+//! \date       2026-12-14
+//! \copyright  Example Automation, Sample Street 1, 00000 Sampletown
+//! \attention  This file was auto-generated for build. DO NOT EDIT manually!
+////////////////////////////////////////////////////////////////////////////////
+#pragma once
+
+
+
