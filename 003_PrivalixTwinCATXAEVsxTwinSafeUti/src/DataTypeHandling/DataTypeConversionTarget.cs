@@ -26,9 +26,6 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling
         SafeOutputMessage,
         SafeOutputMessageComplete,
         SafeCodedOutputMessage,
-        CMappingsTask,
-        ConnectionInX,
-        ConnectionOutX,
         FSoE,
         HardwareInputT,
         HardwareOutputT,
@@ -44,7 +41,6 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling
         OUT_STD,
         OutSafeIOs,
         OutSafeIOsCConform,
-        Plc,
         SafeInput,
         SafeOutput,
         TcXaeShellAliasDeviceConfigurationUserInputReleaseIn,
@@ -171,6 +167,12 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling
         SafetyPlcDataOut = SafeOutput,
         TC3_SAFETY_X_OUT_CODED = SafeOutput,
         TcPlc30Defs_SbMisc = SafeOutput,
-        UserSafetyOutCoded = SafeOutput
+        UserSafetyOutCoded = SafeOutput,
+        // The connection messages the EL6910 process image asks as UpdateTcVarInput/Output: an
+        // FSoE device answers them as its connection frames, a PROFIsafe device as its messages.
+        ConnectionInX = UpdateTcVarInput,
+        Plc = UpdateTcVarInput,
+        ConnectionOutX = UpdateTcVarOutput,
+        CMappingsTask = UpdateTcVarOutput
     }
 }

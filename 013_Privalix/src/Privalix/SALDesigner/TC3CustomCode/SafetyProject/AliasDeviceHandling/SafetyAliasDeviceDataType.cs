@@ -167,6 +167,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                 case DataTypeConversionTarget.HardwareOutputT:
                 case DataTypeConversionTarget.ByteSizeReadData:
                 case DataTypeConversionTarget.ByteSizeWriteData:
+                case DataTypeConversionTarget.UpdateTcVarInput:
+                case DataTypeConversionTarget.UpdateTcVarOutput:
                 case DataTypeConversionTarget.InSafeIOs:
                 case DataTypeConversionTarget.OutSafeIOs:
                 case DataTypeConversionTarget.InSafeIOsCConform:
@@ -247,6 +249,13 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                     return GetBitSize(DataTypeConversionTarget.HardwareInputT);
 
                 case DataTypeConversionTarget.ByteSizeWriteData:
+                    return GetBitSize(DataTypeConversionTarget.HardwareOutputT);
+
+                // The connection's messages in the process image: all of a direction's IOs.
+                case DataTypeConversionTarget.UpdateTcVarInput:
+                    return GetBitSize(DataTypeConversionTarget.HardwareInputT);
+
+                case DataTypeConversionTarget.UpdateTcVarOutput:
                     return GetBitSize(DataTypeConversionTarget.HardwareOutputT);
 
                 default:
