@@ -20,6 +20,7 @@ namespace Host
         private readonly List<ITcSmTreeItem> children = new List<ITcSmTreeItem>();
         private readonly List<TreeItem>[] vars = { null, new List<TreeItem>(), new List<TreeItem>() };
         private readonly List<Link> links = new List<Link>();
+        private readonly List<TreeItem> imported = new List<TreeItem>();
         private readonly XmlDocument custom = new XmlDocument();
         private string lastXmlError = string.Empty;
 
@@ -349,8 +350,36 @@ namespace Host
 
         public string GetLastXmlError() { return lastXmlError; }
 
+        /// <summary>
+        /// Takes a module instance's process image as the host does: the items of the image imported
+        /// before go (with their links), each data area becomes a child item holding its symbols
+        /// as variables (inputs for an input area, outputs for an output area; the bit size of a
+        /// base type the image declares).
+        /// </summary>
         public void ImportXml(string bstrXml)
         {
+            var doc = new XmlDocument();
+            doc.LoadXml(bstrXml);
+            foreach (TreeItem old in imported)
+            {
+                foreach (TreeItem variable in old.ChildrenAndVariables())
+                    SystemManager.Forget(variable);
+                children.Remove(old);
+            }
+            imported.Clear();
+            foreach (XmlElement area in doc.SelectNodes("/TcModuleInstance/Module/DataAreas/DataArea"))
+            {
+                var child = new TreeItem(SystemManager, this, area.SelectSingleNode("Name").InnerText, TREEITEMTYPES.TREEITEMTYPE_VARGRP);
+                AddChild(child);
+                imported.Add(child);
+                int inOut = ((XmlElement)area.SelectSingleNode("AreaNo")).GetAttribute("AreaType").StartsWith("Output") ? Outputs : Inputs;
+                foreach (XmlElement symbol in area.SelectNodes("Symbol"))
+                {
+                    string type = symbol.SelectSingleNode("BaseType")?.InnerText ?? string.Empty;
+                    XmlNode bits = doc.SelectSingleNode("/TcModuleInstance/DataTypes/DataType[Name='" + type + "']/BitSize");
+                    child.AddVariable(inOut, symbol.SelectSingleNode("Name").InnerText, type, bits != null ? int.Parse(bits.InnerText) : 0);
+                }
+            }
             ModuleInstanceXml = bstrXml;
         }
 

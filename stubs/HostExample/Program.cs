@@ -196,6 +196,9 @@ namespace HostExample
                 ErrorHandler.ThrowOnFailure(((IVsPackage)package).ResetDefaults((uint)__VSPKGRESETFLAGS.PKGRF_TOOLBOXITEMS));
                 Console.WriteLine("Host: the editor's package gave {0} toolbox items", toolbox.GetToolboxItems().Count);
 
+                step = "run the safe motion wizard's finish on two drives and an EL6910 of the host's tree (SafeMotion.cs)";
+                SafeMotion.Run(node, sysMan);
+
                 step = "open the group's .sal through the editor factory the package registered (a double-click) and activate its view";
                 string sal = Path.Combine(Path.GetDirectoryName(project), "Group1", "Group1.sal");
                 IntPtr docView, docData;
