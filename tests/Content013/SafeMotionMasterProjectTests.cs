@@ -89,6 +89,47 @@ namespace Tests.Content013
             Assert.Contains("Safe motion wizard group port run", File.ReadAllText(Path.Combine(dir, sal)));
         }
 
+        // J31 finish: the master project generated on an EL6910 of the host's tree (its box with the
+        // AMS address the host gives it), opened, puts its process image into the terminal when the
+        // solution tells of the open project (InitialProcessImageUpdate): each drive's connection
+        // has its TxPDO and RxPDO variables there, which the wizard's mapping looks up.
+        [Fact]
+        public void MasterProjectPutsTheDrivesConnectionsIntoItsTerminal()
+        {
+            var prototypes = new AliasDevicePrototypeDirectory(null);
+            prototypes.Initialize();
+            var sysMan = new Host.SystemManager();
+            var terminal = (Host.TreeItem)((Host.TreeItem)sysMan.LookupTreeItem("TIID").CreateChild("Device 1 (EtherCAT)")).CreateChild("Term 2 (EL6910)", 0, "", "EL6910");
+            terminal.ConsumeXml("<TreeItem><EtherCAT><AmsAddress><AmsNetId>" + sysMan.TargetNetId + "</AmsNetId><AmsPort>1002</AmsPort></AmsAddress>" +
+                "<Slave><Info><VendorId>2</VendorId><ProductCode>#x1AFE3052</ProductCode></Info></Slave></EtherCAT></TreeItem>");
+            var master = new DeviceModel { Name = terminal.Name, LocalSafeAddress = 12, TcTreeItemXml = new TcTreeItemXml { TcTreeItem = terminal },
+                TargetSystemSubType = new TargetSystemTemplateSettings.TargetSystemSubType { Type = "EL6910" } };
+            var drives = new[] { "Drive 1", "Drive 2" }.ToDictionary(name => new DeviceModel { Name = name },
+                name => (CustomFsoeAliasDevice)prototypes.GetPrototype(new AliasDeviceType(AliasDeviceTypeEnum.CustomFSoE, 0, 0u)));
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            var project = new ProjectModel { ProjectName = "Master", SystemManagerProjectFolder = folder, Author = "tester", TargetDevices = new List<DeviceModel> { master } };
+            Generator(prototypes).Run(project, drives, out string projectFile);
+            try
+            {
+                var opened = Tests.Project013.SafetyProjects.Load(projectFile, sysMan, true);
+                opened.InitialProcessImageUpdate();
+
+                TargetSystemProcessImage image = opened.TargetSystemHandler.StoredTargetSystemConfig.TargetSystemProcessImage;
+                foreach (CustomFsoeAliasDevice drive in drives.Values)
+                {
+                    SafetyAliasDevice connection = opened.AliasDeviceDirectory.SafetyAliasDevices.Single(a => a.ConnectionId == drive.ConnectionId);
+                    image.GetSafetyAliasDeviceCounterParts(connection, out ITcSmTreeItem rxpdo, out ITcSmTreeItem txpdo);
+                    Assert.Equal(terminal.PathName + "^ConnectionOutputs^" + image.ProcessImageAliasDeviceName(connection) + " RxPDO", rxpdo.PathName);
+                    Assert.Equal(terminal.PathName + "^ConnectionInputs^" + image.ProcessImageAliasDeviceName(connection) + " TxPDO", txpdo.PathName);
+                    Assert.Equal((int)TREEITEMTYPES.TREEITEMTYPE_VAR, txpdo.ItemType);
+                }
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
         // The host's system manager answering its project folder (Visual Studio's project dir).
         private class FolderSystemManager : Host.SystemManager, IVsHierarchy
         {
