@@ -1,7 +1,7 @@
 // Stand-in for the automation host's system-manager tree items: an in-memory item with a name,
 // type, sub type, id, its own item XML (ProduceXml/ConsumeXml), children, variables (inputs and
-// outputs), variable links, or a project nested at it. Written from the callers of part 002's
-// interfaces.
+// outputs), variable links, the items of an imported process image (ImportXml), or a project
+// nested at it. Written from the callers of part 002's interfaces.
 using System;
 using System.Collections;
 using System.Collections.Generic;

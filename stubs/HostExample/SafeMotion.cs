@@ -5,12 +5,15 @@
 // Marshal.GetTypedObjectForIUnknown, which crashes Mono). Its pages are WPF: their actions are
 // taken as the pages take them (drives chosen with encoder and safety functions, projects, the
 // EL6910 as master, safe addresses), then its OnFinished writes the drive and master projects,
-// the host nests them below SAFETY, and the master's process image maps each drive's connection.
-// Its closing message dialog is WPF (followed). Prints the projects, the master terminal's
-// connection variables and their links.
+// the host nests them below SAFETY (each opened project's process image put into its box, as the
+// solution's OnAfterOpenProject has the package's listener do) and the wizard maps the drives'
+// connections in the master's process image. Its closing message dialog is WPF (followed).
+// Prints the projects, the master terminal's variables and their links, and removes the
+// projects' folders it wrote.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using TCatSysManagerLib;
@@ -29,23 +32,25 @@ namespace HostExample
         private static IEnumerable<object> Items(object o, string name) { return ((IEnumerable)Get(o, name)).Cast<object>(); }
 
         /// <summary>The box XML the host holds for an EtherCAT slave: its AMS address, device ids and slot module.</summary>
-        private static string SlaveXml(int physAddr, string productCode, string module)
+        private static string SlaveXml(string netId, int physAddr, string productCode, string module)
         {
-            return "<TreeItem><EtherCAT><AmsAddress><AmsNetId>" + "172.16.2.10.3.1" + "</AmsNetId><AmsPort>" + physAddr + "</AmsPort></AmsAddress><Slave><Info><PhysAddr>" + physAddr
+            return "<TreeItem><EtherCAT><AmsAddress><AmsNetId>" + netId + "</AmsNetId><AmsPort>" + physAddr + "</AmsPort></AmsAddress><Slave><Info><PhysAddr>" + physAddr
                 + "</PhysAddr><VendorId>2</VendorId><ProductCode>" + productCode + "</ProductCode></Info>" + module + "</Slave></EtherCAT></TreeItem>";
         }
 
         internal static void Run(object node, Host.SystemManager sysMan)
         {
             object package = Get(node, "Package");
+            string folder = Path.GetDirectoryName(sysMan.ProjectFile);
+            var existing = new HashSet<string>(Directory.GetDirectories(folder));
             var ethercat = (Host.TreeItem)sysMan.LookupTreeItem("TIID").CreateChild("Device 2 (EtherCAT)");
             var master = (Host.TreeItem)ethercat.CreateChild("Term 3 (EL6910)", 0, "", "EL6910");
-            master.ConsumeXml(SlaveXml(1003, "#x1AFE3052", ""));
+            master.ConsumeXml(SlaveXml(sysMan.TargetNetId, 1003, "#x1AFE3052", ""));
             var drives = new List<Host.TreeItem>();
             foreach (int n in new[] { 1, 2 })
             {
                 var drive = (Host.TreeItem)ethercat.CreateChild("Drive " + n, 0, "", "AX8108");
-                drive.ConsumeXml(SlaveXml(1003 + n, "#x1FC13052", "<Slot><Module><ModuleIdent>#x00670071</ModuleIdent><Name>Safe drive axis</Name></Module></Slot>"));
+                drive.ConsumeXml(SlaveXml(sysMan.TargetNetId, 1003 + n, "#x1FC13052", "<Slot><Module><ModuleIdent>#x00670071</ModuleIdent><Name>Safe drive axis</Name></Module></Slot>"));
                 drives.Add(drive);
             }
             foreach (Host.TreeItem box in drives.Concat(new[] { master }))
@@ -97,7 +102,8 @@ namespace HostExample
             }
             catch (TargetInvocationException ex)
             {
-                Console.WriteLine("SafeMotion: OnFinished ends in its message dialog ({0}: {1}): followed", ex.GetBaseException().GetType().Name, ex.GetBaseException().Message); Console.WriteLine(ex.GetBaseException().StackTrace);
+                // Its closing MultiMessageDialog is WPF; the wizard reports that failure in another WPF dialog.
+                Console.WriteLine("SafeMotion: OnFinished ends in its WPF message dialogs ({0}): followed", ex.GetBaseException().GetType().Name);
             }
             foreach (ITcSmTreeItem project in sysMan.LookupTreeItem("TISC").Cast<ITcSmTreeItem>())
                 Console.WriteLine("SafeMotion: below SAFETY {0}", project.Name);
@@ -108,6 +114,9 @@ namespace HostExample
                     Console.WriteLine("SafeMotion: {0} {1}: {2} link(s) {3}", area.Name, variable.Name, links.LinkCount,
                         string.Join(", ", Enumerable.Range(0, links.LinkCount).Select(l => links.GetPathOfLinkedVariable(l))));
                 }
+            // The example's run leaves the host's folder as it found it.
+            foreach (string written in Directory.GetDirectories(folder).Where(d => !existing.Contains(d)))
+                Directory.Delete(written, true);
         }
     }
 }
