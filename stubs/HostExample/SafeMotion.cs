@@ -114,6 +114,8 @@ namespace HostExample
                     Console.WriteLine("SafeMotion: {0} {1}: {2} link(s) {3}", area.Name, variable.Name, links.LinkCount,
                         string.Join(", ", Enumerable.Range(0, links.LinkCount).Select(l => links.GetPathOfLinkedVariable(l))));
                 }
+            foreach (Host.TreeItem drive in drives)
+                Console.WriteLine("SafeMotion: {0} holds {1} items of its project's process image (README, J31: the drives' side)", drive.Name, drive.Children.Count);
             // The example's run leaves the host's folder as it found it.
             foreach (string written in Directory.GetDirectories(folder).Where(d => !existing.Contains(d)))
                 Directory.Delete(written, true);
