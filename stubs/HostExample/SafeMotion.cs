@@ -105,6 +105,10 @@ namespace HostExample
                 // Its closing MultiMessageDialog is WPF; the wizard reports that failure in another WPF dialog.
                 Console.WriteLine("SafeMotion: OnFinished ends in its WPF message dialogs ({0}): followed", ex.GetBaseException().GetType().Name);
             }
+            finally
+            {
+                sysMan.NestedProjectFactory = nest;
+            }
             foreach (ITcSmTreeItem project in sysMan.LookupTreeItem("TISC").Cast<ITcSmTreeItem>())
                 Console.WriteLine("SafeMotion: below SAFETY {0}", project.Name);
             foreach (ITcSmTreeItem area in master.Children)
