@@ -231,12 +231,15 @@ namespace HostExample
                     Console.WriteLine("  tab \"{0}\" ({1}): {2}", tab, onTab.Count, string.Join(", ", onTab.Cast<System.Drawing.Design.ToolboxItem>().Take(3).Select(i => "\"" + i.DisplayName + "\"")));
                 }
 
+                step = "run the safe motion wizard's finish on two drives and an EL6910 of the host's tree (SafeMotion.cs)";
+                SafeMotion.Run(node, sysMan);
+
                 if (!File.Exists(Path.Combine(Path.GetDirectoryName(project), "Group1", "Group1.sal")))
                 {
                     Console.WriteLine("Host: {0} has no Group1.sal to open (a Safety C group holds C sources): done", Path.GetFileName(project));
                     return 0;
                 }
-                                step = "open the group's .sal through the editor factory the package registered (a double-click), show its window and run the designer's commands";
+                step = "open the group's .sal through the editor factory the package registered (a double-click), show its window and run the designer's commands";
                 Designer.Open(services, package, (IVsHierarchy)node, Path.Combine(Path.GetDirectoryName(project), "Group1", "Group1.sal"), selection);
                 return 0;
             }
