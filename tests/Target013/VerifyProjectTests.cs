@@ -228,6 +228,48 @@ namespace Tests.Target013
             }
         }
 
+        // J35, J28: a PROFIsafe device added from the package's item template to a project bound to
+        // its EL6910 terminal goes into the terminal's process image: the device's output message
+        // (its RxPDO, typed as its PROFIsafe message) in the PROFIsafe outputs area, sized with it.
+        [Fact]
+        public void ProfiSafeDeviceAddedToAProjectOnItsTerminalGoesIntoTheProcessImage()
+        {
+            var sysMan = new SystemManager();
+            var devices = (TreeItem)sysMan.LookupTreeItem("TIID");
+            var device = new TreeItem(sysMan, devices, "Device 1 (EtherCAT)", TREEITEMTYPES.TREEITEMTYPE_DEVICE);
+            devices.AddChild(device);
+            var terminal = new TreeItem(sysMan, device, "Term 1 (EL6910)", TREEITEMTYPES.TREEITEMTYPE_BOX);
+            device.AddChild(terminal);
+            terminal.ConsumeXml("<TreeItem><EtherCAT><Slave><Info><VendorId>2</VendorId><ProductCode>#x1AFE3052</ProductCode></Info></Slave></EtherCAT></TreeItem>");
+            string file = SafetyProjects.WriteOnTarget("1.8.0.0", terminal.TreeItemId.ToString(CultureInfo.InvariantCulture), terminal.Name, "Group1");
+            try
+            {
+                WriteGroup(Path.Combine(Path.GetDirectoryName(file), "Group1", "Group1.sal"), "safeAnd And1 Net1", "And1->AndIn2 = Ok", app => app.MapState = true);
+                SafetyProjectNode project = SafetyProjects.Load(file, sysMan);
+                var prototypes = SafetyProjects.Prototypes(project, Path.Combine(Path.GetDirectoryName(file), "Templates"));
+                var group = (SafetyFolderNode)project.FirstChild;
+                var result = new VSADDRESULT[1];
+                Assert.Equal(0, project.AddItem(group.ID, VSADDITEMOPERATION.VSADDITEMOP_CLONEFILE, "Drive.sds", 0,
+                    new[] { prototypes.GetTemplateFilename(new AliasDeviceType(AliasDeviceTypeEnum.PROFIsafe, 0, 0)) }, IntPtr.Zero, result));
+
+                // Adding a safety device leaves the process image as it is (TargetSystemHandler); the
+                // project's next open updates it, as the solution listener has it done.
+                project.InitialProcessImageUpdate();
+                var image = new XmlDocument();
+                image.LoadXml(terminal.ModuleInstanceXml);
+                XmlNode outputs = image.SelectSingleNode("/TcModuleInstance/Module/DataAreas/DataArea[Name='ProfisafeOutputs']");
+                Assert.Equal("Message_1 RxPDO", outputs.SelectSingleNode("Symbol/Name").InnerText);
+                var profiSafe = (ProfiSafeAliasDevice)project.AliasDeviceDirectory.AliasDevices.Single(a => a is ProfiSafeAliasDevice);
+                int bits = profiSafe.IOs.Where(io => io.Direction == IoDirection.Out).Sum(io => io.BitSize);
+                Assert.Equal("PROFISAFEMESSAGE_" + (bits + 7) / 8, outputs.SelectSingleNode("Symbol/BaseType").InnerText);
+                Assert.Equal(((bits + 7) / 8 + 1).ToString(CultureInfo.InvariantCulture), outputs.SelectSingleNode("ByteSize").InnerText);
+            }
+            finally
+            {
+                Directory.Delete(Path.GetDirectoryName(file), true);
+            }
+        }
+
         // J35, J21: the host adds the project it nested to Visual Studio's solution; the package's
         // solution listener (started by its Initialize) hears it open and runs the initial process
         // image update on the EL6910 terminal the project's target system names.
