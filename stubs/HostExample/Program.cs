@@ -156,7 +156,10 @@ namespace HostExample
                 step = "open a safety project below SAFETY, nested through the project factory the editor's package proffers";
                 string project = args.Length > 0 ? args[0] : Path.Combine(safetyFolder, "Example", "Example.splcproj");
                 if (project == Wizard.NewSafetyCArgument)
+                {
                     project = Wizard.NewSafetyCProject(safetyFolder, "SafetyCProject");
+                    Console.WriteLine("Wizard: wrote {0} ({1} files)", project, Directory.GetFiles(Path.GetDirectoryName(project), "*", SearchOption.AllDirectories).Length);
+                }
                 object factory = services.Proffered(ProjectFactoryGuid);
                 if (factory == null)
                     throw new InvalidOperationException("the editor proffered no project factory");

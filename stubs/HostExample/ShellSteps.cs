@@ -8,7 +8,8 @@
 // software-PLC project it edits the lookup table file's open doc data, saves it through
 // SaveDocData (the UI shell saves through its IPersistFileFormat) and reads the file back; then
 // changes the file by hand: the file change service tells the running document table, which has
-// the doc data reload. Last the host removes that project: the solution's closing events.
+// the doc data reload. Last the host removes that project: the solution's closing events. The
+// software-PLC project is the new-project wizard's (Wizard.cs), written anew at each run.
 using System;
 using System.Collections;
 using System.IO;
@@ -82,31 +83,53 @@ namespace HostExample
         }
 
         /// <summary>
-        /// The host nests the software-PLC project (the new-project wizard's Safety C project with
-        /// the files its node writes), whose group config, data type and lookup table files are
-        /// opened; its lookup table document is edited, saved and changed on disk; then the host
-        /// removes the project. The layout's lookup table file is put back as it was.
+        /// The host nests the software-PLC project (the new-project wizard's Safety C project, written
+        /// at run time, with the data type and lookup table files its first open adds; the lookup
+        /// tables Ramp and Steps written by the project's own writer), whose group config, data type
+        /// and lookup table files are opened; its lookup table document is edited, saved and changed
+        /// on disk; then the host removes the project.
         /// </summary>
         public static void SoftwarePlc(Host.SystemManager sysMan, Host.Solution solution, Services services, Host.FileChangeService fileChange, string safetyFolder)
         {
-            string projectFile = Path.Combine(safetyFolder, "SoftwarePlc", "SoftwarePlc.splcproj");
-            string file = Directory.GetFiles(Path.GetDirectoryName(projectFile), "*.pluts", SearchOption.AllDirectories).First();
-            byte[] original = File.ReadAllBytes(file);
-            try
+            string projectFile = Wizard.NewSafetyCProject(safetyFolder, "SoftwarePlc");
+            object project = ((Host.TreeItem)sysMan.LookupTreeItem("TISC").CreateChild("SoftwarePlc", 0, null, projectFile)).NestedProject;
+            Opened(solution, project, null);
+            string file = WriteLookUpTables(project);
+            var documents = (IVsRunningDocumentTable)services.GetService(typeof(SVsRunningDocumentTable));
+            Loaded.OpenDocuments(project, services.Registered<IVsEditorFactory>(), services, documents);
+            SaveAndReload(project, documents, fileChange, file);
+            sysMan.LookupTreeItem("TISC").DeleteChild("SoftwarePlc");
+            Console.WriteLine("Solution: the host removed 'SoftwarePlc': closing events told, project closed {0}; open {1}", Get(project, "IsClosed"),
+                string.Join(", ", solution.Projects.Select(p => Get(p, "Caption"))));
+        }
+
+        /// <summary>
+        /// Writes the lookup tables Ramp (REAL: 0, 2.5, 5) and Steps (10, 20) over the empty lookup
+        /// table file the project's first open added, through the project's lookup table writer
+        /// (ProjectLUTSConfig.CreateTemplate), and has the project's handler read it again; returns the file.
+        /// </summary>
+        private static string WriteLookUpTables(object project)
+        {
+            Type type = project.GetType().Assembly.GetType("Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.LUTSHandling.ProjectLUTSConfig", true);
+            object config = Activator.CreateInstance(type);
+            PropertyInfo tables = type.GetProperty("ProjectLUTS");
+            tables.SetValue(config, Activator.CreateInstance(tables.PropertyType));
+            Type tableType = tables.PropertyType.GetGenericArguments()[0];
+            foreach (var lut in new[] { ("Ramp", "18071995-0000-0000-0000-00000000000d", new object[] { "0", "2.5", "5" }), ("Steps", "18071995-0000-0000-0000-000000000009", new object[] { "10", "20" }) })
             {
-                object project = ((Host.TreeItem)sysMan.LookupTreeItem("TISC").CreateChild("SoftwarePlc", 0, null, projectFile)).NestedProject;
-                Opened(solution, project, null);
-                var documents = (IVsRunningDocumentTable)services.GetService(typeof(SVsRunningDocumentTable));
-                Loaded.OpenDocuments(project, services.Registered<IVsEditorFactory>(), services, documents);
-                SaveAndReload(project, documents, fileChange, file);
-                sysMan.LookupTreeItem("TISC").DeleteChild("SoftwarePlc");
-                Console.WriteLine("Solution: the host removed 'SoftwarePlc': closing events told, project closed {0}; open {1}", Get(project, "IsClosed"),
-                    string.Join(", ", solution.Projects.Select(p => Get(p, "Caption"))));
+                object table = Activator.CreateInstance(tableType);
+                tableType.GetProperty("Name").SetValue(table, lut.Item1);
+                tableType.GetProperty("LUTID").SetValue(table, (uint)((IList)tables.GetValue(config)).Count + 1);
+                tableType.GetProperty("NumberOfElemsDim1").SetValue(table, (uint)lut.Item3.Length);
+                tableType.GetProperty("DataTypeGuid").SetValue(table, new Guid(lut.Item2));
+                tableType.GetProperty("DataElements").SetValue(table, lut.Item3.ToList());
+                ((IList)tables.GetValue(config)).Add(table);
             }
-            finally
-            {
-                File.WriteAllBytes(file, original);
-            }
+            var args = new object[] { (string)Get(project, "ProjectFolder"), null };
+            ErrorHandler.ThrowOnFailure((int)type.GetMethod("CreateTemplate").Invoke(config, args));
+            object handler = Get(project, "ProjectLUTSConfigHandler");
+            handler.GetType().GetMethod("Initialize").Invoke(handler, null);
+            return (string)args[1];
         }
 
         /// <summary>

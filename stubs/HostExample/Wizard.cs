@@ -2,7 +2,8 @@
 // the new-project wizard (part 014) writes the project. Its window is WPF, which Mono does not
 // have, so the example takes what the silent wizard takes from the window (T safety PLC, Safety C,
 // the user as worker, the project name as internal name) and runs the wizard's generator as the
-// wizard does once its window is closed. The host then opens the project it wrote.
+// wizard does once its window is closed. The host then opens the project it wrote (given
+// --new-safety-c, and in the software-PLC step, ShellSteps.cs).
 using System;
 using System.IO;
 using TcSafePlcWizard;
@@ -27,9 +28,7 @@ namespace HostExample
             object[] custom = { "TSafetyPLC", "SafetyC", "TSafetyPLC", "SafetyC", Path.Combine(installation, "TcSafePlcWizard", "SafetyC.xml") };
             var parameters = new TcSafePlcWizardCustomParameters(ref custom) { SelectedTargetSystem = Resource.TSafetyPLC, SelectedProgLanguage = Resource.SafetyC };
             new TcSafePlcProjectGenerator(null, new WizardContextParameters(ref context), parameters, "TSafetyPLC", "SafetyC", Environment.UserName, name).GenerateProject();
-            string project = Path.Combine(folder, name + ".splcproj");
-            Console.WriteLine("Wizard: wrote {0} ({1} files)", project, Directory.GetFiles(folder, "*", SearchOption.AllDirectories).Length);
-            return project;
+            return Path.Combine(folder, name + ".splcproj");
         }
     }
 }
