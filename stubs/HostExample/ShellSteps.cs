@@ -4,7 +4,8 @@
 // the solution's OnAfterOpenProject (the initial process image update on the host's terminal,
 // the online CRC fetch). It adds a group to the project through the project's
 // AddItem with the add-group .vsz, whose wizard (part 015, from the layout's Wizards folder) is
-// registered with the extensibility service as its COM registration registers it. In the
+// registered with the extensibility service as its COM registration registers it, and deletes it
+// again through the project's delete handler, so that the next start finds the project as it was. In the
 // software-PLC project it edits the lookup table file's open doc data, saves it through
 // SaveDocData (the UI shell saves through its IPersistFileFormat) and reads the file back; then
 // changes the file by hand: the file change service tells the running document table, which has
@@ -55,7 +56,7 @@ namespace HostExample
             Console.WriteLine("Solution: online project CRC: {0}", crc == -40000 ? "unavailable (-40000)" : crc.ToString());
         }
 
-        /// <summary>Adds a group to the project as the Add Item dialog does with the add-group .vsz (the first free name GroupN).</summary>
+        /// <summary>Adds a group to the project as the Add Item dialog does with the add-group .vsz (the first free name GroupN), then deletes it again.</summary>
         public static void AddGroup(object project, Microsoft.VisualStudio.Project.StandIn.Extensibility extensibility, string safetyFolder)
         {
             string wizards = Path.Combine(safetyFolder, "Wizards");
@@ -75,11 +76,19 @@ namespace HostExample
             object model = Get(Get(project, "ApplicationLanguageHandler"), "ApplicationLanguage").GetType().GetMethod("GetModelByGroupName")
                 .Invoke(Get(Get(project, "ApplicationLanguageHandler"), "ApplicationLanguage"), new object[] { group });
             var groups = new System.Collections.Generic.List<string>();
+            object added = null;
             for (object node = Get(project, "FirstChild"); node != null; node = Get(node, "NextSibling"))
                 if (Convert.ToString(Get(node, "Type")) == "TwinSafeGroup")
+                {
                     groups.Add((string)Get(node, "Caption"));
+                    if ((string)Get(node, "Caption") == group)
+                        added = node;
+                }
             Console.WriteLine("Host: added {0} through AddItem with {1}: hr 0x{2:X8}, {3}; groups {4}; {0}'s model {5}", group, Path.GetFileName(vsz), hr, result[0],
                 string.Join(", ", groups), model == null ? "not loaded" : "loaded, networks: " + (((ICollection)Get(model, "Networks")).Count == 0 ? "none" : Names(Get(model, "Networks"), n => (string)Get(n, "NetworkName"))));
+            // The user deletes the group again (its node's Delete), so that the next start finds the example project as it was.
+            if (added != null)
+                ErrorHandler.ThrowOnFailure(((IVsHierarchyDeleteHandler)project).DeleteItem((uint)__VSDELETEITEMOPERATION.DELITEMOP_DeleteFromStorage, (uint)Get(added, "ID")));
         }
 
         /// <summary>
