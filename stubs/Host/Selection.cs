@@ -4,7 +4,7 @@
 // sinks when an element value changes, and an exception a sink throws is written to the activity log
 // while the other sinks are still told, as Visual Studio does. A document window frame holds what the
 // editor factory made (doc view, doc data) with the document's moniker and caption; shown, it becomes
-// the active window and document frame.
+// the active window and document frame. A tool window's frame holds its view.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -105,17 +105,26 @@ namespace Host
         }
     }
 
-    /// <summary>A document window's frame: the doc view and doc data an editor factory made, the document's moniker and caption.</summary>
-    public class DocumentWindowFrame : IVsWindowFrame
+    /// <summary>
+    /// A window's frame: a document window's holds the doc view and doc data an editor factory made,
+    /// the document's moniker and caption; a tool window's holds its view only.
+    /// </summary>
+    public class WindowFrame : IVsWindowFrame
     {
         private readonly MonitorSelection selection;
         private readonly Dictionary<int, object> properties = new Dictionary<int, object>();
         private bool shown;
 
-        public DocumentWindowFrame(MonitorSelection selection, object docView, object docData, string moniker, string caption)
+        /// <summary>A tool window's frame: its view (VSFPROPID_DocView); shown, it is not made the active frame.</summary>
+        public WindowFrame(object view)
+        {
+            properties[(int)__VSFPROPID.VSFPROPID_DocView] = view;
+        }
+
+        /// <summary>A document window's frame; shown, it becomes the selection monitor's active window and document frame.</summary>
+        public WindowFrame(MonitorSelection selection, object docView, object docData, string moniker, string caption) : this(docView)
         {
             this.selection = selection;
-            properties[(int)__VSFPROPID.VSFPROPID_DocView] = docView;
             properties[(int)__VSFPROPID.VSFPROPID_DocData] = docData;
             properties[(int)__VSFPROPID.VSFPROPID_pszMkDocument] = moniker;
             properties[(int)__VSFPROPID.VSFPROPID_EditorCaption] = caption;
@@ -126,10 +135,12 @@ namespace Host
             return properties.TryGetValue(propid, out pvar) ? VSConstants.S_OK : VSConstants.E_INVALIDARG;
         }
 
-        /// <summary>Shows the window and activates it: it becomes the active window frame and document frame.</summary>
+        /// <summary>Shows the window; a document window is activated: it becomes the active window frame and document frame.</summary>
         public int Show()
         {
             shown = true;
+            if (selection == null)
+                return VSConstants.S_OK;
             selection.SetElementValue(VSConstants.VSSELELEMID.SEID_WindowFrame, this);
             selection.SetElementValue(VSConstants.VSSELELEMID.SEID_DocumentFrame, this);
             return VSConstants.S_OK;

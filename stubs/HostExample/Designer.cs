@@ -42,7 +42,7 @@ namespace HostExample
             Console.WriteLine("Host: {0} through the editor factory: view {1}, doc data {2}", Path.GetFileName(sal), view.GetType().Name, data.GetType().Name);
 
             // The shell shows the document's window frame, which activates it.
-            ErrorHandler.ThrowOnFailure(new Host.DocumentWindowFrame(selection, view, data, sal, caption).Show());
+            ErrorHandler.ThrowOnFailure(new Host.WindowFrame(selection, view, data, sal, caption).Show());
             object window = Get(view, "Window");
             object designer = ((IEnumerable)Get(window, "Controls")).Cast<object>().First(c => c.GetType().GetProperty("Diagram") != null);
             Console.WriteLine("Host: opened {0} in the editor ({1}): {2}; DTE.ActiveDocument {3}", Path.GetFileName(sal), window.GetType().Name,

@@ -1,7 +1,7 @@
 // Stands in for the Visual Studio services that the VS Shell library and the packages ask for at
 // the start (J01), each a small working implementation: the activity log writes its entries to
 // the console (the selection monitor is stubs/Host's); the UI shell prints its message boxes (the user takes the default button)
-// and holds the Solution Explorer window, which keeps the items expanded or selected in it; the
+// and holds the Solution Explorer window (its frame is stubs/Host's WindowFrame), which keeps the items expanded or selected in it; the
 // local registry names the root of Visual Studio's configuration in the registry.
 using System;
 using System.Collections.Generic;
@@ -60,9 +60,11 @@ namespace HostExample
     {
         // The buttons of each OLEMSGBUTTON in their order, as dialog results (IDOK 1, IDCANCEL 2, IDABORT 3, IDRETRY 4, IDIGNORE 5, IDYES 6, IDNO 7).
         private static readonly int[][] Buttons = { new[] { 1 }, new[] { 1, 2 }, new[] { 3, 4, 5 }, new[] { 6, 7, 2 }, new[] { 6, 7 }, new[] { 4, 2 }, new[] { 6, 6, 7, 2 } };
-        private readonly ToolWindow solutionExplorer = new ToolWindow(new SolutionExplorer());
+        private readonly Host.WindowFrame solutionExplorer;
 
-        public SolutionExplorer SolutionExplorer { get { return (SolutionExplorer)solutionExplorer.View; } }
+        public UIShell() { solutionExplorer = new Host.WindowFrame(SolutionExplorer); }
+
+        public SolutionExplorer SolutionExplorer { get; } = new SolutionExplorer();
 
         public int ShowMessageBox(uint dwCompRole, ref Guid rclsidComp, string pszTitle, string pszText, string pszHelpFile, uint dwHelpContextID, OLEMSGBUTTON msgbtn, OLEMSGDEFBUTTON msgdefbtn, OLEMSGICON msgicon, int fSysAlert, out int pnResult)
         {
@@ -120,35 +122,6 @@ namespace HostExample
         public int ShowContextMenu(uint dwCompRole, ref Guid rclsidActive, int nMenuId, POINTS[] pos, Microsoft.VisualStudio.OLE.Interop.IOleCommandTarget pCmdTrgtActive) { return VSConstants.E_NOTIMPL; }
         public int TranslateAcceleratorAsACmd(Microsoft.VisualStudio.OLE.Interop.MSG[] pMsg) { return VSConstants.E_NOTIMPL; }
         public int UpdateDocDataIsDirtyFeedback(uint docCookie, int fDirty) { return VSConstants.E_NOTIMPL; }
-    }
-
-    /// <summary>A tool window's frame: its view (VSFPROPID_DocView) and whether it is shown.</summary>
-    internal class ToolWindow : IVsWindowFrame
-    {
-        private bool shown;
-
-        public ToolWindow(object view) { View = view; }
-
-        public object View { get; }
-
-        public int GetProperty(int propid, out object pvar)
-        {
-            pvar = propid == (int)__VSFPROPID.VSFPROPID_DocView ? View : null;
-            return pvar != null ? VSConstants.S_OK : VSConstants.E_INVALIDARG;
-        }
-
-        public int Show() { shown = true; return VSConstants.S_OK; }
-        public int ShowNoActivate() { shown = true; return VSConstants.S_OK; }
-        public int Hide() { shown = false; return VSConstants.S_OK; }
-        public int IsVisible() { return shown ? VSConstants.S_OK : VSConstants.S_FALSE; }
-        public int IsOnScreen(out int pfOnScreen) { pfOnScreen = shown ? 1 : 0; return VSConstants.S_OK; }
-        public int CloseFrame(uint grfSaveOptions) { shown = false; return VSConstants.S_OK; }
-        public int QueryViewInterface(ref Guid riid, out IntPtr ppv) { ppv = IntPtr.Zero; return VSConstants.E_NOINTERFACE; }
-        public int GetFramePos(VSSETFRAMEPOS[] pdwSFP, out Guid pguidRelativeTo, out int px, out int py, out int pcx, out int pcy) { pguidRelativeTo = Guid.Empty; px = py = pcx = pcy = 0; return VSConstants.E_NOTIMPL; }
-        public int SetFramePos(VSSETFRAMEPOS dwSFP, ref Guid rguidRelativeTo, int x, int y, int cx, int cy) { return VSConstants.E_NOTIMPL; }
-        public int GetGuidProperty(int propid, out Guid pguid) { pguid = Guid.Empty; return VSConstants.E_NOTIMPL; }
-        public int SetGuidProperty(int propid, ref Guid rguid) { return VSConstants.E_NOTIMPL; }
-        public int SetProperty(int propid, object var) { return VSConstants.E_NOTIMPL; }
     }
 
     /// <summary>The Solution Explorer: the hierarchies shown, the item last selected and the items expanded.</summary>

@@ -76,7 +76,7 @@ namespace Tests.Editor013
             services.AddService(typeof(IMenuCommandService), menus);
             string caption;
             var view = (DiagramDocView)new SafetyApplicationLanguageEditorFactory(services).CreateEditor(docData.FileName, null, VSConstants.VSITEMID_NIL, docData, "Design", out caption);
-            new Host.DocumentWindowFrame(shell, view, docData, docData.FileName, caption).Show();
+            new Host.WindowFrame(shell, view, docData, docData.FileName, caption).Show();
             view.SelectObjects(2, new object[] { first, second }, 0);
             new SafetyApplicationLanguageClipboardCommandSet(services).Initialize();
             menus.FindCommand(StandardCommands.Copy).Invoke();

@@ -143,7 +143,7 @@ namespace Tests.Editor013
             Assert.Equal(0, order.OleStatus & (int)Microsoft.VisualStudio.OLE.Interop.OLECMDF.OLECMDF_ENABLED);
             Assert.Null(monitor.CurrentDocumentView);
 
-            new Host.DocumentWindowFrame(shell, docView, docData, model, caption).Show();
+            new Host.WindowFrame(shell, docView, docData, model, caption).Show();
 
             Assert.Same(docView, monitor.CurrentDocumentView);
             Assert.Same(docData, monitor.CurrentDocument);
