@@ -73,8 +73,10 @@ namespace HostExample
             string group = "Group" + number;
             var result = new VSADDRESULT[1];
             int hr = ((IVsProject)project).AddItem(VSConstants.VSITEMID_ROOT, VSADDITEMOPERATION.VSADDITEMOP_RUNWIZARD, group, 1, new[] { vsz }, IntPtr.Zero, result);
-            object model = Get(Get(project, "ApplicationLanguageHandler"), "ApplicationLanguage").GetType().GetMethod("GetModelByGroupName")
-                .Invoke(Get(Get(project, "ApplicationLanguageHandler"), "ApplicationLanguage"), new object[] { group });
+            // A graphical project's language holds the group's model; a Safety C group is C sources.
+            object language = Get(Get(project, "ApplicationLanguageHandler"), "ApplicationLanguage");
+            MethodInfo modelByName = language.GetType().GetMethod("GetModelByGroupName");
+            object model = modelByName?.Invoke(language, new object[] { group });
             var groups = new System.Collections.Generic.List<string>();
             object added = null;
             for (object node = Get(project, "FirstChild"); node != null; node = Get(node, "NextSibling"))
@@ -84,8 +86,8 @@ namespace HostExample
                     if ((string)Get(node, "Caption") == group)
                         added = node;
                 }
-            Console.WriteLine("Host: added {0} through AddItem with {1}: hr 0x{2:X8}, {3}; groups {4}; {0}'s model {5}", group, Path.GetFileName(vsz), hr, result[0],
-                string.Join(", ", groups), model == null ? "not loaded" : "loaded, networks: " + (((ICollection)Get(model, "Networks")).Count == 0 ? "none" : Names(Get(model, "Networks"), n => (string)Get(n, "NetworkName"))));
+            Console.WriteLine("Host: added {0} through AddItem with {1}: hr 0x{2:X8}, {3}; groups {4}; {0}'s {5}", group, Path.GetFileName(vsz), hr, result[0],
+                string.Join(", ", groups), modelByName == null ? "C sources" : model == null ? "model not loaded" : "model loaded, networks: " + (((ICollection)Get(model, "Networks")).Count == 0 ? "none" : Names(Get(model, "Networks"), n => (string)Get(n, "NetworkName"))));
             // The user deletes the group again (its node's Delete), so that the next start finds the example project as it was.
             if (added != null)
                 ErrorHandler.ThrowOnFailure(((IVsHierarchyDeleteHandler)project).DeleteItem((uint)__VSDELETEITEMOPERATION.DELITEMOP_DeleteFromStorage, (uint)Get(added, "ID")));

@@ -113,6 +113,48 @@ namespace Tests.Project013
             }
         }
 
+        // J03 on a Safety C project: the add-group wizard's Safety C group, added through the .vsz
+        // while the project verifies its groups on each file the wizard adds (a group whose
+        // configuration is not there yet is an error task, not a failure of the add).
+        [Fact]
+        public void SafetyCGroupIsAddedThroughTheGroupWizard()
+        {
+            string solutionDir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            string projectDir = Path.Combine(solutionDir, "Plant");
+            object[] context = { WizardContextParameters.vsWizardNewProject, "Plant", projectDir, "inst", false, "", true };
+            object[] custom = { "TSafetyPLC", "SafetyC", "TSafetyPLC", "SafetyC", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TcSafePlcWizard", "SafetyC.xml") };
+            var customParameters = new TcSafePlcWizardCustomParameters(ref custom);
+            customParameters.SelectedTargetSystem = Resource.TSafetyPLC;
+            customParameters.SelectedProgLanguage = Resource.SafetyC;
+            try
+            {
+                new TcSafePlcProjectGenerator(null, new WizardContextParameters(ref context), customParameters, "TSafetyPLC", "SafetyC", "Tester", "PlantInt").GenerateProject();
+                SafetyProjectNode project = SafetyProjects.Load(Path.Combine(projectDir, "Plant.splcproj"));
+                var extensibility = new Microsoft.VisualStudio.Project.StandIn.Extensibility();
+                extensibility.Register(typeof(TcTwinSafeGroupWizard.TcTwinSafeGroupWizardClass));
+                var shell = new Microsoft.VisualStudio.Project.StandIn.Shell();
+                shell.SetProperty((int)__VSSPROPID.VSSPROPID_InstallDirectory, projectDir);
+                ((System.ComponentModel.Design.IServiceContainer)project.Package).AddService(typeof(EnvDTE.IVsExtensibility), extensibility);
+                ((System.ComponentModel.Design.IServiceContainer)project.Package).AddService(typeof(IVsShell), shell);
+                string vsz = Path.Combine(solutionDir, "Group.vsz");
+                File.WriteAllText(vsz, "VSWIZARD 7.0\nWizard=TcTwinSafeGroupWizard.TcTwinSafeGroupWizardClass\nParam=TSafetyPLC\nParam=SafetyC\nParam=" +
+                    Path.GetFullPath("TcTwinSafeGroupWizard/SafetyC.xml") + "\n");
+
+                var result = new VSADDRESULT[1];
+                Assert.Equal(VSConstants.S_OK, project.AddItem(VSConstants.VSITEMID_ROOT, VSADDITEMOPERATION.VSADDITEMOP_RUNWIZARD, "Group2", 1, new[] { vsz }, IntPtr.Zero, result));
+                Assert.Equal(VSADDRESULT.ADDRESULT_Success, result[0]);
+                Assert.NotNull(project.FindChild(Path.Combine(projectDir, "Group2", "Group2Config.grp")));
+                Assert.NotNull(project.FindChild(Path.Combine(projectDir, "Group2", "Source Files", "Group2.cpp")));
+            }
+            finally
+            {
+                if (Directory.Exists(solutionDir))
+                {
+                    Directory.Delete(solutionDir, true);
+                }
+            }
+        }
+
         // J35: the wizard's Safety C project gets its data type and lookup table files on its
         // first open through the factory (as a new project, not upgraded), listed in the saved
         // project file; they open as the shell opens them, through the editor factories the package

@@ -52,13 +52,13 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TaskHandling
         /// <param name="grpconfigNode"></param>
         public GroupErrorListTask(string text, TaskErrorCategory category, string subCat, SafetyFolderNode groupFolderNode, SafetyFileNode grpconfigNode)
         {
-            // Neither node is null-checked; a null group folder or config node throws in this
-            // constructor.
+            // A group whose configuration cannot be loaded has no config node (the verifier passes
+            // null): the task then names no document.
             this.GroupFolderNode = groupFolderNode;
             this.GrpConfigSafetyFileNode = grpconfigNode;
             this.Text = text;
             this.ErrorCategory = category;
-            this.Document = this.GrpConfigSafetyFileNode.Url;
+            this.Document = this.GrpConfigSafetyFileNode?.Url;
             this.SubCat = subCat;
             // The hierarchy item is the project, not the config file, although Document points to
             // the config file.
