@@ -9,9 +9,7 @@ using Microsoft.VisualStudio.Project;
 using Microsoft.VisualStudio.Shell.Interop;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation.IoDataInterface;
-using TcSafePlcWizard;
 using Tests.Trafo;
-using WizardToolLibrary;
 using Xunit;
 
 namespace Tests.BuildFiles
@@ -119,14 +117,9 @@ namespace Tests.BuildFiles
             string libs = BuildFilesTests.MakeToolset("v140");
             string root = Path.Combine(Path.GetTempPath(), "buildproc-" + Guid.NewGuid());
             string projectDir = Path.Combine(root, "Plant");
-            object[] context = { WizardContextParameters.vsWizardNewProject, "Plant", projectDir, "inst", false, "", true };
-            object[] custom = { "TSafetyPLC", "SafetyC", "TSafetyPLC", "SafetyC", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TcSafePlcWizard", "SafetyC.xml") };
-            var customParameters = new TcSafePlcWizardCustomParameters(ref custom);
-            customParameters.SelectedTargetSystem = Resource.TSafetyPLC;
-            customParameters.SelectedProgLanguage = Resource.SafetyC;
             try
             {
-                new TcSafePlcProjectGenerator(null, new WizardContextParameters(ref context), customParameters, "TSafetyPLC", "SafetyC", "Tester", "PlantInt").GenerateProject();
+                Tests.Project013.NewProjectLoadTests.GenerateSafetyCProject(projectDir);
                 var project = Tests.Project013.SafetyProjects.Load(Path.Combine(projectDir, "Plant.splcproj"));
                 ErrorHandler.ThrowOnFailure(project.GetCfgProvider(out IVsCfgProvider provider));
                 ErrorHandler.ThrowOnFailure(((IVsCfgProvider2)provider).GetCfgOfName("Debug", "TwinCAT UM (x64)", out IVsCfg cfg));

@@ -68,6 +68,17 @@ namespace Tests.Project013
             }
         }
 
+        /// <summary>The new-project wizard's T safety PLC Safety C project "Plant", written by its generator.</summary>
+        internal static void GenerateSafetyCProject(string projectDir)
+        {
+            object[] context = { WizardContextParameters.vsWizardNewProject, "Plant", projectDir, "inst", false, "", true };
+            object[] custom = { "TSafetyPLC", "SafetyC", "TSafetyPLC", "SafetyC", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TcSafePlcWizard", "SafetyC.xml") };
+            var customParameters = new TcSafePlcWizardCustomParameters(ref custom);
+            customParameters.SelectedTargetSystem = Resource.TSafetyPLC;
+            customParameters.SelectedProgLanguage = Resource.SafetyC;
+            new TcSafePlcProjectGenerator(null, new WizardContextParameters(ref context), customParameters, "TSafetyPLC", "SafetyC", "Tester", "PlantInt").GenerateProject();
+        }
+
         // The T safety PLC with Safety C: the project the wizard writes loads through the project
         // factory (its Safety C handler reads the package's Safety C options page) with its group, and
         // the wizard's target configuration is read by the T safety PLC's configuration.
@@ -76,16 +87,10 @@ namespace Tests.Project013
         {
             string solutionDir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             string projectDir = Path.Combine(solutionDir, "Plant");
-            object[] context = { WizardContextParameters.vsWizardNewProject, "Plant", projectDir, "inst", false, "", true };
-            object[] custom = { "TSafetyPLC", "SafetyC",
-                "TSafetyPLC", "SafetyC", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TcSafePlcWizard", "SafetyC.xml") };
-            var customParameters = new TcSafePlcWizardCustomParameters(ref custom);
-            customParameters.SelectedTargetSystem = Resource.TSafetyPLC;
-            customParameters.SelectedProgLanguage = Resource.SafetyC;
             string other = SafetyProjects.Write("1.8.0.0", "Group1");
             try
             {
-                new TcSafePlcProjectGenerator(null, new WizardContextParameters(ref context), customParameters, "TSafetyPLC", "SafetyC", "Tester", "PlantInt").GenerateProject();
+                GenerateSafetyCProject(projectDir);
                 Assert.Contains(@"<None Include=""TargetSystemConfig.xml"">", File.ReadAllText(Path.Combine(projectDir, "Plant.splcproj")));
                 SafetyProjectNode project = SafetyProjects.Load(Path.Combine(projectDir, "Plant.splcproj"));
                 // Below the project: the references first, and the group with its sources and configuration.
@@ -121,14 +126,9 @@ namespace Tests.Project013
         {
             string solutionDir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             string projectDir = Path.Combine(solutionDir, "Plant");
-            object[] context = { WizardContextParameters.vsWizardNewProject, "Plant", projectDir, "inst", false, "", true };
-            object[] custom = { "TSafetyPLC", "SafetyC", "TSafetyPLC", "SafetyC", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TcSafePlcWizard", "SafetyC.xml") };
-            var customParameters = new TcSafePlcWizardCustomParameters(ref custom);
-            customParameters.SelectedTargetSystem = Resource.TSafetyPLC;
-            customParameters.SelectedProgLanguage = Resource.SafetyC;
             try
             {
-                new TcSafePlcProjectGenerator(null, new WizardContextParameters(ref context), customParameters, "TSafetyPLC", "SafetyC", "Tester", "PlantInt").GenerateProject();
+                GenerateSafetyCProject(projectDir);
                 SafetyProjectNode project = SafetyProjects.Load(Path.Combine(projectDir, "Plant.splcproj"));
                 var extensibility = new Microsoft.VisualStudio.Project.StandIn.Extensibility();
                 extensibility.Register(typeof(TcTwinSafeGroupWizard.TcTwinSafeGroupWizardClass));
@@ -169,15 +169,9 @@ namespace Tests.Project013
         {
             string solutionDir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             string projectDir = Path.Combine(solutionDir, "Plant");
-            object[] context = { WizardContextParameters.vsWizardNewProject, "Plant", projectDir, "inst", false, "", true };
-            object[] custom = { "TSafetyPLC", "SafetyC",
-                "TSafetyPLC", "SafetyC", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TcSafePlcWizard", "SafetyC.xml") };
-            var customParameters = new TcSafePlcWizardCustomParameters(ref custom);
-            customParameters.SelectedTargetSystem = Resource.TSafetyPLC;
-            customParameters.SelectedProgLanguage = Resource.SafetyC;
             try
             {
-                new TcSafePlcProjectGenerator(null, new WizardContextParameters(ref context), customParameters, "TSafetyPLC", "SafetyC", "Tester", "PlantInt").GenerateProject();
+                GenerateSafetyCProject(projectDir);
                 var fileChange = new Host.FileChangeService();
                 var documents = new Microsoft.VisualStudio.Project.StandIn.RunningDocumentTable(fileChange);
                 SafetyProjectNode project = SafetyProjects.Load(Path.Combine(projectDir, "Plant.splcproj"), documents: documents);

@@ -176,6 +176,21 @@ namespace Tests.Target013
             }
         }
 
+        /// <summary>
+        /// An EL6910 terminal in the host's I/O tree, with the EL6910's device ids of the shipped
+        /// target system settings.
+        /// </summary>
+        private static TreeItem El6910Terminal(SystemManager sysMan)
+        {
+            var devices = (TreeItem)sysMan.LookupTreeItem("TIID");
+            var device = new TreeItem(sysMan, devices, "Device 1 (EtherCAT)", TREEITEMTYPES.TREEITEMTYPE_DEVICE);
+            devices.AddChild(device);
+            var terminal = new TreeItem(sysMan, device, "Term 1 (EL6910)", TREEITEMTYPES.TREEITEMTYPE_BOX);
+            device.AddChild(terminal);
+            terminal.ConsumeXml("<TreeItem><EtherCAT><Slave><Info><VendorId>2</VendorId><ProductCode>#x1AFE3052</ProductCode></Info></Slave></EtherCAT></TreeItem>");
+            return terminal;
+        }
+
         // J35: the process image of a loaded project on its EL6910 terminal, computed when the target
         // system page saves the terminal chosen (TargetSystemHandler's edit clone saved): the
         // module instance imported into the host's terminal holds the group and block info data
@@ -194,15 +209,8 @@ namespace Tests.Target013
                     });
                 // The target system configuration is an item of the project, as a generated project lists it.
                 File.WriteAllText(file, File.ReadAllText(file).Replace("  </ItemGroup>", "    <None Include=\"TargetSystemConfig.xml\" />\n  </ItemGroup>"));
-                // An EL6910 terminal in the host's I/O tree, with the EL6910's device ids of the
-                // shipped target system settings.
                 var sysMan = new SystemManager();
-                var devices = (TreeItem)sysMan.LookupTreeItem("TIID");
-                var device = new TreeItem(sysMan, devices, "Device 1 (EtherCAT)", TREEITEMTYPES.TREEITEMTYPE_DEVICE);
-                devices.AddChild(device);
-                var terminal = new TreeItem(sysMan, device, "Term 1 (EL6910)", TREEITEMTYPES.TREEITEMTYPE_BOX);
-                device.AddChild(terminal);
-                terminal.ConsumeXml("<TreeItem><EtherCAT><Slave><Info><VendorId>2</VendorId><ProductCode>#x1AFE3052</ProductCode></Info></Slave></EtherCAT></TreeItem>");
+                TreeItem terminal = El6910Terminal(sysMan);
                 SafetyProjectNode project = SafetyProjects.Load(file, sysMan);
 
                 TargetSystemHandler handler = project.TargetSystemHandler;
@@ -235,12 +243,7 @@ namespace Tests.Target013
         public void ProfiSafeDeviceAddedToAProjectOnItsTerminalGoesIntoTheProcessImage()
         {
             var sysMan = new SystemManager();
-            var devices = (TreeItem)sysMan.LookupTreeItem("TIID");
-            var device = new TreeItem(sysMan, devices, "Device 1 (EtherCAT)", TREEITEMTYPES.TREEITEMTYPE_DEVICE);
-            devices.AddChild(device);
-            var terminal = new TreeItem(sysMan, device, "Term 1 (EL6910)", TREEITEMTYPES.TREEITEMTYPE_BOX);
-            device.AddChild(terminal);
-            terminal.ConsumeXml("<TreeItem><EtherCAT><Slave><Info><VendorId>2</VendorId><ProductCode>#x1AFE3052</ProductCode></Info></Slave></EtherCAT></TreeItem>");
+            TreeItem terminal = El6910Terminal(sysMan);
             string file = SafetyProjects.WriteOnTarget("1.8.0.0", terminal.TreeItemId.ToString(CultureInfo.InvariantCulture), terminal.Name, "Group1");
             try
             {
@@ -277,12 +280,7 @@ namespace Tests.Target013
         public void ProjectOpenedInTheSolutionUpdatesTheProcessImageOfItsTerminal()
         {
             var sysMan = new SystemManager();
-            var devices = (TreeItem)sysMan.LookupTreeItem("TIID");
-            var device = new TreeItem(sysMan, devices, "Device 1 (EtherCAT)", TREEITEMTYPES.TREEITEMTYPE_DEVICE);
-            devices.AddChild(device);
-            var terminal = new TreeItem(sysMan, device, "Term 1 (EL6910)", TREEITEMTYPES.TREEITEMTYPE_BOX);
-            device.AddChild(terminal);
-            terminal.ConsumeXml("<TreeItem><EtherCAT><Slave><Info><VendorId>2</VendorId><ProductCode>#x1AFE3052</ProductCode></Info></Slave></EtherCAT></TreeItem>");
+            TreeItem terminal = El6910Terminal(sysMan);
             string file = SafetyProjects.WriteOnTarget("1.8.0.0", terminal.TreeItemId.ToString(CultureInfo.InvariantCulture), terminal.Name, "Group1");
             try
             {
