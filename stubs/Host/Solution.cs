@@ -3,9 +3,11 @@
 // listeners), holds the projects a parent project (the host's system manager) adds as virtual
 // (nested) projects and tells the sinks after each opened (OnAfterOpenProject); it closes them
 // with the closing events (OnQueryCloseProject, OnBeforeCloseProject; a sink may veto), a
-// removed one alone or all with the solution; it saves a project's open documents through the
-// running document table and the project file through the project (SaveSolutionElement). A sink
-// runs as behind COM: its failure is its return code, which the solution does not read.
+// removed one alone or all with the solution; a document (by its cookie) closes with its windows:
+// it leaves the running document table with all its locks, its unsaved changes not saved. It
+// saves a project's open documents through the running document table and the project file
+// through the project (SaveSolutionElement). A sink runs as behind COM: its failure is its return
+// code, which the solution does not read.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -61,10 +63,17 @@ namespace Host
 
         public int RemoveVirtualProject(IVsHierarchy pHierarchy, uint grfRemoveVPFlags) { return Close(new[] { pHierarchy }, 1); }
 
-        /// <summary>Closes the given projects, or the whole solution (no hierarchy, no document).</summary>
+        /// <summary>Closes a document, the given project, or the whole solution (no hierarchy, no document).</summary>
         public int CloseSolutionElement(uint grfCloseOpts, IVsHierarchy pHier, uint docCookie)
         {
-            if (docCookie != 0) return VSConstants.E_NOTIMPL;
+            if (docCookie != 0)
+            {
+                const uint locks = (uint)(_VSRDTFLAGS.RDT_EditLock | _VSRDTFLAGS.RDT_ReadLock);
+                if (documents == null) return VSConstants.E_NOTIMPL;
+                int unlocked = documents.UnlockDocument(locks, docCookie);
+                while (ErrorHandler.Succeeded(documents.UnlockDocument(locks, docCookie))) { }
+                return unlocked;
+            }
             if (pHier != null) return Close(new[] { pHier }, 0);
             int cancel = 0;
             Raise(sink => sink.OnQueryCloseSolution(null, ref cancel));

@@ -9,8 +9,10 @@
 // software-PLC project it edits the lookup table file's open doc data, saves it through
 // SaveDocData (the UI shell saves through its IPersistFileFormat) and reads the file back; then
 // changes the file by hand: the file change service tells the running document table, which has
-// the doc data reload. Last the host removes that project: the solution's closing events. The
-// software-PLC project is the new-project wizard's (Wizard.cs), written anew at each run.
+// the doc data reload. Last the host removes that project: the solution's closing events; then
+// WinForms messages are pumped for 1.5 s, and the message boxes shown meanwhile and the project's
+// documents the running document table still holds are counted. The software-PLC project is the
+// new-project wizard's (Wizard.cs), written anew at each run.
 using System;
 using System.Collections;
 using System.IO;
@@ -98,7 +100,7 @@ namespace HostExample
         /// at run time, with the data type and lookup table files its first open adds; the lookup
         /// tables Ramp and Steps written by the project's own writer), whose group config, data type
         /// and lookup table files are opened; its lookup table document is edited, saved and changed
-        /// on disk; then the host removes the project.
+        /// on disk; then the host removes the project, and WinForms messages are pumped.
         /// </summary>
         public static void SoftwarePlc(Host.SystemManager sysMan, Host.Solution solution, Services services, Host.FileChangeService fileChange, string safetyFolder)
         {
@@ -112,6 +114,19 @@ namespace HostExample
             sysMan.LookupTreeItem("TISC").DeleteChild("SoftwarePlc");
             Console.WriteLine("Solution: the host removed 'SoftwarePlc': closing events told, project closed {0}; open {1}", Get(project, "IsClosed"),
                 string.Join(", ", solution.Projects.Select(p => Get(p, "Caption"))));
+            // The host's UI goes on: WinForms messages pumped for 1.5 s (the timers of file watchers tick).
+            var shell = (UIShell)services.GetService(typeof(SVsUIShell));
+            int boxes = shell.MessageBoxes;
+            for (DateTime end = DateTime.Now.AddSeconds(1.5); DateTime.Now < end; System.Threading.Thread.Sleep(50))
+                System.Windows.Forms.Application.DoEvents();
+            int open = 0;
+            foreach (string f in Directory.GetFiles(Path.GetDirectoryName(projectFile), "*", SearchOption.AllDirectories))
+                if (documents.FindAndLockDocument((uint)_VSRDTFLAGS.RDT_NoLock, f, out _, out _, out IntPtr data, out _) == VSConstants.S_OK)
+                {
+                    open++;
+                    if (data != IntPtr.Zero) Marshal.Release(data);
+                }
+            Console.WriteLine("Solution: 1.5 s of WinForms messages later: {0} message box(es); the running document table holds {1} of SoftwarePlc's documents", shell.MessageBoxes - boxes, open);
         }
 
         /// <summary>

@@ -55,7 +55,7 @@ namespace HostExample
         }
     }
 
-    /// <summary>Visual Studio's UI shell (SVsUIShell): message boxes printed, the Solution Explorer tool window; other windows and dialogs are not shown.</summary>
+    /// <summary>Visual Studio's UI shell (SVsUIShell): message boxes printed and counted, the Solution Explorer tool window; other windows and dialogs are not shown.</summary>
     internal class UIShell : IVsUIShell
     {
         // The buttons of each OLEMSGBUTTON in their order, as dialog results (IDOK 1, IDCANCEL 2, IDABORT 3, IDRETRY 4, IDIGNORE 5, IDYES 6, IDNO 7).
@@ -66,10 +66,14 @@ namespace HostExample
 
         public SolutionExplorer SolutionExplorer { get; } = new SolutionExplorer();
 
+        /// <summary>How many message boxes were shown.</summary>
+        public int MessageBoxes { get; private set; }
+
         public int ShowMessageBox(uint dwCompRole, ref Guid rclsidComp, string pszTitle, string pszText, string pszHelpFile, uint dwHelpContextID, OLEMSGBUTTON msgbtn, OLEMSGDEFBUTTON msgdefbtn, OLEMSGICON msgicon, int fSysAlert, out int pnResult)
         {
             int[] buttons = Buttons[(int)msgbtn];
             pnResult = buttons[Math.Min((int)msgdefbtn, buttons.Length - 1)];
+            MessageBoxes++;
             Console.WriteLine("Message box ({0}) {1}: {2} -> {3}", msgicon, pszTitle, pszText, pnResult);
             return VSConstants.S_OK;
         }

@@ -1,6 +1,7 @@
 // Stand-in for Microsoft.VisualStudio.Project.HierarchyNode of the managed project framework (MPF):
 // a node of the project tree (parent, children, siblings, item id, caption, project element) with
-// the virtual hooks the safety project system overrides. Shell UI paths do nothing.
+// the virtual hooks the safety project system overrides. Shell UI paths do nothing. A node closes
+// with its project: its open document is closed through its document manager, then it is disposed.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -512,6 +513,14 @@ namespace Microsoft.VisualStudio.Project
         public virtual int Exec(ref Guid guidCmdGroup, uint nCmdId, uint nCmdExecOpt, IntPtr pvaIn, IntPtr pvaOut)
             => ExecCommandOnNode(guidCmdGroup, nCmdId, nCmdExecOpt, pvaIn, pvaOut);
         #endregion
+
+        /// <summary>Closes the node's open document and disposes the node.</summary>
+        public virtual int Close()
+        {
+            GetDocumentManager()?.Close(__FRAMECLOSE.FRAMECLOSE_PromptSave);
+            Dispose(true);
+            return VSConstants.S_OK;
+        }
 
         public void Dispose()
         {

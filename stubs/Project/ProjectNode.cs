@@ -1,7 +1,8 @@
 // Stand-in for Microsoft.VisualStudio.Project.ProjectNode of the managed project framework: the
 // root of the node tree, kept in an MSBuild project file through Microsoft.Build (load, save,
 // properties, items, project extensions), with the item id map, dirty state and hierarchy events.
-// Build, source control and shell windows are not driven from here.
+// Build, source control and shell windows are not driven from here. Closing the project closes
+// every node below it (their documents closed, the nodes disposed) before the project is disposed.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -396,11 +397,22 @@ namespace Microsoft.VisualStudio.Project
             return VSConstants.S_OK;
         }
 
-        public virtual int Close()
+        public override int Close()
         {
+            CloseAllNodes(this);
             isClosed = true;
             Dispose(true);
             return VSConstants.S_OK;
+        }
+
+        /// <summary>Closes the nodes below a node, each after its own children.</summary>
+        private static void CloseAllNodes(HierarchyNode node)
+        {
+            for (HierarchyNode child = node.FirstChild; child != null; child = child.NextSibling)
+            {
+                CloseAllNodes(child);
+                child.Close();
+            }
         }
 
         protected override void Dispose(bool disposing)

@@ -1,7 +1,8 @@
 // Stand-in for Visual Studio's running document table (SVsRunningDocumentTable): the open
 // documents by moniker with their hierarchy, item, doc data and locks. A document entered in the
 // table is told its cookie, hierarchy and item (as the shell registers it), and leaves the table
-// with its last lock. Advised sinks hear of attribute changes the documents' owners notify.
+// with its last lock, its doc data closed. Advised sinks hear of attribute changes the
+// documents' owners notify.
 // Given the file change service, the table watches each open document's file and has the doc data
 // reload when the file changed on disk and the document holds no unsaved change (a dirty one
 // Visual Studio asks about first; here it is kept). It saves documents (SaveDocuments: each dirty
@@ -98,6 +99,7 @@ namespace Microsoft.VisualStudio.Project.StandIn
             {
                 documents.Remove(document);
                 if (document.FileChangeCookie != 0) fileChange.UnadviseFileChange(document.FileChangeCookie);
+                (document.DocData as IVsPersistDocData)?.Close();
             }
             return VSConstants.S_OK;
         }
