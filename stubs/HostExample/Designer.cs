@@ -5,7 +5,10 @@
 // selection monitor (the package's handlers of that change run; one that throws is logged and the
 // shell goes on). It prints the diagram the window holds, then, with the view active, selects the
 // group's wired blocks in it and runs Copy through the package's command set (J18), printing what the
-// clipboard holds, and asks the package for the state of the designer's commands.
+// clipboard holds, and asks the package for the state of the designer's commands. Then Group1.sal is
+// changed on disk (a variable renamed) and the file change service told: the running document table
+// has the open doc data reload, and the editor's model and diagram show the file as it now is; the
+// file is put back and the service told again.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -67,6 +70,25 @@ namespace HostExample
             OLECMD[] states = Commands.Select(id => new OLECMD { cmdID = id }).ToArray();
             ErrorHandler.ThrowOnFailure(target.QueryStatus(ref commandSet, (uint)states.Length, states, IntPtr.Zero));
             Console.WriteLine("Host: designer commands with the view active: {0}", string.Join(", ", states.Select(s => s.cmdID + " " + (OLECMDF)s.cmdf)));
+
+            // Group1.sal changed on disk (the variable Door renamed), the file change service told: the
+            // running document table has the doc data reload (the group's CRC, not updated by the hand edit, no longer
+            // matches: a message box); then the file is put back and the service told again.
+            var fileChange = (Host.FileChangeService)services.GetService(typeof(SVsFileChangeEx));
+            byte[] original = File.ReadAllBytes(sal);
+            File.WriteAllText(sal, File.ReadAllText(sal).Replace("name=\"Door\"", "name=\"DoorOpen\""));
+            fileChange.CheckFiles();
+            Console.WriteLine("Host: {0} changed on disk (Door renamed DoorOpen), reloaded: variables {1}; the editor shows {2} (of the reloaded store: {3})", Path.GetFileName(sal), Variables(data),
+                Shapes(Get(designer, "Diagram")), Get(Get(designer, "Diagram"), "Store") == Get(data, "Store"));
+            File.WriteAllBytes(sal, original);
+            fileChange.CheckFiles();
+            Console.WriteLine("Host: {0} put back, reloaded: variables {1}", Path.GetFileName(sal), Variables(data));
+        }
+
+        /// <summary>The names of the variables of the doc data's model.</summary>
+        private static string Variables(object docData)
+        {
+            return string.Join(", ", ((IEnumerable)Get(Get(docData, "RootElement"), "Variables")).Cast<object>().Select(v => Get(v, "Name")));
         }
 
         /// <summary>The shapes a shape nests, each by its type and its subject's instance or network name.</summary>

@@ -1,6 +1,9 @@
 // Stand-in for the DSL Tools modeling framework (not served by any registry): document data of the
 // modeling editors. Loading runs for real: the store is made from the designer's domain models,
 // the file is read in a serializing transaction by the designer's Load, and the loaded events run.
+// A reload (the running document table's, after a change on disk) reads the file afresh into a new
+// store, the old one with its model and diagrams disposed, raises the reloaded event and loads the
+// document's views again, which take the new diagram.
 // Saving writes through the designer's Save; a change committed to the store makes the document
 // dirty. Shell services (running document table, error list, file change notifications) are asked
 // for through the service provider and skipped when absent.
@@ -419,9 +422,19 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 			}
 		}
 
-		/// <summary>Loads inside a serializing transaction of the document's store, as the designers' Load expects.</summary>
+		/// <summary>
+		/// Loads inside a serializing transaction of the document's store, as the designers' Load expects.
+		/// A reload reads into a new store (the old one, with the model and diagrams read before, is
+		/// disposed) and then loads the document's views again, so that they take the new diagram.
+		/// </summary>
 		internal override void LoadCore(string fileName, bool isReload)
 		{
+			if (isReload && this.Store != null)
+			{
+				this.ModelingDocStore.ModelingDocuments.Remove(this);
+				this.Store.Dispose();
+				this.Store = null;
+			}
 			if (this.Store == null)
 			{
 				this.Initialize(null);
@@ -432,6 +445,13 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 				if (transaction.IsActive)
 				{
 					transaction.Commit();
+				}
+			}
+			if (isReload)
+			{
+				foreach (ModelingDocView view in this.DocViews.OfType<ModelingDocView>().ToList())
+				{
+					view.Load();
 				}
 			}
 		}
