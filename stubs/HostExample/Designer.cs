@@ -5,7 +5,9 @@
 // selection monitor (the package's handlers of that change run; one that throws is logged and the
 // shell goes on). It prints the diagram the window holds, then, with the view active, selects the
 // group's wired blocks in it and runs Copy through the package's command set (J18), printing what the
-// clipboard holds, and asks the package for the state of the designer's commands.
+// clipboard holds, and asks the package for the state of the designer's commands. Then the user
+// renames a block (a store transaction) and saves (SaveDocData); the file change service, told of
+// the files, reloads nothing, as the editor's own save is no change on disk. The files are put back.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -67,6 +69,31 @@ namespace HostExample
             OLECMD[] states = Commands.Select(id => new OLECMD { cmdID = id }).ToArray();
             ErrorHandler.ThrowOnFailure(target.QueryStatus(ref commandSet, (uint)states.Length, states, IntPtr.Zero));
             Console.WriteLine("Host: designer commands with the view active: {0}", string.Join(", ", states.Select(s => s.cmdID + " " + (OLECMDF)s.cmdf)));
+
+            // The user renames the first block and saves (File.Save: SaveDocData); told of the file, the file change service reloads nothing.
+            var files = new[] { sal, sal + ".diagram" }.ToDictionary(f => f, f => File.Exists(f) ? File.ReadAllBytes(f) : null);
+            int reloaded = 0;
+            Func<int> dirty = () => { ErrorHandler.ThrowOnFailure(((IVsPersistDocData)data).IsDocDataDirty(out int d)); return d; };
+            data.GetType().GetEvent("DocumentReloaded").AddEventHandler(data, (EventHandler)((s, e) => reloaded++));
+            try
+            {
+                object transactions = Get(Get(data, "Store"), "TransactionManager");
+                using (var rename = (IDisposable)transactions.GetType().GetMethod("BeginTransaction", new[] { typeof(string) }).Invoke(transactions, new object[] { "Rename" }))
+                {
+                    blocks[0].GetType().GetProperty("InstanceName").SetValue(blocks[0], "And1Renamed");
+                    rename.GetType().GetMethod("Commit").Invoke(rename, null);
+                }
+                Console.Write("Host: {0} renamed to And1Renamed in a transaction, dirty {1}; ", blocks[0].GetType().Name, dirty());
+                hr = ((IVsPersistDocData)data).SaveDocData(VSSAVEFLAGS.VSSAVE_Save, out string saved, out int canceled);
+                Console.Write("SaveDocData hr 0x{0:X8}, saved {1} (holds And1Renamed: {2}), canceled {3}, dirty {4}; ", hr, Path.GetFileName(saved), File.ReadAllText(sal).Contains("\"And1Renamed\""), canceled, dirty());
+                ((Host.FileChangeService)services.GetService(typeof(SVsFileChangeEx))).CheckFiles();
+                Console.WriteLine("file changes checked: reloaded {0} times, dirty {1}", reloaded, dirty());
+            }
+            finally
+            {
+                foreach (var file in files)
+                    if (file.Value != null) File.WriteAllBytes(file.Key, file.Value); else File.Delete(file.Key);
+            }
         }
 
         /// <summary>The shapes a shape nests, each by its type and its subject's instance or network name.</summary>

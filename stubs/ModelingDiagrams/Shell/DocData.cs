@@ -2,8 +2,11 @@
 // modeling editors. Loading runs for real: the store is made from the designer's domain models,
 // the file is read in a serializing transaction by the designer's Load, and the loaded events run.
 // Saving writes through the designer's Save; a change committed to the store makes the document
-// dirty. Shell services (running document table, error list, file change notifications) are asked
-// for through the service provider and skipped when absent.
+// dirty. A save goes through the UI shell's SaveDocDataToFile (to the document's IPersistFileFormat),
+// so the file change service takes the saved file as seen; a file the document writes while its
+// notification is suspended is ignored by that service, and synced on resume. Shell services
+// (running document table, error list, file change notifications, UI shell) are asked for through
+// the service provider and skipped when absent.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -28,10 +31,9 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 	}
 
 	/// <summary>A document open in an editor: its file, its dirty state and its views.</summary>
-	public abstract class DocData : IVsPersistDocData, IDisposable, IServiceProvider
+	public abstract class DocData : IVsPersistDocData, IPersistFileFormat, IDisposable, IServiceProvider
 	{
 		private readonly List<object> docViews = new List<object>();
-		private readonly HashSet<string> suspendedFiles = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 		private readonly List<object> errorListItems = new List<object>();
 		private bool dirty;
 		private int errorListSuspended;
@@ -144,8 +146,18 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 			return true;
 		}
 
+		/// <summary>
+		/// Saves through the UI shell (which saves through IPersistFileFormat and syncs the file
+		/// change service), else directly; a save the document refuses is canceled.
+		/// </summary>
 		protected virtual int SaveDocDataToFile(VSSAVEFLAGS saveOptions, out string fileName, out int saveCanceled, IVsUIShell uiShell)
 		{
+			if (uiShell != null)
+			{
+				int hr = uiShell.SaveDocDataToFile(saveOptions, this, this.FileName, out fileName, out saveCanceled);
+				saveCanceled = hr == VSConstants.OLE_E_PROMPTSAVECANCELLED ? 1 : saveCanceled;
+				return hr == VSConstants.OLE_E_PROMPTSAVECANCELLED ? VSConstants.S_OK : hr;
+			}
 			fileName = this.FileName;
 			saveCanceled = this.SaveAs(this.FileName) ? 0 : 1;
 			return VSConstants.S_OK;
@@ -227,14 +239,18 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 
 		#region File change notifications and error list
 
+		/// <summary>Has the file change service ignore the file while this document writes it.</summary>
 		protected void SuspendFileChangeNotification(string fileName)
 		{
-			this.suspendedFiles.Add(fileName);
+			IVsFileChangeEx fileChange = this.GetService(typeof(SVsFileChangeEx)) as IVsFileChangeEx;
+			if (fileChange != null) { ErrorHandler.ThrowOnFailure(fileChange.IgnoreFile(0, fileName, 1)); }
 		}
 
+		/// <summary>Has the file change service take the file as written (synced) and watch it again.</summary>
 		protected void ResumeFileChangeNotification(string fileName)
 		{
-			this.suspendedFiles.Remove(fileName);
+			IVsFileChangeEx fileChange = this.GetService(typeof(SVsFileChangeEx)) as IVsFileChangeEx;
+			if (fileChange != null) { ErrorHandler.ThrowOnFailure(fileChange.SyncFile(fileName)); ErrorHandler.ThrowOnFailure(fileChange.IgnoreFile(0, fileName, 0)); }
 		}
 
 		/// <summary>The items this document put in the error list.</summary>
@@ -321,6 +337,24 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 		{
 			this.Reload();
 			return VSConstants.S_OK;
+		}
+
+		#endregion
+
+		#region IPersistFileFormat (the UI shell's save)
+
+		int IPersistFileFormat.GetClassID(out Guid pClassID) { pClassID = this.EditorFactoryId; return VSConstants.S_OK; }
+		int Microsoft.VisualStudio.OLE.Interop.IPersist.GetClassID(out Guid pClassID) { pClassID = this.EditorFactoryId; return VSConstants.S_OK; }
+		int IPersistFileFormat.InitNew(uint nFormatIndex) { return VSConstants.E_NOTIMPL; }
+		int IPersistFileFormat.Load(string pszFilename, uint grfMode, int fReadOnly) { return this.LoadDocData(pszFilename); }
+		int IPersistFileFormat.SaveCompleted(string pszFilename) { return VSConstants.S_OK; }
+		int IPersistFileFormat.GetCurFile(out string ppszFilename, out uint pnFormatIndex) { ppszFilename = this.FileName; pnFormatIndex = 0; return VSConstants.S_OK; }
+		int IPersistFileFormat.GetFormatList(out string ppszFormatList) { ppszFormatList = this.FormatList; return VSConstants.S_OK; }
+
+		/// <summary>Saves to the file; OLE_E_PROMPTSAVECANCELLED when the document may not be saved.</summary>
+		int IPersistFileFormat.Save(string pszFilename, int fRemember, uint nFormatIndex)
+		{
+			return this.SaveAs(pszFilename ?? this.FileName) ? VSConstants.S_OK : VSConstants.OLE_E_PROMPTSAVECANCELLED;
 		}
 
 		#endregion
