@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
+using System.Xml;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.CommandLine;
 using Microsoft.VisualStudio;
@@ -149,6 +150,57 @@ namespace Tests.Editor013
             Assert.Same(docData, monitor.CurrentDocument);
             Assert.NotEqual(0, order.OleStatus & (int)Microsoft.VisualStudio.OLE.Interop.OLECMDF.OLECMDF_ENABLED);
             Assert.NotEqual(0, references.OleStatus & (int)Microsoft.VisualStudio.OLE.Interop.OLECMDF.OLECMDF_ENABLED);
+        }
+
+        // J17: a project's Group1.sal open as the shell opens it (through the .sal editor factory
+        // the package registers, in the running document table, whose file change service watches
+        // it): edited in the editor's store and saved through SaveDocData (the UI shell saves it),
+        // its own save is no change on disk; changed on disk (a variable renamed), it reloads and
+        // the editor's model shows the new name.
+        [Fact]
+        public void OpenApplicationReloadsAChangeOnDiskButNotItsOwnSave()
+        {
+            string file = Tests.Project013.SafetyProjects.Write("1.8.0.0", "Group1");
+            string sal = Path.Combine(Path.GetDirectoryName(file), "Group1", "Group1.sal");
+            try
+            {
+                var fileChange = new Host.FileChangeService();
+                var documents = new Microsoft.VisualStudio.Project.StandIn.RunningDocumentTable(fileChange);
+                var project = Tests.Project013.SafetyProjects.Load(file, documents: documents, fileChange: fileChange);
+                var package = (IServiceContainer)project.Package;
+                package.AddService(typeof(SVsUIShell), new Tests.Project013.MessageBoxes(documents).GetTransparentProxy());
+                package.AddService(typeof(IMonitorSelectionService), new MonitorSelectionService(null)); // as the package's Initialize offers it
+                uint itemId = project.FindChild(sal).ID;
+                IntPtr view, data;
+                Assert.Equal(VSConstants.S_OK, ((IVsEditorFactory)new SafetyApplicationLanguageEditorFactory(project.Package)).CreateEditorInstance(VSConstants.CEF_OPENFILE, sal, "Design", project, itemId, IntPtr.Zero, out view, out data, out string caption, out Guid commandUi, out int flags));
+                Assert.Equal(VSConstants.S_OK, documents.RegisterAndLockDocument((uint)_VSRDTFLAGS.RDT_EditLock, sal, project, itemId, data, out uint cookie));
+                var docData = (SafetyApplicationLanguageDocData)Marshal.GetObjectForIUnknown(data);
+                int reloads = 0;
+                docData.DocumentReloaded += (sender, e) => reloads++;
+                using (Transaction transaction = docData.Store.TransactionManager.BeginTransaction("Add variable"))
+                {
+                    ((SafetyApplication)docData.RootElement).Variables.Add(new Variable(docData.Store) { Name = "Ack" });
+                    transaction.Commit();
+                }
+
+                Assert.Equal(VSConstants.S_OK, ((IVsPersistDocData)docData).SaveDocData(VSSAVEFLAGS.VSSAVE_Save, out string saved, out int canceled));
+                Assert.Contains("name=\"Ack\"", File.ReadAllText(sal));
+                fileChange.CheckFiles();
+                Assert.Equal(0, reloads);
+
+                var xml = new XmlDocument();
+                xml.Load(sal);
+                xml.GetElementsByTagName("variable")[0].Attributes["name"].Value = "Reset";
+                xml.Save(sal);
+                File.SetLastWriteTimeUtc(sal, File.GetLastWriteTimeUtc(sal).AddSeconds(2)); // a later edit, on any file system's clock
+                fileChange.CheckFiles();
+                Assert.Equal(1, reloads);
+                Assert.Equal("Reset", Assert.Single(((SafetyApplication)docData.RootElement).Variables).Name);
+            }
+            finally
+            {
+                Directory.Delete(Path.GetDirectoryName(file), true);
+            }
         }
 
         // J16: the command line's search ("<type> <name>") selects the block's shape in the open view.

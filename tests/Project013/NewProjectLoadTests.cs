@@ -178,17 +178,14 @@ namespace Tests.Project013
                 string projectFile = File.ReadAllText(Path.Combine(projectDir, "Plant.splcproj"));
                 Assert.Contains(@"<None Include=""DataTypes.pdts"" />", projectFile);
                 Assert.Contains(@"<None Include=""LookUpTables.pluts"" />", projectFile);
-                string luts;
-                var real = new Guid("18071995-0000-0000-0000-00000000000d");
-                new ProjectLUTSConfig { ProjectLUTS = new List<ProjectLUTConfig> { new ProjectLUTConfig { Name = "Ramp", Comment = string.Empty, LUTID = 1, NumberOfElemsDim1 = 3, DataTypeGuid = real, DataElements = new List<object> { 0f, 2.5f, 5f } } } }.CreateTemplate(projectDir, out luts);
-                project.ProjectLUTSConfigHandler.Initialize();
+                string luts = WriteRamp(project, projectDir);
 
                 var types = (ProjectDTSConfigDocData)Open(documents, new ProjectDTSConfigEditorFactory(), project, Path.Combine(projectDir, "DataTypes.pdts"));
                 Assert.Equal(new[] { "BOOL", "USINT", "SINT", "UINT", "INT", "UDINT", "DINT", "REAL" }, types.ProjectDTSConfig.ProjectBaseDTSList.Select(t => t.Name));
                 Assert.Empty(types.ProjectDTSConfig.ProjectDTSList);
                 var tables = (ProjectLUTSConfigDocData)Open(documents, new ProjectLUTSConfigEditorFactory(), project, luts);
                 Assert.False(tables.ProjectLUTSConfig.FileCrcMismatch);
-                Assert.Equal(real, Assert.Single(tables.ProjectLUTSConfig.ProjectLUTS).DataTypeGuid);
+                Assert.Equal(Real, Assert.Single(tables.ProjectLUTSConfig.ProjectLUTS).DataTypeGuid);
                 var group = (GroupConfigDocData)Open(documents, new GroupConfigEditorFactory(), project, Path.Combine(projectDir, "TwinSafeGroup1", "TwinSafeGroup1Config.grp"));
                 Assert.Equal(5, group.GroupConfig.GroupPortsConfig.Count);
                 Assert.False(group.GroupConfig.FileCrcMismatch);
@@ -220,6 +217,67 @@ namespace Tests.Project013
                     Directory.Delete(solutionDir, true);
                 }
             }
+        }
+
+        // J35: the project removed from the host's solution with its lookup table and group
+        // configuration open: the running document table holds none of its documents, and its
+        // lookup table file changed on disk afterwards shows no message while WinForms messages are
+        // pumped for longer than its file node's listener waits (one second) before it reloads.
+        [Fact]
+        public void RemovedProjectLeavesNoDocumentOpenNorFileWatched()
+        {
+            string solutionDir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            string projectDir = Path.Combine(solutionDir, "Plant");
+            try
+            {
+                GenerateSafetyCProject(projectDir);
+                var fileChange = new Host.FileChangeService();
+                var documents = new Microsoft.VisualStudio.Project.StandIn.RunningDocumentTable(fileChange);
+                SafetyProjectNode project = SafetyProjects.Load(Path.Combine(projectDir, "Plant.splcproj"), documents: documents, fileChange: fileChange);
+                string luts = WriteRamp(project, projectDir);
+                string group = Path.Combine(projectDir, "TwinSafeGroup1", "TwinSafeGroup1Config.grp");
+                Open(documents, new ProjectLUTSConfigEditorFactory(), project, luts);
+                Open(documents, new GroupConfigEditorFactory(), project, group);
+                var messages = new MessageBoxes(documents);
+                var solution = new Host.Solution(documents);
+                ((System.ComponentModel.Design.IServiceContainer)project.Package).AddService(typeof(SVsUIShell), messages.GetTransparentProxy());
+                ((System.ComponentModel.Design.IServiceContainer)project.Package).AddService(typeof(SVsSolution), solution);
+                // (no message is shown in an automation function: the shell's extensibility tells)
+                ((System.ComponentModel.Design.IServiceContainer)project.Package).AddService(typeof(EnvDTE.IVsExtensibility), new Microsoft.VisualStudio.Project.StandIn.Extensibility());
+                Assert.Equal(VSConstants.S_OK, solution.AddVirtualProject(project, 0));
+
+                Assert.Equal(VSConstants.S_OK, solution.RemoveVirtualProject(project, (uint)__VSREMOVEVPFLAGS.REMOVEVP_DontSaveHierarchy));
+
+                foreach (string file in new[] { luts, group })
+                    Assert.True(documents.FindAndLockDocument((uint)_VSRDTFLAGS.RDT_NoLock, file, out _, out _, out _, out _) == VSConstants.S_FALSE, file + " is still in the running document table");
+                var doc = new XmlDocument();
+                doc.Load(luts);
+                doc.SelectNodes("/ProjectLUTSConfig/ProjectLUT/Data/Elem")[1].InnerText = "4";
+                doc.Save(luts);
+                File.SetLastWriteTimeUtc(luts, File.GetLastWriteTimeUtc(luts).AddSeconds(2));
+                fileChange.CheckFiles();
+                for (DateTime end = DateTime.UtcNow.AddSeconds(1.5); DateTime.UtcNow < end; System.Threading.Thread.Sleep(20))
+                    System.Windows.Forms.Application.DoEvents();
+                Assert.Empty(messages.Texts);
+            }
+            finally
+            {
+                if (Directory.Exists(solutionDir))
+                {
+                    Directory.Delete(solutionDir, true);
+                }
+            }
+        }
+
+        /// <summary>The REAL data type's id.</summary>
+        private static readonly Guid Real = new Guid("18071995-0000-0000-0000-00000000000d");
+
+        /// <summary>The lookup table Ramp (REAL: 0, 2.5, 5) written by ProjectLUTSConfig over the project's lookup table file and read by its handler; returns the file.</summary>
+        private static string WriteRamp(SafetyProjectNode project, string projectDir)
+        {
+            new ProjectLUTSConfig { ProjectLUTS = new List<ProjectLUTConfig> { new ProjectLUTConfig { Name = "Ramp", Comment = string.Empty, LUTID = 1, NumberOfElemsDim1 = 3, DataTypeGuid = Real, DataElements = new List<object> { 0f, 2.5f, 5f } } } }.CreateTemplate(projectDir, out string luts);
+            project.ProjectLUTSConfigHandler.Initialize();
+            return luts;
         }
 
         /// <summary>

@@ -21,20 +21,21 @@ namespace Tests.Project013
     /// (node nested under the host's node, given the package, sited on it, InitializeForOuter:
     /// loaded from its file, its handlers made). The package is not sited (the host example sites it;
     /// a test starts behind that), so its Initialize's target system settings (and, where asked, its alias device
-    /// prototype directory) are set as Initialize sets them.
+    /// prototype directory) are set as Initialize sets them. Given the running document table and its file change
+    /// service, the package holds them as the host's shell offers them.
     /// </summary>
     internal static class SafetyProjects
     {
         public const string Template014 = "TcSafePlcWizard/Group.sal";
 
-        public static SafetyProjectNode Load(string projectFile, SystemManager sysMan = null, bool aliasDevicePrototypes = false, IVsRunningDocumentTable documents = null)
+        public static SafetyProjectNode Load(string projectFile, SystemManager sysMan = null, bool aliasDevicePrototypes = false, IVsRunningDocumentTable documents = null, FileChangeService fileChange = null)
         {
             sysMan = sysMan ?? new SystemManager();
             var nested = (TreeItem)sysMan.LookupTreeItem("TISC").CreateChild(Path.GetFileNameWithoutExtension(projectFile));
 
             var package = (Microsoft.VisualStudio.Shell.Package)Activator.CreateInstance(typeof(SafetyProjectFactory).Assembly.GetType(
                 "FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguagePackage", true), true);
-            ((IServiceContainer)package).AddService(typeof(SVsFileChangeEx), new FileChangeService());
+            ((IServiceContainer)package).AddService(typeof(SVsFileChangeEx), fileChange ?? new FileChangeService());
             ((IServiceContainer)package).AddService(typeof(SVsQueryEditQuerySave), new QueryEditQuerySave());
             ((IServiceContainer)package).AddService(typeof(Microsoft.VisualStudio.OLE.Interop.IServiceProvider), package);
             // Visual Studio's status bar and task list, which the verification and the error list use.
