@@ -158,8 +158,12 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 			if (uiShell != null)
 			{
 				int hr = uiShell.SaveDocDataToFile(saveOptions, this, this.FileName, out fileName, out saveCanceled);
-				saveCanceled = hr == VSConstants.OLE_E_PROMPTSAVECANCELLED ? 1 : saveCanceled;
-				return hr == VSConstants.OLE_E_PROMPTSAVECANCELLED ? VSConstants.S_OK : hr;
+				if (hr != VSConstants.OLE_E_PROMPTSAVECANCELLED)
+				{
+					return hr;
+				}
+				saveCanceled = 1;
+				return VSConstants.S_OK;
 			}
 			fileName = this.FileName;
 			saveCanceled = this.SaveAs(this.FileName) ? 0 : 1;
@@ -465,8 +469,7 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 		{
 			if (isReload && this.Store != null)
 			{
-				this.ModelingDocStore.ModelingDocuments.Remove(this);
-				this.Store.Dispose();
+				this.DisposeStore();
 				this.Store = null;
 			}
 			if (this.Store == null)
@@ -500,18 +503,27 @@ namespace Microsoft.VisualStudio.Modeling.Shell
 		{
 			try
 			{
-				if (disposing && this.ModelingDocStore != null)
+				if (disposing)
 				{
-					this.ModelingDocStore.ModelingDocuments.Remove(this);
-				}
-				if (disposing && this.Store != null)
-				{
-					this.Store.Dispose();
+					this.DisposeStore();
 				}
 			}
 			finally
 			{
 				base.Dispose(disposing);
+			}
+		}
+
+		/// <summary>Takes this document off its store's documents and disposes the store.</summary>
+		private void DisposeStore()
+		{
+			if (this.ModelingDocStore != null)
+			{
+				this.ModelingDocStore.ModelingDocuments.Remove(this);
+			}
+			if (this.Store != null)
+			{
+				this.Store.Dispose();
 			}
 		}
 	}
