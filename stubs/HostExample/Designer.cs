@@ -23,6 +23,7 @@ using EnvDTE;
 using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.OLE.Interop;
 using Microsoft.VisualStudio.Shell.Interop;
+using static HostExample.Loaded;
 
 namespace HostExample
 {
@@ -125,11 +126,6 @@ namespace HostExample
             object name = subject?.GetType().GetProperty("InstanceName")?.GetValue(subject) ?? subject?.GetType().GetProperty("NetworkName")?.GetValue(subject);
             string nested = string.Join(", ", ((IEnumerable)Get(shape, "NestedChildShapes")).Cast<object>().Select(Shapes));
             return shape.GetType().Name + (name != null ? " " + name : "") + (nested.Length > 0 ? " [" + nested + "]" : "");
-        }
-
-        private static object Get(object target, string property)
-        {
-            return target.GetType().GetProperty(property).GetValue(target);
         }
 
         private static int Count(object target, string property)

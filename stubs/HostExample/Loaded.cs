@@ -28,7 +28,7 @@ namespace HostExample
             return property != null ? property.GetValue(target) : method != null ? method.Invoke(target, args) : null;
         }
 
-        private static string Names(object items, Func<object, string> name)
+        internal static string Names(object items, Func<object, string> name)
         {
             return string.Join(", ", ((IEnumerable)items).Cast<object>().Select(name));
         }

@@ -22,21 +22,12 @@ using System.Runtime.InteropServices;
 using System.Xml;
 using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Shell.Interop;
+using static HostExample.Loaded;
 
 namespace HostExample
 {
     internal static class ShellSteps
     {
-        private static object Get(object target, string member)
-        {
-            return target?.GetType().GetProperty(member, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(target);
-        }
-
-        private static string Names(object items, Func<object, string> name)
-        {
-            return string.Join(", ", ((IEnumerable)items).Cast<object>().Select(name));
-        }
-
         /// <summary>Prints what the solution's listeners did when the host opened (nested) the project.</summary>
         public static void Opened(Host.Solution solution, object project, Host.TreeItem terminal)
         {
