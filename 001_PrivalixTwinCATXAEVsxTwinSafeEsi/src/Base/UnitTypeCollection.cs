@@ -333,7 +333,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser.Base
             Add(new UnitType(37, 0x0400 + 37, "coulomb", "coulombs", "C", GetPrefixes(-18, 18)));
             Add(new UnitType(38, 0x0400 + 38, "volt", "volts", "V", GetPrefixes(-18, 18)));
             Add(new UnitType(39, 0x0400 + 39, "farad", "farads", "F", GetPrefixes(-18, 18)));
-            Add(new UnitType(40, 0x0400 + 40, "ohm", "ohms", "W", GetPrefixes(-18, 18)));
+            Add(new UnitType(40, 0x0400 + 40, "ohm", "ohms", "Ω", GetPrefixes(-18, 18)));
             Add(new UnitType(41, 0x0400 + 41, "siemens", "siemens", "S", GetPrefixes(-18, 18)));
             Add(new UnitType(42, 0x0400 + 42, "weber", "webers", "Wb", GetPrefixes(-10, 0)));
             Add(new UnitType(43, 0x0400 + 43, "tesla", "teslas", "T", GetPrefixes(-18, 0)));
