@@ -115,6 +115,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser.Base
             TxPdos = new Base.PdoCollection();
             SafetyParaMappings = new Base.PdoCollection();
             ReusePdosAsTargetSettings = false;
+            MapMandatoryObjects = true;
 
             if (node != null)
             {
@@ -158,8 +159,8 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser.Base
                                 bool mMO;
                                 if (!child.InnerText.TryParseBool(out mMO))
                                     break;
-                                // MapMandatoryObjects has no initializer, so it stays false unless
-                                // set here.
+                                // MapMandatoryObjects is set to true in the constructor, so it
+                                // keeps that value unless set here.
                                 this.MapMandatoryObjects = mMO;
                                 break;
                             case XPATH_TWINSAFE_TWINSAFELOGICV2:
