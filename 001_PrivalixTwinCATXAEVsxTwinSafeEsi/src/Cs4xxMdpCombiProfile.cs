@@ -1133,9 +1133,8 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser
             /// </summary>
             public bool IsDriveProfile 
             {
-                // This is true only for sub profile number 1937. None of the sub profile numbers
-                // created in Add (191, 291, 791, 792, 0) equals it.
-                get { return SubProfileNo == 1937; }
+                // This is true only for the drive sub profile number 791 (0x317).
+                get { return SubProfileNo == Cs4xxMdpCombiSubProfile0x00000317.SUBPROFILE_NO; }
             }
 
             /// <summary>
