@@ -280,8 +280,8 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser
             int chCount = 1;
             if (entry.Parent.Parent.Profile != null)
             {
-                // A channel count of 0 here would cause a division by zero in the next step.
-                chCount = entry.Parent.Parent.Profile.GetChannelCount(null);
+                // A channel count of 0 keeps the default of 1, so the next step does not divide by zero.
+                chCount = Math.Max(1, entry.Parent.Parent.Profile.GetChannelCount(null));
             }
             int bitSizeForChannel = (channelCount / chCount);
             // When there are fewer bytes than channels, the byte number itself is used as the
@@ -351,6 +351,10 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser
             foreach (var item in allItems)
             {
                 int channel = this.ChannelOf(item.Index, item.SubIndex);
+                if (channel >= 0)
+                {
+                    channel = this.mChannelIndexBoundaries[channel].Item3;
+                }
                 int addInfo = 0;
                 if (BaseProfile != null)
                 {
@@ -437,17 +441,18 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser
 
             int channel = entry.UserDataBit / 16;
             int pos = entry.UserDataBit % 16;
+            Tuple<uint, uint, int> boundary = this.mChannelIndexBoundaries.FirstOrDefault(b => b.Item3 == channel);
 
-            // The channel is used as a position in the combined list, so a UserDataBit of 16 ×
-            // count or higher throws ArgumentOutOfRangeException.
-            if (!(this.mChannelIndexBoundaries[channel].Item1 <= item.Index && item.Index < this.mChannelIndexBoundaries[channel].Item2))
+            // The channel is matched against Item3 of the combined list; a channel without a kept
+            // range accepts no object.
+            if (boundary == null || !(boundary.Item1 <= item.Index && item.Index < boundary.Item2))
             {
                 return false;
             }
 
             // The offset is relative to the channel's start, so the same table applies in every
             // channel, for example 0x6640 for channel 0 and 0x6E40 for channel 1.
-            uint offset = item.Index - this.mChannelIndexBoundaries[channel].Item1;
+            uint offset = item.Index - boundary.Item1;
             uint sub = item.SubIndex;
 
             switch (pos)
