@@ -967,7 +967,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser
                 if (!IsSigned)
                     stringData = System.Convert.ToString((uint)Data[0], culture);
                 else
-                    stringData = System.Convert.ToString((int)Data[0], culture);
+                    stringData = System.Convert.ToString((sbyte)Data[0], culture);
             }
             else if (2 == size)
             {
@@ -1140,10 +1140,10 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser
                     convertedData = BitConverter.GetBytes(value);
                 }
             }
-            else if (size > 8)
+            else
             {
-                // Only sizes above 8 bytes take hex binary text; 3, 5, 6 and 7 byte sizes leave
-                // convertedData null, and the range check then fails on it.
+                // Sizes with no numeric format, such as 3, 5, 6, 7 or more than 8 bytes, take hex
+                // binary text, matching the export.
                 convertedData = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils.StringParsing.ParseHexBinary(stringValue);
             }
 
