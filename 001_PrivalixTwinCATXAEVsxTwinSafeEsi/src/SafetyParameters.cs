@@ -33,6 +33,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser
         private ObjectTypeItem mItemStoreCode;
         private ObjectTypeItem mItemProjectCrc;
         private bool mAreLocalSafetyParameters;
+        private bool mIsRestoringSafeUserParameters;
 
         public Module Parent { get; private set; }
 
@@ -593,7 +594,18 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser
             {
                 // Restores the previously packed bytes after a failure part way through, so items
                 // are not left partly overwritten.
-                SetSafeUserParameterBytes(original);
+                if (!mIsRestoringSafeUserParameters)
+                {
+                    mIsRestoringSafeUserParameters = true;
+                    try
+                    {
+                        SetSafeUserParameterBytes(original);
+                    }
+                    finally
+                    {
+                        mIsRestoringSafeUserParameters = false;
+                    }
+                }
                 wasSuccessful = false;
             }
 
