@@ -1213,7 +1213,7 @@ namespace TwinCAT.XAE.Automation
             // Collect child node branch 
             foreach (TcTreeItemAdapter c in childSelection)
             {
-                if (c.Parent == this)
+                if (c == this || c.Parent == this)
                 {
                     selection.Add(c.hierarchyNode);
                 }
