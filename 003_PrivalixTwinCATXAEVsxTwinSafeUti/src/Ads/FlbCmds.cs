@@ -435,7 +435,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Ads
 
                         Thread.Sleep(1);
                     }
-                    if (retries_accessCmd >= retries_accessCmd_l)
+                    if (retries_accessCmd > retries_accessCmd_l)
                         return false;
                     Thread.Sleep(1);
 
@@ -599,7 +599,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Ads
                             break;
                         Thread.Sleep(5);
                     }
-                    if (retries_accessCmd >= retries_accessCmd_l)
+                    if (retries_accessCmd > retries_accessCmd_l)
                         return false;
                     Thread.Sleep(5);
 
