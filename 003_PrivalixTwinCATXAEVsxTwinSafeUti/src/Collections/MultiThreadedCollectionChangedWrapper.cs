@@ -41,13 +41,13 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Collections
             // Dispatcher.FromThread returns null for a thread without a dispatcher and does not
             // create one. Dictionary.Add throws if an equal handler (same target and method) is
             // already subscribed.
-            add { mNotifyCollectionChangedEventHandlers.Add(value, Dispatcher.FromThread(System.Threading.Thread.CurrentThread)); }
-            remove { mNotifyCollectionChangedEventHandlers.Remove(value); }
+            add { lock (mNotifyCollectionChangedEventHandlers) { mNotifyCollectionChangedEventHandlers.Add(value, Dispatcher.FromThread(System.Threading.Thread.CurrentThread)); } }
+            remove { lock (mNotifyCollectionChangedEventHandlers) { mNotifyCollectionChangedEventHandlers.Remove(value); } }
         }
         public event PropertyChangedEventHandler PropertyChanged
         {
-            add { mPropertyChangedEventHandlers.Add(value, Dispatcher.FromThread(System.Threading.Thread.CurrentThread)); }
-            remove { mPropertyChangedEventHandlers.Remove(value); }
+            add { lock (mPropertyChangedEventHandlers) { mPropertyChangedEventHandlers.Add(value, Dispatcher.FromThread(System.Threading.Thread.CurrentThread)); } }
+            remove { lock (mPropertyChangedEventHandlers) { mPropertyChangedEventHandlers.Remove(value); } }
         }
 
         #region Constructor/Destructor
@@ -114,7 +114,12 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Collections
 
         protected virtual void OnWrappedCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            foreach (var kvp in mNotifyCollectionChangedEventHandlers)
+            List<KeyValuePair<NotifyCollectionChangedEventHandler, Dispatcher>> handlers;
+            lock (mNotifyCollectionChangedEventHandlers)
+            {
+                handlers = new List<KeyValuePair<NotifyCollectionChangedEventHandler, Dispatcher>>(mNotifyCollectionChangedEventHandlers);
+            }
+            foreach (var kvp in handlers)
             {
                 // Since C# 5 each foreach iteration has its own kvp, so a callback run later still
                 // invokes the handler of its own iteration.
@@ -137,7 +142,12 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Collections
 
         protected virtual void OnWrappedPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            foreach (var kvp in mPropertyChangedEventHandlers)
+            List<KeyValuePair<PropertyChangedEventHandler, Dispatcher>> handlers;
+            lock (mPropertyChangedEventHandlers)
+            {
+                handlers = new List<KeyValuePair<PropertyChangedEventHandler, Dispatcher>>(mPropertyChangedEventHandlers);
+            }
+            foreach (var kvp in handlers)
             {
                 Action<PropertyChangedEventArgs> invokeCallback = (args) => kvp.Key(this, args);
                 if (null != kvp.Value)

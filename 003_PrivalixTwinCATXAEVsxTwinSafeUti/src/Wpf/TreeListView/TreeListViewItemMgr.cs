@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Windows.Data;
 
@@ -158,7 +159,12 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.TreeListView
         /// </summary>
         protected override void OnWrappedCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            foreach (var kvp in NotifyCollectionChangedEventHandlers)
+            List<KeyValuePair<NotifyCollectionChangedEventHandler, System.Windows.Threading.Dispatcher>> handlers;
+            lock (NotifyCollectionChangedEventHandlers)
+            {
+                handlers = new List<KeyValuePair<NotifyCollectionChangedEventHandler, System.Windows.Threading.Dispatcher>>(NotifyCollectionChangedEventHandlers);
+            }
+            foreach (var kvp in handlers)
             {
                 Action<NotifyCollectionChangedEventArgs> action = args =>
                 {
