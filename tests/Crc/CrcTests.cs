@@ -111,6 +111,31 @@ namespace Tests.Crc
         }
 
         [Fact]
+        public void TextAfterANamespaceDeclarationCountsInTheCrc()
+        {
+            var stream = new MemoryStream();
+            using (var writer = new CrcProtectedXmlWriter<uint>(stream, WriterSettings()))
+            {
+                writer.WriteStartDocument();
+                writer.WriteStartElement("Config");
+                writer.WriteStartElement("Item");
+                writer.WriteAttributeString("xmlns", "p", null, "urn:p");
+                writer.WriteString("42");
+                writer.WriteEndElement();
+                writer.WriteEndElement();
+                writer.WriteEndDocument();
+            }
+            string xml = Encoding.UTF8.GetString(stream.ToArray()).TrimStart('\uFEFF');
+            using (var reader = Reader(new MemoryStream(stream.ToArray())))
+            {
+                while (reader.Read()) { }
+                Assert.True(reader.IsCrcVerified);
+            }
+            Assert.True(Verify(xml));
+            Assert.False(Verify(xml.Replace(">42<", ">43<")));
+        }
+
+        [Fact]
         public void ChangedAttributeFailsReadingAndVerifying()
         {
             string xml = Encoding.UTF8.GetString(Write().ToArray()).TrimStart('\uFEFF');

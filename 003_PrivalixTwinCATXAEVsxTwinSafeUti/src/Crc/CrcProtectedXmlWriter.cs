@@ -41,7 +41,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Crc {
         Stack<Tuple<string, string, string>> mStack;
         /// <summary>
         /// True while the current attribute is an xmlns declaration, so its value is kept out of
-        /// the CRC; it stays set until the next WriteStartAttribute.
+        /// the CRC; it is cleared when the attribute ends.
         /// </summary>
         bool mIsNamespaceAttribute = false;
 
@@ -321,6 +321,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Crc {
             }
             
             this.mXmlWriter.WriteEndAttribute();
+            this.mIsNamespaceAttribute = false;
         }
 
         /// <summary>
