@@ -22,8 +22,8 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Crc {
         /// </summary>
         private UInt16[] mTable;
         /// <summary>
-        /// Static and not locked, so concurrent construction on several threads may compute or
-        /// store a table at the same time.
+        /// Static and locked on access, so concurrent construction on several threads computes
+        /// and stores tables one at a time.
         /// </summary>
         private static Dictionary<UInt16, UInt16[]> mTableCache = new Dictionary<UInt16, UInt16[]>();
 
@@ -255,6 +255,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Crc {
         private UInt16[] GetCrcTable(UInt16 polynomial)
         {
             // Tables are cached per polynomial only; the initial value does not affect the table.
+            lock (mTableCache)
             if (mTableCache.ContainsKey(polynomial))
             {
                 return mTableCache[polynomial];
