@@ -51,5 +51,17 @@ namespace Tests.Target013
             unprotected.LoadXml("<ProjectLUTSConfig Version=\"1.0\"><ProjectLUT><Data><Elem>0</Elem></Data></ProjectLUT></ProjectLUTSConfig>");
             Assert.True(new ProjectLUTSConfigXmlCrcVerifier(version).Verify(unprotected));
         }
+
+        [Fact]
+        public void HeaderDefinitionOfATableWithAMiddleDimensionOfOneHoldsEveryValue()
+        {
+            // a 2x1x3 UINT table: declared as 2 by 3, all six values in the initializer
+            var table = new ProjectLUTConfig { Name = "Map", NumberOfElemsDim1 = 2, NumberOfElemsDim3 = 3,
+                DataTypeGuid = new Guid("18071995-0000-0000-0000-000000000005"), DataElements = new List<object> { "1", "2", "3", "4", "5", "6" } };
+            string definition = ProjectLUTConverter.CreateLUTCDefinition("Group1", table);
+            Assert.Contains("DEF_LUT_TYPE_2D(Map_t, 2, 3,", definition);
+            Assert.Contains("3U, //[0][0][2]", definition);
+            Assert.Contains("6U //[1][0][2]", definition);
+        }
     }
 }

@@ -41,12 +41,12 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.LUTHandling
             switch (numberOfElemsDim1Gt1)
             {
                 case 1:
-                    // With one dimension above 1 the size written is always Dim1, even when Dim2
-                    // or Dim3 is the larger one.
-                    fullDefBuilder.AppendFormat("\tDEF_LUT_TYPE({2}_t, {1}, {0});", GetDataTypeString(lutConfig), lutConfig.NumberOfElemsDim1, lutConfig.Name);
+                    // With one dimension above 1 the size written is the product of all three,
+                    // which equals whichever dimension is the larger one.
+                    fullDefBuilder.AppendFormat("\tDEF_LUT_TYPE({2}_t, {1}, {0});", GetDataTypeString(lutConfig), lutConfig.NumberOfElemsDim1 * lutConfig.NumberOfElemsDim2 * lutConfig.NumberOfElemsDim3, lutConfig.Name);
                     break;
                 case 2:
-                    fullDefBuilder.AppendFormat("\tDEF_LUT_TYPE_2D({3}_t, {2}, {1}, {0});", GetDataTypeString(lutConfig), lutConfig.NumberOfElemsDim2, lutConfig.NumberOfElemsDim1, lutConfig.Name);
+                    fullDefBuilder.AppendFormat("\tDEF_LUT_TYPE_2D({3}_t, {2}, {1}, {0});", GetDataTypeString(lutConfig), (lutConfig.NumberOfElemsDim3 > 1 ? lutConfig.NumberOfElemsDim3 : lutConfig.NumberOfElemsDim2), (lutConfig.NumberOfElemsDim1 > 1 ? lutConfig.NumberOfElemsDim1 : lutConfig.NumberOfElemsDim2), lutConfig.Name);
                     break;
                 case 3:
                     fullDefBuilder.AppendFormat("\tDEF_LUT_TYPE_3D({4}_t, {3}, {2}, {1}, {0});", GetDataTypeString(lutConfig), lutConfig.NumberOfElemsDim3, lutConfig.NumberOfElemsDim2, lutConfig.NumberOfElemsDim1, lutConfig.Name);
@@ -86,14 +86,14 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.LUTHandling
                 // layout, adding a comment with each value's index.
                 dim1_off = dim1s;
 
-                if (lutConfig.NumberOfElemsDim2 > 1)
+                if (lutConfig.NumberOfElemsDim2 > 1 || lutConfig.NumberOfElemsDim3 > 1)
                 {
                     for (int dim2s = 0; dim2s < lutConfig.NumberOfElemsDim2; dim2s++)
                     {
                         dim2_off = dim2s;
 
-                        // A third dimension is only visited when the second is above 1; sizes like
-                        // Nx1xM then emit only N values.
+                        // A third dimension is visited here whenever it is above 1, also for sizes
+                        // like Nx1xM.
                         if (lutConfig.NumberOfElemsDim3 > 1)
                         {
                             for (int dim3s = 0; dim3s < lutConfig.NumberOfElemsDim3; dim3s++)
@@ -291,7 +291,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.LUTHandling
                         // this make no sense at all. However, instead of guarding the options menu, we show the dot for floating point types anyway.
                         // Otherwise one would have no way of identifiying a floating point data type just by looking at its LUT data elements.
 
-                        float fhex = float.Parse(toConvert.ToString());
+                        float fhex = float.Parse(Convert.ToString(toConvert, CultureInfo.InvariantCulture), NumberStyles.Any, CultureInfo.InvariantCulture);
                         toPreview = fhex.ToString("R", CultureInfo.InvariantCulture);
                         // A dot is added when missing so the literal stays floating point.
                         // Example: 3 becomes "3.f", 2.5 becomes "2.5f".
