@@ -170,7 +170,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils
         /// <summary>
         /// Trims the alias so that the full path fits within 260 characters, with a margin of 5.
         /// Path 280 with alias 30 gives 30-20-5 = 5 characters. If the alias is not longer than the
-        /// overflow, the fixed name "VarName" is used.
+        /// overflow plus the margin, the fixed name "VarName" is used.
         /// </summary>
         public static string ShortenFileName(string aliasName, int abssolutePathLength)
         {
@@ -181,11 +181,11 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.StringUtils
             int resolutionLength = aliasName.Length;
             string finalResolution = string.Empty;
 
-            if (resolutionLength > overhead)
+            if (resolutionLength > overhead + MARGIN)
             {
-                // Throws when the alias exceeds the overflow by fewer than 5 characters, since the
-                // length then goes negative.
-                finalResolution = aliasName.Substring(0, resolutionLength - overhead - MARGIN);
+                // The kept length never exceeds the alias length, so a short path keeps the alias
+                // whole.
+                finalResolution = aliasName.Substring(0, Math.Min(resolutionLength, resolutionLength - overhead - MARGIN));
             }
             else
             {
