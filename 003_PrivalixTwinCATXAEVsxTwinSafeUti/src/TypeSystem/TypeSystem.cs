@@ -459,8 +459,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.TypeSystem
         }
 
         /// <summary>
-        /// Type creation from the stored XML happens only if the lookup throws; a null lookup
-        /// leaves the config unchanged with no TypeInstance.
+        /// Type creation from the stored XML happens if the lookup throws or returns null.
         /// </summary>
         private ProjectDTGeneralConfig RefreshDataType(ProjectDTGeneralConfig dtConfig)
         {
@@ -474,6 +473,10 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.TypeSystem
                     {
                         dtConfig.GUID = type.Guid;
                     }
+                }
+                else
+                {
+                    dtConfig = CreateDataTypeFromXml(dtConfig);
                 }
 
             }
@@ -520,6 +523,8 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.TypeSystem
                     if (mDataTypesExternallyDeleted.Count > 0)
                     {
                         var guidsToRemove = new List<Guid>();
+                        try
+                        {
                         foreach (var guid in mDataTypesExternallyDeleted.Keys)
                         {
                             var type = this.QueryHiddenDataType(guid);
@@ -534,12 +539,16 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.TypeSystem
                                 guidsToRemove.Add(guid);
                             }
                         }
+                        }
+                        finally
+                        {
                         if (guidsToRemove.Count > 0)
                         {
                             foreach (var id in guidsToRemove)
                             {
                                 mDataTypesExternallyDeleted.Remove(id);
                             }                        
+                        }
                         }
                         ProjectDTSListChanged.Invoke(this, null);
 
