@@ -124,6 +124,10 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.TreeListView
                 {
                     mIsHidden = value;
                     UpdateParent();
+                    if (Parent != null)
+                    {
+                        Parent.UpdateParent();
+                    }
                     OnPropertyChanged("IsHidden");
                     // IsVisible depends on IsHidden, so it is reported too.
                     OnPropertyChanged("IsVisible");
