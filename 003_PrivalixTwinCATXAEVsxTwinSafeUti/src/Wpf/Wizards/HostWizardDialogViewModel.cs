@@ -51,7 +51,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Wizards
                     return;
 
                 mWindowWidth = value;
-                OnPropertyChanged("MaxWindowWidth");
+                OnPropertyChanged("WindowWidth");
             }
         }
 
@@ -64,7 +64,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.Wizards
                     return;
 
                 mWindowHeight = value;
-                OnPropertyChanged("MaxWindowHeight");
+                OnPropertyChanged("WindowHeight");
             }
         }
 
