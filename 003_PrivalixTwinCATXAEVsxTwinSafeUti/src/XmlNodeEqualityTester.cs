@@ -86,7 +86,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities
                         XmlNode childA = elementA.FirstChild;
                         XmlNode childB = elementB.FirstChild;
 
-                        while (childA != null && childB != null)
+                        while (childA != null || childB != null)
                         {
                             // Jump over all SignificantWhitespace nodes.
                             while (childA != null && childA.NodeType == XmlNodeType.SignificantWhitespace)
