@@ -60,9 +60,9 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities
                 return index;
             }
 
-            // SelectNodes with the qualified name evaluates it as an XPath relative to the parent,
+            // SelectNodes compares name() with the qualified name relative to the parent,
             // so it finds only child elements with that name.
-            XmlNodeList parentsChildren = parentNode.SelectNodes(element.Name);
+            XmlNodeList parentsChildren = parentNode.SelectNodes($"*[name()='{element.Name}']");
 
             if (parentsChildren.Count == 1 && parentsChildren[0] == element)
             {
