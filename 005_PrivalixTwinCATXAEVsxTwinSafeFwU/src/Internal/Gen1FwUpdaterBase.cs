@@ -899,7 +899,8 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.FwUpdater.Internal {
                                     backupDataSets.Add(new DataSet() {
                                         Index = dsIndex,
                                         SubIndex = dsSubIndex,
-                                        Data = data
+                                        Data = data,
+                                        WaitForLogicStateRun = Constants.LoginIndex == dsIndex && Constants.LoginSubIndex == dsSubIndex && 40 <= data.Length && Constants.AccessRight_FRAMData == ~BitConverter.ToUInt32(data, 36)
                                     });
                                 }
                             }
