@@ -1011,7 +1011,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL
 			if (reader.LocalName == XML_MODELELEMENTID)
 			{
 				string elementText = reader.ReadElementString();
-				this.GroupPortId = System.Xml.XmlConvert.ToGuid(elementText);
+				this.GroupPortId = String.IsNullOrWhiteSpace(elementText) ? Guid.Empty : System.Xml.XmlConvert.ToGuid(elementText);
 			}
 			else
 			{
@@ -1151,7 +1151,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL
 			if (reader.LocalName == XML_MODELELEMENTID)
 			{
 				string elementText = reader.ReadElementString();
-				this.FbPortId = System.Xml.XmlConvert.ToGuid(elementText);
+				this.FbPortId = String.IsNullOrWhiteSpace(elementText) ? Guid.Empty : System.Xml.XmlConvert.ToGuid(elementText);
 			}
 			else
 			{
