@@ -31,7 +31,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.FileContentTransformation
         /// </summary>
         public static long TransformationChannel1(int x_int)
         {
-            return (SingleValueTransformation.A_C1 * x_int) + (SingleValueTransformation.B_C1);
+            return (SingleValueTransformation.A_C1 * (long)x_int) + (SingleValueTransformation.B_C1);
         }
 
         public static long TransformationChannel1(bool x_bool)
@@ -62,7 +62,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.FileContentTransformation
 
         public static long TransformationChannel2(int x_int)
         {
-            return SingleValueTransformation.A_C2 * x_int + SingleValueTransformation.B_C2;
+            return SingleValueTransformation.A_C2 * (long)x_int + SingleValueTransformation.B_C2;
         }
 
         public static long TransformationChannel2(bool x_bool)
