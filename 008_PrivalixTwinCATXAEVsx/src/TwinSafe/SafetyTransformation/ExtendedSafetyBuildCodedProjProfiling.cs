@@ -170,7 +170,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
             <CharacterSet>Unicode</CharacterSet>
           </PropertyGroup>
           <PropertyGroup Condition=""'$(Configuration)|$(Platform)'=='Release|x64'"" Label=""Configuration"">
-            <ConfigurationType>StaticLibrary</ConfigurationType>
+            <ConfigurationType>DynamicLibrary</ConfigurationType>
             <UseDebugLibraries>false</UseDebugLibraries>
             <PlatformToolset>v140</PlatformToolset>
             <WholeProgramOptimization>true</WholeProgramOptimization>
