@@ -138,7 +138,10 @@ static void StopCoverageMeasurement(int startId, int endId)
         fprintf(fp, ""Branch coverage    : %3.2f%%\n\n"", rCoverage);
         
         if (NULL != nCounters)
-            delete nCounters;
+        {
+            delete[] nCounters;
+            nCounters = NULL;
+        }
     }
     else
     {
