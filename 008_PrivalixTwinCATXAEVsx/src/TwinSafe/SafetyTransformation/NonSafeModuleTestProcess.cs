@@ -127,11 +127,10 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
                 string searchString = string.Empty;
 
                 // Maps the platform toolset name to an MSBuild ToolsVersion. Unknown options fall
-                // back to "14.0". Note that "v100" looks for "10.0", while the dictionary above
-                // uses "4.0".
+                // back to "14.0". Note that "v100" looks for "4.0", as in the dictionary above.
                 if (mChosenToolsetOption.Equals("v100"))
                 {
-                    searchString = "10.0";
+                    searchString = "4.0";
                 }
                 else if (mChosenToolsetOption.Equals("v110"))
                 {
