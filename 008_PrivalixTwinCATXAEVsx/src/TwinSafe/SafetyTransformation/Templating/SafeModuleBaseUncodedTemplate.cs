@@ -99,7 +99,7 @@ VOID __pAdsLoggerDebugTraceCallbackStub__(const char* str, T type, VOID* expr)
 	  auto _tmp_automatic_referenceable_variale_for_debug_trace = expr; \
 	  __pragma(warning(pop)); \
 	  if (0 != __pAdsLoggerDebugTraceCallback__) \
-		__pAdsLoggerDebugTraceCallbackStub__(#expr, (expr), (VOID*)( &_tmp_automatic_referenceable_variale_for_debug_trace ) ); \
+		__pAdsLoggerDebugTraceCallbackStub__(#expr, _tmp_automatic_referenceable_variale_for_debug_trace, (VOID*)( &_tmp_automatic_referenceable_variale_for_debug_trace ) ); \
 	}
 #define BRANCH_TRACE() \
 	if (0 != __pAdsLoggerBranchTraceCallback__) \
