@@ -351,8 +351,8 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
             XElement float_sqrt2 = new XElement("CV",
                 new XElement("ID", "_F32_SQRT2_"),
                 new XAttribute("type", "FLOAT32"),
-                new XAttribute("cc1", string.Format("{0}", GetCodedValue_UINT32_CC1(1060439283))),
-                new XAttribute("cc2", string.Format("{0}", GetCodedValue_UINT32_CC2(1060439283))));
+                new XAttribute("cc1", string.Format("{0}", GetCodedValue_UINT32_CC1(1068827891))),
+                new XAttribute("cc2", string.Format("{0}", GetCodedValue_UINT32_CC2(1068827891))));
             XElement float_2_sqrtpi = new XElement("CV",
                 new XElement("ID", "_F32_2_SQRTPI_"),
                 new XAttribute("type", "FLOAT32"),
@@ -361,8 +361,8 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
             XElement float_sqrt1_2 = new XElement("CV",
                 new XElement("ID", "_F32_SQRT1_2_"),
                 new XAttribute("type", "FLOAT32"),
-                new XAttribute("cc1", string.Format("{0}", GetCodedValue_UINT32_CC1(1068827891))),
-                new XAttribute("cc2", string.Format("{0}", GetCodedValue_UINT32_CC2(1068827891))));
+                new XAttribute("cc1", string.Format("{0}", GetCodedValue_UINT32_CC1(1060439283))),
+                new XAttribute("cc2", string.Format("{0}", GetCodedValue_UINT32_CC2(1060439283))));
             XElement float_ln2 = new XElement("CV",
                 new XElement("ID", "_F32_LN2_"),
                 new XAttribute("type", "FLOAT32"),

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using Microsoft.VisualStudio.Project;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation;
@@ -113,6 +114,22 @@ namespace Tests.BuildFiles
                 Directory.Delete(libs, true);
                 Directory.Delete(dir, true);
             }
+        }
+
+        [Fact]
+        public void HelperHeaderDefinesTheSquareRootOfTwoAndItsInverse()
+        {
+            string dir = NewDir();
+            string path = Path.Combine(dir, "SafeModuleHelper.h");
+            Assert.True(TemporaryBuildFilesGeneration.GenerateSafeModuleHelperHeaderFile(path));
+            string helper = File.ReadAllText(path);
+            Directory.Delete(dir, true);
+
+            // each constant is defined by its FLOAT32 bit pattern
+            Func<string, float> value = name => BitConverter.ToSingle(BitConverter.GetBytes(Convert.ToUInt32(
+                Regex.Match(helper, "#define " + name + @" +\(\(FLOAT32\)0x([0-9A-F]{8})U\)").Groups[1].Value, 16)), 0);
+            Assert.Equal(Math.Sqrt(2), value("F32_SQRT2"), 6);
+            Assert.Equal(Math.Sqrt(0.5), value("F32_SQRT1_2"), 6);
         }
 
         [Fact]

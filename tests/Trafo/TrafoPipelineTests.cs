@@ -137,6 +137,19 @@ SAFE_MODULE_DEF(Demo)
         }
 
         [Fact]
+        public void CodedHeaderHoldsTheSquareRootOfTwoAndItsInverse()
+        {
+            string dir = NewDir();
+            List<string> report;
+            Run(dir, Cpp, H, out report);
+            string h = File.ReadAllText(Path.Combine(dir, "DemoCoded.h"));
+
+            // channel 1 codes the FLOAT32 bits x as 42701 * x + 42698
+            Assert.Contains("_F32_SQRT2_((INT64)" + (0x3FB504F3L * 42701 + 42698) + ",", h);
+            Assert.Contains("_F32_SQRT1_2_((INT64)" + (0x3F3504F3L * 42701 + 42698) + ",", h);
+        }
+
+        [Fact]
         public void RejectedInputEndsInItsReportedError()
         {
             string dir = NewDir();

@@ -993,9 +993,9 @@ typedef REAL         safeREAL;      //!< Range: -3.4028235E-38f..3.4028235E+38f
 #define F32_E        ((FLOAT32)0x402DF854U)  //!< 2.71828174591064453125f
 #define F32_LOG2E    ((FLOAT32)0x3FB8AA3BU)  //!< 1.44269502162933349609375f
 #define F32_LOG10E   ((FLOAT32)0x3EDE5BD9U)  //!< 0.4342944920063018798828125f
-#define F32_SQRT2    ((FLOAT32)0x3F3504F3U)  //!< 0.707106769084930419921875f
+#define F32_SQRT2    ((FLOAT32)0x3FB504F3U)  //!< 1.41421353816986083984375f
 #define F32_2_SQRTPI ((FLOAT32)0x3F906EBBU)  //!< 1.12837922573089599609375f
-#define F32_SQRT1_2  ((FLOAT32)0x3FB504F3U)  //!< 1.41421353816986083984375f
+#define F32_SQRT1_2  ((FLOAT32)0x3F3504F3U)  //!< 0.707106769084930419921875f
 #define F32_LN2      ((FLOAT32)0x3F317218U)  //!< 0.693147182464599609375f
 #define F32_LN10     ((FLOAT32)0x40135D8EU)  //!< 2.302585124969482421875f
 //! @}
@@ -2000,10 +2000,10 @@ extern void(* __pUserCallbackFunc__)(const char*, const char*, int, int);
 #endif // _DEBUG
 #ifdef FAILSAFE_ASSERT
 #error ""FAILSAFE_ASSERT macro must not be custom-defined!""
+#endif
 //! Real-time monitor event logging is used when SAFE_BUILD is defined only!
 #ifndef RTM_EVENT_LOG
 #define RTM_EVENT_LOG(context_id, group_id, event_id, param0, param1)
-#endif
 #endif
 #ifdef _MSC_VER
 #pragma warning ( disable: 4996 ) // Disable strcpy deprecated warning for MSVC++
