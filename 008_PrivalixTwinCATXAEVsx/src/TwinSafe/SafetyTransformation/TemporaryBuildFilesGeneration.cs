@@ -652,7 +652,8 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
                     List<string> toBeCompiled = new List<string>();
                     foreach (ProjectLUTConfig lutConfig in listOfProjectLUTS)
                     {
-                        if (lutConfig.DataTypeGuid == new Guid(LutFloat32Guid))
+                        if (lutConfig.DataTypeGuid == new Guid(LutFloat32Guid) &&
+                            (lutConfig.NumberOfElemsDim1 > 1 || lutConfig.NumberOfElemsDim2 > 1 || lutConfig.NumberOfElemsDim3 > 1))
                         {
                             foreach (object currVal in lutConfig.DataElements)
                             {
