@@ -155,10 +155,12 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
                     }
                 }
 
-                // Stops only if nothing became ready after a failure. While success stays true and
-                // no module is ready, the loop keeps spinning.
-                if (runnable.Count == 0 && !success)
+                // Stops as failed if no remaining module became ready, since none can be scheduled.
+                if (runnable.Count == 0)
+                {
+                    success = false;
                     break;
+                }
 
                 for (int i = runnable.Count - 1; i >= 0; i--)
                 {
@@ -214,9 +216,9 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
             report = new List<string>();
             string spacer = "===============================================================================";
 
-            // Modules are walked in reverse and the list is reversed again at the end. Headers
-            // then follow their messages inside each block, and warnings come before errors.
-            foreach (KeyValuePair<string, PipelineModuleBase> n in mModules.Reverse())
+            // Modules are walked in order. Each block lists its errors, then its warnings, each
+            // under its own header.
+            foreach (KeyValuePair<string, PipelineModuleBase> n in mModules)
             {
                 // Errors first
                 if (n.Value.Errors.GetReport().Count > 0)
@@ -245,8 +247,6 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
                 // than kept for a later call.
                 n.Value.Warnings.Flush();
             }
-
-            report.Reverse();
 
             return DoPipelineStateChange(PipelineState.Reported);
         }

@@ -150,6 +150,17 @@ SAFE_MODULE_DEF(Demo)
         }
 
         [Fact]
+        public void ReportPutsEachHeaderBeforeItsMessagesInTheirOrder()
+        {
+            List<string> report;
+            Run(NewDir(), Cpp, H, out report);
+
+            Assert.Equal(new[] { "== Warnings reported by CppIntermediateModelTreeAnalysis ======================",
+                "W6521 at line 31: module function 'StartUpChecks' has been removed from TwinSAFE group source code template",
+                "W6520 at line 31: missing call to user-defined module function 'StartUpChecks'" }, report);
+        }
+
+        [Fact]
         public void RejectedInputEndsInItsReportedError()
         {
             string dir = NewDir();
