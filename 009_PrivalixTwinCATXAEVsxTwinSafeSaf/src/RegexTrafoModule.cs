@@ -85,9 +85,8 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
 					// (e.g. this also validates named capture groups vs. the actual search regex)
 					Regex.IsMatch("DUMMY_STRING", item.Value.mMask);
 					Regex.IsMatch("DUMMY_STRING", item.Value.mSearch);
-					// The replacement string is parsed here as a pattern, so a replacement that is
-					// not a valid regex also fails initialization.
-					Regex.IsMatch("DUMMY_STRING", item.Value.mReplace);
+					// The replacement string is checked together with the search regex it is used with.
+					Regex.Replace("DUMMY_STRING", item.Value.mSearch, item.Value.mReplace);
 				}
 			}
 			catch (Exception e)
@@ -160,11 +159,15 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
 				{
 					// locate the masked region and apply the substitution on it only
 					Match maskmatch = Regex.Match(str, rule.mMask, options);
+					if (!maskmatch.Success)
+					{
+						break;
+					}
 					string substituted = Regex.Replace(maskmatch.Value, rule.mSearch, rule.mReplace, options);
 
 					composer.Clear();
-					// On a failed match Index and Length are 0 and Value is empty, so the string
-					// is reassembled unchanged before the loop exits.
+					// Only a successful mask match gets here, so the substitution is spliced into
+					// the matched region.
 					composer.Append(str.Substring(0, maskmatch.Index));
 					composer.Append(substituted);
 					composer.Append(str.Substring(maskmatch.Index + maskmatch.Length));
