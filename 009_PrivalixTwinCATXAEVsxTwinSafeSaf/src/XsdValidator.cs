@@ -98,9 +98,10 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
 					string[] args = argsInfo.GetValue (e.Exception, null) as string[];
 					int argnum = args.Count();
 					string[] argcopy = new string[argnum];
-					Array.Copy (args, argcopy, argnum);
+					string msgorig = msgtxt;
 					foreach (KeyValuePair<int, XsdErrorMessaging> entry in messaging) {
-						error = entry.Key;
+						msgtxt = msgorig;
+						Array.Copy (args, argcopy, argnum);
 						Match Match;
 						if ((Match = Regex.Match (msgtxt, entry.Value.errRegexStr)).Success) {
 							msgtxt = Match.Value;
@@ -120,15 +121,19 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
 										}
 										argcopy [2] = Match.Value.Replace("'","");
 										errStr = entry.Value.ePrintFunc (ex, msgtxt, argcopy);
+										error = entry.Key;
 										break;
 									}
 									errStr = entry.Value.ePrintFunc (ex, msgtxt, argcopy);
+									error = entry.Key;
 									break;
 								}
 								errStr = entry.Value.ePrintFunc (ex, msgtxt, argcopy);
+								error = entry.Key;
 								break;
 							}
 							errStr = entry.Value.ePrintFunc (ex, msgtxt, argcopy);
+							error = entry.Key;
 							break;
 						}
 					}
@@ -145,9 +150,12 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
 					Array.Copy (args, fullargs, argnum);
 					fullargs [argnum] = ax.Parent.Name.ToString ();
 					Array.Reverse (fullargs);
+					string[] fullorig = (string[])fullargs.Clone ();
+					string msgorig = msgtxt;
 					foreach (KeyValuePair<int, XsdErrorMessaging> entry in messaging) {
 						Match Match;
-						error = entry.Key;
+						msgtxt = msgorig;
+						Array.Copy (fullorig, fullargs, argnum + 1);
 						if ((Match = Regex.Match (msgtxt, entry.Value.errRegexStr)).Success) {
 							msgtxt = Match.Value;
 							if (argnum > 0) {
@@ -166,15 +174,19 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
 										}
 										fullargs [2] = Match.Value.Replace("'","");
 										errStr = entry.Value.ePrintFunc (ax.Parent, msgtxt, fullargs);
+										error = entry.Key;
 										break;
 									}
 									errStr = entry.Value.ePrintFunc (ax.Parent, msgtxt, fullargs);
+									error = entry.Key;
 									break;
 								}
 								errStr = entry.Value.ePrintFunc (ax.Parent, msgtxt, fullargs);
+								error = entry.Key;
 								break;
 							}
 							errStr = entry.Value.ePrintFunc (ax.Parent, msgtxt, fullargs);
+							error = entry.Key;
 							break;
 						}
 					}
