@@ -50,15 +50,17 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
 		public override bool DoProcess()
 		{
 			var document = new XDocument (XmlIn.GetXmlData());
-			var writer = document.CreateWriter();
+			var result = new XDocument();
+			var writer = result.CreateWriter();
 			try {
 				xslt.Transform (document.CreateReader(), writer);
+				writer.Close();
 			} 
 			catch (Exception e) {
 				Errors.AddItem (e.Message);
 				return false;
 			}
-			XmlOut.StoreXmlData(document);
+			XmlOut.StoreXmlData(result);
 			return true;
 		}
 	}
