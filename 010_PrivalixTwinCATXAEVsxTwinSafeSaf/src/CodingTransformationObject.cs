@@ -173,7 +173,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
             // enumeration order.
             foreach (KeyValuePair<string, Tuple<string, int>> variable in mModuleVariables.OrderBy(kvp => kvp.Value.Item2))
             {
-                offset = ComputeTypeOffsetsRecursive(variable.Value.Item1, variable.Key, offset, retVal);
+                offset = ComputeTypeOffsetsRecursive(variable.Value.Item1, variable.Key, offset, retVal, alignment);
             }
 
             return retVal;
