@@ -738,13 +738,17 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
                     case "PRGM":
                         {//Linkage Extension
                             GenIndentation();
-                            WriteLine("#pragma " + el.Attribute("op").Value.ToString());
+                            if (!isDebugOutput)
+                                stream.WriteLine();
+                            stream.WriteLine("#pragma " + el.Attribute("op").Value.ToString());
                             break;
                         }
                     case "INCL":
                         {//Include statement
                             GenIndentation();
-                            WriteLine("#include \"" + el.Attribute("header").Value.ToString() + ".h\"");
+                            if (!isDebugOutput)
+                                stream.WriteLine();
+                            stream.WriteLine("#include \"" + el.Attribute("header").Value.ToString() + ".h\"");
                             break;
                         }
                     case "UDF":
