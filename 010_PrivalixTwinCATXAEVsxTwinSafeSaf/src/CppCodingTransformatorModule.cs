@@ -212,9 +212,8 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
                     nd[1].Add(new XElement("L", new XAttribute("val", "1")));
                 }
 
-                // nd[0] has already been detached at this point, but its SX child can still be
-                // read from the detached element.
-                if (nd[0].Element("SX").HasElements)
+                // The step is only kept when the for-loop actually has a step statement.
+                if (nd[2].HasElements)
                 {
                     // The step statement is appended to the end of the body, so it runs after each
                     // iteration, as in a for-loop.
@@ -787,14 +786,11 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
             msbuild.StartInfo.Arguments = "/p:PlatformToolset=" + mTrafoObject.PlatformToolsetSelected + " /nologo /verbosity:q";
             msbuild.Start();
 
-            // The build is given 10 seconds. The result is judged by whether FloatLiterals.txt
-            // exists, and an exception is thrown if it does not.
-            if (!msbuild.WaitForExit(10000))
+            // The build is given 10 seconds and must exit with code 0. FloatLiterals.txt must
+            // also exist, and an exception is thrown if it does not.
+            if (!msbuild.WaitForExit(10000) || msbuild.ExitCode != 0)
             {
-                if (msbuild.ExitCode == 0)
-                {
-                    throw new System.Exception("MSBuild.exe failed or timed out!");
-                }
+                throw new System.Exception("MSBuild.exe failed or timed out!");
             }
 
             if (!File.Exists(Path.Combine(solutionDir, "Build", "FPLConv", "FloatLiterals.txt")))
@@ -955,7 +951,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
                         {
                             string sIsUnsigned = "";
                             XAttribute xSuffix = el.Attribute("s");
-                            if (xSuffix != null && xSuffix.Value.Equals("U"))
+                            if (xSuffix != null && (xSuffix.Value.Equals("U") || xSuffix.Value.Equals("u")))
                             {
                                 sIsUnsigned = "U";
                             }
