@@ -95,6 +95,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
                 int mvd_count = mvds.Elements("MVD").Count();
                 if (mvd_count > 0)
                 {
+                    HashSet<XElement> skipped = new HashSet<XElement>();
                     while (count > 0)
                     {
                         count--;
@@ -141,9 +142,13 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
                                 // the skipped draw does not use up a fault, and another variable
                                 // is drawn.
                                 default:
-                                    // If every declared variable has an unsupported type, this
-                                    // loop never ends.
-                                    count++;
+                                    // Once every declared variable has been drawn with an
+                                    // unsupported type, count is no longer restored and the loop ends.
+                                    skipped.Add(mod);
+                                    if (skipped.Count < mvd_count)
+                                    {
+                                        count++;
+                                    }
                                     continue;
                             }
                             // Picks a bit from 0 to bits - 1; for a 16 bit type, a result of 5
