@@ -22,7 +22,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
 
             // exclude '//' comments from detailed comment marker extraction via /*<n>*// removal
             m.SetTrafoRule(30, new RegexTrafoRule(1, false, ".*",
-                @"(?<=[^\*])//.*", @"", new int[] { 25 }));
+                @"(?<!\*)//.*", @"", new int[] { 25 }));
 
             // remove '/* comment */' components from all lines
             m.SetTrafoRule(40, new RegexTrafoRule(1, false, ".*",
