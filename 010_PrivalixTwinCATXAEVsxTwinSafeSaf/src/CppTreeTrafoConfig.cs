@@ -7,9 +7,9 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
     {
         public static void DoConfig(XslTrafoModule m)
         {
-            // The stylesheet is read from a fixed absolute path on every configuration.
+            // The stylesheet is read from the directory of this assembly on every configuration.
             // ReadAllText throws if the file is absent.
-            string xslBuffer = System.IO.File.ReadAllText("C:\\Users\\jdoe\\Desktop\\TrafoModel\\CppTreeTrafo.xsl");
+            string xslBuffer = System.IO.File.ReadAllText(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(CppTreeTrafoConfig).Assembly.Location), "CppTreeTrafo.xsl"));
             m.SetXsltData(xslBuffer);
         }
     }

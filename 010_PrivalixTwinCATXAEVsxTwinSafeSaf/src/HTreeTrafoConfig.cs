@@ -4,8 +4,8 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
 	{
     public static void DoConfig(XslTrafoModule m)
     {
-			// Reads the stylesheet from a fixed absolute path at configuration time.
-			string d = System.IO.File.ReadAllText(@"C:\Users\devuser\Desktop\TrafoModel\CppTreeTrafo.xsl");
+			// Reads the stylesheet from the directory of this assembly at configuration time.
+			string d = System.IO.File.ReadAllText(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(HTreeTrafoConfig).Assembly.Location), "CppTreeTrafo.xsl"));
 			m.SetXsltData(d);
     }
 	}
