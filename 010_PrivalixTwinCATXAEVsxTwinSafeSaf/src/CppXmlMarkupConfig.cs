@@ -253,7 +253,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
             m.SetTrafoRule(7900, new RegexTrafoRule(1, false, ".*",
                  @"§§", @"<CEQ/>", new int[] { 7800 }));
             m.SetTrafoRule(8000, new RegexTrafoRule(1, false, ".*",
-                 @"\+\+", @"<INC/>", new int[] { 7800 }));
+                 @"\+\+", @"<INC/>", new int[] { 7900 }));
             m.SetTrafoRule(8100, new RegexTrafoRule(1, false, ".*",
                  @"\-\-", @"<DEC/>", new int[] { 8000 }));
             m.SetTrafoRule(8200, new RegexTrafoRule(1, false, ".*",
@@ -295,7 +295,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
             m.SetTrafoRule(9500, new RegexTrafoRule(1, false, ".*",
                  @"\:", @"<CAS/>", new int[] { 9401 }));
             m.SetTrafoRule(9600, new RegexTrafoRule(1, false, ".*",
-                 @"=[^""']", @"<ASS/>", new int[] { 9500 }));
+                 @"=([^""'])", @"<ASS/>$1", new int[] { 9500 }));
 
             // postprocess selection operators ...
             m.SetTrafoRule(9700, new RegexTrafoRule(1, false, ".*",
