@@ -61,7 +61,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
                         @"#(ifdef|define|ifndef|elif|undef|else|endif|line|error|if|using)",
                         @"not allowed preprocessor statement '{3}'"));
             m.SetValidationRule(14, new RegexValidationRule(true,
-                        @"#__(LINE|FILE|DATE|TIME)__",
+                        @"#?__(LINE|FILE|DATE|TIME)__",
                         @"not allowed compiler macro '{3}'"));
             m.SetValidationRule(15, new RegexValidationRule(true,
                         @"(?<=[^A-Za-z0-9_]|^)(do|continue|goto|try|catch|throw|else if)(?=[^A-Za-z0-9_]|$)",

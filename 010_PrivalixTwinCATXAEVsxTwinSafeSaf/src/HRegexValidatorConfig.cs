@@ -22,7 +22,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
 			m.SetValidationRule(11, new RegexValidationRule(true, "(?<=[^A-Za-z0-9_]|^)(new|delete|malloc)(?=[^A-Za-z0-9_]|$)", "not allowed dynamic memory operator '{3}'"));
 			m.SetValidationRule(12, new RegexValidationRule(true, "(?<=[^A-Za-z0-9_]|^)(inline|friend|mutable|private|public|protected|virtual|override|final|using|auto|operator)(?=[^A-Za-z0-9_]|$)", "not allowed keyword '{3}'"));
 			m.SetValidationRule(13, new RegexValidationRule(true, "#(ifdef|ifndef|elif|undef|else|endif|line|error|if|using)", "not allowed preprocessor statement '{3}'"));
-			m.SetValidationRule(14, new RegexValidationRule(true, "#__(LINE|FILE|DATE|TIME)__", "not allowed compiler macro '{3}'"));
+			m.SetValidationRule(14, new RegexValidationRule(true, "#?__(LINE|FILE|DATE|TIME)__", "not allowed compiler macro '{3}'"));
 			m.SetValidationRule(15, new RegexValidationRule(true, "(?<=[^A-Za-z0-9_]|^)(do|continue|goto|try|catch|throw|else if)(?=[^A-Za-z0-9_]|$)", "not allowed control flow statement '{3}'"));
 			m.SetValidationRule(16, new RegexValidationRule(true, "(?<=[^A-Za-z0-9_]|^)(alignas|asm|constexpr|explicit|namespace|noexcept|register|static_assert|template|thread_local)(?=[^A-Za-z0-9_]|$)", "not allowed keyword/construct '{3}'"));
 			m.SetValidationRule(17, new RegexValidationRule(true, "(?<=[^A-Za-z0-9_]|^)(and|and_eq|bitand|bitor|compl|complnot|not|not_eq|or|or_eq|xor|xor_eq)(?=[^A-Za-z0-9_]|$)", "not allowed operator '{3}'"));

@@ -176,6 +176,17 @@ SAFE_MODULE_DEF(Demo)
         }
 
         [Fact]
+        public void HeaderUsingACompilerMacroIsRejected()
+        {
+            List<string> report;
+            string h = H.Replace("/*<UserDefinedDefines>*/", "/*<UserDefinedDefines>*/\n#define DEMO_LINE __LINE__");
+
+            Assert.Equal(PipelineModuleBase.PipelineState.Failed, Run(NewDir(), Cpp, h, out report));
+
+            Assert.Contains("T2014 at line 10: not allowed compiler macro '__LINE__'", report);
+        }
+
+        [Fact]
         public void ModelSectionTheSchemaDoesNotKnowIsRejected()
         {
             string dir = NewDir();
