@@ -144,9 +144,9 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
                     name = itID.Name.ToString();
                     if (itID.Name.ToString().Equals("ID"))
                     {
-                        // IsPureFunction is passed the element name "ID", not its value, so only
-                        // the two runtime names trigger this check by value.
-                        if (mTrafoObject.IsPureFunction(itID.Name.ToString()) || itID.Value.Equals("____SPLCRuntime____") || itID.Value.Equals("_____SPLCRuntime_____"))
+                        // The identifier value is checked against the built-in pure-function
+                        // names and the two runtime names.
+                        if (mTrafoObject.mGlobalPureFunctions.Contains(itID.Value) || itID.Value.Equals("____SPLCRuntime____") || itID.Value.Equals("_____SPLCRuntime_____"))
                         {
                             Errors.AddItem(new ReportItem((int)TECP.ReportEvent.UndefinedDataIdentifier, line, String.Format("not allowed use of reserved identifier '{0}'", itID.Value), false));
                             Errors.AddItem(String.Format("T6012 at line {0}: not allowed use of reserved identifier '{1}'.", line, itID.Value));

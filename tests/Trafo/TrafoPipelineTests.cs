@@ -187,6 +187,18 @@ SAFE_MODULE_DEF(Demo)
         }
 
         [Fact]
+        public void HeaderVariableWithAReservedNameIsRejectedButAPureUserFunctionIsNot()
+        {
+            List<string> report;
+            string h = H.Replace("\tBOOL bOut;", "\tBOOL bOut;\n\tUINT16 ABSI16;");
+            string cpp = Cpp.Replace("/*<UserDefinedFunctionsDef>*/", "/*<UserDefinedFunctionsDef>*/\n\t/*<PureFunction/>*/");
+
+            Assert.Equal(PipelineModuleBase.PipelineState.Failed, Run(NewDir(), cpp, h, out report));
+
+            Assert.Equal(new[] { "T6012 at line 25: not allowed use of reserved identifier 'ABSI16'." }, report.Where(r => r.StartsWith("T")));
+        }
+
+        [Fact]
         public void ModelSectionTheSchemaDoesNotKnowIsRejected()
         {
             string dir = NewDir();
