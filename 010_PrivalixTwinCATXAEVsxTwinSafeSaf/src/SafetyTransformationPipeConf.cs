@@ -194,7 +194,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
 			m.SetTrafoRule( 9401, new RegexTrafoRule(1, false , ".*", @">((([0-9]+\.[0-9]*)|([0-9]*\.[0-9]+))((e|E)[PN]?[0-9]+)?)(f|F)?<", @"><F v=""$1"" s=""$7""/><", 9400) );
 			// Single ':' after QAL and the visibility labels have been consumed.
 			m.SetTrafoRule( 9500, new RegexTrafoRule(1, false , ".*", @"\:", @"<CAS/>", 9400) );
-			m.SetTrafoRule( 9600, new RegexTrafoRule(1, false , ".*", @"=[^""']", @"<ASS/>", 9500) );
+			m.SetTrafoRule( 9600, new RegexTrafoRule(1, false , ".*", @"=([^""'])", @"<ASS/>$1", 9500) );
 
 			// The capture after the '.' is written back, so the character that follows the
 			// operator is kept.
