@@ -227,7 +227,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
             SafetyApplication sapp = dcv.Diagram.ModelElement as SafetyApplication;
             if (sapp == null) return;
 
-            if ((e.Modifiers & Keys.Control) == Keys.Control && e.KeyData.HasFlag(Keys.Space))
+            if ((e.Modifiers & Keys.Control) == Keys.Control && e.KeyCode == Keys.Space)
             {
                 ShowAutoCompleteView(sapp, dcv, tb);
                 //Suggest mode
@@ -710,7 +710,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 
         private void ShowAutoCompleteView(SafetyApplication sapp, DiagramClientView dcv, TextBox tb)
         {
-            ShowAutoCompleteView(sapp, dcv, tb, tb.Text);
+            ShowAutoCompleteView(sapp, dcv, tb, tb != null ? tb.Text : null);
         }
 
         /// <summary>
