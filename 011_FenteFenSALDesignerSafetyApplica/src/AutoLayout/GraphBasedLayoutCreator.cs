@@ -606,7 +606,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.AutoLayout
 
                     foreach (var connection in allConncetions)
                     {
-                        if (startNode != connection.FbBase)
+                        if (connection.FbBase != null && startNode != connection.FbBase)
                         {
                             if (!result.Contains(connection.FbBase))
                             {
