@@ -672,7 +672,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
                // In the online data view or for an application from the user function block
                // library, each added setting is wrapped as read-only. Elsewhere it stays editable,
                // and edits go to the safety application, not to the network.
-               if (safetyApplication.IsInOnlineDataView || safetyApplication.IsFromUserFbLibrary)
+               if (safetyApplication != null && (safetyApplication.IsInOnlineDataView || safetyApplication.IsFromUserFbLibrary))
                {
                   elementPropertyDescriptor1 = new global::FenteFen.SALDesigner.SafetyApplicationLanguage.IsReadOnlyPropertyDescriptor(elementPropertyDescriptor1);
                }
