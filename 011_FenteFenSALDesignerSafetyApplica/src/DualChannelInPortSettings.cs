@@ -70,7 +70,8 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 
             // "Both Activated" and "Both Deactivated" apply to either channel, so they are tested
             // before the channel-specific values.
-            if (master.ChannelInterface == "Single-Channel Both Activated")
+            if (master.ChannelInterface == "Single-Channel Both Activated" ||
+                master.ChannelInterface == "Two-Channel")
             {
                 activationState = InPortSettingsState.ActivationEnum.ActivatedSingleChannel;
             }
