@@ -74,12 +74,10 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
                 string displayText = this.GetDisplayText(parentShape);
                 if (displayText != null && displayText.Length > 0)
                 {
-                    // GetFont returns a font that is disposed here after use, so each call creates
-                    // and releases one.
-                    using (Font font = this.GetFont(parentShape))
-                    {
-                        size.Width += font.Size * this.mExtraWidthInCharacters;
-                    }
+                    // GetFont returns the font held by the style set, which stays owned by the
+                    // style set and is not disposed here.
+                    Font font = this.GetFont(parentShape);
+                    size.Width += font.Size * this.mExtraWidthInCharacters;
                 }
             }
 

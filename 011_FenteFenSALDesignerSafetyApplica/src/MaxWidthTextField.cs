@@ -38,7 +38,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
             {
                 using (Graphics lGraphics = Graphics.FromImage(bitmap))
                 {
-                    using (Font font = this.GetFont(parentShape))
+                    Font font = this.GetFont(parentShape);
                     {
                         StringFormat format = this.GetStringFormat(parentShape);
                         int characters;
