@@ -46,8 +46,8 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
                     Control control = this.GetActiveInPlaceEditor(shapeElement, view);
                     if (control != null)
                     {
-                        RectangleD bounds = this.GetInPlaceEditorBounds(shapeElement);
-                        // GetInPlaceEditorBounds is relative to the shape, so it is offset by the
+                        RectangleD bounds = this.GetBounds(shapeElement);
+                        // GetBounds is relative to the shape, so it is offset by the
                         // shape's absolute location before WorldToDevice.
                         bounds.Offset(shapeElement.AbsoluteBoundingBox.Location);
                         Rectangle newBounds = e.DiagramClientView.WorldToDevice(bounds);
