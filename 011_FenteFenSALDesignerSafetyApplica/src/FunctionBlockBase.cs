@@ -64,8 +64,9 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 
 		public virtual void GetTableValue(FBLoadSensing fb)
 		{
-			if (fb != null)
-				GetTableValue(fb);
+			// The base block has no table to read; blocks that have one override this method.
+			if (fb == null)
+				return;
 		}
 
 		public UserFunctionBlock UserFunctionBlock
