@@ -345,7 +345,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
         public virtual PointD GetTerminalLocation(InPort terminal)
         {
             if (terminal != null)
-                return GetTerminalLocation(terminal);
+                return CalculateInPortLocation(terminal);
 
             return new PointD(0, 0);
         }
@@ -356,7 +356,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
         public virtual PointD GetTerminalLocation(OutPort terminal)
         {
             if (terminal != null)
-                return GetTerminalLocation(terminal);
+                return CalculateOutPortLocation(terminal);
 
             return new PointD(0, 0);
         }
@@ -364,7 +364,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
         public virtual PointD GetTerminalLocation(ParameterPort terminal)
         {
             if (terminal != null)
-                return GetTerminalLocation(terminal);
+                return new PointD(0, 0);
 
             return new PointD(0, 0);
         }
@@ -372,7 +372,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
         public virtual PointD GetTerminalLocation(MetaParameterPort terminal)
         {
             if (terminal != null)
-                return GetTerminalLocation(terminal);
+                return new PointD(0, 0);
 
             return new PointD(0, 0);
         }
