@@ -50,9 +50,8 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
                         {
                             reportedSize = lGraphics.MeasureString(mEllipsis + displayText, font, new SizeF(this.MaxWidth, reportedSize.Height), format,
                                 out characters, out lines);
-                            // If fewer than 3 characters fit, Substring gets a negative length and
-                            // throws.
-                            displayText = displayText.Substring(0, characters - mEllipsis.Length) + mEllipsis;
+                            // If fewer than 3 characters fit, only the ellipsis is kept.
+                            displayText = displayText.Substring(0, System.Math.Max(0, characters - mEllipsis.Length)) + mEllipsis;
                         }
                     }
                 }
