@@ -586,9 +586,14 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
                 if ((bool)byteArrayEditorDialog.DialogResult)
                 {
                     // Writes the edited low bytes over the original eight-byte image. The upper
-                    // bytes keep whatever the old value had, so GetValidValue below brings the
-                    // result back into the data type's range.
+                    // bytes are filled from the edited value's sign bit (or zero for unsigned
+                    // types), and GetValidValue below brings the result into the data type's range.
                     Array.Copy(bytesOfValue, 0, intInBytes, 0, byteSizeOfElement);
+                    int signBit = portDataType.GetBitSize() - 1;
+                    bool isNegative = portDataType.IsSigned() && byteSizeOfElement > 0 && signBit >= 0
+                        && (bytesOfValue[signBit / 8] & (1 << (signBit % 8))) != 0;
+                    for (int i = byteSizeOfElement; i < intInBytes.Length; i++)
+                        intInBytes[i] = isNegative ? (byte)0xFF : (byte)0x00;
                     // Undoes the little-endian reordering before converting, so ToInt64 reads the
                     // bytes in native order.
                     if (!BitConverter.IsLittleEndian)
