@@ -210,8 +210,6 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage {
 				// The sender must be a ShapeElement, or the cast throws.
 				ShapeElement shape = (ShapeElement)sender;
 				AssociatedPropertyInfo associatedInfo;
-				associatedInfo = new AssociatedPropertyInfo(FBSLPBase.OutValue_01DomainPropertyId);
-				ShapeElement.FindDecorator(shape.Decorators, "Out_0").AssociateVisibilityWith(shape.Store, associatedInfo);
 				associatedInfo = new AssociatedPropertyInfo(FunctionBlock.FunctionNameDomainPropertyId);
 				ShapeElement.FindDecorator(shape.Decorators, "FunctionName").AssociateValueWith(shape.Store, associatedInfo);
 				associatedInfo = new AssociatedPropertyInfo(FunctionBlockBase.InstanceNameDomainPropertyId);
