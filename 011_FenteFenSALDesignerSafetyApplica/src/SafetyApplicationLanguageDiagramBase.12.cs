@@ -401,18 +401,22 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 
 				// isInError
 				associatedPropertyInfo = new AssociatedPropertyInfo(FunctionBlockBase.isInErrorDomainPropertyId);
+				associatedPropertyInfo.FilteringValues.Add("True");
 				ShapeElement.FindDecorator(shape.Decorators, "IsInError").AssociateVisibilityWith(shape.Store, associatedPropertyInfo);
 
 				// isInRun
 				associatedPropertyInfo = new AssociatedPropertyInfo(FunctionBlockBase.isInRunDomainPropertyId);
+				associatedPropertyInfo.FilteringValues.Add("True");
 				ShapeElement.FindDecorator(shape.Decorators, "IsInRun").AssociateVisibilityWith(shape.Store, associatedPropertyInfo);
 
 				// isInSafe
 				associatedPropertyInfo = new AssociatedPropertyInfo(FunctionBlockBase.isInSafeDomainPropertyId);
+				associatedPropertyInfo.FilteringValues.Add("True");
 				ShapeElement.FindDecorator(shape.Decorators, "IsInSafe").AssociateVisibilityWith(shape.Store, associatedPropertyInfo);
 
 				// isInStart
 				associatedPropertyInfo = new AssociatedPropertyInfo(FunctionBlockBase.isInStartDomainPropertyId);
+				associatedPropertyInfo.FilteringValues.Add("True");
 				ShapeElement.FindDecorator(shape.Decorators, "IsInStart").AssociateVisibilityWith(shape.Store, associatedPropertyInfo);
 
 				// State
