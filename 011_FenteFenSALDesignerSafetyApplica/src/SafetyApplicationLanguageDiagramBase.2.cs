@@ -81,6 +81,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 
 			// If we were in sticky mode, exit sticky mode
 			this.stickyToolboxItemId = null;
+			this.stickyToolboxItem = null;
 			// The view can be null when no diagram view is active; then there is no mouse action
 			// to reset.
 			if (null != this.ActiveDiagramView)
@@ -112,8 +113,14 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 			// Remembers the chosen item so the next toolbox selection change can clear it;
 			// returning true reports that the selection was handled.
 			this.stickyToolboxItemId = toolboxItem.Id;
+			this.stickyToolboxItem = toolboxItem;
 			return true;
 		}
+
+		/// <summary>
+		/// The toolbox item remembered for sticky mode.
+		/// </summary>
+		private ModelingToolboxItem stickyToolboxItem;
 		
 		/// <summary>
 		/// Determines if the current tool in the toolbox supports the given filter string.
@@ -127,6 +134,19 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 			if (activeView.SelectedToolboxItemSupportsFilterString(filter))
 			{
 				return true;
+			}
+
+			// try the sticky item.
+			if (this.stickyToolboxItemId != null && this.stickyToolboxItem != null && this.stickyToolboxItem.Id == this.stickyToolboxItemId)
+			{
+				foreach (object item in this.stickyToolboxItem.Filter)
+				{
+					global::System.ComponentModel.ToolboxItemFilterAttribute attribute = item as global::System.ComponentModel.ToolboxItemFilterAttribute;
+					if (attribute != null && attribute.FilterString == filter)
+					{
+						return true;
+					}
+				}
 			}
 
 			return false;
