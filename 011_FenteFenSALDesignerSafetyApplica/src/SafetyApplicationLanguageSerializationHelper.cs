@@ -1088,11 +1088,11 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
                             }
                             if (reader is ModelAndDiagramCrcXmlReader)
                             {
-                                isCrcValid &= ((ModelAndDiagramCrcXmlReader)reader).IsCrcVerified;
+                                isCrcValid = ((ModelAndDiagramCrcXmlReader)reader).IsCrcVerified;
                             }
                             else
                             {
-                                isCrcValid &= true;
+                                isCrcValid = true;
                             }
                         }
                     }
@@ -1141,7 +1141,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 	    /// <summary>
 	    /// Pre-reads only the root element's attributes to decide whether the real load wraps its
 	    /// reader in CRC verification. Returns false when the file is 5 bytes or shorter or its
-	    /// header cannot be read, including an unparseable dslVersion. Every exception is swallowed
+	    /// header cannot be read, including an unparseable dslVersion without a Crc attribute. Every exception is swallowed
 	    /// here so the main load reports it instead.
 	    /// </summary>
 	    private bool IsCrcCheckNeeded(string fileName, out bool needsCrcProtectionCheck)
@@ -1168,6 +1168,11 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 	                        // how to create the reader - needed for legacy stuff
 	                        string dslVersion = reader.GetAttribute("dslVersion");
 	                        string crcValue = reader.GetAttribute("Crc");
+	                        if (crcValue != null)
+	                        {
+	                            needsCrcProtectionCheck = true;
+	                            isCrcValid = true;
+	                        }
 
 	                        Version version = new Version(1, 0, 0, 0);
 	                        if (dslVersion != null)
