@@ -63,7 +63,10 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
                 return;
             }
 
-			NavigationTextField.DefaultIsReadOnly(parent, e.DiagramClientView.Selection.FocusedItem.Field);
+			if (e.DiagramClientView.Selection.FocusedItem != null)
+			{
+				NavigationTextField.DefaultIsReadOnly(parent, e.DiagramClientView.Selection.FocusedItem.Field);
+			}
 
 			// The key counts as handled from here on. Every early return below still consumes the
 			// key, except the function block case that sets it back to false.
@@ -74,7 +77,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 			FocusedPrimaryShape = view.Selection.PrimaryItem.Shape;
 
             // Let WinForms focus navigation work...
-            if (view.Selection.FocusedItem.Shape is FunctionBlockBaseShape && view.Selection.FocusedItem.Field == null)
+            if (view.Selection.FocusedItem != null && view.Selection.FocusedItem.Shape is FunctionBlockBaseShape && view.Selection.FocusedItem.Field == null)
             {
                 e.Handled = false;
                 return;
