@@ -158,7 +158,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
                     {
                         using (Graphics g = Graphics.FromImage(textBitmap))
                         {
-                            using (Font font = textField.GetFont(portShape))
+                            Font font = textField.GetFont(portShape);
                             {
                                 StringFormat sf = textField.GetStringFormat(portShape);
 
