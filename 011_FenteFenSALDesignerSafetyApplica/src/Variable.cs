@@ -22,7 +22,6 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 	[DomainModelOwner(typeof(SafetyApplicationLanguageDomainModel))]
 	[DisplayNameResource("FenteFen.SALDesigner.SafetyApplicationLanguage.Variable.DisplayName", typeof(global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel), "FenteFen.SALDesigner.SafetyApplicationLanguage.GeneratedCode.DomainModelResx")]
 	[DescriptionResource("FenteFen.SALDesigner.SafetyApplicationLanguage.Variable.Description", typeof(global::FenteFen.SALDesigner.SafetyApplicationLanguage.SafetyApplicationLanguageDomainModel), "FenteFen.SALDesigner.SafetyApplicationLanguage.GeneratedCode.DomainModelResx")]
-	[ValidationState(ValidationState.Enabled)]
 	public class Variable : ModelElement, IVariable
 	{
 		#region Constructors
