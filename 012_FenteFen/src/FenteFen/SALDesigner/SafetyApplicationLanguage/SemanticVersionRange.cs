@@ -381,6 +381,12 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
                 return false;
             }
 
+            // Equal bounds must be inclusive at both ends: "[1.0.0,1.0.0)" and "(1.0.0,1.0.0]" fail.
+            if ((null != vMin) && (null != vMax) && vMin == vMax && (minIsExclusive.Value || maxIsExclusive.Value))
+            {
+                return false;
+            }
+
             range.VersionMin = vMin;
             range.VersionMax = vMax;
             // Brackets are certain to be present here, because a comma without brackets was
