@@ -197,9 +197,16 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
             {
                 CreateControl();
             }
-            // Nothing here reads nCmdShow; the page is always shown.
-            _NotSupportedControl.Visible = true;
-            _NotSupportedControl.Show();
+            // SW_HIDE (0) hides the page; any other command shows it.
+            if (nCmdShow == 0)
+            {
+                _NotSupportedControl.Hide();
+            }
+            else
+            {
+                _NotSupportedControl.Visible = true;
+                _NotSupportedControl.Show();
+            }
         }
 
         /// <summary>
