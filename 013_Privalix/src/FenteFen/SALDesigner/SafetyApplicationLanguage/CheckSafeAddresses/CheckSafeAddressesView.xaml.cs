@@ -8,6 +8,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.CheckSafeAddresses
     {
         private CheckSafeAddressesViewModel mViewModel;
         private bool mNewSoftwareAddressesValid = true;
+        private int mValidationErrorCount = 0;
 
         internal CheckSafeAddressesViewModel ViewModel
         {
@@ -73,19 +74,24 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.CheckSafeAddresses
         }
 
         /// <summary>
-        /// Tracks validity with a single flag rather than a count. With two invalid cells, fixing
-        /// one raises Removed and re-enables OK while the other is still invalid.
+        /// Tracks validity with a count of open errors, so OK stays disabled until every invalid
+        /// cell has been corrected.
         /// </summary>
         private void TextBox_Error(object sender, ValidationErrorEventArgs e)
         {
             if (e.Action == ValidationErrorEventAction.Added)
             {
+                mValidationErrorCount++;
                 mNewSoftwareAddressesValid = false;
                 return;
             }
             if (e.Action == ValidationErrorEventAction.Removed)
             {
-                mNewSoftwareAddressesValid = true;
+                if (mValidationErrorCount > 0)
+                {
+                    mValidationErrorCount--;
+                }
+                mNewSoftwareAddressesValid = mValidationErrorCount == 0;
             }
         }
 
