@@ -154,6 +154,9 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.CustomCode.CustomToolbo
             if (!IsToolboxInitialized())
             { return; }//Toolbox not initialized
 
+            if (kvp.Value == null)
+            { return; }//No model, so no toolbox item was added
+
             IToolboxService toolboxService = ToolboxService;
             bool found = false;
             foreach (ToolboxItem item in toolboxService.GetToolboxItems("User FBs"))
