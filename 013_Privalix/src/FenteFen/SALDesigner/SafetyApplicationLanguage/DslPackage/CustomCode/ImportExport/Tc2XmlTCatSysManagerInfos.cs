@@ -418,7 +418,10 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.CustomCode.I
                         if (xmlDocument != null)
                         {
                             mVarNameToTreeItemListTc2XmlInfo[varTreeItem.Name].Add(varTreeItem);
-                            insertDict[varTreeItem.Name].Add(varTreeItem);
+                            if (insertDict.ContainsKey(varTreeItem.Name))
+                                insertDict[varTreeItem.Name].Add(varTreeItem);
+                            else
+                                insertDict.Add(varTreeItem.Name, new List<ITcSmTreeItem> { varTreeItem });
                         }
                     }
                 }
