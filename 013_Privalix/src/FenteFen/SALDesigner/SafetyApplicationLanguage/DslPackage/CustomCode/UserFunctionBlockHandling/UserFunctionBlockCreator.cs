@@ -124,15 +124,13 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.CustomCode.U
         {
             string name = "UserFB";
             int i = 0;
-            foreach (var fb in mSafety.Store.ElementDirectory.FindElements<FunctionBlockBase>())
+            string candidate = name;
+            while (mSafety.Store.ElementDirectory.FindElements<FunctionBlockBase>().Any(fb => fb.InstanceName == candidate))
             {
-                if (fb.InstanceName == name)
-                {
-                    mUserFunctionBlock.InstanceName = name + (i + 1).ToString();
-                    break;
-                }
+                i++;
+                candidate = name + i.ToString();
             }
-            mUserFunctionBlock.InstanceName = name;
+            mUserFunctionBlock.InstanceName = candidate;
         }
 
         protected void SetGroupOrderOfExecution()
