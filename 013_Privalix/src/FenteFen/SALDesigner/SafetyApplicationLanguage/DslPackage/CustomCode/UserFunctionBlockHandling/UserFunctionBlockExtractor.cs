@@ -265,9 +265,9 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.CustomCode.U
 
                     if (sourceVar != null)
                     {
-                        // Only the first source usage is read, and it is indexed directly, so this
-                        // expects the variable to have at least one source usage.
-                        FbPortUsage sfpu = sourceVar.SourceUsages.Usages[0] as FbPortUsage;
+                        // Only the first source usage is read; a variable with no source usage
+                        // gives null and is skipped.
+                        FbPortUsage sfpu = sourceVar.SourceUsages.Usages.FirstOrDefault() as FbPortUsage;
                         if (sfpu != null && sfpu.FunctionBlockPort != null)
                         {
                             FunctionBlockBase sfrb = mSafety.Functionblocks.FirstOrDefault(j => j.OrderOfExecution == sfpu.FunctionBlockPort.FbBase.OrderOfExecution
@@ -464,8 +464,13 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.CustomCode.U
 
         private void AddInnerLocalVariableLinks()
         {
-            // Assumes the schematic produced at least one block; with an empty list FirstOrDefault
-            // returns null and the Network access throws.
+            // With no schematic blocks there are no local variables to recreate, so this step
+            // does nothing.
+            if (this.mFunctionBlockBases.Count == 0)
+            {
+                return;
+            }
+
             foreach (Variable v in mFunctionBlockBases.FirstOrDefault().Network.SafetyApplication.Variables
                 .Where(i => i.IsLocal).ToList()) //for safety, covert to list, just in case!
             {
