@@ -14,8 +14,8 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
     {
         #region private fields
         /// <summary>
-        /// Null when the single-argument constructor is used, and DrawTable then throws because it
-        /// enumerates this field.
+        /// Null when the single-argument constructor is used, and DrawTable then draws no rows from
+        /// this field.
         /// </summary>
         private GlobalVariableList mGlobals;
         #endregion
@@ -78,6 +78,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
 
             // Variables are sorted by name, so the row order does not depend on the order of the
             // list.
+            if (mGlobals != null)
             foreach (var item in mGlobals.OrderBy(x => x.Name))
             {
                 // A null entry skips the variable and leaves no row for it.
