@@ -674,8 +674,8 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
                         mOutlineNetwork = mOutlineGroup.Outlines.Add(aliasDevice.Name, newPdfPage.Page, true, PdfOutlineStyle.Bold, XColors.Black);
                         mSafetyProjectDocument.PdfLinkInfos.GetPdfLinkInfo(aliasDevice).PrintedObject = newPdfPage;
                         // The parameter list continues on the device page that was just drawn. If
-                        // it overflows, newPdfPage is replaced through ref, and the Dispose that
-                        // follows hands over the last of those pages.
+                        // it overflows, newPdfPage is replaced through ref. If parameters were
+                        // written, the last page is already handed over and newPdfPage is null.
                         CreateSafetyParameterPage(aliasDevice, ref newPdfPage);
                         Dispose(newPdfPage);
                         CreateSafetyAliasDeviceTablePage(aliasDevice);
@@ -740,10 +740,11 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
 
                             lineCount++;
                         }
-                        // Pages are handed to Dispose here, so when the caller hands over the same
-                        // page again it is added to PdfPages a second time.
+                        // The last page is handed to Dispose here and newPdfPage is cleared, so the
+                        // caller's Dispose does not add the same page to PdfPages a second time.
                         lineCount = 0;
                         Dispose(newPdfPage);
+                        newPdfPage = null;
                     }
                 }
             }
