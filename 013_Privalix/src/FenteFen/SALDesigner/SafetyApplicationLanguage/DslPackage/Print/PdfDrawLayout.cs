@@ -246,7 +246,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
             IList<string> sa1 = this.mSafetyProjectDocument.PdfStringInfos.SplitByLength(fontPort, this.Gfx, ((FunctionBlockPort)pdfInp.InPort).PortName, _portNameWidth);
             // Only the first split line is measured and drawn; later lines of a long port name are
             // dropped.
-            XSize sz1 = this.mSafetyProjectDocument.PdfStringInfos.GetTextSize(fontPort, this.Gfx, sa1[0]);
+            XSize sz1 = (sa1.Count > 0) ? this.mSafetyProjectDocument.PdfStringInfos.GetTextSize(fontPort, this.Gfx, sa1[0]) : new XSize(0, 0);
             double wPortName = sz1.Width;
             if (sa1.Count > 0)
             {
@@ -355,7 +355,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
             IList<string> s = this.mSafetyProjectDocument.PdfStringInfos.SplitByLength(
                 fontPort, this.Gfx, ((FunctionBlockPort)pdfOutp.OutPort).PortName, _portNameWidth);
             // The measured size is not used below.
-            XSize sz = this.mSafetyProjectDocument.PdfStringInfos.GetTextSize(fontPort, this.Gfx, s[0]);
+            XSize sz = (s.Count > 0) ? this.mSafetyProjectDocument.PdfStringInfos.GetTextSize(fontPort, this.Gfx, s[0]) : new XSize(0, 0);
             if (s.Count > 0)
             {
                 this.mGfx.DrawString(s[0], fontPort, XBrushes.Black,
