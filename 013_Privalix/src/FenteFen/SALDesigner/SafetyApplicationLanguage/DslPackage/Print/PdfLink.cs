@@ -100,13 +100,14 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
         public object Clone()
         {
             // ColumnRect is set before PdfLinkBases, so the setter finds PdfLinkBases null and
-            // moves no entries; the clone shares the same PdfLinkBases list and its base list
-            // starts empty.
+            // moves no entries; the clone gets its own copies of PdfLinkBases and of its base
+            // list, holding the same entries.
             PdfLinkBaseList clone = new PdfLinkBaseList()
             {
                 ColumnRect = ColumnRect,
-                PdfLinkBases = PdfLinkBases
+                PdfLinkBases = PdfLinkBases == null ? null : new List<PdfLinkBase>(PdfLinkBases)
             };
+            clone.AddRange(this);
 
             return clone;
         }
