@@ -1255,6 +1255,8 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
                 {
                     if (info.Columns.ElementAt(colIndex).Count > 0)
                     {
+                        // PdfLinkBases, which DrawTable reads, and the column itself are separate lists, so
+                        // the text goes into both once.
                         mModelElementToCommentInfo[element].Columns.ElementAt(colIndex).PdfLinkBases.AddRange(info.Columns.ElementAt(colIndex));
                         mModelElementToCommentInfo[element].Columns.ElementAt(colIndex).AddRange(info.Columns.ElementAt(colIndex));
                     }
@@ -2816,9 +2818,9 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
                 // configured for this target, not at the one the usage resolver returned first.
                 if (resolvedAlias != null && mIsMultiSetting && resolvedAlias.AliasDevice is SafetyAliasDevice)
                 {
-                    // This result replaces the first resolution even when the lookup finds
-                    // nothing, so the caller can get null back here.
-                    resolvedAlias = GetMultiSettingAliasDeviceIO((IAliasDeviceIoUsage)usage);
+                    // This result replaces the first resolution only when the lookup finds an
+                    // IO. Otherwise the first resolution is kept.
+                    resolvedAlias = GetMultiSettingAliasDeviceIO((IAliasDeviceIoUsage)usage) ?? resolvedAlias;
                 }
 
                 return resolvedAlias;
