@@ -158,12 +158,12 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
                 {
                     // Example: collapsed networks above with expanded heights 2.0 and 3.0 give 2.0
                     // - 1.5 = 0.5, then 0.5 + 3.0 - 1.5 = 2.0.
-                    mCumulativeExpandHeigh = mCumulativeExpandHeigh + network.Swimlane.ExpandSize(network.Swimlane).Height;
+                    var expandHeigh = network.Swimlane.ExpandSize(network.Swimlane).Height;
 
                     // The following statement is because the default value of a new swimlane is 1.5
-                    if (mCumulativeExpandHeigh > 1.5)
+                    if (expandHeigh > 1.5)
                     {
-                        mCumulativeExpandHeigh = mCumulativeExpandHeigh - 1.5;
+                        mCumulativeExpandHeigh = mCumulativeExpandHeigh + expandHeigh - 1.5;
                     }
                 }
             }
