@@ -33,5 +33,18 @@ namespace Tests.Io013
             Assert.EndsWith("-", lines[2]);
             Assert.Equal("Supercalifragilisticexpialidocious", string.Concat(lines.Skip(2).Select(l => l.TrimEnd('-'))));
         }
+
+        // A font without a size cache (bold 12, as the print headings use) is wrapped the same way.
+        [Fact]
+        public void SplitByLengthWrapsAFontWithoutASizeCache()
+        {
+            PdfFontResolver.Install();
+            var document = new PdfDocument();
+            XGraphics gfx = XGraphics.FromPdfPage(document.AddPage());
+            var font = new XFont("Arial", 12, XFontStyleEx.Bold);
+            double width = gfx.MeasureString("Emergency stop", font).Width + gfx.MeasureString("...", font).Width;
+
+            Assert.Equal(new[] { "Emergency stop", "of the door" }, new PdfStringInfos().SplitByLength(font, gfx, "Emergency stop of the door", width));
+        }
     }
 }

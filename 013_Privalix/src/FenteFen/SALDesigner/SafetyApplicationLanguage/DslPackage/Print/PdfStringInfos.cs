@@ -167,8 +167,8 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
             // The returned dictionary is shared by every text of that font size, so its Count is
             // above zero once anything was measured with that size.
             Dictionary<string, XSize> d = GetStringToStringSizeInfo(font, gfx, text);
-            // A null result means the font size has no cache here, for example size 14 or bold 12;
-            // the text is then not measured and the result is XSize.Empty.
+            // A font size without a cache here, for example size 14 or bold 12, gets a one-entry
+            // dictionary holding a direct measurement of the text.
             if (d != null && d.Count > 0)
             {
                 // This indexer is only safe because GetStringToStringSizeInfo has just added this
@@ -249,8 +249,8 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
                 {
                     Dictionary<string, XSize> tmpTextInfo = this.GetStringToStringSizeInfo(xFont, gfx, tmpWord);
                     XSize tmpWordSize = XSize.Empty;
-                    // TryGetValue on a null dictionary throws a NullReferenceException. That
-                    // happens for any font size not cached in GetStringToStringSizeInfo.
+                    // For a font size not cached in GetStringToStringSizeInfo, the dictionary holds
+                    // only this word's direct measurement.
                     tmpTextInfo.TryGetValue(tmpWord, out tmpWordSize);
 
                     // Each accepted word adds its own width plus one space, so the running width
@@ -566,7 +566,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
         private Dictionary<string, XSize> GetStringToStringSizeInfo(XFont xFont, XGraphics gfx, string text)
         {
             // Only these size and weight combinations are cached. Sizes are compared exactly, so
-            // 10.5 or bold 12 falls through to null.
+            // 10.5 or bold 12 is measured without a cache.
             if (xFont.Bold)
             {
                 // The cache key is size and boldness only. Two different font families of the same
@@ -715,9 +715,9 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
                 }
             }
 
-            // Italic or other-size fonts end here; callers must handle null. GetTextSize does, the
-            // split methods do not.
-            return null;
+            // Other-size fonts end here; the text is measured directly and returned in a
+            // one-entry dictionary that is not cached.
+            return new Dictionary<string, XSize> { { text, gfx.MeasureString(text, xFont) } };
         }
         #endregion
     }
