@@ -285,17 +285,19 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
 
             try
             {
-                // A tcvariable cache hit returns the document whatever index is passed, since
-                // index is not part of the key.
+                // Only documents for index 0 are cached, since index is not part of the key.
                 if (index >= 0)
                 {
-                    if (!this.mTcVariableToXmlDocumentPrintInfo.TryGetValue(tcvariable, out xmlDoc))
+                    if (index != 0 || !this.mTcVariableToXmlDocumentPrintInfo.TryGetValue(tcvariable, out xmlDoc))
                     {
                         string tmpXML = tcvariable.GetLinkedVariable(index).ProduceXml(true);
                         xmlDoc = new XmlDocument();
                         xmlDoc.XmlResolver = null;
                         xmlDoc.LoadXml(tmpXML);
-                        this.mTcVariableToXmlDocumentPrintInfo.Add(tcvariable, xmlDoc);
+                        if (index == 0)
+                        {
+                            this.mTcVariableToXmlDocumentPrintInfo.Add(tcvariable, xmlDoc);
+                        }
                     }
                 }
             }
