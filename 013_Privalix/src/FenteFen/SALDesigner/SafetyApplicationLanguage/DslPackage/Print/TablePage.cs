@@ -320,6 +320,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
                                         {
                                             NewPdfPage.Gfx.DrawEllipse(XPens.Black, XBrushes.White, new XRect(linkBaseInfo.RectanglePos.X + x, linkBaseInfo.RectanglePos.Y + y + 20 * nColumnLines, 10, 10));
                                         }
+                                        nLine++;
                                         nColumnLines++;
                                     }
 
@@ -497,9 +498,9 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
         {
             if (mColumnToItemTextInfo.ContainsKey(column))
             {
-                // Each column keeps its earliest point not yet drawn: a later item replaces the
+                // Each column keeps its earliest point not yet drawn: an earlier item replaces the
                 // entry, and for the same item the higher text line is kept.
-                if (item > mColumnToItemTextInfo[column].Item1)
+                if (item < mColumnToItemTextInfo[column].Item1)
                 {
                     mColumnToItemTextInfo[column] = new Tuple<int, int>(item, text);
                 }
