@@ -86,7 +86,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
                 // Assumes the keys run without gaps from 1 to Count; a missing key throws
                 // KeyNotFoundException. Names are joined by dots with none after the last, e.g.
                 // "A.B".
-                for (int i = 1; i <= this.mUserFunctionBlocks.Count; i++)
+                for (int i = 1; this.mUserFunctionBlocks != null && i <= this.mUserFunctionBlocks.Count; i++)
                 {
                     localFbPath += this.mUserFunctionBlocks[(uint) i].InstanceName;
                     if ((i + 1) <= this.mUserFunctionBlocks.Count)
@@ -302,7 +302,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
             // Unlike the inport mapping, the given port itself is not part of the result when
             // nested, and an empty list comes back when nothing matches.
             List<OutPort> ports = new List<OutPort>();
-            if (mUserFunctionBlocks != null)
+            if (mUserFunctionBlocks != null && mUserFunctionBlocks.Any())
             {
                 List<OutPort> tempOriginalPortWrapper = new List<OutPort>();
                 tempOriginalPortWrapper.Add(originalOutPort);
