@@ -101,10 +101,9 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
                     parts[i] = parts[i].Trim();
                 }
 
-                if (parts.Length > 0 && parts.Length <= 2)
+                if (parts.Length > 0 && parts.Length <= 2 && this.SafetyProjectNode.GlobalVariablesDirectory != null)
                 {
-                    // Unlike Resolve by id, this enumeration does not check for a missing
-                    // GlobalVariablesDirectory.
+                    // Like Resolve by id, a missing GlobalVariablesDirectory resolves nothing.
                     foreach (GlobalVariableList gvl in this.SafetyProjectNode.GlobalVariablesDirectory.LatestGlobalVariableLists)
                     {
                         // GVL names are compared without path or extension, so a container named
@@ -543,7 +542,12 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
             List<string> toReturn = new List<string>();
 
             // Only the latest version of each list is listed, and a missing
-            // GlobalVariablesDirectory throws here instead of giving an empty list.
+            // GlobalVariablesDirectory gives an empty list.
+            if (this.SafetyProjectNode.GlobalVariablesDirectory == null)
+            {
+                return toReturn;
+            }
+
             foreach (GlobalVariableList gvl in this.SafetyProjectNode.GlobalVariablesDirectory.LatestGlobalVariableLists)
             {
                 foreach (IVariable element in gvl.Variables)
