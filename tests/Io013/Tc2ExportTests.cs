@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Xml;
+using FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport;
+using FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConverter;
 using Host;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
@@ -59,6 +61,25 @@ namespace Tests.Io013
             {
                 Directory.Delete(project.ProjectFolder, true);
                 Directory.Delete(host, true);
+            }
+        }
+
+        // A connection's linked variable without a name: read back it keeps no text (not the
+        // text of its DataType) and is written as it was read.
+        [Fact]
+        public void LinkedVarWithoutTextIsReadAndWrittenBackAsItWas()
+        {
+            foreach (SerializationElement linked in new SerializationElement[] { new LinkedInVar(null) })
+            {
+                string element = "<" + linked.GetType().Name + "><DataType><Name>BYTE</Name><BitSize>8</BitSize></DataType></" + linked.GetType().Name + ">";
+                var xml = new XmlDocument();
+                xml.LoadXml(element);
+                var result = new ConversionMessages();
+                linked.Load(result, xml.DocumentElement);
+                var text = new StringWriter();
+                linked.Write(result, new XmlTextWriter(text), new Version(1204, 0));
+                Assert.False(result.Failed);
+                Assert.Equal(element, text.ToString());
             }
         }
     }

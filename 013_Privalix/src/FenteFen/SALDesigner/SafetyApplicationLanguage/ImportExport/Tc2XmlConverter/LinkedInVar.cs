@@ -114,9 +114,10 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
                 this.DataType.Load(result, nodes[0]);
             }
 
-            // Takes the text of the first child node, not trimmed. That child may be the DataType
-            // element if it comes first, and an empty element makes FirstChild null.
-            Text = node.FirstChild.InnerText;
+            // Takes the text of the first own text node, not trimmed. An element without text
+            // leaves Text null.
+            XmlNode textNode = node.SelectSingleNode("text()");
+            Text = textNode != null ? textNode.InnerText : null;
 
             if (result.Failed)
                 return; // sanity check
