@@ -69,7 +69,7 @@ namespace Tests.Io013
         [Fact]
         public void LinkedVarWithoutTextIsReadAndWrittenBackAsItWas()
         {
-            foreach (SerializationElement linked in new SerializationElement[] { new LinkedInVar(null) })
+            foreach (SerializationElement linked in new SerializationElement[] { new LinkedInVar(null), new LinkedOutVar(null) })
             {
                 string element = "<" + linked.GetType().Name + "><DataType><Name>BYTE</Name><BitSize>8</BitSize></DataType></" + linked.GetType().Name + ">";
                 var xml = new XmlDocument();

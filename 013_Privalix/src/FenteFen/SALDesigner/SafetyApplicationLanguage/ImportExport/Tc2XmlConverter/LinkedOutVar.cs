@@ -96,7 +96,9 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
 
             // Reads the text of the first child node, which for mixed content is the text before
             // the DataType element.
-            this.Text = node.FirstChild.InnerText;
+            XmlNode firstChild = node.FirstChild;
+            if (firstChild != null && (firstChild.NodeType == XmlNodeType.Text || firstChild.NodeType == XmlNodeType.CDATA))
+                this.Text = firstChild.InnerText;
 
             if (result.Failed)
                 return;
