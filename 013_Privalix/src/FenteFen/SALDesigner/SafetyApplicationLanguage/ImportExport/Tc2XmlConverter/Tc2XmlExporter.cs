@@ -730,11 +730,11 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
 
                 groupInformation.Flags = arr[0];
 
-                // Unlike the per-network path, this does not compare the group name. Every group
-                // info var is written into the same InfoDataVar, so the last one wins.
+                // As in the per-network path, only the group info var with this group's name is
+                // written into the InfoDataVar.
                 if (groupInformation.Flags > 0)
                 {
-                    foreach (KeyValuePair<ITcSmTreeItem, InfoDataVarStringHelper> infoDataVar in this.mTc2XmlTCatSysManagerInfos.DataInfoToTreeItemTc2XmlInfo.Where(x => x.Value.RestoreLinksType == RestoreLinksTypeEnum.GroupInfo).Where(x => !x.Value.IsSubVar))
+                    foreach (KeyValuePair<ITcSmTreeItem, InfoDataVarStringHelper> infoDataVar in this.mTc2XmlTCatSysManagerInfos.DataInfoToTreeItemTc2XmlInfo.Where(x => x.Value.RestoreLinksType == RestoreLinksTypeEnum.GroupInfo).Where(x => !x.Value.IsSubVar).Where(x => x.Value.CompareString == groupInformation.Name))
                     {
                         InfoDataVar infoDataVarInformation = groupInformation.InfoDataVar;
 
