@@ -82,7 +82,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
 
             IAliasDeviceIO io = null;
             // only for non FSoE devices try to get corresponding SAL alias IO
-            if (aliasChild.AliasDeviceType.Type != AliasDeviceTypeEnum.CustomFSoE)
+            if (aliasChild != null && aliasChild.AliasDeviceType.Type != AliasDeviceTypeEnum.CustomFSoE)
             {
                 // in port -> alias device gets out data
                 // out port -> alias device gets in data 
@@ -97,9 +97,8 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
                 // get the io of the device to which the variable is connected
                 if (!this.TryGetIO(aliasChild, directionPortToDevice, bitOffs, out io))
                 {
-                    // aliasChild is dereferenced here and in the FSoE check above, so it must be
-                    // non-null by this point. The null check further down only guards the usage
-                    // that is added.
+                    // aliasChild is checked in the FSoE condition above, so it is non-null by
+                    // this point. The null check further down reports a missing device.
                     ImportMessages.MappingSafetyDeviceFailed(aMessage, aliasChild.DeserializedElement.Group.Name, l.Alias, aliasChild.Name);
 
                 }
@@ -187,7 +186,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
 
             IAliasDeviceIO io = null;
             // only for non FSoE devices try to get corresponding SAL alias IO
-            if (aliasChild.AliasDeviceType.Type != AliasDeviceTypeEnum.CustomFSoE)
+            if (aliasChild != null && aliasChild.AliasDeviceType.Type != AliasDeviceTypeEnum.CustomFSoE)
             {
                 // in port -> alias device gets out data
                 // out port -> alias device gets in data 
@@ -283,11 +282,11 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
                 if (portInfo == null)
                 {
                     ImportMessages.GettingImportInfoObjectFailed(status, typeof(OutPortImportInfo), "source");
+                    return status;
                 }
 
-                // The returned status of this call is discarded. Failures inside it do not reach
-                // the caller; only the lookup message above does.
-                InitializeStdGroupMappings(portInfo, l, v);
+                // The returned status of this call is passed on to the caller.
+                status = InitializeStdGroupMappings(portInfo, l, v);
                 // The position is set even when the mapping above failed, in the form "Group.Var",
                 // for example "G1.Var3".
                 l.Position = l.Group.Name + "." + v.Name;
@@ -320,6 +319,11 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
 
             // get the device that has an element attached
             var aliasChild = mImportInfos.GetImportInfo(l.ParentId, l.Direction);
+            if (aliasChild == null)
+            {
+                ImportMessages.GettingImportInfoObjectFailed(status, typeof(StdAliasDeviceImportInfo), l.Alias);
+                return status;
+            }
 
             IAliasDeviceIO io = null;
             // only for non fsoe devices try to get corresponding saldesigner alias io
@@ -405,10 +409,11 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
                         if (portInfo == null)
                         {
                             ImportMessages.GettingImportInfoObjectFailed(status, typeof(OutPortImportInfo), "source");
+                            return status;
                         }
 
-                        // The status of the nested mapping is not merged into the returned status.
-                        InitializeStdMappings(portInfo, l, srcVar);
+                        // The status of the nested mapping is returned to the caller.
+                        status = InitializeStdMappings(portInfo, l, srcVar);
                     }
                     else if (l.Direction == "Out")
                     {
@@ -418,9 +423,10 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
                         if (portInfo == null)
                         {
                             ImportMessages.GettingImportInfoObjectFailed(status, typeof(InPortImportInfo), "target");
+                            return status;
                         }
 
-                        InitializeStdMappings(portInfo, l, srcVar);
+                        status = InitializeStdMappings(portInfo, l, srcVar);
                     }
 
                     // The position has the form "Group.FB.Var", for example "G1.FB2.Out1".
@@ -477,7 +483,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
 
             IAliasDeviceIO io = null;
             // only for non FSoE devices try to get corresponding SAL alias IO
-            if (aliasChild.AliasDeviceType.Type != AliasDeviceTypeEnum.CustomFSoE)
+            if (aliasChild != null && aliasChild.AliasDeviceType.Type != AliasDeviceTypeEnum.CustomFSoE)
             {
                 // in port -> alias device gets out data
                 // out port -> alias device gets in data 
@@ -569,7 +575,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
 
             IAliasDeviceIO io = null;
             // only for non FSoE devices try to get corresponding SAL alias IO
-            if (aliasChild.AliasDeviceType.Type != AliasDeviceTypeEnum.CustomFSoE)
+            if (aliasChild != null && aliasChild.AliasDeviceType.Type != AliasDeviceTypeEnum.CustomFSoE)
             {
                 // in port -> alias device gets out data
                 // out port -> alias device gets in data 
