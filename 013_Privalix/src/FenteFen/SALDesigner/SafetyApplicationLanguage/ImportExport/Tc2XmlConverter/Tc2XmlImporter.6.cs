@@ -227,8 +227,10 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
                     // The query is lazy and runs again on each loop check below, so it always sees
                     // the current dictionary. Names only need to be unique among alias devices of
                     // the same group, because each group has its own device folder.
-                    IEnumerable<string> usedNames = from kvp in mStdAliasDeviceToImportInfo.Where(kvp => kvp.Key.Group == aliasDevice.Group)
-                                                    select kvp.Value.Name;
+                    IEnumerable<string> usedNames = (from kvp in mStdAliasDeviceToImportInfo.Where(kvp => kvp.Key.Group == aliasDevice.Group)
+                                                     select kvp.Value.Name).Concat(
+                                                    from kvp in mSafetyAliasDeviceToImportInfo.Where(kvp => kvp.Key.Group == aliasDevice.Group)
+                                                    select kvp.Value.Name);
                     // Trimmed first so that surrounding blanks do not turn into underscores when
                     // the name is made C compliant.
                     string desiredName = Tc2XmlStringValidation.RemoveMultipleUnderscores(StringValidation.MakeCCompliant(aliasDevice.StandardVarName.Trim()));
@@ -310,8 +312,10 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
                 {
                     // The same per-group uniqueness, path length limit and shared SDS numbering
                     // apply here as for standard alias devices.
-                    IEnumerable<string> usedNames = from kvp in mSafetyAliasDeviceToImportInfo.Where(kvp => kvp.Key.Group == aliasDevice.Group)
-                                                    select kvp.Value.Name;
+                    IEnumerable<string> usedNames = (from kvp in mSafetyAliasDeviceToImportInfo.Where(kvp => kvp.Key.Group == aliasDevice.Group)
+                                                     select kvp.Value.Name).Concat(
+                                                    from kvp in mStdAliasDeviceToImportInfo.Where(kvp => kvp.Key.Group == aliasDevice.Group)
+                                                    select kvp.Value.Name);
                     string desiredName = Tc2XmlStringValidation.RemoveMultipleUnderscores(StringValidation.MakeCCompliant(aliasDevice.Name.Trim()));
                     string groupName = GetImportInfo(aliasDevice.Group).Name;
                     string tmpRelativePath = Path.Combine(groupName, Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Resources.FOLDER_FSOEDevices, desiredName + ".sds");
