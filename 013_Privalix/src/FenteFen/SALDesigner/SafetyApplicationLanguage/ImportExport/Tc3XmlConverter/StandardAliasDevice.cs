@@ -73,6 +73,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             // Initialize base properties
             base.Initialize();
             // Initialize public properties
+            mOrderId = null;
             VariableName = null;
             // A fresh list on every Initialize, so a repeated Load does not add IoPath entries to
             // those from an earlier load.
