@@ -512,6 +512,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                                                                     else if (entryIndexNode != null && entryIndexNode.InnerText.ParseHexDecValue() == 0)
                                                                     {
                                                                         // padding in pdo
+                                                                        pdoOffset += bitLen;
                                                                         targetSystemPdo.BitSize += bitLen;
                                                                     }
                                                                 }
