@@ -61,8 +61,8 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             SafetyProjectNode projectNode = sad.GroupNode.Parent as SafetyProjectNode;
             if (projectNode == null) {
                 // When the group's parent is not a project node, only State and Diag are returned.
-                // The item BitSize then stays 0, because the total is assigned only at the end of
-                // the method.
+                // The item BitSize is then the size of State and Diag.
+                connectionInfoPdoItem.BitSize = localBitSize;
                 return connectionInfoPdoItem;
             }
 
@@ -429,7 +429,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                         // Example: a single 32-bit entry gives bytesToAdd = 3, so four byte items.
                         // Several parameters in one byte give one item, and a single entry under 8
                         // bits also gives bytesToAdd = 0, so one item.
-                        bytesToAdd = group.First().BitSize / 8 - 1;
+                        bytesToAdd = Math.Max(0, group.First().BitSize / 8 - 1);
                     }
                     
                     for (int i = 0; i <= bytesToAdd; i++)
