@@ -40,10 +40,10 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                 oPdo = txPdo;
             }
             if (sad.InternalIOs.Count(
-                    (iio) => iio.Direction == IoDirection.In) > 0)
+                    (iio) => iio.Direction == direction) > 0)
             {
                 oPdo.BitSize = sad.InternalIOs.Where(
-                        (iio) => iio.Direction == IoDirection.In).Sum((io) => io.BitSize);
+                        (iio) => iio.Direction == direction).Sum((io) => io.BitSize);
             }
             else if (sad.InternalIOs.Count(
                     (iio) => iio.Direction == IoDirection.Out) > 0)
