@@ -53,7 +53,11 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
 
                 // On success, the export object is returned while mExportInfos is still alive and
                 // is not disposed. It is only replaced by the next call.
-                return CreateExportObject(messages);
+                TwinCATExport export = CreateExportObject(messages);
+                if (!messages.Failed)
+                {
+                    return export;
+                }
             }
             catch (Exception exception)
             {
@@ -62,7 +66,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                 ExportMessages.CriticalExceptionCaught(messages, exception);
             }
 
-            mExportInfos.Dispose();
+            if (mExportInfos != null) mExportInfos.Dispose();
             mExportInfos = null;
 
             return null;
@@ -134,7 +138,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
 
             // This runs after both success and a caught exception. If the ExportInfos constructor
             // threw, mExportInfos is null here.
-            mExportInfos.Dispose();
+            if (mExportInfos != null) mExportInfos.Dispose();
             mExportInfos = null;
 
             return messages;
