@@ -139,6 +139,8 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                             ImportMessages.MissingVariable(messages, mapping.LocalVarName, groupName, source, target);
                             if (messages.Failed)
                             {
+                                srcOutPortInfo.ImportedObject.Store.RuleManager.EnableRule(typeof(InPortActivationRule));
+                                targetInPortInfo.ImportedObject.Store.RuleManager.EnableRule(typeof(InPortActivationRule));
                                 return messages;
                             }
                         }
@@ -173,6 +175,8 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                             ImportMessages.MissingVariable(messages, mapping.LocalVarName, groupName, source, target);
                             if (messages.Failed)
                             {
+                                srcOutPortInfo.ImportedObject.Store.RuleManager.EnableRule(typeof(InPortActivationRule));
+                                targetInPortInfo.ImportedObject.Store.RuleManager.EnableRule(typeof(InPortActivationRule));
                                 return messages;
                             }
                         }
@@ -190,6 +194,8 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                         mapping.SourceId, mapping.TargetId, mapping.LocalVarName);
                     if (messages.Failed)
                     {
+                        srcOutPortInfo.ImportedObject.Store.RuleManager.EnableRule(typeof(InPortActivationRule));
+                        targetInPortInfo.ImportedObject.Store.RuleManager.EnableRule(typeof(InPortActivationRule));
                         return messages;
                     }
                 }
@@ -358,10 +364,9 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             {
                 ImportMessages.GettingImportInfoObjectFailed(messages, typeof(OutPortImportInfo), source.PortName);
             }
-            // The "source" group is resolved from the group port, which makes it the same group as
-            // the target. As a result, the same-group test further down compares two lookups of
-            // the same port.
-            GroupImportInfo srcGroupInfo = mImportInfos.GetGroupImportInfo(target);
+            // The "source" group is resolved from the output port, so the same-group test further
+            // down compares the group of the output port with the group of the alias port.
+            GroupImportInfo srcGroupInfo = mImportInfos.GetGroupImportInfo(source);
             if (srcGroupInfo == null)
             {
                 ImportMessages.GettingImportInfoObjectFailed(messages, typeof(GroupImportInfo), "source");
@@ -913,6 +918,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                 }
                 if (messages.Failed)
                 {
+                    targetInPortInfo.ImportedObject.Store.RuleManager.EnableRule(typeof(InPortActivationRule));
                     return messages;
                 }
                 Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.IAliasDeviceIO aliasDeviceIO;
@@ -929,6 +935,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                 }
                 if (messages.Failed)
                 {
+                    targetInPortInfo.ImportedObject.Store.RuleManager.EnableRule(typeof(InPortActivationRule));
                     return messages;
                 }
 
@@ -966,6 +973,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                         ImportMessages.MissingVariable(messages, mapping.LocalVarName, targetName, source, target);
                         if (messages.Failed)
                         {
+                            targetInPortInfo.ImportedObject.Store.RuleManager.EnableRule(typeof(InPortActivationRule));
                             return messages;
                         }
                     }
@@ -1004,6 +1012,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                             targetName = grpInfo.Name;
                         }
                         ImportMessages.MissingVariable(messages, tmpVarName, targetName, source, target);
+                        targetInPortInfo.ImportedObject.Store.RuleManager.EnableRule(typeof(InPortActivationRule));
                         return messages;
                     }
                     tmpVar.AddUsage(targetInPortInfo.ImportedObject);
