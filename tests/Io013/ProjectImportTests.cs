@@ -13,6 +13,7 @@ using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Shell.Interop;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
+using Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.UInt32BasedSerialization;
@@ -200,6 +201,38 @@ namespace Tests.Io013
 
                 Exception tc2 = Assert.ThrowsAny<Exception>(() => project.Export(Path.Combine(host, "Tc2.xml"), "TwinCAT 2 Xml Export Format"));
                 Assert.Contains("Tc 2 xml exporter export not supported target types", tc2.Message);
+            }
+            finally
+            {
+                Directory.Delete(project.ProjectFolder, true);
+                Directory.Delete(host, true);
+            }
+        }
+
+        // An export whose variants start at variant 1 (the exporter writes variants 2 and up; here
+        // variant 2 renamed ms_1) is opened with its variants: the multi-setting of the imported
+        // project holds variant 1 with its safe address.
+        [Fact]
+        public void Tc3XmlImportKeepsTheVariantsOfAnExportHoldingVariant1()
+        {
+            string host = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "j20-" + Guid.NewGuid().ToString("N"))).FullName;
+            var sysMan = new SystemManager { ProjectFile = Path.Combine(host, "Plant.tsproj") };
+            SafetyProjectNode project = LoadVerifiedProject(sysMan);
+            try
+            {
+                MultiSettingHandler handler = project.MultiSettingHandler;
+                Assert.NotNull(handler.CreateMultiSettingItem());
+                MultiSetting multiSetting = handler.GetMultiSetting(true);
+                multiSetting.ProjectDataList.Add(new MsProjectData { Id = 1, TargetSystem = new MsTargetSystem { SubType = "EL6910", SafeAddress = 1 } });
+                multiSetting.ProjectDataList.Add(new MsProjectData { Id = 2, TargetSystem = new MsTargetSystem { SubType = "EL6910", SafeAddress = 7 } });
+                handler.Save(multiSetting, true);
+                handler.EndEdit(multiSetting);
+
+                string export = Path.Combine(host, "Exported.xml");
+                Assert.True(project.Export(export, Tc3));
+                File.WriteAllText(export, File.ReadAllText(export).Replace("\"ms_2\"", "\"ms_1\""));
+                var variants = Import(project, sysMan, export).MultiSettingHandler.GetMultiSetting(false).ProjectDataList;
+                Assert.Equal(new[] { "1:7" }, variants.Select(d => d.Id + ":" + d.TargetSystem.SafeAddress));
             }
             finally
             {

@@ -413,12 +413,12 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                     foreach (var fbParameter in project.FbParameters)
                     {
                         FunctionBlockPort port = null;
-                        // A parameter without a name is looked up only as an FB parameter port,
-                        // and that lookup is used without a null check. A named one is tried as an
-                        // input port, then as an output port.
+                        // A parameter without a name is looked up only as an FB parameter port.
+                        // A named one is tried as an input port, then as an output port.
                         if (!fbParameter.NameSpecified)
                         {
-                            port = mImportInfos.GetFbParamImportInfoById(fbParameter.BaseId).ImportedObject;
+                            var fbParamImportInfo = mImportInfos.GetFbParamImportInfoById(fbParameter.BaseId);
+                            if (fbParamImportInfo != null) { port = fbParamImportInfo.ImportedObject; }
                         }
                         else
                         {
@@ -476,16 +476,15 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                 projectDataList.Add(projectData);
             }
 
-            // Variants are added only when none has id 1. A first variant is then built from the
-            // base project and put first, followed by the imported ones in ascending id order. If
-            // the export already has a variant 1, none of the imported variants are added.
+            // When no variant has id 1, a first variant is built from the base project and put
+            // first. The imported variants follow in ascending id order.
             if (projectDataList.FirstOrDefault(i => i.Id == 1) == null)
             {
                 var ms1 = CreateMS_1FromBaseProjectData(exported, multiSetting);
                 if (ms1 != null) { multiSetting.ProjectDataList.Add(ms1); }
-                
-                multiSetting.ProjectDataList.AddRange(projectDataList.OrderBy(i => i.Id));
             }
+
+            multiSetting.ProjectDataList.AddRange(projectDataList.OrderBy(i => i.Id));
 
             return conversionMessages;
         }
