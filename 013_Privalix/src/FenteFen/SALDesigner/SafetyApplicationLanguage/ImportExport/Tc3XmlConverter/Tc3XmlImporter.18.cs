@@ -428,8 +428,8 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                     throw new ObjectDisposedException(GetType().Name);
                 }
 
-                // Without an alias name or an owning group no import info is created, and the
-                // caller treats null as a missing import.
+                // Without an alias name or an owning group with an order id no import info is
+                // created, and the caller treats null as a missing import.
                 if(!aliasDevice.AliasNameSpecified)
                 {
                     return null;
@@ -438,7 +438,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                 {
                     return null;
                 }
-                if(aliasDevice.AliasDevices.TwinSafeGroup == null)
+                if(aliasDevice.AliasDevices.TwinSafeGroup == null || !aliasDevice.AliasDevices.TwinSafeGroup.OrderIdSpecified)
                 {
                     return null;
                 }
