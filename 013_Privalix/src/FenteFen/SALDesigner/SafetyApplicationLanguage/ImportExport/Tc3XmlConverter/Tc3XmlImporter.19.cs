@@ -436,8 +436,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             {
                 try
                 {
-                    // Any failure while saving is swallowed, so the caller gets no sign that the
-                    // model file was not written.
+                    // Any failure while saving is passed on to the caller.
                     string savedModelFilePath = Path.Combine(RelativePath, Name) 
                         + ".sal";
                     string savedModelAbsoluteFilePath = Path.Combine(projectFolderPath, savedModelFilePath);
@@ -447,6 +446,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                 }
                 catch (Exception)
                 {
+                    throw;
                 }
             }
 
@@ -533,6 +533,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                 }
                 catch (Exception)
                 {
+                    throw;
                 }
             }
 
