@@ -355,6 +355,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             if (importInfo == null)
             {
                 ImportMessages.GettingImportInfoObjectFailed(result, typeof(GroupImportInfo), twinSafeGroup.Name);
+                return result;
             }
             if (importInfo.ImportedObject != null)
             {
@@ -440,6 +441,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             if (importInfo == null)
             {
                 ImportMessages.GettingImportInfoObjectFailed(result, typeof(UserFbImportInfo), userFB.Name);
+                return result;
             }
             if (importInfo.ImportedObject != null)
             {
