@@ -452,9 +452,12 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                 ImportMessages.InvalidArgumentNull(messages, GetType().Name, "exported");
 
             if (!exported.ApplicationConfigurationSpecified)
+            {
                 ImportMessages.MissingNonOptionalElement(messages, "ApplicationConfiguration");
-            // This line runs even when ApplicationConfiguration was not specified, because the
-            // check above only adds a message and does not return.
+                return messages;
+            }
+            // This line runs only when ApplicationConfiguration was specified, because the
+            // check above adds a message and returns.
             if (!exported.ApplicationConfiguration.TwinSafeGroupsSpecified)
                 ImportMessages.MissingNonOptionalElement(messages, "TwinSAFEGroup");
 
