@@ -103,10 +103,10 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
         #region Load/Write
         private void Initialize()
         {
-            // Resets every part so a reload does not keep elements from an earlier load;
-            // References is not reset here and may keep an earlier value.
+            // Resets every part so a reload does not keep elements from an earlier load.
             this.Version = new Version(0, 0);
             this.GeneralInformation = null;
+            this.References = null;
             this.TargetSystemConfiguration = null;
             this.ApplicationConfiguration = null;
             this.TargetSystemProcessImage = null;
