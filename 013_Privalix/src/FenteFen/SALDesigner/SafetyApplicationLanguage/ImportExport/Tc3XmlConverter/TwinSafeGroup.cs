@@ -422,6 +422,9 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
             if (!ApplicationSpecified)
                 ExportMessages.MissingNonOptionalSetting(result, this, Application.XML_NAME);
 
+            if (!AliasDevicesSpecified)
+                ExportMessages.MissingNonOptionalSetting(result, this, AliasDevices.XML_NAME);
+
 
             if (result.Failed)
                 return;
@@ -461,8 +464,8 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                 GroupInputs.Write(result, writer, version);
             if (result.Failed)
                 return;
-            // AliasDevices is written without a null check; export relies on it having been loaded
-            // or assigned.
+            // AliasDevices was checked before writing started, so it is written without a further
+            // null check.
             AliasDevices.Write(result, writer, version);
             if (result.Failed)
                 return;
