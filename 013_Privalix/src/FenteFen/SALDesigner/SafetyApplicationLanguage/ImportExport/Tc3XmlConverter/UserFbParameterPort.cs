@@ -159,9 +159,16 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                 // and the gap only shows up on export as a missing setting.
                 if (!string.IsNullOrEmpty(nodeList[0].InnerText.Trim()))
                 {
-                    // XmlConvert accepts only "true", "false", "1" or "0". Any other text throws
-                    // here, and this method does not catch it.
-                    this.mOverride = XmlConvert.ToBoolean(nodeList[0].InnerText.Trim());
+                    // XmlConvert accepts only "true", "false", "1" or "0". Any other text is
+                    // reported as a parse failure.
+                    try
+                    {
+                        this.mOverride = XmlConvert.ToBoolean(nodeList[0].InnerText.Trim());
+                    }
+                    catch
+                    {
+                        ImportMessages.ParsingElementValueFailed(result, XML_ELEMENT_NAME_OVERRIDE, nodeList[0].InnerText.Trim(), typeof(bool));
+                    }
                 }
             }
             CheckElementCount(result, node, XML_ELEMENT_NAME_OVERRIDE, nodeList, 1, 1);
