@@ -385,7 +385,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
                                                                                targetSystemConfigLanguageBase.OnlineViewer.GetConnectionStateInfo(connData.Type, connData.State).Trim());
                     groupConnsChildItems[0] = groupConnStateItem;
                     // Found an ok conn
-                    if (connData.State != 104 && connData.State != 1)
+                    if (connData.State == 104 || connData.State == 1)
                     {
                         conCountOkInGroup++;
                     }
