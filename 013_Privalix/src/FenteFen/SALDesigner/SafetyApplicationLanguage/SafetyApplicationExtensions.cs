@@ -233,9 +233,10 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
                             safetyApplication.TwinSAFEGroupAliasPorts.Clear();
                         }
 
-                        // The true flag also includes derived block types; the search covers the
-                        // whole store, not only this application.
-                        foreach (FunctionBlock fb in safetyApplication.Store.ElementDirectory.FindElements<FunctionBlock>(true))
+                        // The true flag also includes derived block types; the store-wide search is
+                        // filtered to the networks of this application.
+                        foreach (FunctionBlock fb in safetyApplication.Store.ElementDirectory.FindElements<FunctionBlock>(true)
+                                                                                            .Where(fb2 => fb2.Network != null && fb2.Network.SafetyApplication == safetyApplication))
                         {
                             List<FunctionBlockPort> ports = new List<FunctionBlockPort>();
                             ports.AddRange(fb.InPorts);
