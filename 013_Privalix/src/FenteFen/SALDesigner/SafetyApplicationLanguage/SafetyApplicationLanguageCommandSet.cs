@@ -1530,7 +1530,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
             }
 
 
-            SafetyApplication usedBy = refDocData.RootElement as SafetyApplication;
+            SafetyApplication usedBy = refDocData?.RootElement as SafetyApplication;
             if (usedBy == null)
             {
                 return;
