@@ -270,13 +270,13 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
             // they can pick up its new content.
             if (Path.GetExtension(FileName) == ".sal")
             {
-                GetCurrentSafetyProjectNode().ApplicationLanguageHandler.OnApplicationLanguageHandlerChanged(ApplicationLanguageChangedType.AppLangChanged, FileName);
+                GetCurrentSafetyProjectNode()?.ApplicationLanguageHandler.OnApplicationLanguageHandlerChanged(ApplicationLanguageChangedType.AppLangChanged, FileName);
             }
 
             if (Path.GetExtension(FileName) == ".ufb") // required, because *.ufb files are not represented by a hierarchy node
             {
                 // or the debugger resolver depends on all user function block's timestamps/ids.
-                GetCurrentSafetyProjectNode().UserFbHandler.OnUserFbHandlerChanged(UserFbChangedType.UserFbChanged, FileName);
+                GetCurrentSafetyProjectNode()?.UserFbHandler.OnUserFbHandlerChanged(UserFbChangedType.UserFbChanged, FileName);
             }
         }
 
