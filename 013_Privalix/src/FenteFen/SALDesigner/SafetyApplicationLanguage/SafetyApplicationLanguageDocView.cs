@@ -58,6 +58,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
         private Dictionary<RadioButton, FbPortDoubleClickAction> mDictRadioButtonToAction = new Dictionary<RadioButton, FbPortDoubleClickAction>();
         private const string FbPortDoubleClickActionPropertyName = "FbPortDoubleClickAction";
         private ToolTip mToolTip;
+        private SafetyProjectNode mOnlineViewStateProjectNode;
 
         private const uint AllFindTargets = 0x00F80000;
         private const uint UnsupportedFindTargets = 0x00C00000;
@@ -357,6 +358,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
                 }
 
                 safetyProjectNode.TargetSystemHandler.OnlineViewStateChanged += TargetSystemHandler_OnlineViewStateChanged;
+                mOnlineViewStateProjectNode = safetyProjectNode;
             }
 
             mView.ClientSizeChanged += ClientSizeChangedHandler;
@@ -628,6 +630,12 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
                     {
                         PropertyChangedEventManager.RemoveListener(mOptions, this, FbPortDoubleClickActionPropertyName);
                         mOptions = null;
+                    }
+
+                    if (mOnlineViewStateProjectNode != null)
+                    {
+                        mOnlineViewStateProjectNode.TargetSystemHandler.OnlineViewStateChanged -= TargetSystemHandler_OnlineViewStateChanged;
+                        mOnlineViewStateProjectNode = null;
                     }
                 }
             }
