@@ -369,8 +369,12 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
         private List<ShapeElement> GetSearchableRelativeChildShapes(ModelElement model , out ShapeElement element)
         {
             // element is the first shape that presents the model element. If there is none,
-            // element is null and the next line throws.
+            // element is null and an empty list is returned.
             element = PresentationViewsSubject.GetPresentation(model).OfType<ShapeElement>().FirstOrDefault();
+            if (element == null)
+            {
+                return new List<ShapeElement>();
+            }
             // Only child shapes whose first field is a text field, and not an online value field,
             // are kept, so that live values never become searchable lines.
             return (from cc in element.RelativeChildShapes.FindAll(
@@ -464,8 +468,11 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
                     }
 
                     // paramport timing            
-                    mLineBuffer.Add(new LineElement(new DiagramItem(main),
-                        paramport as ModelElement, paramport.Timing, main));
+                    if (main != null)
+                    {
+                        mLineBuffer.Add(new LineElement(new DiagramItem(main),
+                            paramport as ModelElement, paramport.Timing, main));
+                    }
                 }
             }
 
@@ -476,6 +483,10 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
                 // Only the out parameter is needed here: the network's own shape fields supply the
                 // text.
                 GetSearchableRelativeChildShapes(network, out main);
+                if (main == null)
+                {
+                    continue;
+                }
                 foreach (ShapeField entry in main.ShapeFields)
                 {
                     if (entry is TextField)
@@ -496,6 +507,10 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
             foreach (Comment D_Comment in mSafetyApp.Comments)
             {
                 GetSearchableRelativeChildShapes(D_Comment, out main);
+                if (main == null)
+                {
+                    continue;
+                }
                 foreach (ShapeField entry in main.ShapeFields)
                 {
                     if (entry is TextField)
