@@ -44,10 +44,10 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 
             // Requires the exact runtime type; subclasses or boxed values of other enum types are
             // rejected rather than converted.
-            if (value.GetType() != typeof(TwinSAFEGroupAliasPortType))
+            if (value.GetType() != typeof(GroupPorts))
             {
                 throw new ArgumentException(String.Format(ErrorLists.TwinSAFEGroupPortTypeToStringConverteConverterValue,
-                    typeof (TwinSAFEGroupAliasPortType)));
+                    typeof (GroupPorts)));
             }
 
             // Only string targets are supported, matching the declared ValueConversion.
@@ -56,7 +56,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
                 throw new NotSupportedException(String.Format(ErrorLists.TwinSAFEGroupPortTypeToStringConverterTargetType, targetType));
             }
 
-            return TwinSAFEGroupAliasPortTypeToStringConverter.Convert((TwinSAFEGroupAliasPortType) value, culture);
+            return TwinSAFEGroupPortTypeToStringConverter.Convert((GroupPorts) value, culture);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
