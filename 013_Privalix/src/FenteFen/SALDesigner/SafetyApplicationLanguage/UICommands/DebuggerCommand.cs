@@ -32,8 +32,8 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.UICommands
         && safetyProject.TargetSystemHandler.StoredTargetSystemConfig is TargetSystemConfigEL6910);
 
       this.Visible = true;
-      // TargetSystemHandler is not null-checked here, unlike in the Enabled expression.
-      this.Checked = (safetyProject != null) && safetyProject.TargetSystemHandler.IsDebuggerViewActivated;
+      // TargetSystemHandler is null-checked here, as in the Enabled expression.
+      this.Checked = (safetyProject != null) && (safetyProject.TargetSystemHandler != null) && safetyProject.TargetSystemHandler.IsDebuggerViewActivated;
     }
 
 

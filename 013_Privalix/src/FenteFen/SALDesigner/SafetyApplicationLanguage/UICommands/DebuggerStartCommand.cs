@@ -51,6 +51,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.UICommands
       this.Visible = true;
       // Shown as checked while the logic runs freely. Step mode does not count as running.
       this.Checked = ((safetyProject != null) 
+        && (safetyProject.TargetSystemHandler != null)
         && safetyProject.TargetSystemHandler.IsDebuggerViewActivated
         && safetyProject.TargetSystemHandler.ActiveTargetSystemConfig.Debugger.LogicIsRunning
         && !safetyProject.TargetSystemHandler.ActiveTargetSystemConfig.Debugger.IsInStepModus);
