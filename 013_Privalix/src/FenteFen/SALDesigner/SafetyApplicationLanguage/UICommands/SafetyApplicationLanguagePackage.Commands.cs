@@ -155,6 +155,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.UICommands
                             // Library user blocks have no project file node, so they are opened as
                             // temporary model and diagram files. The first view of those files
                             // becomes the target.
+                            _docView = null;
                             if (ufb != null && Guid.Empty != libraryGuid && debuggable)
                             {
                                 //We are either targeting an external library or a temporary file like C# Code, we need to open it only temporarily.
@@ -225,7 +226,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.UICommands
                         }
 
                         //Continue to the next application by decreasing orderOfExecution by the total orderOfExecution block range of the just checked application.
-                        obtainedOrderOfExecution -= (int) application.Functionblocks.OrderBy(fb => fb.OrderOfExecutionRange.Item2).Last().OrderOfExecutionRange.Item2;
+                        obtainedOrderOfExecution -= application.Functionblocks.Any() ? (int) application.Functionblocks.OrderBy(fb => fb.OrderOfExecutionRange.Item2).Last().OrderOfExecutionRange.Item2 : 0;
                         if (obtainedOrderOfExecution <= 0)
                         {
                             return;
@@ -289,7 +290,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.UICommands
                         {
                             //A c# UserFB is found in the current iteration path. I.e. We load the ufb into the parent 'spoofed' model, and break the iteration path.
                             ufb = (UserFunctionBlock)parent;
-                            if (ufb?.SchematicGuid != null)
+                            if (ufb?.SchematicGuid != null || parent == null)
                             {
                                 sfn = dsl.GetSafetyFileNodeByModel(app);
                                   
