@@ -133,7 +133,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Command
             // Ports in an application without a SafetyApplication, or in one where
             // IsFileExtensionSalCallback holds, also need the package and the project node, which
             // the navigation uses to open editors.
-            if(null == port.SafetyApplication || port.SafetyApplication.IsFileExtensionSalCallback())
+            if(null != port && (null == port.SafetyApplication || port.SafetyApplication.IsFileExtensionSalCallback()))
                  isVlaid = isVlaid && (null != Package && null != SafetyProjectNode);
 
             // A concrete FbPortUsage is navigable only when the port has a shape on a diagram to
