@@ -169,11 +169,11 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
 
                     if (docDataRelatedControl != null)
                     {
-                        // Unlike GetNavigationModelElements above, a null result here is not
-                        // guarded, so Any() would throw for a tab returning null.
+                        // As in GetNavigationModelElements above, a null result here is
+                        // skipped.
                         IEnumerable<ModelElement> modelElements2 = docDataRelatedControl.GetNavigationModelElements(modelElements);
 
-                        if (modelElements2.Any())
+                        if ((modelElements2 != null) && modelElements2.Any())
                         {
                             // Only the first matching tab in item order is selected, but every
                             // matching tab still navigates, so later tabs also show their
