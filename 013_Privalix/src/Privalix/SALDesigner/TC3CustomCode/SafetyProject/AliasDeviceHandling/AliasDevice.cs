@@ -1232,14 +1232,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
         public event EventHandler HasChanged;
 
         /// <summary>
-        /// Raised only while the device is in the Loaded state. A Prototype or Initialized device
+        /// Raised only while the device is in the Initialized state. A Prototype or Loaded device
         /// never raises it.
         /// </summary>
         public void OnHasChanged()
         {
             if (null != this.HasChanged)
             {
-                if (mCreationState == AliasDeviceCreationState.Loaded)
+                if (mCreationState == AliasDeviceCreationState.Initialized)
                 {
                     this.HasChanged(this, EventArgs.Empty);
                 }
