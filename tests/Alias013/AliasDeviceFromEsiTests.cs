@@ -143,5 +143,19 @@ namespace Tests.Alias013
             Assert.Equal(fParameters, loaded.GetFParameterBytes());
             Assert.Equal(fParameters, ((ProfiSafeAliasDevice)loaded.Clone()).GetFParameterBytes());
         }
+
+        // A custom FSoE frame: Cmd, then each two data bytes followed by one CRC, then ConnID
+        // (7 bytes: 2 data bytes and 1 CRC; 11 bytes: 4 data bytes and 2 CRCs).
+        [Fact]
+        public void CustomFsoeFrameHasOneCrcPerTwoDataBytes()
+        {
+            var device = new CustomFsoeAliasDevice(0);
+            foreach (var size in new[] { Tuple.Create(7, new[] { 24 }), Tuple.Create(11, new[] { 24, 56 }) })
+            {
+                device.InputMessageSize = size.Item1;
+                Assert.Equal(size.Item1, device.InputMessageSize);
+                Assert.Equal(size.Item2, device.IOs.Where(io => io.Direction == IoDirection.In && io.Name.StartsWith("FSoE CRC")).Select(io => io.BitOffsMessage));
+            }
+        }
     }
 }

@@ -1119,17 +1119,16 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                     "FSoE Cmd");
                 result.Add(io);
 
-                // One CRC field per two data bytes: (messageSize - 3) / 2 data bytes, plus one,
-                // halved and rounded up. Example: messageSize 7 gives 2 data bytes, (2 + 1) = 3,
-                // (3 + 1) / 2 = 2 CRCs; messageSize 6 gives 1 data byte and 1 CRC.
-                var crcs = (messageSize - 3) / 2 + 1;
+                // One CRC field per two data bytes: (messageSize - 3) / 2 data bytes, halved and
+                // rounded up. Example: messageSize 7 gives 2 data bytes and 1 CRC; messageSize 6
+                // gives 1 data byte and 1 CRC.
+                var crcs = (messageSize - 3) / 2;
                 crcs = (crcs + 1) / 2;
                 for (int crc = 0; crc < crcs; crc++)
                 {
                     // CRCs are placed counting back from the end, each 4 bytes before the next.
-                    // Example: messageSize 7, crcs 2: CRC_0 at byte 7 - 8 = -1? No; with
-                    // messageSize 7 the offsets are (7 - 8) * 8 and (7 - 4) * 8, so small sizes
-                    // rely on the 2-byte data, 2-byte CRC stride starting after the 1-byte Cmd.
+                    // Example: messageSize 7, crcs 1: CRC_0 at byte 7 - 4 = 3, following the
+                    // 2-byte data, 2-byte CRC stride starting after the 1-byte Cmd.
                     int bitOffsMessage = (messageSize - (crcs - crc) * 4) * 8;
                     var name = String.Format("FSoE CRC_{0}", crc);
                     io = new CustomSafetyAliasDeviceIO(this, direction, true,
@@ -1377,8 +1376,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                 objId = String.Format(xPath, "SDSID");
                 XmlText xtext =
                     xnode.SelectSingleNode(objId) as XmlText;
-                // SDSID is required; a missing value throws and the catch below ends the load with
-                // the defaults set above.
+                // SDSID is required; a missing value throws and the load fails.
                 this.SdsId = Int32.Parse(xtext.Value);
 
 
@@ -1549,6 +1547,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
