@@ -332,8 +332,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                                 var customFsoeAliasDeviceClone = customFsoeAliasDevice.Clone() as CustomFsoeAliasDevice;
                                 var settingForThisMultiSetting = msProjectData?.SafetyAliasDevices?.FirstOrDefault(
                                     a => a.SdsId == customFsoeAliasDevice.SdsId);
-                                // A device with no entry in this setting keeps the guid copied by
-                                // Clone.
+                                // A device with no entry in this setting is treated as unlinked.
+                                customFsoeAliasDeviceClone.CreateMappingTo(Guid.Empty);
                                 if (settingForThisMultiSetting != null)
                                 {
                                     customFsoeAliasDeviceClone.CreateMappingTo(settingForThisMultiSetting.CustomFsoeConnectionGuid.HasValue
