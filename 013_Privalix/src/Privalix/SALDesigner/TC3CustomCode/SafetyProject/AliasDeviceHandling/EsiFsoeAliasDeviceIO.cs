@@ -392,12 +392,16 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                 xmlWriter.WriteEndElement();
                 xmlWriter.WriteElementString(XML_INDEX, System.Xml.XmlConvert.ToString(this.Index));
                 xmlWriter.WriteElementString(XML_SUBINDEX, System.Xml.XmlConvert.ToString(this.SubIndex));
-                xmlWriter.WriteElementString(XML_DATATYPE, this.DataType);
+                // A loaded dummy has no PDO entry, so only the values it keeps are written.
+                if (!IsLoadedDummy) { xmlWriter.WriteElementString(XML_DATATYPE, this.DataType); }
                 xmlWriter.WriteElementString(XML_DIRECTION, this.Direction.ToString());
-                xmlWriter.WriteElementString(XML_SAFETYTYPE, this.SafetyType.ToString());
-                xmlWriter.WriteElementString(XML_BITSIZE, System.Xml.XmlConvert.ToString(this.BitSize));
-                xmlWriter.WriteElementString(XML_BITOFFSMESSAGE, System.Xml.XmlConvert.ToString(this.BitOffsMessage));
-                xmlWriter.WriteElementString(XML_BITOFFSDATA, System.Xml.XmlConvert.ToString(this.BitOffsData));
+                if (!IsLoadedDummy)
+                {
+                    xmlWriter.WriteElementString(XML_SAFETYTYPE, this.SafetyType.ToString());
+                    xmlWriter.WriteElementString(XML_BITSIZE, System.Xml.XmlConvert.ToString(this.BitSize));
+                    xmlWriter.WriteElementString(XML_BITOFFSMESSAGE, System.Xml.XmlConvert.ToString(this.BitOffsMessage));
+                    xmlWriter.WriteElementString(XML_BITOFFSDATA, System.Xml.XmlConvert.ToString(this.BitOffsData));
+                }
                 // MapInfoData is written only when true; on load a missing element means false.
                 if (MapInfoData) { xmlWriter.WriteElementString(XML_MAPINFODATA, System.Xml.XmlConvert.ToString(MapInfoData)); }
                 xmlWriter.WriteEndElement();
