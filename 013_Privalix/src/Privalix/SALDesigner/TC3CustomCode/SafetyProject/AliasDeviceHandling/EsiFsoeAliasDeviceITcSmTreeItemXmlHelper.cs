@@ -2074,6 +2074,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                             } 
                         }
                     }
+                    result = false;
                 }
                 return result;
             }
