@@ -263,7 +263,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             }
             else if (IsEnum)
             {
-                importData = BitConverter.GetBytes(StringParsing.ParseHexDecValue(stringValue));
+                byte[] valueBytes = BitConverter.GetBytes(StringParsing.ParseHexDecValue(stringValue));
+
+                if (valueBytes.Skip(byteLength).Any(b => 0 != b))
+                {
+                    throw new FormatException();
+                }
+
+                importData = valueBytes.Take(byteLength).ToArray();
             }
             else
             {
