@@ -1018,10 +1018,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
             }
             Int32 safeOutputsByteLength = (safeOutputsBitSize + 7) / 8;
 
-            // The declared size uses the exact bit count, while the byte items below are emitted
-            // for the rounded-up byte count. Example: 9 input bits produce two BYTE items covering
+            // The declared size uses the rounded-up byte count, like the byte items below.
+            // Example: 9 input bits produce two BYTE items covering
             // 16 bits.
-            Int32 bitSize = safeInputsBitSize + safeOutputsBitSize;
+            Int32 bitSize = (safeInputsByteLength + safeOutputsByteLength) * 8;
             var xmlBuilder = new StringBuilder();
             using (var xmlWriter = XmlWriter.Create(xmlBuilder, this.XmlWriterSettings))
             {
