@@ -247,12 +247,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.V
 				dlg.Preselect(item != null ? item.AliasDeviceIO : null);
 				Microsoft.Internal.VisualStudio.PlatformUI.WindowHelper.ShowModal(dlg);
 				// On OK, the data size is the highest end bit: an IO at data bit 8 with 16 bits
-				// gives 24. Enumerable.Max throws InvalidOperationException when no IOs are
-				// configured.
+				// gives 24. When no IOs are configured, the data size is 0.
 				if (dlg.DialogResult != null && dlg.DialogResult.Value)
 				{
 					// set the size of the data area as the bitsize of the last physical IO at these mappings
-					var dataSize = dlg.ConfiguredIAliasDeviceIOs.Max(io => io.BitOffsData + io.BitSize);
+					var dataSize = dlg.ConfiguredIAliasDeviceIOs.Select(io => io.BitOffsData + io.BitSize).DefaultIfEmpty().Max();
 
 					// save the changes
 					aliasDevice.SetDataIOs(direction, dataSize, dlg.ConfiguredIAliasDeviceIOs);
