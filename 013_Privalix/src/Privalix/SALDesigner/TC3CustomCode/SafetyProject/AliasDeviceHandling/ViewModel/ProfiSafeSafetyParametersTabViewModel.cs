@@ -268,9 +268,8 @@ public class ProfiSafeSafetyParametersTabViewModel : AliasDeviceTabViewModel
             if (ProfiSafeFParameter.ParameterType.F_iPar_CRC == vm.Type)
             {
                 ProfiSafeFParameter fParameterBlockId = GetProfiSafeFParameter(ProfiSafeFParameter.ParameterType.F_Block_ID);
-                // This reads mViewModels directly, not ViewModels. If the list has not been built
-                // yet, this line throws.
-                ProfiSafeSafetyParameterViewModel fParameterViewModelBlockId = mViewModels.FirstOrDefault(v => v.Type == ProfiSafeFParameter.ParameterType.F_Block_ID);
+                // Read through ViewModels, which rebuilds the list when the cache was cleared.
+                ProfiSafeSafetyParameterViewModel fParameterViewModelBlockId = ViewModels.FirstOrDefault(v => v.Type == ProfiSafeFParameter.ParameterType.F_Block_ID);
                 if (fParameterBlockId != null && fParameterViewModelBlockId != null)
                 {
                     ProfiSafeFParameter fParameteriPar = GetProfiSafeFParameter(vm.Type);
@@ -398,7 +397,7 @@ public class ProfiSafeSafetyParametersTabViewModel : AliasDeviceTabViewModel
                 if (CanChange())
                 {
                     mAliasDevice.FParameters.UpdateParCrc();
-                    ProfiSafeSafetyParameterViewModel vm = mViewModels.FirstOrDefault(v => v.Type == ProfiSafeFParameter.ParameterType.F_Par_CRC);
+                    ProfiSafeSafetyParameterViewModel vm = ViewModels.FirstOrDefault(v => v.Type == ProfiSafeFParameter.ParameterType.F_Par_CRC);
                     if (vm != null)
                     {
                         vm.CompleteRefresh();
