@@ -390,7 +390,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.V
             // more than one entry --> generate text
             StringBuilder text = new StringBuilder();
             bool firstItem = false;
-            foreach (var item in linkedToPaths)
+            foreach (var item in realEntries)
             {
                 // Only the last segment after '^' or tab is shown; for example "A^B^C" yields "C",
                 // and joined entries read "C, F".
