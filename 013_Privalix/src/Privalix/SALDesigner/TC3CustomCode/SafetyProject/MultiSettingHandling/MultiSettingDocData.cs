@@ -698,9 +698,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling
             {
                 returnValue = VSConstants.E_FAIL;
             }
-            // E_ACCESSDENIED is not returned here, so an access-denied save still runs the
-            // remembering branch below and clears the dirty flag.
-            if (returnValue == VSConstants.E_FAIL)
+            // Any failure, access denied included, returns here and keeps the dirty flag.
+            if (ErrorHandler.Failed(returnValue))
             {
                 return returnValue;
             }

@@ -683,9 +683,9 @@ public class GroupConfigDocData : IVsPersistDocData2, IVsPersistDocData, IPersis
         {
             hr = VSConstants.E_FAIL;
         }
-        // Access denied does not return early: the dirty and read-only flags are still reset and
-        // the backup is marked current.
-        if (hr == VSConstants.E_FAIL)
+        // Any failure, access denied included, returns early and leaves the dirty, read-only and
+        // backup state untouched.
+        if (ErrorHandler.Failed(hr))
         {
             return hr;
         }

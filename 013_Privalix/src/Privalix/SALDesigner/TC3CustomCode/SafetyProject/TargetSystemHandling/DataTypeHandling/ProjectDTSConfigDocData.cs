@@ -875,8 +875,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
                 }
                 else
                 {
-                    // E_ACCESSDENIED does not stop the code below, so the dirty and read-only
-                    // flags are still cleared when fRemember is set.
+                    // E_ACCESSDENIED returns early as well, leaving the dirty and read-only flags.
                     result = VSConstants.E_ACCESSDENIED;//ReadOnly result                    
                 }
             }
@@ -889,7 +888,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
                 result = VSConstants.E_FAIL;
             }
 
-            if (VSConstants.E_FAIL == result)
+            if (ErrorHandler.Failed(result))
             {
                 return result;
             }
@@ -907,7 +906,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
                 IsDirty = false;
                 IsReadOnly = false;
             }
-            // Cleared even when the save was denied.
             mIsBackupFileObsolete = false;
 
             return result;

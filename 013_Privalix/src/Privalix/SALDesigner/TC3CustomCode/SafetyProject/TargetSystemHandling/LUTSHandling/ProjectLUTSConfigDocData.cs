@@ -737,10 +737,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
 				hr = VSConstants.E_FAIL;
 			}
 
-			// Access denied still runs the steps below, so the document is marked clean and the
-			// backup current even though nothing was written; only an exception failure returns
-			// early.
-			if(hr == VSConstants.E_FAIL)
+			// Any failure, access denied included, returns early: the document stays dirty and
+			// the backup obsolete.
+			if(ErrorHandler.Failed(hr))
 				return hr;
 
 			if(fRemember != 0)
