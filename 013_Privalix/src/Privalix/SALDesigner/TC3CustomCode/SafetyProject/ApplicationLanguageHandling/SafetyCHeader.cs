@@ -75,9 +75,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHa
                 {
                     foreach (Window w in d.Windows)
                     {
-                        // Windows are matched by caption against the bare file name, so another
-                        // open file with the same name in a different folder also counts as open.
-                        if (w.Caption == Path.GetFileName(mSafetyFileNode.Url))
+                        // Windows are matched by the full path of their document, so only this
+                        // file counts as open.
+                        if (string.Equals(d.FullName, mSafetyFileNode.Url, StringComparison.OrdinalIgnoreCase))
                         {
                             // Reading IsOpen has a side effect: it caches the TextDocument that
                             // WriteFileContent in derived classes edits. It must be read right
