@@ -47,8 +47,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHa
                     EditPoint newPoint = mOpenedFileContent.CreateEditPoint(mOpenedFileContent.StartPoint);
 
                     //removing all lines
-                    while (mOpenedFileContent.EndPoint.Line != 1)
-                        newPoint.Delete(mOpenedFileContent.EndPoint.Line);
+                    newPoint.Delete(mOpenedFileContent.EndPoint);
 
                     //adding new content line-by-line
                     string fullContent = string.Empty;
