@@ -263,7 +263,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
                         {
                             // An existing array is reused, and CopyTo needs it to hold at least
                             // configs.Count entries.
-                            if (mProjectConfigs == null)
+                            if (mProjectConfigs == null || mProjectConfigs.Length < configs.Count)
                             {
                                 mProjectConfigs = new ProjectConfig[configs.Keys.Count];
                             }
@@ -423,7 +423,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
                 {
                     foreach (CRCDistributionItem mCRCDistriItem in this.mBackupRestoreList)
                     {
-                        if (tsc.SdsIds.Contains(mCRCDistriItem.SdsId))
+                        if (tsc.SdsIds.Contains(mCRCDistriItem.SdsId) && !mCRCDistriItem.IsCheck)
                         {
                             tsc.SdsIds.Remove(mCRCDistriItem.SdsId);
                         }
