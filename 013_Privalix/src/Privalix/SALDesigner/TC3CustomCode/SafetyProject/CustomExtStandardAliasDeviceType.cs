@@ -84,6 +84,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
 
                     // For subtypes not listed above, the In_1 data types are offered in addition
                     // to the subtype's own types.
+                    if (subType != StandardAliasDeviceSubType.In_1)
                     foreach (System.Tuple<string, int> input in StandardAliasDeviceIO.GetPossibleDataTypes(StandardAliasDeviceSubType.In_1))
                     {
                         mPossibleDataTypes.Add(input.Item1, input.Item2);
