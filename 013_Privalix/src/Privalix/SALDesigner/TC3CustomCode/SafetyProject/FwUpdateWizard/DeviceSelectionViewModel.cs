@@ -292,6 +292,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.FwUpdateWizard
                     }
 
                     // Disabled tree items are never contacted.
+                    try
+                    {
                     if (DISABLED_STATE.SMDS_NOT_DISABLED == deviceModel.TcTreeItemXml.TcTreeItem.Disabled)
                     {
                         TCatSysManagerLib.ITcSysManager5 sysManager =
@@ -384,6 +386,15 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.FwUpdateWizard
                         }
 
                     }
+                    }
+                    catch (Exception ex)
+                    {
+                        // Logged to the trace and to the device's log where it has one; the scan
+                        // goes on with the next device.
+                        string message = string.Format("Failed to check the device for a firmware update: {0}", ex.Message);
+                        System.Diagnostics.Trace.TraceError(message);
+                        deviceModel.Logger?.Log(Severity.Error, message);
+                    }
 
                     // Progress is rounded to the nearest percent and capped at 100, for example 2
                     // of 3 devices gives 66.67 + 0.5, so 67. Every device reports, including
@@ -393,7 +404,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.FwUpdateWizard
                     currentWorker.ReportProgress(Math.Min(100, (int)(((100.0f * ++progress) / allDevices.Count) + 0.5f)), deviceModel);
                 }
             }
-            catch (Exception) { }
+            catch (Exception ex) { System.Diagnostics.Trace.TraceError("Device scan failed: {0}", ex); }
         }
 
         private void Worker_ProgressChanged(object sender, ProgressChangedEventArgs e)
