@@ -330,6 +330,13 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.FwUpdateWizard
                     // it is left.
                     foreach (var device in this.Devices)
                     {
+                        if (device != null)
+                        {
+                            device.ProgressChanged -= Device_ProgressChanged;
+                            device.Finished -= Device_Finished;
+                            device.InternalStateChanged -= Device_InternalStateChanged;
+                        }
+
                         if ((device != null) && (device.Device != null) && (device.Device.Logger != null))
                         {
                             device.Device.Logger.RemoveCollector(this.mLogItemCollector);
