@@ -782,7 +782,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.GlobalVariablesHandli
         {
             base.OnDocumentClosing();
             // Ends the directory's edit session for this list once the document closes.
-            GlobalVariablesDirectory.EndEdit(GlobalVariableList);
+            GlobalVariablesDirectory globalVariablesDirectory = GlobalVariablesDirectory;
+            if (null != globalVariablesDirectory)
+            {
+                globalVariablesDirectory.EndEdit(GlobalVariableList);
+            }
         }
 
         /// <summary>
