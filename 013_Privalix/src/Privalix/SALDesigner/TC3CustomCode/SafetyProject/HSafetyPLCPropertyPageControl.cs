@@ -944,11 +944,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
             }
 
             // AmsNetId.Parse throws on text that is not a valid NetId.
-            if (!this.mTBAmsNetId.Text.Contains(Resources.GeneralStrings_ValueNotAvailable))
+            if (!string.IsNullOrEmpty(this.mTBAmsNetId.Text) && !this.mTBAmsNetId.Text.Contains(Resources.GeneralStrings_ValueNotAvailable))
                 tscEdit.AmsNetId = AmsNetId.Parse(this.mTBAmsNetId.Text);
             else
                 tscEdit.AmsNetId = AmsNetId.Empty;
-            if (!this.mTBAmsPort.Text.Contains(Resources.GeneralStrings_ValueNotAvailable))
+            if (!string.IsNullOrEmpty(this.mTBAmsPort.Text) && !this.mTBAmsPort.Text.Contains(Resources.GeneralStrings_ValueNotAvailable))
                 tscEdit.AmsPort = int.Parse(this.mTBAmsPort.Text);
             else
                 tscEdit.AmsPort = -1;
