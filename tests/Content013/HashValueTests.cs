@@ -165,6 +165,34 @@ namespace Tests.Content013
             }
         }
 
+        // The timestamp of a file written under one culture reads back under another, and an
+        // older file's date in the current culture keeps its day and month.
+        [Fact]
+        public void TheTimestampReadsBackUnderAnotherCulture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".shv");
+            try
+            {
+                var stamp = new DateTime(2024, 5, 1, 10, 0, 0, DateTimeKind.Local);
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+                FileModelSerializingHelper.Save(new HashValueDefinitions { Timestamp = stamp }, file);
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                Assert.Equal(stamp, FileModelSerializingHelper.Load<HashValueDefinitions>(file).Timestamp);
+
+                var old = new System.Xml.XmlDocument();
+                old.Load(file);
+                old.DocumentElement.SetAttribute("Timestamp", stamp.ToString());
+                old.Save(file);
+                Assert.Equal(stamp, FileModelSerializingHelper.Load<HashValueDefinitions>(file).Timestamp);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+                File.Delete(file);
+            }
+        }
+
         // HashValueDocData.Prune after a merge: the items gone from the project leave the list and
         // the file (the document's CanEdit answers the definitions' change query).
         [Fact]

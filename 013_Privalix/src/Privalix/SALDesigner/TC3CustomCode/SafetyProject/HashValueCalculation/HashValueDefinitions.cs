@@ -7,6 +7,7 @@ using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.FileModel;
 
 
@@ -328,9 +329,13 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation
 			var timestampString = reader.GetAttribute(XML_TIMESTAMP);
 			if (!string.IsNullOrWhiteSpace(timestampString))
 			{
-				// DateTime.Parse uses the current culture, the same one Timestamp.ToString() uses
-				// when writing.
-				Timestamp = DateTime.Parse(timestampString);
+				// The culture-independent round-trip form is tried first (exactly, so an older
+				// "01.05.2024" is not read month first); older files written in the current culture
+				// are still read through DateTime.Parse.
+				DateTime parsedTimestamp;
+				Timestamp = DateTime.TryParseExact(timestampString, "o", CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out parsedTimestamp)
+					? parsedTimestamp
+					: DateTime.Parse(timestampString);
 			}
 		}
 
@@ -455,7 +460,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation
 		{
 			// The latest format version is always written, whatever version was read.
 			writer.WriteAttributeString(XML_FILEFORMATVERSION, LATEST_FILEFORMATVERSION.ToString(2));
-			writer.WriteAttributeString(XML_TIMESTAMP, Timestamp.ToString());
+			writer.WriteAttributeString(XML_TIMESTAMP, Timestamp.ToString("o", CultureInfo.InvariantCulture));
 		}
 
 		private void WriteElements(XmlWriter writer)
