@@ -158,6 +158,9 @@ namespace Tests.Content013
                 Assert.Null(variable("Lamp"));
                 Assert.NotNull(variable("Door"));
                 Assert.False(doc.HasMissingItems());
+                // reloaded, the list works on the document's new definitions
+                Assert.Equal(VSConstants.S_OK, ((IVsPersistDocData)doc).ReloadDocData(0));
+                Assert.Same(doc.HashValueDefinitions, doc.HashValueList.HashValueDefinitions);
             }
             finally
             {

@@ -58,9 +58,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation
 			set
 			{
 				FileModel = value;
-				// A list created before any model existed gets the model when it is first
-				// assigned. A list that already has a model keeps it.
-				if (mHashValueList != null && mHashValueList.HashValueDefinitions == null)
+				// A list that already exists always gets the model that is currently assigned.
+				if (mHashValueList != null)
 				{
 					mHashValueList.HashValueDefinitions = HashValueDefinitions;
 				}
