@@ -82,7 +82,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation
                                             // handled, whatever name was asked for.
                                             return true;
                                         }
-                                        else return false;
+                                        else continue;
                                     }
                                 }
                             }
