@@ -466,8 +466,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation
 
         /// <summary>
         /// Builds the process image subtree from a fresh TwinCAT export object. If any step throws,
-        /// the exception is discarded and the subtree stays partly built with whatever nodes were
-        /// already added. The hash then covers that partial subtree.
+        /// the exception is passed on to the caller.
         /// </summary>
         private void AppendHWProcessImageTree(IListItem parent)
         {
@@ -584,9 +583,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                _ = ex.Message;
+                throw;
             }
         }
 
