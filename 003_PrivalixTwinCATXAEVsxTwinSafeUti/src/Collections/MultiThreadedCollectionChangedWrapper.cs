@@ -28,13 +28,17 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Collections
         {
             get { return mWrappedCollection; }
         }
+        /// <summary>
+        /// A copy taken under the lock, so handlers may subscribe or unsubscribe on any thread, or
+        /// from a handler, while the copy is enumerated.
+        /// </summary>
         protected Dictionary<NotifyCollectionChangedEventHandler, Dispatcher> NotifyCollectionChangedEventHandlers
         {
-            get { return mNotifyCollectionChangedEventHandlers; }
+            get { lock (mNotifyCollectionChangedEventHandlers) { return new Dictionary<NotifyCollectionChangedEventHandler, Dispatcher>(mNotifyCollectionChangedEventHandlers); } }
         }
         protected Dictionary<PropertyChangedEventHandler, Dispatcher> PropertyChangedEventHandlers
         {
-            get { return mPropertyChangedEventHandlers; }
+            get { lock (mPropertyChangedEventHandlers) { return new Dictionary<PropertyChangedEventHandler, Dispatcher>(mPropertyChangedEventHandlers); } }
         }
         public event NotifyCollectionChangedEventHandler CollectionChanged
         {
@@ -114,12 +118,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Collections
 
         protected virtual void OnWrappedCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            List<KeyValuePair<NotifyCollectionChangedEventHandler, Dispatcher>> handlers;
-            lock (mNotifyCollectionChangedEventHandlers)
-            {
-                handlers = new List<KeyValuePair<NotifyCollectionChangedEventHandler, Dispatcher>>(mNotifyCollectionChangedEventHandlers);
-            }
-            foreach (var kvp in handlers)
+            foreach (var kvp in NotifyCollectionChangedEventHandlers)
             {
                 // Since C# 5 each foreach iteration has its own kvp, so a callback run later still
                 // invokes the handler of its own iteration.
@@ -142,12 +141,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Collections
 
         protected virtual void OnWrappedPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            List<KeyValuePair<PropertyChangedEventHandler, Dispatcher>> handlers;
-            lock (mPropertyChangedEventHandlers)
-            {
-                handlers = new List<KeyValuePair<PropertyChangedEventHandler, Dispatcher>>(mPropertyChangedEventHandlers);
-            }
-            foreach (var kvp in handlers)
+            foreach (var kvp in PropertyChangedEventHandlers)
             {
                 Action<PropertyChangedEventArgs> invokeCallback = (args) => kvp.Key(this, args);
                 if (null != kvp.Value)

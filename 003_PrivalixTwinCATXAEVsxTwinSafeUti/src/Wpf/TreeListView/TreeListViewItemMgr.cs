@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Windows.Data;
 
@@ -159,12 +158,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.Wpf.TreeListView
         /// </summary>
         protected override void OnWrappedCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            List<KeyValuePair<NotifyCollectionChangedEventHandler, System.Windows.Threading.Dispatcher>> handlers;
-            lock (NotifyCollectionChangedEventHandlers)
-            {
-                handlers = new List<KeyValuePair<NotifyCollectionChangedEventHandler, System.Windows.Threading.Dispatcher>>(NotifyCollectionChangedEventHandlers);
-            }
-            foreach (var kvp in handlers)
+            foreach (var kvp in NotifyCollectionChangedEventHandlers)
             {
                 Action<NotifyCollectionChangedEventArgs> action = args =>
                 {
