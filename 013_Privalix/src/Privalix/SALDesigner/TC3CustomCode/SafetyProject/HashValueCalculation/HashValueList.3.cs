@@ -522,7 +522,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation
                     ListItemLeaf mapState = new ListItemLeaf(processFunction, "_0", "Map State", true, functionBlock.MapState, "Map state information of the network to process image", NavigateToType.FunctionBlock, functionBlock);
                     this.Add(mapState);
 
-                    ListItemLeaf mapDiag = new ListItemLeaf(processFunction, "_1", "Map Diag", true, functionBlock.MapState, "Map diagnosis information of the network to process image", NavigateToType.FunctionBlock, functionBlock);
+                    ListItemLeaf mapDiag = new ListItemLeaf(processFunction, "_1", "Map Diag", true, functionBlock.MapDiag, "Map diagnosis information of the network to process image", NavigateToType.FunctionBlock, functionBlock);
                     this.Add(mapDiag);
                 }
             }
