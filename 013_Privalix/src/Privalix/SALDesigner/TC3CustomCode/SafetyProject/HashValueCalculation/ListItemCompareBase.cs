@@ -224,14 +224,13 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation
                         return true;
                     }
 
-                    if (LeftItem != null && LeftItem.Value != null)
+                    if (LeftItem != null && LeftItem.HashValue != null && LeftItem.Value != null)
                     {
                         CauseOfDifference = OnlyLeft;
                     }
 
-                    // If both sides have a value, the right side is checked last, so the cause
-                    // text ends up as OnlyRight.
-                    if (RightItem != null && RightItem.Value != null)
+                    // The cause text names the side whose hash is set.
+                    if (RightItem != null && RightItem.HashValue != null && RightItem.Value != null)
                     {
                         CauseOfDifference = OnlyRight;
                     }
