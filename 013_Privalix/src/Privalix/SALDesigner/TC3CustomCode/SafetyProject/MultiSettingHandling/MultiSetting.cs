@@ -1441,7 +1441,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling
 
         private TargetSystemConfigHSafetyPLC GetTargetSystemConfig(uint objectId)
         {
-            MsProjectData ms = ProjectDataList.FirstOrDefault(i => i.TargetSystem.ObjectId == objectId);
+            MsProjectData ms = ProjectDataList.FirstOrDefault(i => i.TargetSystem?.ObjectId == objectId);
             if (ms == null)
             {
                 return null;
@@ -1457,7 +1457,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling
                 return null;
             }
 
-            if (mSafetyProjectNode.TargetSystemHandler.StoredTargetSystemConfig.TargetSystemSubType != mspd.TargetSystem.SubType)
+            if (mspd.TargetSystem == null || mSafetyProjectNode.TargetSystemHandler.StoredTargetSystemConfig.TargetSystemSubType != mspd.TargetSystem.SubType)
             {
                 return null;
             }
@@ -1510,7 +1510,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.MultiSettingHandling
                                 amsPort = amsPortNode.Value;
                             }
 
-                            int nTcAmsPort = int.Parse((amsPortNode != null && amsPortNode.Value != null) ? amsPortNode.Value : string.Empty);
+                            int nTcAmsPort;
+                            int.TryParse((amsPortNode != null && amsPortNode.Value != null) ? amsPortNode.Value : string.Empty, out nTcAmsPort);
                             AmsNetId tcAmsNetId = AmsNetId.Parse((amsNetIdNode != null && amsNetIdNode.Value != null) ? amsNetIdNode.Value : string.Empty);
                             tsc.AmsNetId = tcAmsNetId;
                             tsc.AmsPort = nTcAmsPort;
