@@ -154,6 +154,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
         private static DataGridCell GetCell(DataGridRow row, DataGridColumn column)
         {
             DataGridCell cell = null;
+            if (row == null) return null;
             var presenter = GetVisualChild<DataGridCellsPresenter>(row);
             if (presenter != null)
                 for (int i = 0; i < presenter.Items.Count; i++)
