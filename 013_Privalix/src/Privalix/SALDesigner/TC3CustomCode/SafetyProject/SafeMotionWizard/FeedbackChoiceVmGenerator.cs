@@ -376,6 +376,17 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
 
                     feedBackSelectionBranchSafetySinleturnAmp.ResetSelection();
 
+                    var noSafetyEncoderTypeAmp = SafeEncoderType.None;
+                    var noSafetyEncoderLeafAmp = new FeedbackSelectionLeafVm(new Feedback())
+                    {
+                        SelectionName = FeedbackChoiceVmGenerator.NoSafetyEncoder,
+                        Crc = UnsetCrc,
+                        Type = noSafetyEncoderTypeAmp,
+                        IsVisible = false,
+                        SharedSizeGroup = FeedbackChoiceVmGenerator.SHAREDSIZEGROUP_CHOICE_CRC
+                    };
+                    feedBackSelectionBranchVmAmp.Children.Add(noSafetyEncoderLeafAmp);
+
                     feedBackSelectionBranchVmAmp.ResetSelection();
 
                     feedBackSelectionNodeVm = feedBackSelectionBranchVmAmp;
