@@ -54,13 +54,13 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
                         }
                     
                         var block3 = blocks.Find(x => x.Item1.OrderOfExecution == 3);
-                        if (block3 != null)
+                        if (block3 != null && block4 != null)
                         {
-                            // Block 3 takes block 4's X, so this step needs block 4 to exist, or
-                            // block4.Item2 throws.
+                            // Block 3 takes block 4's X, so this step runs only when block 4
+                            // exists.
                             block3.Item2.Bounds = new RectangleD(new PointD(
                                 block4.Item2.AbsoluteBoundingBox.X,
-                                block3.Item2.AbsoluteBoundingBox.Height-output2.AbsoluteBoundingBox.Y), block3.Item2.AbsoluteBoundingBox.Size);
+                                output2.AbsoluteBoundingBox.Y-block3.Item2.AbsoluteBoundingBox.Height), block3.Item2.AbsoluteBoundingBox.Size);
                         }
 
                         var block2 = blocks.Find(x => x.Item1.OrderOfExecution == 2);
@@ -84,11 +84,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
                         var block6 = blocks.Find(x => x.Item1.OrderOfExecution == 6);
                         var block5link = (block3?.Item1.OutPorts.Find(x => x.ObjectIndex == 1)).GetPortShape();
                         var block6link = (block6?.Item1.InPorts.Find(x => x.ObjectIndex == 8)).GetPortShape();
-                        if (block3 != null && block5link != null && block6 != null && block6link != null)
+                        if (block2 != null && block3 != null && block5link != null && block6 != null && block6link != null)
                         {
                             // Overrides the earlier Y of block 2 so that block 6's in port 8 lines
                             // up with block 3's out port 1; e.g. port Y 200 and a port offset in
-                            // block 6 of 40 give Y 160. Block 2 is not null-checked here.
+                            // block 6 of 40 give Y 160. Runs only when block 2 exists.
                             block2.Item2.Bounds = new RectangleD(new PointD(
                                 block2.Item2.AbsoluteBoundingBox.X,
                                 block5link.AbsoluteBoundingBox.Y - (block6link.AbsoluteBoundingBox.Y- block6.Item2.AbsoluteBoundingBox.Y)), block2.Item2.AbsoluteBoundingBox.Size);
