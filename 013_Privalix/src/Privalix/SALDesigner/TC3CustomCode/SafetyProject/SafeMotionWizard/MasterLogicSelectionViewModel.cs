@@ -191,9 +191,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
                 foreach (ProjectModel master in this.mWizard.MasterLogicProjects)
                 {//create project to be shown in first list
                     // A master project is listed only if a selected device has the key of its
-                    // first target device; a project with no targets makes FirstOrDefault return
-                    // null and throws.
-                    if (this.mWizard.Devices.Any(x => x.IsSelected && x.SystemManagerKey == master.TargetDevices.FirstOrDefault().SystemManagerKey))
+                    // first target device; a project with no targets is not listed.
+                    var firstTarget = master.TargetDevices.FirstOrDefault();
+                    if (firstTarget != null && this.mWizard.Devices.Any(x => x.IsSelected && x.SystemManagerKey == firstTarget.SystemManagerKey))
                     {
                         var p = new MasterTargetViewModel(this, master);
                         p.ProjectNameChanged += ProjectViewModel_ProjectNameChanged;
