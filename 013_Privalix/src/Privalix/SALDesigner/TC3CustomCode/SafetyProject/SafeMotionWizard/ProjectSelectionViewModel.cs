@@ -94,7 +94,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
                 }
             }
 
-            IsValid = true;
+            IsValid = !mIsConflictWithCounterPartProject;
         }
 
         #endregion Protected Methods

@@ -210,8 +210,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
                                                                                                ProjectModel.ProjectModelTypeNameDict[renamedProjectViewModel.Project.ProjectType]);
                 }
 
-                // Reflects only the latest rename, and UpdateIsValidFlag reports the page as valid
-                // whenever this is set.
+                // Reflects only the latest rename; while this is set, the UpdateIsValidFlag of
+                // ProjectSelectionViewModel reports the page as invalid.
                 mIsConflictWithCounterPartProject = differentProjectModels.Count > 0;
  
                 // Format and existence errors are rebuilt from scratch so a stale message cannot
