@@ -2265,7 +2265,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
                             // multisetting process image is mapped.
                             IsDeviceModelUsedInAnyProject(masterProject.TargetDevices.FirstOrDefault(), out projects);
 
-                            KeyValuePair<SafetyProjectNode, System.Collections.Generic.List<int>> kvp = projects.FirstOrDefault();
+                            KeyValuePair<SafetyProjectNode, System.Collections.Generic.List<int>> kvp = (null != projects) ? projects.FirstOrDefault() : default(KeyValuePair<SafetyProjectNode, System.Collections.Generic.List<int>>);
 
                             // No multisetting ids means the master uses the stored target system
                             // config directly.
