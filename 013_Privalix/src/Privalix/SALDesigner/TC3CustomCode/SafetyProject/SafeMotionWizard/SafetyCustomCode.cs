@@ -89,7 +89,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.SafeMotionWizard
                         var inToSignalPortShape = fbSafeLogic.Item1.InPorts.Find(x => x.ObjectIndex == 10).GetPortShape();
                         // The block is only moved down, never up. For example, a target of 3.0 and
                         // a port center of 2.5 shift the block down by 0.5.
-                        var diffTmp = minPortPosY - inToSignalPortShape.AbsoluteBoundingBox.Center.Y;
+                        var diffTmp = inToSignalPortShape != null ? minPortPosY - inToSignalPortShape.AbsoluteBoundingBox.Center.Y : 0.0;
                         if (0 < diffTmp)
                         {
                             fbSafeLogic.Item2.Bounds = new RectangleD(new PointD(fbSafeLogic.Item2.AbsoluteBoundingBox.X, fbSafeLogic.Item2.AbsoluteBoundingBox.Y + diffTmp), fbSafeLogic.Item2.Size);
