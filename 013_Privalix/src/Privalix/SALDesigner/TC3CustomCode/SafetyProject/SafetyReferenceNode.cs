@@ -142,8 +142,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
                     return VSConstants.S_OK;
                 }
             }
-            else
-                return OleConstants.OLECMDERR_E_UNKNOWNGROUP;
 
             return base.QueryStatusOnNode(cmdGroup, cmd, pCmdText, ref result);
         }
