@@ -369,15 +369,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
             FileCrcMismatch = !validator.Verify(xdoc);
             if (FileCrcMismatch == true)
             {
-                // This needs the handler constructor; with a null project node, a mismatch throws
-                // here.
-                var sp = mSafetyProjectNode.Site;
-                var message = $"The calculated CRC checksum of the project lookup tables config file \"{from.FileName}\" does not match the saved CRC checksum. Please verify the project lookup tables config file.";
+                // With a null project node there is no service provider here.
+                var sp = mSafetyProjectNode?.Site;
 
                 // Without a service provider the mismatch is only recorded in FileCrcMismatch, and
                 // no message is shown.
                 if (sp != null)
                 {
+                    var message = $"The calculated CRC checksum of the project lookup tables config file \"{from.FileName}\" does not match the saved CRC checksum. Please verify the project lookup tables config file.";
                     MessageBoxHelper.ShowMessageBox
                     (
                          sp,

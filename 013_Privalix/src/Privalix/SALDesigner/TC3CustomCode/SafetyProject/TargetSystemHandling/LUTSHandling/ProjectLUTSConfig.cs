@@ -303,16 +303,15 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
 
             if (FileCrcMismatch)
             {
-                // This needs mSafetyProjectNode and the "from" parameter. An instance built with
-                // the parameterless constructor has no project node, so a CRC mismatch would end
-                // in a NullReferenceException here.
-                IServiceProvider provider = mSafetyProjectNode.Site;
-                String strMessage = string.Format("The calculated CRC checksum of the project lookup tables config file \"{0}\" does not match the saved CRC checksum. Please verify the project lookup tables config file.", from.FileName);
+                // An instance built with the parameterless constructor has no project node, so
+                // there is no service provider here.
+                IServiceProvider provider = mSafetyProjectNode?.Site;
 
                 // Without a service provider no message can be shown. The mismatch is then only
                 // visible through FileCrcMismatch.
                 if (provider != null)
                 {
+                    String strMessage = string.Format("The calculated CRC checksum of the project lookup tables config file \"{0}\" does not match the saved CRC checksum. Please verify the project lookup tables config file.", from.FileName);
                     MessageBoxHelper.ShowMessageBox(provider, strMessage, "", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1, DialogResult.OK);
                 }
             }
