@@ -63,12 +63,20 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
         #region method overrides
 
         /// <summary>
-        /// Only the reference is replaced; the list-changed subscription stays on the previous
+        /// The reference is replaced and the list-changed subscription moves to the new
         /// configuration object.
         /// </summary>
         public override void OnProjectDTSConfigChanged(ProjectDTSConfig projectDTSConfig)
         {
+            if (mProjectDTSConfig != null)
+            {
+                mProjectDTSConfig.ProjectDTSListChanged -= MProjectDTSConfig_ProjectDTSListChanged;
+            }
             mProjectDTSConfig = projectDTSConfig;
+            if (mProjectDTSConfig != null)
+            {
+                mProjectDTSConfig.ProjectDTSListChanged += MProjectDTSConfig_ProjectDTSListChanged;
+            }
         }
 
         #endregion method overrides
