@@ -75,7 +75,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 {
                     // This filter must stay identical to the one in GetSafeCodedIoXmlDecl, so that
                     // the size matches the items written there.
-                    ios = ad.IOs.Where(io => io.Direction == direction).Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != 0).Where(io => !String.IsNullOrWhiteSpace(io.DataType)).ToList();
+                    ios = ad.IOs.Where(io => io.Direction == direction).Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != 0).Where(io => !String.IsNullOrWhiteSpace(io.DataType)).Where(io => io.BitOffsData >= 0).ToList();
                     // Each qualifying IO takes 16 bytes (8 bits each), so 3 qualifying IOs across
                     // the group give 3 * 128 = 384 bits.
                     completeBitSize += (UInt32)ios.Count * 128; // 128 = number of bytes multiplied with 8 bits
@@ -186,7 +186,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 for (var idxAd = 0; idxAd < mGroupSafetyAliasDevices.Count; idxAd++)
                 {
                     var ad = mGroupSafetyAliasDevices[idxAd];
-                    var ios = ad.IOs.Where(io => io.Direction == direction).Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != 0).Where(io => !String.IsNullOrWhiteSpace(io.DataType));
+                    var ios = ad.IOs.Where(io => io.Direction == direction).Where(io => (io.SafetyType & IoSafetyType.SafetyAny) != 0).Where(io => !String.IsNullOrWhiteSpace(io.DataType)).Where(io => io.BitOffsData >= 0);
                     foreach (var io in ios)
                     {
                         // nicht prozesst bei xxxxTServerToClient_3B ("Dieses TCOuc wird nicht für Port verwendet" und deshalb keinen BitOffsData)
