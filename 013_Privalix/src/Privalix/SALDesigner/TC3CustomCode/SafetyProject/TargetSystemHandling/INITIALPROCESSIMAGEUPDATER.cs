@@ -200,8 +200,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             }
 
             /// <summary>
-            /// Restores this variable's links, then pairs children by position, stopping at the
-            /// shorter of the current and saved child lists.
+            /// Restores this variable's links, then pairs children by their saved position, skipping
+            /// positions beyond the current child count.
             /// </summary>
             public virtual void Restore(ITcVariable2 tcVariable)
             {
@@ -213,12 +213,16 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 // Restore links
                 ITcSmTreeItem item = tcVariable as ITcSmTreeItem;
                 LinkBackups.Restore(tcVariable);
-                for (int i = 1; i <= item.ChildCount && i <= this.SubVars.Count; i++)
+                foreach (VarBackup subVarBackup in this.SubVars)
                 {
-                    ITcVariable2 subvar = item[i] as ITcVariable2;
+                    if (subVarBackup.Position > item.ChildCount)
+                    {
+                        continue;
+                    }
+                    ITcVariable2 subvar = item[subVarBackup.Position] as ITcVariable2;
                     if (null != subvar)
                     {
-                        this.SubVars[i - 1].Restore(subvar);
+                        subVarBackup.Restore(subvar);
                     }
                 }
             }
