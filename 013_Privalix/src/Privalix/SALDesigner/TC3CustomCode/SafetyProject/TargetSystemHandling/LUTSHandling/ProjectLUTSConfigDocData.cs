@@ -610,8 +610,13 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
 					}
 					break;
 
-					case tagVSQuerySaveResult.QSR_ForceSaveAs:
+					case tagVSQuerySaveResult.QSR_NoSave_Continue:
 					// In this case there is nothing to do.
+					break;
+
+					case tagVSQuerySaveResult.QSR_ForceSaveAs:
+					// Nothing is written here, so the save is reported as canceled.
+					pfSaveCanceled = ~0;
 					break;
 
 					default:
