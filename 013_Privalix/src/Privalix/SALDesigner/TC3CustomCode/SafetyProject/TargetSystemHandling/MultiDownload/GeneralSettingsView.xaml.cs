@@ -89,9 +89,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
                 }
                 else
                 {
-                    // This passes a string as sender. The "as PasswordBox" check in the handler
-                    // then yields null, so this call changes nothing.
-                    this.Password_Changed(this.ViewModel.Password, null);
+                    // Copy the prefilled password into the secure password.
+                    SecureString prefilledSecurePassword = new SecureString();
+                    foreach (char ch in this.ViewModel.Password)
+                        prefilledSecurePassword.AppendChar(ch);
+                    this.ViewModel.SecurePassword = prefilledSecurePassword;
                 }
             }
             else
