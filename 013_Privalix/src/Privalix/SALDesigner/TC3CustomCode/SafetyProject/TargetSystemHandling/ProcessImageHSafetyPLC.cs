@@ -2273,8 +2273,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
         }
 
         /// <summary>
-        /// Backs up and restores the "TwinSAFE Group Info Data" links for models that map diagnosis
-        /// or state.
+        /// Backs up and restores the "TwinSAFE Group Info Data" links for models that map state, or
+        /// diagnosis when the target supports group diagnosis.
         /// </summary>
         protected class GroupInfoLinksProcessImageUpdater : InitialProcessImageUpdater
         {
@@ -2306,7 +2306,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             internal GroupInfoLinksProcessImageUpdater(ProcessImageHSafetyPLC processImage)
             {
                 TargetSystemProcessImage = processImage;
-                AllModelsWithInfoData = processImage.mAllModels.Where(m => m.MapDiag || m.MapState).ToList();
+                AllModelsWithInfoData = processImage.mAllModels.Where(m => m.MapState || (m.MapDiag && processImage.mTscHSafetyPLC.GroupInfoDiagSupported)).ToList();
             }
 
             public override void AnalyzeCurrentProcessImage()
