@@ -269,8 +269,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         Tuple<string, string>[] items = null;
 
                         // The node names used here are spelled
-                        // "ProfiSafeInputs"/"ProfiSafeOutputs". Elsewhere the lookups use
-                        // "ProfisafeInputs"/"ProfisafeOutputs". A lookup that fails is swallowed
+                        // "ProfisafeInputs"/"ProfisafeOutputs", as in the other lookups.
+                        // A lookup that fails is swallowed
                         // by the catch below.
                         if (((SafetyAliasDevice)aDeva.NewValue).ConnectionType != ConnectionTypeEnum.PROFIsafe)
                         {
@@ -282,8 +282,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         else
                         {
                             items = new Tuple<string, string>[] {
-                    new Tuple<string, string>("ProfiSafeInputs", ProcessImageAliasDeviceName(aDeva.NewValue) + " TxPDO"),
-                    new Tuple<string, string>("ProfiSafeOutputs", ProcessImageAliasDeviceName(aDeva.NewValue) + " RxPDO")
+                    new Tuple<string, string>("ProfisafeInputs", ProcessImageAliasDeviceName(aDeva.NewValue) + " TxPDO"),
+                    new Tuple<string, string>("ProfisafeOutputs", ProcessImageAliasDeviceName(aDeva.NewValue) + " RxPDO")
                 };
                         }
                         // Each lookup sits in its own try, so if one of the two nodes is missing
