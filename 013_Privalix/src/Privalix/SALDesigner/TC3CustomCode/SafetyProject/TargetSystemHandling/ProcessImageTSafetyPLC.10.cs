@@ -483,9 +483,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                                 writer.WriteEndElement();
                                                 writer.WriteEndElement();
                                                 objectName = $"InternalParameter7.CRC";
-                                                // The CRC subitem is a UDINT but is registered with
-                                                // a byte length of 1 in codedParameters3.
-                                                codedParameters3.SetIndexAndDataTypeByteLength(objectName, objectIndex, 1);
+                                                // The CRC subitem is a UDINT and is registered with
+                                                // a byte length of 4 in codedParameters3.
+                                                codedParameters3.SetIndexAndDataTypeByteLength(objectName, objectIndex, 4);
 
                                                 writer.WriteElementString("PTCID", objectIndex.ToString());
 
