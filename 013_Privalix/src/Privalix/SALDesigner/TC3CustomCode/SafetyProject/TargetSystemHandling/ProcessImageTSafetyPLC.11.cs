@@ -1215,11 +1215,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         symbolName = "IsErrAckStandard";
                         xmlWriter.WriteElementString("Name", symbolName);
                         // The default is 1, standard acknowledge. It drops to 0 only when the
-                        // linked alias device, looked up by the number in ComErrAck.Value1, is of
-                        // type SafetyAny.
+                        // linked alias device, looked up by the number in ComErrAck.Value1, has
+                        // any SafetyAny flag set. A missing device keeps 1.
                         lengthValue = 1;
                         if (safetyAliasDevice.IsComErrAckSupported && safetyAliasDevice.ComErrAck.Type == SafetyAliasDeviceComErrAck.LinkType.AliasDevice &&
-                            mSafetyProjectNode.AliasDeviceDirectory.GetAliasDevice(Convert.ToInt32(safetyAliasDevice.ComErrAck.Value1)).SafetyType == IoSafetyType.SafetyAny)
+                            ((mSafetyProjectNode.AliasDeviceDirectory.GetAliasDevice(Convert.ToInt32(safetyAliasDevice.ComErrAck.Value1))?.SafetyType ?? IoSafetyType.Unknown) & IoSafetyType.SafetyAny) != 0)
                         {
                             lengthValue = 0;
                         }

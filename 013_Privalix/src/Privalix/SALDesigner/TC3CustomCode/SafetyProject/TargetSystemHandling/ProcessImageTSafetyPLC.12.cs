@@ -997,9 +997,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     tmi.WriteElementString("Name", parameterName);
                     value = 1;
                     // value is 1 unless the error acknowledge links to an alias device whose
-                    // SafetyType equals IoSafetyType.SafetyAny exactly.
+                    // SafetyType has any IoSafetyType.SafetyAny flag set. A missing device keeps 1.
                     if (safetyAliasDevice.IsComErrAckSupported && safetyAliasDevice.ComErrAck.Type == SafetyAliasDeviceComErrAck.LinkType.AliasDevice
-                        && mSafetyProjectNode.AliasDeviceDirectory.GetAliasDevice(Convert.ToInt32(safetyAliasDevice.ComErrAck.Value1)).SafetyType == IoSafetyType.SafetyAny)
+                        && ((mSafetyProjectNode.AliasDeviceDirectory.GetAliasDevice(Convert.ToInt32(safetyAliasDevice.ComErrAck.Value1))?.SafetyType ?? IoSafetyType.Unknown) & IoSafetyType.SafetyAny) != 0)
                     {
                         value = 0;
                     }
