@@ -277,9 +277,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
         protected void WriteCodedParameterValues(System.Xml.XmlWriter xw, CodedInstanceParameter codedParameters)
         {
-            // Values go under a name that differs from the declaring parameter written by
+            // Values go under the same name as the declaring parameter written by
             // WriteCodedParameters.
-            var parameterName = "InternalParameters2";
+            var parameterName = "InternalParameters1";
             this.WriteCodedParameterValues(xw, codedParameters, parameterName);
         }
 
@@ -358,9 +358,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         // Input sizes use the TargetSystem bit size. Outputs below use
                         // TargetSystemExtended.
                         lastOffsetInput = device.DataType.GetBitSize(DataTypeConversionTarget.TargetSystem);
-                        // The key is the byte index of the running bit offset before any padding
+                        // The key is the byte index of the running bit offset after any padding
                         // for this device.
-                        aliasDevicesTargetSystemInputs.Add(tmpBitOffsetInput / 8, device);
                         // Only 8-, 16- and 32-bit devices are moved up to the next byte boundary.
                         // Other sizes are packed bit by bit. For example, devices of 8 and 16 bits
                         // get keys 0 and 1 and end at bit 24.
@@ -373,6 +372,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                     tmpBitOffsetInput = tmpBitOffsetInput + 8 - (tmpBitOffsetInput % 8);
                                 break;
                         }
+                        aliasDevicesTargetSystemInputs.Add(tmpBitOffsetInput / 8, device);
                         tmpBitOffsetInput += lastOffsetInput;
                     }
                     // Add throws if the group ID is already present. The per-group maps must not
@@ -389,7 +389,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     foreach (var device in tsSdList.Where(alias => alias.IOs.Where(io => io.Direction == IoDirection.Out).Count() > 0))
                     {
                         lastOffsetOutput = device.DataType.GetBitSize(DataTypeConversionTarget.TargetSystemExtended);
-                        aliasDevicesTargetSystemOutputs.Add(tmpBitOffsetOutput / 8, device);
                         switch (lastOffsetOutput)
                         {
                             case 8:
@@ -399,6 +398,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                     tmpBitOffsetOutput = tmpBitOffsetOutput + 8 - (tmpBitOffsetOutput % 8);
                                 break;
                         }
+                        aliasDevicesTargetSystemOutputs.Add(tmpBitOffsetOutput / 8, device);
                         tmpBitOffsetOutput += lastOffsetOutput;
                     }
                     this.mBitOffsetStandartOutputsPerGroup.Add(sfn.ID, aliasDevicesTargetSystemOutputs);
