@@ -180,14 +180,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 }
             }
             // A linked acknowledge device replaces the own group's order id with that of the
-            // acknowledge device's group. GetAliasDevice is not checked for null here, unlike in
-            // ErrAckOffset.
+            // acknowledge device's group. A missing acknowledge device keeps the own group's
+            // order id.
             if (safetyAliasDevice.IsComErrAckSupported && safetyAliasDevice.ComErrAck.Type == SafetyAliasDeviceComErrAck.LinkType.AliasDevice)
             {
                 var safeErrAckDevice = mSafetyProjectNode.AliasDeviceDirectory.GetAliasDevice(Convert.ToInt32(safetyAliasDevice.ComErrAck.Value1));
                 foreach (var groupConfig in mSafetyProjectNode.GroupConfigHandler.GroupConfigsSaved)
                 {
-                    if (((HierarchyNode)groupConfig.GroupNode).Caption == ((HierarchyNode)safeErrAckDevice.GroupNode).Caption)
+                    if (safeErrAckDevice != null && ((HierarchyNode)groupConfig.GroupNode).Caption == ((HierarchyNode)safeErrAckDevice.GroupNode).Caption)
                     {
                         uncodedValue = groupConfig.GroupGeneralConfig.GroupOrderId;
                     }
@@ -214,11 +214,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             byteSize = 1;
             connectionParameterCrc.SetIndexAndDataTypeByteLength(key, index, byteSize);
             // Defaults to 1, meaning standard, and is cleared only when the linked acknowledge
-            // device has a safety type equal to SafetyAny. The lookup result is dereferenced
-            // without a null check.
+            // device has any SafetyAny flag set in its safety type. A missing acknowledge device
+            // keeps the default.
             uncodedValue = 1;
             if (safetyAliasDevice.IsComErrAckSupported && safetyAliasDevice.ComErrAck.Type == SafetyAliasDeviceComErrAck.LinkType.AliasDevice
-                && mSafetyProjectNode.AliasDeviceDirectory.GetAliasDevice(Convert.ToInt32(safetyAliasDevice.ComErrAck.Value1)).SafetyType == IoSafetyType.SafetyAny)
+                && ((mSafetyProjectNode.AliasDeviceDirectory.GetAliasDevice(Convert.ToInt32(safetyAliasDevice.ComErrAck.Value1))?.SafetyType ?? IoSafetyType.Unknown) & IoSafetyType.SafetyAny) != 0)
             {
                 uncodedValue = 0;
             }
