@@ -1249,7 +1249,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             
                             foreach (GroupConfig gc in mSafetyProjectNode.GroupConfigHandler.GroupConfigsSaved)
                             {
-                                if (gc.GroupNode.Caption == ad.GroupNode.Caption)
+                                if (ad != null && gc.GroupNode.Caption == ad.GroupNode.Caption)
                                 {
                                     lengthValue = gc.GroupGeneralConfig.GroupOrderId;
                                 }

@@ -163,7 +163,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                     foreach (var item in mSafetyProjectNode.GroupConfigHandler.GroupConfigsSaved)
                     {
-                        if (item.GroupNode.Caption == link.GroupNode.Caption)
+                        if (link != null && item.GroupNode.Caption == link.GroupNode.Caption)
                         {
                             uncodedValue = item.GroupGeneralConfig.GroupOrderId;
                         }
@@ -202,15 +202,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // default is true
             uncodedValue = 1L;
 
-            // This is an equality test against SafetyAny, not a flag test. A linked device with
-            // only some safety bits set keeps the default of 1.
+            // A linked device with any SafetyAny flag set clears it to 0.
             if (safetyAliasDevice.IsComErrAckSupported)
             {
                 if (safetyAliasDevice.ComErrAck.Type == SafetyAliasDeviceComErrAck.LinkType.AliasDevice)
                 {
                     var link = this.mSafetyProjectNode.AliasDeviceDirectory.GetAliasDevice(Convert.ToInt32(safetyAliasDevice.ComErrAck.Value1));
 
-                    if (link.SafetyType == IoSafetyType.SafetyAny)
+                    if (link != null && (link.SafetyType & IoSafetyType.SafetyAny) != 0)
                     {
                         uncodedValue = 0;
                     }
