@@ -998,7 +998,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     }
 
                     parameterName = "ArrayBaseTypesList.DataType_" + ArrayBaseTypesCounter.ToString();
-                    parameterValue = numberOfArrayelements;
+                    parameterValue = ConvertIoDataTypeStringToIntRepresentation(ioEntry.DataType);
                     codedGroupParameter.SetUncodedValue(parameterName, parameterValue);
                     codedGroupArrayBaseTypesListParameter.SetUncodedValue(
                         "DataType_" + ArrayBaseTypesCounter.ToString(), parameterValue);
@@ -1021,7 +1021,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     }
 
                     parameterName = "ArrayBaseTypesList.DataType_" + ArrayBaseTypesCounter.ToString();
-                    parameterValue = numberOfArrayelements;
+                    parameterValue = ConvertIoDataTypeStringToIntRepresentation(ioEntry.DataType);
                     codedGroupParameter.SetUncodedValue(parameterName, parameterValue);
                     codedGroupArrayBaseTypesListParameter.SetUncodedValue(
                         "DataType_" + ArrayBaseTypesCounter.ToString(), parameterValue);
@@ -1031,7 +1031,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             if (ArrayBaseTypesCounter == 1)
             {
                 // add dummy value if no stadard input exists
-                parameterName = "ArrayBaseTypesList.NumberOfElements_" + ArrayBaseTypesCounter.ToString();
+                parameterName = "ArrayBaseTypesList.DataType_" + ArrayBaseTypesCounter.ToString();
                 parameterValue = this.ConvertIoDataTypeStringToIntRepresentation("BIT");
                 codedGroupParameter.SetUncodedValue(parameterName, parameterValue);
                 codedGroupArrayBaseTypesListParameter.SetUncodedValue(
