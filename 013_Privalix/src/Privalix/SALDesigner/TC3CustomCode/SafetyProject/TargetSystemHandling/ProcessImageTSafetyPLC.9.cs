@@ -145,7 +145,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             string componentName = components[offset];
 
             // A component name with no match starts a new item. If two or more items already share
-            // the name, no branch runs and the record is dropped.
+            // the name, or the last component names an item already there, no branch runs and the
+            // record is dropped.
             if (list.Count(elem => elem.Name == componentName) == 0) // not exist                                                               
             {
                 DTItem item = new DTItem();
@@ -167,7 +168,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                 list.Add(item);
             }
-            else if (list.Count(elem => elem.Name == componentName) == 1) // is extending before substructure
+            else if (offset < components.Length - 1 && list.Count(elem => elem.Name == componentName) == 1) // is extending before substructure
             {
                 // Exactly one member already has this component name, so the remaining path
                 // components are added beneath it. A name seen a second time therefore extends the
