@@ -930,10 +930,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                         }
 
                                         bitSize = alias.DataType.GetBitSize(DataTypeConversionTarget.TcPlc30);
-                                        // The map is keyed by the bit offset before alignment. Two
-                                        // alias devices reaching the same offset make Add throw,
-                                        // and that is reported through the catch below.
-                                        uncodedStandardInputsMap.Add(stInputOffs, alias);
 
                                         // 8, 16 and 32-bit types start on a byte boundary, and
                                         // other sizes are packed bit by bit. For example, offset 3
@@ -952,6 +948,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                             default:
                                                 break;
                                         }
+
+                                        // The map is keyed by the bit offset after alignment. Two
+                                        // alias devices reaching the same offset make Add throw,
+                                        // and that is reported through the catch below.
+                                        uncodedStandardInputsMap.Add(stInputOffs, alias);
 
                                         // BitOffs is written after alignment, so the symbol
                                         // position is the aligned offset.
@@ -1026,7 +1027,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                         }
 
                                         bitSize = alias.DataType.GetBitSize(DataTypeConversionTarget.TcPlc30Output);
-                                        uncodedStandardOutputMap.Add(stOutputOffs, alias);
 
                                         switch (bitSize)
                                         {
@@ -1044,6 +1044,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                                 break;
                                         }
 
+                                        uncodedStandardOutputMap.Add(stOutputOffs, alias);
                                         xw.WriteElementString("BitOffs", stOutputOffs.ToString());
                                         stOutputOffs += bitSize;
                                     }
@@ -2278,7 +2279,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // declaration's text here makes the returned string declare utf-8 instead, even though
             // it is still a .NET string.
             resultXmlDocument.FirstChild.InnerText = "version=\"1.0\" encoding=\"utf-8\"";
-            (resultXmlDocument.SelectSingleNode("TcModuleInstance") as XmlElement).FirstChild.InnerXml = sTS_DataTypes.InnerXml;
+            (resultXmlDocument.SelectSingleNode("TcModuleInstance") as XmlElement).FirstChild.InnerXml = sTS_Root.InnerXml;
 
 
             // Returns the serialized document, including the rewritten declaration and the spliced
