@@ -1026,7 +1026,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         var errAckGroupConfigs = mSafetyProjectNode.GroupConfigHandler.GroupConfigsSaved;
                         foreach (var errAckGroupConfig in errAckGroupConfigs)
                         {
-                            if (errAckGroupConfig.GroupNode.Caption == errAckAliasDevice.GroupNode.Caption)
+                            if (errAckAliasDevice != null && errAckGroupConfig.GroupNode.Caption == errAckAliasDevice.GroupNode.Caption)
                                 value = errAckGroupConfig.GroupGeneralConfig.GroupOrderId;
                         }
                     }

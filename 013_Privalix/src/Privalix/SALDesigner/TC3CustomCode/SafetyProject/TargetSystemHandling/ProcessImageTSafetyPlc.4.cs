@@ -197,7 +197,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     AliasDevice aliasDevice = mSafetyProjectNode.AliasDeviceDirectory.GetAliasDevice(Convert.ToInt32(safetyAliasDevice.ComErrAck.Value1));
                     foreach (Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling.GroupConfig.GroupConfig groupConfig in mSafetyProjectNode.GroupConfigHandler.GroupConfigsSaved)
                     {
-                        if (groupConfig.GroupNode.Caption == aliasDevice.GroupNode.Caption)
+                        if (aliasDevice != null && groupConfig.GroupNode.Caption == aliasDevice.GroupNode.Caption)
                         {
                             portValue = groupConfig.GroupGeneralConfig.GroupOrderId;
                         }
@@ -225,13 +225,13 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             // Note hexadecimal!
             symbolicSubIndex = "IsErrAckStandard"; index = 0X31;
             connectionParameter.SetIndexAndDataTypeByteLength(symbolicSubIndex, index, UCV_DataType.BOOL_Length);
-            // The default is standard (1). It becomes 0 only when the linked acknowledge device is
-            // of type SafetyAny.
+            // The default is standard (1). It becomes 0 only when the linked acknowledge device has
+            // any SafetyAny flag set.
             portValue = 1;
             if (safetyAliasDevice.IsComErrAckSupported && safetyAliasDevice.ComErrAck.Type == SafetyAliasDeviceComErrAck.LinkType.AliasDevice)
             {
                 AliasDevice aliasDeviceErrAck = mSafetyProjectNode.AliasDeviceDirectory.GetAliasDevice(Convert.ToInt32(safetyAliasDevice.ComErrAck.Value1));
-                if (aliasDeviceErrAck.SafetyType == IoSafetyType.SafetyAny)
+                if (aliasDeviceErrAck != null && (aliasDeviceErrAck.SafetyType & IoSafetyType.SafetyAny) != 0)
                 {
                     portValue = 0;
                 }
