@@ -220,9 +220,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         mSafetyProjectNode.ProjectFile, mSafetyProjectNode.ProjectFile, 0, 0, "error",
                         "deletionProcessFailed");
                 }
-                // A failed logout or second login is reported to the error list but still returns
-                // true, so the caller goes on.
-                return true;
+                // A failed logout or second login is reported to the error list and returns
+                // false, so the caller stops.
+                return false;
             }
             mVsProgressBar.ProgressBarIncreaseValue();
 
@@ -238,7 +238,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         mSafetyProjectNode.ProjectFile, mSafetyProjectNode.ProjectFile, 0, 0, "error",
                         "deletionProcessFailed");
                 }
-                return true;
+                return false;
             }
             mVsProgressBar.ProgressBarIncreaseValue();
 
@@ -442,7 +442,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     ErrorListEntryClass.GetErrorText(retVal),
                     mSafetyProjectNode.ProjectFile, mSafetyProjectNode.ProjectFile, 0, 0, "error",
                     "downloadProcessFailed");
-                return true;
+                return false;
             }
             mVsProgressBar.ProgressBarIncreaseValue();
 
@@ -470,7 +470,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 mSafetyProjectNode.ErrorListHandler.AddErrorMessage(
                     "Download Process aborted due to a failed clearing data set download", "ProjectDownload",
                     mSafetyProjectNode.ProjectFile, 0, 0, "error", "downloadProcessFailed");
-                return true;
+                return false;
             }
             mVsProgressBar.ProgressBarIncreaseValue();
 
