@@ -235,9 +235,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         }
                     }
                 }
-                // Returned when no stored name matches, and also when the count is 0. Callers only
-                // treat -1 as failure, so 0 is taken as a valid index.
-                return 0;
+                // Reached when no stored name matches, and also when the count is 0. Only
+                // "Administrator" maps to index 0 here; any other name gives -1.
+                return user == "Administrator" ? 0 : -1;
             }
 
             /// <summary>
@@ -308,8 +308,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             internal override bool CanUserDownloadCompleteProject(string user)
             {
                 int userIndex = GetUserIndex(user);
-                // Any index of 0 or more, including the 0 returned when no name matches, allows a
-                // download; only -1 blocks it.
+                // Any index of 0 or more allows a download; -1, returned on failure or when no
+                // name matches, blocks it.
                 bool userCanDownload = (0 <= userIndex);
                 return userCanDownload;
             }
@@ -712,7 +712,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 // The connection type comes from the cached alias devices, matched
                                 // by their 1-based connection number.
                                 var connAliasDevice = devices.FirstOrDefault(ad => ad.ConnectionNo == (i + 1));
-                                tsConnOnlineData.Type = connAliasDevice.ConnectionTypeAndMode;
+                                if (connAliasDevice != null)
+                                {
+                                    tsConnOnlineData.Type = connAliasDevice.ConnectionTypeAndMode;
+                                }
                                 onlineDataInformation.TsConnDataSetList.Add(tsConnOnlineData);
                             }
                         }

@@ -486,9 +486,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     //TargetSystemConfigEL6910Constants::TSCONN::State::Diag
 
                     var sad = sads.FirstOrDefault(ad => ad.ConnectionNo == i + 1);
-                    // Assumes every connection number from 1 to NumberOfTsConns has a matching
-                    // alias device; when none matches, sad is null at this line.
-                    od.Type = sad.ConnectionTypeAndMode;
+                    if (sad != null)
+                    {
+                        od.Type = sad.ConnectionTypeAndMode;
+                    }
 
                     // The next status offset comes from the connection number rather than being
                     // added to the previous offset.

@@ -269,10 +269,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     return false;
                 }
 
-                // Administrator has all access rights
+                // Administrator has all access rights; for any other name, index 0 means it is not
+                // stored on the target, so it has none.
                 if (userIndex == 0)
                 {
-                    accessRights = AccessRights.All;
+                    accessRights = userName == "Administrator" ? AccessRights.All : AccessRights.None;
                     return true;
                 }
 
