@@ -192,19 +192,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     returnValue = VerificationResult.Invalid;
 				}
 
-				// Any group that allows passivation, temporary deactivation or permanent
-				// deactivation makes the project invalid here, while VerifySingleTwinSAFEGroup
-				// only warns about the same options. The cast to SafetyApplication throws a
-				// NullReferenceException for a model of another type.
-				var safeSApps = allSApps.Where((model) => ( ((model as SafetyApplication).PassificationAllowed) || (model as SafetyApplication).TemporaryDeactivationAllowed || (model as SafetyApplication).PermamentDeactivationAllowed));
-
-				if(safeSApps.Any())
-				{
-					mSafetyProjectNode.ErrorListHandler.AddErrorMessage(String.Format(ErrorLists.TargetSystemConfigEL6900_VerifyProcessImage_ExceededMaxTwinSAFEConnectionsChosenTargetSystem, mTscEL6900.TargetSystemObjectName, 50), "ProjectDownload", mSafetyProjectNode.ProjectFile, 0, 0, "error", "verifyProcessImage");
-					
-					returnValue = VerificationResult.Invalid;
-				}
-
 				var standardAliasDevices = mSafetyProjectNode.AliasDeviceDirectory.StandardAliasDevices;
 
 				// The sizes of all standard input alias devices are summed as long so a large sum
