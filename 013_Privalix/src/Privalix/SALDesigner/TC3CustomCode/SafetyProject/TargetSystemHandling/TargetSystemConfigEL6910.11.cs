@@ -977,7 +977,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         new ModelElement[] { foundPort });
                     returnValue = VerificationResult.Invalid;
                 }
-                else if ((foundTimeValue * 1000) % 10 > 0)
+                else if (Math.Round(foundTimeValue * 1000, 6) % 10 > 0)
                 {
                     returnValue &= this.IsGivenValueValid(true, foundPort.Timing, false, false, 0.001,
                         60, foundPort, 1000, foundPort.PortName, fbw);

@@ -68,7 +68,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     bool isVersionDepenedentWrongValue = false;
 
                     // check the ranges
-                    double valueInMs = value * 1000;
+                    double valueInMs = Math.Round(value * 1000, 6);
                     // The remainder sorts the delay into resolution bands; for example, 0.015 s
                     // gives 15 ms, remainder 5, so only the 1 ms band (up to 60 s) applies, while
                     // 0.02 s gives 20 ms, remainder 0, and takes the 10 ms band (up to 600 s).

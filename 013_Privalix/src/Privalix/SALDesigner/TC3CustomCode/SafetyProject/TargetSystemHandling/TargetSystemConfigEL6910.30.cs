@@ -953,9 +953,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 // For example, 1.5 s gives 1500 % 10 = 0, so the flag is set and
                                 // 1.5 × 100 = 150 is stored in units of 10 ms. 1.234 s gives a
                                 // remainder of 4, so the flag stays clear and 1234 is stored in
-                                // milliseconds. The test works on a double product, so a decimal
-                                // that is not exactly representable can land on either side.
-                                if (timing * 1000 % 10 == 0)
+                                // milliseconds. The product is rounded first, as a decimal that
+                                // is not exactly representable leaves a tiny fraction.
+                                if (Math.Round(timing * 1000, 6) % 10 == 0)
                                 {
                                     fbDataSetArray[3] |= 0x80;
                                 }

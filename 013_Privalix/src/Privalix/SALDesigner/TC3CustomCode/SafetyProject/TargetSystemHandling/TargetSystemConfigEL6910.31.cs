@@ -153,7 +153,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     CultureInfo.InvariantCulture,
                     out time))
                 {
-                    double time_ms = time * 1000;
+                    double time_ms = Math.Round(time * 1000, 6);
                     double factor = time_ms % 10;
 
                     if (factor <= 0.0)

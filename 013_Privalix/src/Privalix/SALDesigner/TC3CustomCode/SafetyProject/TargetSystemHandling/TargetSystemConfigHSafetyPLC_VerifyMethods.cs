@@ -330,7 +330,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 					// A positive factor multiplies. Example: 4.6 * 10 gives fac 46 and value2 46.0
 					// (give or take floating-point rounding).
 					fac = Convert.ToInt64(valueD * scalingFactor);
-					value2 = valueD * scalingFactor;
+					value2 = Math.Round(valueD * scalingFactor, 6);
 				}
 
 				// adjust min, max value if scalingFactor is not 1 (e.g Cycle time latch output 1 gets 10 multi in D function)
