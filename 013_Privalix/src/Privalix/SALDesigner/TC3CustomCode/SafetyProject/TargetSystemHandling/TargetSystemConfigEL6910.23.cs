@@ -365,7 +365,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 var fbEstop = fb as FBEstop;
 
                 // Safe inputs remain set after receiving discontinuity error
-                if (!fbEstop.SafeInputsAfterDiscError)
+                if (fbEstop.SafeInputsAfterDiscError)
                 {
                     warningMessage = string.Format(
                         Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.ErrorLists.TargetSystemConfigEL6910_VerifyFbEstop,
