@@ -243,9 +243,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             // 8 = 31 bytes. A data type whose bit size cannot be determined counts
                             // as 0 bytes and never triggers the limit.
                             UInt32 fullDataBytes = (UInt32)(((sad.DataType.CanGetBitSize(mbs.DataTypeConversionTarget) ? (int)sad.DataType.GetBitSize(mbs.DataTypeConversionTarget) : 0) + 7) / 8);
-                            // The comparison is ">=", so a local process image of exactly 31 bytes
-                            // is already rejected; at most 30 bytes pass for each direction.
-                            if (fullDataBytes >= mbs.MaxByteSize)
+                            // The comparison is ">", so a local process image of exactly 31 bytes
+                            // still passes; at most 31 bytes pass for each direction.
+                            if (fullDataBytes > mbs.MaxByteSize)
                             {
                                 SDSErrorListTask setDataTypeErrorListTask = new SDSErrorListTask(string.Format(mbs.ErrorMsgFormat, fullDataBytes, mbs.MaxByteSize), TaskErrorCategory.Error, "sdsConfigurationVerification", sad, AliasDeviceTabViewModel.AliasDeviceViewModelTabType.LocalProcessImageTab);
                                 mSafetyProjectNode.ErrorListHandler.AddErrorTask(setDataTypeErrorListTask);
