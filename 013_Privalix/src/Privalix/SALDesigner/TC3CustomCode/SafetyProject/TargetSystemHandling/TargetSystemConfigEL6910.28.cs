@@ -236,7 +236,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                                         if (bc != null && !mTscEL6910.Verifier.IsInPortStandaloneActive(inPort))
                                         {
-                                            break;
+                                            continue;
                                         }
 
                                         // The low 14 bits hold the maximum deviation, and the top
