@@ -51,7 +51,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         variableContainerRespectingMappingOrder.Add(variableContainer, GetVariableContainerAllowsDirectMappingListReorder(variableContainer));
                 }
 
-                foreach (IVariable variable in variableContainers.SelectMany(variableContainer => variableContainer.Variables))
+                foreach (IVariable variable in variableContainers.Distinct().SelectMany(variableContainer => variableContainer.Variables))
                 {
                     if (variable.TargetUsages != null && variable.TargetUsages.Usages != null 
                         && variable.SourceUsages != null && variable.SourceUsages.Usages != null)
