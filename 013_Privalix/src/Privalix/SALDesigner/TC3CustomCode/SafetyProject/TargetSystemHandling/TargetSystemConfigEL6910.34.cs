@@ -217,8 +217,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             else
                             {
                                 // The last block takes only the remainder of the data. Example:
-                                // 4100 % 2028 = 44 bytes.
-                                Array.Copy(outMappDataBytes.ToArray(), pos, buf, 0, outMappDataBytes.Count % 2028);
+                                // 4100 - 4056 = 44 bytes.
+                                Array.Copy(outMappDataBytes.ToArray(), pos, buf, 0, outMappDataBytes.Count - pos);
                             }
                         }
 
@@ -498,6 +498,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 mTscEL6910.mReplacementValuesDataSets.Add(BuildControlInfo(buf));
                             }
                             dataBytes.Clear();
+                            dataBytes.AddRange(dataSubBytes);
                         }
                     }
 
@@ -511,6 +512,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     byte[] buf = new byte[CONFIG_DATASET_LENGTH];
                     Array.Copy(dataBytes.ToArray(), 0, buf, 0, dataBytes.Count);
                     mTscEL6910.mReplacementValuesDataSets.Add(buf);
+                }
+                else if (dataBytes.Count > 0)
+                {
+                    byte[] buf = new byte[CONFIG_DATASET_LENGTH];
+                    Array.Copy(dataBytes.ToArray(), 0, buf, 0, dataBytes.Count);
+                    mTscEL6910.mReplacementValuesDataSets.Add(BuildControlInfo(buf));
                 }
 
                 bDstAddr = BitConverter.GetBytes(mTscEL6910.mReplacementValuesDataSets.Count);
