@@ -151,6 +151,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         {
                             case FbState.Undefined: return SafeConnectionOnlineViewToolWindow.ColorBrushs.Invalid;
                             case FbState.Run: return SafeConnectionOnlineViewToolWindow.ColorBrushs.Ok;
+                            case FbState.Error:
                             case FbState.Muting8:
                             // For Sbt, Muting8 is shown as an error alongside TestFailed, unlike
                             // every other block type where Muting8 counts as running.
