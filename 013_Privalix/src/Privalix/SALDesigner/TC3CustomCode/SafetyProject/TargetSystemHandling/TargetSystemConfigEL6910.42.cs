@@ -97,6 +97,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     {
                         //numRead not valid
                         Marshal.Copy(inputPtr, dataSet, 0, CONFIG_DATASET_LENGTH);
+                        DebuggerHSafetyPLC.FreeMemoryArray(inputPtr);
                         // Each dataset read adds a full CONFIG_DATASET_LENGTH bytes, whatever
                         // numRead says.
                         onlineDataList.AddRange(dataSet.ToArray());
