@@ -371,7 +371,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             /// </summary>
             public byte[] GroupDataSet { get { return GetDataSets(DataSetIndex.CustomizeGroupsShort, DEACTIVATEGROUPS_DATASET_LENGTH).FirstOrDefault(); } }
             public byte[] InfoDataSet { get { return GetDataSets(DataSetIndex.Info, CONFIG_DATASET_LENGTH).FirstOrDefault(); } }
-            public byte[] ClearingDataSet { get { return GetDataSets(DataSetIndex.Clearing, CONFIG_DATASET_LENGTH).FirstOrDefault(); } }
+            public byte[] ClearingDataSet { get { return GetDataSets(DataSetIndex.ClearingShort, CONFIG_DATASET_LENGTH).FirstOrDefault(); } }
 
             public BinFileImporter(byte[] content)
             {
