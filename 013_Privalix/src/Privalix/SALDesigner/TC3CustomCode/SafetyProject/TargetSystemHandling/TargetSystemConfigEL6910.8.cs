@@ -401,14 +401,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             }
 
             // Here only a positive result counts as failure. The failure is reported in the error
-            // list and the progress bar is aborted. The project CRC is still refreshed, and true
+            // list and the progress bar is aborted. The project CRC is still refreshed, and false
             // is returned.
             if (Publisher.PublishClearingDataSet() > 0)
             {
                 mVsProgressBar.ProgressBarAbort();
                 mSafetyProjectNode.ErrorListHandler.AddErrorMessage(ErrorLists.TargetSystemConfigEL6910_DelegateActivation_FailedClearingDataSetDownloadProcessAborted, "ProjectDownload", mSafetyProjectNode.ProjectFile, 0, 0, "error", "downloadProcessFailed");
                 UpdateProjectCRC();
-                return true;
+                return false;
             }
             else
             {
