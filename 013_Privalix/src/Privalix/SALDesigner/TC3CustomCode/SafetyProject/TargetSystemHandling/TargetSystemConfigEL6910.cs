@@ -869,6 +869,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             mPublisherEL6910 = new PublisherEL6910(mSafetyProjectNode, this);
             mCalcProjectCrcEL6910 = new CalculatorProjectCrcEL6910(mSafetyProjectNode, this);
             mOnlineViewEL6910 = new OnlineViewEL6910(mSafetyProjectNode);
+            mDebuggerEL6910 = new DebuggerEL6910(mSafetyProjectNode, this);
         }
 
         /// <summary>
