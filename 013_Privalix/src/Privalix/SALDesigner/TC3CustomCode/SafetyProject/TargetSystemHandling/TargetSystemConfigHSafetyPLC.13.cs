@@ -399,7 +399,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                     }
                                     GlobalVariableErrorTask taskItem = new GlobalVariableErrorTask(string.Format(
                                         ErrorLists.TargetSystemConfigHSafetyPLC_VerifySdsConfiguration_GlobalVariableInUsed,
-                                        globalVariable.GetDisplayName(), mIoResolver.ToString(theIo), globalVariable.GlobalVariableList.VariableContainerName),
+                                        globalVariable.GetDisplayName(), mIoResolver.ToString(theIo), globalVariableListe?.VariableContainerName),
                                         TaskErrorCategory.Error, "globalVariablesVerification", fileNode, globalVariable, new object[0]);
 
                                     mSafetyProjectNode.ErrorListHandler.AddErrorTask(taskItem);
