@@ -264,7 +264,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     int groupIndex = 0;
 
                     // groupIndex stays 0 when the group port cannot be resolved. The action is
-                    // still returned, and with a null groupPort it fails when the values are read.
+                    // still returned, and with a null groupPort it clears the displayed value.
                     if ((groupPort != null) && (ApplicationLanguage != null))
                     {
                         SafetyFileNode node = null;
@@ -332,7 +332,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             // the base port inside it. Each level adds that inner FB's
                             // OrderOfExecution - 1 to fbIndex, so the index points at the nested
                             // FB's data. If the chain ends in a null port, fbPort becomes null and
-                            // the lambda later dereferences it.
+                            // the lambda later clears the displayed value.
                             while (fbPort != null && fbPort.IsMetaPort)
                             {
                                 isLibraryChildFb = true;
@@ -431,7 +431,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     // This relies on groupIndex lying within GroupDataSetList. An index out of
                     // range throws.
                     var groupData = onlineDataInformation.GroupDataSetList[groupIndex] as GroupOnlineData;
-                    if (groupData != null)
+                    if (groupData != null && groupPort != null)
                     {
                         var values = OnlineView.GetGroupPortOnlineViewValues(groupData);
 
@@ -460,7 +460,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                     // fbIndex must lie within FbDataSetList. An index out of range throws.
                     var fbData = onlineDataInformation.FbDataSetList[fbIndex] as FBOnlineData;
-                    if (fbData != null)
+                    if (fbData != null && fbPort != null)
                     {
                         var fbOnlineData = OnlineView.FbOnlineDataWrapperFactory.CreateFbOnlineDataWrapper(fbData, fbPort.FbBase as FenteFen.SALDesigner.SafetyApplicationLanguage.FunctionBlock);
 
