@@ -161,7 +161,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         );
                 }
 
-                if (this.AmsPort != -1)
+                if (this.AmsNetId != null && this.AmsNetId != AmsNetId.Empty)
                 {
                     xmlWriter.WriteElementString(
                         PropertyAttribute<TargetSystemConfigHSafetyPLC, AmsNetId>(t => t.AmsNetId).XmlName,

@@ -321,9 +321,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 PropertyAttribute<TargetSystemConfigHSafetyPLC, int>(t => t.DipSwitch).XmlName, string.Empty);
                         }
 
-                        // The net id is written only when the port is also set. A net id without a
-                        // port therefore ends up as an empty element.
-                        if (AmsPort != -1 && AmsNetId != null)
+                        if (AmsNetId != null)
                         {
                             xmlWriter.WriteElementString(
                                 PropertyAttribute<TargetSystemConfigHSafetyPLC, AmsNetId>(t => t.AmsNetId).XmlName, AmsNetId.ToString());
@@ -334,8 +332,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 PropertyAttribute<TargetSystemConfigHSafetyPLC, AmsNetId>(t => t.AmsNetId).XmlName, string.Empty);
                         }
 
-                        // The port is written whenever it is set, even if the net id is null. The
-                        // two conditions are not symmetric.
                         if (AmsPort != -1)
                         {
                             xmlWriter.WriteElementString(
