@@ -492,9 +492,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                     if (tsConfig != null && tsConfig.FbParameters().FirstOrDefault(i => i.PortId == pp.Id && i.FbId == pp.FbBase.Id && i.ApplicationId == pp.SafetyApplication.Id) != null)
                     {
-                        // A matching parameter is reported with TaskErrorCategory.Error, not
-                        // Warning, and against the multi setting rather than the element.
-                        MultiSettingErrorListTask errorTask = new MultiSettingErrorListTask(errorDesc, TaskErrorCategory.Error, "singleFBVerification", this.mSafetyProjectNode, this.mTsc);
+                        // A matching parameter is reported with TaskErrorCategory.Warning, and
+                        // against the multi setting rather than the element.
+                        MultiSettingErrorListTask errorTask = new MultiSettingErrorListTask(errorDesc, TaskErrorCategory.Warning, "singleFBVerification", this.mSafetyProjectNode, this.mTsc);
                         mSafetyProjectNode.ErrorListHandler.AddErrorTask(errorTask);
                         return;
                     }
