@@ -197,9 +197,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
         /// <summary>
         /// Activates the project on the target only after the CRC the user typed matches the online
-        /// project CRC. A false return means the input was rejected or no AMS port was found. Once
-        /// the connection attempt starts, the method returns true even if an ADS call throws,
-        /// because the exception is caught and dropped.
+        /// project CRC. A false return means the input was rejected, no AMS port was found, or an
+        /// ADS call threw.
         /// </summary>
         private bool DelegateActivateProject()
         {
@@ -339,6 +338,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 }
                 catch
                 {
+                    mVsProgressBar.ProgressBarAbort();
+                    return false;
                 }
             }
             return true;
