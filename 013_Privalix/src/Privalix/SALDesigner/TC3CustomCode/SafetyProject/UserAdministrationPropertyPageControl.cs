@@ -590,7 +590,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
                     // Items.Count includes the Administrator row, so the Administrator is left out
                     // of the limit. Example: with Max_UserCount 4 and five rows (Administrator
                     // plus four users), Add is disabled.
-                    if (this.mUserListListView.Items.Count - 1 == tSettings.Max_UserCount || this.mUserListListView.SelectedItems.Count > 1)
+                    if (this.mUserListListView.Items.Count - 1 >= tSettings.Max_UserCount || this.mUserListListView.SelectedItems.Count > 1)
                     {
                         this.mAddUserButton.Enabled = false;
                     }

@@ -204,10 +204,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
 
             if (ViewModel.IsValidNewUserInput)
             {
-                // The limit is checked with ==, so the count must reach it exactly. Example:
-                // maximum 8, 4 users on the terminal and 5 new users gives 4 - 1 + 5 = 8, and
-                // adding is refused. The terminal list is counted one short.
-                if (ViewModel.MaximumUserCount == ViewModel.TerminalUserInfoCollection.Count - 1 + ViewModel.UserInfoCollection.Count)
+                // The limit is checked with <=, so adding stops once it is reached. The terminal
+                // list starts with the Administrator row, which does not count toward the limit.
+                // Example: maximum 8, 4 rows on the terminal and 5 new users gives 4 - 1 + 5 = 8,
+                // and adding is refused.
+                if (ViewModel.MaximumUserCount <= ViewModel.TerminalUserInfoCollection.Count - 1 + ViewModel.UserInfoCollection.Count)
                 {
                     ((HostWizardView)tParent).GetViewModel.StatusMessage = "Maximum number of " + ViewModel.MaximumUserCount + " users reached";
                     return;

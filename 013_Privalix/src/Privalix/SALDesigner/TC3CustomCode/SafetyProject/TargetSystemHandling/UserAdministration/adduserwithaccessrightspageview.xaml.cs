@@ -211,10 +211,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
 
             if (ViewModel.IsValidNewUserInput)
             {
-                // This fires only when the counts are exactly equal, so terminal users minus one
-                // plus new users must equal MaximumUserCount. For example, a maximum of 5 with 3
-                // terminal users and 3 new users gives 3 - 1 + 3 = 5, and the add is refused.
-                if (ViewModel.MaximumUserCount == ViewModel.TerminalUserInfoCollection.Count - 1 + ViewModel.UserInfoCollection.Count)
+                // This fires once the count reaches MaximumUserCount; the terminal list's
+                // Administrator row is not counted. For example, a maximum of 5 with 3 terminal
+                // rows and 3 new users gives 3 - 1 + 3 = 5, and the add is refused.
+                if (ViewModel.MaximumUserCount <= ViewModel.TerminalUserInfoCollection.Count - 1 + ViewModel.UserInfoCollection.Count)
                 {
                     ((HostWizardView)parent).GetViewModel.StatusMessage = "Maximum number of " + ViewModel.MaximumUserCount.ToString() + " users reached";
                 }
