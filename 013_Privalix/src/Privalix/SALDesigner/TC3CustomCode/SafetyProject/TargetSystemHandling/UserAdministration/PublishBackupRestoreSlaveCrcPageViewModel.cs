@@ -244,9 +244,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling.
                     {
                         foreach (Tuple<CustomFsoeAliasDeviceAutoLinkingInfo, StoreSlaveBackupRestoreCrcResults> singleResult in singleResults)
                         {
-                            var item = Items.FirstOrDefault(x => x.LocalCustomFsoeAliasDeviceAutoLinkingInfo.Equals(singleResult.Item1));
+                            var item = Items.FirstOrDefault(x => null != x && null != x.LocalCustomFsoeAliasDeviceAutoLinkingInfo && x.LocalCustomFsoeAliasDeviceAutoLinkingInfo.Equals(singleResult.Item1));
                             // Only enabled rows get a result; disabled ones stay null.
-                            if (item.IsEnabled)
+                            if (null != item && item.IsEnabled)
                             {
                                 item.PublishSuccess = singleResult.Item2.Succeeded();
                             }
