@@ -37,8 +37,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.UserFbLibraryHandling
             mViewModel = new AddLibraryViewModel(installedUserFbLibraries);
             DataContext = mViewModel;
             OkButtonExecuted = false;
-            // OK starts disabled, and nothing in this file enables it again.
-            OkButton.IsEnabled = false;
+            // OK keeps no local enabled value here; the view binds none, so it stays enabled.
+            OkButton.ClearValue(UIElement.IsEnabledProperty);
         }
 
         /// <summary>
