@@ -224,7 +224,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.UserFbLibraryHandling
                 // Only blocks that come from a library add that library. Each library's
                 // dependencies, as found by Dependencies, are added once. The order is the order
                 // of first discovery.
-                foreach (Application m in salSyntax.GetAllModels())
+                foreach (Application m in dioAppModels)
                 {
                     foreach (UserFunctionBlock ufb in m.Functionblocks.Where(i => i is UserFunctionBlock))
                     {
