@@ -170,8 +170,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.UserFunctionBlockSche
                 using (Transaction transaction = mSchematicSafetyApplication.Store.TransactionManager.BeginTransaction("Layout Schematic"))
                 {
                     NetworkSwimLane networkSwimLane = PresentationViewsSubject.GetPresentation(selectedNetwork).FirstOrDefault() as NetworkSwimLane;
+                    // The source lane gives the offset of the copied comments; the connectors
+                    // marked below are those of the copy's lane in this store.
+                    NetworkSwimLane schematicSwimLane = mSchematicSafetyApplication.Networks.Select(n => PresentationViewsSubject.GetPresentation(n).FirstOrDefault()).FirstOrDefault() as NetworkSwimLane;
 
-                    if (networkSwimLane != null)
+                    if (networkSwimLane != null && schematicSwimLane != null)
                     {
                         // This branch and the next do the same thing, so comments are shifted
                         // whenever flag index 1 is false. The outer condition already guarantees
@@ -204,7 +207,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.UserFunctionBlockSche
                             }
                         }
 
-                        foreach (var shape in networkSwimLane.NestedChildShapes)
+                        foreach (var shape in schematicSwimLane.NestedChildShapes)
                         {
                             WiredLinkConnector lc = shape as WiredLinkConnector;
 
@@ -277,6 +280,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.UserFunctionBlockSche
                 {
                     File.Delete(userFbDiagramFilePath);
                 }
+
+                throw;
             }
             finally
             {
