@@ -30,6 +30,7 @@ namespace TcSafePlcWizard
             try
             {
                 string msg;
+                bSilent = contextParameters.IsSilent;
                 // A non-empty target directory cancels the wizard instead of reporting a failure.
                 if (!DriverContextParametersValid(contextParameters, out msg))
                 {
