@@ -989,9 +989,9 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.EditorBa
                 case VSSAVEFLAGS.VSSAVE_SaveCopyAs:
                     // Regular save, check if save is okay
                     tagVSQuerySaveResult qsr = QuerySaveFile();
-                    // A query result other than these three leaves hr as S_OK and pfSaveCanceled
-                    // as 0. DocumentSaved then fires even though nothing was written.
-                    if (qsr == tagVSQuerySaveResult.QSR_NoSave_Continue) {
+                    // Both no-save results mark the save as cancelled, so DocumentSaved does not
+                    // fire for them.
+                    if (qsr == tagVSQuerySaveResult.QSR_NoSave_Continue || qsr == tagVSQuerySaveResult.QSR_NoSave_Cancel) {
                         pfSaveCanceled = 1;
                     } else if (qsr == tagVSQuerySaveResult.QSR_SaveOK) {
                         // The unsupported-flag check runs only after the query allowed the save,
@@ -1036,7 +1036,9 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.EditorBa
             // Closing handlers run while the document is still intact. Dispose then clears the
             // file name, package and events. Closed runs last, so its handlers see a disposed
             // document.
+            EventHandler closedHandlers = this.mDocumentClosed;
             Dispose(true);
+            this.mDocumentClosed = closedHandlers;
             OnDocumentClosed();
             return VSConstants.S_OK;
         }
@@ -1446,6 +1448,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.EditorBa
                 mDocumentReloaded = null;
                 mDocumentSaving = null;
                 mDocumentSaved = null;
+                mDocumentClosing = null;
                 mDocumentClosed = null;
                 mDocumentIsDirtyChanged = null;
                 mDocumentReadOnlyChanged = null;

@@ -594,7 +594,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                     switch ((tagVSQuerySaveResult)result1)
                     {
                         case tagVSQuerySaveResult.QSR_NoSave_Cancel:
-                            break;
                         case tagVSQuerySaveResult.QSR_NoSave_Continue:
                             // ~0 is all bits set, which reports the save as cancelled to the
                             // caller.
