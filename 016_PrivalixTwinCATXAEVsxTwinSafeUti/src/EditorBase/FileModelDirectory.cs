@@ -414,12 +414,17 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.EditorBa
                 return;
             }
 
-            // An existing saved entry whose load failed gets a second attempt. A new entry is
-            // still appended, so the same item id can then be listed twice.
+            // An existing saved entry whose load failed gets a second attempt, announced as an
+            // added item. No new entry is appended for an item id that is already listed.
             Entry entrySaved = GetEntry(node.ID, EntryRequest.SavedOnly);
-            if (entrySaved != null && entrySaved.FileModel == null)
+            if (entrySaved != null)
             {
-                entrySaved.FileModel = LoadFileModel(node);
+                if (entrySaved.FileModel == null)
+                {
+                    entrySaved.FileModel = LoadFileModel(node);
+                    OnItemAdded(node, entrySaved.FileModel);
+                }
+                return;
             }
 
             Entry entry = new Entry();
