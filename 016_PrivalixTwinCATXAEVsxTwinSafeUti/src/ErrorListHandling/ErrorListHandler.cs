@@ -263,6 +263,9 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.ErrorLis
             bool dup = false;
             // This loop casts each task to ErrorTask. Entries are matched on category, document,
             // converted line and column, and text. SubCat is not compared.
+            if (ErrorListProvider == null) {
+                return;
+            }
             foreach(Microsoft.VisualStudio.Shell.ErrorTask task in ErrorListProvider.Tasks) {
 
                 if(task.ErrorCategory == cat && 
@@ -316,6 +319,10 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.ErrorLis
             if (inputTask == null) {
                 throw new ArgumentNullException("inputTask");
             }
+
+            if (IsDisposed) {
+                throw new ObjectDisposedException(GetType().Name);
+            }
             
             if (mSuppressMessages) { 
                 return; 
@@ -325,6 +332,9 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.ErrorLis
             bool dup = false;
             // The foreach casts every task to GeneralErrorTask. Any other task type in the
             // provider throws InvalidCastException here.
+            if (ErrorListProvider == null) {
+                return;
+            }
             foreach (GeneralErrorTask task in ErrorListProvider.Tasks) {
                 // What counts as a duplicate is decided by GeneralErrorTask.IsSameAs.
                 if (inputTask.IsSameAs(task)) {
@@ -434,6 +444,9 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.ErrorLis
                 }
 
                 bool dup = false;
+                if (ErrorListProvider == null) {
+                    return;
+                }
                 foreach (GeneralErrorTask task in ErrorListProvider.Tasks) {
 
                     if (task.ErrorCategory == errorCategory &&
@@ -531,6 +544,9 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.ErrorLis
 
             // search for duplicate
             bool dup = false;
+            if (ErrorListProvider == null) {
+                return;
+            }
             foreach (GeneralErrorTask task in ErrorListProvider.Tasks) {
 
                 if (task.ErrorCategory == errorCategory &&
