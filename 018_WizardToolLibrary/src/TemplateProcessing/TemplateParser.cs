@@ -196,7 +196,7 @@ namespace WizardToolLibrary.TemplateProcessing
         private void ProcessTokens()
         {
             _currentToken = _tokenizer.GetNextToken();
-            if (!ProcessRule(_mainRule))
+            if (!ProcessRule(_mainRule) || _currentToken != null)
             {
                 throw new Exception("Invalid token.");
             }
@@ -290,6 +290,7 @@ namespace WizardToolLibrary.TemplateProcessing
         private bool ProcessElement(ProductionRuleElement element)
         {
             bool isMatching = false;
+            Token firstToken = _currentToken;
             if (element.IsAlternative)
             {
                 isMatching = ProcessAlternative(element);
@@ -299,11 +300,13 @@ namespace WizardToolLibrary.TemplateProcessing
                 isMatching = ProcessBaseElement(element.GetObject());
             }
             // OneOrMoreTimes repeats until a repetition fails, then counts the whole element as
-            // matched because at least one repetition succeeded.
+            // matched when at least one repetition succeeded and the failed one consumed nothing.
             if (isMatching && element.Occurrence == ProductionRuleElementOccurrence.OneOrMoreTimes)
             {
+                Token startToken;
                 do
                 {
+                    startToken = _currentToken;
                     if (element.IsAlternative)
                     {
                         isMatching = ProcessAlternative(element);
@@ -314,11 +317,12 @@ namespace WizardToolLibrary.TemplateProcessing
                     }
                 }
                 while (isMatching);
-                isMatching = true;
+                isMatching = object.ReferenceEquals(startToken, _currentToken);
             }
             else if (!isMatching && element.IsOptional)
             {
-                isMatching = true;
+                // An optional element may be skipped only when its failed match consumed nothing.
+                isMatching = object.ReferenceEquals(firstToken, _currentToken);
             }
 
             return isMatching;
