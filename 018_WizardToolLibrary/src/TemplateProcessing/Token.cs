@@ -74,7 +74,7 @@ namespace WizardToolLibrary.TemplateProcessing
 			} else if((object)t2 != null) {
 				return t2.Equals(t1);
 			} else
-				return false;
+				return true;
 		}
 
 		public static bool operator !=(Token t1, Token t2) {
