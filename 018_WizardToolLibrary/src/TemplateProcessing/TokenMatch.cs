@@ -112,9 +112,9 @@ namespace WizardToolLibrary.TemplateProcessing
 
         /// <summary>
         /// The token text depends on whether the final character was consumed. For example, if Data
-        /// is "ab", NewChar is 'c' and MatchingChars is 2, the text is "ab". If MatchingChars
-        /// differs from Data.Length, NewChar is appended. A single character needs MatchingChars 1,
-        /// otherwise this throws.
+        /// is "ab", NewChar is 'c' and MatchingChars is 2, the text is "ab". Otherwise the text is
+        /// the first MatchingChars characters of AllData, also for an exact match held while more
+        /// characters were read. A single character needs MatchingChars 1, otherwise this throws.
         /// </summary>
         public Token CreateToken()
         {
@@ -134,7 +134,7 @@ namespace WizardToolLibrary.TemplateProcessing
                 }
                 else
                 {
-                    token = new Token(_definition.Type, _startPosition, _endPosition, _data.Data + _data.NewChar.ToString());
+                    token = new Token(_definition.Type, _startPosition, _endPosition, _data.AllData.Substring(0, _matchingChars));
                 }
             }
             if (token == null)

@@ -140,11 +140,10 @@ namespace WizardToolLibrary.TemplateProcessing
 			{
 				throw new ArgumentNullException("input");
 			}
-			// An empty input skips Initialize, so _tokens stays null and GetNextToken throws
-			// instead of returning null.
+			// An empty input produces an empty token list.
+			Initialize();
 			if (input.Length > 0)
             {
-                Initialize();
                 Tokenize(new MyCharEnumerator(input));
             }
         }
@@ -234,6 +233,7 @@ namespace WizardToolLibrary.TemplateProcessing
             while (charEnumerator.MoveNext())
             {
                 exactMatchToken = null;
+                completeMatch = null;
                 if (tokenData == null)
                 {
                     tokenData = new TokenData(charEnumerator.Position, charEnumerator.Current);
@@ -307,7 +307,8 @@ namespace WizardToolLibrary.TemplateProcessing
                 }
             }
             // At end of input the first complete match that is still pending becomes the last
-            // token. If none is complete, the remaining characters produce no token.
+            // token. If none is complete, the held exact match is used and the characters after
+            // it are scanned again; without one the input is invalid.
             if (tokenData != null && _currentMatches.Count > 0)
             {
                 // We must be at the end of the string.
@@ -316,9 +317,18 @@ namespace WizardToolLibrary.TemplateProcessing
                     if (match.IsComplete)
                     {
                         _tokens.Add(match.CreateToken());
-                        break;
+                        return;
                     }
                 }
+                if (_exactTokenMatch == null)
+                {
+                    throw new InvalidDataException("Invalid token detected.");
+                }
+                Token lastToken = _exactTokenMatch.CreateToken();
+                _tokens.Add(lastToken);
+                _currentMatches.Clear();
+                charEnumerator.GoTo(lastToken.EndPosition);
+                Tokenize(charEnumerator);
             }
         }
 
