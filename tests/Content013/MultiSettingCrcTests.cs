@@ -118,5 +118,31 @@ namespace Tests.Content013
                 Directory.Delete(host, true);
             }
         }
+
+        // J30: a data set not yet given a target system (saved without a TargetSystem element) is
+        // left out of the data sets' configurations, as the binary export and the process image
+        // updates enumerate them, and the data set with a target system is still listed.
+        [Fact]
+        public void ADataSetWithoutTargetSystemIsLeftOutOfTheConfigurations()
+        {
+            string host = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "j30-" + Guid.NewGuid().ToString("N"))).FullName;
+            var sysMan = new SystemManager { ProjectFile = Path.Combine(host, "Plant.tsproj") };
+            SafetyProjectNode project = Tests.Io013.ProjectImportTests.LoadVerifiedProject(sysMan);
+            try
+            {
+                MultiSettingHandler handler = project.MultiSettingHandler;
+                Assert.NotNull(handler.CreateMultiSettingItem());
+                MultiSetting multiSetting = handler.GetMultiSetting(true);
+                multiSetting.ProjectDataList.Add(new MsProjectData { Id = 2, Comment = "no target system yet" });
+                multiSetting.ProjectDataList.Add(new MsProjectData { Id = 3, TargetSystem = new MsTargetSystem { SubType = "EL6910", SafeAddress = 7 } });
+                using (MultiSettingsTargetSystemConfigDictionary configs = multiSetting.GetTargetSystemConfigsWitdIds())
+                    Assert.Equal(new[] { 3 }, configs.Keys.ToArray());
+            }
+            finally
+            {
+                Directory.Delete(project.ProjectFolder, true);
+                Directory.Delete(host, true);
+            }
+        }
     }
 }
