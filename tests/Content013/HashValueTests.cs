@@ -168,6 +168,38 @@ namespace Tests.Content013
             }
         }
 
+        // J29: a function block's Map Diag row holds the block's map diagnosis flag (here set
+        // unlike its map state), not its map state.
+        [Fact]
+        public void AFunctionBlocksMapDiagRowHoldsItsMapDiag()
+        {
+            string file = SafetyProjects.Write("1.8.0.0", "Group1");
+            string dir = Path.GetDirectoryName(file);
+            try
+            {
+                Tests.Target013.VerifyProjectTests.WriteGroup(Path.Combine(dir, "Group1", "Group1.sal"), "safeAnd And1 Net1", "And1->AndIn1 = Door", app =>
+                {
+                    var and1 = (FenteFen.SALDesigner.SafetyApplicationLanguage.FunctionBlock)app.Networks.Single().FunctionBlocks.Single();
+                    and1.MapDiag = !and1.MapState;
+                });
+                SafetyProjectNode project = SafetyProjects.Load(file);
+                string shv = Path.Combine(dir, "Safety" + HashValueEditorFactory.Extension);
+                FileModelSerializingHelper.Save(new HashValueDefinitions(), shv);
+                var doc = new HashValueDocData(project.Package, HashValueEditorFactory.GuidEditorFactory);
+                Assert.Equal(VSConstants.S_OK, ((IVsPersistDocData)doc).LoadDocData(shv));
+                Assert.Equal(VSConstants.S_OK, ((IVsPersistDocData)doc).OnRegisterDocData(1, project, VSConstants.VSITEMID_ROOT));
+                doc.RefreshData(true, false);
+
+                IListItem mapState = doc.HashValueList.Single(i => i.Name == "Map State" && i.Parent?.Name == "And1");
+                IListItem mapDiag = doc.HashValueList.Single(i => i.Name == "Map Diag" && i.Parent?.Name == "And1");
+                Assert.Equal(!(bool)mapState.Value, mapDiag.Value);
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
         // The timestamp of a file written under one culture reads back under another, and an
         // older file's date in the current culture keeps its day and month.
         [Fact]
