@@ -70,6 +70,30 @@ namespace Tests.Target013
             }
         }
 
+        // J22: a net id set without a port (the page leaves an empty port unset) is saved and
+        // loads again.
+        [Fact]
+        public void ANetIdWithoutAPortIsSavedAndLoadsAgain()
+        {
+            string file = SafetyProjects.Write("1.8.0.0", "Group1");
+            string dir = Path.GetDirectoryName(file);
+            try
+            {
+                SafetyProjectNode project = SafetyProjects.Load(file);
+                string path = Path.Combine(dir, "TargetSystemConfig.xml");
+                var el6900 = new TargetSystemConfigEL6900(Write(path, eTargetSystemSubType_HSafetyPLC.EL6900), Read(path), project);
+                Assert.Equal(-1, el6900.AmsPort);
+                el6900.AmsNetId = new TwinCAT.Ads.AmsNetId("5.80.201.17.2.1");
+                el6900.Save();
+                var reloaded = new TargetSystemConfigEL6900(path, Read(path), project);
+                Assert.Equal(new TwinCAT.Ads.AmsNetId("5.80.201.17.2.1"), reloaded.AmsNetId);
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
         // J22 through the target system page as the shell shows it for the project's configuration
         // (under Xvfb): a safe address typed alone into its text box marks the page dirty, and
         // Apply saves it to TargetSystemConfig.xml.
