@@ -97,6 +97,17 @@ namespace Tests.Wizards
             Assert.Throws<KeyNotFoundException>(() => generator.RenderString(template + "[!output MISSING]"));
         }
 
+        // Text that ends in the first character of a longer operator or marker ("!" of "!=",
+        // "[!e" of "[!else") is rendered whole.
+        [Fact]
+        public void TemplateEndingInAnOperatorCharacterIsRenderedWhole()
+        {
+            var generator = new TemplateGenerator();
+
+            Assert.Equal("Ready!", generator.RenderString("Ready!"));
+            Assert.Equal("a [!e", generator.RenderString("a [!e"));
+        }
+
         // A test double of the EnvDTE project and its item collections: it records the items
         // added and the saves; members the wizards do not call throw.
         class DteDouble : RealProxy
