@@ -108,6 +108,19 @@ namespace Tests.Wizards
             Assert.Equal("a [!e", generator.RenderString("a [!e"));
         }
 
+        // A stray marker after text, or an if whose closing marker is missing or malformed after
+        // some text, stops the rendering instead of dropping the rest of the template.
+        [Fact]
+        public void MalformedTemplateIsRefused()
+        {
+            var generator = new TemplateGenerator();
+            generator.AddSymbol("A", "1");
+
+            Assert.Throws<Exception>(() => generator.RenderString("x [!endif] y"));
+            Assert.Throws<Exception>(() => generator.RenderString("x [!if A]y"));
+            Assert.Throws<Exception>(() => generator.RenderString("[!if A]x [!if A]y[!endif[!endif]]"));
+        }
+
         // A test double of the EnvDTE project and its item collections: it records the items
         // added and the saves; members the wizards do not call throw.
         class DteDouble : RealProxy
