@@ -112,6 +112,25 @@ namespace Tests.Utilities016
             Assert.Equal(new[] { "Reset" }, Names(FileModelSerializingHelper.Load<GlobalVariableList>(gvl2.Url)));
         }
 
+        // A listed node added again (its file written since) is loaded into its entry, announced
+        // once, and not listed twice.
+        [Fact]
+        public void AddingAListedNodeKeepsOneEntry()
+        {
+            var project = LoadProject(out string dir);
+            var missing = (FileNode)project.FindChild(Path.Combine(dir, "G1", "Missing.sgvl"));
+            var directory = new GvlDirectory(project);
+            var added = new List<FileNode>();
+            directory.ItemAdded += (s, e) => added.Add((FileNode)e.HierarchyNode);
+            FileModelSerializingHelper.Save(List("EStop"), missing.Url);
+
+            directory.Add(missing);
+
+            Assert.Empty(directory.LoadingFailed);
+            Assert.Equal(new[] { "Start,Stop", "Reset", "EStop" }, directory.Latest.Select(l => string.Join(",", Names(l))));
+            Assert.Equal(new[] { missing }, added);
+        }
+
         [Fact]
         public void UndoUnitsOfTheShellUndoAndRedoAListChange()
         {
