@@ -126,6 +126,38 @@ namespace Tests.Target013
             }
         }
 
+        // J23: a Ton delay above 600 s in tenth seconds whose decimal has no exact binary form
+        // (1024.1 s, 1024099.9999... ms as a double) verifies, and its block is built into the
+        // logic data sets.
+        [Fact]
+        public void TonDelayAbove600SecondsInTenthSecondsVerifiesAndIsBuilt()
+        {
+            string file = SafetyProjects.Write("1.8.0.0", "Group1");
+            try
+            {
+                string port = null;
+                WriteGroup(Path.Combine(Path.GetDirectoryName(file), "Group1", "Group1.sal"), "safeTon Ton1 Net1; safeAnd And1 Net1; safeOr Or1 Net1",
+                    "Or1->OrOut = Ok; And1->AndIn2 = Ok", app =>
+                    {
+                        ParameterPort delay = app.Networks.Single().FunctionBlocks.Single(b => b.InstanceName == "Ton1").ParameterPorts.Single();
+                        delay.Timing = "1024.1";
+                        port = delay.PortName;
+                    });
+                SafetyProjectNode project = SafetyProjects.Load(file);
+                var tsc = (TargetSystemConfigEL6910)project.TargetSystemHandler.ActiveTargetSystemConfig;
+
+                tsc.Verify(VerificationLevel.CompleteLogic, true);
+                string[] messages = ErrorList(project);
+                Assert.DoesNotContain(string.Format(ErrorLists.TargetSystemConfigHSafetyPLC_IsGivenValueValid_MultiSettingTimeRange, port, "Ton1"), messages);
+                Assert.DoesNotContain(string.Format(ErrorLists.TargetSystemConfigEL6910_VerifyDelayTime, port, "Ton1"), messages);
+                Assert.Equal(0, ((TargetSystemConfigEL6910.PublisherEL6910)tsc.Publisher).BuildLogicDataSets());
+            }
+            finally
+            {
+                Directory.Delete(Path.GetDirectoryName(file), true);
+            }
+        }
+
         private static int OfflineProjectCrc(TargetSystemConfigEL6910 tsc)
         {
             var publisher = (TargetSystemConfigEL6910.PublisherEL6910)tsc.Publisher;
