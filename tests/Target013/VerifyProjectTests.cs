@@ -208,6 +208,48 @@ namespace Tests.Target013
             }
         }
 
+        // J23 on the T safety PLC: the offline project CRC of a group whose standard inputs are a
+        // bit and then a 16 bit word (placed on the next byte), with an FSoE connection whose error
+        // acknowledge comes from a safety device (so not standard), then from one no longer there.
+        [Fact]
+        public void TSafetyPlcProjectCrcOfStandardInputsAndOfAnAcknowledgedConnection()
+        {
+            string solutionDir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            string projectDir = Path.Combine(solutionDir, "Plant");
+            try
+            {
+                NewProjectLoadTests.GenerateSafetyCProject(projectDir);
+                SafetyProjectNode project = SafetyProjects.Load(Path.Combine(projectDir, "Plant.splcproj"));
+                AliasDevicePrototypeDirectory prototypes = SafetyProjects.Prototypes(project, Path.Combine(solutionDir, "Templates"));
+                var group = new Microsoft.VisualStudio.Project.HierarchyNodeChildIterator(project).OfType<SafetyFolderNode>().Single();
+                var devices = new List<AliasDevice>();
+                foreach (var item in new[] { Tuple.Create("Button.sds", AliasDeviceTypeEnum.Standard, (int)StandardAliasDevice.StandardAliasDeviceSubType.In_1),
+                    Tuple.Create("Level.sds", AliasDeviceTypeEnum.Standard, (int)StandardAliasDevice.StandardAliasDeviceSubType.In_Analog),
+                    Tuple.Create("Drive.sds", AliasDeviceTypeEnum.CustomFSoE, 0), Tuple.Create("Door.sds", AliasDeviceTypeEnum.CustomFSoE, 0) })
+                {
+                    var added = new VSADDRESULT[1];
+                    project.AddItem(group.ID, VSADDITEMOPERATION.VSADDITEMOP_CLONEFILE, item.Item1, 1, new[] { prototypes.GetTemplateFilename(new AliasDeviceType(item.Item2, item.Item3, 0)) }, IntPtr.Zero, added);
+                    Assert.Equal(VSADDRESULT.ADDRESULT_Success, added[0]);
+                    devices.Add(project.AliasDeviceDirectory.GetAliasDevice((SafetyFileNode)project.FindChild(Path.Combine(projectDir, group.Caption, item.Item1))));
+                }
+                var image = (ProcessImageTSafetyPLC)project.TargetSystemHandler.StoredTargetSystemConfig.TargetSystemProcessImage;
+                var drive = (SafetyAliasDevice)devices[2];
+
+                drive.ComErrAck = new SafetyAliasDeviceComErrAck(devices[3].SdsId, IoDirection.In, 0, 0);
+                uint safeAcknowledge = image.GetSafeComModuleCRC(drive, "", 0);
+                drive.ComErrAck = new SafetyAliasDeviceComErrAck(99, IoDirection.In, 0, 0);
+                Assert.NotEqual(safeAcknowledge, image.GetSafeComModuleCRC(drive, "", 0));
+                Assert.NotEmpty(image.GetBytesForProjectCRCCalculation());
+            }
+            finally
+            {
+                if (Directory.Exists(solutionDir))
+                {
+                    Directory.Delete(solutionDir, true);
+                }
+            }
+        }
+
         /// <summary>
         /// An EL6910 terminal in the host's I/O tree, with the EL6910's device ids of the shipped
         /// target system settings.
