@@ -261,11 +261,11 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.ErrorLis
 
             // search for duplicate
             bool dup = false;
-            // This loop casts each task to ErrorTask. Entries are matched on category, document,
-            // converted line and column, and text. SubCat is not compared.
             if (ErrorListProvider == null) {
                 return;
             }
+            // This loop casts each task to ErrorTask. Entries are matched on category, document,
+            // converted line and column, and text. SubCat is not compared.
             foreach(Microsoft.VisualStudio.Shell.ErrorTask task in ErrorListProvider.Tasks) {
 
                 if(task.ErrorCategory == cat && 
@@ -330,11 +330,11 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.ErrorLis
 
             // search for duplicate
             bool dup = false;
-            // The foreach casts every task to GeneralErrorTask. Any other task type in the
-            // provider throws InvalidCastException here.
             if (ErrorListProvider == null) {
                 return;
             }
+            // The foreach casts every task to GeneralErrorTask. Any other task type in the
+            // provider throws InvalidCastException here.
             foreach (GeneralErrorTask task in ErrorListProvider.Tasks) {
                 // What counts as a duplicate is decided by GeneralErrorTask.IsSameAs.
                 if (inputTask.IsSameAs(task)) {
