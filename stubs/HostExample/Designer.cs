@@ -1,10 +1,10 @@
 // Part of the host example (Visual Studio's part): opens a group's .sal in the graphical editor as
-// Visual Studio does on a double-click (J17): the .sal editor factory the package registered makes
+// Visual Studio does on a double-click: the .sal editor factory the package registered makes
 // the doc view and doc data, the doc data is registered in the running document table, and the
 // document's window frame is shown, which makes it the active window and document frame of the
 // selection monitor (the package's handlers of that change run; one that throws is logged and the
 // shell goes on). It prints the diagram the window holds, then, with the view active, selects the
-// group's wired blocks in it and runs Copy through the package's command set (J18), printing what the
+// group's wired blocks in it and runs Copy through the package's command set, printing what the
 // clipboard holds, and asks the package for the state of the designer's commands. Then the user
 // renames a block (a store transaction) and saves (SaveDocData); the file change service, told of
 // the files, reloads nothing, as the editor's own save is no change on disk; the files are put back.

@@ -1,4 +1,4 @@
-// Stands in for Visual Studio (with the automation host) at the start of the editor (J01): it
+// Stands in for Visual Studio (with the automation host) at the start of the editor: it
 // answers the services Visual Studio offers every package (SDTE with a Version string, the host's
 // remote manager with the base version, the activity log, the editor and project type
 // registrations, the proffer service, file change, query edit/save, task list, status bar, the

@@ -1,4 +1,4 @@
-// The host example's safe motion step (J31): the host's I/O tree gets an EtherCAT device with an
+// The host example's safe motion step: the host's I/O tree gets an EtherCAT device with an
 // EL6910 and two one-axis drives (the shipped settings' device ids, the drive module of the
 // layout's ESI file, each box with the AMS address the host gives it), and the safe motion wizard
 // is made as its command makes it (the command's system-manager lookup needs
@@ -106,7 +106,7 @@ namespace HostExample
                         string.Join(", ", Enumerable.Range(0, links.LinkCount).Select(l => links.GetPathOfLinkedVariable(l))));
                 }
             foreach (Host.TreeItem drive in drives)
-                Console.WriteLine("SafeMotion: {0} holds {1} items of its project's process image (README, J31: the drives' side)", drive.Name, drive.Children.Count);
+                Console.WriteLine("SafeMotion: {0} holds {1} items of its project's process image (README: the drives' side)", drive.Name, drive.Children.Count);
             // The example's run leaves the host's folder as it found it.
             foreach (string written in Directory.GetDirectories(folder).Where(d => !existing.Contains(d)))
                 Directory.Delete(written, true);

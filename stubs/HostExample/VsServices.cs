@@ -1,5 +1,5 @@
 // Stands in for the Visual Studio services that the VS Shell library and the packages ask for at
-// the start (J01), each a small working implementation: the activity log writes its entries to
+// the start, each a small working implementation: the activity log writes its entries to
 // the console (the selection monitor is stubs/Host's); the UI shell prints its message boxes (the user takes the default button)
 // and holds the Solution Explorer window (its frame is stubs/Host's WindowFrame), which keeps the items expanded or selected in it; the
 // local registry names the root of Visual Studio's configuration in the registry.

@@ -1,4 +1,4 @@
-// Part of the host example (Visual Studio's part when a safety project is added below SAFETY, J02):
+// Part of the host example (Visual Studio's part when a safety project is added below SAFETY):
 // the new-project wizard (part 014) writes the project. Its window is WPF, which Mono does not
 // have, so the example takes what the silent wizard takes from the window (T safety PLC, Safety C,
 // the user as worker, the project name as internal name) and runs the wizard's generator as the

@@ -9,7 +9,7 @@ using PT = Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.
 
 namespace Tests.Alias013
 {
-    // J28: alias devices made from an ESI file written here (through the loader the editor uses,
+    // Alias devices made from an ESI file written here (through the loader the editor uses,
     // with the ESI folder as setting) and a PROFIsafe device: IOs, channels, safety parameters,
     // F-parameters, saved to .sds XML and read back.
     // (one collection with PublishTests: both set the ESI folder setting of the process)

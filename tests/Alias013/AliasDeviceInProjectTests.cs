@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Tests.Alias013
 {
-    // J28 in a loaded project: the package's prototype directory (made as its Initialize makes it,
+    // Alias devices in a loaded project: the package's prototype directory (made as its Initialize makes it,
     // over the ESI folder setting) offers the ESI device and writes its item template; the
     // template added to a group becomes a device file with the next SdsId, which the project's
     // AliasDeviceDirectory takes as it is added; the device is linked to the FSoE module of a
@@ -40,7 +40,7 @@ namespace Tests.Alias013
             return module;
         }
 
-        // J28: two terminals chosen in the import dialog (WPF, followed) added as ImportFromIO adds
+        // Two terminals chosen in the import dialog (WPF, followed) added as ImportFromIO adds
         // them: each terminal's item template cloned into the group as "<terminal> - <module>.sds"
         // (no file opened) and linked to its terminal. One device opened as the shell opens it, with
         // Visual Studio's running document table among the services from the project's load on.

@@ -13,7 +13,7 @@ using SubType = Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHand
 
 namespace Tests.Alias013
 {
-    // J28 sorting in a loaded project: a group's alias device folder (made as the safe motion
+    // Sorting in a loaded project: a group's alias device folder (made as the safe motion
     // wizard makes it, through CreateFolderNodes) with two subfolders and three standard devices
     // from the prototypes' item templates. The sort commands set the folder's sort mode (their
     // first step, the selection: Marshal.GetTypedObjectForIUnknown on the selected hierarchy

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests.Alias013
 {
-    // J28: the package's alias device prototype directory started as its Initialize starts it, twice
+    // The package's alias device prototype directory started as its Initialize starts it, twice
     // over one item template folder (two starts of Visual Studio with the same user): the second start
     // leaves the same templates (no "_2" copies) and answers one for each type, the standard and
     // PROFIsafe types (whose files the first start wrote) among them.

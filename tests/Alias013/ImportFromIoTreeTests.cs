@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests.Alias013
 {
-    // J28: alias devices imported from the I/O tree: the import dialog's tree over the host's I/O
+    // Alias devices imported from the I/O tree: the import dialog's tree over the host's I/O
     // devices offers the FSoE modules of EtherCAT terminals and the KL safety terminals whose type
     // the project supports; items already linked are ticked and locked and not imported again.
     public class ImportFromIoTreeTests

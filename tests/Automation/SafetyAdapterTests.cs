@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Tests.Automation
 {
-    // J33: a caller of the automation interface gets the safety project's tree item from the host
+    // A caller of the automation interface gets the safety project's tree item from the host
     // by its path; the host nested the project at one of its items. Each node of the project hands
     // out the adapter that TcTreeItemSafetyAdapterFactory picks for its tree item type.
     public class SafetyAdapterTests : IDisposable
@@ -88,7 +88,7 @@ namespace Tests.Automation
         }
 
         // The project's Export command, made active with a file and the TC3 format, exports the
-        // loaded project (J33 over J20); the project factory opens the file with the same networks.
+        // loaded project; the project factory opens the file with the same networks.
         [Fact]
         public void ActiveExportCommand_ExportsTheLoadedProject()
         {

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Tests.BuildFiles
 {
-    // J10: TemporaryBuildFilesGeneration writes the build files of a SafetyC group into a folder,
+    // TemporaryBuildFilesGeneration writes the build files of a SafetyC group into a folder,
     // filled by TemplateContentRenderer.
     public class BuildFilesTests
     {
@@ -76,7 +76,7 @@ namespace Tests.BuildFiles
         [Fact]
         public void BuildProjectsAndHeadersOfGroupAreWritten()
         {
-            string toolset = "J10-" + Guid.NewGuid().ToString("N");
+            string toolset = "BuildFilesTest-" + Guid.NewGuid().ToString("N");
             string libs = MakeToolset(toolset);
             string dir = NewDir();
             try
@@ -150,9 +150,9 @@ namespace Tests.BuildFiles
             BuildGroupInfoCollection group = Group();
 
             // the toolset's libraries are not installed
-            Assert.False(TemporaryBuildFilesGeneration.GenerateCodedBuildProjectFile(group, Path.Combine(dir, "DemoCoded.vcxproj"), "TwinCAT UM (x64)", "Release", "J10-missing", 0));
+            Assert.False(TemporaryBuildFilesGeneration.GenerateCodedBuildProjectFile(group, Path.Combine(dir, "DemoCoded.vcxproj"), "TwinCAT UM (x64)", "Release", "BuildFilesTest-missing", 0));
             // a platform no project is known for
-            Assert.False(TemporaryBuildFilesGeneration.GenerateUncodedBuildProjectFile(group, Path.Combine(dir, "Demo.vcxproj"), "Linux (arm)", "Release", "J10-missing", 0));
+            Assert.False(TemporaryBuildFilesGeneration.GenerateUncodedBuildProjectFile(group, Path.Combine(dir, "Demo.vcxproj"), "Linux (arm)", "Release", "BuildFilesTest-missing", 0));
 
             // two .h/.cpp pairs in one group
             group.ListOfTransformationBundles.Add(group.ListOfTransformationBundles[0]);

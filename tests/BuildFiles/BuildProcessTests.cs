@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Tests.BuildFiles
 {
-    // J09/J10 joined: TSafetyPLCBuildProcess builds a SafetyC group (build files, then the
+    // Build files and transformation joined: TSafetyPLCBuildProcess builds a SafetyC group (build files, then the
     // transformation into the coded pair). The transformation's module table is static.
     [Collection("Pipeline")]
     public class BuildProcessTests
@@ -41,7 +41,7 @@ namespace Tests.BuildFiles
         [Fact]
         public void GroupIsTransformedIntoCodedPairAndRejectedSourceFailsTheBuild()
         {
-            string toolset = "J10-" + Guid.NewGuid().ToString("N");
+            string toolset = "BuildFilesTest-" + Guid.NewGuid().ToString("N");
             string libs = BuildFilesTests.MakeToolset(toolset);
             string root = Path.Combine(Path.GetTempPath(), "buildproc-" + Guid.NewGuid());
             string groupDir = Path.Combine(root, "Solution", "Safety", "Demo");
@@ -104,7 +104,7 @@ namespace Tests.BuildFiles
             }
         }
 
-        // J02 -> J10: the Safety C project that the new-project wizard writes, loaded through the
+        // The Safety C project that the new-project wizard writes, loaded through the
         // factory and built as the shell builds it: the buildable configuration of Debug|TwinCAT UM
         // (x64), StartBuild with an output pane and a build status callback, until BuildEnd. Its
         // target system builds the group into the build files (the MSBuild of the generated

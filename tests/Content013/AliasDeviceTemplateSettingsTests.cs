@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests.Content013
 {
-    // J28 (templates): the alias device template settings read from a settings file, keyed by device
+    // Alias device templates: the alias device template settings read from a settings file, keyed by device
     // type, and the types a template can be converted from.
     public class AliasDeviceTemplateSettingsTests
     {

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Tests.Content013
 {
-    // J07 in the project: the project's GlobalVariablesDirectory (made as the node's
+    // Global variable lists in the project: the project's GlobalVariablesDirectory (made as the node's
     // InitializeForOuter makes it; under Mono the node is loaded without its handlers) over the
     // project's file nodes. A GVL is added as the add-GVL command prepares one (a list
     // written to a temp file, the directory's next free name, the project's AddItem), opened

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Tests.Content013
 {
-    // J29: the hash values of a project. The document (HashValueDocData, a VS doc data) hands the
+    // The hash values of a project. The document (HashValueDocData, a VS doc data) hands the
     // project's tree to HashValueList and HashValueDefinitions: the test builds the tree as
     // HashValueList.Load appends it (roots HW/SW, leaves with values), calculates the hashes for each
     // definition, writes the baseline file, reads it back and merges and compares a changed project.
@@ -107,7 +107,7 @@ namespace Tests.Content013
             Assert.Equal(userHash, storedUser.HashValueOfCompleteDefinition);
         }
     
-        // J29 in a loaded project: a .shv opened as the shell opens it through its editor (the
+        // Hash values in a loaded project: a .shv opened as the shell opens it through its editor (the
         // factory's doc data (HashValueEditorFactory.CreateDocData) loaded, registered with the
         // project, refreshed as its view refreshes it on open) lists the project's group and its
         // variables; its baseline written to a file; a variable deleted from the group and the
@@ -168,7 +168,7 @@ namespace Tests.Content013
             }
         }
 
-        // J29: a function block's Map Diag row holds the block's map diagnosis flag (here set
+        // A function block's Map Diag row holds the block's map diagnosis flag (here set
         // unlike its map state), not its map state.
         [Fact]
         public void AFunctionBlocksMapDiagRowHoldsItsMapDiag()

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Tests.Content013
 {
-    // J30: a multi-setting data set added the way the project generator adds one (a MultiSetting of a
+    // A multi-setting data set added the way the project generator adds one (a MultiSetting of a
     // handler without project, written as a new file), read back through MultiSetting.Load with its
     // CRC verified; a parameter change gives another CRC, a change without a new CRC is refused.
     public class MultiSettingCrcTests
@@ -77,7 +77,7 @@ namespace Tests.Content013
             Assert.False(new MultiSettingXmlCrcVerifier(MultiSetting.VersionWriting).Verify(tampered));
         }
 
-        // J30 through the automation interface (J33) on a loaded project that verifies: its
+        // Multi-setting data sets through the automation interface on a loaded project that verifies: its
         // multi-setting file with the project's data set and a second one; the XML the host
         // produces for the project carries the second data set with the project CRC and the CRC
         // of the project's template, and sent back with a changed safe address it is consumed: the
@@ -119,7 +119,7 @@ namespace Tests.Content013
             }
         }
 
-        // J30: a data set not yet given a target system (saved without a TargetSystem element) is
+        // A data set not yet given a target system (saved without a TargetSystem element) is
         // left out of the data sets' configurations, as the binary export and the process image
         // updates enumerate them, and the data set with a target system is still listed.
         [Fact]

@@ -9,7 +9,7 @@ using PT = Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling.
 
 namespace Tests.Content013
 {
-    // J28: the F-parameters of a ProfiSafe alias device, their CRC, the block written and read back,
+    // The F-parameters of a ProfiSafe alias device, their CRC, the block written and read back,
     // and the values taken from the tree item.
     public class ProfiSafeFParametersTests
     {

@@ -6,7 +6,7 @@ using SafeMotionResources = Privalix.SALDesigner.TC3CustomCode.SafetyProject.Saf
 
 namespace Tests.Content013
 {
-    // J31: the safe motion wizard's feedback page (its view WPF, followed) gives each channel of a
+    // The safe motion wizard's feedback page (its view WPF, followed) gives each channel of a
     // chosen drive a ChannelFeedbackSelectionViewModel over the choice tree FeedbackChoiceVmGenerator
     // builds for the drive's flavour; what the user picks becomes the channel's feedback, which the
     // project files generator reads (encoder type, feedback parameter CRC).

@@ -18,7 +18,7 @@ using SafeMotionResources = Privalix.SALDesigner.TC3CustomCode.SafetyProject.Saf
 
 namespace Tests.Content013
 {
-    // J31: the safe motion wizard's last step hands the chosen master logic and the drives' FSoE
+    // The safe motion wizard's last step hands the chosen master logic and the drives' FSoE
     // connections to MasterProjectFilesGenerator, which writes the master project: the build
     // project, TargetSystemConfig.xml, the GVL folder, the group (.sal + diagram) and its alias
     // devices (.sds). The wizard views are WPF (followed). The package (a VS package) is taken
@@ -89,7 +89,7 @@ namespace Tests.Content013
             Assert.Contains("Safe motion wizard group port run", File.ReadAllText(Path.Combine(dir, sal)));
         }
 
-        // J31 finish: the master project generated on an EL6910 of the host's tree (its box with the
+        // The wizard's finish: the master project generated on an EL6910 of the host's tree (its box with the
         // AMS address the host gives it), opened, puts its process image into the terminal when the
         // solution tells of the open project (InitialProcessImageUpdate): each drive's connection
         // has its TxPDO and RxPDO variables there, which the wizard's mapping looks up.

@@ -20,7 +20,7 @@ using Xunit;
 
 namespace Tests.Content013
 {
-    // J32 over a loaded project: the project's UserFbHandler holds the user FB file of its UserFBs
+    // User FBs over a loaded project: the project's UserFbHandler holds the user FB file of its UserFBs
     // folder (its network reads A, B and writes Q); the group's
     // application opened as the editor opens it (doc data of the editor factory on the project's
     // file node); the add-user-FB command's handler puts an instance into its network (ports from
@@ -118,7 +118,7 @@ namespace Tests.Content013
             }
         }
 
-        // J32: the create command's handler refuses selected blocks that do not follow each other
+        // The create command's handler refuses selected blocks that do not follow each other
         // in the order of execution (Or1, And2 without And1 between them): nothing changes.
         [Fact]
         public void UserFbIsNotCreatedFromBlocksOutOfExecutionOrder()
@@ -149,7 +149,7 @@ namespace Tests.Content013
             }
         }
 
-        // J32: a changed user FB is updated in its users by the update command's handler on a
+        // A changed user FB is updated in its users by the update command's handler on a
         // user's block: the group's application loaded by the editor and entered in Visual
         // Studio's running document table (which makes it a document of the project); the handler
         // opens the users through the shell; the user's block gets the ports of the changed

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests.Content013
 {
-    // J32: the header of a user FB library written through the library CRC writer (the model and
+    // The header of a user FB library written through the library CRC writer (the model and
     // diagram table extended by the library's element names) and checked by the library verifier.
     public class UserFbLibraryCrcTests
     {

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests.Content013
 {
-    // J32 (libraries): user FBs saved as a .ufblib with its CRC, read back with their models and
+    // User FB libraries: user FBs saved as a .ufblib with its CRC, read back with their models and
     // diagrams, a changed file refused, the library installed into a repository.
     public class UserFbLibraryInstallTests : IDisposable
     {

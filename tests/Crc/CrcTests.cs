@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests.Crc
 {
-    // J06: the CRC calculators on check values worked out bit by bit, and a CRC protected
+    // The CRC calculators on check values worked out bit by bit, and a CRC protected
     // document written, read back and verified.
     public class CrcTests
     {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests.Editor013
 {
-    // J16: the command line adds blocks to a network, maps a port to a variable and wires two
+    // The command line adds blocks to a network, maps a port to a variable and wires two
     // blocks, all in one transaction; a statement no command accepts rolls the whole line back.
     [Collection("Sal store")]
     public class CommandLineTests

@@ -19,7 +19,7 @@ using TwinSafeResources = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties
 
 namespace Tests.Editor013
 {
-    // J18 on a group opened as the editor opens it (the editor factory's doc data over a saved group:
+    // Diagram commands on a group opened as the editor opens it (the editor factory's doc data over a saved group:
     // two networks of two wired AND blocks). The commands' dialogs are WPF (followed); the tests start
     // at the classes the commands hand the work to.
     [Collection("Sal store")]

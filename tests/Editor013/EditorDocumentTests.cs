@@ -19,8 +19,8 @@ using Xunit;
 
 namespace Tests.Editor013
 {
-    // J17: the editor factory's doc data loads a .sal and its diagram from disk as the shell loads
-    // it (IVsPersistDocData.LoadDocData). J16: the designer's command set runs a command line on the
+    // The editor factory's doc data loads a .sal and its diagram from disk as the shell loads
+    // it (IVsPersistDocData.LoadDocData). The designer's command set runs a command line on the
     // application of the current document. The shell's selection here names the document without a view.
     [Collection("Sal store")]
     public class EditorDocumentTests : IDisposable
@@ -93,7 +93,7 @@ namespace Tests.Editor013
             Assert.True(((SafetyApplicationLanguageDocData)docData).CanEdit);
         }
 
-        // J17: the factory makes the diagram view over the loaded doc data (as the shell's
+        // The factory makes the diagram view over the loaded doc data (as the shell's
         // CreateEditorInstance does); loaded, it shows the document's diagram in its window.
         [Fact]
         public void EditorFactoryMakesViewShowingDiagram()
@@ -112,7 +112,7 @@ namespace Tests.Editor013
             Assert.Contains(diagramView.CurrentDesigner, window.Controls.Cast<System.Windows.Forms.Control>());
         }
 
-        // J17: the shell opens a .sal through the editor factory (CreateEditorInstance): the view over
+        // The shell opens a .sal through the editor factory (CreateEditorInstance): the view over
         // the loaded doc data; the view becomes the current one when the shell shows its window frame,
         // and then the designer's execution-order and references commands are enabled.
         [Fact]
@@ -152,7 +152,7 @@ namespace Tests.Editor013
             Assert.NotEqual(0, references.OleStatus & (int)Microsoft.VisualStudio.OLE.Interop.OLECMDF.OLECMDF_ENABLED);
         }
 
-        // J17: a project's Group1.sal open as the shell opens it (through the .sal editor factory
+        // A project's Group1.sal open as the shell opens it (through the .sal editor factory
         // the package registers, in the running document table, whose file change service watches
         // it): edited in the editor's store and saved through SaveDocData (the UI shell saves it),
         // its own save is no change on disk; changed on disk (a variable renamed), it reloads and
@@ -203,7 +203,7 @@ namespace Tests.Editor013
             }
         }
 
-        // J16: the command line's search ("<type> <name>") selects the block's shape in the open view.
+        // The command line's search ("<type> <name>") selects the block's shape in the open view.
         [Fact]
         public void CommandLineSearchSelectsBlockInView()
         {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests.Editor013
 {
-    // J17: the change/clear link editors link ports of different networks by reference: within
+    // The change/clear link editors link ports of different networks by reference: within
     // one application a single local link joins both ports, across applications each port keeps a
     // reference by the other's id; global variables are referenced once per port.
     [Collection("Sal store")]

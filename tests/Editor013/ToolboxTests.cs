@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests.Editor013
 {
-    // J13: the designer's package hands the modeling package the toolbox items its toolbox helper
+    // The designer's package hands the modeling package the toolbox items its toolbox helper
     // makes (as the toolbox set-up asks for them): one per block type, comment, link and network,
     // each named, with its bitmap and tooltip, on one of four named tabs, each block's carrying the prototype of the block;
     // the boolean blocks fill the doc view's default tab.

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests.Esi
 {
-    // J05: ESI files written here, parsed the way the editor parses them.
+    // ESI files written here, parsed the way the editor parses them.
     public class EsiParserTests : IDisposable
     {
         private readonly string mFolder = Path.Combine(Path.GetTempPath(), "esi-" + Guid.NewGuid().ToString("N"));

@@ -22,7 +22,7 @@ using WizardResources = Privalix.SALDesigner.TC3CustomCode.SafetyProject.FwUpdat
 
 namespace Tests.FwUpdater
 {
-    // J08, the wizard: the firmware update wizard command hands the solution's system managers (by
+    // The firmware update wizard: the firmware update wizard command hands the solution's system managers (by
     // project name; the command finds them through COM, Marshal.GetTypedObjectForIUnknown, which
     // crashes Mono for a managed object: here given as it hands them) to FwUpdateWizard (without
     // Alt+Ctrl+Shift no hidden-update keys). Its Run builds the pages and

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Tests.FwUpdater
 {
-    // J08: firmware update of a safety logic that the ADS device stand-in presents. The updater is
+    // Firmware update of a safety logic that the ADS device stand-in presents. The updater is
     // found through the update list in the Firmwares resources (here a resource file the test
     // writes, as the build would embed it), then login, serial number, backup, update by FoE,
     // restore and download history run against the device, logged to a text file.

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests.Gvl
 {
-    // J07: a global variable list saved and loaded with its CRC, edited with undo, verified.
+    // A global variable list saved and loaded with its CRC, edited with undo, verified.
     public class GlobalVariableListTests
     {
         // the ports and IO pins of an application, as the editor hands them to the list

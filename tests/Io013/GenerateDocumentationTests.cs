@@ -22,7 +22,7 @@ using Xunit;
 
 namespace Tests.Io013
 {
-    // J19: the documentation of a loaded safety project printed to PDF by its command: the
+    // The documentation of a loaded safety project printed to PDF by its command: the
     // project's automation XML (GenerateDocumentation under Commands, SafetyTreeItemProjectAdapter)
     // hands it to SafetyProjectNode.OnGenerateDocumentation, which builds the document over the
     // active target configuration, its chapters (title, contents, target system, variables,

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests.Io013
 {
-    // J19 rests on this: the print pages wrap their texts into table cells with PdfStringInfos.
+    // The print job rests on this: the print pages wrap their texts into table cells with PdfStringInfos.
     // Nothing that prints is in the build yet (the pages wait for the project document), so the
     // splitting is run here on a page of a document made for the test, with the print fonts.
     public class PdfStringInfosTests

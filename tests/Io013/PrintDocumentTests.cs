@@ -20,7 +20,7 @@ using Images = Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties.Images;
 
 namespace Tests.Io013
 {
-    // J19 rests on these: a group's diagram cut into pages, and the save of the PDF. The whole job
+    // The print job rests on these: a group's diagram cut into pages, and the save of the PDF. The whole job
     // runs in GenerateDocumentationTests; here the document is set up through its own setters with
     // what its constructor makes (PDF document, resources, string and link infos, logo), without a
     // loaded project.

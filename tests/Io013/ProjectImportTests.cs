@@ -24,7 +24,7 @@ using Xunit;
 
 namespace Tests.Io013
 {
-    // J20: a loaded project exported by its own exporters (SafetyProjectNode.Export with the
+    // A loaded project exported by its own exporters (SafetyProjectNode.Export with the
     // format's automation identifier) and the TC3 XML opened back by the project factory, which
     // hands the file to the importer; the binary export read back as the target configurations
     // read a project image; a project that does not verify is refused; a file whose root names

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Tests.Io013
 {
-    // J20 TC2: a loaded EL6900 project that verifies (the safe KL1904 input Door through two wired
+    // TC2 export: a loaded EL6900 project that verifies (the safe KL1904 input Door through two wired
     // AND blocks onto the safe KL2904 output Lamp, the standard input Ack on the group's error
     // acknowledge and run inputs) exported by SafetyProjectNode.Export with the TC2 format: the
     // file holds the group's network, blocks, group vars, links and connections; opened back by

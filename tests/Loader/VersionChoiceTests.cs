@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests.Loader
 {
-    // J01: the loader package of part 012 chooses the editor version from an install layout made in
+    // The loader package of part 012 chooses the editor version from an install layout made in
     // a temp folder: Build_ folders with Version.xml, version folders with Manifest.xml and a v170
     // folder holding SALDesignerControl.dll. The package sits in Safety\v170 as it is installed; its
     // constructor asks Visual Studio's global services (WPF under the VS Shell), so the test sets

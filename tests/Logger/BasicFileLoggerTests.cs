@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests.Logger
 {
-    // J04: the logger driven the way MSBuild drives it: Initialize with an event source, events, Shutdown.
+    // The logger driven the way MSBuild drives it: Initialize with an event source, events, Shutdown.
     public class BasicFileLoggerTests
     {
         private sealed class EventSource : IEventSource

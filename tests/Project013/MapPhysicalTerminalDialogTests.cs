@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests.Project013
 {
-    // J22, a software target is mapped to a task of the host: the map-physical-terminal dialog lists
+    // A software target is mapped to a task of the host: the map-physical-terminal dialog lists
     // the host's tasks under "Tasks" as "name (0x<object id>)", marks the disabled ones and selects
     // the task the project was mapped to before.
     public class MapPhysicalTerminalDialogTests

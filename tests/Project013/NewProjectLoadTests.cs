@@ -19,7 +19,7 @@ using Xunit;
 
 namespace Tests.Project013
 {
-    // J02 -> J21: the project the new-project wizard writes loads in the editor, with the target
+    // The project the new-project wizard writes loads in the editor, with the target
     // system the wizard was given and no upgrade needed, and its target system configuration saves
     // as a project item.
     public class NewProjectLoadTests
@@ -118,7 +118,7 @@ namespace Tests.Project013
             }
         }
 
-        // J03 on a Safety C project: the add-group wizard's Safety C group, added through the .vsz
+        // The add-group wizard on a Safety C project: the add-group wizard's Safety C group, added through the .vsz
         // while the project verifies its groups on each file the wizard adds (a group whose
         // configuration is not there yet is an error task, not a failure of the add).
         [Fact]
@@ -155,7 +155,7 @@ namespace Tests.Project013
             }
         }
 
-        // J35: the wizard's Safety C project gets its data type and lookup table files on its
+        // The wizard's Safety C project gets its data type and lookup table files on its
         // first open through the factory (as a new project, not upgraded), listed in the saved
         // project file; they open as the shell opens them, through the editor factories the package
         // registers (CreateEditorInstance, then the doc data's LoadDocData, with Visual Studio's
@@ -219,7 +219,7 @@ namespace Tests.Project013
             }
         }
 
-        // J35: the project removed from the host's solution with its lookup table and group
+        // The project removed from the host's solution with its lookup table and group
         // configuration open: the running document table holds none of its documents, and its
         // lookup table file changed on disk afterwards shows no message while WinForms messages are
         // pumped for longer than its file node's listener waits (one second) before it reloads.

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests.Project013
 {
-    // J21, the upgrade's safety net: before the renovator rewrites a project file it backs the file
+    // The upgrade's safety net: before the renovator rewrites a project file it backs the file
     // up side by side; a failed upgrade restores the backup over the rewritten file and removes it.
     public class RenovatorHelperTests
     {

@@ -190,7 +190,7 @@ namespace Tests.Project013
         }
     }
 
-    // J21: the nested safety project loads from its project file (groups as group folders, their
+    // The nested safety project loads from its project file (groups as group folders, their
     // .sal files as application files), takes a group file from the new-project template, loses
     // one on delete and writes the project file back on save.
     public class SafetyProjectLoadTests
@@ -236,7 +236,7 @@ namespace Tests.Project013
             }
         }
 
-        // J29, J34: the hash value definitions added as the add-definitions command adds them (its
+        // The hash value definitions added as the add-definitions command adds them (its
         // selection step needs Marshal.GetTypedObjectForIUnknown: followed): the empty definitions
         // written to a temp file, opened into the project under the command's name; the project's
         // property pages listed for the shell, the target system page taking the project from the
@@ -278,7 +278,7 @@ namespace Tests.Project013
             }
         }
 
-        // J21: a project of an older version is upgraded silently: backed up by copy, its group
+        // A project of an older version is upgraded silently: backed up by copy, its group
         // file (here of the oldest format, with no dslVersion) written in the current format (with
         // its CRC), the project file in 1.8.0.0 form.
         [Fact]
@@ -310,7 +310,7 @@ namespace Tests.Project013
             }
         }
 
-        // J21: a group file renamed as the shell renames it (the edit label of its node): the file
+        // A group file renamed as the shell renames it (the edit label of its node): the file
         // moves, the node and the saved project file take the new name.
         [Fact]
         public void GroupFileIsRenamedThroughItsEditLabel()
@@ -336,7 +336,7 @@ namespace Tests.Project013
             }
         }
 
-        // J21, J03: a group added as the shell adds a wizard item: the project runs the .vsz file
+        // A group added as the shell adds a wizard item: the project runs the .vsz file
         // through Visual Studio's extensibility service, which runs the add-group wizard (015); a
         // name that is not C compliant is refused first, its message shown by the shell.
         [Fact]

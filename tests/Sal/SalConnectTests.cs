@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests.Sal
 {
-    // J13 rule: a wired link made by WiredLinkConnectionBuilder.Connect fires
+    // A rule: a wired link made by WiredLinkConnectionBuilder.Connect fires
     // InPortActivationRule at commit, which activates the target input port (its single-channel
     // settings write the break-contact default that InPort's literal checks accept).
     [Collection("Sal store")]

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests.Sal
 {
-    // J13: a new block gets its default ports from FunctionBlockInitializer; the wired link
+    // A new block gets its default ports from FunctionBlockInitializer; the wired link
     // builder accepts an output of one block to an input of another and refuses two inputs.
     [Collection("Sal store")]
     public class SalEditTests

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests.Sal
 {
-    // J15: a two-hand block's input, whose settings are two-channel, goes from single-channel to
+    // A two-hand block's input, whose settings are two-channel, goes from single-channel to
     // two-channel mode and back when its channel interface is set: channel 2's contact type and
     // the discrepancy time come and go with it.
     [Collection("Sal store")]

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests.Sal
 {
-    // J14: the graph-level layout puts a block one grid column right of the block that feeds it,
+    // The graph-level layout puts a block one grid column right of the block that feeds it,
     // siblings one row below each other (a subtree takes as many rows as its leaves), and a
     // block wired to nothing below the group it does not belong to, on the same network.
     [Collection("Sal store")]

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests.Sal
 {
-    // J12: networks and blocks merged into an application as the editor and the command line add
+    // Networks and blocks merged into an application as the editor and the command line add
     // them (an element group merged into its parent) get names, so the menu validation's moniker
     // check finds each wired port under a name of its own; an in-port and a parameter port of one
     // block may share a name (their monikers name their classes).

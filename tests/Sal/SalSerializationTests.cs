@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests.Sal
 {
-    // J11: a safety application and its diagram saved by the application's serialization helper
+    // A safety application and its diagram saved by the application's serialization helper
     // with CRC, loaded back equal with its diagram (the block's shape keeps its subject and bounds);
     // a file changed after saving fails its CRC check.
     [Collection("Sal store")]

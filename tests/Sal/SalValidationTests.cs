@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests.Sal
 {
-    // J12: validating the store reports a repeated network name, a non C compliant instance
+    // Validating the store reports a repeated network name, a non C compliant instance
     // name and a wired link between a boolean and an integer port, and nothing else.
     [Collection("Sal store")]
     public class SalValidationTests

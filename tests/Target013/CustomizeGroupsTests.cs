@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests.Target013
 {
-    // J24 group activation: the customize page of the download wizard (its view is WPF, its model
+    // Group activation: the customize page of the download wizard (its view is WPF, its model
     // runs). The rows come as the communicator reads them back from the logic: the group's state
     // marked and taken as the current one. The publisher that turns the rows into the customizing
     // data set and the logic's answer are followed through the code (TargetSystemConfigEL6910

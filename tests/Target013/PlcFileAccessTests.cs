@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests.Target013
 {
-    // J26: a file of the safety PLC read through TwinSAFEPlcFileAccess over the target's system
+    // A file of the safety PLC read through TwinSAFEPlcFileAccess over the target's system
     // service. Nothing in the tree opens the file yet (the debugger that does is not in the tree):
     // the test opens it and asks its status with the project's request structures.
     public class PlcFileAccessTests : IDisposable

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests.Target013
 {
-    // J35: the project's data type file (DataTypes.pdts) as ProjectDTSConfig writes it and loads
+    // The project's data type file (DataTypes.pdts) as ProjectDTSConfig writes it and loads
     // it the way its handler does (core settings, CRC, the data types over the host's type system,
     // which holds the base types). The project node creates the empty file the same way when a
     // software target has none (EnsureProjectDTSConfigurationExists).

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests.Target013
 {
-    // J35: the project's lookup table file as ProjectLUTSConfig writes it (CreateTemplate, as the
+    // The project's lookup table file as ProjectLUTSConfig writes it (CreateTemplate, as the
     // project node does for a software target without one) and loads it (core settings, CRC,
     // tables); a changed element is refused by the CRC.
     public class ProjectLutsConfigXmlTests

@@ -24,7 +24,7 @@ using AccessRights = Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSyst
 
 namespace Tests.Target013
 {
-    // J24, J26 through a loaded EL6910 project the complete verification accepts (the export's
+    // Download and online view through a loaded EL6910 project the complete verification accepts (the export's
     // project, ProjectImportTests.LoadVerifiedProject, with Door and Lamp on an FSoE terminal from
     // an ESI file, Lamp through the group's GVL), its terminal given relative to the host's target
     // (setting HOST_TARGET_NETID) and linked in the host's I/O tree as the target system page
@@ -163,7 +163,7 @@ namespace Tests.Target013
             return secure;
         }
 
-        // J24, the multi-download of two projects on two logics (the second on another EtherCAT
+        // The multi-download of two projects on two logics (the second on another EtherCAT
         // device, net id, of the same target): the multi-download command saves the projects and hands them to
         // MultiDownload, whose MultiDownloadProjects builds its pages (WPF views whose constructors
         // make the page models) and shows them in the VS Shell's modal window. The test starts at

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests.Target013
 {
-    // J27: the safe address of a terminal the host lists, read through the target system handler
+    // The safe address of a terminal the host lists, read through the target system handler
     // from the terminal's EtherCAT address; a new safe address downloaded in the clearing data set
     // as the download-safe-address wizard's DelegateDownloadSafeAddress does it (the wizard and
     // the login page it makes in InitializeDelete are WPF views: started behind them, the

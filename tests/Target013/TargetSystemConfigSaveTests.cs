@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests.Target013
 {
-    // J22: a project's TargetSystemConfig.xml of an older format (1.3) loaded by the configuration
+    // A project's TargetSystemConfig.xml of an older format (1.3) loaded by the configuration
     // class the handler picks for its sub type, the safe address changed and saved: the file is
     // written in the current format (1.5) with its CRC and loads again. The project is loaded
     // through its file only (Project013's helper), so its application language handler is not
@@ -70,7 +70,7 @@ namespace Tests.Target013
             }
         }
 
-        // J22: a net id set without a port (the page leaves an empty port unset) is saved and
+        // A net id set without a port (the page leaves an empty port unset) is saved and
         // loads again.
         [Fact]
         public void ANetIdWithoutAPortIsSavedAndLoadsAgain()
@@ -94,7 +94,7 @@ namespace Tests.Target013
             }
         }
 
-        // J22 through the target system page as the shell shows it for the project's configuration
+        // Through the target system page as the shell shows it for the project's configuration
         // (under Xvfb): a safe address typed alone into its text box marks the page dirty, and
         // Apply saves it to TargetSystemConfig.xml.
         [Fact]

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests.Target013
 {
-    // J22: TargetSystemConfig.xml's CRC as the target handling writes and checks it: the test writes
+    // TargetSystemConfig.xml's CRC as the target handling writes and checks it: the test writes
     // the elements a hardware safety PLC's Save writes through the handling's CRC writer, reads
     // them back the way Save checks them, and verifies the file the way the handler does on loading
     // (the configurations themselves: TargetSystemConfigSaveTests).

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests.Target013
 {
-    // J22: the target system types the project offers and accepts. The package's Initialize (VS
+    // The target system types the project offers and accepts. The package's Initialize (VS
     // shell, not run here) reads them into TargetSystemTemplateSettings from the settings file
     // shipped next to SALDesignerControl.dll; the project loads a hardware target only if its sub
     // type is listed there.

@@ -67,7 +67,7 @@ namespace Tests.Target013
         }
     }
 
-    // J25: user administration on the EL6910 as the user administration page's logic does it
+    // User administration on the EL6910 as the user administration page's logic does it
     // (LoginUser, AddNewUser, ChangeUserAccessRights, RefreshUserList of
     // UserAdministrationPropertyPageControl, a WinForms page with WPF wizard pages: started behind
     // the page, with what its pages hold).

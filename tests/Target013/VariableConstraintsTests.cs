@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests.Target013
 {
-    // J23: the variable checks a hardware target's verifier runs on each variable of a global
+    // The variable checks a hardware target's verifier runs on each variable of a global
     // variable list (as its CreateEL6910BasedCommonVariableConstraintsChecker sets them up); the
     // messages go to the VS error list there, here to a reporter that keeps them. A group's
     // variables are checked through the loaded project's verification (VerifyProjectTests).

@@ -21,7 +21,7 @@ using Xunit;
 
 namespace Tests.Target013
 {
-    // J23: a loaded EL6910 project verified as the Verify command does it (the active target
+    // A loaded EL6910 project verified as the Verify command does it (the active target
     // configuration's Verify at CompleteLogic level): the verifier and the variable constraint checks
     // it sets up for each group put their messages in the project's error list.
     [Collection("Sal store")]
@@ -96,7 +96,7 @@ namespace Tests.Target013
                 Directory.Delete(Path.GetDirectoryName(file), true);
             }
         }
-        // J23: the offline project CRC follows the group's logic. The program calculates it only
+        // The offline project CRC follows the group's logic. The program calculates it only
         // after a valid verification (CalculateOfflineProjectCrc marks it invalid otherwise), and a
         // valid EL6910 project needs alias devices and the terminal's logic description; so the
         // CRC is calculated here as it then would be, from the data sets built of the loaded
@@ -126,7 +126,7 @@ namespace Tests.Target013
             }
         }
 
-        // J23: a Ton delay above 600 s in tenth seconds whose decimal has no exact binary form
+        // A Ton delay above 600 s in tenth seconds whose decimal has no exact binary form
         // (1024.1 s, 1024099.9999... ms as a double) verifies, and its block is built into the
         // logic data sets.
         [Fact]
@@ -168,7 +168,7 @@ namespace Tests.Target013
             return tsc.OfflineProjectCRC;
         }
 
-        // J23/J27: a Custom FSoE master connection whose backup/restore row stores the project CRC
+        // A Custom FSoE master connection whose backup/restore row stores the project CRC
         // in the slave verifies when its TwinCAT 2 connection type names a logic of the shipped
         // target system settings (6910: EL6910EJ6910); of no logic type (0) the row is refused.
         [Fact]
@@ -208,7 +208,7 @@ namespace Tests.Target013
             }
         }
 
-        // J23 on the T safety PLC: the offline project CRC of a group whose standard inputs are a
+        // Verification on the T safety PLC: the offline project CRC of a group whose standard inputs are a
         // bit and then a 16 bit word (placed on the next byte), with an FSoE connection whose error
         // acknowledge comes from a safety device (so not standard), then from one no longer there.
         [Fact]
@@ -265,7 +265,7 @@ namespace Tests.Target013
             return terminal;
         }
 
-        // J35: the process image of a loaded project on its EL6910 terminal, computed when the target
+        // The process image of a loaded project on its EL6910 terminal, computed when the target
         // system page saves the terminal chosen (TargetSystemHandler's edit clone saved): the
         // module instance imported into the host's terminal holds the group and block info data
         // of the group and block that map their state, and the project CRC the device info maps.
@@ -310,7 +310,7 @@ namespace Tests.Target013
             }
         }
 
-        // J35, J28: a PROFIsafe device added from the package's item template to a project bound to
+        // A PROFIsafe device added from the package's item template to a project bound to
         // its EL6910 terminal goes into the terminal's process image: the device's output message
         // (its RxPDO, typed as its PROFIsafe message) in the PROFIsafe outputs area, sized with it.
         [Fact]
@@ -347,7 +347,7 @@ namespace Tests.Target013
             }
         }
 
-        // J35, J21: the host adds the project it nested to Visual Studio's solution; the package's
+        // The host adds the project it nested to Visual Studio's solution; the package's
         // solution listener (started by its Initialize) hears it open and runs the initial process
         // image update on the EL6910 terminal the project's target system names.
         [Fact]

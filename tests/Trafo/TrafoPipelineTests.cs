@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests.Trafo
 {
-    // J09: a SafetyC .cpp/.h pair through TrafoPipeline (Setup, DoInitAll, DoScheduleAll, DoReportAll,
+    // A SafetyC .cpp/.h pair through TrafoPipeline (Setup, DoInitAll, DoScheduleAll, DoReportAll,
     // DoCleanupAll) into coded .cpp/.h. The module table is static: these tests share one collection.
     [Collection("Pipeline")]
     public class TrafoPipelineTests

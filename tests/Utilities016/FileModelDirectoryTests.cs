@@ -12,7 +12,7 @@ namespace Tests.Utilities016
 {
     // Part 016's editor base over a project read from its MSBuild file: FileModelDirectory keeps the
     // global variable lists of the project's file nodes (loaded, edited on a clone, saved in place),
-    // and UndoUnit is what the shell's undo stack holds for a change of a list (J07).
+    // and UndoUnit is what the shell's undo stack holds for a change of a list.
     // The project is read through MSBuild's evaluation; it runs apart from the parallel tests.
     [CollectionDefinition(nameof(FileModelDirectoryTests), DisableParallelization = true)]
     public class FileModelDirectoryCollection { }

@@ -27,7 +27,7 @@ namespace Tests.Wizards
             return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, part, file);
         }
 
-        // J02: the new-project generator renders the file set of the chosen target system and
+        // The new-project generator renders the file set of the chosen target system and
         // language (what Execute does once the dialog is confirmed).
         [Fact]
         public void NewProjectGeneratorRendersFilesOfChosenTargetAndLanguage()
@@ -59,7 +59,7 @@ namespace Tests.Wizards
             Assert.False(File.Exists(Path.Combine(projectDir, "TwinSafeGroup1", "TwinSafeGroup1.sal")));
         }
 
-        // J03: the add-group wizard run the way Visual Studio runs it for an Add Item.
+        // The add-group wizard run the way Visual Studio runs it for an Add Item.
         [Fact]
         public void GroupWizardExecuteGeneratesGroupFilesIntoTheProject()
         {
