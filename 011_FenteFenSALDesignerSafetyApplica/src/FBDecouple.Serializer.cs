@@ -287,9 +287,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
                 }
                 // The Id is assigned at construction so the store registers the element under the
                 // Guid that was read, not a newly generated one.
-                ModelElement elementReference = new FBDecouple(partition, new PropertyAssignment(ElementFactory.IdPropertyAssignment, id));
-
-                return elementReference;
+                return new FBDecouple(partition, new PropertyAssignment(ElementFactory.IdPropertyAssignment, id));
             }
 
             catch (ArgumentNullException)
