@@ -24,9 +24,8 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
                 DiagramClientView clientView = view.DiagramClientView;
                 if (null != view && null != clientView)
                 {
-                    // The shape's own box to keep visible is used; this cast is always valid
-                    // inside this class.
-                    var boundingBoxToEnsureVisible = ((FunctionBlockBaseShape)this).AbsoluteBoundingBoxToEnsureVisible;
+                    // The shape's own box to keep visible is used.
+                    var boundingBoxToEnsureVisible = this.AbsoluteBoundingBoxToEnsureVisible;
 
                     // Ensure if the shape is visible
                     RectangleD visibleArea = clientView.ViewBounds;
