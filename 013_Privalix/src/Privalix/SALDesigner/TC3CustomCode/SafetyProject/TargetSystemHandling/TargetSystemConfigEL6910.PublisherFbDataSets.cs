@@ -1788,7 +1788,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                                     if (flowControlInportIsConncetedToFb && inport1_2_ON)
                                     {
-                                        intTemp += 1 << (int)inport.ObjectIndex;
+                                        intTemp += 1 << inport.ObjectIndex;
                                     }
 
                                     // fb addr
@@ -1801,7 +1801,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 }
                                 else
                                 {
-                                    if ((intTemp & (1 << ((int)inport.ObjectIndex - 8))) == (1 << ((int)inport.ObjectIndex - 8))
+                                    if ((intTemp & (1 << (inport.ObjectIndex - 8))) == (1 << (inport.ObjectIndex - 8))
                                         && inport != null
                                         && mTscEL6910.Verifier.IsPortConnectedToAnyGroupFbPorts(inport, fbWrapper))
                                     {

@@ -153,7 +153,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                     // The bit size is converted to bytes. For example, a 32-bit
                                     // Dword adds 4 and a 16-bit Int adds 2. The running sum
                                     // becomes the analog output length written at byte 10.
-                                    groupcount += ((int)outPortDataType.GetBitSize() >> 3);
+                                    groupcount += (outPortDataType.GetBitSize() >> 3);
 
                                     if (saApp.AnalogFBOutputReplacementValues == TsGroupAnalogFbOutputReplaceValues.Custom)
                                     {

@@ -452,14 +452,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         {
                             if (!((lIP.PortName == "TDC2_LowerLimit") || (lIP.PortName == "TDC2_UpperLimit")))
                             {
-                                Offset += ((int)lIP.PortDataType.GetBitSize() >> 3);
+                                Offset += (lIP.PortDataType.GetBitSize() >> 3);
                             }
                         }
                         else
                         {
                             if (lIP.PortName != "OverrunMax")
                             {
-                                Offset += ((int)lIP.PortDataType.GetBitSize() >> 3);
+                                Offset += (lIP.PortDataType.GetBitSize() >> 3);
                             }
                         }
                     }
