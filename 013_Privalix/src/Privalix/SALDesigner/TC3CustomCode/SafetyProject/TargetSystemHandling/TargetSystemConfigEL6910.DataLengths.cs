@@ -394,14 +394,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
         protected virtual int GetLocalStandardInputsSizeForInternalProcessImage()
         {
-            int size = 0;
-            return size;
+            return 0;
         }
 
         protected virtual int GetLocalStandardOutputsSizeForInternalProcessImage()
         {
-            int size = 0;
-            return size;
+            return 0;
         }
 
         protected virtual int GetChangeFbParameterData()
