@@ -290,14 +290,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 				if (portBitSize == 1)
 				{
 					var bitMask = 0;
-					var class1Id = ((FunctionBlockPort)port).FbBase.GetDomainClass().Id;
-					if (class1Id == FBSrBase.DomainClassId && ((FunctionBlockPort)port).PortName == "Set")
+					var fbDomainClassId = ((FunctionBlockPort)port).FbBase.GetDomainClass().Id;
+					if (fbDomainClassId == FBSrBase.DomainClassId && ((FunctionBlockPort)port).PortName == "Set")
 					{
 						// Set and Reset of the SR block use fixed bit positions 9 and 8 instead of
 						// their ObjectIndex, i.e. bit 1 and bit 0 of the FB's second input byte.
 						bitMask = 9;
 					}
-					else if (class1Id == FBSrBase.DomainClassId && ((FunctionBlockPort)port).PortName == "Reset")
+					else if (fbDomainClassId == FBSrBase.DomainClassId && ((FunctionBlockPort)port).PortName == "Reset")
 					{
 						bitMask = 8;
 					}
