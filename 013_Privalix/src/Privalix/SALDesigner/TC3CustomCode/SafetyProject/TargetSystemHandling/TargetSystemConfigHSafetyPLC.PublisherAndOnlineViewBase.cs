@@ -91,10 +91,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             {
                 byte[] buffer = new byte[byteCount];
 
-                byte[] buffer2 = mTscHSafetyPLC.mASCIIEnc.GetBytes(userName);
-                for (int i = 0; i < buffer2.Length; i++)
+                byte[] userNameBytes = mTscHSafetyPLC.mASCIIEnc.GetBytes(userName);
+                for (int i = 0; i < userNameBytes.Length; i++)
                 {
-                    buffer[i] = buffer2[i];
+                    buffer[i] = userNameBytes[i];
                 }
                 return buffer;
             }
@@ -102,8 +102,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             protected byte[] GetPasswordHashBytes(string pass, int byteCount)
             {
                 MD5CryptoServiceProvider md5Service = new MD5CryptoServiceProvider();
-                byte[] buffer2 = mTscHSafetyPLC.mASCIIEnc.GetBytes(pass);
-                return md5Service.ComputeHash(buffer2);
+                byte[] passwordBytes = mTscHSafetyPLC.mASCIIEnc.GetBytes(pass);
+                return md5Service.ComputeHash(passwordBytes);
             }
 
             protected byte[] GetSerialNumberBytes(string serialNumber, int byteCount)
