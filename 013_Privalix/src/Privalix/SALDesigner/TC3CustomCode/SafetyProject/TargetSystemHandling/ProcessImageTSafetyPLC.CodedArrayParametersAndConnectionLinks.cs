@@ -341,9 +341,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     // Index 1 is used for every device, so only the first child variable under
                     // ConnectionOutputs and ConnectionInputs is backed up.
                     int varIdx = 1;
-                    foreach (var var in mSafetyAliasDevices)
+                    foreach (var safetyAliasDevice in mSafetyAliasDevices)
                     {
-                        var connectionObject = TargetSystemProcessImage.ConnectionObjectTreeItem(var);
+                        var connectionObject = TargetSystemProcessImage.ConnectionObjectTreeItem(safetyAliasDevice);
                         if (connectionObject != null)
                         {
                             var outVar = connectionObject.LookupChild("ConnectionOutputs");
@@ -357,7 +357,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             var backupOut = new VarBackup(outVar[varIdx] as ITcVariable2, varIdx);
                             // Dictionary.Add throws on a repeated SdsId. The catch below then
                             // disables relinking entirely.
-                            mConnectionTxpdoVars.Add(var.SdsId, backupOut);
+                            mConnectionTxpdoVars.Add(safetyAliasDevice.SdsId, backupOut);
 
                             var inpVar = connectionObject.LookupChild("ConnectionInputs");
                             if (inpVar == null)
@@ -366,7 +366,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 return;
                             }
                             var backupInp = new VarBackup(inpVar[varIdx] as ITcVariable2, varIdx);
-                            mConnectionRxpdoVars.Add(var.SdsId, backupInp);
+                            mConnectionRxpdoVars.Add(safetyAliasDevice.SdsId, backupInp);
                         }
                     }
                 }
@@ -411,9 +411,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 try
                 {
                     int varIdx = 1;
-                    foreach (var var in mSafetyAliasDevices)
+                    foreach (var safetyAliasDevice in mSafetyAliasDevices)
                     {
-                        var connectionObject = TargetSystemProcessImage.ConnectionObjectTreeItem(var);
+                        var connectionObject = TargetSystemProcessImage.ConnectionObjectTreeItem(safetyAliasDevice);
                         if (connectionObject != null)
                         {
                             var outVar = connectionObject.LookupChild("ConnectionOutputs");
@@ -425,14 +425,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             // If no backup exists for this SdsId, FirstOrDefault yields a pair
                             // with a null Value. The resulting exception goes to the empty catch
                             // below and stops the loop for the remaining devices.
-                            mConnectionTxpdoVars.FirstOrDefault((par) => par.Key == var.SdsId).Value.Restore(connectionOutput);
+                            mConnectionTxpdoVars.FirstOrDefault((par) => par.Key == safetyAliasDevice.SdsId).Value.Restore(connectionOutput);
 
                             var inpVar = connectionObject.LookupChild("ConnectionInputs");
                             if (inpVar == null)
                                 return;
 
                             var connectionInput = inpVar[varIdx] as ITcVariable2;
-                            mConnectionRxpdoVars.FirstOrDefault((par) => par.Key == var.SdsId).Value.Restore(connectionInput);
+                            mConnectionRxpdoVars.FirstOrDefault((par) => par.Key == safetyAliasDevice.SdsId).Value.Restore(connectionInput);
                         }
                     } 
                 }
@@ -449,13 +449,13 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             {
                 try
                 {
-                    var var = e.NewValue as SafetyAliasDevice;
+                    var safetyAliasDevice = e.NewValue as SafetyAliasDevice;
                     int varIdx = 1;
-                    if (var != null && var.LinkingMode != LinkingModeEnum.Local && var.ConnectionType == ConnectionTypeEnum.FSoE)
+                    if (safetyAliasDevice != null && safetyAliasDevice.LinkingMode != LinkingModeEnum.Local && safetyAliasDevice.ConnectionType == ConnectionTypeEnum.FSoE)
                     {
                         // GetFileNameWithoutExtension drops any folder path and extension from the
                         // name before the lookup.
-                        var connectionObject = TargetSystemProcessImage.ConnectionObjectTreeItemWithOldAdName(Path.GetFileNameWithoutExtension(e.OldName), var);
+                        var connectionObject = TargetSystemProcessImage.ConnectionObjectTreeItemWithOldAdName(Path.GetFileNameWithoutExtension(e.OldName), safetyAliasDevice);
                         if (connectionObject != null)
                         {
                             var outVar = connectionObject.LookupChild("ConnectionOutputs");
@@ -467,7 +467,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             var backupOut = new VarBackup(outVar[varIdx] as ITcVariable2, varIdx);
                             // Adds to the same dictionaries as the full analysis, so an SdsId
                             // already backed up makes Add throw and turns relinking off.
-                            mConnectionTxpdoVars.Add(var.SdsId, backupOut);
+                            mConnectionTxpdoVars.Add(safetyAliasDevice.SdsId, backupOut);
 
                             var inpVar = connectionObject.LookupChild("ConnectionInputs");
                             if (inpVar == null)
@@ -476,7 +476,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 return;
                             }
                             var backupInp = new VarBackup(inpVar[varIdx] as ITcVariable2, varIdx);
-                            mConnectionRxpdoVars.Add(var.SdsId, backupInp);
+                            mConnectionRxpdoVars.Add(safetyAliasDevice.SdsId, backupInp);
                         }
                     }
                 }
@@ -497,11 +497,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                 try
                 {
-                    var var = e.NewValue as SafetyAliasDevice;
+                    var safetyAliasDevice = e.NewValue as SafetyAliasDevice;
                     int varIdx = 1;
-                    if (var != null && var.LinkingMode != LinkingModeEnum.Local && var.ConnectionType == ConnectionTypeEnum.FSoE)
+                    if (safetyAliasDevice != null && safetyAliasDevice.LinkingMode != LinkingModeEnum.Local && safetyAliasDevice.ConnectionType == ConnectionTypeEnum.FSoE)
                     {
-                        var connectionObject = TargetSystemProcessImage.ConnectionObjectTreeItemWithOldAdName(Path.GetFileNameWithoutExtension(e.NewName), var);
+                        var connectionObject = TargetSystemProcessImage.ConnectionObjectTreeItemWithOldAdName(Path.GetFileNameWithoutExtension(e.NewName), safetyAliasDevice);
                         if (connectionObject != null)
                         {
                             var outVar = connectionObject.LookupChild("ConnectionOutputs");
@@ -512,14 +512,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                             // The backup must have been taken by the matching
                             // AnalyzeCurrentProcessImage call. Otherwise the null Value throws and
                             // is swallowed below.
-                            mConnectionTxpdoVars.FirstOrDefault((par) => par.Key == var.SdsId).Value.Restore(connectionOutput);
+                            mConnectionTxpdoVars.FirstOrDefault((par) => par.Key == safetyAliasDevice.SdsId).Value.Restore(connectionOutput);
 
                             var inpVar = connectionObject.LookupChild("ConnectionInputs");
                             if (inpVar == null)
                                 return;
 
                             var connectionInput = inpVar[varIdx] as ITcVariable2;
-                            mConnectionRxpdoVars.FirstOrDefault((par) => par.Key == var.SdsId).Value.Restore(connectionInput);
+                            mConnectionRxpdoVars.FirstOrDefault((par) => par.Key == safetyAliasDevice.SdsId).Value.Restore(connectionInput);
                         }
                     }
                 }

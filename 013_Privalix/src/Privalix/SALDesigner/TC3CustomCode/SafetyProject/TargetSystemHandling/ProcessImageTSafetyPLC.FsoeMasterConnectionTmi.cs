@@ -709,11 +709,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                         xmlWriter.WriteStartElement("SubItem");
                             xmlWriter.WriteElementString("Name", "DataType_" + countDataType);
                             Guid guid = Guid.Empty;
-                            string str = "SINT";
-                            mTcTypeDictionary.GetTypeGuid(str, ref guid);
+                            string typeName = "SINT";
+                            mTcTypeDictionary.GetTypeGuid(typeName, ref guid);
                             xmlWriter.WriteStartElement("Type");
                                 xmlWriter.WriteAttributeString("GUID", guid.ToString());
-                                xmlWriter.WriteString(str);
+                                xmlWriter.WriteString(typeName);
                             xmlWriter.WriteEndElement();
                         xmlWriter.WriteEndElement();
 
