@@ -465,7 +465,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     using (AdsStream dataStream = new AdsStream(sizeof(int)))
                     {
                         int bytesRead;
-                        AdsErrorCode err = adsClient.TryRead(mTscHSafetyPLC.AdsMasterGroupIndex, (uint)mTscHSafetyPLC.SerialNumber_DeviceAddress, dataStream, out bytesRead);
+                        AdsErrorCode err = adsClient.TryRead(mTscHSafetyPLC.AdsMasterGroupIndex, mTscHSafetyPLC.SerialNumber_DeviceAddress, dataStream, out bytesRead);
 
                         if (err == AdsErrorCode.NoError)
                         {
@@ -507,7 +507,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     using (AdsStream dataStream = new AdsStream(sizeof(ushort)))
                     {
                         int bytesRead;
-                        AdsErrorCode err = adsClient.TryRead(mTscHSafetyPLC.AdsMasterGroupIndex, (uint)mTscHSafetyPLC.FsoeAddress_DeviceAddress, dataStream, out bytesRead);
+                        AdsErrorCode err = adsClient.TryRead(mTscHSafetyPLC.AdsMasterGroupIndex, mTscHSafetyPLC.FsoeAddress_DeviceAddress, dataStream, out bytesRead);
 
                         if (err == AdsErrorCode.NoError)
                         {
@@ -549,7 +549,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     using (AdsStream dataStream = new AdsStream(sizeof(ushort)))
                     {
                         int bytesRead;
-                        if (adsClient.TryRead(mTscHSafetyPLC.AdsMasterGroupIndex, (uint)mTscHSafetyPLC.FsoeAddress_DeviceAddress, dataStream, out bytesRead) == AdsErrorCode.NoError)
+                        if (adsClient.TryRead(mTscHSafetyPLC.AdsMasterGroupIndex, mTscHSafetyPLC.FsoeAddress_DeviceAddress, dataStream, out bytesRead) == AdsErrorCode.NoError)
                         {
                             byte[] buffer = ((MemoryStream)dataStream).ToArray();
                             fsoeAddress = BitConverter.ToUInt16(buffer, 0);
@@ -579,7 +579,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     using (AdsStream dataStream = new AdsStream(129))
                     {
                         int bytesRead;
-                        AdsErrorCode errCode = adsClient.TryRead(mTscHSafetyPLC.AdsMasterGroupIndex, (uint)mTscHSafetyPLC.SoftwareVersion_DeviceAddress, dataStream, out bytesRead);
+                        AdsErrorCode errCode = adsClient.TryRead(mTscHSafetyPLC.AdsMasterGroupIndex, mTscHSafetyPLC.SoftwareVersion_DeviceAddress, dataStream, out bytesRead);
                         if (errCode == AdsErrorCode.NoError)
                         {
                             byte[] temp = ((MemoryStream)dataStream).ToArray();
@@ -637,12 +637,11 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     using (AdsStream dataStream = new AdsStream(129))
                     {
                         int bytesRead;
-                        AdsErrorCode errCode = adsClient.TryRead(mTscHSafetyPLC.AdsMasterGroupIndex, (uint)mTscHSafetyPLC.SoftwareVersion_DeviceAddress, dataStream, out bytesRead);
+                        AdsErrorCode errCode = adsClient.TryRead(mTscHSafetyPLC.AdsMasterGroupIndex, mTscHSafetyPLC.SoftwareVersion_DeviceAddress, dataStream, out bytesRead);
                         if (errCode == AdsErrorCode.NoError)
                         {
                             byte[] temp = ((MemoryStream)dataStream).ToArray();
-                            string swv = mTscHSafetyPLC.mASCIIEnc.GetString(temp, 0, bytesRead);
-                            return swv;
+                            return mTscHSafetyPLC.mASCIIEnc.GetString(temp, 0, bytesRead);
                         }
                         else
                         {
@@ -696,7 +695,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     using (AdsStream dataStream = new AdsStream(sizeof(ushort)))
                     {
                         int bytesRead;
-                        AdsErrorCode err = adsClient.TryRead(mTscHSafetyPLC.AdsMasterGroupIndex, (uint)mTscHSafetyPLC.ProjectCRC_DeviceAddress, dataStream, out bytesRead);
+                        AdsErrorCode err = adsClient.TryRead(mTscHSafetyPLC.AdsMasterGroupIndex, mTscHSafetyPLC.ProjectCRC_DeviceAddress, dataStream, out bytesRead);
 
                         if (err == AdsErrorCode.NoError)
                         {
