@@ -1033,7 +1033,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             public byte[] GetOutputMappingDataSetsCRC()
             {
                 // First collect all the CRCs in a large array
-                byte[] bytesForCRCCalculation = new byte[((int)2 * mTscEL6900.mCRCsOutputMappings.Count())];
+                byte[] bytesForCRCCalculation = new byte[(2 * mTscEL6900.mCRCsOutputMappings.Count())];
                 int current = 0;
                 foreach (byte[] dataSet in mTscEL6900.mCRCsOutputMappings)
                 {
@@ -1050,7 +1050,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             public byte[] GetGroupDataSetsCRC()
             {
                 // First collect all the CRCs in a large array
-                byte[] bytesForCRCCalculation = new byte[((int)2 * mTscEL6900.mCRCsGroupDataSets.Count())];
+                byte[] bytesForCRCCalculation = new byte[(2 * mTscEL6900.mCRCsGroupDataSets.Count())];
                 int current = 0;
                 foreach (byte[] dataSet in mTscEL6900.mCRCsGroupDataSets)
                 {
