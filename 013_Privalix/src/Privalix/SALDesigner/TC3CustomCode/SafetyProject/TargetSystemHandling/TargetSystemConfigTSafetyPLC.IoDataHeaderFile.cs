@@ -241,8 +241,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 // SubType values 11 and 12 take the array path. For those, the declaration gets
                 // dimension suffixes before the semicolon, and the device is cast to
                 // StandardAliasDevice.
-                if ((int)io.AliasDevice.Type.SubType != 11
-                 && (int)io.AliasDevice.Type.SubType != 12)
+                if (io.AliasDevice.Type.SubType != (int)StandardAliasDevice.StandardAliasDeviceSubType.In_Array
+                 && io.AliasDevice.Type.SubType != (int)StandardAliasDevice.StandardAliasDeviceSubType.Out_Array)
                 {
                     switch (io.DataType)
                     {
