@@ -53,41 +53,41 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.FwUpdater.Internal
             this.ErrorMsg = null;
             using (EtherCATSlaveState state = new EtherCATSlaveState(this.AmsAddress) { AutoIncrAddr = this.AutoIncrAddr, PhysAddr = this.PhysAddr })
             {
-                ushort num = 3;
+                ushort downloadState = 3;
                 ushort deviceState = 0;
-                ushort num3 = 0;
+                ushort reachedState = 0;
                 errorCode = state.ReadState(out deviceState);
                 if (errorCode == 0)
                 {
                     // Keeps the low four state bits, so higher bits such as the error flag do not
                     // make the comparisons below fail.
                     deviceState = (ushort) (deviceState & 15);
-                    num3 = deviceState;
+                    reachedState = deviceState;
                     if (goToBootstrap)
                     {
-                        num3 = 1;
+                        reachedState = 1;
                         // The wait is never shorter than 5000, whatever value is configured.
-                        ushort num4 = Math.Max(this.mTimeoutStateChange3, (ushort) 0x1388);
+                        ushort timeout = Math.Max(this.mTimeoutStateChange3, (ushort) 0x1388);
                         // Bootstrap and Init are both valid starting points; from any other state
                         // the device must first drop to Init.
-                        bool initReached = (deviceState == num) || (1 == deviceState);
+                        bool initReached = (deviceState == downloadState) || (1 == deviceState);
                         if (!initReached)
                         {
-                            errorCode = state.WaitForState(num3, num4);
+                            errorCode = state.WaitForState(reachedState, timeout);
                             initReached = errorCode == 0;
                         }
                         if (initReached)
                         {
-                            // The first pass asks for bootstrap; if that fails, num becomes 2 and
-                            // the second pass asks for PreOp instead. num keeps that value for the
+                            // The first pass asks for bootstrap; if that fails, downloadState becomes 2 and
+                            // the second pass asks for PreOp instead. downloadState keeps that value for the
                             // checks further down and for the final restore.
                             for (int i = 0; i < 2; i++)
                             {
-                                num3 = num;
-                                if (deviceState != num)
+                                reachedState = downloadState;
+                                if (deviceState != downloadState)
                                 {
-                                    num4 = Math.Max(this.mTimeoutStateChange1, (ushort) 0x1388);
-                                    errorCode = state.WaitForState(num3, num4);
+                                    timeout = Math.Max(this.mTimeoutStateChange1, (ushort) 0x1388);
+                                    errorCode = state.WaitForState(reachedState, timeout);
                                     if (errorCode == 0)
                                     {
                                         break;
@@ -102,7 +102,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.FwUpdater.Internal
                                         this.ErrorMsg = string.Format(Resources.FoeDownloadFailedBecauseSwitchingToPreopFailed, this.AmsAddress);
                                         break;
                                     }
-                                    num = 2;
+                                    downloadState = 2;
                                 }
                             }
                         }
@@ -118,9 +118,9 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.FwUpdater.Internal
                 }
                 if (errorCode == 0)
                 {
-                    Encoding aSCII = Encoding.ASCII;
+                    Encoding ascii = Encoding.ASCII;
                     string s = "FW";
-                    byte[] buffer = aSCII.GetBytes(s);
+                    byte[] fileName = ascii.GetBytes(s);
                     using (TcAdsClient client = new TcAdsClient())
                     {
                         // Each FoE request may wait up to 200000 ms before the client gives up.
@@ -128,11 +128,11 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.FwUpdater.Internal
                         client.Connect(this.AmsAddress);
                         int pcbReturn = 0;
                         int length = 200;
-                        byte[] buffer3 = new byte[length];
+                        byte[] reply = new byte[length];
                         // Opens the file "FW" for writing (0xf442 is the FOE open-write group).
                         // The password goes in the index offset, and the reply holds the file
                         // handle.
-                        errorCode = client.TryReadWrite(0xf442, password, buffer3, 0, length - 1, buffer, 0, buffer.Length, out pcbReturn);
+                        errorCode = client.TryReadWrite(0xf442, password, reply, 0, length - 1, fileName, 0, fileName.Length, out pcbReturn);
                         if (errorCode == 0)
                         {
                             // Only a 4-byte file handle is a valid reply. pcbReturn is cleared so
@@ -144,36 +144,36 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.FwUpdater.Internal
                             }
                             else
                             {
-                                uint fileHandle = BitConverter.ToUInt32(buffer3, 0);
-                                int num7 = 0x4000;
-                                byte[] buffer4 = new byte[num7];
-                                int num8 = this.mData.Length;
+                                uint fileHandle = BitConverter.ToUInt32(reply, 0);
+                                int chunkSize = 0x4000;
+                                byte[] chunk = new byte[chunkSize];
+                                int bytesLeft = this.mData.Length;
                                 int finishedStep = 0;
                                 // Ceiling division; e.g. 40000 bytes in 16384-byte chunks gives
                                 // (40000 + 16383) / 16384 = 3 steps.
-                                int maxSteps = (num8 + num7) - 1;
-                                maxSteps /= num7;
+                                int maxSteps = (bytesLeft + chunkSize) - 1;
+                                maxSteps /= chunkSize;
                                 using (MemoryStream stream = new MemoryStream(this.mData))
                                 {
-                                    while (num8 > 0)
+                                    while (bytesLeft > 0)
                                     {
                                         finishedStep++;
                                         // The MemoryStream returns fewer than 16384 bytes only on
                                         // the last chunk.
-                                        int count = stream.Read(buffer4, 0, num7);
-                                        errorCode = client.TryReadWrite(0xf445, fileHandle, buffer3, 0, length - 1, buffer4, 0, count, out pcbReturn);
+                                        int count = stream.Read(chunk, 0, chunkSize);
+                                        errorCode = client.TryReadWrite(0xf445, fileHandle, reply, 0, length - 1, chunk, 0, count, out pcbReturn);
                                         if (errorCode != 0)
                                         {
                                             break;
                                         }
-                                        num8 -= count;
+                                        bytesLeft -= count;
                                         this.OnFoEDownloadProgressChanged(finishedStep, maxSteps);
                                     }
                                     // The close is sent only after every byte was written. With
                                     // empty data the loop is skipped and only the close is sent.
-                                    if (num8 == 0)
+                                    if (bytesLeft == 0)
                                     {
-                                        errorCode = client.TryReadWrite(0xf443, fileHandle, buffer3, 0, length - 1, new byte[0], 0, 0, out pcbReturn);
+                                        errorCode = client.TryReadWrite(0xf443, fileHandle, reply, 0, length - 1, new byte[0], 0, 0, out pcbReturn);
                                     }
                                 }
                             }
@@ -185,10 +185,10 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.FwUpdater.Internal
                             {
                                 // TrimEnd with an empty array strips trailing whitespace from the
                                 // device's reply text.
-                                string str2 = aSCII.GetString(buffer3, 0, pcbReturn).TrimEnd(new char[0]);
-                                if (!string.IsNullOrWhiteSpace(str2))
+                                string replyText = ascii.GetString(reply, 0, pcbReturn).TrimEnd(new char[0]);
+                                if (!string.IsNullOrWhiteSpace(replyText))
                                 {
-                                    this.ErrorMsg = string.Format("{0} {1}", this.ErrorMsg, str2);
+                                    this.ErrorMsg = string.Format("{0} {1}", this.ErrorMsg, replyText);
                                 }
                             }
                         }
@@ -202,31 +202,31 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.FwUpdater.Internal
                     // over SDO.
                     if (goToBootstrap || (3 == deviceState))
                     {
-                        string str3 = string.Format("Failed to write firmware version to eeprom of '{0}'({1})!", this.AmsAddress, this.PhysAddr);
+                        string eepromErrorMsg = string.Format("Failed to write firmware version to eeprom of '{0}'({1})!", this.AmsAddress, this.PhysAddr);
                         // Twice the back-timeout, at least 5000; e.g. 3000 gives 6000.
-                        ushort num10 = (ushort) Math.Max((int) (this.mTimeoutStateChange3 * 2), 0x1388);
-                        errorCode = state.WaitForState(1, num10, out stateChangeTimeout);
+                        ushort timeout = (ushort) Math.Max((int) (this.mTimeoutStateChange3 * 2), 0x1388);
+                        errorCode = state.WaitForState(1, timeout, out stateChangeTimeout);
                         if (errorCode == 0)
                         {
-                            num3 = 1;
-                            num10 = Math.Max(this.mTimeoutStateChange1, (ushort) 0x1388);
-                            errorCode = state.WaitForState(2, num10, out stateChangeTimeout);
+                            reachedState = 1;
+                            timeout = Math.Max(this.mTimeoutStateChange1, (ushort) 0x1388);
+                            errorCode = state.WaitForState(2, timeout, out stateChangeTimeout);
                             if (errorCode == 0)
                             {
-                                num3 = 2;
-                                using (TcAdsClient client2 = new TcAdsClient())
+                                reachedState = 2;
+                                using (TcAdsClient sdoClient = new TcAdsClient())
                                 {
-                                    int num11;
-                                    client2.Connect(this.AmsAddress);
-                                    byte[] buffer6 = new byte[0x100];
-                                    errorCode = client2.TryRead(0xf422, 0x100A0000, buffer6, 0, buffer6.Length, out num11);
+                                    int bytesRead;
+                                    sdoClient.Connect(this.AmsAddress);
+                                    byte[] versionBuffer = new byte[0x100];
+                                    errorCode = sdoClient.TryRead(0xf422, 0x100A0000, versionBuffer, 0, versionBuffer.Length, out bytesRead);
                                     if (errorCode == 0)
                                     {
                                         // TrimEnd with one default char strips the trailing NUL
                                         // padding left in the fixed buffer.
-                                        string input = Encoding.ASCII.GetString(buffer6, 0, num11).TrimEnd(new char[1]);
-                                        uint num12 = 0;
-                                        bool flag2 = false;
+                                        string input = Encoding.ASCII.GetString(versionBuffer, 0, bytesRead).TrimEnd(new char[1]);
+                                        uint fwVersion = 0;
+                                        bool versionParsed = false;
                                         if (!string.IsNullOrEmpty(input))
                                         {
                                             // Takes the leading integer and ignores any text after
@@ -238,67 +238,67 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.FwUpdater.Internal
                                             {
                                                 if (match.Groups["sign"].Success && (match.Groups["sign"].Value == "-"))
                                                 {
-                                                    int num13;
-                                                    if (int.TryParse(match.Groups["number"].Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out num13))
+                                                    int signedVersion;
+                                                    if (int.TryParse(match.Groups["number"].Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out signedVersion))
                                                     {
-                                                        num12 = (uint) num13;
-                                                        flag2 = true;
+                                                        fwVersion = (uint) signedVersion;
+                                                        versionParsed = true;
                                                     }
                                                 }
                                                 else
                                                 {
-                                                    flag2 = uint.TryParse(match.Groups["number"].Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out num12);
+                                                    versionParsed = uint.TryParse(match.Groups["number"].Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out fwVersion);
                                                 }
                                             }
                                         }
                                         // The EEPROM write takes a ushort, so larger values are
                                         // rejected.
-                                        if (flag2 && (num12 <= 0xffff))
+                                        if (versionParsed && (fwVersion <= 0xffff))
                                         {
-                                            using (TcAdsClient client3 = new TcAdsClient())
+                                            using (TcAdsClient eepromClient = new TcAdsClient())
                                             {
-                                                int num14;
+                                                int tries;
                                                 // Uses port 0xffff of the same NetId; the FlbCmds
                                                 // calls address the device by PhysAddr.
-                                                client3.Connect(this.AmsAddress.NetId, 0xffff);
+                                                eepromClient.Connect(this.AmsAddress.NetId, 0xffff);
                                                 // Up to five tries, and a try counts only when the
-                                                // value read back equals the one written. num14 ends
+                                                // value read back equals the one written. tries ends
                                                 // at 5 only if every try failed.
-                                                for (num14 = 0; num14 < 5; num14++)
+                                                for (tries = 0; tries < 5; tries++)
                                                 {
-                                                    if (FlbCmds.WriteAsicEepromFwVersion(client3, this.PhysAddr, true, (ushort) num12))
+                                                    if (FlbCmds.WriteAsicEepromFwVersion(eepromClient, this.PhysAddr, true, (ushort) fwVersion))
                                                     {
-                                                        ushort num16 = 0;
-                                                        if (FlbCmds.ReadAsicEepromFwVersion(client3, this.PhysAddr, true, out num16) && (num16 == num12))
+                                                        ushort versionReadBack = 0;
+                                                        if (FlbCmds.ReadAsicEepromFwVersion(eepromClient, this.PhysAddr, true, out versionReadBack) && (versionReadBack == fwVersion))
                                                         {
                                                             break;
                                                         }
                                                     }
                                                 }
-                                                if (5 == num14)
+                                                if (5 == tries)
                                                 {
                                                     errorCode = AdsErrorCode.DeviceError;
                                                 }
                                                 else
                                                 {
-                                                    // Clearing str3 leaves ErrorMsg unchanged below.
-                                                    str3 = null;
+                                                    // Clearing eepromErrorMsg leaves ErrorMsg unchanged below.
+                                                    eepromErrorMsg = null;
                                                 }
                                             }
                                         }
                                         else if (input.IndexOf("BETA", 0, StringComparison.OrdinalIgnoreCase) < 0)
                                         {
-                                            string str4 = string.Format("Invalid Firmware version {0}.", input);
-                                            str3 = string.Format("{0} {1}", str3, str4);
+                                            string invalidVersionMsg = string.Format("Invalid Firmware version {0}.", input);
+                                            eepromErrorMsg = string.Format("{0} {1}", eepromErrorMsg, invalidVersionMsg);
                                             errorCode = AdsErrorCode.DeviceInvalidData;
                                         }
                                     }
                                 }
                             }
                         }
-                        if (str3 != null)
+                        if (eepromErrorMsg != null)
                         {
-                            this.ErrorMsg = str3;
+                            this.ErrorMsg = eepromErrorMsg;
                         }
                         // A timeout while changing state is returned as success;
                         // PowerCycleRequired becomes true below, and ErrorMsg may still hold the
@@ -309,12 +309,12 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.FwUpdater.Internal
                         }
                     }
                 }
-                else if (goToBootstrap && (deviceState != num))
+                else if (goToBootstrap && (deviceState != downloadState))
                 {
-                    ushort num17 = (ushort) Math.Max((int) (2 * this.mTimeoutStateChange3), 0x1388);
-                    if (state.WaitForState(1, num17, out stateChangeTimeout) == 0)
+                    ushort timeout = (ushort) Math.Max((int) (2 * this.mTimeoutStateChange3), 0x1388);
+                    if (state.WaitForState(1, timeout, out stateChangeTimeout) == 0)
                     {
-                        num3 = 1;
+                        reachedState = 1;
                     }
                 }
                 this.PowerCycleRequired = stateChangeTimeout;
@@ -322,27 +322,27 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.FwUpdater.Internal
                 // timeout adds the budget for each leg, with a floor of 15000; e.g. with the
                 // defaults, going from Op back to Init gives 5000 + 2 * 10000 = 25000. The result
                 // of this wait is not checked, so the returned code stays as it was.
-                if (!this.PowerCycleRequired && (deviceState != num3))
+                if (!this.PowerCycleRequired && (deviceState != reachedState))
                 {
-                    int num18 = 0;
-                    if (num3 == 1)
+                    int restoreTimeout = 0;
+                    if (reachedState == 1)
                     {
-                        num18 += this.mTimeoutStateChange3;
+                        restoreTimeout += this.mTimeoutStateChange3;
                     }
                     if (deviceState == 1)
                     {
-                        num18 += this.mTimeoutStateChange1;
+                        restoreTimeout += this.mTimeoutStateChange1;
                     }
                     if (deviceState == 4)
                     {
-                        num18 += this.mTimeoutStateChange2;
+                        restoreTimeout += this.mTimeoutStateChange2;
                     }
                     if (deviceState == 8)
                     {
-                        num18 += 2 * this.mTimeoutStateChange2;
+                        restoreTimeout += 2 * this.mTimeoutStateChange2;
                     }
-                    num18 = Math.Max(num18, 0x3a98);
-                    state.WaitForState(deviceState, num18);
+                    restoreTimeout = Math.Max(restoreTimeout, 0x3a98);
+                    state.WaitForState(deviceState, restoreTimeout);
                 }
             }
             return errorCode;
@@ -352,8 +352,8 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.FwUpdater.Internal
         {
             // maxSteps is never zero here, because progress is reported only after a chunk was
             // sent.
-            float num = (100f * finishedStep) / ((float) maxSteps);
-            int progressPercentage = Math.Max(0, Math.Min((int) num, 100));
+            float percentage = (100f * finishedStep) / ((float) maxSteps);
+            int progressPercentage = Math.Max(0, Math.Min((int) percentage, 100));
             if (this.FoEDownloadProgressChanged != null)
             {
                 this.FoEDownloadProgressChanged(this, new ProgressChangedEventArgs(progressPercentage, null));
