@@ -119,8 +119,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.FwUpdater.Internal
                 if (errorCode == 0)
                 {
                     Encoding ascii = Encoding.ASCII;
-                    string s = "FW";
-                    byte[] fileName = ascii.GetBytes(s);
+                    byte[] fileName = ascii.GetBytes("FW");
                     using (TcAdsClient client = new TcAdsClient())
                     {
                         // Each FoE request may wait up to 200000 ms before the client gives up.
@@ -132,7 +131,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.FwUpdater.Internal
                         // Opens the file "FW" for writing (0xf442 is the FOE open-write group).
                         // The password goes in the index offset, and the reply holds the file
                         // handle.
-                        errorCode = client.TryReadWrite(0xf442, password, reply, 0, length - 1, fileName, 0, fileName.Length, out pcbReturn);
+                        errorCode = client.TryReadWrite(ADSIGRP_ECAT_FOE_FOPENWRITE, password, reply, 0, length - 1, fileName, 0, fileName.Length, out pcbReturn);
                         if (errorCode == 0)
                         {
                             // Only a 4-byte file handle is a valid reply. pcbReturn is cleared so
@@ -161,7 +160,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.FwUpdater.Internal
                                         // The MemoryStream returns fewer than 16384 bytes only on
                                         // the last chunk.
                                         int count = stream.Read(chunk, 0, chunkSize);
-                                        errorCode = client.TryReadWrite(0xf445, fileHandle, reply, 0, length - 1, chunk, 0, count, out pcbReturn);
+                                        errorCode = client.TryReadWrite(ADSIGRP_ECAT_FOE_FWRITE, fileHandle, reply, 0, length - 1, chunk, 0, count, out pcbReturn);
                                         if (errorCode != 0)
                                         {
                                             break;
@@ -173,7 +172,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.FwUpdater.Internal
                                     // empty data the loop is skipped and only the close is sent.
                                     if (bytesLeft == 0)
                                     {
-                                        errorCode = client.TryReadWrite(0xf443, fileHandle, reply, 0, length - 1, new byte[0], 0, 0, out pcbReturn);
+                                        errorCode = client.TryReadWrite(ADSIGRP_ECAT_FOE_FCLOSE, fileHandle, reply, 0, length - 1, new byte[0], 0, 0, out pcbReturn);
                                     }
                                 }
                             }
@@ -204,7 +203,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.FwUpdater.Internal
                     {
                         string eepromErrorMsg = string.Format("Failed to write firmware version to eeprom of '{0}'({1})!", this.AmsAddress, this.PhysAddr);
                         // Twice the back-timeout, at least 5000; e.g. 3000 gives 6000.
-                        ushort timeout = (ushort) Math.Max((int) (this.mTimeoutStateChange3 * 2), 0x1388);
+                        ushort timeout = (ushort) Math.Max(this.mTimeoutStateChange3 * 2, 0x1388);
                         errorCode = state.WaitForState(1, timeout, out stateChangeTimeout);
                         if (errorCode == 0)
                         {
@@ -219,7 +218,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.FwUpdater.Internal
                                     int bytesRead;
                                     sdoClient.Connect(this.AmsAddress);
                                     byte[] versionBuffer = new byte[0x100];
-                                    errorCode = sdoClient.TryRead(0xf422, 0x100A0000, versionBuffer, 0, versionBuffer.Length, out bytesRead);
+                                    errorCode = sdoClient.TryRead(ADSIGRP_CANOPEN_SDO, 0x100A0000, versionBuffer, 0, versionBuffer.Length, out bytesRead);
                                     if (errorCode == 0)
                                     {
                                         // TrimEnd with one default char strips the trailing NUL
@@ -311,7 +310,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.FwUpdater.Internal
                 }
                 else if (goToBootstrap && (deviceState != downloadState))
                 {
-                    ushort timeout = (ushort) Math.Max((int) (2 * this.mTimeoutStateChange3), 0x1388);
+                    ushort timeout = (ushort) Math.Max(2 * this.mTimeoutStateChange3, 0x1388);
                     if (state.WaitForState(1, timeout, out stateChangeTimeout) == 0)
                     {
                         reachedState = 1;
