@@ -81,11 +81,11 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
       GeometryDrawing overlayGeometryDrawing = CreateStripeOverlayGeometryDrawing(stripeColor,
                                                                                   width);
 
-      DrawingGroup result2 = new DrawingGroup();
-      result2.Children.Add(backgroundGeometryDrawing);
-      result2.Children.Add(overlayGeometryDrawing);
+      DrawingGroup drawingGroup = new DrawingGroup();
+      drawingGroup.Children.Add(backgroundGeometryDrawing);
+      drawingGroup.Children.Add(overlayGeometryDrawing);
 
-      result.Drawing = result2;
+      result.Drawing = drawingGroup;
       
       return result;
     }

@@ -268,7 +268,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
                         var toAddFbGblUsages = newFbGblUsages.Where(v => toAddGlobalVariableIds.Contains(v.Id)).ToList();
                         var toRecreateFbGblUsages = resolvableSourceFbGblRefs.Where(v => toRecreateGlobalVariableCounterPartIds.Contains(v.Id)).ToList();
 
-                        bool result2 = true;
+                        bool allOpened = true;
 
                         // Opens one port of each involved application so that its editor is loaded
                         // before anything is changed. If any open fails, the method reports it and
@@ -278,7 +278,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
                             var openedPort = port.SafetyApplication.GlobalRefLinkResolver.Open(grp.First());
                             if (openedPort == null)
                             {
-                                result2 = false;
+                                allOpened = false;
                             }
                         }
 
@@ -295,13 +295,13 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
                             var listInOtherApp = port.SafetyApplication.GlobalVariableReferenceResolver.Open<GlobalVariableList>((IVariableContainer)list);
                             if (listInOtherApp == null)
                             {
-                                result2 = false;
+                                allOpened = false;
                             }
                         }
 
                         // This check must stay before OpenLinkedUndo. Returning after that call
                         // would leave a linked undo open that is never closed or aborted.
-                        if (!result2) {
+                        if (!allOpened) {
                             var message = ErrorLists.GeneralString_FailedToOpenAllFilesInEditor;
                             ScrollableMessageDialog.ShowModal(ServiceProvider, message, null, true, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                             return;

@@ -127,7 +127,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.UICommands
                 SafetyFileNode gvlFileNode = null;
                 try
                 {
-                    var result1 = new VSADDRESULT[1];
+                    var addResult = new VSADDRESULT[1];
                     ErrorHandler.ThrowOnFailure(
                         selectedProjectNode.AddItem(
                         gvlNode.ID,
@@ -136,8 +136,8 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.UICommands
                         1u,
                         new string[] { sourceFilename },
                         IntPtr.Zero,
-                        result1));
-                    if (result1[0] == VSADDRESULT.ADDRESULT_Success)
+                        addResult));
+                    if (addResult[0] == VSADDRESULT.ADDRESULT_Success)
                     {
                         gvlFileNode = gvlNode.FindChild(fullTargetFilename) as SafetyFileNode;
                     }

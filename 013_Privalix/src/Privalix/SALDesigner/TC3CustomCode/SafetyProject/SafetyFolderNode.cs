@@ -1040,14 +1040,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
                     // The name is made unique against files on disk. Example: if "Term -
                     // EL1904.sds" exists, "Term - EL1904_1.sds" is tried, then _2, and so on.
                     var fi = new FileInfo(Path.Combine(this.Url, filename + ".sds"));
-                    int num = 0;
+                    int suffix = 0;
                     while (fi.Exists)
                     {
-                        num++;
-                        fi = new FileInfo(Path.Combine(this.Url, filename + "_" + num + ".sds"));
+                        suffix++;
+                        fi = new FileInfo(Path.Combine(this.Url, filename + "_" + suffix + ".sds"));
                     }
-                    if (num > 0)
-                        filename += "_" + num;
+                    if (suffix > 0)
+                        filename += "_" + suffix;
                     filename += ".sds";
                     try
                     {

@@ -120,16 +120,16 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject
                     // The document data is taken to be a text buffer; a different kind of document
                     // data makes this cast throw.
                     IVsTextLines buf = (IVsTextLines)Marshal.GetObjectForIUnknown(docData);
-                    object object1 = new object();
-                    buf.CreateEditPoint(0, 0, out object1);
-                    EditPoint point = object1 as EditPoint;
-                    int num;
-                    int num2;
+                    object editPointObject = new object();
+                    buf.CreateEditPoint(0, 0, out editPointObject);
+                    EditPoint point = editPointObject as EditPoint;
+                    int lastLine;
+                    int lastIndex;
                     // The edit point at the last line and index marks the end of the buffer, so
                     // the text read below spans the whole document.
-                    buf.GetLastLineIndex(out num, out num2);
-                    buf.CreateEditPoint(num, num2, out object1);
-                    string text = point.GetText(object1 as EditPoint);
+                    buf.GetLastLineIndex(out lastLine, out lastIndex);
+                    buf.CreateEditPoint(lastLine, lastIndex, out editPointObject);
+                    string text = point.GetText(editPointObject as EditPoint);
                     // Characters outside ASCII are encoded as '?' first, so edits that touch only
                     // such characters may leave the checksum unchanged.
                     uint crc = ((CrcUInt32)new Crc32()).ComputeChecksum(Encoding.ASCII.GetBytes(text));

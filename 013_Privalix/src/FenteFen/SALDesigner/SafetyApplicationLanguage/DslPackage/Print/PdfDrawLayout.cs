@@ -327,12 +327,12 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
             IList<string> s = this.mSafetyProjectDocument.PdfStringInfos.SplitVariableByLength(fontPort, mGfx, ((FunctionBlockPort)pdfInp.InPort).AssignedVariable, 100);
             if (s.Count > 0)
             {
-                string s2_1 = s[0];
+                string firstLine = s[0];
                 if (s.Count > 1)
                 {
-                    s2_1 += "...";
+                    firstLine += "...";
                 }
-                this.mGfx.DrawString(s2_1, fontPort, XBrushes.Black,
+                this.mGfx.DrawString(firstLine, fontPort, XBrushes.Black,
                     new XPoint(xAssignedVariables, yAssignedVariables), formatPort);
             }
         }
@@ -364,15 +364,15 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
             //assigned variables
             formatPort.Alignment = XStringAlignment.Near;
             formatPort.LineAlignment = XLineAlignment.Near;
-            IList<string> s2 = this.mSafetyProjectDocument.PdfStringInfos.SplitVariableByLength(fontPort, this.mGfx, ((FunctionBlockPort)pdfOutp.OutPort).AssignedVariable, 100);
-            if (s2.Count > 0)
+            IList<string> assignedVariableLines = this.mSafetyProjectDocument.PdfStringInfos.SplitVariableByLength(fontPort, this.mGfx, ((FunctionBlockPort)pdfOutp.OutPort).AssignedVariable, 100);
+            if (assignedVariableLines.Count > 0)
             {
-                string s2_1 = s2[0];
-                if (s2.Count > 1)
+                string firstLine = assignedVariableLines[0];
+                if (assignedVariableLines.Count > 1)
                 {
-                    s2_1 += "...";
+                    firstLine += "...";
                 }
-                this.mGfx.DrawString(s2_1, fontPort, XBrushes.Black,
+                this.mGfx.DrawString(firstLine, fontPort, XBrushes.Black,
                     new XPoint(xAssignedVariables, yAssignedVariables), formatPort);
             }
         }

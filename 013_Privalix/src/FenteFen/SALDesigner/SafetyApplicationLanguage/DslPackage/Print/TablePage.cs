@@ -636,12 +636,12 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.Print
             {
                 if (i < NewPdfPages.Count - 1)
                 {
-                    var list1 = NewPdfPages[i].LinkBaseItems;
-                    var list2 = NewPdfPages[i + 1].LinkBaseItems;
+                    var pageItems = NewPdfPages[i].LinkBaseItems;
+                    var nextPageItems = NewPdfPages[i + 1].LinkBaseItems;
                     // Items from every earlier page gather in this list, so an item shown on any
                     // earlier page is removed from the next page, compared by LinkObject.
-                    pdfLinkBases.AddRange(list1);
-                    foreach (var info in pdfLinkBases.Where(x => list2.Any(y => y.LinkObject == x.LinkObject)).ToList())
+                    pdfLinkBases.AddRange(pageItems);
+                    foreach (var info in pdfLinkBases.Where(x => nextPageItems.Any(y => y.LinkObject == x.LinkObject)).ToList())
                     {
                         NewPdfPages[i + 1].LinkBaseItems.Remove(info);
                     }

@@ -36,7 +36,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
             // one unmapped row per connection.
             foreach (var safetyVarInfo in this.mSafetyVarInfo)
             {
-                var flag = false;
+                var mapped = false;
 
                 // If there is just one object Id added to wrapper, variables are properly mapped and there is no need to take any further actions.
                 if (safetyVarInfo.Value != null && safetyVarInfo.Key.Count == 1 && safetyVarInfo.Value.Count == 1)
@@ -50,11 +50,11 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
                     linkWrapper.RestoreString = safetyVarInfo.Key[0].Name;
                     linkWrapper.SafetyAliasDevice = safetyVarInfo.Key[0].SafetyAliasDevice;
                     this.mRestoreLinksWrapperList.Add(linkWrapper);
-                    flag = true;
+                    mapped = true;
                 }
 
                 // In other case each link must be checked if it has an online target system not mapped.
-                if (flag == false)
+                if (mapped == false)
                 {
                     foreach (var link in safetyVarInfo.Key)
                     {

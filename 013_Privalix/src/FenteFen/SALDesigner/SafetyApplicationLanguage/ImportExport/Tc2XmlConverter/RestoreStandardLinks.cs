@@ -30,7 +30,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
             // Inputs are listed before outputs, so the dialog shows rows in that order.
             foreach (var stdVarInInfo in this.mStdVarInInfo)
             {
-                var flag = false;
+                var mapped = false;
 
                 // If there is just one ItcSmTreeItem added to wrapper, variables are properly mapped and there is no need to take any further actions.
                 if (stdVarInInfo.Value.Item2 != null && stdVarInInfo.Value.Item2.Count == 1)
@@ -47,12 +47,12 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
                         this.mRestoreLinksWrapperList.Add(linkWrapper);
                         // The flag is only set inside the loop, so an empty link list leaves it
                         // false and the second loop then adds nothing.
-                        flag = true;
+                        mapped = true;
                     }
                 }
 
                 // In other case each link must be checked if it has an online target system not mapped.
-                if (flag == false)
+                if (mapped == false)
                 {
                     foreach (var link in stdVarInInfo.Value.Item1)
                     {
@@ -72,7 +72,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
 
             foreach (var stdVarOutInfo in this.mStdVarOutInfo)
             {
-                var flag = false;
+                var mapped = false;
 
                 // Same rule as for inputs: exactly one tree item marks every link of the key as
                 // mapped.
@@ -88,11 +88,11 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
                         linkWrapper.Link = link;
                         linkWrapper.TreeItem = stdVarOutInfo.Value.Item2[0];
                         this.mRestoreLinksWrapperList.Add(linkWrapper);
-                        flag = true;
+                        mapped = true;
                     }
                 }
 
-                if (flag == false)
+                if (mapped == false)
                 {
                     foreach (var link in stdVarOutInfo.Value.Item1)
                     {

@@ -101,16 +101,16 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
                         {
                             case XML_DTGUID:
 
-                                System.Guid result1 = new System.Guid();
-                                // On a parse failure result1 stays Guid.Empty and is still stored,
+                                System.Guid dtGuid = new System.Guid();
+                                // On a parse failure dtGuid stays Guid.Empty and is still stored,
                                 // so the entry is kept with a reported error.
-                                if (!System.Guid.TryParse(general.InnerText, out result1))
+                                if (!System.Guid.TryParse(general.InnerText, out dtGuid))
                                 {
                                     ImportMessages.ParsingAttributeValueFailed(result,
                                         XML_DTGUID, general.InnerText,typeof(System.Guid));
                                 }
 
-                                projectDT.GUID = result1;
+                                projectDT.GUID = dtGuid;
 
                                 break;
 

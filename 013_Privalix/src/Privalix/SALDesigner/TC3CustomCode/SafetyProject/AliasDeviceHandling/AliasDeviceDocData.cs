@@ -580,18 +580,18 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                 case VSSAVEFLAGS.VSSAVE_SilentSave:
                     var queryEditQuerySave = (IVsQueryEditQuerySave2)(GetService(typeof(SVsQueryEditQuerySave)));
                     // Call QueryEditFile/QuerySaveFile
-                    uint result1;
+                    uint querySaveResult;
                     result = queryEditQuerySave.QuerySaveFile(
                         mFileName,  // full path to the file
                         0,          // flags
                         null,       // file attributes
-                        out result1 // result of the checkout
+                        out querySaveResult // result of the checkout
                         );
                     if (ErrorHandler.Failed(result))
                     {
                         return result;
                     }
-                    switch ((tagVSQuerySaveResult)result1)
+                    switch ((tagVSQuerySaveResult)querySaveResult)
                     {
                         case tagVSQuerySaveResult.QSR_NoSave_Cancel:
                         case tagVSQuerySaveResult.QSR_NoSave_Continue:

@@ -270,10 +270,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 {
                     string varName = ProcessImageAliasDeviceName(ad);
                     node = TargetSystemObjectNode.LookupChild("ConnectionOutputs").LookupChild(varName + " RxPDO");
-                    ITcSmTreeItem node2 = TargetSystemObjectNode.LookupChild("ConnectionInputs").LookupChild(varName + " TxPDO");
+                    ITcSmTreeItem txPdoNode = TargetSystemObjectNode.LookupChild("ConnectionInputs").LookupChild(varName + " TxPDO");
                     // Both the RxPDO and the TxPDO variable must exist under the expected names
                     // for the name to count.
-                    if (null != node && varName + " RxPDO" == node.Name && null != node2 && varName + " TxPDO" == node2.Name)
+                    if (null != node && varName + " RxPDO" == node.Name && null != txPdoNode && varName + " TxPDO" == txPdoNode.Name)
                     {
                         name = varName;
                     }

@@ -1075,30 +1075,30 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 		{
 			bool retVal = true;
 
-			foreach (XmlNode node1 in xmlDoc.SelectNodes("/descendant::EtherCAT/Slave/Slot/ModuleIdent"))
+			foreach (XmlNode moduleIdentNode in xmlDoc.SelectNodes("/descendant::EtherCAT/Slave/Slot/ModuleIdent"))
 			{
 				int iModuleIdent;
 				// Parsing failures leave iModuleIdent at 0, which then only matches a module ident
 				// of 0.
-				StringParsing.TryParseHexDecValue(node1.InnerText, out iModuleIdent);
+				StringParsing.TryParseHexDecValue(moduleIdentNode.InnerText, out iModuleIdent);
 				if (iModuleIdent == moduleIdent)
 				{
-					XmlNodeList list1 = node1.ParentNode.SelectNodes("Module");
+					XmlNodeList modules = moduleIdentNode.ParentNode.SelectNodes("Module");
 					switch (addOrRemove)
 					{
 						case 0:
-							return list1.Count != 0;
+							return modules.Count != 0;
 						case 1:
 							{
 								//Check if the current device has already been added or if it will be added in the current SetLinkUpdate command.
-								if (list1.Count == 0)
+								if (modules.Count == 0)
 								{
 									// No?
-									XmlElement xElement1 = xmlDoc.CreateElement("Module");
-									XmlElement xElement2 = xmlDoc.CreateElement("ModuleIdent");
-									xElement2.InnerText = moduleIdent.ToString();
-									xElement1.AppendChild(xElement2);
-									node1.ParentNode.AppendChild(xElement1);
+									XmlElement moduleElement = xmlDoc.CreateElement("Module");
+									XmlElement moduleIdentElement = xmlDoc.CreateElement("ModuleIdent");
+									moduleIdentElement.InnerText = moduleIdent.ToString();
+									moduleElement.AppendChild(moduleIdentElement);
+									moduleIdentNode.ParentNode.AppendChild(moduleElement);
 									this.TargetSystemObjectNode.ConsumeXml(xmlDoc.InnerXml);
 									// The document is reloaded so that later steps work on the XML
 									// produced after the module was added.
@@ -1109,14 +1109,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 						case 2:
 							{
 								//Check, if the device will be removed in the current SetLinkUpdate command or if va removeable slot device was already removed by the user.
-								if (list1.Count == 1)
+								if (modules.Count == 1)
 								{
 									// Yes
-									foreach (XmlNode removeableSlotDevice in list1)
+									foreach (XmlNode removeableSlotDevice in modules)
 									{
 										// The loop runs over a list holding exactly one node, so
 										// only that node is removed.
-										node1.ParentNode.RemoveChild(removeableSlotDevice);
+										moduleIdentNode.ParentNode.RemoveChild(removeableSlotDevice);
 									}
 									this.TargetSystemObjectNode.ConsumeXml(xmlDoc.InnerXml);
 								}

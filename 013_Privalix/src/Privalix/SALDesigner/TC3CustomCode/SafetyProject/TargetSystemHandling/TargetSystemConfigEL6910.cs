@@ -828,12 +828,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     return -1;
                 }
 
-                int num;
+                int versionNumber;
                 // Substring takes the untrimmed string, so leading whitespace counts as part of
                 // the two characters; TrimEnd removes only trailing whitespace.
-                if (int.TryParse(SoftwareVersion.Substring(0, 2), out num))
+                if (int.TryParse(SoftwareVersion.Substring(0, 2), out versionNumber))
                 {
-                    return num;
+                    return versionNumber;
                 }
                 return -1;
             }

@@ -309,15 +309,15 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 					return VerificationResult.Invalid;
 				}
 
-				double value2 = valueD;
+				double scaledValue = valueD;
 				if (scalingFactor < 0)
 				{
-					// A negative factor divides. fac is floored and value2 keeps the exact
+					// A negative factor divides. fac is floored and scaledValue keeps the exact
 					// quotient, so any fractional result fails the equality test below. Example:
-					// 45 / 10 gives fac 4 and value2 4.5, so it is rejected. The explicit multiple
+					// 45 / 10 gives fac 4 and scaledValue 4.5, so it is rejected. The explicit multiple
 					// check only reports a better message for times.
 					fac = Convert.ToInt64(Math.Floor(valueD / (0 - scalingFactor)));
-					value2 = valueD / (0 - scalingFactor);
+					scaledValue = valueD / (0 - scalingFactor);
 					if (isTime && (valueD % -scalingFactor) != 0)
 					{
 						err = string.Format(ErrorLists.TargetSystemConfigHSafetyPLC_IsGivenValueValid_ScalingFactor, portName, instanceName, 0 - scalingFactor);
@@ -327,10 +327,10 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 				}
 				else if (scalingFactor > 0)
 				{
-					// A positive factor multiplies. Example: 4.6 * 10 gives fac 46 and value2 46.0
+					// A positive factor multiplies. Example: 4.6 * 10 gives fac 46 and scaledValue 46.0
 					// (give or take floating-point rounding).
 					fac = Convert.ToInt64(valueD * scalingFactor);
-					value2 = Math.Round(valueD * scalingFactor, 6);
+					scaledValue = Math.Round(valueD * scalingFactor, 6);
 				}
 
 				// adjust min, max value if scalingFactor is not 1 (e.g Cycle time latch output 1 gets 10 multi in D function)
@@ -350,7 +350,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 				// String back to double doesnt work correctly (in all cases) because of floating point error
 				// e.g: non-saved valueDouble  = 45.7999999999999
 				// e.g: saved valueDouble      = 45.7999999999999 -> [Load] -> 45.7999999999981
-				if ((fac > value2) || (fac < value2) || (fac < min) || (fac > max))
+				if ((fac > scaledValue) || (fac < scaledValue) || (fac < min) || (fac > max))
 				{
 					// value is to high or to low
 					if (isTime == true)

@@ -687,12 +687,12 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.CustomCode.I
             // "C". A string without '^' is used whole.
             string[] strs = infoDataVarStringHelper.TaskSysManString.Split('^');
             int index = strs.Length - 1;
-            string str = strs[strs.Length - 1];
+            string varName = strs[strs.Length - 1];
 
             try
             {
                 List<ITcSmTreeItem> items = new List<ITcSmTreeItem>();
-                if (mVarNameToTreeItemListTc2XmlInfo.TryGetValue(str, out items))
+                if (mVarNameToTreeItemListTc2XmlInfo.TryGetValue(varName, out items))
                 {
                     foreach (ITcSmTreeItem item in items)
                     {
@@ -886,30 +886,30 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.CustomCode.I
         string GetConnectionId(string connectionInfo)
         {
 
-            string num = string.Empty;
+            string digits = string.Empty;
             // Takes the first run of digits and stops at the first non-digit after it. For
             // example, "Conn 12 (x3)" gives "12", and text without digits gives an empty string.
             for (int index = 0; index < connectionInfo.Length; index++)
             {
                 if (char.IsDigit(connectionInfo[index]))
                 {
-                    num += connectionInfo[index];
-                }else if (num.Length != 0)
+                    digits += connectionInfo[index];
+                }else if (digits.Length != 0)
                 {
                     break;
                 }
             }
 
             int res = 0;
-            if(num.Length > 0)
-                res = Int32.Parse(num);
+            if(digits.Length > 0)
+                res = Int32.Parse(digits);
 
-            if (string.IsNullOrEmpty(num))
+            if (string.IsNullOrEmpty(digits))
                 return string.Empty;
 
 
 
-            return num;
+            return digits;
         }
 
         /// <summary>

@@ -161,7 +161,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.CustomCode.U
                             if (cpc.DialogResult.Value == true)
                             {
                                 // 3. UserFunctionBlock mit den selektierten Parameter-, Inporrt- und Outport-Settings erstellen
-                                bool flag = true;
+                                bool portNamesUnique = true;
 
                                 // Prüfe, ob die Portbeschriftungen einzigartig sind
                                 List<FunctionBlockPortItemViewModel> pitemList = cpc.ViewModel.FbPortItems.Where(i => i.IsChecked == true).ToList();
@@ -170,12 +170,12 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.CustomCode.U
                                 {
                                     if (pitemList.Count(i => i.IsChecked == true && i.PortName.CompareTo(pvm.PortName) == 0) > 1)
                                     {
-                                        flag = false;
+                                        portNamesUnique = false;
                                         break;
                                     }
                                 }
 
-                                if (flag == false)
+                                if (portNamesUnique == false)
                                 {
                                     errorMessage = ErrorLists.UserFunctionBlockHandler_CreateUserFunctionBlockArePortNamesUnique;
                                     return false;
