@@ -438,7 +438,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.EsiParser
             // separately by index and subindex.
             foreach (ObjectTypeItem objItem in mSafetyParameters.NonDictionaryItems)
             {
-                var item = clonedModule.SafetyParameters.NonDictionaryItems.FirstOrDefault(item1 => item1.Index == objItem.Index && item1.SubIndex == objItem.SubIndex);
+                var item = clonedModule.SafetyParameters.NonDictionaryItems.FirstOrDefault(clonedItem => clonedItem.Index == objItem.Index && clonedItem.SubIndex == objItem.SubIndex);
                 if (item != null)
                 {
                     item.SetData(objItem.Data, objItem.DefaultData, objItem.MinData, objItem.MaxData);
