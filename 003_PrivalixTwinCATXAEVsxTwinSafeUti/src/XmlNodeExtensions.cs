@@ -43,10 +43,10 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities
                 case XmlNodeType.DocumentFragment:
                     return string.Empty;
                 default:
-                    int index2 = GetXPathIndex(node);
+                    int position = GetXPathIndex(node);
                     // Other node types use their 1-based position among all child nodes, e.g.
                     // "/a/node()[3]".
-                    return $"{GetXPath(node.ParentNode)}/node()[{index2}]";
+                    return $"{GetXPath(node.ParentNode)}/node()[{position}]";
             }
         }
 
