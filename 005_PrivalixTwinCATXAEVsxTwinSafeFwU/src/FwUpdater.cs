@@ -683,12 +683,12 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.FwUpdater.Internal
 		{
 			if (coeSdoInformation != null)
 			{
-				bool flag = default(bool);
-				if (!coeSdoInformation.CanRead(CoeIndex, CoeSubIndex, out flag))
+				bool readable = default(bool);
+				if (!coeSdoInformation.CanRead(CoeIndex, CoeSubIndex, out readable))
 				{
 					return CoeConditionResult.FailedToGetObjectsReadableFlag;
 				}
-				if (!flag)
+				if (!readable)
 				{
 					return CoeConditionResult.ObjectNotReadable;
 				}
