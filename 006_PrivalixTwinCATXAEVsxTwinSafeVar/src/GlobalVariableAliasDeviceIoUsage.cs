@@ -22,7 +22,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL
 		{
 			// The previous flag is restored in finally, so construction inside an outer
 			// initialization does not end that initialization early.
-			bool flag = base.IsInitializing;
+			bool wasInitializing = base.IsInitializing;
 			try
 			{
 				base.IsInitializing = true;
@@ -30,7 +30,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL
 			}
 			finally
 			{
-				base.IsInitializing = flag;
+				base.IsInitializing = wasInitializing;
 			}
 		}
 
@@ -138,7 +138,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL
 
 		public override void CopyFrom(GlobalVariableUsage copyFrom)
 		{
-			bool flag = base.IsInitializing;
+			bool wasInitializing = base.IsInitializing;
 			try
 			{
 				base.IsInitializing = true;
@@ -156,7 +156,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Variables.GVL
 			}
 			finally
 			{
-				base.IsInitializing = flag;
+				base.IsInitializing = wasInitializing;
 			}
 		}
 
