@@ -67,11 +67,11 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
 
 			foreach (KeyValuePair<int, List<string>> item in TextIn.GetTextData())
 			{
-				foreach (string item2 in item.Value)
+				foreach (string line in item.Value)
 				{
 					// Lines are appended without separators, so XML that relies on line breaks in
 					// text content loses them.
-					linebuilder.Append(item2);
+					linebuilder.Append(line);
 				}
 			}
 
