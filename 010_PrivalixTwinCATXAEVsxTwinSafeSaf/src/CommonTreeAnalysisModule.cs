@@ -152,8 +152,8 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
             XDocument htree = XmlIn[0].GetXmlData();
             XDocument cpptree = XmlIn[1].GetXmlData();
 
-            bool flag = true;
-            flag &= this.FinalTreeAnalysis(htree, cpptree);
+            bool analysisPassed = true;
+            analysisPassed &= this.FinalTreeAnalysis(htree, cpptree);
 
             // Each output takes the input with the same index, so the module needs at least as
             // many inputs as outputs and passes the trees on unchanged.
@@ -161,7 +161,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
             {
                 this.XmlOut[count].StoreXmlData(XmlIn[count].GetXmlData());
             }
-            return (flag);
+            return (analysisPassed);
         }
     }
 }
