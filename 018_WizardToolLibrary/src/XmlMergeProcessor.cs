@@ -168,7 +168,7 @@ namespace WizardToolLibrary
 
             if (foundNodes != null && foundNodes.Count > 0)
             {
-                int num = 0;
+                int noRuleAppliedCount = 0;
                 foreach (XmlNode foundNode in foundNodes)
                 {
                     try
@@ -181,12 +181,12 @@ namespace WizardToolLibrary
                     catch (ArgumentException)
                     {
                         // Counts candidates for which no rule could be applied at all.
-                        num++;
+                        noRuleAppliedCount++;
                     }
                 }
                 // If no distinction rule can be applied
                 // we decide that the node is matching.
-                if (num == foundNodes.Count)
+                if (noRuleAppliedCount == foundNodes.Count)
                 {
                     return (XmlElement)foundNodes[0];
                 }
@@ -201,7 +201,7 @@ namespace WizardToolLibrary
         /// </summary>
         protected bool MatchesByDistinctionRule(XmlNode targetNode, XmlNode childNode)
         {
-            int num = 0;
+            int inapplicableRuleCount = 0;
 
             if (targetNode.Name != childNode.Name)
             {
@@ -219,12 +219,12 @@ namespace WizardToolLibrary
                 }
                 catch (ArgumentException)
                 {
-                    num++;
+                    inapplicableRuleCount++;
                 }
                 
             }
 
-            if (num == _distinctionRules.Count)
+            if (inapplicableRuleCount == _distinctionRules.Count)
             {
                 throw new ArgumentException("No rule could be applied!");
             }
