@@ -52,18 +52,18 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
             ShapeElement parent = base.Parent;
             // Networks are matched by overlap with the comment's absolute bounds, not by
             // parentage, so a comment can reach function blocks it visually covers.
-            List<ShapeElement> list = parent.Diagram.NestedChildShapes.FindAll((ShapeElement child) => child is NetworkSwimLane && child.AbsoluteBoundingBox.IntersectsWith(parent.AbsoluteBoundingBox));
-            List<ShapeElement> list2 = new List<ShapeElement>();
-            foreach (ShapeElement item in list)
+            List<ShapeElement> networkShapes = parent.Diagram.NestedChildShapes.FindAll((ShapeElement child) => child is NetworkSwimLane && child.AbsoluteBoundingBox.IntersectsWith(parent.AbsoluteBoundingBox));
+            List<ShapeElement> functionBlockShapes = new List<ShapeElement>();
+            foreach (ShapeElement networkShape in networkShapes)
             {
-                list2.AddRange(item.NestedChildShapes.FindAll((ShapeElement child) => child is FunctionBlockBaseShape && child.AbsoluteBoundingBox.IntersectsWith(parent.AbsoluteBoundingBox)));
+                functionBlockShapes.AddRange(networkShape.NestedChildShapes.FindAll((ShapeElement child) => child is FunctionBlockBaseShape && child.AbsoluteBoundingBox.IntersectsWith(parent.AbsoluteBoundingBox)));
             }
 
             // Function blocks are tried in collection order and the first one that yields an item
             // wins, which is not necessarily the closest one.
-            foreach (ShapeElement item2 in list2)
+            foreach (ShapeElement functionBlockShape in functionBlockShapes)
             {
-                result = GetDiagramItemOnFunctionBlock(item2, direction, view);
+                result = GetDiagramItemOnFunctionBlock(functionBlockShape, direction, view);
                 if (result != null)
                 {
                     return result;

@@ -118,7 +118,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
             // Only sibling ports of exactly the same runtime type are candidates, and the focused
             // port is excluded so the move cannot land where it started.
             List<ShapeElement> list = base.Parent.RelativeChildShapes.FindAll((ShapeElement child) => child.GetType() == base.FocusedPrimaryShape.GetType() && !child.Equals(base.FocusedPrimaryShape));
-            List<ShapeElement> list2 = new List<ShapeElement>();
+            List<ShapeElement> targetShapes = new List<ShapeElement>();
             double x = base.FocusedPrimaryShape.AbsoluteBoundingBox.Center.X;
             double y = base.FocusedPrimaryShape.AbsoluteBoundingBox.Center.Y;
             switch (direction)
@@ -143,21 +143,21 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage
             {
                 return null;
             }
-            list2.AddRange(nextPort.RelativeChildShapes.FindAll((ShapeElement child) => child.IsVisible && child.ShapeFields.Any((ShapeField cc) => !NavigationTextField.DefaultIsReadOnly(nextPort, cc))));
+            targetShapes.AddRange(nextPort.RelativeChildShapes.FindAll((ShapeElement child) => child.IsVisible && child.ShapeFields.Any((ShapeField cc) => !NavigationTextField.DefaultIsReadOnly(nextPort, cc))));
             // The target port joins only if one of its fields can actually be edited in this view,
             // a stricter test than the read-only check applied to its children.
             if (nextPort.ShapeFields.Any((ShapeField field) => field.CanEditValue(nextPort, view)))
             {
-                list2.Add(nextPort);
+                targetShapes.Add(nextPort);
             }
 
             // The port is picked from the port's centre, but the item inside it is picked as the
             // one nearest the focused item's centre, which keeps the column or row position.
             x = selection.FocusedItem.AbsoluteBoundingBox.Center.X;
             y = selection.FocusedItem.AbsoluteBoundingBox.Center.Y;
-            if (list2.Count > 0)
+            if (targetShapes.Count > 0)
             {
-                nearestShape = GetNearestShape(x, y, list2);
+                nearestShape = GetNearestShape(x, y, targetShapes);
             }
 
             if (nearestShape == null)

@@ -245,7 +245,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.CustomCode.FbOrderDialo
                 return;
             }
 
-            int i1 = ViewModel.FunctionBlockCollection.IndexOf(itm);
+            int insertIndex = ViewModel.FunctionBlockCollection.IndexOf(itm);
 
             foreach (FbOrderDialogModelItem itmS in copySelectedItms)
             {
@@ -255,15 +255,15 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.CustomCode.FbOrderDialo
             // If removing the dragged items shifted the target's index, the target was below them,
             // so they go in after the target. Otherwise they go in at the target's old position,
             // which is before it. Index 0 always inserts at the top.
-            if (i1 != 0 && i1 != ViewModel.FunctionBlockCollection.IndexOf(itm))
+            if (insertIndex != 0 && insertIndex != ViewModel.FunctionBlockCollection.IndexOf(itm))
             {
-                i1 = ViewModel.FunctionBlockCollection.IndexOf(itm) + 1;
+                insertIndex = ViewModel.FunctionBlockCollection.IndexOf(itm) + 1;
             }
 
             for (int i = 0; i < copySelectedItms.Count; i++)
             {
                 FbOrderDialogModelItem itmS = copySelectedItms[i];
-                ViewModel.FunctionBlockCollection.Insert(i + i1, itmS);
+                ViewModel.FunctionBlockCollection.Insert(i + insertIndex, itmS);
             }
             int counter = 1;
             foreach (FbOrderDialogModelItem itmS in ViewModel.FunctionBlockCollection)
