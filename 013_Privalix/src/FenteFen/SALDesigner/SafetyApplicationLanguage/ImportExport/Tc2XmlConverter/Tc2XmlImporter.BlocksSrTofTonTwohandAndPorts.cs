@@ -16,26 +16,26 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
 			{
 				// Var ids are fixed per block type: 1 and 2 are the Set and Reset inputs, and 4 is
 				// the output. First throws if an id is missing.
-				IEnumerable<Var> enumerable = from x in functionBlock.Vars.Children.OfType<Var>()
+				IEnumerable<Var> vars = from x in functionBlock.Vars.Children.OfType<Var>()
 				select x;
-				Tuple<Var, string>[] array = new Tuple<Var, string>[]
+				Tuple<Var, string>[] inputs = new Tuple<Var, string>[]
 				{
-					new Tuple<Var, string>(enumerable.First((Var x) => x.Id == 1), "Set"),
-					new Tuple<Var, string>(enumerable.First((Var x) => x.Id == 2), "Reset")
+					new Tuple<Var, string>(vars.First((Var x) => x.Id == 1), "Set"),
+					new Tuple<Var, string>(vars.First((Var x) => x.Id == 2), "Reset")
 				};
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < inputs.Length; i++)
 				{
-					Tuple<Var, string> tuple = array[i];
+					Tuple<Var, string> input = inputs[i];
 					// Ports are matched by their exact name. If no port has the name, inPort is
 					// null, and dereferencing it throws into the catch below, which reports a
 					// critical message.
 					InPort inPort = (from InPort p in ((FunctionBlock)fbSr).InPorts
-					where p.PortName == tuple.Item2
+					where p.PortName == input.Item2
 					select p).FirstOrDefault<InPort>();
-					tuple.Item1.SafetyApplication = inPort.FunctionBlockBase.Network.SafetyApplication;
-					tuple.Item1.Alias = this.GetAssignedVariable(tuple.Item1);
-					Tc2XmlImporter.InPortImportInfo importInfo = this.mImportInfos.GetImportInfo(tuple.Item1);
-					conversionMessages.AddMessages(this.InitializePort(importInfo, inPort));
+					input.Item1.SafetyApplication = inPort.FunctionBlockBase.Network.SafetyApplication;
+					input.Item1.Alias = this.GetAssignedVariable(input.Item1);
+					Tc2XmlImporter.InPortImportInfo inImportInfo = this.mImportInfos.GetImportInfo(input.Item1);
+					conversionMessages.AddMessages(this.InitializePort(inImportInfo, inPort));
 					// Messages accumulate across ports. The first failure stops processing, so
 					// later ports are left uninitialized.
 					if (conversionMessages.Failed)
@@ -46,10 +46,10 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
 				OutPort outPort = (from OutPort p in ((FunctionBlock)fbSr).OutPorts
 				where p.PortName == "SrOut"
 				select p).FirstOrDefault<OutPort>();
-				enumerable.First((Var x) => x.Id == 4).SafetyApplication = outPort.FunctionBlockBase.Network.SafetyApplication;
-				enumerable.First((Var x) => x.Id == 4).Alias = this.GetAssignedVariable(enumerable.First((Var x) => x.Id == 4));
-				Tc2XmlImporter.OutPortImportInfo importInfo2 = this.mImportInfos.GetImportInfo(enumerable.First((Var x) => x.Id == 4), false);
-				conversionMessages.AddMessages(this.InitializePort(importInfo2, outPort));
+				vars.First((Var x) => x.Id == 4).SafetyApplication = outPort.FunctionBlockBase.Network.SafetyApplication;
+				vars.First((Var x) => x.Id == 4).Alias = this.GetAssignedVariable(vars.First((Var x) => x.Id == 4));
+				Tc2XmlImporter.OutPortImportInfo outImportInfo = this.mImportInfos.GetImportInfo(vars.First((Var x) => x.Id == 4), false);
+				conversionMessages.AddMessages(this.InitializePort(outImportInfo, outPort));
 				if (conversionMessages.Failed)
 				{
 					return conversionMessages;
@@ -70,22 +70,22 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
 				// by 0.1. For example, a raw value of 0x000300FA keeps 0xFA = 250, which becomes
 				// "25.0". If fewer than fourteen children exist, ElementAt throws, and the catch
 				// below records it as a critical message.
-				int num = Convert.ToInt32(functionBlock.Children.OfType<ByteCubeData>().ElementAt(13).Data.DataVal) & 65535;
+				int rawTiming = Convert.ToInt32(functionBlock.Children.OfType<ByteCubeData>().ElementAt(13).Data.DataVal) & 65535;
 				ParameterPort parameterPort = ((FunctionBlock)fbTof).ParameterPorts.FirstOrDefault((ParameterPort p) => p.PortNum == 4);
-				conversionMessages.AddMessages(this.InitializePort(parameterPort, (double)num * 0.1));
+				conversionMessages.AddMessages(this.InitializePort(parameterPort, (double)rawTiming * 0.1));
 				if (conversionMessages.Failed)
 				{
 					return conversionMessages;
 				}
-				IEnumerable<Var> enumerable = from x in functionBlock.Vars.Children.OfType<Var>()
+				IEnumerable<Var> vars = from x in functionBlock.Vars.Children.OfType<Var>()
 				select x;
 				InPort inPort = (from InPort p in ((FunctionBlock)fbTof).InPorts
 				where p.PortName == "TofIn"
 				select p).FirstOrDefault<InPort>();
-				enumerable.First((Var x) => x.Id == 1).SafetyApplication = inPort.FunctionBlockBase.Network.SafetyApplication;
-				enumerable.First((Var x) => x.Id == 1).Alias = this.GetAssignedVariable(enumerable.First((Var x) => x.Id == 1));
-				Tc2XmlImporter.InPortImportInfo importInfo = this.mImportInfos.GetImportInfo(enumerable.First((Var x) => x.Id == 1));
-				conversionMessages.AddMessages(this.InitializePort(importInfo, inPort));
+				vars.First((Var x) => x.Id == 1).SafetyApplication = inPort.FunctionBlockBase.Network.SafetyApplication;
+				vars.First((Var x) => x.Id == 1).Alias = this.GetAssignedVariable(vars.First((Var x) => x.Id == 1));
+				Tc2XmlImporter.InPortImportInfo inImportInfo = this.mImportInfos.GetImportInfo(vars.First((Var x) => x.Id == 1));
+				conversionMessages.AddMessages(this.InitializePort(inImportInfo, inPort));
 				if (conversionMessages.Failed)
 				{
 					return conversionMessages;
@@ -94,10 +94,10 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
 				where p.PortName == "TofOut"
 				select p).FirstOrDefault<OutPort>();
 				// Id 4 is the output variable for both timer blocks. Id 1 is the input.
-				enumerable.First((Var x) => x.Id == 4).SafetyApplication = outPort.FunctionBlockBase.Network.SafetyApplication;
-				enumerable.First((Var x) => x.Id == 4).Alias = this.GetAssignedVariable(enumerable.First((Var x) => x.Id == 4));
-				Tc2XmlImporter.OutPortImportInfo importInfo2 = this.mImportInfos.GetImportInfo(enumerable.First((Var x) => x.Id == 4), false);
-				conversionMessages.AddMessages(this.InitializePort(importInfo2, outPort));
+				vars.First((Var x) => x.Id == 4).SafetyApplication = outPort.FunctionBlockBase.Network.SafetyApplication;
+				vars.First((Var x) => x.Id == 4).Alias = this.GetAssignedVariable(vars.First((Var x) => x.Id == 4));
+				Tc2XmlImporter.OutPortImportInfo outImportInfo = this.mImportInfos.GetImportInfo(vars.First((Var x) => x.Id == 4), false);
+				conversionMessages.AddMessages(this.InitializePort(outImportInfo, outPort));
 				if (conversionMessages.Failed)
 				{
 					return conversionMessages;
@@ -117,22 +117,22 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
 				// This reads the same bit field as the off-delay block: the low 16 bits of the
 				// fourteenth ByteCubeData child, times 0.1. For example, 250 gives a Timing of
 				// "25.0".
-				int num = Convert.ToInt32(functionBlock.Children.OfType<ByteCubeData>().ElementAt(13).Data.DataVal) & 65535;
+				int rawTiming = Convert.ToInt32(functionBlock.Children.OfType<ByteCubeData>().ElementAt(13).Data.DataVal) & 65535;
 				ParameterPort parameterPort = ((FunctionBlock)fbTon).ParameterPorts.FirstOrDefault((ParameterPort p) => p.PortNum == 4);
-				conversionMessages.AddMessages(this.InitializePort(parameterPort, (double)num * 0.1));
+				conversionMessages.AddMessages(this.InitializePort(parameterPort, (double)rawTiming * 0.1));
 				if (conversionMessages.Failed)
 				{
 					return conversionMessages;
 				}
-				IEnumerable<Var> enumerable = from x in functionBlock.Vars.Children.OfType<Var>()
+				IEnumerable<Var> vars = from x in functionBlock.Vars.Children.OfType<Var>()
 				select x;
 				InPort inPort = (from InPort p in ((FunctionBlock)fbTon).InPorts
 				where p.PortName == "TonIn"
 				select p).FirstOrDefault<InPort>();
-				enumerable.First((Var x) => x.Id == 1).SafetyApplication = inPort.FunctionBlockBase.Network.SafetyApplication;
-				enumerable.First((Var x) => x.Id == 1).Alias = this.GetAssignedVariable(enumerable.First((Var x) => x.Id == 1));
-				Tc2XmlImporter.InPortImportInfo importInfo = this.mImportInfos.GetImportInfo(enumerable.First((Var x) => x.Id == 1));
-				conversionMessages.AddMessages(this.InitializePort(importInfo, inPort));
+				vars.First((Var x) => x.Id == 1).SafetyApplication = inPort.FunctionBlockBase.Network.SafetyApplication;
+				vars.First((Var x) => x.Id == 1).Alias = this.GetAssignedVariable(vars.First((Var x) => x.Id == 1));
+				Tc2XmlImporter.InPortImportInfo inImportInfo = this.mImportInfos.GetImportInfo(vars.First((Var x) => x.Id == 1));
+				conversionMessages.AddMessages(this.InitializePort(inImportInfo, inPort));
 				if (conversionMessages.Failed)
 				{
 					return conversionMessages;
@@ -140,10 +140,10 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
 				OutPort outPort = (from OutPort p in ((FunctionBlock)fbTon).OutPorts
 				where p.PortName == "TonOut"
 				select p).FirstOrDefault<OutPort>();
-				enumerable.First((Var x) => x.Id == 4).SafetyApplication = outPort.FunctionBlockBase.Network.SafetyApplication;
-				enumerable.First((Var x) => x.Id == 4).Alias = this.GetAssignedVariable(enumerable.First((Var x) => x.Id == 4));
-				Tc2XmlImporter.OutPortImportInfo importInfo2 = this.mImportInfos.GetImportInfo(enumerable.First((Var x) => x.Id == 4), false);
-				conversionMessages.AddMessages(this.InitializePort(importInfo2, outPort));
+				vars.First((Var x) => x.Id == 4).SafetyApplication = outPort.FunctionBlockBase.Network.SafetyApplication;
+				vars.First((Var x) => x.Id == 4).Alias = this.GetAssignedVariable(vars.First((Var x) => x.Id == 4));
+				Tc2XmlImporter.OutPortImportInfo outImportInfo = this.mImportInfos.GetImportInfo(vars.First((Var x) => x.Id == 4), false);
+				conversionMessages.AddMessages(this.InitializePort(outImportInfo, outPort));
 				if (conversionMessages.Failed)
 				{
 					return conversionMessages;
@@ -163,9 +163,9 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
 				// The two-hand block takes bits 16 to 23 of the same data word and scales them by
 				// 10 as an integer. For example, 0x0005FFFF gives 5, so Timing is "50". The low 16
 				// bits are ignored here.
-				int num = Convert.ToInt32(functionBlock.Children.OfType<ByteCubeData>().ElementAt(13).Data.DataVal) >> 16 & 255;
+				int rawTiming = Convert.ToInt32(functionBlock.Children.OfType<ByteCubeData>().ElementAt(13).Data.DataVal) >> 16 & 255;
 				ParameterPort parameterPort = ((FunctionBlock)fbTwohand).ParameterPorts.FirstOrDefault((ParameterPort p) => p.PortNum == 7);
-				conversionMessages.AddMessages(this.InitializePort(parameterPort, num * 10));
+				conversionMessages.AddMessages(this.InitializePort(parameterPort, rawTiming * 10));
 				if (conversionMessages.Failed)
 				{
 					ConversionMessages result = conversionMessages;
@@ -175,54 +175,54 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
 				select x;
 				// Inputs are handled in pairs: ids 1 and 2, then ids 3 and 4. The first port of
 				// each pair is the master used for two-channel settings.
-				Tuple<Var, string, Var, string, int, bool>[] array = new Tuple<Var, string, Var, string, int, bool>[]
+				Tuple<Var, string, Var, string, int, bool>[] inputPairs = new Tuple<Var, string, Var, string, int, bool>[]
 				{
 					new Tuple<Var, string, Var, string, int, bool>(vars.First((Var x) => x.Id == 1), "TwoHand1", vars.First((Var x) => x.Id == 2), "TwoHand2", vars.First((Var x) => x.Id == 1).DiscTime, vars.First((Var x) => x.Id == 1).DiscTimeSpecified && vars.First((Var x) => x.Id == 1).DiscTime > 0),
 					new Tuple<Var, string, Var, string, int, bool>(vars.First((Var x) => x.Id == 3), "TwoHand3", vars.First((Var x) => x.Id == 4), "TwoHand4", vars.First((Var x) => x.Id == 3).DiscTime, vars.First((Var x) => x.Id == 3).DiscTimeSpecified && vars.First((Var x) => x.Id == 3).DiscTime > 0)
 				};
-				int num2 = 1;
-				Tuple<Var, string, Var, string, int, bool>[] array2 = array;
+				int pairFirstId = 1;
+				Tuple<Var, string, Var, string, int, bool>[] pairs = inputPairs;
 				int i = 0;
-				while (i < array2.Length)
+				while (i < pairs.Length)
 				{
-					Tuple<Var, string, Var, string, int, bool> tuple = array2[i];
-					InPort inPort = (from InPort p in ((FunctionBlock)fbTwohand).InPorts
-					where p.PortName == tuple.Item2
+					Tuple<Var, string, Var, string, int, bool> pair = pairs[i];
+					InPort masterInPort = (from InPort p in ((FunctionBlock)fbTwohand).InPorts
+					where p.PortName == pair.Item2
 					select p).FirstOrDefault<InPort>();
-					tuple.Item1.SafetyApplication = inPort.FunctionBlockBase.Network.SafetyApplication;
-					tuple.Item1.Alias = this.GetAssignedVariable(tuple.Item1);
-					Tc2XmlImporter.InPortImportInfo importInfo = this.mImportInfos.GetImportInfo(tuple.Item1);
-					InPort inPort2 = (from InPort p in ((FunctionBlock)fbTwohand).InPorts
-					where p.PortName == tuple.Item4
+					pair.Item1.SafetyApplication = masterInPort.FunctionBlockBase.Network.SafetyApplication;
+					pair.Item1.Alias = this.GetAssignedVariable(pair.Item1);
+					Tc2XmlImporter.InPortImportInfo masterImportInfo = this.mImportInfos.GetImportInfo(pair.Item1);
+					InPort slaveInPort = (from InPort p in ((FunctionBlock)fbTwohand).InPorts
+					where p.PortName == pair.Item4
 					select p).FirstOrDefault<InPort>();
-					tuple.Item3.SafetyApplication = inPort2.FunctionBlockBase.Network.SafetyApplication;
-					tuple.Item3.Alias = this.GetAssignedVariable(tuple.Item3);
-					Tc2XmlImporter.InPortImportInfo importInfo2 = this.mImportInfos.GetImportInfo(tuple.Item3);
-					conversionMessages.AddMessages(this.InitializePorts(importInfo, inPort, importInfo2, inPort2));
+					pair.Item3.SafetyApplication = slaveInPort.FunctionBlockBase.Network.SafetyApplication;
+					pair.Item3.Alias = this.GetAssignedVariable(pair.Item3);
+					Tc2XmlImporter.InPortImportInfo slaveImportInfo = this.mImportInfos.GetImportInfo(pair.Item3);
+					conversionMessages.AddMessages(this.InitializePorts(masterImportInfo, masterInPort, slaveImportInfo, slaveInPort));
 					if (conversionMessages.Failed)
 					{
 						ConversionMessages result = conversionMessages;
 						return result;
 					}
-					num2 += 2;
+					pairFirstId += 2;
 					i++;
 				}
 				// Id 5 maps to the Error output and id 6 to TwoHandOut.
-				Tuple<Var, string>[] array3 = new Tuple<Var, string>[]
+				Tuple<Var, string>[] outputs = new Tuple<Var, string>[]
 				{
 					new Tuple<Var, string>(vars.First((Var x) => x.Id == 5), "Error"),
 					new Tuple<Var, string>(vars.First((Var x) => x.Id == 6), "TwoHandOut")
 				};
-				for (i = 0; i < array3.Length; i++)
+				for (i = 0; i < outputs.Length; i++)
 				{
-					Tuple<Var, string> tuple2 = array3[i];
+					Tuple<Var, string> output = outputs[i];
 					OutPort outPort = (from OutPort p in ((FunctionBlock)fbTwohand).OutPorts
-					where p.PortName == tuple2.Item2
+					where p.PortName == output.Item2
 					select p).FirstOrDefault<OutPort>();
-					tuple2.Item1.SafetyApplication = outPort.FunctionBlockBase.Network.SafetyApplication;
-					tuple2.Item1.Alias = this.GetAssignedVariable(tuple2.Item1);
-					Tc2XmlImporter.OutPortImportInfo importInfo3 = this.mImportInfos.GetImportInfo(tuple2.Item1, false);
-					conversionMessages.AddMessages(this.InitializePort(importInfo3, outPort));
+					output.Item1.SafetyApplication = outPort.FunctionBlockBase.Network.SafetyApplication;
+					output.Item1.Alias = this.GetAssignedVariable(output.Item1);
+					Tc2XmlImporter.OutPortImportInfo outImportInfo = this.mImportInfos.GetImportInfo(output.Item1, false);
+					conversionMessages.AddMessages(this.InitializePort(outImportInfo, outPort));
 					if (conversionMessages.Failed)
 					{
 						ConversionMessages result = conversionMessages;
@@ -458,22 +458,22 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
 				{
 					slaveImported.SafetyApplication.AddVariableUsage(slaveImportInfo.Alias, slaveImported);
 				}
-				bool activate;
-				bool makeContact;
-				bool twoChannel;
-				int num;
-				conversionMessages.AddMessages(this.GetInPortSettings(masterImportInfo, out activate, out makeContact, out twoChannel, out num));
-				bool activate2;
-				bool makeContact2;
-				bool twoChannel2;
-				int num2;
-				conversionMessages.AddMessages(this.GetInPortSettings(slaveImportInfo, out activate2, out makeContact2, out twoChannel2, out num2));
-				conversionMessages.AddMessages(this.SetInPortSettings(masterImportInfo, activate, makeContact));
-				conversionMessages.AddMessages(this.SetInPortSettings(slaveImportInfo, activate2, makeContact2));
+				bool masterActivate;
+				bool masterMakeContact;
+				bool masterTwoChannel;
+				int masterDiscTime;
+				conversionMessages.AddMessages(this.GetInPortSettings(masterImportInfo, out masterActivate, out masterMakeContact, out masterTwoChannel, out masterDiscTime));
+				bool slaveActivate;
+				bool slaveMakeContact;
+				bool slaveTwoChannel;
+				int slaveDiscTime;
+				conversionMessages.AddMessages(this.GetInPortSettings(slaveImportInfo, out slaveActivate, out slaveMakeContact, out slaveTwoChannel, out slaveDiscTime));
+				conversionMessages.AddMessages(this.SetInPortSettings(masterImportInfo, masterActivate, masterMakeContact));
+				conversionMessages.AddMessages(this.SetInPortSettings(slaveImportInfo, slaveActivate, slaveMakeContact));
 				// Two-channel mode is applied only when both halves of the pair report a
 				// two-channel mode and the master has a non-zero discrepancy time. The slave's
 				// discrepancy time is not used.
-				if ((twoChannel && twoChannel2) && num != 0)
+				if ((masterTwoChannel && slaveTwoChannel) && masterDiscTime != 0)
 				{
 					FunctionBlockBase functionBlockBase = masterImported.FunctionBlockBase;
 					// These block types get no two-channel activation here, even when the exported
@@ -490,7 +490,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
 							iInPortSettings.ActivateTwoChannel();
 							// This value is already scaled by 10 in GetInPortSettings, so it is
 							// not scaled again.
-							iInPortSettings.DiscrepancyTime = (uint)num;
+							iInPortSettings.DiscrepancyTime = (uint)masterDiscTime;
 						}
 						else
 						{
