@@ -29,7 +29,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
 					// Ports are matched by their exact name. If no port has the name, inPort is
 					// null, and dereferencing it throws into the catch below, which reports a
 					// critical message.
-					InPort inPort = (from InPort p in ((FunctionBlock)fbSr).InPorts
+					InPort inPort = (from InPort p in fbSr.InPorts
 					where p.PortName == input.Item2
 					select p).FirstOrDefault<InPort>();
 					input.Item1.SafetyApplication = inPort.FunctionBlockBase.Network.SafetyApplication;
@@ -43,7 +43,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
 						return conversionMessages;
 					}
 				}
-				OutPort outPort = (from OutPort p in ((FunctionBlock)fbSr).OutPorts
+				OutPort outPort = (from OutPort p in fbSr.OutPorts
 				where p.PortName == "SrOut"
 				select p).FirstOrDefault<OutPort>();
 				vars.First((Var x) => x.Id == 4).SafetyApplication = outPort.FunctionBlockBase.Network.SafetyApplication;
@@ -71,7 +71,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
 				// "25.0". If fewer than fourteen children exist, ElementAt throws, and the catch
 				// below records it as a critical message.
 				int rawTiming = Convert.ToInt32(functionBlock.Children.OfType<ByteCubeData>().ElementAt(13).Data.DataVal) & 65535;
-				ParameterPort parameterPort = ((FunctionBlock)fbTof).ParameterPorts.FirstOrDefault((ParameterPort p) => p.PortNum == 4);
+				ParameterPort parameterPort = fbTof.ParameterPorts.FirstOrDefault((ParameterPort p) => p.PortNum == 4);
 				conversionMessages.AddMessages(this.InitializePort(parameterPort, (double)rawTiming * 0.1));
 				if (conversionMessages.Failed)
 				{
@@ -79,7 +79,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
 				}
 				IEnumerable<Var> vars = from x in functionBlock.Vars.Children.OfType<Var>()
 				select x;
-				InPort inPort = (from InPort p in ((FunctionBlock)fbTof).InPorts
+				InPort inPort = (from InPort p in fbTof.InPorts
 				where p.PortName == "TofIn"
 				select p).FirstOrDefault<InPort>();
 				vars.First((Var x) => x.Id == 1).SafetyApplication = inPort.FunctionBlockBase.Network.SafetyApplication;
@@ -90,7 +90,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
 				{
 					return conversionMessages;
 				}
-				OutPort outPort = (from OutPort p in ((FunctionBlock)fbTof).OutPorts
+				OutPort outPort = (from OutPort p in fbTof.OutPorts
 				where p.PortName == "TofOut"
 				select p).FirstOrDefault<OutPort>();
 				// Id 4 is the output variable for both timer blocks. Id 1 is the input.
@@ -118,7 +118,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
 				// fourteenth ByteCubeData child, times 0.1. For example, 250 gives a Timing of
 				// "25.0".
 				int rawTiming = Convert.ToInt32(functionBlock.Children.OfType<ByteCubeData>().ElementAt(13).Data.DataVal) & 65535;
-				ParameterPort parameterPort = ((FunctionBlock)fbTon).ParameterPorts.FirstOrDefault((ParameterPort p) => p.PortNum == 4);
+				ParameterPort parameterPort = fbTon.ParameterPorts.FirstOrDefault((ParameterPort p) => p.PortNum == 4);
 				conversionMessages.AddMessages(this.InitializePort(parameterPort, (double)rawTiming * 0.1));
 				if (conversionMessages.Failed)
 				{
@@ -126,7 +126,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
 				}
 				IEnumerable<Var> vars = from x in functionBlock.Vars.Children.OfType<Var>()
 				select x;
-				InPort inPort = (from InPort p in ((FunctionBlock)fbTon).InPorts
+				InPort inPort = (from InPort p in fbTon.InPorts
 				where p.PortName == "TonIn"
 				select p).FirstOrDefault<InPort>();
 				vars.First((Var x) => x.Id == 1).SafetyApplication = inPort.FunctionBlockBase.Network.SafetyApplication;
@@ -137,7 +137,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
 				{
 					return conversionMessages;
 				}
-				OutPort outPort = (from OutPort p in ((FunctionBlock)fbTon).OutPorts
+				OutPort outPort = (from OutPort p in fbTon.OutPorts
 				where p.PortName == "TonOut"
 				select p).FirstOrDefault<OutPort>();
 				vars.First((Var x) => x.Id == 4).SafetyApplication = outPort.FunctionBlockBase.Network.SafetyApplication;
@@ -164,12 +164,11 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
 				// 10 as an integer. For example, 0x0005FFFF gives 5, so Timing is "50". The low 16
 				// bits are ignored here.
 				int rawTiming = Convert.ToInt32(functionBlock.Children.OfType<ByteCubeData>().ElementAt(13).Data.DataVal) >> 16 & 255;
-				ParameterPort parameterPort = ((FunctionBlock)fbTwohand).ParameterPorts.FirstOrDefault((ParameterPort p) => p.PortNum == 7);
+				ParameterPort parameterPort = fbTwohand.ParameterPorts.FirstOrDefault((ParameterPort p) => p.PortNum == 7);
 				conversionMessages.AddMessages(this.InitializePort(parameterPort, rawTiming * 10));
 				if (conversionMessages.Failed)
 				{
-					ConversionMessages result = conversionMessages;
-					return result;
+					return conversionMessages;
 				}
 				IEnumerable<Var> vars = from x in functionBlock.Vars.Children.OfType<Var>()
 				select x;
@@ -186,13 +185,13 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
 				while (i < pairs.Length)
 				{
 					Tuple<Var, string, Var, string, int, bool> pair = pairs[i];
-					InPort masterInPort = (from InPort p in ((FunctionBlock)fbTwohand).InPorts
+					InPort masterInPort = (from InPort p in fbTwohand.InPorts
 					where p.PortName == pair.Item2
 					select p).FirstOrDefault<InPort>();
 					pair.Item1.SafetyApplication = masterInPort.FunctionBlockBase.Network.SafetyApplication;
 					pair.Item1.Alias = this.GetAssignedVariable(pair.Item1);
 					Tc2XmlImporter.InPortImportInfo masterImportInfo = this.mImportInfos.GetImportInfo(pair.Item1);
-					InPort slaveInPort = (from InPort p in ((FunctionBlock)fbTwohand).InPorts
+					InPort slaveInPort = (from InPort p in fbTwohand.InPorts
 					where p.PortName == pair.Item4
 					select p).FirstOrDefault<InPort>();
 					pair.Item3.SafetyApplication = slaveInPort.FunctionBlockBase.Network.SafetyApplication;
@@ -201,8 +200,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
 					conversionMessages.AddMessages(this.InitializePorts(masterImportInfo, masterInPort, slaveImportInfo, slaveInPort));
 					if (conversionMessages.Failed)
 					{
-						ConversionMessages result = conversionMessages;
-						return result;
+						return conversionMessages;
 					}
 					pairFirstId += 2;
 					i++;
@@ -216,7 +214,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
 				for (i = 0; i < outputs.Length; i++)
 				{
 					Tuple<Var, string> output = outputs[i];
-					OutPort outPort = (from OutPort p in ((FunctionBlock)fbTwohand).OutPorts
+					OutPort outPort = (from OutPort p in fbTwohand.OutPorts
 					where p.PortName == output.Item2
 					select p).FirstOrDefault<OutPort>();
 					output.Item1.SafetyApplication = outPort.FunctionBlockBase.Network.SafetyApplication;
@@ -225,8 +223,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
 					conversionMessages.AddMessages(this.InitializePort(outImportInfo, outPort));
 					if (conversionMessages.Failed)
 					{
-						ConversionMessages result = conversionMessages;
-						return result;
+						return conversionMessages;
 					}
 				}
 			}
