@@ -54,34 +54,34 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation
                 Guid domainClassId = fb.GetDomainClass().Id;
                 if (domainClassId == FBMutingBase.DomainClassId)
                 {
-                    IListItem item4;
-                    IListItem item3;
+                    IListItem ossdCheckOptionalItem;
+                    IListItem backwardsModeItem;
                     // These fixed options are added after the ports, under the same "_P" group, so
                     // they appear only when the block has at least one parameter port. A muting
                     // block without parameter ports lists none of them.
-                    IListItem item2 = new ListItemLeaf(paramPorts, "FBParamport1", "Sequential Inputs", true, ((FBMuting)(fb as FBMutingBase)).SequentialInputs, "Function Block uses sequential inputs", NavigateToType.FunctionBlock, fb);
-                    this.Add(item2);
-                    item3 = new ListItemLeaf(paramPorts, "FBParamport2", "Backwards Mode", true, ((FBMuting)(fb as FBMutingBase)).BackwardsMode, "Function Block in backwards mode", NavigateToType.FunctionBlock, fb);
-                    this.Add(item3);
-                    item4 = new ListItemLeaf(paramPorts, "FBParamport3", "OSSD Check Optional", true, ((FBMuting)(fb as FBMutingBase)).OSSDCheckOptional, "OSSD check is optional", NavigateToType.FunctionBlock, fb);
-                    this.Add(item4);
+                    IListItem sequentialInputsItem = new ListItemLeaf(paramPorts, "FBParamport1", "Sequential Inputs", true, ((FBMuting)(fb as FBMutingBase)).SequentialInputs, "Function Block uses sequential inputs", NavigateToType.FunctionBlock, fb);
+                    this.Add(sequentialInputsItem);
+                    backwardsModeItem = new ListItemLeaf(paramPorts, "FBParamport2", "Backwards Mode", true, ((FBMuting)(fb as FBMutingBase)).BackwardsMode, "Function Block in backwards mode", NavigateToType.FunctionBlock, fb);
+                    this.Add(backwardsModeItem);
+                    ossdCheckOptionalItem = new ListItemLeaf(paramPorts, "FBParamport3", "OSSD Check Optional", true, ((FBMuting)(fb as FBMutingBase)).OSSDCheckOptional, "OSSD check is optional", NavigateToType.FunctionBlock, fb);
+                    this.Add(ossdCheckOptionalItem);
                 }
                 else if (domainClassId == FBEstopBase.DomainClassId)
                 {
                     // The keys "FBParamport1".."FBParamport3" are reused across block kinds. This
                     // works because only one branch runs for a given block.
-                    IListItem item5 = new ListItemLeaf(paramPorts, "FBParamport1", "Safe Inputs After Disc Error", true, ((FBEstop)(fb as FBEstopBase)).SafeInputsAfterDiscError, "Safe Inputs After Disc Error", NavigateToType.FunctionBlock, fb);
-                    this.Add(item5);
+                    IListItem safeInputsAfterDiscErrorItem = new ListItemLeaf(paramPorts, "FBParamport1", "Safe Inputs After Disc Error", true, ((FBEstop)(fb as FBEstopBase)).SafeInputsAfterDiscError, "Safe Inputs After Disc Error", NavigateToType.FunctionBlock, fb);
+                    this.Add(safeInputsAfterDiscErrorItem);
                 }
                 else if (domainClassId == FBMonBase.DomainClassId)
                 {
-                    IListItem item6 = new ListItemLeaf(paramPorts, "FBParamport1", "Safe Inputs After Disc Error", true, ((FBMon)(fb as FBMonBase)).SafeInputsAfterDiscError, "Safe Inputs After Disc Error", NavigateToType.FunctionBlock, fb);
-                    this.Add(item6);
+                    IListItem safeInputsAfterDiscErrorItem = new ListItemLeaf(paramPorts, "FBParamport1", "Safe Inputs After Disc Error", true, ((FBMon)(fb as FBMonBase)).SafeInputsAfterDiscError, "Safe Inputs After Disc Error", NavigateToType.FunctionBlock, fb);
+                    this.Add(safeInputsAfterDiscErrorItem);
                 }
                 else if (domainClassId == FBTon2Base.DomainClassId)
                 {
-                    IListItem item7 = new ListItemLeaf(paramPorts, "FBParamport1", "Starts With Remaining Time", true, ((FBTon2)(fb as FBTon2Base)).StartsWithRemainingTime, "Starts With Remaining Time", NavigateToType.FunctionBlock, fb);
-                    this.Add(item7);
+                    IListItem startsWithRemainingTimeItem = new ListItemLeaf(paramPorts, "FBParamport1", "Starts With Remaining Time", true, ((FBTon2)(fb as FBTon2Base)).StartsWithRemainingTime, "Starts With Remaining Time", NavigateToType.FunctionBlock, fb);
+                    this.Add(startsWithRemainingTimeItem);
                 }
             }
         }
