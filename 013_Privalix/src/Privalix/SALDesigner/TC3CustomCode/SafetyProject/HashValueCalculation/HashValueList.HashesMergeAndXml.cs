@@ -316,7 +316,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation
             {
                 // Every key of othersDict now has an entry in localDict, so this lookup cannot
                 // fail.
-                var localItem = (IListItem)localDict[key];
+                var localItem = localDict[key];
                 var otherItem = othersDict[key];
                 // ToList returns a copy of the list and thus anything is save here and we won't modify the list and throw an InvalidOperationException
                 var localChildren = localItem.Children.ToList();
