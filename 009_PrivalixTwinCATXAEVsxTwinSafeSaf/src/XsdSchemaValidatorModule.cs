@@ -9,7 +9,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
 {
 	/// <summary>
 	/// Pipeline module operating on XmlData, validating input data using an XSD schema that
-	/// arrives on its own port (XsdValidatorModule in XsdValidator.cs takes the schema as a string).
+	/// arrives on its own port (XsdValidatorModule in XsdValidatorModule.cs takes the schema as a string).
 	/// </summary>
 	public class XsdSchemaValidatorModule : PipelineModuleBase
 	{
