@@ -128,7 +128,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.FwUpdater.Internal
                         int pcbReturn = 0;
                         int length = 200;
                         byte[] reply = new byte[length];
-                        // Opens the file "FW" for writing (0xf442 is the FOE open-write group).
+                        // Opens the file "FW" for writing.
                         // The password goes in the index offset, and the reply holds the file
                         // handle.
                         errorCode = client.TryReadWrite(ADSIGRP_ECAT_FOE_FOPENWRITE, password, reply, 0, length - 1, fileName, 0, fileName.Length, out pcbReturn);

@@ -238,7 +238,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                 mChannelNameList.Add(sChannelNameCompliant);
 
-                // SubType values 11 and 12 take the array path. For those, the declaration gets
+                // The array sub types (In_Array, Out_Array) take the array path. For those, the declaration gets
                 // dimension suffixes before the semicolon, and the device is cast to
                 // StandardAliasDevice.
                 if (io.AliasDevice.Type.SubType != (int)StandardAliasDevice.StandardAliasDeviceSubType.In_Array
