@@ -121,8 +121,12 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
                 else
                 {
                     // For ETC, the type attribute is changed instead of the element name. A type
-                    // outside this table, such as the safe types, makes the lookup throw.
+                    // outside this table, such as FLOAT32, fails, so another element is drawn.
                     string old_op = xel.Attribute("type").Value;
+                    if (!fop.ContainsKey(old_op))
+                    {
+                        return false;
+                    }
                     xel.Add(new XAttribute("FI", string.Format("Changed from {0}", xel.Name.ToString())));
                     int new_op = (fop[old_op] + (mRand.Next() % (fop.Count() - 1) + 1)) % fop.Count();
                     xel.Attribute("type").Value = fop.FirstOrDefault(x => x.Value == new_op).Key;
