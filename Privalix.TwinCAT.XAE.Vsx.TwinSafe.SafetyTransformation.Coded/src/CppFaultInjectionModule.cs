@@ -198,10 +198,14 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
                 case "BBC":
                 case "IF":
                     // ELSE and BBC are handled on their parent, so only the IF element itself gets
-                    // the FI mark.
+                    // the FI mark. An IF that already carries it is not changed twice.
                     if (!xel.Name.ToString().Equals("IF"))
                     {
                         xel = xel.Parent;
+                        if (xel.Attribute("FI") != null)
+                        {
+                            return false;
+                        }
                     }
                     xel.Add(new XAttribute("FI", string.Format("Branches exhanged")));
                     Warnings.AddItem(string.Format("FIT: Changed <BBC> elements of if/else branch (~input line {0}).", line));
