@@ -212,5 +212,34 @@ SAFE_MODULE_DEF(Demo)
             Assert.Contains("== Errors reported by CppFrontendModelValidator ===============================", report);
             Assert.False(File.Exists(Path.Combine(dir, "DemoCoded.cpp")));
         }
+
+        [Fact]
+        public void FaultInjectionDrawsAnotherElementForAnEtcTypeOutsideItsTable()
+        {
+            CppFaultInjectionModule fit = new CppFaultInjectionModule("CppFaultInjection");
+            XElement cast = XElement.Parse("<ETC type=\"FLOAT32\"/>");
+            XElement cast16 = XElement.Parse("<ETC type=\"UINT16\"/>");
+
+            Assert.False(fit.TryApplyingOperatorFaults(cast));
+            Assert.Equal("<ETC type=\"FLOAT32\" />", cast.ToString());
+            Assert.True(fit.TryApplyingOperatorFaults(cast16));
+            Assert.NotEqual("UINT16", cast16.Attribute("type").Value);
+            PipelineModuleBase.DoCleanupAll();
+        }
+
+        [Fact]
+        public void FaultInjectionLeavesTheBranchesOfAnIfItHasAlreadyChanged()
+        {
+            CppFaultInjectionModule fit = new CppFaultInjectionModule("CppFaultInjection");
+            XElement ifEl = XElement.Parse("<IF><BXC><ID>_cond_0</ID></BXC><BBC><IPRO id=\"1\"/></BBC><EL/><BBC><EPRO id=\"2\"/></BBC></IF>");
+
+            Assert.True(fit.TryApplyingControlFlowFaults(ifEl));
+            string exchanged = ifEl.ToString();
+            Assert.Equal(new[] { "EPRO", "IPRO" }, ifEl.Elements("BBC").Select(b => b.Elements().First().Name.ToString()));
+
+            Assert.False(fit.TryApplyingControlFlowFaults(ifEl.Element("BBC")));
+            Assert.Equal(exchanged, ifEl.ToString());
+            PipelineModuleBase.DoCleanupAll();
+        }
     }
 }
