@@ -37,10 +37,11 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.CustomCode.F
             // never duplicate entries.
             this.mLineBuffer.Clear();
             // The list is loaded lazily from the moniker only when it is still missing and a
-            // directory is known to load it from.
+            // directory is known to load it from; a list loaded here is subscribed to here.
             if (mDocData.GlobalVariableList == null && mDocData.GlobalVariablesDirectory != null)
             {
                 ((IVsPersistDocData)mDocData).LoadDocData(mDocData.Moniker);
+                this.SubscribeToChangeEvents();
             }
 
             if (mDocData.GlobalVariableList != null)
