@@ -69,11 +69,11 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.UICommands
 
             bool isSlvInCfg = false;
 
-            // A verification that passes completely sets the flag, which replaces every calculated
-            // CRC with dashes.
+            // A verification that does not pass completely sets the flag, which replaces every
+            // calculated CRC with dashes.
             VerificationResult verifyProjectWithoutSuccess = targetSystemConfigEL6910.VerifyProjectWithoutProgressBar(TargetSystemHandling.VerificationLevel.CompleteLogic);
 
-            if (verifyProjectWithoutSuccess == VerificationResult.Valid)
+            if (verifyProjectWithoutSuccess != VerificationResult.Valid)
             {
                 isSlvInCfg = true;
             }
