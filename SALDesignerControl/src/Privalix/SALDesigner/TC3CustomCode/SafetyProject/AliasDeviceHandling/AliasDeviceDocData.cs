@@ -761,9 +761,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                 retVal = VSConstants.E_FAIL;
             }
 
-            // Only E_FAIL returns early. E_ACCESSDENIED still continues, clearing the dirty and
-            // read-only state when remembered, and marking the backup current.
-            if (VSConstants.E_FAIL == retVal)
+            // A failed or refused save (E_FAIL, E_ACCESSDENIED) wrote nothing, so it returns early
+            // and leaves the dirty, read-only and backup state as they were.
+            if (ErrorHandler.Failed(retVal))
             {
                 return retVal;
             }
