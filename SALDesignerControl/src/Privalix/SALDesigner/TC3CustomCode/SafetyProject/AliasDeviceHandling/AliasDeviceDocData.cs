@@ -594,10 +594,12 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                     switch ((tagVSQuerySaveResult)querySaveResult)
                     {
                         case tagVSQuerySaveResult.QSR_NoSave_Cancel:
-                        case tagVSQuerySaveResult.QSR_NoSave_Continue:
                             // ~0 is all bits set, which reports the save as cancelled to the
                             // caller.
                             pfSaveCanceled = ~0;
+                            break;
+                        case tagVSQuerySaveResult.QSR_NoSave_Continue:
+                            // Nothing is saved, and the caller's operation goes on.
                             break;
                         case tagVSQuerySaveResult.QSR_SaveOK:
                             OnDocumentSaving();
