@@ -40,8 +40,14 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling
                     throw new NotImplementedException(mode.ToString());
             }
             // The recombined value is only valid if the swapped pair exists as a member of
-            // ConnectionTypeAndModeEnum.
-            return (ConnectionTypeAndModeEnum)((uint)type | (uint)mode);
+            // ConnectionTypeAndModeEnum; a type without it (e.g. the SC CRC masters) has no
+            // counterpart.
+            ConnectionTypeAndModeEnum counterPart = (ConnectionTypeAndModeEnum)((uint)type | (uint)mode);
+            if (!Enum.IsDefined(typeof(ConnectionTypeAndModeEnum), counterPart))
+            {
+                throw new NotImplementedException(connectionTypeAndMode.ToString());
+            }
+            return counterPart;
         }
 
         /// <summary>
