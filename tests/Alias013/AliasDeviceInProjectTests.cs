@@ -84,6 +84,70 @@ namespace Tests.Alias013
             }
         }
 
+        // Visual Studio's query edit/save service when the file is kept (e.g. by source control):
+        // no edit, and the save answered as set.
+        private class KeptFile : QueryEditQuerySave, IVsQueryEditQuerySave2
+        {
+            public tagVSQuerySaveResult Save;
+
+            public new int QueryEditFiles(uint rgfQueryEdit, int cFiles, string[] rgpszMkDocuments, uint[] rgrgf, VSQEQS_FILE_ATTRIBUTE_DATA[] rgFileInfo, out uint pfEditVerdict, out uint prgfMoreInfo)
+            {
+                pfEditVerdict = (uint)tagVSQueryEditResult.QER_NoEdit_UserCanceled;
+                prgfMoreInfo = 0;
+                return VSConstants.S_OK;
+            }
+
+            public new int QuerySaveFile(string pszMkDocument, uint rgf, VSQEQS_FILE_ATTRIBUTE_DATA[] pFileInfo, out uint pdwQSResult)
+            {
+                pdwQSResult = (uint)Save;
+                return VSConstants.S_OK;
+            }
+        }
+
+        // An edited device document whose file may not be written: a refused write keeps its
+        // edits unsaved, a cancelled save prompt cancels, continuing without saving does not.
+        [Fact]
+        public void ADeviceDocumentThatIsNotWrittenStaysDirty()
+        {
+            AliasDeviceFromEsiTests.EsiFile(mFolder);
+            Environment.SetEnvironmentVariable("TC_ETHERCAT_INFO_DIR", mFolder);
+            string file = SafetyProjects.Write("1.8.0.0", "Group1");
+            var documents = new Microsoft.VisualStudio.Project.StandIn.RunningDocumentTable();
+            try
+            {
+                SafetyProjectNode project = SafetyProjects.Load(file, null, false, documents);
+                var prototypes = SafetyProjects.Prototypes(project, Path.Combine(mFolder, "Templates"));
+                var result = new VSADDRESULT[1];
+                project.AddItem(project.FirstChild.ID, VSADDITEMOPERATION.VSADDITEMOP_CLONEFILE, "Door.sds", 1, new[] { prototypes.GetTemplateFilename(new AliasDeviceType(AliasDeviceTypeEnum.Esi, 0x1904, 2)) }, IntPtr.Zero, result);
+                var node = (SafetyFileNode)project.FindChild(Path.Combine(Path.GetDirectoryName(file), "Group1", "Door.sds"));
+                var docData = new AliasDeviceDocData(project.Package, project, node.ID, Guid.Empty);
+                uint cookie;
+                Assert.Equal(VSConstants.S_OK, documents.RegisterAndLockDocument((uint)_VSRDTFLAGS.RDT_EditLock, node.Url, project, node.ID, System.Runtime.InteropServices.Marshal.GetIUnknownForObject(docData), out cookie));
+                Assert.Equal(VSConstants.S_OK, ((IVsPersistDocData)docData).LoadDocData(node.Url));
+                docData.OnChanged();
+
+                var kept = new KeptFile();
+                ((System.ComponentModel.Design.IServiceContainer)project.Package).RemoveService(typeof(SVsQueryEditQuerySave));
+                ((System.ComponentModel.Design.IServiceContainer)project.Package).AddService(typeof(SVsQueryEditQuerySave), kept);
+                Assert.Equal(VSConstants.E_ACCESSDENIED, ((IPersistFileFormat)docData).Save(null, 1, 0));
+                Assert.True(docData.IsDirty);
+
+                string saved;
+                int canceled;
+                kept.Save = tagVSQuerySaveResult.QSR_NoSave_Cancel;
+                Assert.Equal(VSConstants.S_OK, ((IVsPersistDocData)docData).SaveDocData(VSSAVEFLAGS.VSSAVE_Save, out saved, out canceled));
+                Assert.NotEqual(0, canceled);
+                kept.Save = tagVSQuerySaveResult.QSR_NoSave_Continue;
+                Assert.Equal(VSConstants.S_OK, ((IVsPersistDocData)docData).SaveDocData(VSSAVEFLAGS.VSSAVE_Save, out saved, out canceled));
+                Assert.Equal(0, canceled);
+                Assert.True(docData.IsDirty);
+            }
+            finally
+            {
+                Directory.Delete(Path.GetDirectoryName(file), true);
+            }
+        }
+
         [Fact]
         public void EsiDeviceFromItsTemplateJoinsTheProjectAndLinksToItsModuleOnly()
         {
