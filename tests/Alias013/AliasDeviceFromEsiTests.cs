@@ -157,5 +157,15 @@ namespace Tests.Alias013
                 Assert.Equal(size.Item2, device.IOs.Where(io => io.Direction == IoDirection.In && io.Name.StartsWith("FSoE CRC")).Select(io => io.BitOffsMessage));
             }
         }
+
+        // A connection's counterpart swaps master and slave; a type without the swapped member
+        // (the SC CRC masters have no slave) has none.
+        [Fact]
+        public void CounterpartSwapsMasterAndSlaveOnlyWhereBothExist()
+        {
+            Assert.Equal(ConnectionTypeAndModeEnum.FSoE_slave, ConnectionTypeAndModeEnum.FSoE_master.GetCounterPartTypeAndMode());
+            Assert.Equal(ConnectionTypeAndModeEnum.PROFIsafe_master, ConnectionTypeAndModeEnum.PROFIsafe_slave.GetCounterPartTypeAndMode());
+            Assert.Throws<NotImplementedException>(() => ConnectionTypeAndModeEnum.TwinSafeScCrc1_master.GetCounterPartTypeAndMode());
+        }
     }
 }
