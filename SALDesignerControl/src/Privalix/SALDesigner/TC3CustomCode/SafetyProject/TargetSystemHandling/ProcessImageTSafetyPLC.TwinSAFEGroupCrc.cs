@@ -159,6 +159,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     }
                 }
             }
+            // Byte offsets of the safety outputs, keyed as the group instance's SafetyOutputs area places them.
+            Dictionary<uint, AliasDevice> safeDevCoDeviceNumber = new Dictionary<uint, AliasDevice>();
+            uint safeOutputsByteOffset = 0;
             if (safetyAliasDevices.Any())
             {
                 if (safetyAliasDevices.Count(sad => sad.IOs.Where(io => io.Direction == IoDirection.In)
@@ -190,6 +193,13 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     {
                         if (groupSafetyAliasDevice.DataType.CanGetBitSize(DataTypeConversionTarget.TC3_SAFETY_UF_UOUTDYNQUEUE) == true)
                         {
+                            uint bitSize = groupSafetyAliasDevice.DataType.GetBitSize(DataTypeConversionTarget.TC3_SAFETY_UF_UOUTDYNQUEUE);
+                            safeDevCoDeviceNumber.Add(safeOutputsByteOffset, groupSafetyAliasDevice);
+                            if ((bitSize == 8 || bitSize == 16 || bitSize == 32) && safeOutputsByteOffset % 8 > 0)
+                            {
+                                safeOutputsByteOffset = (safeOutputsByteOffset + 8) - (safeOutputsByteOffset % 8);
+                            }
+                            safeOutputsByteOffset += (bitSize + 7) / 8;
                             mByteSize_SafetyOutputsUncoded_Group += (groupSafetyAliasDevice.DataType.GetBitSize(
                                 DataTypeConversionTarget.TC3_SAFETY_UF_UOUTDYNQUEUE) + 7) / 8;
                         }
@@ -252,7 +262,6 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
             var codedGroupStandardOutputElementsParameter = new CodedGroupStandardOutputElementsParameter(mSafetyProjectNode, groupFolder);
             var codedGroupNumberOfArrayElementsParameter = new CodedGroupNumberOfArrayElementsParameter(mSafetyProjectNode, groupFolder);
             var codedGroupArrayBaseTypesListParameter = new CodedGroupArrayBaseTypesListParameter(mSafetyProjectNode, groupFolder);
-            Dictionary<uint, AliasDevice> safeDevCoDeviceNumber = new Dictionary<uint, AliasDevice>();
             Dictionary<uint, AliasDevice> standardDevDeviceNumber = new Dictionary<uint, AliasDevice>();
 
             String parameterName = string.Empty;
