@@ -1197,10 +1197,9 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
 
                                     if (alias.NumberOfElementsDim1 > 1 || alias.NumberOfElementsDim2 > 1 || alias.NumberOfElementsDim3 > 1)
                                     {
-                                        // This product has no guard against a zero dimension. A 4
-                                        // x 0 x 0 array gives a size of 0 here, while the element
-                                        // count above gives 4.
-                                        bitSizeStandardInputs = alias.NumberOfElementsDim1 * alias.NumberOfElementsDim2 * alias.NumberOfElementsDim3 * alias.DataType.GetBitSize(DataTypeConversionTarget.IN_STD);
+                                        // An unused (zero) dimension counts as one, as in the
+                                        // element count above: a 4 x 0 x 0 array holds 4 elements.
+                                        bitSizeStandardInputs = Math.Max(alias.NumberOfElementsDim1, 1u) * Math.Max(alias.NumberOfElementsDim2, 1u) * Math.Max(alias.NumberOfElementsDim3, 1u) * alias.DataType.GetBitSize(DataTypeConversionTarget.IN_STD);
                                         // Arrays and 8/16/32-bit scalars start on a byte boundary.
                                         // Example: offset 13 becomes 13 + 8 - 5 = 16. Smaller
                                         // scalars such as BIT stay packed at the current bit.
@@ -1351,7 +1350,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                     }
                                     if (alias.NumberOfElementsDim1 > 1 || alias.NumberOfElementsDim2 > 1 || alias.NumberOfElementsDim3 > 1)
                                     {
-                                        bitSizeStandardOutputs = alias.NumberOfElementsDim1 * alias.NumberOfElementsDim2 * alias.NumberOfElementsDim3 * alias.DataType.GetBitSize(DataTypeConversionTarget.OUT_STD);
+                                        bitSizeStandardOutputs = Math.Max(alias.NumberOfElementsDim1, 1u) * Math.Max(alias.NumberOfElementsDim2, 1u) * Math.Max(alias.NumberOfElementsDim3, 1u) * alias.DataType.GetBitSize(DataTypeConversionTarget.OUT_STD);
                                         if (bitOffsetStandardOutputs % 8 > 0)
                                         {
                                             bitOffsetStandardOutputs = (bitOffsetStandardOutputs + 8) - (bitOffsetStandardOutputs % 8);
