@@ -318,6 +318,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 }
                 catch
                 {
+                    // PublishTrafoIoDataHeaders reports a header it could not write as a failure.
+                    throw;
                 }
             }
 
