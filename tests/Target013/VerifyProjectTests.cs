@@ -14,6 +14,7 @@ using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
 using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Resources.Properties;
+using Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.DataTypeHandling;
 using TCatSysManagerLib;
 using Tests.Project013;
 using Tests.Sal;
@@ -240,6 +241,79 @@ namespace Tests.Target013
                 drive.ComErrAck = new SafetyAliasDeviceComErrAck(99, IoDirection.In, 0, 0);
                 Assert.NotEqual(safeAcknowledge, image.GetSafeComModuleCRC(drive, "", 0));
                 Assert.NotEmpty(image.GetBytesForProjectCRCCalculation());
+            }
+            finally
+            {
+                if (Directory.Exists(solutionDir))
+                {
+                    Directory.Delete(solutionDir, true);
+                }
+            }
+        }
+
+        // The T safety PLC group of a Safety C project: a one-dimensional array of standard inputs (its other
+        // dimensions left at 0) takes the room of its elements, so the input after it starts behind them; and
+        // the group's CRC takes a communication error output mapped to a safety device's channel, at that device's place.
+        [Fact]
+        public void TSafetyPlcGroupPlacesAOneDimensionalArrayAndASafeErrorOutput()
+        {
+            string solutionDir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            string projectDir = Path.Combine(solutionDir, "Plant");
+            try
+            {
+                NewProjectLoadTests.GenerateSafetyCProject(projectDir);
+                SafetyProjectNode project = SafetyProjects.Load(Path.Combine(projectDir, "Plant.splcproj"));
+                AliasDevicePrototypeDirectory prototypes = SafetyProjects.Prototypes(project, Path.Combine(solutionDir, "Templates"));
+                var group = new Microsoft.VisualStudio.Project.HierarchyNodeChildIterator(project).OfType<SafetyFolderNode>().Single();
+                var devices = new List<AliasDevice>();
+                foreach (var item in new[] { Tuple.Create("Levels.sds", AliasDeviceTypeEnum.Standard, (int)StandardAliasDevice.StandardAliasDeviceSubType.In_Array),
+                    Tuple.Create("Button.sds", AliasDeviceTypeEnum.Standard, (int)StandardAliasDevice.StandardAliasDeviceSubType.In_1),
+                    Tuple.Create("Drive.sds", AliasDeviceTypeEnum.CustomFSoE, 0), Tuple.Create("Door.sds", AliasDeviceTypeEnum.CustomFSoE, 0) })
+                {
+                    var added = new VSADDRESULT[1];
+                    project.AddItem(group.ID, VSADDITEMOPERATION.VSADDITEMOP_CLONEFILE, item.Item1, 1, new[] { prototypes.GetTemplateFilename(new AliasDeviceType(item.Item2, item.Item3, 0)) }, IntPtr.Zero, added);
+                    Assert.Equal(VSADDRESULT.ADDRESULT_Success, added[0]);
+                    devices.Add(project.AliasDeviceDirectory.GetAliasDevice((SafetyFileNode)project.FindChild(Path.Combine(projectDir, group.Caption, item.Item1))));
+                }
+                var image = (ProcessImageTSafetyPLC)project.TargetSystemHandler.StoredTargetSystemConfig.TargetSystemProcessImage;
+                ((StandardAliasDevice)devices[0]).NumberOfElementsDim1 = 4;
+
+                var tmi = new XmlDocument();
+                tmi.LoadXml((string)typeof(ProcessImageTSafetyPLC).GetMethod("CreateTmiString_GroupInstance", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(image, new object[] { EventArgs.Empty, group }));
+                Assert.Equal(new[] { 0u, 4 * devices[0].DataType.GetBitSize(DataTypeConversionTarget.IN_STD) },
+                    tmi.SelectNodes("//DataArea[Name='StandardInputs']/Symbol/BitOffs").Cast<XmlNode>().Select(offset => uint.Parse(offset.InnerText)));
+
+                Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling.GroupConfig.GroupConfig groupConfig;
+                Assert.True(project.GroupConfigHandler.TryGetGroupConfig(group.ID, out groupConfig));
+                var comErr = new Privalix.SALDesigner.TC3CustomCode.SafetyProject.ApplicationLanguageHandling.GroupConfig.GroupPortMapping { SdsId = devices[2].SdsId, ChannelId = 1, GroupName = group.Caption };
+                groupConfig.GroupPortsConfig.Single(p => p.GroupPortXmlName == TargetSystemConfigTSafetyPLC.GroupPorts.ComErr).GroupPortMappings.Add(comErr);
+                uint onDrive = image.GetTwinSAFEGroupCRC(group, 0);
+                comErr.SdsId = devices[3].SdsId;
+                Assert.NotEqual(onDrive, image.GetTwinSAFEGroupCRC(group, 0));
+            }
+            finally
+            {
+                if (Directory.Exists(solutionDir))
+                {
+                    Directory.Delete(solutionDir, true);
+                }
+            }
+        }
+
+        // The header of the transformed IO data of a Safety C project goes into the build folder; a folder that
+        // is not there is reported as a failure.
+        [Fact]
+        public void TSafetyPlcTrafoIoDataHeaderIntoAMissingBuildFolderFails()
+        {
+            string solutionDir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            string projectDir = Path.Combine(solutionDir, "Plant");
+            try
+            {
+                NewProjectLoadTests.GenerateSafetyCProject(projectDir);
+                SafetyProjectNode project = SafetyProjects.Load(Path.Combine(projectDir, "Plant.splcproj"));
+                Assert.Equal(0, new TargetSystemConfigTSafetyPLC.PublisherTrafoIoDataHeaders(project).PublishTrafoIoDataHeaders(Directory.CreateDirectory(Path.Combine(solutionDir, "Build")).FullName));
+                Assert.NotEmpty(Directory.GetFiles(Path.Combine(solutionDir, "Build"), "*Coded.h"));
+                Assert.Equal(1, new TargetSystemConfigTSafetyPLC.PublisherTrafoIoDataHeaders(project).PublishTrafoIoDataHeaders(Path.Combine(solutionDir, "Missing")));
             }
             finally
             {
