@@ -200,8 +200,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                                 safeOutputsByteOffset = (safeOutputsByteOffset + 8) - (safeOutputsByteOffset % 8);
                             }
                             safeOutputsByteOffset += (bitSize + 7) / 8;
-                            mByteSize_SafetyOutputsUncoded_Group += (groupSafetyAliasDevice.DataType.GetBitSize(
-                                DataTypeConversionTarget.TC3_SAFETY_UF_UOUTDYNQUEUE) + 7) / 8;
+                            mByteSize_SafetyOutputsUncoded_Group += (bitSize + 7) / 8;
                         }
                     }
                 }
