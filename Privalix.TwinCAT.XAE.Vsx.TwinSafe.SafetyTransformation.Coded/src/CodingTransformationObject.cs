@@ -123,11 +123,11 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
                 // the element count.
                 for (int i = 0; i < dim1; i++)
                 {
-                    // The second level is used only when dim2 is greater than 1, and dim3 is
-                    // looked at only inside it. For example dim1=2, dim2=3, dim3=1 gives six
-                    // paths, "v.[0][0]" to "v.[1][2]", and dim1=2, dim2=1, dim3=5 gives just
-                    // "v.[0]" and "v.[1]".
-                    if (dim2 > 1)
+                    // The second level is used only when dim2 or dim3 is greater than 1, and dim3
+                    // is looked at only inside it. For example dim1=2, dim2=3, dim3=1 gives six
+                    // paths, "v.[0][0]" to "v.[1][2]", and dim1=2, dim2=1, dim3=5 gives ten,
+                    // "v.[0][0][0]" to "v.[1][0][4]".
+                    if (dim2 > 1 || dim3 > 1)
                     {
                         for (int j = 0; j < dim2; j++)
                         {

@@ -413,8 +413,8 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.SafetyTransformation
                         for (int i = 0; i < dim1; i++)
                         {
                             // A dimension of 1 is treated as absent, so a 2D array declared with
-                            // k=1 is listed with single-index names.
-                            if (dim2 > 1)
+                            // k=1 is listed with single-index names; a 3D array with l>1 keeps k.
+                            if (dim2 > 1 || dim3 > 1)
                             {
                                 for (int j = 0; j < dim2; j++)
                                 {
