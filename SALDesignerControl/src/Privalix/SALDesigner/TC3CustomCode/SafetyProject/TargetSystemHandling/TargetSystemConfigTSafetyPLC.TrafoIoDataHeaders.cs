@@ -375,8 +375,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                     channelName = StringValidation.MakeCCompliant(Path.GetFileNameWithoutExtension(io.Name));
                 }
                 
-                // A data type other than BIT or BYTE maps to an empty string, which yields
-                // "CCodedType<>".
+                // BIT and BYTE are renamed; any other data type, such as INT, is already the PLC
+                // name and yields e.g. "CCodedType<INT>".
                 ioDefinition.Add(@"			CCodedType<" + TransformTCDataTypeToPLCDataType(io.DataType) + "> _" + channelName + "_;");
 
                 return ioDefinition;
@@ -394,8 +394,8 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling
                 }
 
    
-                // Unmapped types such as INT fall through to an empty string instead of throwing.
-                return string.Empty;
+                // Other types such as INT, UINT, DINT and UDINT already carry their PLC name.
+                return input;
             }
 
             private SafetyProjectNode mSafetyProjectNode;
