@@ -300,8 +300,8 @@ namespace Tests.Target013
             }
         }
 
-        // The header of the transformed IO data of a Safety C project goes into the build folder; a folder that
-        // is not there is reported as a failure.
+        // The header of the transformed IO data of a Safety C project goes into the build folder, an analog
+        // standard input (UINT) typed by its data type; a folder that is not there is reported as a failure.
         [Fact]
         public void TSafetyPlcTrafoIoDataHeaderIntoAMissingBuildFolderFails()
         {
@@ -311,8 +311,13 @@ namespace Tests.Target013
             {
                 NewProjectLoadTests.GenerateSafetyCProject(projectDir);
                 SafetyProjectNode project = SafetyProjects.Load(Path.Combine(projectDir, "Plant.splcproj"));
+                AliasDevicePrototypeDirectory prototypes = SafetyProjects.Prototypes(project, Path.Combine(solutionDir, "Templates"));
+                var group = new Microsoft.VisualStudio.Project.HierarchyNodeChildIterator(project).OfType<SafetyFolderNode>().Single();
+                var added = new VSADDRESULT[1];
+                project.AddItem(group.ID, VSADDITEMOPERATION.VSADDITEMOP_CLONEFILE, "Level.sds", 1, new[] { prototypes.GetTemplateFilename(new AliasDeviceType(AliasDeviceTypeEnum.Standard, (int)StandardAliasDevice.StandardAliasDeviceSubType.In_Analog, 0)) }, IntPtr.Zero, added);
+                Assert.Equal(VSADDRESULT.ADDRESULT_Success, added[0]);
                 Assert.Equal(0, new TargetSystemConfigTSafetyPLC.PublisherTrafoIoDataHeaders(project).PublishTrafoIoDataHeaders(Directory.CreateDirectory(Path.Combine(solutionDir, "Build")).FullName));
-                Assert.NotEmpty(Directory.GetFiles(Path.Combine(solutionDir, "Build"), "*Coded.h"));
+                Assert.Contains("CCodedType<UINT> _Channel1_;", File.ReadAllText(Directory.GetFiles(Path.Combine(solutionDir, "Build"), "*Coded.h").Single()));
                 Assert.Equal(1, new TargetSystemConfigTSafetyPLC.PublisherTrafoIoDataHeaders(project).PublishTrafoIoDataHeaders(Path.Combine(solutionDir, "Missing")));
             }
             finally

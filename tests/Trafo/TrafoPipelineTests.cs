@@ -213,6 +213,19 @@ SAFE_MODULE_DEF(Demo)
             Assert.False(File.Exists(Path.Combine(dir, "DemoCoded.cpp")));
         }
 
+        // A user array of 2 x 1 x 3 elements is laid out and listed with all six elements.
+        [Fact]
+        public void ArrayWithASecondDimensionOfOneKeepsItsThirdDimension()
+        {
+            List<string> report;
+            string h = H.Replace("/*<UserDefinedTypes>*/", "/*<UserDefinedTypes>*/\nDEF_ARRAY_TYPE_3D(TCube, 2, 1, 3, UINT16);")
+                .Replace("\tUINT16 u16Counter;", "\tTCube aCube;\n\tUINT16 u16Counter;");
+            Run(NewDir(), Cpp, h, out report);
+
+            Assert.Equal(12, CodingTransformationObject.Instance.ComputeVariableOffsets().Single(o => o.Item2 == "u16Counter").Item3);
+            Assert.Equal(6, CodingTransformationObject.Instance.currModuleDatabaseRef.Descendants("CustomType").Single(t => t.Attribute("name").Value == "TCube").Elements("DataField").Count());
+        }
+
         [Fact]
         public void FaultInjectionDrawsAnotherElementForAnEtcTypeOutsideItsTable()
         {
