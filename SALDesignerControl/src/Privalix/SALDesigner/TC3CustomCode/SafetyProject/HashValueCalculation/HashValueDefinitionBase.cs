@@ -160,6 +160,24 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation
 
         public abstract void Prune(ICollection<string> keepIds);
 
+        /// <summary>
+        /// A copy with the same id, texts and hashes in dictionaries of its own, held by no
+        /// definitions and heard by no one yet.
+        /// </summary>
+        internal virtual HashValueDefinitionBase Copy()
+        {
+            var copy = (HashValueDefinitionBase)MemberwiseClone();
+            copy.mHashValueDefinitions = null;
+            copy.PropertyChanged = null;
+            copy.IsChangeableChanged = null;
+            copy.NameChanged = null;
+            copy.CommentChanged = null;
+            copy.HashValueDefinitionChanged = null;
+            copy.CalculatedHashValuesDict = new Dictionary<string, byte[]>(CalculatedHashValuesDict);
+            copy.CalculatedRootHashValuesDict = new Dictionary<string, byte[]>(CalculatedRootHashValuesDict);
+            return copy;
+        }
+
         protected void OnPropertyChanged(string propertyName)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));

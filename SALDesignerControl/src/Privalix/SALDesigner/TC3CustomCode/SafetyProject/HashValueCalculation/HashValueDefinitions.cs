@@ -206,7 +206,7 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation
 		public void LoadFromMemoryStream(MemoryStream memStream)
 		{
 			// The stream is deserialized into a separate instance first, and then its definitions
-			// are adopted through CopyFrom.
+			// are copied in through CopyFrom.
 			var fromStream = CreateFromMemoryStream(memStream);
 			CopyFrom(fromStream);
 		}
@@ -592,22 +592,22 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation
 
 		private void CopyFrom(HashValueDefinitions other)
 		{
-			// After InitDefaults, Clear also removes the new default; the definitions of other,
-			// including its default, are then attached to this owner. The same objects now belong
-			// to both collections, and each one's owner reference points here.
+			// After InitDefaults, Clear also removes the new default; copies of the definitions of
+			// other, including its default, are then attached to this owner, so other keeps its own
+			// definitions and their owner.
 			InitDefaults();
 
 			Clear();
 			foreach (var definition in other)
 			{
-				Add(definition);
+				Add(((HashValueDefinitionBase)definition).Copy());
 			}
 
 			BasedOnTree.CopyFrom(other.BasedOnTree);
 			mFileFormatVersion = other.mFileFormatVersion;
 			mTimestamp = other.Timestamp;
-			// The hash dictionaries are shared by reference with other, not copied.
-			mHashValueDict = other.mHashValueDict;
+			// The hash dictionary is copied, not shared with other.
+			mHashValueDict = other.mHashValueDict == null ? null : new Dictionary<string, byte[]>(other.mHashValueDict);
 			mHashValueDictTest = other.mHashValueDictTest;
 		}
 

@@ -206,6 +206,13 @@ namespace Privalix.SALDesigner.TC3CustomCode.SafetyProject.HashValueCalculation
 			}
 		}
 
+		internal override HashValueDefinitionBase Copy()
+		{
+			var copy = (UserDefinedHashValueCollection)base.Copy();
+			copy.CheckedValuesDict = new Dictionary<string, bool>(CheckedValuesDict);
+			return copy;
+		}
+
 		protected override void OnHashValueDefinitionChanged(string id, bool isChecked)
 		{
 			// Loads and construction fill the dictionary without raising change notifications to
