@@ -107,6 +107,28 @@ namespace Tests.Content013
             Assert.Equal(userHash, storedUser.HashValueOfCompleteDefinition);
         }
     
+        // Clone (the file model directory's copy for editing): the copy holds definitions of its own,
+        // so renaming or checking in the copy leaves the original's definition, and its owner, as they were.
+        [Fact]
+        public void ACloneEditsItsOwnDefinitionsNotTheOriginals()
+        {
+            var definitions = new HashValueDefinitions();
+            var user = new UserDefinedHashValueCollection("Addresses", "safe addresses only");
+            definitions.Add(user);
+
+            var clone = (HashValueDefinitions)definitions.Clone();
+            var copy = clone.OfType<UserDefinedHashValueCollection>().Single();
+            copy.Name = "Watchdogs";
+            copy.SetIsChecked("HW_1_W", true);
+
+            Assert.Equal(user.Id, copy.Id);
+            Assert.Same(definitions, user.HashValueDefinitions);
+            Assert.Equal("Addresses", user.Name);
+            bool isChecked;
+            user.GetIsChecked("HW_1_W", out isChecked);
+            Assert.False(isChecked);
+        }
+
         // Hash values in a loaded project: a .shv opened as the shell opens it through its editor (the
         // factory's doc data (HashValueEditorFactory.CreateDocData) loaded, registered with the
         // project, refreshed as its view refreshes it on open) lists the project's group and its
