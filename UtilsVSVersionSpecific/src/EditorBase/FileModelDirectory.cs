@@ -290,7 +290,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.EditorBa
 
         public void Save(uint itemId)
         {
-            Entry entry = GetEntry(itemId, EntryRequest.SavedOnly);
+            Entry entry = GetEntry(itemId, EntryRequest.EditingBeforeSaved);
             Save(entry);
         }
 
@@ -301,8 +301,8 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.EditorBa
         }
 
         /// <summary>
-        /// Saving by item id or node finds only the saved entry, so SaveAs does nothing; only a
-        /// model obtained for edit is actually written.
+        /// Saving by item id or node finds the editing copy where there is one; only a model
+        /// obtained for edit is actually written.
         /// </summary>
         private void Save(Entry entry)
         {
@@ -323,7 +323,7 @@ namespace Privalix.TwinCAT.XAE.Vsx.TwinSafe.Utilities.VSVersionSpecific.EditorBa
 
         public void SaveAs(uint itemId, string destination)
         {
-            Entry entry = GetEntry(itemId, EntryRequest.SavedOnly);
+            Entry entry = GetEntry(itemId, EntryRequest.EditingBeforeSaved);
             SaveAs(entry, destination);
         }
 
