@@ -112,6 +112,26 @@ namespace Tests.Utilities016
             Assert.Equal(new[] { "Reset" }, Names(FileModelSerializingHelper.Load<GlobalVariableList>(gvl2.Url)));
         }
 
+        // Saving by node or item id writes the list being edited, as saving the list itself does.
+        [Fact]
+        public void SavingByNodeOrItemIdWritesTheEditedList()
+        {
+            var project = LoadProject(out string dir);
+            var gvl2 = (FileNode)project.FindChild(Path.Combine(dir, "G1", "GVL2.sgvl"));
+            var directory = new GvlDirectory(project);
+            GlobalVariableList edit = directory.GetFileModel(gvl2, true);
+            edit.QueryCanChangeCallback = () => true;
+            edit.Add(new GlobalVariable("EStop"));
+            string copy = Path.Combine(dir, "copy.sgvl");
+
+            directory.Save(gvl2);
+            directory.SaveAs(gvl2.ID, copy);
+
+            Assert.Equal(new[] { "Reset", "EStop" }, Names(FileModelSerializingHelper.Load<GlobalVariableList>(gvl2.Url)));
+            Assert.Equal(new[] { "Reset", "EStop" }, Names(directory.GetFileModel(gvl2)));
+            Assert.Equal(new[] { "Reset", "EStop" }, Names(FileModelSerializingHelper.Load<GlobalVariableList>(copy)));
+        }
+
         // A listed node added again (its file written since) is loaded into its entry, announced
         // once, and not listed twice.
         [Fact]
