@@ -627,8 +627,8 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
         /// <summary>
         /// EK1960 maps 28 single-bit outputs packed from bitOffs and reserves 32 bits. Naming
         /// example: i = 5 gives byteNum 2 and bitNum 1, so the name is "Channel 2.Standard Output
-        /// Channel 2". i = 4 gives "Channel 2.Standard Output Channel 2" as well, because bitNum 0
-        /// uses byteNum. For any PDO that is not Rx, nothing is added and no exception is thrown.
+        /// Channel 2"; i = 4 gives "Channel 1.Standard Output Channel 2". For any PDO that is not
+        /// Rx, nothing is added and no exception is thrown.
         /// </summary>
         void InitializeDevicePdoEK1960(TargetSystemProcessImagePdo pdo, int bitOffs)
         {
@@ -645,7 +645,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConv
 
                     int byteNum = i / 4 + 1;
                     int bitNum = i % 4;
-                    item.Name = String.Format("Channel {0}.Standard Output Channel {1}", (bitNum == 0) ? byteNum : bitNum + 1, byteNum);
+                    item.Name = String.Format("Channel {0}.Standard Output Channel {1}", bitNum + 1, byteNum);
                     pdo.Elements.Add(item);
                 }
                 pdo.BitSize = 32;
