@@ -6,6 +6,8 @@ using System.Reflection;
 using System.Xml;
 using FenteFen.SALDesigner.SafetyApplicationLanguage;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.DslPackage.CommandLine;
+using FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport;
+using Tc3Xml = FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc3XmlConverter;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.VariableMapping.Commands;
 using Host;
 using Microsoft.VisualStudio;
@@ -201,6 +203,29 @@ namespace Tests.Io013
 
                 Exception tc2 = Assert.ThrowsAny<Exception>(() => project.Export(Path.Combine(host, "Tc2.xml"), "TwinCAT 2 Xml Export Format"));
                 Assert.Contains("Tc 2 xml exporter export not supported target types", tc2.Message);
+            }
+            finally
+            {
+                Directory.Delete(project.ProjectFolder, true);
+                Directory.Delete(host, true);
+            }
+        }
+
+        // The TC3 exporter's process image for an EK1960 (its sub type) names the 28 standard
+        // outputs in groups of four by the channel within the group and the group, each name once.
+        [Fact]
+        public void Tc3XmlExportNamesEachEK1960StandardOutputOnce()
+        {
+            string host = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "j20-" + Guid.NewGuid().ToString("N"))).FullName;
+            SafetyProjectNode project = LoadVerifiedProject(new SystemManager { ProjectFile = Path.Combine(host, "Plant.tsproj") });
+            try
+            {
+                var exporter = new Tc3Xml.Tc3XmlExporter();
+                var image = new Tc3Xml.TargetSystemProcessImage(exporter.GetTwinCATExportObject(project, false));
+                exporter.InitializeProcessImage(new ConversionMessages(), image, Tc3Xml.TargetSystemConfiguration.TypeEnum.Hardware, "EK1960");
+                string[] names = image.Pdos.Single(p => p.Name == "Outputs").Elements.Select(e => e.Name).ToArray();
+                Assert.Equal(new[] { "Channel 4.Standard Output Channel 1", "Channel 1.Standard Output Channel 2", "Channel 2.Standard Output Channel 2" }, names.Skip(3).Take(3));
+                Assert.Equal(28, names.Distinct().Count());
             }
             finally
             {
