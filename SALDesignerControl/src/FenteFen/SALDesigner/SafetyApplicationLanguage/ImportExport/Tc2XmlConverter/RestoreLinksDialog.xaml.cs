@@ -151,11 +151,18 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
                     this.mRestoreButton.IsEnabled = false;
                     this.mClearLinkButton.IsEnabled = true;
 
-                    // An ObjectId of zero marks a wrapper with no hardware link, so the unlink
-                    // call on the system manager only runs for a wrapper that was mapped.
+                    // An ObjectId of zero marks a safety wrapper with no hardware link, so the
+                    // unlink call on the system manager only runs for a wrapper that was mapped.
                     if (linkWrapper.ObjectId > 0)
                     {
                         this.mSysManHierarchy.UnlinkVariables(linkWrapper.SysManPath, linkWrapper.ObjectId.ToString());
+                    }
+                    // A mapped standard wrapper has a path: the links of its I/O's variable are
+                    // removed, the ones that path lists.
+                    else if (linkWrapper.RestoreLinksType == RestoreLinksTypeEnum.Standard && !string.IsNullOrEmpty(linkWrapper.SysManPath)
+                        && this.mSafetyProjectNode.TargetSystemHandler.StoredTargetSystemConfig.TargetSystemProcessImage.GetPath(linkWrapper.IAliasDeviceIOstd, out string ioPath))
+                    {
+                        this.mSysManHierarchy.UnlinkVariables(ioPath, string.Empty);
                     }
 
                     // Resetting to zero keeps a second clear from calling UnlinkVariables again
@@ -284,6 +291,8 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
                     // One line per mapped system manager entry; e.g. two outputs "A" and "B" give
                     // the path "A\nB".
                     linkWrapper.SysManPath = string.Join("\n", mappingSystemManagerOutputList.ToArray());
+                    // The I/O whose variable was linked, so a later clear can unlink it.
+                    linkWrapper.IAliasDeviceIOstd = iao;
 
                     this.mClearLinkButton.IsEnabled = true;
                     this.mRestoreButton.IsEnabled = false;

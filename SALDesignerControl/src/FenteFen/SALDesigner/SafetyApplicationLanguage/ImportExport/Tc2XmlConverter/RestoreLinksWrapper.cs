@@ -50,8 +50,8 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
         }
 
         /// <summary>
-        /// Zero means no physical device is linked; the dialog only unlinks when this is above
-        /// zero.
+        /// Zero means no physical device is linked; the dialog only unlinks a safety link when this
+        /// is above zero.
         /// </summary>
         public uint ObjectId
         {
