@@ -156,6 +156,10 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
                     if (linkWrapper.ObjectId > 0)
                     {
                         this.mSysManHierarchy.UnlinkVariables(linkWrapper.SysManPath, linkWrapper.ObjectId.ToString());
+                        // The alias device and the tree item the mapping set go too, so the
+                        // safety mappings after the dialog do not map the device again.
+                        linkWrapper.SafetyAliasDevice.ObjectId = 0;
+                        linkWrapper.TreeItem = null;
                     }
                     // A mapped standard wrapper has a path: the links of its I/O's variable are
                     // removed, the ones that path lists.
