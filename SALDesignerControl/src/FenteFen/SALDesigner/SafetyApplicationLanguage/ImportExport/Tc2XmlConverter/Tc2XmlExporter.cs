@@ -827,7 +827,7 @@ namespace FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConv
                     {
                         string varType = xmlNodeVarType.Value;
 
-                        if (varType.Equals(SysManDataType.UINT))
+                        if (varType.Equals(nameof(SysManDataType.UINT)))
                         {
                             varType = "BOOL";
                         }
