@@ -6,6 +6,7 @@ using FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport;
 using FenteFen.SALDesigner.SafetyApplicationLanguage.ImportExport.Tc2XmlConverter;
 using Host;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject;
+using Privalix.SALDesigner.TC3CustomCode.SafetyProject.AliasDeviceHandling;
 using Privalix.SALDesigner.TC3CustomCode.SafetyProject.TargetSystemHandling;
 using Xunit;
 
@@ -56,6 +57,36 @@ namespace Tests.Io013
                 string[] before = ProjectImportTests.Describe(project), after = ProjectImportTests.Describe(imported);
                 Assert.Equal(before.Where(d => !d.StartsWith("variable")), after.Where(d => !d.StartsWith("variable")));
                 Assert.Equal(new[] { "Ack.sds", "Door.sds", "Lamp.sds" }, Directory.GetFiles(imported.ProjectFolder, "*.sds", SearchOption.AllDirectories).Select(Path.GetFileName).OrderBy(f => f));
+            }
+            finally
+            {
+                Directory.Delete(project.ProjectFolder, true);
+                Directory.Delete(host, true);
+            }
+        }
+
+        // A connection whose state goes to its info data (Door, connection id 1): a sub var of
+        // that info data in the host's tree typed UINT is written with the type number of BOOL.
+        [Fact]
+        public void ConnectionInfoDataSubVarOfTypeUintIsExportedAsBool()
+        {
+            string host = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "tc2-" + Guid.NewGuid().ToString("N"))).FullName;
+            var sysMan = new SystemManager { ProjectFile = Path.Combine(host, "Plant.tsproj") };
+            SafetyProjectNode project = ProjectImportTests.LoadVerifiedProject(sysMan, target: "EL6900");
+            try
+            {
+                var door = (SafetyAliasDevice)project.AliasDeviceDirectory.GetAliasDevice(project.AliasDeviceDirectory.AliasDevices.First(a => a.Name == "Door").SdsId, true);
+                door.ConnectionId = 1;
+                door.MapState = true;
+                door.Save();
+                door.EndEdit();
+                var info = ((TreeItem)((TreeItem)sysMan.LookupTreeItem("TIID^Term 1 (EL6900)")).CreateChild("Connection Info Data")).AddVariable(TreeItem.Inputs, "Message_1 Info Data", "USINT", 8);
+                info.AddVariable(TreeItem.Inputs, "State", "UINT", 1);
+                string export = Path.Combine(host, "Tc2.xml");
+                Assert.True(project.Export(export, "TwinCAT 2 Xml Export Format"));
+                var xml = new XmlDocument();
+                xml.Load(export);
+                Assert.Equal("State 1", string.Join(", ", xml.SelectNodes("//Connection[Name='Door']//SubVar").Cast<XmlElement>().Select(v => v["Name"].InnerText + " " + v["VarType"].InnerText)));
             }
             finally
             {
